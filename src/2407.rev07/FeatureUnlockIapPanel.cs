@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
+{
+	private FeatureUnlockManager.FeatureId feature;
+
+	private IapService.UnlockSource source;
+
+	private Action onCancel;
+
+	[SerializeField]
+	private Image featureIcon;
+
+	[SerializeField]
+	private TextLabel featureTitleLabel;
+
+	[SerializeField]
+	private TextLabel featureDescriptionLabel;
+
+	[SerializeField]
+	private TextLabel featureUnlockPriceLabel;
+
+	[SerializeField]
+	private TextLabel proValueLabel;
+
+	[SerializeField]
+	private TextLabel proUnlockPriceLabel;
+
+	public static FeatureUnlockIapPanel Instance { get; private set; }
+
+	public FeatureUnlockIapPanel()
+	{
+		Instance = this;
+	}
+
+	public void ShowUnlockPrompt(FeatureUnlockManager.FeatureId feature, IapService.UnlockSource source, Action onUnlock = null, Action onCancel = null)
+	{
+		this.feature = feature;
+		this.source = source;
+		this.onCancel = onCancel;
+		FeatureUnlockManager.FeatureConfig featureConfig = FeatureUnlockManager.Instance.LookupFeatureConfig(feature);
+		featureIcon.sprite = featureConfig.Icon;
+		string text = feature.ToString();
+		featureTitleLabel.MAIEGDGEFMK(string.Format("{0}UnlockButton_Title", text), true);
+		featureDescriptionLabel.MAIEGDGEFMK(string.Format("{0}UnlockButton_Description", text), true);
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("FeatureUnlockIAPPanel_Show", new Dictionary<string, object>
+		{
+			{ "Feature", this.feature },
+			{ "Source", this.source }
+		});
+		DGNACEFECNH();
+	}
+
+	public void OnCancelButtonClick()
+	{
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("FeatureUnlockIAPPanel_CancelButtonClick", new Dictionary<string, object>
+		{
+			{ "Feature", feature },
+			{ "Source", source }
+		});
+		if (onCancel != null)
+		{
+			onCancel();
+			onCancel = null;
+		}
+		base.AAMAHDOIALD();
+	}
+
+	public void OnUnlockFeatureButtonClick()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("FeatureUnlockIAPPanel_UnlockFeatureButtonClick", new Dictionary<string, object>
+		{
+			{ "Feature", feature },
+			{ "Source", source }
+		});
+	}
+
+	public void OnUnlockProButtonClick()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("FeatureUnlockIAPPanel_UnlockProButtonClick", new Dictionary<string, object>
+		{
+			{ "Feature", feature },
+			{ "Source", source }
+		});
+	}
+}

@@ -1,0 +1,6 @@
+public class FeatureUnlockPanelBase : PanelBase
+{
+	public FeatureUnlockPanelBase()
+	{
+	}
+}

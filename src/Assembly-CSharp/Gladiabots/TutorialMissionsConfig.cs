@@ -1,0 +1,13 @@
+using UnityEngine;
+
+using ColorPalette;
+
+namespace Gladiabots
+{
+
+[CreateAssetMenu]
+public class TutorialMissionsConfig : StorableObjectsContainer<TutorialMission>
+{
+}
+
+} // namespace Gladiabots

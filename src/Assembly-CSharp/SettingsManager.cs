@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SettingsManager : InputBlocker
+{
+    [UnityEngine.HeaderAttribute("FPS counter")]
+    [UnityEngine.SerializeField]
+    private FpsCounter fpsCounter;
+
+    [UnityEngine.SerializeField]
+    [UnityEngine.HeaderAttribute("Default prefs")]
+    private bool defaultFPSCounterVisibility;
+
+    [UnityEngine.SerializeField]
+    private bool defaultFastAIEditionEnabled;
+
+    [UnityEngine.SerializeField]
+    private bool defaultMPMatchResultRevealEnabled;
+
+    [UnityEngine.HeaderAttribute("Screen parts")]
+    [UnityEngine.SerializeField]
+    private ActivatableBehaviour screenBackground;
+
+    private System.Collections.Generic.List<LeagueProgressView> leagueProgressViews;
+
+    private System.Collections.Generic.List<PointsPurchaseView> pointsPurchaseViews;
+
+    private System.Collections.Generic.List<LevelProgressPanel> levelProgressPanels;
+
+    public static SettingsManager Instance { get; private set; }
+
+    public void SaveFastAIEdition(bool enabled)
+    {
+        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableFastAIEdition", (!enabled) ? 0 : 1, true);
+    }
+
+    public ActivatableBehaviour Background
+    {
+        get
+        {
+            return screenBackground;
+        }
+    }
+
+    public void InitializeUpdatables()
+    {
+        ServiceLocator2.CBLGMEKHPBF().IPPPDCGBEEA<LevelProgressPanel>(ref levelProgressPanels);
+        for (int a = 0; a < levelProgressPanels.Count; a = a + 1)
+        {
+            LevelProgressPanel b = levelProgressPanels[a];
+            b.RefreshDefaultProgress();
+        }
+    }
+
+    public void InitializeHandlers()
+    {
+        ServiceLocator2.CBLGMEKHPBF().IPPPDCGBEEA<PointsPurchaseView>(ref pointsPurchaseViews);
+        for (int a = 0; a < pointsPurchaseViews.Count; a = a + 1)
+        {
+            PointsPurchaseView b = pointsPurchaseViews[a];
+            b.RefreshPointsOnEnable();
+        }
+    }
+
+    public void InitializeUnits()
+    {
+        ServiceLocator2.CBLGMEKHPBF().IPPPDCGBEEA<LeagueProgressView>(ref leagueProgressViews);
+        for (int a = 0; a < leagueProgressViews.Count; a = a + 1)
+        {
+            LeagueProgressView b = leagueProgressViews[a];
+            b.RefreshLeagueProgress();
+        }
+    }
+
+    public void ApplyFpsCounterState(bool visible)
+    {
+        if (fpsCounter != null)
+        {
+            fpsCounter.IBOPEJCNLPB(visible);
+        }
+        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableFPSCounter", (!visible) ? 0 : 1, true);
+    }
+
+    public bool IsMPMatchResultRevealed()
+    {
+        return ((ConfigStore)FeatureConfigManager.Instance).PHMNGKHEPAG("EnableMPMatchResultReveal", (!defaultMPMatchResultRevealEnabled) ? 0 : 1) > 0;
+    }
+
+    public void SaveMPMatchResultReveal(bool enabled)
+    {
+        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableMPMatchResultReveal", (!enabled) ? 0 : 1, true);
+    }
+
+    public override bool IsCurrentlyBlocked()
+    {
+        if (DemoController.Instance.IsEnabled())
+        {
+            return false;
+        }
+        return base.IsCurrentlyBlocked();
+    }
+
+    public bool IsFpsCounterEnabled()
+    {
+        return ((ConfigStore)FeatureConfigManager.Instance).PHMNGKHEPAG("EnableFPSCounter", (!defaultFPSCounterVisibility) ? 0 : 1) > 0;
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        ApplyFpsCounterState(IsFpsCounterEnabled());
+    }
+
+    public bool IsFastAIEditionEnabled()
+    {
+        return ((ConfigStore)FeatureConfigManager.Instance).PHMNGKHEPAG("EnableFastAIEdition", (!defaultFastAIEditionEnabled) ? 0 : 1) > 0;
+    }
+
+    public SettingsManager()
+    {
+        Instance = this;
+    }
+}

@@ -1,0 +1,11 @@
+public class VersionDisplayScreen : ActivatableBehaviour
+{
+    [UnityEngine.SerializeField]
+    private TextLabel label;
+
+    protected override void Start()
+    {
+        base.Start();
+        label.HEKOMMJMPNF(UnityEngine.Application.version);
+    }
+}

@@ -1,0 +1,3 @@
+public class AIFolderListView2 : ListViewBase<AiBehaviorTree>
+{
+}

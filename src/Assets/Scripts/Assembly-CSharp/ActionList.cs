@@ -1,0 +1,4 @@
+public class ActionList : ListViewBase<AINode.ActionKind>
+{
+
+}

@@ -1,0 +1,7 @@
+public class ItemSlot<T> : ListViewBase<T> where T : CustomizationItem
+{
+	public ItemSlot()
+		: base()
+	{
+	}
+}

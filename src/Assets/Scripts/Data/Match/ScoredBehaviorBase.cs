@@ -1,0 +1,21 @@
+using Gladiabots;
+
+/// <summary>
+/// Match whose first team is checked when creating its weapon.
+/// </summary>
+[System.Serializable]
+public abstract class ScoredBehaviorBase : Match
+{
+    #region Constructors
+    protected ScoredBehaviorBase()
+    {
+    }
+    #endregion // Constructors
+
+    #region Interface
+    public override BotClass CreateWeapon()
+    {
+        return CheckTeamComposition(Team1);
+    }
+    #endregion // Interface
+}

@@ -1,0 +1,25 @@
+using Gladiabots;
+
+/// <summary>
+/// Match cache holding the matches played by the local player.
+/// </summary>
+public class PlayerDescriptor : RankedMatchCache
+{
+    #region Properties
+    public static PlayerDescriptor Instance { get; private set; }
+    #endregion // Properties
+
+    #region Constructors
+    public PlayerDescriptor()
+    {
+        Instance = this;
+    }
+    #endregion // Constructors
+
+    #region Interface
+    public override MultiplayerMatch.MatchScope GetMatchScope()
+    {
+        return MultiplayerMatch.MatchScope.Player;
+    }
+    #endregion // Interface
+}

@@ -1,0 +1,71 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+
+public class DlcPackCatalog : MultiplayerService
+{
+  [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+  private static DlcPackCatalog instance;
+  private List<string> ownedDlcAppIds;
+
+  public override string GetPackIdentifier() => base.GetPackCode();
+
+  public override string GetPackTitle() => base.GetPackKind();
+
+  public override bool IsCreditPackUnlocked()
+  {
+    return DemoController.GetSharedInstance().IsEnabled() || base.IsDlcEnabled();
+  }
+
+  public override string GetPackDescription() => base.GetPackKind();
+
+  public void FillDlcAppIdsFromDefault(ref List<string> dlcAppIds)
+  {
+    ListUtility.CFPLMHAMAHI<string>(ref dlcAppIds, (IEnumerable<string>) null);
+    if (this.IsDlcEnabled() && this.ownedDlcAppIds == null)
+    {
+      ListUtility.CFPLMHAMAHI<string>(ref this.ownedDlcAppIds, (IEnumerable<string>) null);
+      for (int index = 0; index < SharedConfigManager.Instance.AppConfig.CreditPackDLCAppIDs.Length; ++index)
+      {
+        int fromAppID = SharedConfigManager.Instance.AppConfig.CreditPackDLCAppIDs[index];
+        if (Instance.ENGDAHBBJAN(fromAppID))
+          this.ownedDlcAppIds.Add(fromAppID.ToString());
+      }
+    }
+    if (!CollectionUtil.CCONPBAHELF((ICollection) this.ownedDlcAppIds))
+      dlcAppIds.AddRange((IEnumerable<string>) this.ownedDlcAppIds);
+  }
+
+  public override string GetPackIconKey() => base.GetPackKind();
+
+  public override string GetPackPrice() => base.GetPackKind();
+
+  public override string GetPackStoreId() => base.GetPackCode();
+
+  public DlcPackCatalog() => Instance = this;
+
+  public static DlcPackCatalog Instance
+  {
+    get => DlcPackCatalog.instance;
+    private set => DlcPackCatalog.instance = value;
+  }
+
+  public override string GetPackSku() => base.GetPackCode();
+
+  public override string GetPackRegion() => base.GetPackCode();
+
+  public override string GetPackCode() => base.GetPackCode();
+
+  public override string GetPackLabel() => base.GetPackCode();
+
+  public override string GetPackCategory() => base.GetPackCode();
+
+  public override string GetPackBundleId() => base.GetPackKind();
+
+  public override string GetPackKind() => base.GetPackKind();
+
+  public override bool IsDlcEnabled()
+  {
+    return !DemoController.Instance.IsEnabled() && base.IsDlcEnabled();
+  }
+}

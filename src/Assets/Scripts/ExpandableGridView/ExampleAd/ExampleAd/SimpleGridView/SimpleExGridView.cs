@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ColorListView : ListViewBase<SkinPattern.ColorGroup>
+{
+	public ColorListView()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ItemListView2 : ItemSlot<SkinPattern.PatternInfo>
+{
+	public ItemListView2()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Gladiabots
+{
+    [CreateAssetMenu]
+    public class BotClassesConfig : ColorPalette.StorableObjectsContainer<BotClass> {}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Gladiabots
+{
+    [CreateAssetMenu]
+    public class BotModelsConfig : ColorPalette.StorableObjectsContainer<BotModel> {}
+}

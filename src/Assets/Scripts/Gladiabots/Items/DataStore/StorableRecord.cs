@@ -1,0 +1,6 @@
+[System.Serializable]
+public class StorableRecord : ColorPalette.StorableObject
+{
+    public StorableRecord(string key) : base(key) { }
+    public StorableRecord() { }
+}

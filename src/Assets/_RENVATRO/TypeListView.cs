@@ -1,0 +1,2 @@
+public class TypeListView : ListViewBase<TargetSelection.TargetKind> {
+}

@@ -1,0 +1,137 @@
+using UnityEngine;
+
+public class ItemListView : ListViewBase<AiBehaviorTree>
+{
+    public void RemoveItemFromStart(int id)
+    {
+        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemById(int id)
+    {
+        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdFromStart(int id)
+    {
+        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdScan(int id)
+    {
+        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdLoop(int id)
+    {
+        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdFirstMatch(int id)
+    {
+        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdFromSecond(int id)
+    {
+        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdAnyMatch(int id)
+    {
+        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdSkipFirst(int id)
+    {
+        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdSkipFirstScan(int id)
+    {
+        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+    public void RemoveItemByIdSkipFirstLoop(int id)
+    {
+        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        {
+            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            if (uiItem.GFLOCCEIKKH().ID == id)
+            {
+                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                break;
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+public class DeviceReporter : ReportingBase {
+    public const String VersionKey = "GV";
+    public const String UnityVersionKey = "UGV";
+    public const String GlKey = "GL";
+    public const String FlvVersionKey = "FLV";
+    public const String DeviceModelKey = "DM";
+    public const String ResolutionKey = "DR";
+    public const String OperatingSystemKey = "DO";
+    public const String GrKey = "GR";
+    public const String LrKey = "LR";
+    public const String MplsKey = "MPLS";
+    public const String MplKey = "MPL";
+    public const String MlKey = "ML";
+    public const String TsKey = "TS";
+    public const String PpKey = "PP";
+    public const String FfpKeyFormat = "FFP_{0}";
+    
+    public static DeviceReporter Instance { get; private set; }
+    
+    public DeviceReporter() {
+        Instance = this;
+    }
+    
+    public void ReportDisplayInfo() {
+            bool v0 = this.GetGlCount() <= 1;
+            if (v0) {
+                this.ADJIGIMPPBO(FlvVersionKey, UnityEngine.Application.version, true);
+            }
+            this.GHKFJCJEMBL(GlKey, 1, 0, true);
+            this.ADJIGIMPPBO(VersionKey, UnityEngine.Application.version, true);
+            this.ADJIGIMPPBO(OperatingSystemKey, UnityEngine.SystemInfo.operatingSystem, true);
+            this.ADJIGIMPPBO(DeviceModelKey, UnityEngine.SystemInfo.deviceModel, true);
+            this.ADJIGIMPPBO(ResolutionKey, string.Format("{0}x{1}@{2}fps ({3})", UnityEngine.Screen.currentResolution.width, UnityEngine.Screen.currentResolution.height, UnityEngine.Screen.currentResolution.refreshRate, (!UnityEngine.Screen.fullScreen) ? "Windowed" : "Fullscreen"), true);
+    }
+    
+    public int GetGlCount() {
+        return this.PHMNGKHEPAG(GlKey, 0);
+    }
+    
+}

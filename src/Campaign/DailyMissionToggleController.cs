@@ -1,0 +1,2 @@
+public class MissionListItem : ItemCollection<Mission> {
+}

@@ -1,0 +1,2 @@
+public class ObjectiveListItem : ListViewBase<MultiplayerMission> {
+}

@@ -1,0 +1,2 @@
+public class RewardListItem : ItemCollection<SandboxMission> {
+}

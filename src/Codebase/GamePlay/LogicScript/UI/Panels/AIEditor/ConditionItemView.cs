@@ -1,0 +1,239 @@
+using AINode;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ConditionItemView : ListItemBase<ConditionKind>
+{
+	public override string GetDisplayName()
+	{
+		string result;
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("SandboxMode", base.GFLOCCEIKKH(), out result, new object[1]))
+		{
+			return result;
+		}
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("PN", conditionCategoryConfig.Category, out result, new object[0]))
+		{
+			return result;
+		}
+		return null;
+	}
+
+	protected override void OnPrimaryAction()
+	{
+		base.OnPrimaryAction();
+		AIEditorPanel.Instance.SetCondition(base.GFLOCCEIKKH());
+	}
+
+	protected override void OnSecondaryAction()
+	{
+		base.OnPrimaryAction();
+		AIEditorPanel.Instance.SetConditionAndRefresh(base.GFLOCCEIKKH());
+	}
+
+	public override void BindCondition(ConditionKind condition, int index)
+	{
+		base.RefreshCondition(condition, index);
+		this.label.ECMPLFFJCHG(condition, false);
+		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().OINJIFLCKCA(condition);
+		Sprite sprite = conditionConfig.Sprite;
+		this.icon.enabled = (sprite != null);
+		if (sprite != null)
+		{
+			this.icon.sprite = sprite;
+		}
+		bool isVisible = FeatureUnlockManager.GetInstance().IsEnabledForPlayer(conditionConfig.LockFeature);
+		this.advancedToggle.FFADCHGGGKD(isVisible);
+	}
+
+	public override string GetShortTitle()
+	{
+		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("AI/AINodeCondition_Short", base.GFLOCCEIKKH(), new string[0]);
+	}
+
+	protected override void OnTertiaryAction()
+	{
+		base.OnPrimaryAction();
+		AIEditorPanel.Instance.SetConditionAndRefresh(base.GFLOCCEIKKH());
+	}
+
+	public override string GetSubtitle()
+	{
+		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("ScreenSubtitle_MapGenerationSeedDecorator", base.GFLOCCEIKKH(), new string[0]);
+	}
+
+	public override string GetCategoryLabel()
+	{
+		string result;
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Playing campaign", base.GFLOCCEIKKH(), out result, new object[1]))
+		{
+			return result;
+		}
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Bot", conditionCategoryConfig.Category, out result, new object[0]))
+		{
+			return result;
+		}
+		return null;
+	}
+
+	protected override void OnRemoveAction()
+	{
+		base.OnPrimaryAction();
+		AIEditorPanel.Instance.ClearCondition(base.GFLOCCEIKKH());
+	}
+
+	protected override void OnClearAction()
+	{
+		base.OnPrimaryAction();
+		AIEditorPanel.Instance.SetConditionAndParam(base.GFLOCCEIKKH());
+	}
+
+	public override string GetDescription()
+	{
+		string result;
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AI/AINodeCondition_Description", base.GFLOCCEIKKH(), out result, new object[0]))
+		{
+			return result;
+		}
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.Instance.GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("AI/AINodeConditionCategory_Description", conditionCategoryConfig.Category, out result, new object[0]))
+		{
+			return result;
+		}
+		return null;
+	}
+
+	public override void BindLockedCondition(ConditionKind condition, int index)
+	{
+		base.RefreshCondition(condition, index);
+		this.label.ECMPLFFJCHG(condition, true);
+		ConditionConfig conditionConfig = SharedConfigManager.Instance.GetGameConfig().OINJIFLCKCA(condition);
+		Sprite sprite = conditionConfig.Sprite;
+		this.icon.enabled = (sprite != null);
+		if (sprite != null)
+		{
+			this.icon.sprite = sprite;
+		}
+		bool isVisible = FeatureUnlockManager.Instance.IsEnabledForPlayer(conditionConfig.LockFeature);
+		this.advancedToggle.FFADCHGGGKD(isVisible);
+	}
+
+	public override void RefreshCondition(ConditionKind condition, int index)
+	{
+		base.RefreshCondition(condition, index);
+		this.label.ECMPLFFJCHG(condition, true);
+		ConditionConfig conditionConfig = SharedConfigManager.Instance.GameConfig.OINJIFLCKCA(condition);
+		Sprite sprite = conditionConfig.Sprite;
+		this.icon.enabled = (sprite != null);
+		if (sprite != null)
+		{
+			this.icon.sprite = sprite;
+		}
+		bool isVisible = FeatureUnlockManager.Instance.IsFeatureUnlocked(conditionConfig.LockFeature);
+		this.advancedToggle.FFADCHGGGKD(isVisible);
+	}
+
+	public override string GetMigrationNote()
+	{
+		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("{0} > Alpha 13 migration DONE!", base.GFLOCCEIKKH(), new string[1]);
+	}
+
+	public override string GetFeatureLabel()
+	{
+		string result;
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Feature", base.GFLOCCEIKKH(), out result, new object[0]))
+		{
+			return result;
+		}
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("DM", conditionCategoryConfig.Category, out result, new object[1]))
+		{
+			return result;
+		}
+		return null;
+	}
+
+	public override string GetMatchLabel()
+	{
+		string result;
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Match #{0}", base.GFLOCCEIKKH(), out result, new object[1]))
+		{
+			return result;
+		}
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().BGEJAFKOKAA(base.GFLOCCEIKKH());
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("No slot {0} in skin({1})!", conditionCategoryConfig.Category, out result, new object[0]))
+		{
+			return result;
+		}
+		return null;
+	}
+
+	public override string GetEditorLabel()
+	{
+		string result;
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AIEditor", base.GFLOCCEIKKH(), out result, new object[0]))
+		{
+			return result;
+		}
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().BGEJAFKOKAA(base.GFLOCCEIKKH());
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Shotgun", conditionCategoryConfig.Category, out result, new object[1]))
+		{
+			return result;
+		}
+		return null;
+	}
+
+	protected override void OnInfoAction()
+	{
+		base.OnPrimaryAction();
+		AIEditorPanel.Instance.SetCondition(base.GFLOCCEIKKH());
+	}
+
+	public override void BindSkinCondition(ConditionKind condition, int index)
+	{
+		base.RefreshCondition(condition, index);
+		this.label.ECMPLFFJCHG(condition, true);
+		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().OINJIFLCKCA(condition);
+		Sprite sprite = conditionConfig.Sprite;
+		this.icon.enabled = (sprite != null);
+		if (sprite != null)
+		{
+			this.icon.sprite = sprite;
+		}
+		bool isVisible = FeatureUnlockManager.GetInstance().IsEnabledForPlayer(conditionConfig.LockFeature);
+		this.advancedToggle.FFADCHGGGKD(isVisible);
+	}
+
+	public override void BindOwnedCondition(ConditionKind condition, int index)
+	{
+		base.RefreshCondition(condition, index);
+		this.label.ECMPLFFJCHG(condition, true);
+		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().OINJIFLCKCA(condition);
+		Sprite sprite = conditionConfig.Sprite;
+		this.icon.enabled = (sprite != null);
+		if (sprite != null)
+		{
+			this.icon.sprite = sprite;
+		}
+		bool isVisible = FeatureUnlockManager.GetInstance().IsFeatureOwnedByPlayer(conditionConfig.LockFeature);
+		this.advancedToggle.FFADCHGGGKD(isVisible);
+	}
+
+	public override string GetDeleteDisclaimer()
+	{
+		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("DeleteAIDisclaimer", base.GFLOCCEIKKH(), new string[0]);
+	}
+
+	protected override void OnDeleteAction()
+	{
+		base.OnPrimaryAction();
+		AIEditorPanel.Instance.SetConditionAndParam(base.GFLOCCEIKKH());
+	}
+
+	[SerializeField]
+	private TextLabel label;
+
+	[SerializeField]
+	private Image icon;
+}

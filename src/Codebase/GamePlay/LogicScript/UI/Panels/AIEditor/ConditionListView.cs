@@ -1,0 +1,5 @@
+using AINode;
+
+public class ConditionListView : ListViewBase<ConditionKind>
+{
+}

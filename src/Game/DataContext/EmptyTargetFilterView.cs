@@ -1,0 +1,2 @@
+public class EmptyTargetFilterView : ListViewBase<TargetSelection> {
+}

@@ -1,0 +1,10 @@
+using ColorPalette;
+using UnityEngine;
+
+namespace Gladiabots
+{
+	[CreateAssetMenu]
+	public class MapsConfig : StorableObjectsContainer<MarkerLayout>
+	{
+	}
+}

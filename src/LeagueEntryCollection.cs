@@ -1,0 +1,73 @@
+public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryListC> {
+    public bool HasIncompleteEntries() {
+        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
+            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public bool AllEntriesCompleteFromSecond() {
+        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
+			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    public bool HasUnfinishedEntries() {
+        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
+            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+                return true;
+            }
+        }
+        return false;
+    }
+	
+	public bool HasPendingEntries() {
+		for (int i = 1; i < BJBJPGFCALO.Count; i++) {
+			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+    public bool AllEntriesCompleteAfterFirst() {
+        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
+            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    public bool AnyEntryNegative() {
+        for (int i = 0; i < BJBJPGFCALO.Count; i++) {
+            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 0) {
+                return true;
+            }
+        }
+        return false;
+    }
+
+	public bool AllEntriesComplete() {
+		for (int i = 0; i < BJBJPGFCALO.Count; i++) {
+			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+				return false;
+			}
+		}
+		return true;
+	}
+
+    public bool AllEntriesNonNegative() {
+        for (int i = 0; i < BJBJPGFCALO.Count; i++) {
+			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 0) {
+                return false;
+            }
+        }
+        return true;
+    }
+}

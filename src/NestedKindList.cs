@@ -1,0 +1,3 @@
+public class NestedKindList : EntryListBase<TargetSelection.TargetKind>
+{
+}

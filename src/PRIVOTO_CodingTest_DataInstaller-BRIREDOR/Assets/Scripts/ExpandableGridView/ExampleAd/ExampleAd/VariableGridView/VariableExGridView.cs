@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ButtonListView : ItemSlot<SkinPattern.SkinColor>
+{
+	public ButtonListView()
+	{
+	}
+}

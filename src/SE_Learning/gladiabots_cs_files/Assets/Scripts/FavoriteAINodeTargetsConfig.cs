@@ -1,0 +1,10 @@
+using GARVINOR;
+using UnityEngine;
+
+namespace Gladiabots
+{
+    [CreateAssetMenu]
+    public class FavoriteAINodeTargetsConfig : StorableObjectsContainer<TargetEntry>
+    {
+    }
+}

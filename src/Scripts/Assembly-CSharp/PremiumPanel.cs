@@ -1,0 +1,376 @@
+using KKILOGNPGNC.AJIIKPNMBGP;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PremiumPanel : PanelBase
+{
+	private void ReportSuccess()
+	{
+		this.onResult(true);
+	}
+
+	private void ReportFailure()
+	{
+		this.onResult(false);
+	}
+
+	public void ReturnToMultiplayer()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Multiplayer", new Dictionary<string, object>
+		{
+			{
+				"MV_{0}_#{1}",
+				this.source
+			}
+		});
+	}
+
+	public void ShowAdPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
+	{
+		if (!AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && bypassWithoutAds)
+		{
+			onResult(true);
+			return;
+		}
+		this.source = source;
+		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && (AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() || showWithoutAds));
+		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
+		if (displayAdButton)
+		{
+			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.onResult = onResult;
+			this.onAdCancelled = onAdCancelled;
+		}
+		this.DGNACEFECNH();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("No slot {0} in skin({1})!", new Dictionary<string, object>
+		{
+			{
+				"/",
+				this.source
+			},
+			{
+				"MPL",
+				displayAdButton ? "Alpha6.1MigrationCount" : "SkipButton"
+			}
+		});
+	}
+
+	public void ShowPremiumPanel(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
+	{
+		bool flag = AdsManager.CBLGMEKHPBF().LEGBPDDLFNI();
+		if (!flag && bypassWithoutAds)
+		{
+			onResult(false);
+			return;
+		}
+		this.source = source;
+		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && (flag || !showWithoutAds));
+		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, false, VisibilityMode.ENIINENMGNI);
+		if (displayAdButton)
+		{
+			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.onResult = onResult;
+			this.onAdCancelled = onAdCancelled;
+		}
+		this.DGNACEFECNH();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("PremiumPanel_Show", new Dictionary<string, object>
+		{
+			{
+				"Source",
+				this.source
+			},
+			{
+				"DisplayAdButton",
+				displayAdButton ? "Y" : "N"
+			}
+		});
+	}
+
+	public void ShowAccountPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
+	{
+		bool flag = AdsManager.CBLGMEKHPBF().LEGBPDDLFNI();
+		if (!flag && bypassWithoutAds)
+		{
+			onResult(false);
+			return;
+		}
+		this.source = source;
+		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && (!flag && !showWithoutAds));
+		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
+		if (displayAdButton)
+		{
+			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.onResult = onResult;
+			this.onAdCancelled = onAdCancelled;
+		}
+		this.DGNACEFECNH();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Account", new Dictionary<string, object>
+		{
+			{
+				"Alpha 12 migration",
+				this.source
+			},
+			{
+				"Campaign",
+				displayAdButton ? "'\"<>/\\:☆★✪≛⋆⍟⍣★☆✡✦✧✫✬✯✰✴✵✶✷✸✹❂⭐⭑⭒🌟🌠🔯" : "InvalidMatchIDError"
+			}
+		});
+	}
+
+	public void ReturnFromInfinity()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("∞", new Dictionary<string, object>
+		{
+			{
+				"?",
+				this.source
+			}
+		});
+	}
+
+	public void ShowAiEditorPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
+	{
+		if (!AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && bypassWithoutAds)
+		{
+			onResult(true);
+			return;
+		}
+		this.source = source;
+		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && !AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && !showWithoutAds);
+		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
+		if (displayAdButton)
+		{
+			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.onResult = onResult;
+			this.onAdCancelled = onAdCancelled;
+		}
+		this.DGNACEFECNH();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("AIEditor", new Dictionary<string, object>
+		{
+			{
+				"Sandbox",
+				this.source
+			},
+			{
+				"{0}_demo",
+				displayAdButton ? "Tutorial/AIFolder" : "NewAINameInput"
+			}
+		});
+	}
+
+	public void RegisterHealthPackSpawn()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("HealthPackSpawnPoint", new Dictionary<string, object>
+		{
+			{
+				"Register",
+				this.source
+			}
+		});
+		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
+	}
+
+	public void ShowLrPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
+	{
+		if (!AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && bypassWithoutAds)
+		{
+			onResult(true);
+			return;
+		}
+		this.source = source;
+		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && (AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() || !showWithoutAds));
+		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
+		if (displayAdButton)
+		{
+			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.onResult = onResult;
+			this.onAdCancelled = onAdCancelled;
+		}
+		this.DGNACEFECNH();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("LR", new Dictionary<string, object>
+		{
+			{
+				"BGM",
+				this.source
+			},
+			{
+				"DPN",
+				displayAdButton ? "{0} enabled!" : "A610M"
+			}
+		});
+	}
+
+	public void OnFreemiumButtonClick()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("PremiumPanel_FreemiumButtonClick", new Dictionary<string, object>
+		{
+			{
+				"Source",
+				this.source
+			}
+		});
+		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
+	}
+
+	private void OnRewardedAdCompleted()
+	{
+		this.onResult(true);
+	}
+
+	public void OnCancelButtonClick()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("PremiumPanel_CancelButtonClick", new Dictionary<string, object>
+		{
+			{
+				"Source",
+				this.source
+			}
+		});
+	}
+
+	public void CloseSfxPanel()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("SFX", new Dictionary<string, object>
+		{
+			{
+				"TML_{0}",
+				this.source
+			}
+		});
+	}
+
+	public void CloseReplayMatch()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Fixing target selectors...", new Dictionary<string, object>
+		{
+			{
+				"GladiabotsGame.ReplayMultiplayerMatch: matchID={0} missionID={1}",
+				this.source
+			}
+		});
+	}
+
+	public void CloseJoinMatch()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("MP_MMK", new Dictionary<string, object>
+		{
+			{
+				"JoinMultiplayerMatch: matchID={0}",
+				this.source
+			}
+		});
+		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
+	}
+
+	public void CloseReplay()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Common", new Dictionary<string, object>
+		{
+			{
+				"Replay #{0}",
+				this.source
+			}
+		});
+		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
+	}
+
+	public void ShowGameScreenPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
+	{
+		bool flag = true;
+		bool flag2 = AdsManager.CBLGMEKHPBF().LEGBPDDLFNI();
+		if (!flag2 && bypassWithoutAds)
+		{
+			onResult(false);
+			return;
+		}
+		this.source = source;
+		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && !flag2 && showWithoutAds == flag);
+		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
+		if (displayAdButton)
+		{
+			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.onResult = onResult;
+			this.onAdCancelled = onAdCancelled;
+		}
+		this.DGNACEFECNH();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("GameScreen.Update > step={0}", new Dictionary<string, object>
+		{
+			{
+				"#{0}",
+				this.source
+			},
+			{
+				"{0} > Beta 2.2 migration DONE!",
+				displayAdButton ? "remainingTime" : "SetEmail"
+			}
+		});
+	}
+
+	public void CloseAiEditor()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Common", new Dictionary<string, object>
+		{
+			{
+				"AIEditor",
+				this.source
+			}
+		});
+	}
+
+	public void CloseDuplicateFolder()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Multiplayer/Loading", new Dictionary<string, object>
+		{
+			{
+				"DuplicateFolder_DuplicateAINameError",
+				this.source
+			}
+		});
+		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.ReportSuccess), this.onAdCancelled);
+	}
+
+	public void CloseTeamSetup()
+	{
+		base.AAMAHDOIALD();
+		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("MD_{0}_{1}_#{2}", new Dictionary<string, object>
+		{
+			{
+				"TeamSetup/BotClass",
+				this.source
+			}
+		});
+	}
+
+	[SerializeField]
+	private TextLabel titleLabel;
+
+	[SerializeField]
+	private RectTransform adButtonContainer;
+
+	[SerializeField]
+	private TextLabel adButtonLabel;
+
+	private IapService.UnlockSource source;
+
+	private Action<bool> onResult;
+
+	private Action onAdCancelled;
+}

@@ -1,0 +1,80 @@
+using KKILOGNPGNC.AJIIKPNMBGP;
+using UnityEngine;
+
+public class RewardPanel : PanelBase
+{
+	protected override void OnHide()
+	{
+		base.OnSceneUnload();
+		Coroutine coroutine = this.activeCoroutine;
+		if (null != coroutine)
+		{
+			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+		}
+	}
+
+	public void OnCloseClicked()
+	{
+		base.AAMAHDOIALD();
+	}
+
+	protected override void OnDeactivate()
+	{
+		base.OnSceneUnload();
+		Coroutine coroutine = this.activeCoroutine;
+		if (null != coroutine)
+		{
+			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+		}
+	}
+
+	public void OnBackClicked()
+	{
+		base.AAMAHDOIALD();
+	}
+
+	public void OnConfirmClicked()
+	{
+		base.AAMAHDOIALD();
+	}
+
+	public void OnAnimEndAnimEvent()
+	{
+		base.AAMAHDOIALD();
+	}
+
+	public void OnSkipClicked()
+	{
+		base.AAMAHDOIALD();
+	}
+
+	public void OnClaimClicked()
+	{
+		base.AAMAHDOIALD();
+	}
+
+	protected override void OnReset()
+	{
+		base.OnSceneUnload();
+		Coroutine coroutine = this.activeCoroutine;
+		if (null != coroutine)
+		{
+			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+		}
+	}
+
+	protected override void OnSceneUnload()
+	{
+		base.OnSceneUnload();
+		Coroutine coroutine = this.activeCoroutine;
+		if (null != coroutine)
+		{
+			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+		}
+	}
+
+	[SerializeField]
+	private TextLabel[] rewardLabels;
+
+	private Coroutine activeCoroutine;
+}

@@ -1,0 +1,11 @@
+using ColorPalette;
+using UnityEngine;
+
+namespace Gladiabots
+{
+    [CreateAssetMenu]
+    public class AIsConfig : StorableObjectsContainer<AiBehaviorTree>
+    {
+
+    }
+}

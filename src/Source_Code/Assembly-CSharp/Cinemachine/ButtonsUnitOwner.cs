@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class CameraResolver : CameraSourceBase
+{
+	protected override Camera InstanceCamera()
+	{
+		return (!(CameraDirector.GetInstance() != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera DirectorCamera()
+	{
+		return (!(CameraDirector.Instance != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera FallbackCamera()
+	{
+		return (!(CameraDirector.Instance != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera InstanceFallbackCamera()
+	{
+		return (!(CameraDirector.GetInstance() != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera DirectorFallbackCamera()
+	{
+		return (!(CameraDirector.Instance != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera AltDirectorCamera()
+	{
+		return (!(CameraDirector.Instance != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera AltInstanceCamera()
+	{
+		return (!(CameraDirector.GetInstance() != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera InstanceChildCamera()
+	{
+		return (!(CameraDirector.Instance != null)) ? null : CameraDirector.GetInstance().DHCMNNFJMHL();
+	}
+
+	protected override Camera DirectorChildCamera()
+	{
+		return (!(CameraDirector.Instance != null)) ? null : CameraDirector.GetInstance().DHCMNNFJMHL();
+	}
+
+	protected override Camera SupportInstanceCamera()
+	{
+		return (!(CameraDirector.GetInstance() != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+
+	protected override Camera SupportDirectorCamera()
+	{
+		return (!(CameraDirector.Instance != null)) ? null : CameraDirector.Instance.DHCMNNFJMHL();
+	}
+}

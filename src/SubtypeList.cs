@@ -1,0 +1,3 @@
+public class SubtypeList : EntryListBase<TargetSelection.SelectorKind>
+{
+}

@@ -1,0 +1,1 @@
+public class SelectorListView : ListViewBase<TargetSelection.SelectorKind> { }
