@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TargetSelection;
+using static TargetSelection;
 public class AIFilterItemView : ListItemBase<TargetFilter> {
 
 	[SerializeField] private TextLabel label;

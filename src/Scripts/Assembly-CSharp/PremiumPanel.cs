@@ -1,4 +1,3 @@
-using KKILOGNPGNC.AJIIKPNMBGP;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using KKILOGNPGNC.AJIIKPNMBGP;
 using UnityEngine;
 
 public class RewardPanel : PanelBase

@@ -1,4 +1,4 @@
-using AINode;
+using static AINode;
 using UnityEngine;
 using UnityEngine.UI;
 

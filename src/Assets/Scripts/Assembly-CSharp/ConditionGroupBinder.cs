@@ -1,4 +1,4 @@
-using AINode;
+using static AINode;
 using System.Collections.Generic;
 using UnityEngine;
 

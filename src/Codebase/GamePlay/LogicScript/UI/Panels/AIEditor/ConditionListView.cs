@@ -1,4 +1,4 @@
-using AINode;
+using static AINode;
 
 public class ConditionListView : ListViewBase<ConditionKind>
 {
