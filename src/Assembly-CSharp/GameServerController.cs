@@ -446,7 +446,7 @@ public partial class GameServerController : DialogSystem
 		return url;
 	}
 
-	private void ChangeAccount()
+	public void ChangeAccount()
 	{
 		this.inputCancelAction = null;
 		this.ShowLoginPlayerNameInput();

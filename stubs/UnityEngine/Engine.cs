@@ -270,6 +270,8 @@ namespace UnityEngine {
 		public static T Load<T>(string path) where T : Object { return Assets.TryGetValue(path, out Object o) ? o as T : null; }
 		public static Object Load(string path) { return Assets.TryGetValue(path, out Object o) ? o : null; }
 		public static T[] LoadAll<T>(string path) where T : Object { return Assets.Where(p => p.Key.StartsWith(path)).Select(p => p.Value).OfType<T>().ToArray(); }
+		// every loaded component of the type, active or not
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return GameObject.All().SelectMany(g => g.Components()).OfType<T>().ToArray(); }
 		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 	}
 

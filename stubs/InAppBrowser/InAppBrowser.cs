@@ -1,0 +1,37 @@
+// Stand-in for the In-App Browser plugin (a web view over the game, iOS and Android only): nothing is
+// drawn; it keeps the page it was asked to open, and logs the scripts it is asked to run.
+using UnityEngine;
+
+public static class InAppBrowser {
+
+	public class DisplayOptions {
+		public string pageTitle;
+		public string backButtonText;
+		public string barBackgroundColor;
+		public string textColor;
+		public string buttonColor;
+		public bool displayURLAsPageTitle;
+		public bool hidesHistoryButtons;
+		public bool hidesBackButton;
+		public bool hidesTopBar;
+	}
+
+	public static string OpenedURL { get; private set; }
+	public static DisplayOptions OpenedOptions { get; private set; }
+
+	public static void OpenURL(string URL) { OpenURL(URL, new DisplayOptions()); }
+
+	public static void OpenURL(string URL, DisplayOptions displayOptions) {
+		OpenedURL = URL;
+		OpenedOptions = displayOptions;
+		Debug.LogFormat("[InAppBrowser] open {0}", URL);
+	}
+
+	public static void CloseBrowser() { OpenedURL = null; OpenedOptions = null; }
+
+	public static bool IsInAppBrowserOpened() { return OpenedURL != null; }
+
+	public static void ExecuteJS(string JSCommand) {
+		if (OpenedURL != null) Debug.LogFormat("[InAppBrowser] run script on {0}: {1}", OpenedURL, JSCommand);
+	}
+}
