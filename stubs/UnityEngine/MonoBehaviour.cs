@@ -196,7 +196,8 @@ namespace UnityEngine {
 		}
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) RunFrame(); }
 		public static bool RunUntil(Func<bool> condition, int maxFrames) {
-			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; RunFrame(); }
+			// a millisecond a frame, so that web requests answered in real time can arrive
+			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; RunFrame(); System.Threading.Thread.Sleep(1); }
 			return condition();
 		}
 
