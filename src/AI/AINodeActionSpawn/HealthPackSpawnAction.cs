@@ -33,7 +33,7 @@ public class HealthPackItem : TargetResolverBase {
     return 5;
   }
 
-  public override int SortOrder() {
+  public int SortOrder() {
     return 7;
   }
 
