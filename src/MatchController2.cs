@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using GARVINOR;
 using Gladiabots;
+using ColorPalette;
 
 public class MatchController2 : BaseMatchController {
     private Dictionary<int, int> slotScores = new Dictionary<int, int>();

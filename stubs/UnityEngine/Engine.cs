@@ -259,6 +259,19 @@ namespace UnityEngine {
 		public static bool mousePresent { get { return true; } }
 	}
 
+	// Layer names: Unity's built-in ones, then the project's own layers in the order they are first asked for
+	public struct LayerMask {
+		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+		public static int NameToLayer(string layerName) {
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			int index = names.IndexOf(layerName);
+			if (index >= 0) return index;
+			if (names.Count >= 32) return -1;
+			names.Add(layerName);
+			return names.Count - 1;
+		}
+	}
+
 	public enum GraphicsTier { Tier1, Tier2, Tier3 }
 	public static class Graphics {
 		public static GraphicsTier activeTier = GraphicsTier.Tier3;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using GARVINOR;
 using UnityEngine;
+using ColorPalette;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
