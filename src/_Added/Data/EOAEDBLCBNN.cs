@@ -1,0 +1,3 @@
+// Options passed with a text to TextLabel.MAIEGDGEFMK (callers pass the default).
+public struct EOAEDBLCBNN {
+}

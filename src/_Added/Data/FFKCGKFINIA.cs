@@ -1,0 +1,3 @@
+// The feature settings store (base of FeatureConfigManager), a ConfigStore.
+public class FFKCGKFINIA : ConfigStore {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Base of the behaviours attached to animation states (IdleStateBehaviour).
+public class StateBehaviourBase : MonoBehaviour {
+}

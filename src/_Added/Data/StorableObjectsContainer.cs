@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ColorPalette {
+	// Config asset holding the objects a ConfigLoaderBase repository loads.
+	// GARVINOR.StorableObjectsContainer<T> is the same container under the other namespace's name.
+	public class StorableObjectsContainer<T> : ScriptableObject where T : StorableObject {
+		public List<T> Objects = new List<T>();
+	}
+}
