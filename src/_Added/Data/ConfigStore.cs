@@ -1,6 +1,5 @@
 using System.Globalization;
 using Newtonsoft.Json;
-using UnityEngine;
 
 // Named settings kept as text (StorableKeyValue), saved in PlayerPrefs by KeyedStore; objects are kept as JSON.
 public class ConfigStore : KeyedStore<StorableKeyValue> {

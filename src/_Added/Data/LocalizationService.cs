@@ -104,7 +104,7 @@ public class LocalizationService : MonoBehaviour {
 		return true;
 	}
 
-	public string Translate(string category, string key, params string[] args) {
+	public string Translate(string category, string key, params object[] args) {
 		string text = null;
 		if (!TryTranslate(category, key, ref text, args)) {
 			Debug.LogWarningFormat("{0} > no text for {1}/{2} ({3})", name, category, key, GetLanguageCode());
@@ -113,13 +113,13 @@ public class LocalizationService : MonoBehaviour {
 		return text;
 	}
 
-	public string GetText(string category, string key, params string[] args) { return Translate(category, key, args); }
-	public string GetLocalizedText(string category, string key, params string[] args) { return Translate(category, key, args); }
-	public string Localize(string category, string key, params string[] args) { return Translate(category, key, args); }
-	public string GetFormatted(string category, string key, params string[] args) { return Translate(category, key, args); }
-	public string GetFormattedText(string category, string key, params string[] args) { return Translate(category, key, args); }
-	public string GetTranslation(string category, string key, params string[] args) { return Translate(category, key, args); }
-	public string JJIHGIOAJMK(string category, string key, params string[] args) { return Translate(category, key, args); }
+	public string GetText(string category, string key, params object[] args) { return Translate(category, key, args); }
+	public string GetLocalizedText(string category, string key, params object[] args) { return Translate(category, key, args); }
+	public string Localize(string category, string key, params object[] args) { return Translate(category, key, args); }
+	public string GetFormatted(string category, string key, params object[] args) { return Translate(category, key, args); }
+	public string GetFormattedText(string category, string key, params object[] args) { return Translate(category, key, args); }
+	public string GetTranslation(string category, string key, params object[] args) { return Translate(category, key, args); }
+	public string JJIHGIOAJMK(string category, string key, params object[] args) { return Translate(category, key, args); }
 
 	public bool TryTranslate<E>(string category, E value, ref string text, params object[] args) {
 		return TryTranslate(category, Convert.ToString(value), ref text, args);
@@ -133,12 +133,12 @@ public class LocalizationService : MonoBehaviour {
 		return TryTranslate(category, value, ref text, args);
 	}
 
-	public string Translate<E>(string category, E value, params string[] args) {
+	public string Translate<E>(string category, E value, params object[] args) {
 		return Translate(category, Convert.ToString(value), args);
 	}
 
-	public string TranslateEnum<E>(string category, E value, params string[] args) { return Translate(category, value, args); }
-	public string GetEnumText<E>(string category, E value, params string[] args) { return Translate(category, value, args); }
-	public string GetLocalizedEnum<E>(string category, E value, params string[] args) { return Translate(category, value, args); }
-	public string LHMCOPOMBGF<E>(string category, E value, params string[] args) { return Translate(category, value, args); }
+	public string TranslateEnum<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
+	public string GetEnumText<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
+	public string GetLocalizedEnum<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
+	public string LHMCOPOMBGF<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
 }
