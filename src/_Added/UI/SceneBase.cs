@@ -1,0 +1,126 @@
+using UnityEngine;
+
+// Base of the full screens of the menus: showing one lays it out, brings in the team setup scene and its music
+// (a BGM and a BGM parameter), hiding it undoes that; subclasses hook in around each step.
+public class SceneBase : ActivatableBehaviour {
+	[SerializeField]
+	protected string screenTitle;
+	[SerializeField]
+	protected string bannerText;
+	[SerializeField]
+	protected string bgmName;
+	[SerializeField]
+	protected string bgmParamName;
+	[SerializeField]
+	protected float showBGMParamValue;
+
+	float bgmParamValue = float.NaN;
+
+	public override void SetVisible(bool visible) {
+		if (visible == IsShown()) {
+			base.SetVisible(visible);
+			return;
+		}
+		if (visible) {
+			OnBeforeShow();
+			base.SetVisible(true);
+			RefreshDefaultLayout();
+			EnterTeamSetupAndPushPlayerData();
+			RestoreBgmStateOnLoad();
+			PlayBgm();
+			OnShow();
+		} else {
+			OnScreenPreHide();
+			OnScreenHiding();
+			base.SetVisible(false);
+			ExitTeamSetupAndPushPlayerData();
+			SaveVolumeIfSet();
+			AKOPONMMDDP();
+			OnHide();
+			CollectGarbageOnExit();
+		}
+	}
+
+	// Shows the screen and refreshes what it displays
+	public virtual void RefreshScreen() {
+		Show();
+		OnRefresh();
+	}
+
+	public void Activate(bool visible) {
+		SetVisible(visible);
+	}
+
+	public void Deactivate() {
+		SetVisible(false);
+	}
+
+	void PlayBgm() {
+		string bgm = GetIntroBgmName();
+		if (string.IsNullOrEmpty(bgm)) {
+			return;
+		}
+		AudioManager.GetInstance().PlayBgm(bgm);
+		bgmParamValue = float.NaN;
+		PLPHPMPGHPK(showBGMParamValue);
+	}
+
+	// Sets the parameter of the screen's BGM
+	protected void PLPHPMPGHPK(float value) {
+		bgmParamValue = value;
+		string bgm = GetCurrentBgmName();
+		string param = GetPendingBgmParamName();
+		if (!string.IsNullOrEmpty(bgm) && !string.IsNullOrEmpty(param)) {
+			AudioManager.GetInstance().FKNHOIFEHBH(bgm, param, value);
+		}
+	}
+
+	// Sets the BGM parameter if the screen is shown and the value is new; tells whether it did
+	protected bool AAJHDPEOEMA(float value) {
+		if (!IsShown() || value == bgmParamValue) {
+			return false;
+		}
+		PLPHPMPGHPK(value);
+		return true;
+	}
+
+	protected virtual string GetCurrentBgmName() { return bgmName; }
+	protected virtual string GetIntroBgmName() { return GetCurrentBgmName(); }
+	protected virtual string GetOutroBgmName() { return GetCurrentBgmName(); }
+	protected virtual string GetBgmParamName() { return bgmParamName; }
+	protected virtual string GetPendingBgmParamName() { return GetBgmParamName(); }
+	protected virtual string GetScreenTitle() { return screenTitle; }
+	protected virtual string GetBannerText() { return bannerText; }
+
+	// Hooks the screens override
+	protected virtual void OnBeforeShow() { }
+	protected virtual void OnShow() { }
+	protected virtual void OnRefresh() { }
+	protected virtual void OnScreenPreHide() { }
+	protected virtual void OnScreenHiding() { }
+	protected virtual void AKOPONMMDDP() { }
+	protected virtual void OnHide() { }
+	protected virtual void RestoreBgmStateOnLoad() { }
+	protected virtual void SaveVolumeIfSet() { }
+	protected virtual void CollectGarbage() { }
+	protected virtual void CollectGarbageOnExit() { }
+	protected virtual void RefreshDefaultLayout() { }
+	protected virtual void RefreshDefaultLayoutOnPause() { }
+	protected virtual void RefreshDefaultLayoutOnResume() { }
+	protected virtual void RefreshFooterLayout() { }
+	protected virtual void RefreshFooterLayoutOnInit() { }
+	protected virtual void RefreshFooterLayoutOnResume() { }
+	protected virtual void RefreshWideLayout() { }
+	protected virtual void EnterTeamSetupAndPushPlayerData() { }
+	protected virtual void EnterTeamSetupAndPushPlayerDataOnLoad() { }
+	protected virtual void ExitTeamSetupAndPushPlayerData() { }
+	protected virtual void ResumeTeamSetupAndPushPlayerData() { }
+	protected virtual void InitializeScreen() { }
+	protected virtual void OnLoadUnfiltered() { }
+	protected virtual void OnPreviewList() { }
+	protected virtual void OnHideList() { }
+	protected virtual void OnResetList() { }
+	protected virtual void OnResumeList() { }
+	protected virtual void OnRefreshRequested() { }
+	protected virtual void OnRefreshAfterChange() { }
+}
