@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// Base of the full screens of the menus: showing one lays it out, brings in the team setup scene and its music
-// (a BGM and a BGM parameter), hiding it undoes that; subclasses hook in around each step.
+// Base of the full screens of the menus: showing one lays it out around the header and footer, sets up the team
+// setup scene and starts the screen's music (a BGM and a BGM parameter); subclasses hook in around each step.
 public class SceneBase : ActivatableBehaviour {
 	[SerializeField]
 	protected string screenTitle;
@@ -24,8 +24,8 @@ public class SceneBase : ActivatableBehaviour {
 		if (visible) {
 			OnBeforeShow();
 			base.SetVisible(true);
-			RefreshDefaultLayout();
-			EnterTeamSetupAndPushPlayerData();
+			RefreshFooterLayout();
+			ExitTeamSetupAndPushPlayerData();
 			RestoreBgmStateOnLoad();
 			PlayBgm();
 			OnShow();
@@ -33,7 +33,6 @@ public class SceneBase : ActivatableBehaviour {
 			OnScreenPreHide();
 			OnScreenHiding();
 			base.SetVisible(false);
-			ExitTeamSetupAndPushPlayerData();
 			SaveVolumeIfSet();
 			AKOPONMMDDP();
 			OnHide();
@@ -47,8 +46,12 @@ public class SceneBase : ActivatableBehaviour {
 		OnRefresh();
 	}
 
-	public void Activate(bool visible) {
-		SetVisible(visible);
+	// Shows the screen, refreshing what it displays when asked
+	public void Activate(bool refresh) {
+		Show();
+		if (refresh) {
+			OnRefresh();
+		}
 	}
 
 	public void Deactivate() {
