@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 // Base of the panels and pop-ups: opened and closed with hooks around it; the callbacks a panel was opened with
 // are dropped when it closes.
@@ -39,6 +40,11 @@ public partial class PanelBase : ActivatableBehaviour {
 
 	public virtual void Close() {
 		Hide();
+	}
+
+	// Lays the panel out again after its content changed
+	public virtual void Refresh() {
+		LayoutRebuilder.ForceRebuildLayoutImmediate(GetRectTransform());
 	}
 
 	public override void SetVisible(bool visible) {

@@ -46,6 +46,11 @@ public class SceneBase : ActivatableBehaviour {
 		OnRefresh();
 	}
 
+	// Refreshes what the screen displays
+	public void Refresh() {
+		OnRefresh();
+	}
+
 	// Shows the screen, refreshing what it displays when asked
 	public void Activate(bool refresh) {
 		Show();
