@@ -25,6 +25,7 @@ public class SceneBase : ActivatableBehaviour {
 			OnBeforeShow();
 			base.SetVisible(true);
 			RefreshFooterLayout();
+			// the screens set up the team setup scene for themselves and push the player's data here
 			ExitTeamSetupAndPushPlayerData();
 			RestoreBgmStateOnLoad();
 			PlayBgm();
