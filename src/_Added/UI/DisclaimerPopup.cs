@@ -1,0 +1,12 @@
+// The pop-up of a disclaimer (e.g. the demo's); opened and closed as a panel
+public class DisclaimerPopup : PanelBase {
+	static DisclaimerPopup instance;
+
+	public DisclaimerPopup() {
+		instance = this;
+	}
+
+	public static DisclaimerPopup CBLGMEKHPBF() {
+		return instance;
+	}
+}

@@ -1,0 +1,3 @@
+// The extras and options screen of the main menu (shown and refreshed as the other menu screens)
+public class OptionsMenu : HeaderFooterScene {
+}

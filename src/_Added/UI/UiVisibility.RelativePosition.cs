@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// The part of UiVisibility that needs ColorPalette.RelativePosition
+public static partial class UiVisibility {
+	public static void KLLEAGINLHI(RectTransform target, ColorPalette.RelativePosition position) {
+		if (target != null && position != null) {
+			position.Apply(target);
+		}
+	}
+}
