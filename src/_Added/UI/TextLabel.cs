@@ -29,15 +29,12 @@ public class TextLabel : ActivatableBehaviour {
 
 	protected override void Awake() {
 		base.Awake();
-		LocalizationService localization = LocalizationService.GetInstance();
-		if (localization != null) {
-			localization.AddLanguageChangedListener(OnLanguageChanged);
-			listening = true;
-		}
+		ListenToLanguage();
 	}
 
 	protected override void OnEnable() {
 		base.OnEnable();
+		ListenToLanguage();
 		if (dirty || !string.IsNullOrEmpty(key)) {
 			Refresh();
 		}
@@ -53,6 +50,15 @@ public class TextLabel : ActivatableBehaviour {
 		LocalizationService localization = LocalizationService.GetInstance();
 		if (listening && localization != null) {
 			localization.RemoveLanguageChangedListener(OnLanguageChanged);
+		}
+	}
+
+	// The localization service may come up after the label
+	void ListenToLanguage() {
+		LocalizationService localization = LocalizationService.GetInstance();
+		if (!listening && localization != null) {
+			localization.AddLanguageChangedListener(OnLanguageChanged);
+			listening = true;
 		}
 	}
 
