@@ -182,7 +182,8 @@ public class TextLabel : ActivatableBehaviour {
 		SetKey(key, refresh);
 	}
 
-	public void MAIEGDGEFMK(string key, bool refresh) {
+	// The options are the callers' default: the key is set as with SetKey
+	public void MAIEGDGEFMK(string key, bool refresh, EOAEDBLCBNN options = default(EOAEDBLCBNN)) {
 		SetKey(key, refresh);
 	}
 

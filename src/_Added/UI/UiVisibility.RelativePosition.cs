@@ -4,7 +4,7 @@ using UnityEngine;
 public static partial class UiVisibility {
 	public static void KLLEAGINLHI(RectTransform target, ColorPalette.RelativePosition position) {
 		if (target != null && position != null) {
-			position.Apply(target);
+			position.ApplyTo(target);
 		}
 	}
 }
