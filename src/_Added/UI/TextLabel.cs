@@ -87,7 +87,7 @@ public class TextLabel : ActivatableBehaviour {
 		if (!string.IsNullOrEmpty(key)) {
 			target.text = Translate();
 		} else if (rawText != null) {
-			target.text = parameters == null || parameters.Length == 0 ? rawText : string.Format(rawText, parameters);
+			target.text = Format(rawText, parameters);
 		}
 	}
 
@@ -95,9 +95,21 @@ public class TextLabel : ActivatableBehaviour {
 		string[] args = parameters ?? new string[0];
 		LocalizationService localization = LocalizationService.GetInstance();
 		if (localization == null) {
-			return args.Length == 0 ? key : string.Format(key, args);
+			return Format(key, args);
 		}
 		return localization.GetText(category, key, args);
+	}
+
+	// A text whose placeholders do not match its arguments stays as it is
+	static string Format(string format, object[] args) {
+		if (args == null || args.Length == 0) {
+			return format;
+		}
+		try {
+			return string.Format(format, args);
+		} catch (FormatException) {
+			return format;
+		}
 	}
 
 	void Apply(bool refresh) {
@@ -118,7 +130,7 @@ public class TextLabel : ActivatableBehaviour {
 	}
 
 	public void SetText(string format, params object[] args) {
-		SetText(args == null || args.Length == 0 ? format : string.Format(format, args));
+		SetText(Format(format, args));
 	}
 
 	public void SetRawText(string value) {
