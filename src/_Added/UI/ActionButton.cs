@@ -16,10 +16,6 @@ public class ActionButton : InteractableButton {
 		}
 	}
 
-	public void FFADCHGGGKD(bool interactable) {
-		SetInteractable(interactable);
-	}
-
 	public void SetInteractability(bool interactable) {
 		SetInteractable(interactable);
 	}

@@ -19,4 +19,8 @@ public class InteractableButton : ActivatableBehaviour {
 			target.interactable = interactable;
 		}
 	}
+
+	public void FFADCHGGGKD(bool interactable) {
+		SetInteractable(interactable);
+	}
 }

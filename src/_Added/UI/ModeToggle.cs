@@ -9,6 +9,9 @@ public class ModeToggle : InteractableButton {
 	[SerializeField]
 	private RectTransform offState;
 
+	private ToggleGroup defaultGroup;
+	private bool groupChanged;
+
 	protected override void Awake() {
 		base.Awake();
 		Toggle toggle = GetToggle();
@@ -63,6 +66,39 @@ public class ModeToggle : InteractableButton {
 
 	public void SetSelected(bool isOn) {
 		SetIsOnWithoutNotify(isOn);
+	}
+
+	public void SetState(bool isOn) {
+		SetIsOnWithoutNotify(isOn);
+	}
+
+	// Takes the toggle out of its group (null) or into another one, until RestoreToggleGroup
+	public void SetToggleGroup(ToggleGroup group) {
+		Toggle toggle = GetToggle();
+		if (toggle == null) {
+			return;
+		}
+		if (!groupChanged) {
+			defaultGroup = toggle.group;
+			groupChanged = true;
+		}
+		toggle.group = group;
+	}
+
+	public void RestoreToggleGroup() {
+		Toggle toggle = GetToggle();
+		if (toggle != null && groupChanged) {
+			toggle.group = defaultGroup;
+			groupChanged = false;
+		}
+	}
+
+	public void UpdateState() {
+		RefreshVisuals();
+	}
+
+	public void Refresh() {
+		RefreshVisuals();
 	}
 
 	public void RefreshVisuals() {

@@ -178,6 +178,10 @@ public class TextLabel : ActivatableBehaviour {
 		SetKey(key, refresh);
 	}
 
+	public void SetLabel(string key, bool refresh) {
+		SetKey(key, refresh);
+	}
+
 	public void SetupKey(string key, bool refresh) {
 		SetKey(key, refresh);
 	}
