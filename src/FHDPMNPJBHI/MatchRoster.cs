@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class MatchListCache<T> : KeyedStore<T>, BotGroup where T : MultiplayerMatch, new()
+public abstract partial class MatchListCache<T> : KeyedStore<T>, BotGroup where T : MultiplayerMatch, new()
 {
     [SerializeField]
     private int maxMatchCount;

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using Newtonsoft.Json;
 
-public abstract class ModeObjectsBase<T> : SequencedObjectsBase<T> where T : ModeSelectedObject, new()
+public abstract partial class ModeObjectsBase<T> : SequencedObjectsBase<T> where T : ModeSelectedObject, new()
 {
     protected ModeObjectsBase()
     {

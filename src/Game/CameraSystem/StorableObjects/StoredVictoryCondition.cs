@@ -8,7 +8,7 @@ using UnityEngine.Serialization;
 using ColorPalette;
 
 [Serializable]
-public class Mission : StorableObject, IComparable<Mission>
+public partial class Mission : StorableObject, IComparable<Mission>
 {
     [JsonProperty("SL")] public int SlotCount;
     [JsonProperty("MI")] public int MissionIndex;

@@ -4,7 +4,7 @@ using Gladiabots;
 /// Match whose first team is checked when creating its weapon.
 /// </summary>
 [System.Serializable]
-public abstract class ScoredBehaviorBase : Match
+public abstract partial class ScoredBehaviorBase : Match
 {
     #region Constructors
     protected ScoredBehaviorBase()

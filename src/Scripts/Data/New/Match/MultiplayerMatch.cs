@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 [Serializable]
-public abstract class MultiplayerMatch : Match, IComparable<MultiplayerMatch>
+public abstract partial class MultiplayerMatch : Match, IComparable<MultiplayerMatch>
 {
     public enum MatchType
     {

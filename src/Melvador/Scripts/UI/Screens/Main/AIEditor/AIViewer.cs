@@ -569,7 +569,7 @@ public class AIViewer : ActivatableBehaviour, IPointerClickHandler, IDropHandler
         return targetPosition;
     }
 
-    protected void CreateNodeAtScreenPosition(Vector3 inputPosition, AINode parentNode = null, AINode.NodeType type = AINode.NodeType.Default, bool useNewNodeOffset = false)
+    protected void CreateNodeAtScreenPosition(Vector3 inputPosition, AINode parentNode = null, AINode.NodeType type = AINode.NodeType.None, bool useNewNodeOffset = false)
     {
         int nodesCountBef = CurrentAI.CountDependentNodes(null);
 
@@ -759,7 +759,7 @@ public class AIViewer : ActivatableBehaviour, IPointerClickHandler, IDropHandler
             return;
         linkHandle.CollapseLink();
         if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature18))
-            CreateNodeAtScreenPosition(MathUtil.ToVector3(eventData.position), linkHandle.SourceNodeViewer.NodeDataRef, AINode.NodeType.Default, true);
+            CreateNodeAtScreenPosition(MathUtil.ToVector3(eventData.position), linkHandle.SourceNodeViewer.NodeDataRef, AINode.NodeType.None, true);
     }
 
     public NodeLinkHandle GetDragItemFromPointerB(PointerEventData eventData)
