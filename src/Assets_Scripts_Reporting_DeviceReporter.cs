@@ -40,4 +40,16 @@ public class DeviceReporter : ReportingBase {
         return this.PHMNGKHEPAG(GlKey, 0);
     }
     
+    public static DeviceReporter GetInstance() => Instance;
+    public static DeviceReporter FetchInstance() => Instance;
+    public static DeviceReporter ReadInstance() => Instance;
+    
+    public int CountEmailLookups() {
+        return this.GetGlCount();
+    }
+    
+    public int GetTsnBuildCount() {
+        return this.GetGlCount();
+    }
+    
 }

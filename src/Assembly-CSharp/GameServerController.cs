@@ -633,6 +633,54 @@ public partial class GameServerController : DialogSystem
 			internal GameServerController.AnnouncementData announcement;
 
 			internal GameServerController.ResponseHandler<T> parentHandler;
+
+			internal void OnAnnouncementConfirmed()
+			{
+				GameServerController.ScreenCommand command;
+				if (!Enum.TryParse<GameServerController.ScreenCommand>(this.announcement.ActionName, out command))
+				{
+					return;
+				}
+				switch (command)
+				{
+				case GameServerController.ScreenCommand.ShowMainMenuScreen:
+					ServiceLocator.Get().Open<MainMenuScreen2>();
+					break;
+				case GameServerController.ScreenCommand.ShowTutorialScreen:
+					ServiceLocator.Get().Open<GameModeMenu>().SelectTutorialToggle();
+					break;
+				case GameServerController.ScreenCommand.ShowCampaignScreen:
+					ServiceLocator.Get().Open<GameModeMenu>().SelectBestCampaignVariant();
+					break;
+				case GameServerController.ScreenCommand.ShowTestScreen:
+					ServiceLocator.Get().Open<GameModeMenu>().SelectSandboxToggle();
+					break;
+				case GameServerController.ScreenCommand.ShowAIEditorScreen:
+					ServiceLocator.Get().Open<AIEditorScreen>();
+					break;
+				case GameServerController.ScreenCommand.ShowMultiplayerScreen:
+					ServiceLocator.Get().Open<MultiplayerScreen>();
+					break;
+				case GameServerController.ScreenCommand.OpenTournamentTab:
+					ServiceLocator.Get().Open<MultiplayerScreen>().SelectMatchType(MultiplayerMatch.MatchType.Tournament);
+					break;
+				case GameServerController.ScreenCommand.OpenRankedTab:
+					ServiceLocator.Get().Open<MultiplayerScreen>().SelectMatchType(MultiplayerMatch.MatchType.Ranked);
+					break;
+				case GameServerController.ScreenCommand.OpenUnrankedTab:
+					ServiceLocator.Get().Open<MultiplayerScreen>().SelectMatchType(MultiplayerMatch.MatchType.Unranked);
+					break;
+				case GameServerController.ScreenCommand.OpenPrivateTab:
+					ServiceLocator.Get().Open<MultiplayerScreen>().SelectMatchType(MultiplayerMatch.MatchType.Private);
+					break;
+				case GameServerController.ScreenCommand.OpenURL:
+					Application.OpenURL(this.announcement.Url);
+					break;
+				case GameServerController.ScreenCommand.UpdateLocalizationData:
+					LanguageManager.Instance.UpdateLocalizationData();
+					break;
+				}
+			}
 		}
 	}
 

@@ -156,6 +156,10 @@ public class PlayerMatchCache : MatchRecordCache
     {
         Instance = this;
     }
+
+    public static PlayerMatchCache GetSharedInstance() => Instance;
+
+    public static PlayerMatchCache GetCachedInstance() => Instance;
 }
 
 public class AllScopeMatchCache : RankedMatchCache
@@ -203,6 +207,8 @@ public class AllScopeMatchCache : RankedMatchCache
     public override bool IsSpectatorAllowed() { return false; }
 
     public override bool IsReconnectAllowed() { return false; }
+
+    public static AllScopeMatchCache GetAllInstance() => Instance;
 }
 
 public class LeagueMatchCache : RankedMatchCache
@@ -246,6 +252,12 @@ public class LeagueMatchCache : RankedMatchCache
     {
         Instance = this;
     }
+
+    public static LeagueMatchCache ReadInstance2() => Instance;
+
+    public static LeagueMatchCache ReadInstance4() => Instance;
+
+    public static LeagueMatchCache ReadInstance6() => Instance;
 }
 
 public class GhostMatchCache : RankedMatchCache

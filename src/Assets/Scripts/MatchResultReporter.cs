@@ -35,7 +35,7 @@ public partial class MatchResultReporter : MonoBehaviour
                 if (bestLeague > currentBestLeague) {
                     DialogService.GetInstance().ShowMessage("Multiplayer", "LeaguePromotionNotification", leagueName, null, null, null);
                     RewardPanel rewardPanel = ServiceLocator2.GetInstance().CreatePanel<RewardPanel>();
-                    rewardPanel.Show(rewardPoints, 4.0f);
+                    rewardPanel.ShowPoints(rewardPoints, 4.0f);
                 } else {
                     DialogService.GetInstance().ShowMessage("Multiplayer", "LeaguePromotionComebackNotification", leagueName, null, null, null);
                 }
@@ -54,7 +54,7 @@ public partial class MatchResultReporter : MonoBehaviour
             if (newLevel > currentLevel) {
                 DialogService.GetInstance().ShowMessage("Multiplayer", "LevelUpNotification", newLevel.ToString());
                 RewardPanel levelPanel = ServiceLocator2.GetInstance().CreatePanel<RewardPanel>();
-                levelPanel.Show(unlockPoints, 4.0f);
+                levelPanel.ShowPoints(unlockPoints, 4.0f);
             }
             changed = true;
         }

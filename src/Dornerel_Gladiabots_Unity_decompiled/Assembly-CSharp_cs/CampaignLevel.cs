@@ -262,4 +262,9 @@ public class CampaignLevel : ModeSelectedObject, IComparable<CampaignLevel>
 			MatchResultReporter.Instance.SubmitCampaignMissionResult(GetVictorySide(), ID, SlotCount, Level, duration, score, opponentScore, false, null);
 		}
 	}
+
+	public string BuildMatchErrorKey()
+	{
+		return BuildMissionVictoryKey();
+	}
 }

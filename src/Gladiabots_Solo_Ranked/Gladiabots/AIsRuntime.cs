@@ -91,4 +91,14 @@ public class SelectionManager : ObjectManagerBase<TargetEntry>
         newAI.Key = program;
         x.AddObject(newAI, true, true, true, -1);
     }
+
+    public static SelectionManager FetchInstanceC() => Instance;
+
+    public static SelectionManager FetchInstanceD() => Instance;
+
+    public IEnumerator GetSelectionEnumerator() => GetSelectionEnumeratorDebug();
+
+    public IEnumerator GetSelectionEnumeratorBasic() => GetSelectionEnumeratorDebug();
+
+    public void DeselectOrAdd(TargetSelection program) => ToggleOrSelect(program);
 }

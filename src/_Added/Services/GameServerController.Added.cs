@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 // GameServerController's members that its callers use and its first file lacks
 public partial class GameServerController {
 
@@ -15,4 +18,6 @@ public partial class GameServerController {
 	public void ShowSetEmailDialog(string email, bool isRequired) { ShowEmailInput(email, isRequired); }
 	public void PromptForEmail() { ShowEmailRequiredDisclaimer(); }
 	public void ShowLoginOrRegister() { ShowPlayerAccountRequiredDisclaimer(); }
+	public void PostRequest<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true) { SendRequest(service, parameters, onSuccess, errorHandler, loadingTitle, loadingMessage, showErrorDialog, timeout, showLoading); }
+	public void JLNAAMHGAGG<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true) { SendRequest(service, parameters, onSuccess, errorHandler, loadingTitle, loadingMessage, showErrorDialog, timeout, showLoading); }
 }

@@ -8,7 +8,7 @@ public static class CollectionUtil {
 	// Emptiness
 	public static bool IsNullOrEmpty(ICollection collection) { return collection == null || collection.Count == 0; }
 	public static bool IsNullOrEmpty<T>(List<T> list) { return list == null || list.Count == 0; }
-	public static bool IsNullOrEmpty<T>(T[] array) { return array == null || array.Length == 0; }
+	public static bool IsNullOrEmpty<T>(this T[] array) { return array == null || array.Length == 0; }
 	public static bool CCONPBAHELF(ICollection collection) { return IsNullOrEmpty(collection); }
 	public static bool CCONPBAHELF<T>(List<T> list) { return IsNullOrEmpty(list); }
 	public static bool CCONPBAHELF<T>(T[] array) { return IsNullOrEmpty(array); }

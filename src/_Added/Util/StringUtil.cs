@@ -3,7 +3,7 @@ using System.Text;
 
 public static class StringUtil {
 
-	public static bool IsNullOrEmpty(string text) { return string.IsNullOrEmpty(text); }
+	public static bool IsNullOrEmpty(this string text) { return string.IsNullOrEmpty(text); }
 	public static bool CCONPBAHELF(string text) { return string.IsNullOrEmpty(text); }
 	public static bool IsStringNullOrEmpty(string text) { return string.IsNullOrEmpty(text); }
 	public static bool IsEmpty(string text) { return string.IsNullOrEmpty(text); }

@@ -984,4 +984,9 @@ public class MultiplayerScreen : HeaderFooterScene
 
 		internal MultiplayerScreen screen;
 	}
+
+	public void RefreshCurrentMatchListAgain(bool showLoading = true, bool forceRefresh = true, bool updateList = true, bool ignoreSelectedTournament = false, Action onComplete = null, Action onError = null)
+	{
+		this.RefreshCurrentMatchList(showLoading, forceRefresh, updateList, ignoreSelectedTournament, onComplete, onError);
+	}
 }

@@ -223,4 +223,16 @@ public class SharedConfigManager : MonoBehaviour
 		int campaignChaterUnlockPointsRewardInc = config.CampaignChaterUnlockPointsRewardInc;
 		return ComputeRewardPoints(chapter, campaignChaterUnlockPointsRewardStart, campaignChaterUnlockPointsRewardInc);
 	}
+
+	public static SharedConfigManager GetInstance() => Instance;
+
+	public static SharedConfigManager GetSingleton() => Instance;
+
+	public GladiabotsConfig GetAppConfig() => AppConfig;
+
+	public GladiabotsGameConfig GetGameConfig() => GameConfig;
+
+	public GladiabotsGameConfig GetGameConfigAlt() => GameConfig;
+
+	public SharedGameConfig LoadPrimaryConfig() => GetSharedConfig();
 }

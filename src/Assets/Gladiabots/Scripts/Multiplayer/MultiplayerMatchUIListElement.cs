@@ -270,6 +270,11 @@ public class MultiplayerMatchUIListElement : LeaderboardRowBase<MultiplayerMatch
 
         return StringUtil.ToStringAndFree(title);
     }
+
+    public string GetDetailedTooltipText()
+    {
+        return GetTooltipText();
+    }
     #endregion
 
     public void OnReplayButtonClick()

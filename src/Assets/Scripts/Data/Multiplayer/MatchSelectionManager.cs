@@ -40,4 +40,8 @@ public class MatchSelectionManager : MatchListCache<MatchRecord>
         UrlBuilder.Instance.SetInt(selectedTournamentIDPlayerPrefKey, tournamentId);
     }
     #endregion // Interface
+
+    public static MatchSelectionManager GetActiveInstance() => Instance;
+
+    public static MatchSelectionManager GetDefaultInstance() => Instance;
 }

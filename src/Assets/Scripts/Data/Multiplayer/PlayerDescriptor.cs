@@ -22,4 +22,10 @@ public class PlayerDescriptor : RankedMatchCache
         return MultiplayerMatch.MatchScope.Player;
     }
     #endregion // Interface
+
+    public static PlayerDescriptor GetActiveInstance() => Instance;
+
+    public static PlayerDescriptor GetDefaultInstance() => Instance;
+
+    public static PlayerDescriptor GetSharedInstance() => Instance;
 }

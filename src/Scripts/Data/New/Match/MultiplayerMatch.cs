@@ -759,4 +759,10 @@ public abstract partial class MultiplayerMatch : Match, IComparable<MultiplayerM
 
         return base.GetMode();
     }
+
+    // The match left the server's list: it leaves the cache too
+    public void OnMatchEnd(bool save = true, bool notify = true)
+    {
+        Delete(save, notify);
+    }
 }

@@ -461,4 +461,10 @@ public partial class GameLoader : MonoBehaviour
         UnityEngine.Debug.Log("Player AIs migration");
         AIStorageManager.Instance.AssertAIsMigrationsDone();
     }
+
+    public static bool IsInitialized => migrationDone;
+
+    public static bool GetMigrationFlag() => migrationDone;
+
+    public static bool GetMigrationDone2() => migrationDone;
 }
