@@ -280,7 +280,7 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 	
 	private void StartBattleRoyaleMatch()
 	{
-		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.BattleRoyale, Match.GameMode.BattleRoyale_4Bots, base.GetEntry().Name, -1, true, false, false);
+		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.BattleRoyale_4Bots, base.GetEntry().Name, -1, true, false, false);
 	}
 	
 	public virtual void ShowPrivateMatchesTab()
@@ -443,12 +443,12 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 
 	private void StartPracticeMatch()
 	{
-		MatchResultReporter.GetInstance().CreateMatch(MultiplayerMatch.MatchType.Practice, Match.GameMode.BattleRoyale_1Bot, base.GetEntry().Name, -1, false, false, true);
+		MatchResultReporter.GetInstance().CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.BattleRoyale_1Bot, base.GetEntry().Name, -1, false, false, true);
 	}
 
 	private void StartFreeDemoMatch()
 	{
-		MatchResultReporter.GetInstance().CreateMatch(MultiplayerMatch.MatchType.BattleRoyale, Match.GameMode.Standard, base.GetEntry().Name, -1, true, true, true);
+		MatchResultReporter.GetInstance().CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.All, base.GetEntry().Name, -1, true, true, true);
 	}
 
 	public virtual void RegisterCommunityMapsHandler()
@@ -476,7 +476,7 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 
 	private void StartPrivateCommunityMatch()
 	{
-		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.BattleRoyale, Match.GameMode.CommunityMaps, base.GetEntry().Name, -1, false, true, true);
+		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.CommunityMaps, base.GetEntry().Name, -1, false, true, true);
 	}
 
 	private void StartCommunityMapsMatch()

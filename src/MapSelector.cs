@@ -131,7 +131,7 @@ public class MapSelector : MonoBehaviour
 		for (int i = 1; i < arenas.Length; i++)
 		{
 			ResourceBank candidate = arenas[i];
-			if (candidate.ResourceEntries.HasFlag(mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
+			if (CollectionUtil.Contains(candidate.ResourceEntries, mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
 			{
 				selectedArena = candidate;
 				break;
@@ -159,7 +159,7 @@ public class MapSelector : MonoBehaviour
 		for (int i = 1; i < arenas.Length; i++)
 		{
 			ResourceBank candidate = arenas[i];
-			if (candidate.ResourceEntries.HasFlag(mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
+			if (CollectionUtil.Contains(candidate.ResourceEntries, mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
 			{
 				selectedArena = candidate;
 				break;
@@ -186,7 +186,7 @@ public class MapSelector : MonoBehaviour
 		for (int i = 0; i < arenas.Length; i++)
 		{
 			ResourceBank candidate = arenas[i];
-			if (candidate.ResourceEntries.HasFlag(mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
+			if (CollectionUtil.Contains(candidate.ResourceEntries, mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
 			{
 				selectedArena = candidate;
 				break;
@@ -213,7 +213,7 @@ public class MapSelector : MonoBehaviour
 		for (int i = 1; i < arenas.Length; i++)
 		{
 			ResourceBank candidate = arenas[i];
-			if (candidate.ResourceEntries.HasFlag(mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
+			if (CollectionUtil.Contains(candidate.ResourceEntries, mode) && candidate.InitialCurrency == currentLayout.Seed && candidate.MaxCurrency == currentLayout.Checksum)
 			{
 				selectedArena = candidate;
 				break;

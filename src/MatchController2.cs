@@ -1449,6 +1449,9 @@ public class MatchController2 : BaseMatchController {
     public GladiabotsGameConfig.MatchModeConfig GetMatchModeConfig() {
         return SharedConfigManager.Instance.GameConfig.RequireMatchModeConfig(this.GetMatchMode());
     }
+    public static Match.GameMode ToMatchModeLegacy(VictoryCondition victoryCondition) {
+        return MatchController2.ToMatchMode(victoryCondition);
+    }
     public enum GameMode2 {
         Campaign = 0,
         Sandbox = 1,

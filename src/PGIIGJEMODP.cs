@@ -626,4 +626,16 @@ public partial class MapGenerator : MonoBehaviour
             return GenerationResult.Abort;
         }
     }
+    // MirrorZ mirrors across the Z axis (x negated), MirrorX across the X axis (z negated), Rotate turns half a turn around the centre
+    public void GetSymmetricalTransform(MarkerLayout.SymmetryMode mode, Vector3L position, Vector3L forward, ref Vector3L symmetricalPosition, ref Vector3L symmetricalForward)
+    {
+        long xSign = mode == MarkerLayout.SymmetryMode.MirrorX ? 1L : -1L;
+        long zSign = mode == MarkerLayout.SymmetryMode.MirrorZ ? 1L : -1L;
+        symmetricalPosition = new Vector3L(xSign * position.x, position.y, zSign * position.z);
+        symmetricalForward = new Vector3L(xSign * forward.x, forward.y, zSign * forward.z);
+    }
+    public void GetSymmetricPlacement(MarkerLayout.SymmetryMode mode, Vector3L position, Vector3L forward, ref Vector3L symmetricalPosition, ref Vector3L symmetricalForward)
+    {
+        GetSymmetricalTransform(mode, position, forward, ref symmetricalPosition, ref symmetricalForward);
+    }
 }

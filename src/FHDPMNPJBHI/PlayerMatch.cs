@@ -20,7 +20,7 @@ public class MatchRecord2 : MultiplayerMatch, IComparable< MatchRecord2 >
 
     public override MatchType GetFallbackMode()
     {
-        return MatchType.Custom;
+        return MatchType.Private;
     }
 
     public override MatchType GetRankedMode()
@@ -50,7 +50,7 @@ public class MatchRecord2 : MultiplayerMatch, IComparable< MatchRecord2 >
 
     public override MatchType GetCasualMode()
     {
-        return MatchType.Casual;
+        return MatchType.Unranked;
     }
 
     public int CompareByLevel( MatchRecord2 Other )

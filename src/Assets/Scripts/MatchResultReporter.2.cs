@@ -156,7 +156,7 @@ public partial class MatchResultReporter : MonoBehaviour
 		this.matchListParams.Add("LoadingAI", SharedConfigManager.GetInstance().GameConfig.ResolutionEngineVersion.ToString());
 		this.matchListParams.Add("AIEditor", ((int)_matchType).ToString());
 		this.matchListParams.Add("0", ((int)_matchScope).ToString());
-		if (_matchType == MultiplayerMatch.MatchType.Friend && tournamentID > 1)
+		if (_matchType == MultiplayerMatch.MatchType.Tournament && tournamentID > 1)
 		{
 			this.matchListParams.Add("DM", tournamentID.ToString());
 		}

@@ -135,7 +135,7 @@ public partial class MatchResultReporter : MonoBehaviour
         TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Find<TeamSetupScreen>();
         if (matchCompletedCallback == null)
             matchCompletedCallback = new Action(InitializeServices);
-        teamSetupScreen.Open(match, MatchController2.GameMode2.Ranked, gameMode, teamCount, spawnList, onDone, matchCompletedCallback, true, true);
+        teamSetupScreen.Open(match, MatchController2.GameMode2.MultiplayerMatch_Join, gameMode, teamCount, spawnList, onDone, matchCompletedCallback, true, true);
     }
     private static bool CanUseControlObs(DialogSystem.ResponseCode code, string message, bool showDialog) {
         if (code == DialogSystem.ResponseCode.MatchedServerErrorCode && message == "/") {
@@ -211,7 +211,7 @@ public partial class MatchResultReporter : MonoBehaviour
         TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Find<TeamSetupScreen>();
         if (matchCompletedCallback == null)
             matchCompletedCallback = new Action(InitializeServices);
-        teamSetupScreen.Open(match, MatchController2.GameMode2.Unranked, gameMode, teamCount, spawnList, onDone, matchCompletedCallback, false, false);
+        teamSetupScreen.Open(match, MatchController2.GameMode2.MultiplayerMatch_Join, gameMode, teamCount, spawnList, onDone, matchCompletedCallback, false, false);
     }
     public void SaveMatchSettings(int elo, int league, int bestLeague, int rank) {
         DeviceReporter.Instance.SetInt("GR", elo, false);

@@ -412,6 +412,7 @@ public abstract class Match : StorableObject {
     public abstract Mission CreateMission(bool force = false);
     public abstract BotClass CreateWeapon();
     public enum GameMode : int {
+        None = 0,
         All = 1,
         Collection = 2,
         Elimination = 3,
@@ -742,4 +743,8 @@ public abstract class Match : StorableObject {
     public virtual int GetTeamSize() => SharedConfigManager.Instance.GameConfig.GetModeConfig(GetMode()).TeamSize;
 
     public virtual long GetRespawnDelay() => SharedConfigManager.Instance.GameConfig.GetModeConfig(GetMode()).RespawnDelay;
+
+    public int GetVersion() => GetResolutionVersion();
+
+    public int GetResolutionEngineVersion() => GetResolutionVersion();
 }

@@ -434,6 +434,22 @@ public class MarkerLayout : StorableObject
 		}
 	}
 
+	[Newtonsoft.Json.JsonIgnore]
+	public int SetIndex
+	{
+		get { return GroupIndex; }
+	}
+
+	public int DBNHMCLEKPP(int slot = 1)
+	{
+		return CountSpawnsInSlotAll(slot);
+	}
+
+	public void BuildEntitiesFromSecond()
+	{
+		BuildEntities();
+	}
+
     public enum SymmetryMode : int
     {
         MirrorZ = 0,

@@ -256,7 +256,7 @@ public class CampaignLevel : ModeSelectedObject, IComparable<CampaignLevel>
 
 	public override void SubmitLevelOutcome(bool won, long duration, int score, int opponentScore)
 	{
-		base.ReportReplayResult(won, duration, score, opponentScore);
+		base.ReportMissionResult(won, duration, score, opponentScore);
 		if (won)
 		{
 			MatchResultReporter.Instance.SubmitCampaignMissionResult(GetVictorySide(), ID, SlotCount, Level, duration, score, opponentScore, false, null);

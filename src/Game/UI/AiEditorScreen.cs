@@ -1454,4 +1454,23 @@ public class AiEditorScreen : HeaderFooterScene
     {
         OnTeamSetupButtonClick(1);
     }
+
+    public void Show(bool playIntro, bool autoConfirm, bool playMusic)
+    {
+        ShowContent(playIntro, autoConfirm, playMusic);
+    }
+
+    public void ShowSpeedControls() { ShowSlowMotionPlaybackControls(); }
+
+    public void ShowRunningControls() { ShowPlayingControls(); }
+
+    public void ShowEndControls() { ShowPlayingControls(); }
+
+    public void ShowOverlay() { ShowShiftForward(); }
+
+    public void RefreshSelectionPanel() { UpdateTickButton(); }
+
+    public void RefreshView() { UpdateTickButton(); }
+
+    public void ApplyChanges() { FitAIDebuggersToViewport(); }
 }

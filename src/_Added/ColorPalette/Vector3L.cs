@@ -34,6 +34,14 @@ namespace ColorPalette {
 			return new Vector3((float)x / scale, (float)y / scale, (float)z / scale);
 		}
 
+		public Vector3 GHBPEGJADHL(long scale) {
+			return ToVector3(scale);
+		}
+
+		public Vector3L DivideBy(long divisor) {
+			return Divide(this, divisor);
+		}
+
 		public long SqrMagnitude() {
 			return x * x + y * y + z * z;
 		}

@@ -78,6 +78,7 @@ public abstract class Entity {
 	public int GetPlayerSlot() { return team; }
 	public int GetSlot() { return team; }
 	public int GetTeamIndex() { return team; }
+	public int GetSlotIndex() { return team; }
 	public int GetSkinIndex() { return team; }
 	public int NJCKJBNNECN() { return team; }
 

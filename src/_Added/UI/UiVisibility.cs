@@ -98,6 +98,10 @@ public static partial class UiVisibility {
 		SetVisible(target, visible, rebuildLayout, mode);
 	}
 
+	public static void SetActive(RectTransform target, bool visible, VisibilityMode mode) {
+		SetEnabled(target, visible, mode);
+	}
+
 	public static void SetVisibility(RectTransform target, bool visible, bool rebuildLayout, VisibilityMode mode) {
 		SetVisible(target, visible, rebuildLayout, mode);
 	}

@@ -442,4 +442,10 @@ public partial class Mission : StorableObject, IComparable<Mission>
     {
         return Name;
     }
+
+    // Keeps the newly generated map (and its seed) with the mission in its repository
+    public void ApplyRandomSeedToEncounters(bool forceSave = false, bool notify = true)
+    {
+        SaveWithNodes(forceSave, notify);
+    }
 }

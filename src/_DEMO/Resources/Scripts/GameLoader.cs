@@ -302,7 +302,7 @@ public partial class GameLoader : MonoBehaviour {
             var keyCategoriesMask = string.Format(oldAINodeAssetCategory, sourceFMODBotDefIndex);
             var valueCategoriesMask = LocalizationKeyProvider.GetCurrentInstance().GetInt(keyCategoriesMask, -1);
             if (valueCategoriesMask >= 0) {
-                var playerStat = LocalizationKeyProvider.GetCurrentInstance().FormatConditionCategoryError(MatchController2.GameMode2.Campaign, Match.GameMode.Mission_None);
+                var playerStat = LocalizationKeyProvider.GetCurrentInstance().FormatConditionCategoryError(MatchController2.GameMode2.Campaign, Match.GameMode.None);
                 LocalizationKeyProvider.Instance.SetInt(playerStat, valueCategoriesMask, true);
                 LocalizationKeyProvider.GetCurrentInstance().Remove(keyCategoriesMask, true, true, false);
             }

@@ -695,4 +695,5 @@ public class BotViewer : EntityColorViewer
 
     #endregion
 
+    public Bot Player { get { return this.Data; } }
 }

@@ -14,6 +14,9 @@ public abstract partial class MultiplayerMatch : Match, IComparable<MultiplayerM
         Private = 0x2,
         Tournament = 0x3,
         Undefined = 0x3E8,
+        Tutorial = 0x4,
+        Versus = 0x5,
+        Community = 0x6,
     }
 
     public enum MatchOutcome
@@ -33,6 +36,10 @@ public abstract partial class MultiplayerMatch : Match, IComparable<MultiplayerM
         Ghost = 0x4,
         League = 0x2,
         All = 0x3,
+        None = 0x0,
+        Replay = 0x5,
+        Opponent = 0x6,
+        Friend = 0x7,
     }
 
     [JsonProperty("R")]

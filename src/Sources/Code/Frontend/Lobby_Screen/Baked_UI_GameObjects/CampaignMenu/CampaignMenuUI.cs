@@ -203,7 +203,7 @@ public class GameModeMenu : HeaderFooterScene
 		chapter = 1;
 		RefreshChapterList();
 		TeamSetupScreen instance = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		if (t_mode == MatchController2.GameMode2.Training || t_mode == MatchController2.GameMode2.Sandbox)
+		if (t_mode == MatchController2.GameMode2.Tutorial || t_mode == MatchController2.GameMode2.Sandbox)
 		{
 			instance.SelectMission(MatchController2.GameMode2.Sandbox, 1, null);
 		}
@@ -392,7 +392,7 @@ public class GameModeMenu : HeaderFooterScene
 	{
 		base.ResumeTeamSetupAndPushPlayerData();
 		TeamSetupScreen instance = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		if (mode == MatchController2.GameMode2.Training || mode == MatchController2.GameMode2.Sandbox)
+		if (mode == MatchController2.GameMode2.Tutorial || mode == MatchController2.GameMode2.Sandbox)
 		{
 			instance.SelectMission(MatchController2.GameMode2.Campaign, 0, null);
 		}
