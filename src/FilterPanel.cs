@@ -152,7 +152,7 @@ public class FilterPanel : PanelBase
             return;
         activeSection = section;
         UpdateFilterView();
-        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.NashornSyndrome_SearchFieldMatchesChanged, false);
+        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_FilterSectionTabClick, false);
     }
 
     private void CollectCategoryToggles(ref List<CategoryToggle> toggles)
@@ -164,7 +164,7 @@ public class FilterPanel : PanelBase
             toggles.Add(new CategoryToggle()
             {
                 Category = filterCategory.GetValue(),
-                Combined = filterCategory.IsCombinationToggleChecked()
+                Enabled = filterCategory.IsCombinationToggleChecked()
             });
         }
     }
@@ -244,14 +244,14 @@ public class FilterPanel : PanelBase
         FilterQueryReset.Reset();
         editedNode.TargetNode.CollectAvailableFilters(ref availableKinds);
         var hasKinds = !CollectionUtil.IsNullOrEmpty(availableKinds);
-        var featureUnlocked = hasKinds && TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.NodeFilterEnabled);
+        var featureUnlocked = hasKinds && TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.TargetFilters);
         if (featureUnlocked)
         {
             SharedConfigManager.Instance.GetGameConfigAlt().GetCategoriesForKinds(availableKinds, ref availableCategories);
             var noCategories = CollectionUtil.IsNullOrEmpty(availableCategories) == refreshDone;
             UiVisibility.SetVisible(noFilterMessage, noCategories, true, VisibilityMode.None);
             filterCategoryList.SetVisible(noCategories);
-            UiVisibility.SetVisible(filterSectionsRT, !noCategories || TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.Filter3DFieldsEnabled), true, VisibilityMode.ActiveState);
+            UiVisibility.SetVisible(filterSectionsRT, !noCategories || TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.FilterSections), true, VisibilityMode.ActiveState);
             if (noCategories)
             {
                 filterCategoryList.ApplyCategoryFiltersUnsynced(availableCategories, availableKinds);
@@ -362,7 +362,7 @@ public class FilterPanel : PanelBase
             return;
         activeSection = section;
         UpdateFilterView();
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.NashornSyndrome_SearchFieldValueChanged, true);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_FilterSectionTabClick, true);
     }
 
     public void OnPositionFilterSectionToggleClick()
@@ -388,7 +388,7 @@ public class FilterPanel : PanelBase
         SelectorCategoryManager.ReadSharedInstance().Hide();
         Show();
         ReloadFilterState();
-        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_TargetFilterShow, true);
+        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_TargetEditorShow, true);
     }
 
     public void RefreshIfShown()

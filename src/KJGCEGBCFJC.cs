@@ -2742,7 +2742,7 @@ public class Bot : CombatUnit
             ReleaseCover();
         }
 
-        TutorialManager.Instance.TriggerEvent(GetTeam() != 1 ? TutorialManager.TutorialEvent.GameScreen_EnemyBotDestroyed : TutorialManager.TutorialEvent.GameScreen_PlayerBotDestroyed, true);
+        TutorialManager.Instance.TriggerEvent(GetTeam() != 1 ? TutorialManager.TutorialEvent.GameScreen_EnemyBotDeath : TutorialManager.TutorialEvent.GameScreen_AllyBotDeath, true);
 
         if (MatchController2.Instance.GetMatchMode() == Match.GameMode.Elimination && killerTeam > 0)
         {

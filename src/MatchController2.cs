@@ -396,7 +396,7 @@ public class MatchController2 : BaseMatchController {
             if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.MissionOutro)) {
                 this.gameScreen.ShowMissionOutro(won, perfect, winnerSlot, match, delay, resultReported);
             }
-            TutorialManager.Instance.TriggerEvent((!won) ? TutorialManager.TutorialEvent.MissionLost : TutorialManager.TutorialEvent.MissionWon, true);
+            TutorialManager.Instance.TriggerEvent((!won) ? TutorialManager.TutorialEvent.GameScreen_Defeat : TutorialManager.TutorialEvent.GameScreen_Victory, true);
         }, delay);
     }
     private void InitMission(GameMode2 gameMode, Mission mission) {

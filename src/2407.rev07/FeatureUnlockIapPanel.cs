@@ -88,4 +88,6 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 			{ "Source", source }
 		});
 	}
+
+	public static FeatureUnlockIapPanel GetInstance() { return Instance; }
 }

@@ -120,4 +120,34 @@ public class SettingsManager : InputBlocker
     {
         Instance = this;
     }
+
+    public RectTransform GetRectTransform()
+    {
+        return transform as RectTransform;
+    }
+
+    // Scene clicks (3D bots) are ignored while the pointer is over the UI
+    public bool PJGKPDJCJID()
+    {
+        return IsPointerOverGui();
+    }
+
+    public void SetDebugUIEnabled(bool enabled)
+    {
+        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableDebugUI", (!enabled) ? 0 : 1, true);
+    }
+
+    public void SetMouseButtonShortcutsEnabled(bool enabled)
+    {
+        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableMouseButtonShortcuts", (!enabled) ? 0 : 1, true);
+    }
+
+    public void SetUIScale(float scale)
+    {
+        foreach (UnityEngine.UI.CanvasScaler canvasScaler in FindObjectsOfType<UnityEngine.UI.CanvasScaler>())
+        {
+            canvasScaler.scaleFactor = scale;
+        }
+        ((ConfigStore)FeatureConfigManager.Instance).SetString("UIScale", scale.ToString(System.Globalization.CultureInfo.InvariantCulture), true);
+    }
 }

@@ -357,6 +357,8 @@ public class TutorialManager : MonoBehaviour
         AIEditorScreen_ConnectorNodeSelected     = 64,
         AIEditorScreen_SubAINodeSelected        = 65,
         AIEditorScreen_NodeEditorApplyButtonClick = 66,
+        AIEditorScreen_ResourceButtonClick      = 67,
+        AIEditorScreen_Dismiss                  = 68,
 
         GameScreen_DominationBaseCaptureStarted = 100,
         GameScreen_DominationBaseCaptured       = 101,
@@ -440,6 +442,50 @@ public class TutorialManager : MonoBehaviour
         LockedFeature72 = 72,
         LockedFeature73 = 73,
         LockedFeature74 = 74,
+        AIDebugger = 75,
+        AIDebuggerLeftSide = 76,
+        AIDebuggerRightSide = 77,
+        AIEditor = 78,
+        AIManagement = 79,
+        AISelection = 80,
+        ActionNodes = 81,
+        AutoOpenSelectors = 82,
+        BotAISelection = 83,
+        BotClassSelection = 84,
+        BotSkinSelection = 85,
+        ConditionNodes = 86,
+        ConnectorNodes = 87,
+        DominantClassWarning = 88,
+        FilterSections = 89,
+        GridSnapping = 90,
+        MissionOutro = 91,
+        MistakeWarnings = 92,
+        NodeEditor = 93,
+        PlayerCounters = 94,
+        Respawn = 95,
+        Skins = 96,
+        SubAINodes = 97,
+        TargetFilters = 98,
+        TeamSetups = 99,
+        UnitDeselection = 100,
+        DLKBKMOEAAA = 101,
+        DNJBBGGAPMK = 102,
+        EBLPNFPOFDL = 103,
+        EIHAIFNNHPE = 104,
+        FFGOGLBBGHF = 105,
+        GEDOGKODALB = 106,
+        GMIMCKLLGDB = 107,
+        HPHOHCHNLNI = 108,
+        INGHLIEHCNH = 109,
+        IOBEGNJECCM = 110,
+        KHMIIJGGGCG = 111,
+        LNJKCLBFNPB = 112,
+        LPNNPCAIPFB = 113,
+        MKIMBLMBLFE = 114,
+        NAHOMICIGJJ = 115,
+        NHPLJPFNFEP = 116,
+        OLNNENBKKIP = 117,
+        PNMFCFJMKHC = 118,
     }
 
     #endregion
@@ -1717,4 +1763,9 @@ public class TutorialManager : MonoBehaviour
     }
 
     #endregion
+
+    public bool IsFeatureUnlocked(LockedFeature feature) { return IsFeatureAvailable(feature); }
+
+    // Its callers read it as IsFeatureAvailable (interactable / go on when true)
+    public bool IsFeatureLocked(LockedFeature feature) { return IsFeatureAvailable(feature); }
 }

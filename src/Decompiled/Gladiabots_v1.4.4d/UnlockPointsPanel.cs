@@ -103,4 +103,22 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
             ["ProductID"] = productID
         });
     }
+
+    public static UnlockPointsPanel GetInstance3() { return Instance; }
+
+    public static UnlockPointsPanel GetInstance4() { return Instance; }
+
+    public static UnlockPointsPanel GetInstance8() { return Instance; }
+
+    public static UnlockPointsPanel GetInstance9() { return Instance; }
+
+    public static UnlockPointsPanel GetPanelInstance() { return Instance; }
+
+    public static UnlockPointsPanel GetActiveInstance() { return Instance; }
+
+    public bool ShowForSource(IapService.UnlockSource source, int slotIndex = 0, Action callback = null) { return Show(source, slotIndex, callback); }
+
+    public bool OpenForSource(IapService.UnlockSource source, int slotIndex = 0, Action callback = null) { return Show(source, slotIndex, callback); }
+
+    public bool IBHJMEIFJNB(IapService.UnlockSource source, int slotIndex = 0, Action callback = null) { return Show(source, slotIndex, callback); }
 }

@@ -26,7 +26,7 @@ public class CampaignManager : ModeObjectsBase<CampaignLevel>
 
 	public bool IsMissionAvailable(int chapter)
 	{
-		FeatureUnlockManager.FeatureId feature = FeatureUnlockManager.FeatureId.CampaignAccess;
+		FeatureUnlockManager.FeatureId feature = FeatureUnlockManager.FeatureId.CollectionCampaign;
 		return CanStartMatch(chapter, ref feature);
 	}
 
@@ -41,7 +41,7 @@ public class CampaignManager : ModeObjectsBase<CampaignLevel>
 		{
 			return FeatureUnlockManager.FeatureId.LevelsTooLowToPlayMultiplayer;
 		}
-		if (!FeatureUnlockManager.GetInstance().IsFeatureUnlocked(FeatureUnlockManager.FeatureId.CampaignAccess))
+		if (!FeatureUnlockManager.GetInstance().IsFeatureUnlocked(FeatureUnlockManager.FeatureId.CollectionCampaign))
 		{
 			return FeatureUnlockManager.FeatureId.NotEnoughLevelsOnCampaign;
 		}
@@ -223,7 +223,7 @@ public class CampaignManager : ModeObjectsBase<CampaignLevel>
 
 	public bool CanStartMatchWithCollection(int chapter)
 	{
-		FeatureUnlockManager.FeatureId feature = FeatureUnlockManager.FeatureId.CollectionAccess;
+		FeatureUnlockManager.FeatureId feature = FeatureUnlockManager.FeatureId.CollectionCampaign;
 		return CanStartMatch(chapter, ref feature);
 	}
 
@@ -286,13 +286,13 @@ public class CampaignManager : ModeObjectsBase<CampaignLevel>
 		switch (matchMode)
 		{
 		case Match.GameMode.Collection:
-			feature = FeatureUnlockManager.FeatureId.CollectionCampaignCheckOnly;
+			feature = FeatureUnlockManager.FeatureId.CollectionCampaign;
 			break;
 		case Match.GameMode.All:
-			feature = FeatureUnlockManager.FeatureId.EliminationCampaignCheckOnly;
+			feature = FeatureUnlockManager.FeatureId.EliminationCampaign;
 			break;
 		default:
-			feature = FeatureUnlockManager.FeatureId.DominationCampaignCheckOnly;
+			feature = FeatureUnlockManager.FeatureId.DominationCampaign;
 			break;
 		}
 		return FeatureUnlockManager.GetInstance().IsFeatureOwnedByPlayer(feature);

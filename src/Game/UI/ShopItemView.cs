@@ -14,6 +14,6 @@ public class ShopItemView : LeaderboardRowBase<string> {
     protected TextLabel discountLabel;
 
     public virtual void OnPurchaseButtonClick() {
-        UnlockPointsPanel.Instance.Show(GetData());
+        UnlockPointsPanel.Instance.OnIAPButtonClick(GetData());
     }
 }

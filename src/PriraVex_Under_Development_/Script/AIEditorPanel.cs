@@ -256,9 +256,9 @@ public class AIEditorPanel : PanelBase
         bool repaired = node.TryRepairAction(false);
         RefreshPanel();
 
-        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_TargetTypeChanged, false);
+        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_TargetTypeSelected, false);
 
-        if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.TargetTypeChaining))
+        if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.AutoOpenSelectors))
         {
             if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.None)
             {
@@ -308,7 +308,7 @@ public class AIEditorPanel : PanelBase
         bool repaired = node.Sanitize(false);
         RefreshPanel();
 
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConditionCleared);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConditionSelected);
 
         if (isNewNode || repaired || node.ConditionNode.TargetType2 == TargetSelection.TargetKind.None)
         {
@@ -407,7 +407,7 @@ public class AIEditorPanel : PanelBase
         bool repaired = node.Sanitize(false);
         RefreshPanel();
 
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConditionParamChanged);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConditionSelected);
 
         if (isNewNode || repaired || node.ConditionNode.TargetType2 == TargetSelection.TargetKind.None)
         {
@@ -483,7 +483,7 @@ public class AIEditorPanel : PanelBase
 
         favoriteTargetsButtonAnim.SetBool("if 1 bc", CategoryFilterPanel.GetInstance().IsShown());
 
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_MultiplayerButtonClick);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_SelectTargetButtonClick);
     }
 
     public void OnTargetFiltersButtonClick()
@@ -585,7 +585,7 @@ public class AIEditorPanel : PanelBase
         node.InvertCondition = negativeConditionToggle.isOn;
         node.ValidateAndFixNode(false);
 
-        if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.MistakeWarningsLegacy))
+        if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.MistakeWarnings))
         {
             AINode.ValidationError error = node.GetValidationError(shownMistakes);
             if (error != AINode.ValidationError.None)
@@ -605,14 +605,14 @@ public class AIEditorPanel : PanelBase
         isOpen = false;
         Hide();
 
-        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_NodeApplied);
+        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_NodeEditorApplyButtonClick);
     }
 
     protected override void OnResumed()
     {
         base.OnShown();
 
-        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_NodeEditorPanelShow);
+        TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_NodeEditorPanelHide);
     }
 
     public void ApplyParamTargetType(TargetSelection.TargetKind targetKind, string customValue = null)
@@ -764,7 +764,7 @@ public class AIEditorPanel : PanelBase
         bool repaired = node.TryRepairAction(true);
         RefreshPanel();
 
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConditionRefreshed);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConditionSelected);
 
         if (isNewNode || repaired || node.ConditionNode.TargetType2 == TargetSelection.TargetKind.None)
         {
@@ -800,9 +800,9 @@ public class AIEditorPanel : PanelBase
         bool repaired = node.TryRepairAction(true);
         RefreshPanel();
 
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ActionTypeChanged);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ActionSelected);
 
-        if (TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionChaining))
+        if (TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.AutoOpenSelectors))
         {
             if (isNewNode || repaired || node.TargetNode.TargetType2 == TargetSelection.TargetKind.None)
             {
@@ -1311,7 +1311,7 @@ public class AIEditorPanel : PanelBase
                     selectTargetFiltersLabel.SetVisible(true, false);
                 }
 
-                bool favoritesUnlocked = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.FavoriteTargets);
+                bool favoritesUnlocked = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature9);
                 if (favoritesUnlocked)
                 {
                     favoriteTargetsButton.SetInteractable(targetEditable);
@@ -1689,7 +1689,7 @@ public class AIEditorPanel : PanelBase
     {
         SetTargetNode(target);
 
-        if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ConditionChaining))
+        if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.AutoOpenSelectors))
         {
             if (node.Type2 == AINode.NodeType.Active && !conditionChosen)
             {
@@ -1719,9 +1719,9 @@ public class AIEditorPanel : PanelBase
         bool repaired = node.ValidateAndFixNode(false);
         UpdateFromNode();
 
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_FilterTargetTypeChanged);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_TargetTypeSelected);
 
-        if (TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.FilterChaining))
+        if (TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.AutoOpenSelectors))
         {
             if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.None)
             {
@@ -1782,7 +1782,7 @@ public class AIEditorPanel : PanelBase
 
         favoriteTargetsButtonAnim.SetBool("Multiplayer/Mission", CategoryFilterPanel.GetCurrentInstance().IsShown());
 
-        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_MultiplayerMissionClick);
+        TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_SelectTargetButtonClick);
     }
 
     private void OnNodeTypeChosen(AINode.NodeType nodeType)

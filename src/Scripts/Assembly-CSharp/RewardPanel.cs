@@ -76,4 +76,13 @@ public class RewardPanel : PanelBase
 	private TextLabel[] rewardLabels;
 
 	private Coroutine activeCoroutine;
+
+	public void ShowPoints(int points, float delay)
+	{
+		for (int i = 0; i < rewardLabels.Length; i++)
+		{
+			rewardLabels[i].SetText(NumberFormatter.Format(points));
+		}
+		activeCoroutine = CoroutineRunner.CBLGMEKHPBF().InvokeAfter(Show, delay);
+	}
 }

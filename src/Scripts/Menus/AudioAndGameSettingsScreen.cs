@@ -346,4 +346,10 @@ public class AudioAndGameSettingsScreen : PanelBase
 			ApplyAudioSettings("BGM", audioBGMToggle, audioBGMVolumeScrollbar, audioBGMVolumeLabel);
 		}
 	}
+
+	// The settings screen makes way for the bug report dialog
+	public void ClearAuthorizedClicks()
+	{
+		base.Close();
+	}
 }

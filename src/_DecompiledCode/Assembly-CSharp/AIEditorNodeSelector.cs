@@ -47,7 +47,7 @@ public class AIEditorNodeSelector : PanelBase
 	{
 		Hide();
 		onNodeTypeSelected(AINode.NodeType.Paused);
-		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_OpenActionList, true);
+		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_ActionNodeSelected, true);
 	}
 
 	public static AIEditorNodeSelector Instance
@@ -66,7 +66,7 @@ public class AIEditorNodeSelector : PanelBase
 	{
 		Hide();
 		onNodeTypeSelected(AINode.NodeType.Finished);
-		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_ShowConditionPanel, false);
+		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConditionNodeSelected, false);
 	}
 
 	public void OnCancelButtonClick()
@@ -170,10 +170,10 @@ public class AIEditorNodeSelector : PanelBase
 	public void ShowActionOptions(AINode.NodeType selectedType, bool fromEditor, Action<AINode.NodeType> onSelected)
 	{
 		this.fromEditor = fromEditor;
-		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionOptionsAction));
-		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ActionOptionsCondition));
-		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ActionOptionsConnector));
-		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ActionOptionsSubAI));
+		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionNodes));
+		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConditionNodes));
+		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConnectorNodes));
+		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.SubAINodes));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.GetInstance().GetActiveEntryStore();
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 0);
 		actionToggle.SetOn(selectedType == AINode.NodeType.CameraDrag);
@@ -183,15 +183,15 @@ public class AIEditorNodeSelector : PanelBase
 		onNodeTypeSelected = onSelected;
 		((ActivatableBehaviour)AIEditorPanel.Instance).Hide();
 		this.Show();
-		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_ActionOptionsShow, true);
+		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_NodeTypeListPanelShow, true);
 	}
 
 	public void ShowSubAIOptions(AINode.NodeType selectedType, bool fromEditor, Action<AINode.NodeType> onSelected)
 	{
 		this.fromEditor = fromEditor;
-		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.SubAIOptionsAction));
-		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.SubAIOptionsCondition));
-		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.SubAIOptionsConnector));
+		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionNodes));
+		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ConditionNodes));
+		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConnectorNodes));
 		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.LockedFeature6));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.Instance.GetActiveEntryStore();
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 0);
@@ -202,16 +202,16 @@ public class AIEditorNodeSelector : PanelBase
 		onNodeTypeSelected = onSelected;
 		((ActivatableBehaviour)AIEditorPanel.Instance).Hide();
 		this.Show();
-		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_SubAIOptionsShow, true);
+		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_NodeTypeListPanelShow, true);
 	}
 
 	public void ShowEnemyBotOptions(AINode.NodeType selectedType, bool fromEditor, Action<AINode.NodeType> onSelected)
 	{
 		this.fromEditor = fromEditor;
-		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.EnemyBotAction));
-		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.EnemyBotCondition));
-		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.EnemyBotConnector));
-		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.EnemyBotSubAI));
+		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ActionNodes));
+		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ConditionNodes));
+		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConnectorNodes));
+		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.SubAINodes));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.GetInstance().GetActiveEntryStore();
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 0);
 		actionToggle.SetOn(selectedType == AINode.NodeType.Ready);
@@ -250,10 +250,10 @@ public class AIEditorNodeSelector : PanelBase
 	public void ShowFilterOptions(AINode.NodeType selectedType, bool fromEditor, Action<AINode.NodeType> onSelected)
 	{
 		this.fromEditor = fromEditor;
-		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.FilterAction));
-		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.FilterCondition));
-		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.FilterConnector));
-		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.FilterSubAI));
+		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionNodes));
+		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ConditionNodes));
+		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ConnectorNodes));
+		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.SubAINodes));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.Instance.GetActiveEntryStore();
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 1);
 		actionToggle.SetOn(selectedType == AINode.NodeType.Active);

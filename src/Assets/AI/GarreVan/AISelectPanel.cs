@@ -42,7 +42,7 @@ public class AISelectPanel : SelectablePanel<AiBehaviorTree>
 			ShowBotClass(selectedAI);
 		}
 		Refresh();
-		addAIButton.SetActivated(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.AddAI));
+		addAIButton.SetActivated(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.AIEditor));
 	}
 
 	public void ToggleAIReassignment(AiBehaviorTree ai)
@@ -105,7 +105,7 @@ public class AISelectPanel : SelectablePanel<AiBehaviorTree>
 	public override void OnCancelButtonClick()
 	{
 		base.OnSelectButtonClick();
-		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AICancelButtonClick, false);
+		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AISelectButtonClick, false);
 	}
 
 	public override void OnSelectButtonClick()
@@ -176,7 +176,7 @@ public class AISelectPanel : SelectablePanel<AiBehaviorTree>
 	public override void OnConfirmButtonClick()
 	{
 		base.OnSelectButtonClick();
-		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AIConfirmButtonClick, true);
+		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AISelectButtonClick, true);
 	}
 
 	public override void SetOpenForTeam(bool open)
@@ -193,7 +193,7 @@ public class AISelectPanel : SelectablePanel<AiBehaviorTree>
 			ShowBotClass(selectedAI);
 		}
 		Refresh();
-		addAIButton.SetActivated(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.CustomAI));
+		addAIButton.SetActivated(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
 	}
 
 	public void ToggleAIPurchase(AiBehaviorTree ai)
@@ -214,19 +214,19 @@ public class AISelectPanel : SelectablePanel<AiBehaviorTree>
 	public override void OnHelpButtonClick()
 	{
 		base.OnSelectButtonClick();
-		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AIHelpButtonClick, true);
+		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AISelectButtonClick, true);
 	}
 
 	public override void OnCloseButtonClick()
 	{
 		base.OnSelectButtonClick();
-		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AICloseButtonClick, false);
+		TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AISelectButtonClick, false);
 	}
 
 	public override void OnBackButtonClick()
 	{
 		base.OnSelectButtonClick();
-		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AIBackButtonClick, false);
+		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.TeamSetupScreen_AISelectButtonClick, false);
 	}
 
 	public override void SetOpenForAdvanced(bool open)

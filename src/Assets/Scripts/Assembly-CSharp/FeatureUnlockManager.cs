@@ -31,6 +31,22 @@ public class FeatureUnlockManager : MonoBehaviour
 		ExclusiveSkins,
 		PlayerStats,
 		AdvancedSkins,
+		FaceBookConnectRequired,
+		LevelsTooLowToPlayMultiplayer,
+		NotEnoughLevelsOnCampaign,
+		NotEnoughSlotsUnlocked,
+		NotEnoughLevelsOnCampaignSinceDisplayed,
+		InvalidAIName,
+		NotEnoughLevelsUnlocked,
+		DominationOnce,
+		TooSoonToPlayDomination,
+		CollectionCampaignOutsideTournament,
+		InvalidAINameMenuMultiplayer,
+		MultiplayerUnlocked,
+		MultiplayerLocked,
+		PlayerProfile,
+		CommunityMaps,
+		Guilds,
 	}
 
 	[Serializable]

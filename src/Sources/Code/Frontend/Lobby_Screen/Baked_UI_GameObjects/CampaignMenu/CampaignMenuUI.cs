@@ -520,4 +520,9 @@ public class GameModeMenu : HeaderFooterScene
 		}
 		return dataProvider;
 	}
+
+	private void RefreshMenus()
+	{
+		RefreshNewTags();
+	}
 }

@@ -269,4 +269,10 @@ public class DemoController : CommandGatedBehaviour
     {
         return base.IsEnabled();
     }
+
+    public static DemoController GetInstance() { return Instance; }
+
+    public static DemoController GetMenuInstance() { return Instance; }
+
+    public static DemoController GetSharedInstance() { return Instance; }
 }
