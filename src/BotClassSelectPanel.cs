@@ -13,7 +13,7 @@ public class BotClassSelectPanel : SelectablePanel<BotClass>
     {
         base.ShowBotClass(botClass);
         botClassList.SelectItem(botClass, null);
-        classStatsLabel.SetText(botClass.GetDisplayStats());
+        classStatsLabel.SetParameters(botClass.GetDisplayStats());
     }
 
     public void SelectBotClassAndAddToTeam(BotClass botClass)
@@ -233,4 +233,6 @@ public class BotClassSelectPanel : SelectablePanel<BotClass>
         teamSetupScreen.AddBotClass(CurrentItem);
         teamSetupScreen.UpdateBotClass(CurrentItem);
     }
+
+    public BotClass CurrentItem { get { return selectedValue; } }
 }

@@ -176,4 +176,8 @@ public class BotModelManager : ConfigLoaderBase<BotModel>
             results.Add(ct);
         }
     }
+
+    public static BotModelManager GetInstance() { return Instance; }
+    public static BotModelManager GetSingleton() { return Instance; }
+    public static BotModelManager GNPPDIGBCLF() { return Instance; }
 }

@@ -8,7 +8,7 @@ namespace Gladiabots
 {
     [Serializable]
     [CreateAssetMenu]
-    public class GladiabotsGameConfig : ScriptableObject
+    public partial class GladiabotsGameConfig : ScriptableObject
     {
         public int ResolutionEngineVersion;
         public string ServerVersion;

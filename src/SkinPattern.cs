@@ -241,6 +241,8 @@ public struct SkinPattern
             GetSlotChecked(4).ToString());
     }
 
+    public void CopySlotsFromSource(SkinPattern other) { CopySlotsFrom(other); }
+
     [Serializable]
     public class PatternInfo : BotClassLabelFormatter
     {
@@ -272,6 +274,14 @@ public struct SkinPattern
             return null;
         }
 
+        public string Name { get { return Variant; } }
+        public bool IsCompatible(int slot, BotClass botClass) { return CanBeUsed(slot, botClass); }
+        public Sprite FindThumbnailSkipZero(BotClass botClass) { return FindThumbnail(botClass); }
+        public Sprite FindThumbnailLoopZero(BotClass botClass) { return FindThumbnail(botClass); }
+        public Sprite FindThumbnailStepZero(BotClass botClass) { return FindThumbnail(botClass); }
+        public Sprite FindThumbnailSkipFirst(BotClass botClass) { return FindThumbnail(botClass); }
+        public Sprite FindThumbnailLoopOne(BotClass botClass) { return FindThumbnail(botClass); }
+
         [Serializable]
         public struct BotClassThumbnail
         {
@@ -301,6 +311,11 @@ public struct SkinPattern
             Debug.LogError("Skin.SkinBaseColor.GetUnlockCategoryName shouldn't be called anymore!");
             return "SkinBaseColor";
         }
+
+        public SkinPattern.SkinColor GetSelectedColorAlt() { return GetSelectedColor(); }
+        public SkinPattern.SkinColor GetSelectedColorThird() { return GetSelectedColor(); }
+        public SkinPattern.SkinColor GetSelectedColorFifth() { return GetSelectedColor(); }
+        public SkinPattern.SkinColor GetSelectedColorSixth() { return GetSelectedColor(); }
     }
 
     [Serializable]
@@ -351,6 +366,9 @@ public struct SkinPattern
         {
             return "SkinTexture";
         }
+
+        public string Name { get { return Variant; } }
+        public Vector2 GetScaledSize1Alt() { return GetScaledSize1(); }
     }
 
     public struct PatternSlot

@@ -397,4 +397,9 @@ public class SceneBotController : BotBehaviour
 		}
 		Invoke("CALDOHKBAHN", UnityEngine.Random.Range(sceneBotMinIdleDuration, sceneBotMaxIdleDuration));
 	}
+
+	public Transform GetSlotTransform()
+	{
+		return GetTransform();
+	}
 }

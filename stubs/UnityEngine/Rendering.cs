@@ -36,6 +36,8 @@ namespace UnityEngine {
 		public void DisableKeyword(string k) { props.Remove("#" + k); }
 		public bool IsKeywordEnabled(string k) { return props.ContainsKey("#" + k); }
 		public void CopyPropertiesFromMaterial(Material m) { foreach (var p in m.props) props[p.Key] = p.Value; }
+		public void SetTextureScale(string n, Vector2 v) { props[n + "_ST_S"] = v; }
+		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST_O"] = v; }
 	}
 
 	public class MaterialPropertyBlock {

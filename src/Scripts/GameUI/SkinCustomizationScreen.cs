@@ -874,4 +874,6 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	public void SelectSlotAltColor(int id) => OpenSkinColorList(id, true);
 
 	public void OnColorSlotColorButtonClick(int id) => OpenSkinColorList(id, false);
+
+	public void RefreshSkinColorIfSelected(SkinPattern.SkinColor colorSlot) => RefreshColorIfSelected(colorSlot);
 }

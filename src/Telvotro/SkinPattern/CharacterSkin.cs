@@ -16,6 +16,9 @@ public struct CharacterSkin : IEquatable<CharacterSkin> {
         public bool Equals(CharacterSkin.SkinKey other) {
             return Name == other.Name;
         }
+
+        [JsonIgnore]
+        public string Identifier { get { return Name; } }
     }
 
     [Serializable]
@@ -284,4 +287,10 @@ public struct CharacterSkin : IEquatable<CharacterSkin> {
     public override string ToString() {
         return string.Format("{0}/{1}/{2}/{3}/{4}", (object)this.Key, (object)this.GetLayer(1).ToString(), (object)this.GetLayer(2).ToString(), (object)this.GetLayer(3).ToString(), (object)this.GetLayer(4).ToString());
     }
+
+    [JsonIgnore]
+    public CharacterSkin.SkinKey Info { get { return Key; } }
+    public CharacterSkin.SkinLayer TryGetLayer(int slot) { return GetLayer(slot); }
+    public CharacterSkin.SkinLayer GetLayerAt(int slot) { return GetLayer(slot); }
+    public CharacterSkin.SkinLayer LookupLayer(int slot) { return GetLayer(slot); }
 }

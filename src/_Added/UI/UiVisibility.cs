@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public static partial class UiVisibility {
 	const string VisibleParameter = "Visible";
 
-	public static void SetVisible(RectTransform target, bool visible, bool rebuildLayout, VisibilityMode mode) {
+	public static void SetVisible(this RectTransform target, bool visible, bool rebuildLayout = false, VisibilityMode mode = VisibilityMode.Default) {
 		if (target == null) {
 			return;
 		}

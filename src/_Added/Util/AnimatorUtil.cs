@@ -7,7 +7,7 @@ public static class AnimatorUtil {
 		return animator != null && animator.isActiveAndEnabled && animator.isInitialized;
 	}
 
-	public static bool IsReady(Animator animator) { return IsValid(animator); }
+	public static bool IsReady(this Animator animator) { return IsValid(animator); }
 	public static bool IsUsable(Animator animator) { return IsValid(animator); }
 	public static bool FOFEIHKGNPD(Animator animator) { return IsValid(animator); }
 }

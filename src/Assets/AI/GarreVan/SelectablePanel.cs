@@ -151,4 +151,9 @@ public class SelectablePanel<T> : PanelBase
 			panelAnimator.SetBool("MatchTooltipDescription_MapGenerationSeed", visible);
 		}
 	}
+
+	public bool IsSelected()
+	{
+		return IsOpen();
+	}
 }

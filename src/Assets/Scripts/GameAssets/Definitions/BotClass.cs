@@ -192,7 +192,7 @@ public class BotClass : ColorPalette.StorableObject, IEquatable<BotClass>
 
     public string[] GetDisplayStats()
     {
-        if(valuesCache.IsNullOrEmpty())
+        if(CollectionUtil.IsNullOrEmpty(valuesCache))
         {
             List<string> valuesList = new List<string>();
 

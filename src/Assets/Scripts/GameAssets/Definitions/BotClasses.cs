@@ -22,7 +22,7 @@ public class BotClassRepository : ConfigLoaderBase<BotClass>
     public BotClass GetById(int ID, bool Error = true)
     {
         BotClass Def;
-        Def = base.GetDef(ID, Error);
+        Def = base.FindById(ID, Error);
         if(Def != null) return Def;
         else
             return GetPlaceholderClass();
@@ -170,7 +170,7 @@ public class BotClassRepository : ConfigLoaderBase<BotClass>
     public BotClass FindById(int ID, bool Error = true)
     {
         BotClass Def;
-        Def = base.GetDef(ID, Error);
+        Def = base.FindById(ID, Error);
         if(Def != null) return Def;
         else
             return GetDefaultClass();

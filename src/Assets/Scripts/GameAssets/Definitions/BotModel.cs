@@ -67,4 +67,15 @@ public class BotModel : ColorPalette.StorableObject, IEquatable<BotModel>
     public bool IsLockedInSaveData() => FeatureUnlockManager.GetInstance().CanUseFeature(UnlockStatus);
     public bool IsLockedNow() => FeatureUnlockManager.Instance.CanUseFeature(UnlockStatus);
     public bool MatchesNameCaseless(BotModel Other) => Name.Equals(Other.Name, StringComparison.OrdinalIgnoreCase);
+
+    [Newtonsoft.Json.JsonIgnore] public string BodyId => LocomotionModel;
+    [Newtonsoft.Json.JsonIgnore] public string WeaponId => WeaponModel;
+    [Newtonsoft.Json.JsonIgnore] public float BodyModelScale => LocomotionSpeedScale;
+    [Newtonsoft.Json.JsonIgnore] public float WeaponModelScale => WeaponSpeedScale;
+    [Newtonsoft.Json.JsonIgnore] public float ShieldScale => ShieldSpeedScale;
+
+    [Header("Hit feedback")]
+    public float HitOffsetStrength = 0.1f;
+    public float HitOffsetSpread = 0.05f;
+    public float HitOffsetFadeSpeed = 10f;
 }

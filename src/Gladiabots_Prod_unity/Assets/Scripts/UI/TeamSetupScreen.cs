@@ -647,4 +647,31 @@ public class TeamSetupScreen : HeaderFooterScene
         if (selectedIndex < 0) return null;
         return teamSetupScene.GetBotSlot(selectedIndex);
     }
+
+    public void Open() { ShowDefault(); }
+    public void Open(Match predefinedTeams, MatchController2.GameMode2 gameType, Match.GameMode matchMode, int playerSlot, MarkerLayout customLayout, System.Action onReady, System.Action onBack, bool showHeader, bool showFooter) { ShowForGameType(predefinedTeams, gameType, matchMode, playerSlot, customLayout, onReady, onBack, showHeader, showFooter); }
+    public void ODLIMPEGHFH(Match predefinedTeams, MatchController2.GameMode2 gameType, Match.GameMode matchMode, int playerSlot, MarkerLayout customLayout, System.Action onReady, System.Action onBack, bool showHeader, bool showFooter) { ShowForGameType(predefinedTeams, gameType, matchMode, playerSlot, customLayout, onReady, onBack, showHeader, showFooter); }
+    public void ApplyAllModes(MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { Setup(gameType, playerSlot, customLayout); }
+    public void SelectMission(MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { Setup(gameType, playerSlot, customLayout); }
+    public void PreselectMission(MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { Setup(gameType, playerSlot, customLayout); }
+    public void ApplyMode(Match.GameMode matchMode, MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { SetupWithMatchMode(matchMode, gameType, playerSlot, customLayout); }
+    public void SelectVariantMission(Match.GameMode matchMode, MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { SetupWithMatchMode(matchMode, gameType, playerSlot, customLayout); }
+    public void GIPGAJCLDOO(bool forcePreDef) { Refresh(forcePreDef); }
+    public void IKFLKONPJJA(int index) { SelectBot(index); }
+    public void MJCDLKAKOBM(int index) { OnBotClick(index); }
+    public void BIEAMKBKAMB(int index) { OnBotClick(index); }
+    public void AssignAI(AiBehaviorTree aiCfg) { SetAIForSelectedBot(aiCfg); }
+    public void ReassignAI(AiBehaviorTree aiCfg) { SetAIForSelectedBot(aiCfg); }
+    public void PurchaseAI(AiBehaviorTree aiCfg) { SetAIForSelectedBot(aiCfg); }
+    public void RenameAI(AiBehaviorTree aiCfg) { SetAIForAllBots(aiCfg); }
+    public void ShowAIProfile(AiBehaviorTree aiCfg) { EditAI(aiCfg); }
+    public void ApplyBotClass(BotClass botClass) { SetBotClassForSelectedBot(botClass); }
+    public void UpdateBotClass(BotClass botClass) { SetBotClassForSelectedBot(botClass); }
+    public void AddBotClass(BotClass botClass) { RefreshSelectedBotView(botClass); }
+    public void ReplaceBotClass(BotClass botClass) { RefreshSelectedBotView(botClass); }
+    public void RemoveBotClass(BotClass botClass) { SetBotClassForAllBots(botClass); }
+    public void DCDLPNLGFNM() { UpdateCustomizationView(); }
+    public void GBBBIDKNIFI(SkinPattern skin) { PreviewSkinForSelectedBot(skin); }
+    public void DLGAADEFFCH(SkinPattern skin) { SaveSkinForSelectedBot(skin); }
+    public void NKAIAICOHKP(SkinPattern skin) { ApplySkinToAllBots(skin); }
 }

@@ -220,7 +220,7 @@ public class BotSlotController : MonoBehaviour
         {
             for (int index = botSlots.Count; index < localTeamSize; ++index)
             {
-                GameObject slotObject = FeatureGate.GetInstance().Spawn(botSlotPrefab, botSlotsContainer.position, botSlotsContainer.rotation, botSlotsContainer, true, SpawnMode.Default);
+                GameObject slotObject = FeatureGate.GetInstance().Spawn(botSlotPrefab, botSlotsContainer.position, botSlotsContainer.rotation, botSlotsContainer, true, FeatureGate.SpawnMode.Default);
                 SceneBotController botSlot = slotObject.GetComponent<SceneBotController>();
                 botSlots.Add(botSlot);
             }
@@ -287,4 +287,12 @@ public class BotSlotController : MonoBehaviour
     }
 
     #endregion
+
+    public void ShowSceneForMenu() { ShowScene(); }
+    public void HideSceneForTeam() { HideScene(); }
+    public void ResetAllBotSlots() { DisableAllBotSlots(); }
+    public void LayoutMatchFromOne(Match.GameMode gameMode, Match.TeamSetup2 setup, bool assignBots = true, bool useOverride = true, int teamSize = -1) { LayoutMatch(gameMode, setup, assignBots, useOverride, teamSize); }
+    public void AppendBotTargetsHighWeight(ref List<CinemachineTargetGroup.Target> targets, bool append = false) { AppendBotTargetsUnitWeight(ref targets, append); }
+    public void AppendBotTargetsMidWeight(ref List<CinemachineTargetGroup.Target> targets, bool append = false) { AppendBotTargetsUnitWeight(ref targets, append); }
+    public void AppendBotTargetsLowWeight(ref List<CinemachineTargetGroup.Target> targets, bool append = false) { AppendBotTargetsUnitWeight(ref targets, append); }
 }
