@@ -177,4 +177,16 @@ public class AIStorageManager : ObjectManagerBase<AiBehaviorTree>
 			this.OpenEditorPanel();
 		}
 	}
+
+	public static AIStorageManager FetchInstance() { return Instance; }
+
+	public static AIStorageManager GetInstanceAlt() { return Instance; }
+
+	public static AIStorageManager GetInstanceOther() { return Instance; }
+
+	public void LogTimeAndDuplicate() { AssertAIsMigrationsDone(); }
+
+	public void LogTutorial() { AssertAIsMigrationsDone(); }
+
+	public void ReportStartAndDefeat() { AssertAIsMigrationsDone(); }
 }

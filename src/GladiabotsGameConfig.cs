@@ -362,7 +362,7 @@ namespace Gladiabots
                 }
             }
 
-            if (!indexedActionConfigs.TryGetValue((int)action, out result) && action != ActionKind.None)
+            if (!indexedActionConfigs.TryGetValue((int)action, out result) && action != ActionKind.FEJKNCKICAF)
             {
                 Debug.LogErrorFormat("Unable to find {0} action config!", action);
             }

@@ -346,35 +346,35 @@ public class Bot : CombatUnit
 
         switch (node.Condition2)
         {
-            case AINode.ConditionKind.Exists:
+            case AINode.ConditionKind.NJJDANHNDGJ:
                 {
                     return (value >= 1) == (node.InvertCondition == false);
                 }
-            case AINode.ConditionKind.NotExists:
+            case AINode.ConditionKind.JOMFDECMDDB:
                 {
                     return (value < 1) == (node.InvertCondition == false);
                 }
-            case AINode.ConditionKind.Equal:
+            case AINode.ConditionKind.EIEPHNPKGGH:
                 {
                     return (value == reference) == (node.InvertCondition == false);
                 }
-            case AINode.ConditionKind.NotEqual:
+            case AINode.ConditionKind.DMPKDGFABNL:
                 {
                     return (!(value == reference)) == (node.InvertCondition == false);
                 }
-            case AINode.ConditionKind.GreaterOrEqual:
+            case AINode.ConditionKind.BOCGNKDCDCC:
                 {
                     return (value >= reference) == (node.InvertCondition == false);
                 }
-            case AINode.ConditionKind.LessOrEqual:
+            case AINode.ConditionKind.MLJLIKIHPCM:
                 {
                     return (value <= reference) == (node.InvertCondition == false);
                 }
-            case AINode.ConditionKind.Greater:
+            case AINode.ConditionKind.LAEHJMHNELJ:
                 {
                     return (value > reference) == (node.InvertCondition == false);
                 }
-            case AINode.ConditionKind.Less:
+            case AINode.ConditionKind.GGEGLMIAJJM:
                 {
                     return (value < reference) == (node.InvertCondition == false);
                 }
@@ -533,7 +533,7 @@ public class Bot : CombatUnit
         int recordIndex = -1;
         AINode.NodeVisibility recordedResult = GetRecordedResult(parentIndex, tree, node);
 
-        if (recordedResult != AINode.NodeVisibility.NotEvaluated)
+        if (recordedResult != AINode.NodeVisibility.Collapsed)
         {
             return;
         }
@@ -550,8 +550,8 @@ public class Bot : CombatUnit
         switch (node.Type2)
         {
             case AINode.NodeType.Active:
-            case AINode.NodeType.Sequence:
-                RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Valid);
+            case AINode.NodeType.Group:
+                RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Visible);
                 break;
 
             case AINode.NodeType.Paused:
@@ -567,7 +567,7 @@ public class Bot : CombatUnit
                         {
                             TargetSelection.SelectorKind selector = node.TargetMode;
 
-                            if (selector != TargetSelection.SelectorKind.None && selector != TargetSelection.SelectorKind.All && selector != TargetSelection.SelectorKind.Unlimited)
+                            if (selector != TargetSelection.SelectorKind.None && selector != TargetSelection.SelectorKind.Self && selector != TargetSelection.SelectorKind.Unlimited)
                             {
                                 Entity best = SelectBest(nodeTargets, node.TargetMode);
                                 nodeTargets.Clear();
@@ -589,46 +589,46 @@ public class Bot : CombatUnit
                     {
                         switch (node.Action2)
                         {
-                            case AINode.ActionKind.Attack:
+                            case AINode.ActionKind.GJNJOJBINJA:
                                 isValid = !HasCarriedResource();
                                 break;
 
-                            case AINode.ActionKind.MoveTo:
-                            case AINode.ActionKind.MoveAway:
+                            case AINode.ActionKind.CBHMODKHDHE:
+                            case AINode.ActionKind.MICGBJPECDM:
                                 isValid = targets.Count > 1 || !((object)CollectionUtil.FirstOrDefault(targets, null) == (object)this);
                                 break;
 
-                            case AINode.ActionKind.CatchResource:
+                            case AINode.ActionKind.DDHFLHPNPME:
                                 if (MatchController2.Instance.CurrentSetup.GetResolutionVersion() >= 51)
                                 {
                                     isValid = !HasCarriedResource();
                                 }
                                 break;
 
-                            case AINode.ActionKind.ScoreResource:
-                            case AINode.ActionKind.DropResource:
+                            case AINode.ActionKind.OMAKLIAEFFN:
+                            case AINode.ActionKind.LPCNGJAOMEN:
                                 isValid = HasCarriedResource();
                                 break;
 
-                            case AINode.ActionKind.TakeHotspot:
+                            case AINode.ActionKind.CILPKBKIEPG:
                                 {
                                     LinkedTargetBase cover = CollectionUtil.FirstOrDefault(targets, null) as LinkedTargetBase;
                                     isValid = cover != null && !IsCurrentCover(cover);
                                     break;
                                 }
 
-                            case AINode.ActionKind.CaptureBase:
+                            case AINode.ActionKind.KKHPOJIDFNN:
                                 {
                                     DominationBase dominationBase = CollectionUtil.FirstOrDefault(targets, null) as DominationBase;
                                     isValid = dominationBase != null && dominationBase.IsCapturable;
                                     break;
                                 }
 
-                            case AINode.ActionKind.AddTag1:
-                            case AINode.ActionKind.AddTag2:
-                            case AINode.ActionKind.AddTag3:
-                            case AINode.ActionKind.AddTag4:
-                            case AINode.ActionKind.AddTag5:
+                            case AINode.ActionKind.DPFEPPAOEKM:
+                            case AINode.ActionKind.OOOAHGODDCC:
+                            case AINode.ActionKind.LJBGKIHFIBM:
+                            case AINode.ActionKind.MOACHFBIMEA:
+                            case AINode.ActionKind.BNCJGHPMICM:
                                 isValid = false;
                                 for (int i = 0; i < targets.Count; i++)
                                 {
@@ -641,11 +641,11 @@ public class Bot : CombatUnit
                                 }
                                 break;
 
-                            case AINode.ActionKind.RemoveTag1:
-                            case AINode.ActionKind.RemoveTag2:
-                            case AINode.ActionKind.RemoveTag3:
-                            case AINode.ActionKind.RemoveTag4:
-                            case AINode.ActionKind.RemoveTag5:
+                            case AINode.ActionKind.JLMKJKLMBDG:
+                            case AINode.ActionKind.KDAAKHNHGKP:
+                            case AINode.ActionKind.EBOGLLIKPIH:
+                            case AINode.ActionKind.APONPKJNOFC:
+                            case AINode.ActionKind.NEMMEKELGBN:
                                 isValid = false;
                                 for (int i = 0; i < targets.Count; i++)
                                 {
@@ -658,11 +658,11 @@ public class Bot : CombatUnit
                                 }
                                 break;
 
-                            case AINode.ActionKind.AddToTeamGroup1:
-                            case AINode.ActionKind.AddToTeamGroup2:
-                            case AINode.ActionKind.AddToTeamGroup3:
-                            case AINode.ActionKind.AddToTeamGroup4:
-                            case AINode.ActionKind.AddToTeamGroup5:
+                            case AINode.ActionKind.FIFDFFEJHOH:
+                            case AINode.ActionKind.MHJEEKOPDEG:
+                            case AINode.ActionKind.CKEEECPNGLC:
+                            case AINode.ActionKind.OKHKBPHEFAE:
+                            case AINode.ActionKind.JCJCLKAFIMA:
                                 isValid = false;
                                 for (int i = 0; i < targets.Count; i++)
                                 {
@@ -675,11 +675,11 @@ public class Bot : CombatUnit
                                 }
                                 break;
 
-                            case AINode.ActionKind.RemoveFromTeamGroup1:
-                            case AINode.ActionKind.RemoveFromTeamGroup2:
-                            case AINode.ActionKind.RemoveFromTeamGroup3:
-                            case AINode.ActionKind.RemoveFromTeamGroup4:
-                            case AINode.ActionKind.RemoveFromTeamGroup5:
+                            case AINode.ActionKind.AENPGEONAFA:
+                            case AINode.ActionKind.PFLDFLEJLOE:
+                            case AINode.ActionKind.DOACMHBMBCO:
+                            case AINode.ActionKind.JPDEJEGMKHI:
+                            case AINode.ActionKind.MEHPJEPLMGE:
                                 isValid = false;
                                 for (int i = 0; i < targets.Count; i++)
                                 {
@@ -696,7 +696,7 @@ public class Bot : CombatUnit
 
                     if (isValid)
                     {
-                        recordIndex = RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Valid);
+                        recordIndex = RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Visible);
                         evaluatedActions = evaluatedActions + 1;
 
                         if (SharedConfigManager.Instance.GameConfig.GetActionConfig(node.Action2).ExecuteOnCheck)
@@ -711,7 +711,7 @@ public class Bot : CombatUnit
                     }
                     else
                     {
-                        RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Invalid);
+                        RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Hidden);
                         foundIndex = -1;
                         foundAction = null;
                     }
@@ -724,17 +724,17 @@ public class Bot : CombatUnit
 
                 if (!CheckCondition(node))
                 {
-                    RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Invalid);
+                    RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Hidden);
                     return;
                 }
 
-                RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Valid);
+                RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Visible);
                 break;
 
             case AINode.NodeType.Ready:
                 {
                     AiBehaviorTree subTree = MatchController2.Instance.CurrentSetup.FindBot(base.GetTeam(), node.ExtraId, false);
-                    recordIndex = RecordAction(parentIndex, tree, node, AINode.NodeVisibility.NotEvaluated);
+                    recordIndex = RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Collapsed);
 
                     AINode subAction;
                     int subIndex;
@@ -746,7 +746,7 @@ public class Bot : CombatUnit
 
                         if (subAction != null)
                         {
-                            RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Valid);
+                            RecordAction(parentIndex, tree, node, AINode.NodeVisibility.Visible);
                             foundIndex = subIndex;
                             foundAction = subAction;
                             targets = subTreeTargets;
@@ -755,7 +755,7 @@ public class Bot : CombatUnit
                     }
 
                     evaluatedActions = evaluatedActions + subEvaluated;
-                    RecordAction(parentIndex, tree, node, subEvaluated <= 0 ? AINode.NodeVisibility.Invalid : AINode.NodeVisibility.Valid);
+                    RecordAction(parentIndex, tree, node, subEvaluated <= 0 ? AINode.NodeVisibility.Hidden : AINode.NodeVisibility.Visible);
                     return;
                 }
         }
@@ -804,19 +804,19 @@ public class Bot : CombatUnit
 
         switch (node.Action2)
         {
-            case AINode.ActionKind.CatchResource:
+            case AINode.ActionKind.DDHFLHPNPME:
                 return SharedConfigManager.Instance.GameConfig.ResourceCatchDistance;
-            case AINode.ActionKind.PickItem:
+            case AINode.ActionKind.KCFFFLBMMAP:
                 return SharedConfigManager.Instance.GameConfig.ItemCatchDistance;
-            case AINode.ActionKind.ScoreResource:
+            case AINode.ActionKind.OMAKLIAEFFN:
                 return SharedConfigManager.Instance.GameConfig.BaseScoringDistance;
-            case AINode.ActionKind.TakeHotspot:
+            case AINode.ActionKind.CILPKBKIEPG:
                 return SharedConfigManager.Instance.GameConfig.HotspotCaptureDistance;
-            case AINode.ActionKind.CaptureBase:
+            case AINode.ActionKind.KKHPOJIDFNN:
                 return SharedConfigManager.Instance.GameConfig.BaseCaptureDistance;
         }
 
-        if (node.Action2 == AINode.ActionKind.MoveTo && CurrentTargets != null)
+        if (node.Action2 == AINode.ActionKind.CBHMODKHDHE && CurrentTargets != null)
         {
             TargetSelection.TargetKind kind = node.TargetNode.TargetType2;
 
@@ -930,7 +930,7 @@ public class Bot : CombatUnit
             if (CurrentAction != null && CurrentAction.IsSpecialAction() && HasArrived())
             {
                 if (
-                    CurrentAction.Action2 == AINode.ActionKind.CatchResource &&
+                    CurrentAction.Action2 == AINode.ActionKind.DDHFLHPNPME &&
                     PrimaryTarget is TeamSetupNode
                     )
                 {
@@ -943,7 +943,7 @@ public class Bot : CombatUnit
                 }
 
                 if (
-                    CurrentAction.Action2 == AINode.ActionKind.PickItem &&
+                    CurrentAction.Action2 == AINode.ActionKind.KCFFFLBMMAP &&
                     PrimaryTarget is TargetResolverBase
                     )
                 {
@@ -951,7 +951,7 @@ public class Bot : CombatUnit
                 }
 
                 if (
-                    CurrentAction.Action2 == AINode.ActionKind.ScoreResource &&
+                    CurrentAction.Action2 == AINode.ActionKind.OMAKLIAEFFN &&
                     PrimaryTarget is DominationBase &&
                     HasCarriedResource()
                     )
@@ -960,7 +960,7 @@ public class Bot : CombatUnit
                 }
 
                 if (
-                    CurrentAction.Action2 == AINode.ActionKind.TakeHotspot &&
+                    CurrentAction.Action2 == AINode.ActionKind.CILPKBKIEPG &&
                     PrimaryTarget is LinkedTargetBase &&
                     HasCover() == false
                     )
@@ -969,7 +969,7 @@ public class Bot : CombatUnit
                 }
 
                 if (
-                    CurrentAction.Action2 == AINode.ActionKind.CaptureBase &&
+                    CurrentAction.Action2 == AINode.ActionKind.KKHPOJIDFNN &&
                     PrimaryTarget is DominationBase
                     )
                 {
@@ -1348,7 +1348,7 @@ public class Bot : CombatUnit
 
     public bool WasPreviousActionCapture()
     {
-        return previousAction != null && previousAction.Action2 == AINode.ActionKind.Attack;
+        return previousAction != null && previousAction.Action2 == AINode.ActionKind.GJNJOJBINJA;
     }
 
     public bool WasPreviousActionCapture(Bot target)
@@ -1397,7 +1397,7 @@ public class Bot : CombatUnit
 
     private AINode.NodeVisibility GetRecordedResult(int parentIndex, AiBehaviorTree tree, AINode node)
     {
-        AINode.NodeVisibility result = AINode.NodeVisibility.NotEvaluated;
+        AINode.NodeVisibility result = AINode.NodeVisibility.Collapsed;
         int index = -1;
 
         if (FindRecord(parentIndex, tree, node, ref index))
@@ -1410,7 +1410,7 @@ public class Bot : CombatUnit
 
     public AINode.NodeVisibility FindActionResult(List<IAIReference> path, AiBehaviorTree tree, AINode node, int position = 0, int parentIndex = -1)
     {
-        AINode.NodeVisibility result = AINode.NodeVisibility.NotEvaluated;
+        AINode.NodeVisibility result = AINode.NodeVisibility.Collapsed;
         int index = -1;
 
         if (FindRecord(path, tree, node, ref index))
@@ -1504,12 +1504,12 @@ public class Bot : CombatUnit
 
     public bool IsCapturing()
     {
-        return CurrentAction != null && CurrentAction.Action2 == AINode.ActionKind.Attack;
+        return CurrentAction != null && CurrentAction.Action2 == AINode.ActionKind.GJNJOJBINJA;
     }
 
     public bool IsCarryActionActive()
     {
-        return CurrentAction != null && CurrentAction.Action2 == AINode.ActionKind.CatchResource;
+        return CurrentAction != null && CurrentAction.Action2 == AINode.ActionKind.DDHFLHPNPME;
     }
 
     private void ExecuteAction(AINode actionNode, List<Entity> actionTargets)
@@ -1528,7 +1528,7 @@ public class Bot : CombatUnit
             if (actionNode.IsSpecialAction() && HasCover())
             {
                 if (
-                    actionNode.Action2 != AINode.ActionKind.TakeHotspot ||
+                    actionNode.Action2 != AINode.ActionKind.CILPKBKIEPG ||
                     !IsCurrentCover(PrimaryTarget as LinkedTargetBase))
                 {
                     ReleaseCover();
@@ -1545,7 +1545,7 @@ public class Bot : CombatUnit
 
             switch (actionNode.Action2)
             {
-                case AINode.ActionKind.MoveTo: // Move to barycenter of all targets
+                case AINode.ActionKind.CBHMODKHDHE: // Move to barycenter of all targets
                     {
                         ColorPalette.Vector3L center = ColorPalette.Vector3L.zero;
 
@@ -1560,7 +1560,7 @@ public class Bot : CombatUnit
                         break;
                     }
 
-                case AINode.ActionKind.MoveAway: // Move away from barycenter of all targets
+                case AINode.ActionKind.MICGBJPECDM: // Move away from barycenter of all targets
                     {
                         ColorPalette.Vector3L center = ColorPalette.Vector3L.zero;
 
@@ -1589,11 +1589,11 @@ public class Bot : CombatUnit
                         break;
                     }
 
-                case AINode.ActionKind.CatchResource: // Grab a resource
-                case AINode.ActionKind.ScoreResource: // Move toward the base
-                case AINode.ActionKind.TakeHotspot: // Move to a hotspot
-                case AINode.ActionKind.PickItem: // Grab an item
-                case AINode.ActionKind.CaptureBase: // Capture a base
+                case AINode.ActionKind.DDHFLHPNPME: // Grab a resource
+                case AINode.ActionKind.OMAKLIAEFFN: // Move toward the base
+                case AINode.ActionKind.CILPKBKIEPG: // Move to a hotspot
+                case AINode.ActionKind.KCFFFLBMMAP: // Grab an item
+                case AINode.ActionKind.KKHPOJIDFNN: // Capture a base
                     if (firstTarget == null)
                     {
                         return;
@@ -1601,21 +1601,21 @@ public class Bot : CombatUnit
 
                     MoveTo(firstTarget.Position, GetActionRange(actionNode));
 
-                    if (actionNode.Action2 == AINode.ActionKind.CatchResource && HasCarriedResource())
+                    if (actionNode.Action2 == AINode.ActionKind.DDHFLHPNPME && HasCarriedResource())
                     {
                         TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_BotTryCatchWhileCarryingResource, false);
                     }
 
                     break;
 
-                case AINode.ActionKind.Attack: // Shoot
+                case AINode.ActionKind.GJNJOJBINJA: // Shoot
                     {
                         if (targetBot == null)
                         {
                             return;
                         }
 
-                        if (previousAction == null || previousAction.Action2 != AINode.ActionKind.Attack || IsInCurrentTargets(PrimaryTarget) == false)
+                        if (previousAction == null || previousAction.Action2 != AINode.ActionKind.GJNJOJBINJA || IsInCurrentTargets(PrimaryTarget) == false)
                         {
                             nextShotTime = MatchController2.Instance.GetCurrentTime() + botClass.AttackAimingDuration;
                             shotsFired = 0;
@@ -1641,92 +1641,92 @@ public class Bot : CombatUnit
                         break;
                     }
 
-                case AINode.ActionKind.Wait: // Do nothing
+                case AINode.ActionKind.NDFOLCDIAOO: // Do nothing
                     break;
 
-                case AINode.ActionKind.DropResource: // Release the resource being carried
+                case AINode.ActionKind.LPCNGJAOMEN: // Release the resource being carried
                     ReleaseCarriedResource();
                     break;
 
-                case AINode.ActionKind.AddTag1:
-                case AINode.ActionKind.AddTag2:
-                case AINode.ActionKind.AddTag3:
-                case AINode.ActionKind.AddTag4:
-                case AINode.ActionKind.AddTag5:
+                case AINode.ActionKind.DPFEPPAOEKM:
+                case AINode.ActionKind.OOOAHGODDCC:
+                case AINode.ActionKind.LJBGKIHFIBM:
+                case AINode.ActionKind.MOACHFBIMEA:
+                case AINode.ActionKind.BNCJGHPMICM:
                     AddTargetsToList(AINode.GetActionWeight(actionNode.Action2), actionTargets, false);
                     break;
 
-                case AINode.ActionKind.RemoveTag1:
-                case AINode.ActionKind.RemoveTag2:
-                case AINode.ActionKind.RemoveTag3:
-                case AINode.ActionKind.RemoveTag4:
-                case AINode.ActionKind.RemoveTag5:
+                case AINode.ActionKind.JLMKJKLMBDG:
+                case AINode.ActionKind.KDAAKHNHGKP:
+                case AINode.ActionKind.EBOGLLIKPIH:
+                case AINode.ActionKind.APONPKJNOFC:
+                case AINode.ActionKind.NEMMEKELGBN:
                     RemoveTargetsFromList(AINode.GetActionWeight(actionNode.Action2), actionTargets);
                     break;
 
-                case AINode.ActionKind.AddToTeamGroup1:
-                case AINode.ActionKind.AddToTeamGroup2:
-                case AINode.ActionKind.AddToTeamGroup3:
-                case AINode.ActionKind.AddToTeamGroup4:
-                case AINode.ActionKind.AddToTeamGroup5:
+                case AINode.ActionKind.FIFDFFEJHOH:
+                case AINode.ActionKind.MHJEEKOPDEG:
+                case AINode.ActionKind.CKEEECPNGLC:
+                case AINode.ActionKind.OKHKBPHEFAE:
+                case AINode.ActionKind.JCJCLKAFIMA:
                     MatchController2.Instance.AddUnitsToGroup(GetTeam(), AINode.GetActionCategory(actionNode.Action2), actionTargets, false);
 
                     break;
 
-                case AINode.ActionKind.RemoveFromTeamGroup1:
-                case AINode.ActionKind.RemoveFromTeamGroup2:
-                case AINode.ActionKind.RemoveFromTeamGroup3:
-                case AINode.ActionKind.RemoveFromTeamGroup4:
-                case AINode.ActionKind.RemoveFromTeamGroup5:
+                case AINode.ActionKind.AENPGEONAFA:
+                case AINode.ActionKind.PFLDFLEJLOE:
+                case AINode.ActionKind.DOACMHBMBCO:
+                case AINode.ActionKind.JPDEJEGMKHI:
+                case AINode.ActionKind.MEHPJEPLMGE:
                     MatchController2.Instance.RemoveUnitsFromGroup(GetTeam(), AINode.GetActionCategory(actionNode.Action2), actionTargets);
 
                     break;
 
-                case AINode.ActionKind.SetVariable1:
-                case AINode.ActionKind.SetVariable2:
-                case AINode.ActionKind.SetVariable3:
-                case AINode.ActionKind.SetVariable4:
-                case AINode.ActionKind.SetVariable5:
+                case AINode.ActionKind.KEEICPGNBKD:
+                case AINode.ActionKind.INPGBNGHICI:
+                case AINode.ActionKind.FNBOJHEKBIM:
+                case AINode.ActionKind.DBABGLJCFAG:
+                case AINode.ActionKind.EHAMHIBGIIO:
                     SetVariable(AINode.GetActionGroup(actionNode.Action2), GetTargetValue(actionNode.TargetNode, actionTargets));
                     break;
 
-                case AINode.ActionKind.IncreaseVariable1:
-                case AINode.ActionKind.IncreaseVariable2:
-                case AINode.ActionKind.IncreaseVariable3:
-                case AINode.ActionKind.IncreaseVariable4:
-                case AINode.ActionKind.IncreaseVariable5:
+                case AINode.ActionKind.EFPNILFFKOL:
+                case AINode.ActionKind.HHNMKEOJGGJ:
+                case AINode.ActionKind.JOFOMBGLEDG:
+                case AINode.ActionKind.KGGBMANFNEE:
+                case AINode.ActionKind.ICIIOCHIEKN:
                     IncrementVariable(AINode.GetActionGroup(actionNode.Action2), GetTargetValue(actionNode.TargetNode, actionTargets));
                     break;
 
-                case AINode.ActionKind.DecreaseVariable1:
-                case AINode.ActionKind.DecreaseVariable2:
-                case AINode.ActionKind.DecreaseVariable3:
-                case AINode.ActionKind.DecreaseVariable4:
-                case AINode.ActionKind.DecreaseVariable5:
+                case AINode.ActionKind.AJACPBOMKLK:
+                case AINode.ActionKind.KDJIPDGKLIO:
+                case AINode.ActionKind.MIMFLHDFCLB:
+                case AINode.ActionKind.EINCMHJFENC:
+                case AINode.ActionKind.OKFBMKMHBKE:
                     IncrementVariable(AINode.GetActionGroup(actionNode.Action2), -GetTargetValue(actionNode.TargetNode, actionTargets));
                     break;
 
-                case AINode.ActionKind.SetTeamVariable1:
-                case AINode.ActionKind.SetTeamVariable2:
-                case AINode.ActionKind.SetTeamVariable3:
-                case AINode.ActionKind.SetTeamVariable4:
-                case AINode.ActionKind.SetTeamVariable5:
+                case AINode.ActionKind.GAJEIKHBPCJ:
+                case AINode.ActionKind.EFAPPJGIAGB:
+                case AINode.ActionKind.BIGEJCHPBJE:
+                case AINode.ActionKind.KLJMJPHECNG:
+                case AINode.ActionKind.CJADJNACEBB:
                     MatchController2.Instance.SetSlotScore(GetTeam(), AINode.GetActionWeightClass(actionNode.Action2), GetTargetValue(actionNode.TargetNode, actionTargets));
                     break;
 
-                case AINode.ActionKind.IncreaseTeamVariable1:
-                case AINode.ActionKind.IncreaseTeamVariable2:
-                case AINode.ActionKind.IncreaseTeamVariable3:
-                case AINode.ActionKind.IncreaseTeamVariable4:
-                case AINode.ActionKind.IncreaseTeamVariable5:
+                case AINode.ActionKind.FAAGENNAOAJ:
+                case AINode.ActionKind.BCCPNFEPBHK:
+                case AINode.ActionKind.HMFHJEIIAIA:
+                case AINode.ActionKind.KLIKBANIGCK:
+                case AINode.ActionKind.HJGAFEBLDGF:
                     MatchController2.Instance.AddSlotScore(GetTeam(), AINode.GetActionWeightClass(actionNode.Action2), GetTargetValue(actionNode.TargetNode, actionTargets));
                     break;
 
-                case AINode.ActionKind.DecreaseTeamVariable1:
-                case AINode.ActionKind.DecreaseTeamVariable2:
-                case AINode.ActionKind.DecreaseTeamVariable3:
-                case AINode.ActionKind.DecreaseTeamVariable4:
-                case AINode.ActionKind.DecreaseTeamVariable5:
+                case AINode.ActionKind.LHFAEEAEMKH:
+                case AINode.ActionKind.BJDPKGPGCAA:
+                case AINode.ActionKind.KLPLFFOKBCG:
+                case AINode.ActionKind.LKGAIGLEOHD:
+                case AINode.ActionKind.APIBJEJKNFP:
                     MatchController2.Instance.AddSlotScore(GetTeam(), AINode.GetActionWeightClass(actionNode.Action2), -GetTargetValue(actionNode.TargetNode, actionTargets));
                     break;
 
@@ -2601,7 +2601,7 @@ public class Bot : CombatUnit
     {
         base.OnLateUpdate();
 
-        if (CurrentAction != null && GetCurrentResult() == AINode.NodeVisibility.Valid)
+        if (CurrentAction != null && GetCurrentResult() == AINode.NodeVisibility.Visible)
         {
             ExecuteAction(CurrentAction, CurrentTargets);
         }
@@ -2717,11 +2717,11 @@ public class Bot : CombatUnit
     {
         long bonus = 0;
 
-        if (MatchController2.Instance.IsSimulating() && CurrentAction != null && GetCurrentResult() == AINode.NodeVisibility.Valid && CurrentAction.IsSpecialAction() && !HasArrived())
+        if (MatchController2.Instance.IsSimulating() && CurrentAction != null && GetCurrentResult() == AINode.NodeVisibility.Visible && CurrentAction.IsSpecialAction() && !HasArrived())
         {
             bonus = GetActionValue();
 
-            if (CurrentAction.Action2 == AINode.ActionKind.MoveAway)
+            if (CurrentAction.Action2 == AINode.ActionKind.MICGBJPECDM)
             {
                 bonus *= -1;
             }
@@ -2843,7 +2843,7 @@ public class Bot : CombatUnit
 
     private bool MatchesCondition(Entity target, AINode.ConditionKind condition)
     {
-        if (condition == AINode.ConditionKind.Exists)
+        if (condition == AINode.ConditionKind.NJJDANHNDGJ)
         {
             return target != null;
         }

@@ -959,4 +959,19 @@ public struct TargetSelection : IComparable<TargetSelection>, IEquatable<TargetS
 		public string NodeColorName;
 		public bool Disabled;
 	}
+	public bool IsCategoryEnabledAlt(TargetSelection.FilterCategory category) {
+		return IsCategoryEnabled(category);
+	}
+	public void CollectAvailableFiltersAlt(ref List<TargetSelection.FilterKind> filters) {
+		CollectAvailableFilters(ref filters);
+	}
+	public void UpdateTargetView(bool visible, Image typeIcon, TextLabel customLabel, RectTransform container, Image[] filterIcons, RectTransform[] invertedMarks, RectTransform[] separators = null, RectTransform overflowMarker = null) {
+		UpdateTargetViewLegacy(visible, typeIcon, customLabel, container, filterIcons, invertedMarks, separators, overflowMarker);
+	}
+	public void UpdateTargetViewAlt(bool visible, Image typeIcon, TextLabel customLabel, RectTransform container, Image[] filterIcons, RectTransform[] invertedMarks, RectTransform[] separators = null, RectTransform overflowMarker = null) {
+		UpdateTargetViewLegacy(visible, typeIcon, customLabel, container, filterIcons, invertedMarks, separators, overflowMarker);
+	}
+	public void UpdateTargetViewCompact(bool visible, Image typeIcon, TextLabel customLabel, RectTransform container, Image[] filterIcons, RectTransform[] invertedMarks, RectTransform[] separators = null, RectTransform overflowMarker = null) {
+		UpdateTargetViewLegacy(visible, typeIcon, customLabel, container, filterIcons, invertedMarks, separators, overflowMarker);
+	}
 }

@@ -211,7 +211,7 @@ public class NodeViewer : ActivatableBehaviour, IDropHandler, IPointerDownHandle
                 folderLabel.SetText(string.Empty);
                 break;
 
-            case AINode.NodeType.Empty:
+            case AINode.NodeType.Group:
                 break;
 
             case AINode.NodeType.Paused:
@@ -499,8 +499,8 @@ public class NodeViewer : ActivatableBehaviour, IDropHandler, IPointerDownHandle
 
         if (NodeDataRef.Type2 != AINode.NodeType.Active && NodeDataRef.Type2 != AINode.NodeType.Idle) {
 
-            UiVisibility.SetActive(validStatusIcon, nodeStatus == AINode.NodeVisibility.Valid, false, VisibilityMode.GameObject);
-            UiVisibility.SetActive(invalidStatusIcon, nodeStatus == AINode.NodeVisibility.Invalid, false, VisibilityMode.GameObject);
+            UiVisibility.SetActive(validStatusIcon, nodeStatus == AINode.NodeVisibility.Visible, false, VisibilityMode.GameObject);
+            UiVisibility.SetActive(invalidStatusIcon, nodeStatus == AINode.NodeVisibility.Hidden, false, VisibilityMode.GameObject);
 
             uiScale = GetUiScaleAccordingToStatus(nodeStatus);
 
@@ -762,11 +762,11 @@ public class NodeViewer : ActivatableBehaviour, IDropHandler, IPointerDownHandle
     {
         float result = 0.25f;
         switch (nodeStatus) {
-            case AINode.NodeVisibility.Invalid: {
+            case AINode.NodeVisibility.Hidden: {
                 result = 0.5f;
                 break;
             }
-            case AINode.NodeVisibility.Valid: {
+            case AINode.NodeVisibility.Visible: {
                 result = 1f;
                 break;
             }
@@ -913,4 +913,44 @@ public class NodeViewer : ActivatableBehaviour, IDropHandler, IPointerDownHandle
         }
     }
 
+    public void RefreshDisplay()
+    {
+        RefreshUI();
+        UpdateLinks();
+    }
+
+    public void SetSelected(bool selected)
+    {
+        if (selected) Select(false);
+        else Unselect(false);
+    }
+
+    public bool IsPointerOver(bool onlyIfClickable = false)
+    {
+        return (!onlyIfClickable || isClickable)
+               && RectTransformUtility.RectangleContainsScreenPoint(GetRectTransform(), Input.mousePosition);
+    }
+
+    public bool OLPFDHODKHH() => NodeDataRef.Type2 != AINode.NodeType.Active;
+
+    public void UpdateFromNode() => RefreshUI();
+    public void RefreshStatus() => UpdateScaling();
+    public void ReturnToPool() => RemoveAndDestroySelf();
+    public void SetDragZoneActive(bool active) => NotifyDragEligibilityChanged(active);
+    public void Initialize(AIViewer controller, AINode node) => Bind(controller, node);
+    public void Activate() => OpenSubAI();
+    public void HIEPBCBMEHF() => OpenNodeEditor();
+    public bool JPMPKEPGAMC() => CanOpenNodeEditor();
+    public bool ABLHAHPFEEI() => CanBeRemoved();
+    public void AddToSelection(bool notify = true) => Select(notify);
+    public void KHBEIAPNJKI(bool notify = true) => Select(notify);
+    public void Deselect(bool notify = true) => Unselect(notify);
+    public void KIOJAHOGIND(bool notify = true) => Unselect(notify);
+    public void EEAGGGDJKOD(bool notify = true) => RemoveFromAI(notify);
+    public void MKBDMBAEOAI() => UpdateLinks();
+    public void BMPOCPAPKIO() => UpdateLinks();
+    public bool TryConnectNode(NodeViewer child, bool notify = true) => TryAddSubNode(child, notify);
+    public bool GNLDCBEOALH(NodeViewer child, bool notify = true) => TryAddSubNode(child, notify);
+    public void FCIHMLLANEI(int subNodeId, bool notify = true) => RemoveSubNodeId(subNodeId, notify);
+    public NodeViewer OOADDACGGNH(Vector2 offset, bool select = false, bool playSpawnAnimation = false, bool notify = true) => DuplicateAt(offset, select, playSpawnAnimation, notify);
 }

@@ -170,4 +170,9 @@ public class SelectorTargetPanel : CategorizedList<TargetSelection.SelectorCateg
 			selectorList.SetItems(this.filteredKinds, null, true);
 		}
 	}
+
+	public void RefreshAltFromZeroTrue(List<TargetSelection.SelectorKind> kinds)
+	{
+		RefreshRootFromZeroTrue(kinds);
+	}
 }

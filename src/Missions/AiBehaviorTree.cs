@@ -689,7 +689,7 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 						{
 							FilterKind = TargetSelection.FilterKind.Nova
 						}, null);
-						node.Condition2 = AINode.ConditionKind.HasTarget;
+						node.Condition2 = AINode.ConditionKind.NJJDANHNDGJ;
 						converted = true;
 						break;
 					case AINode.ConditionKind.LegacyTargetGroup2:
@@ -717,7 +717,7 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 						{
 							FilterKind = TargetSelection.FilterKind.Recycle
 						}, null);
-						node.Condition2 = AINode.ConditionKind.HasTarget;
+						node.Condition2 = AINode.ConditionKind.NJJDANHNDGJ;
 						converted = true;
 						break;
 					case AINode.ConditionKind.LegacyTargetGroup3:
@@ -733,41 +733,41 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 						{
 							FilterKind = TargetSelection.FilterKind.Craft
 						}, null);
-						node.Condition2 = AINode.ConditionKind.HasTarget;
+						node.Condition2 = AINode.ConditionKind.NJJDANHNDGJ;
 						converted = true;
 						break;
-					case AINode.ConditionKind.HasTarget:
-					case AINode.ConditionKind.LegacyTargetCountAtMost0:
-					case AINode.ConditionKind.LegacyTargetCountAtMost1:
-					case AINode.ConditionKind.LegacyTargetCountAtMost2:
-					case AINode.ConditionKind.LegacyTargetCountAtMost3:
-					case AINode.ConditionKind.LegacyTargetCountAtMost4:
-					case AINode.ConditionKind.LegacyTargetCountAtMost5:
-					case AINode.ConditionKind.LegacyTargetCountAtMost6:
-					case AINode.ConditionKind.LegacyTargetCountAtMost7:
-					case AINode.ConditionKind.LegacyTargetCountAtMost8:
-					case AINode.ConditionKind.LegacyTargetCountAtMost9:
-					case AINode.ConditionKind.LegacyTargetCountAtMost10:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast1:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast2:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast3:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast4:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast5:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast6:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast7:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast8:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast9:
-					case AINode.ConditionKind.LegacyTargetCountAtLeast10:
-					case AINode.ConditionKind.LegacyTimerAtLeast1:
-					case AINode.ConditionKind.LegacyTimerAtLeast2:
-					case AINode.ConditionKind.LegacyTimerAtLeast3:
-					case AINode.ConditionKind.LegacyTimerAtLeast4:
-					case AINode.ConditionKind.LegacyTimerAtLeast5:
-					case AINode.ConditionKind.LegacyTimerAtLeast6:
-					case AINode.ConditionKind.LegacyTimerAtLeast7:
-					case AINode.ConditionKind.LegacyTimerAtLeast8:
-					case AINode.ConditionKind.LegacyTimerAtLeast9:
-					case AINode.ConditionKind.LegacyTimerAtLeast10:
+					case AINode.ConditionKind.NJJDANHNDGJ:
+					case AINode.ConditionKind.OMCDAKJNALH:
+					case AINode.ConditionKind.NBFHIOIBMLE:
+					case AINode.ConditionKind.ALHJDFINHEA:
+					case AINode.ConditionKind.JJOHBEIGPGJ:
+					case AINode.ConditionKind.IMPJPDHLHII:
+					case AINode.ConditionKind.FIJBDBCEHIG:
+					case AINode.ConditionKind.PHBGOFNEKDB:
+					case AINode.ConditionKind.KPEHAPEPKKF:
+					case AINode.ConditionKind.HALJKCBIEKF:
+					case AINode.ConditionKind.MIKPENIEEAL:
+					case AINode.ConditionKind.MILCHEBPDHK:
+					case AINode.ConditionKind.DFDJBHNDBFO:
+					case AINode.ConditionKind.BOALLDLDPJC:
+					case AINode.ConditionKind.NOEGLCBKCFA:
+					case AINode.ConditionKind.PEGDDABGINH:
+					case AINode.ConditionKind.HHBPIIJMBGH:
+					case AINode.ConditionKind.HAPJBELOECP:
+					case AINode.ConditionKind.DIEKICLEMBF:
+					case AINode.ConditionKind.JICEHHFIJDB:
+					case AINode.ConditionKind.MPEIIGMOOGF:
+					case AINode.ConditionKind.DBLKCBFDHMO:
+					case AINode.ConditionKind.KNBHCIGGDPB:
+					case AINode.ConditionKind.DFOLPCAPFOC:
+					case AINode.ConditionKind.ANHJAEAKDAM:
+					case AINode.ConditionKind.JIPCLBIAMMC:
+					case AINode.ConditionKind.IPNEKKKKJMB:
+					case AINode.ConditionKind.AJBHAMKINLO:
+					case AINode.ConditionKind.ELMLHOAOECE:
+					case AINode.ConditionKind.IAKIJADPKEG:
+					case AINode.ConditionKind.IDEOLIHEFKJ:
+					case AINode.ConditionKind.AFHMAAKAFAJ:
 						needsConversion = false;
 						break;
 					default:
@@ -779,7 +779,7 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 								TargetFilter filter = default(TargetFilter);
 								filter.FilterKind = filterConfig.TargetFilter;
 								CollectionUtil.AddUnique(node.TargetNode.Filters2, filter, null);
-								node.Condition2 = AINode.ConditionKind.HasTarget;
+								node.Condition2 = AINode.ConditionKind.NJJDANHNDGJ;
 								converted = true;
 								break;
 							}
@@ -820,7 +820,7 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 			for (int k = 0; k < NodeList.Count; k++)
 			{
 				AINode node2 = NodeList[k];
-				if (node2.Type2 == AINode.NodeType.Paused && (node2.Action2 == AINode.ActionKind.AttackTarget || node2.Action2 == AINode.ActionKind.CastOnTarget || node2.Action2 == AINode.ActionKind.FollowTarget || node2.Action2 == AINode.ActionKind.MoveToTarget) && (node2.TargetMode == TargetSelection.SelectorKind.Unlimited || node2.TargetMode == TargetSelection.SelectorKind.Self))
+				if (node2.Type2 == AINode.NodeType.Paused && (node2.Action2 == AINode.ActionKind.GJNJOJBINJA || node2.Action2 == AINode.ActionKind.DDHFLHPNPME || node2.Action2 == AINode.ActionKind.OMAKLIAEFFN || node2.Action2 == AINode.ActionKind.CILPKBKIEPG) && (node2.TargetMode == TargetSelection.SelectorKind.Unlimited || node2.TargetMode == TargetSelection.SelectorKind.Self))
 				{
 					node2.TargetMode = TargetSelection.SelectorKind.Nearest;
 				}
@@ -831,7 +831,7 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 				switch (node2.Action2)
 				{
 				case AINode.ActionKind.LegacyAttack:
-					node2.Action2 = AINode.ActionKind.Attack;
+					node2.Action2 = AINode.ActionKind.GJNJOJBINJA;
 					break;
 				case AINode.ActionKind.LegacyDefend:
 					node2.Action2 = AINode.ActionKind.Defend;
@@ -840,22 +840,22 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 					node2.Action2 = AINode.ActionKind.Heal;
 					break;
 				case AINode.ActionKind.LegacyFlee:
-					node2.Action2 = AINode.ActionKind.Flee;
+					node2.Action2 = AINode.ActionKind.MICGBJPECDM;
 					break;
 				case AINode.ActionKind.Melee:
-					node2.Action2 = AINode.ActionKind.MeleeAttack;
+					node2.Action2 = AINode.ActionKind.GJNJOJBINJA;
 					break;
 				case AINode.ActionKind.Magic:
-					node2.Action2 = AINode.ActionKind.MagicAttack;
+					node2.Action2 = AINode.ActionKind.GJNJOJBINJA;
 					break;
 				case AINode.ActionKind.Physical:
-					node2.Action2 = AINode.ActionKind.PhysicalAttack;
+					node2.Action2 = AINode.ActionKind.GJNJOJBINJA;
 					break;
 				case AINode.ActionKind.Elemental:
-					node2.Action2 = AINode.ActionKind.ElementalAttack;
+					node2.Action2 = AINode.ActionKind.GJNJOJBINJA;
 					break;
 				case AINode.ActionKind.Ice:
-					node2.Action2 = AINode.ActionKind.IceAttack;
+					node2.Action2 = AINode.ActionKind.GJNJOJBINJA;
 					break;
 				}
 			}
@@ -1000,53 +1000,53 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 				int value = 0;
 				switch (node6.Condition2)
 				{
-				case AINode.ConditionKind.LegacyTargetCountAtMost0:
-				case AINode.ConditionKind.LegacyTargetCountAtMost1:
-				case AINode.ConditionKind.LegacyTargetCountAtMost2:
-				case AINode.ConditionKind.LegacyTargetCountAtMost3:
-				case AINode.ConditionKind.LegacyTargetCountAtMost4:
-				case AINode.ConditionKind.LegacyTargetCountAtMost5:
-				case AINode.ConditionKind.LegacyTargetCountAtMost6:
-				case AINode.ConditionKind.LegacyTargetCountAtMost7:
-				case AINode.ConditionKind.LegacyTargetCountAtMost8:
-				case AINode.ConditionKind.LegacyTargetCountAtMost9:
-				case AINode.ConditionKind.LegacyTargetCountAtMost10:
+				case AINode.ConditionKind.OMCDAKJNALH:
+				case AINode.ConditionKind.NBFHIOIBMLE:
+				case AINode.ConditionKind.ALHJDFINHEA:
+				case AINode.ConditionKind.JJOHBEIGPGJ:
+				case AINode.ConditionKind.IMPJPDHLHII:
+				case AINode.ConditionKind.FIJBDBCEHIG:
+				case AINode.ConditionKind.PHBGOFNEKDB:
+				case AINode.ConditionKind.KPEHAPEPKKF:
+				case AINode.ConditionKind.HALJKCBIEKF:
+				case AINode.ConditionKind.MIKPENIEEAL:
+				case AINode.ConditionKind.MILCHEBPDHK:
 					value = (int)(node6.Condition2 - 67);
-					node6.Condition2 = AINode.ConditionKind.TargetCountAtMost;
+					node6.Condition2 = AINode.ConditionKind.MLJLIKIHPCM;
 					node6.ConditionNode = new TargetSelection
 					{
 						TargetType2 = TargetSelection.TargetKind.Manual,
 						CustomValue = value.ToString()
 					};
 					break;
-				case AINode.ConditionKind.LegacyTargetCountAtLeast1:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast2:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast3:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast4:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast5:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast6:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast7:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast8:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast9:
-				case AINode.ConditionKind.LegacyTargetCountAtLeast10:
+				case AINode.ConditionKind.DFDJBHNDBFO:
+				case AINode.ConditionKind.BOALLDLDPJC:
+				case AINode.ConditionKind.NOEGLCBKCFA:
+				case AINode.ConditionKind.PEGDDABGINH:
+				case AINode.ConditionKind.HHBPIIJMBGH:
+				case AINode.ConditionKind.HAPJBELOECP:
+				case AINode.ConditionKind.DIEKICLEMBF:
+				case AINode.ConditionKind.JICEHHFIJDB:
+				case AINode.ConditionKind.MPEIIGMOOGF:
+				case AINode.ConditionKind.DBLKCBFDHMO:
 					value = (int)(node6.Condition2 - 78 + 1);
-					node6.Condition2 = AINode.ConditionKind.TargetCountAtLeast;
+					node6.Condition2 = AINode.ConditionKind.BOCGNKDCDCC;
 					node6.ConditionNode = new TargetSelection
 					{
 						TargetType2 = TargetSelection.TargetKind.Manual,
 						CustomValue = value.ToString()
 					};
 					break;
-				case AINode.ConditionKind.LegacyTimerAtLeast1:
-				case AINode.ConditionKind.LegacyTimerAtLeast2:
-				case AINode.ConditionKind.LegacyTimerAtLeast3:
-				case AINode.ConditionKind.LegacyTimerAtLeast4:
-				case AINode.ConditionKind.LegacyTimerAtLeast5:
-				case AINode.ConditionKind.LegacyTimerAtLeast6:
-				case AINode.ConditionKind.LegacyTimerAtLeast7:
-				case AINode.ConditionKind.LegacyTimerAtLeast8:
-				case AINode.ConditionKind.LegacyTimerAtLeast9:
-				case AINode.ConditionKind.LegacyTimerAtLeast10:
+				case AINode.ConditionKind.KNBHCIGGDPB:
+				case AINode.ConditionKind.DFOLPCAPFOC:
+				case AINode.ConditionKind.ANHJAEAKDAM:
+				case AINode.ConditionKind.JIPCLBIAMMC:
+				case AINode.ConditionKind.IPNEKKKKJMB:
+				case AINode.ConditionKind.AJBHAMKINLO:
+				case AINode.ConditionKind.ELMLHOAOECE:
+				case AINode.ConditionKind.IAKIJADPKEG:
+				case AINode.ConditionKind.IDEOLIHEFKJ:
+				case AINode.ConditionKind.AFHMAAKAFAJ:
 					value = (int)(node6.Condition2 - 88 + 1);
 					node6.Condition2 = AINode.ConditionKind.TimerAtLeast;
 					node6.ConditionNode = new TargetSelection
@@ -1109,11 +1109,11 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 				{
 					continue;
 				}
-				if (node7.Condition2 == AINode.ConditionKind.HasTarget && node7.TargetNode.TargetType2 != TargetSelection.TargetKind.None)
+				if (node7.Condition2 == AINode.ConditionKind.NJJDANHNDGJ && node7.TargetNode.TargetType2 != TargetSelection.TargetKind.None)
 				{
 					if (!node7.InvertCondition)
 					{
-						node7.Condition2 = AINode.ConditionKind.TargetCountAtLeast;
+						node7.Condition2 = AINode.ConditionKind.BOCGNKDCDCC;
 						node7.ConditionNode = new TargetSelection
 						{
 							TargetType2 = TargetSelection.TargetKind.Manual,
@@ -1122,7 +1122,7 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 					}
 					else
 					{
-						node7.Condition2 = AINode.ConditionKind.TargetCountAtMost;
+						node7.Condition2 = AINode.ConditionKind.MLJLIKIHPCM;
 						node7.InvertCondition = false;
 						node7.ConditionNode = new TargetSelection
 						{
@@ -1148,36 +1148,36 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 				}
 				switch (node8.Action2)
 				{
-				case AINode.ActionKind.SelfAction1:
-				case AINode.ActionKind.SelfAction2:
-				case AINode.ActionKind.SelfAction3:
-				case AINode.ActionKind.SelfAction4:
-				case AINode.ActionKind.SelfAction5:
-				case AINode.ActionKind.SelfAction6:
-				case AINode.ActionKind.SelfAction7:
-				case AINode.ActionKind.SelfAction8:
-				case AINode.ActionKind.SelfAction9:
-				case AINode.ActionKind.SelfAction10:
-				case AINode.ActionKind.SelfAction11:
-				case AINode.ActionKind.SelfAction12:
-				case AINode.ActionKind.SelfAction13:
-				case AINode.ActionKind.SelfAction14:
-				case AINode.ActionKind.SelfAction15:
-				case AINode.ActionKind.SelfAction16:
-				case AINode.ActionKind.SelfAction17:
-				case AINode.ActionKind.SelfAction18:
-				case AINode.ActionKind.SelfAction19:
-				case AINode.ActionKind.SelfAction20:
-				case AINode.ActionKind.SelfAction21:
-				case AINode.ActionKind.SelfAction22:
-				case AINode.ActionKind.SelfAction23:
-				case AINode.ActionKind.SelfAction24:
-				case AINode.ActionKind.SelfAction25:
-				case AINode.ActionKind.SelfAction26:
-				case AINode.ActionKind.SelfAction27:
-				case AINode.ActionKind.SelfAction28:
-				case AINode.ActionKind.SelfAction29:
-				case AINode.ActionKind.SelfAction30:
+				case AINode.ActionKind.KEEICPGNBKD:
+				case AINode.ActionKind.EFPNILFFKOL:
+				case AINode.ActionKind.AJACPBOMKLK:
+				case AINode.ActionKind.INPGBNGHICI:
+				case AINode.ActionKind.HHNMKEOJGGJ:
+				case AINode.ActionKind.KDJIPDGKLIO:
+				case AINode.ActionKind.FNBOJHEKBIM:
+				case AINode.ActionKind.JOFOMBGLEDG:
+				case AINode.ActionKind.MIMFLHDFCLB:
+				case AINode.ActionKind.DBABGLJCFAG:
+				case AINode.ActionKind.KGGBMANFNEE:
+				case AINode.ActionKind.EINCMHJFENC:
+				case AINode.ActionKind.EHAMHIBGIIO:
+				case AINode.ActionKind.ICIIOCHIEKN:
+				case AINode.ActionKind.OKFBMKMHBKE:
+				case AINode.ActionKind.GAJEIKHBPCJ:
+				case AINode.ActionKind.FAAGENNAOAJ:
+				case AINode.ActionKind.LHFAEEAEMKH:
+				case AINode.ActionKind.EFAPPJGIAGB:
+				case AINode.ActionKind.BCCPNFEPBHK:
+				case AINode.ActionKind.BJDPKGPGCAA:
+				case AINode.ActionKind.BIGEJCHPBJE:
+				case AINode.ActionKind.HMFHJEIIAIA:
+				case AINode.ActionKind.KLPLFFOKBCG:
+				case AINode.ActionKind.KLJMJPHECNG:
+				case AINode.ActionKind.KLIKBANIGCK:
+				case AINode.ActionKind.LKGAIGLEOHD:
+				case AINode.ActionKind.CJADJNACEBB:
+				case AINode.ActionKind.HJGAFEBLDGF:
+				case AINode.ActionKind.APIBJEJKNFP:
 					node8.TargetMode = TargetSelection.SelectorKind.None;
 					break;
 				}
@@ -1199,18 +1199,18 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 				switch (node9.Condition2)
 				{
 				default:
-					if (node9.Condition2 == AINode.ConditionKind.HasTarget)
+					if (node9.Condition2 == AINode.ConditionKind.NJJDANHNDGJ)
 					{
-						node9.Condition2 = AINode.ConditionKind.HasNoTarget;
+						node9.Condition2 = AINode.ConditionKind.JOMFDECMDDB;
 						node9.InvertCondition = false;
 					}
 					break;
-				case AINode.ConditionKind.TargetCountAtMost:
-					node9.Condition2 = AINode.ConditionKind.TargetCountMoreThan;
+				case AINode.ConditionKind.MLJLIKIHPCM:
+					node9.Condition2 = AINode.ConditionKind.LAEHJMHNELJ;
 					node9.InvertCondition = false;
 					break;
-				case AINode.ConditionKind.TargetCountAtLeast:
-					node9.Condition2 = AINode.ConditionKind.TargetCountLessThan;
+				case AINode.ConditionKind.BOCGNKDCDCC:
+					node9.Condition2 = AINode.ConditionKind.GGEGLMIAJJM;
 					node9.InvertCondition = false;
 					break;
 				case AINode.ConditionKind.TimerAtLeast:
@@ -1221,8 +1221,8 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 					node9.Condition2 = AINode.ConditionKind.TimerAtLeast;
 					node9.InvertCondition = false;
 					break;
-				case AINode.ConditionKind.TargetCountLessThan:
-					node9.Condition2 = AINode.ConditionKind.TargetCountAtLeast;
+				case AINode.ConditionKind.GGEGLMIAJJM:
+					node9.Condition2 = AINode.ConditionKind.BOCGNKDCDCC;
 					node9.InvertCondition = false;
 					break;
 				}
@@ -1300,4 +1300,30 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 			return (firstPosition.x >= secondPosition.x) ? 1 : (-1);
 		}
 	}
+
+	public static string BEGBIJIPECJ(string fullName) { return GetNameWithoutFolder(fullName); }
+
+	public string BEGBIJIPECJ() { return GetNameWithoutFolder(); }
+
+	public string GetName() { return GetNameWithoutFolder(); }
+
+	public string GetDisplayName() { return GetNameWithoutFolder(); }
+
+	public string GetNameKey() { return GetNameWithoutFolder(); }
+
+	public string GetNameForStorage() { return Name; }
+
+	public string GetGroupKey(bool useDefault = true) { return GetFolderName(useDefault); }
+
+	public string GetFolderKey(bool useDefault = true) { return GetFolderName(useDefault); }
+
+	public AiBehaviorTree FindSubTree(int graphId, bool exceptionIfNotExisting = true) { return FindGraph(graphId, exceptionIfNotExisting); }
+
+	public AiBehaviorTree GetReferencedAI(int graphId, bool exceptionIfNotExisting = true) { return FindGraph(graphId, exceptionIfNotExisting); }
+
+	public int CountReachableNodes(AINode node = null) { return CountDependentNodes(node); }
+
+	public bool UndoAndKeepNodes() { return UndoAndRestoreNodes(); }
+
+	public bool RedoAndKeepNodes() { return Redo(); }
 }

@@ -1185,9 +1185,9 @@ public class TutorialManager : MonoBehaviour
                 case SceneElementId.AiEditorActionNode:
                     return FindAiNodeViewByType(AINode.NodeType.Paused).GetRectTransform();
                 case SceneElementId.AiEditorActionElement:
-                    return FindAiActionNodeView(AINode.ActionKind.Move).GetRectTransform();
+                    return FindAiActionNodeView(AINode.ActionKind.CBHMODKHDHE).GetRectTransform();
                 case SceneElementId.AiEditorConditionElement:
-                    return FindAiActionNodeView(AINode.ActionKind.Shoot).GetRectTransform();
+                    return FindAiActionNodeView(AINode.ActionKind.GJNJOJBINJA).GetRectTransform();
                 case SceneElementId.AiEditorConditionNode:
                     return FindAiNodeViewByType(AINode.NodeType.Finished).GetRectTransform();
                 case SceneElementId.AiEditorSubAiButton:

@@ -315,6 +315,7 @@ namespace UnityEngine {
 
 		public bool CompareTag(string tag) { return this.tag == tag; }
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) {
 			foreach (Component c in Components())
 				if (c is MonoBehaviour mb) mb.CallMessage(methodName, value);
@@ -331,6 +332,7 @@ namespace UnityEngine {
 	}
 
 	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object {
 		GameObject gameObject_;
@@ -358,6 +360,7 @@ namespace UnityEngine {
 		public bool CompareTag(string tag) { return gameObject_.CompareTag(tag); }
 		public void SendMessage(string methodName) { gameObject_.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject_.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { gameObject_.SendMessage(methodName, options); }
 		public void BroadcastMessage(string methodName) { gameObject_.BroadcastMessage(methodName); }
 	}
 

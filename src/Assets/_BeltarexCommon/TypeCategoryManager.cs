@@ -164,4 +164,12 @@ public class TypeCategoryManager : PanelBase {
             item.Refresh(isEmpty);
         }
     }
+
+    public void HandleSelectionWithDialogB(TargetSelection.TargetKind selectedType) {
+        HandleSelectionWithDialogD(selectedType);
+    }
+
+    public void HandleSelectionWithDialogC(TargetSelection.TargetKind selectedType) {
+        HandleSelectionWithDialogD(selectedType);
+    }
 }

@@ -66,21 +66,21 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 	{
 		base.ClearFilter();
 		SetEntryEnabled(true, false);
-		FilterPanel.get_Instance().ApplyFilterChanges();
+		FilterPanel.Instance.ApplyFilterChanges();
 	}
 
 	public void OnAdvancedValueChanged(bool value)
 	{
 		if (updating) return;
 		SetFilterEnabled(value);
-		FilterPanel.get_Instance().ApplyFilterChanges();
+		FilterPanel.Instance.ApplyFilterChanges();
 	}
 
 	public void OnAdvancedToggleOnly(bool value)
 	{
 		if (updating) return;
 		SetFilterEnabled(value, false);
-		FilterPanel.get_Instance().ApplyFilterChanges();
+		FilterPanel.Instance.ApplyFilterChanges();
 	}
 
 	public override void BindItemWithSecondaryConfig(TargetFilter item, int index)
@@ -160,7 +160,7 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 	{
 		if (updating) return;
 		SetEntryEnabled(value, false);
-		FilterPanel.get_Instance().ApplyFilterChanges();
+		FilterPanel.Instance.ApplyFilterChanges();
 	}
 
 	public void ApplyEntryDisabledWithInvert(TargetFilter filter)
@@ -316,13 +316,13 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 	{
 		base.ClearFilter();
 		SetEntryEnabled(true);
-		FilterPanel.get_Instance().ApplyFilterChanges();
+		FilterPanel.Instance.ApplyFilterChanges();
 	}
 
 	protected override void ResetToEnabledSecondary()
 	{
 		base.ClearFilter();
 		SetEntryEnabled(true);
-		FilterPanel.get_Instance().ApplyFilterChanges();
+		FilterPanel.Instance.ApplyFilterChanges();
 	}
 }

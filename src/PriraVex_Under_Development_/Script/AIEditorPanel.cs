@@ -260,19 +260,19 @@ public class AIEditorPanel : PanelBase
 
         if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.TargetTypeChaining))
         {
-            if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.None)
+            if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.FEJKNCKICAF)
             {
                 node.FillConditions(ref conditionKinds);
                 if (!CollectionUtil.IsNullOrEmpty(conditionKinds))
                 {
-                    if (conditionKinds.Contains(AINode.ConditionKind.Exists))
+                    if (conditionKinds.Contains(AINode.ConditionKind.NJJDANHNDGJ))
                     {
-                        SetCondition(AINode.ConditionKind.Exists);
+                        SetCondition(AINode.ConditionKind.NJJDANHNDGJ);
                     }
-                    else if (conditionKinds.Contains(AINode.ConditionKind.InRangeOfAlt))
+                    else if (conditionKinds.Contains(AINode.ConditionKind.BOCGNKDCDCC))
                     {
-                        ClearCondition(AINode.ConditionKind.InRangeOfLegacy);
-                        SetTargetParam(TargetSelection.TargetKind.Resource);
+                        ClearCondition(AINode.ConditionKind.BOCGNKDCDCC);
+                        SetTargetParam(TargetSelection.TargetKind.Object);
                     }
                 }
             }
@@ -663,7 +663,7 @@ public class AIEditorPanel : PanelBase
 
             node.FillConditions(ref conditionKinds);
             ConditionManager.Instance.ApplyConditionChanges(conditionKinds);
-            if (!isNewNode || conditionChosen || node.Condition2 != AINode.ConditionKind.None)
+            if (!isNewNode || conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF)
             {
                 ConditionManager.Instance.SelectCondition(node.Condition2);
             }
@@ -718,9 +718,9 @@ public class AIEditorPanel : PanelBase
         this.onApply = onApply;
         this.onCancel = onCancel;
         this.isNewNode = isNewNode;
-        actionChosen = !this.isNewNode && node.Action2 != AINode.ActionKind.None;
+        actionChosen = !this.isNewNode && node.Action2 != AINode.ActionKind.FEJKNCKICAF;
         actionSelectorChosen = !this.isNewNode && node.TargetMode != TargetSelection.SelectorKind.None;
-        conditionChosen = !this.isNewNode && node.Condition2 != AINode.ConditionKind.None;
+        conditionChosen = !this.isNewNode && node.Condition2 != AINode.ConditionKind.FEJKNCKICAF;
         conditionParamChosen = !this.isNewNode && node.ConditionNode.TargetType2 != TargetSelection.TargetKind.None;
         targetChosen = !this.isNewNode && node.TargetNode.TargetType2 != TargetSelection.TargetKind.None;
         subAIChosen = !this.isNewNode && node.ExtraId > 0;
@@ -856,17 +856,17 @@ public class AIEditorPanel : PanelBase
         bool hasPending = node.HasPendingKinds();
         node.FillTargetKinds(ref selectorKinds);
 
-        bool targetEditable = hasPending && (node.Type2 != AINode.NodeType.Finished || actionChosen || node.Action2 != AINode.ActionKind.None);
+        bool targetEditable = hasPending && (node.Type2 != AINode.NodeType.Finished || actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF);
         actionGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Idle);
-        actionSelectorGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Queued, true);
+        actionSelectorGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Paused, true);
         conditionGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Finished, false, VisibilityMode.Instant);
         conditionParamTargetTypeButton.SetVisible(node.Type2 == AINode.NodeType.Active);
 
         switch (node.Type2)
         {
-            case AINode.NodeType.Running:
+            case AINode.NodeType.Paused:
                 {
-                    bool actionSet = actionChosen || node.Action2 == AINode.ActionKind.None;
+                    bool actionSet = actionChosen || node.Action2 == AINode.ActionKind.FEJKNCKICAF;
                     actionButtonAnim.runtimeAnimatorController = actionSet ? normalButtonAnim : requiredButtonAnim;
                     selectActionLabel.SetVisible(!actionSet, false, VisibilityMode.Instant);
                     actionLabel.SetVisible(actionSet);
@@ -922,7 +922,7 @@ public class AIEditorPanel : PanelBase
                 break;
             case AINode.NodeType.Active:
                 {
-                    bool conditionSet = conditionChosen || node.Condition2 != AINode.ConditionKind.None;
+                    bool conditionSet = conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF;
                     selectConditionButton.SetInteractable(targetChosen);
                     conditionButtonAnim.runtimeAnimatorController = !targetChosen || conditionSet ? normalButtonAnim : requiredButtonAnim;
                     selectConditionLabel.SetVisible(conditionSet, false);
@@ -944,7 +944,7 @@ public class AIEditorPanel : PanelBase
                     negativeConditionToggle.isOn = node.InvertCondition;
 
                     node.FillDefaultConditionFilters(ref targetKinds);
-                    bool paramEnabled = (conditionChosen || node.Condition2 != AINode.ConditionKind.None) && !CollectionUtil.IsNullOrEmpty(targetKinds) && targetKinds.Count < 1;
+                    bool paramEnabled = (conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF) && !CollectionUtil.IsNullOrEmpty(targetKinds) && targetKinds.Count < 1;
                     conditionParamTargetTypeButton.SetInteractable(paramEnabled);
                     if (paramEnabled)
                     {
@@ -1054,14 +1054,14 @@ public class AIEditorPanel : PanelBase
             bool canApply;
             if ((targetChosen && node.TargetNode.TargetType2 != TargetSelection.TargetKind.None) || !hasPending)
             {
-                if (node.Type2 == AINode.NodeType.Pending && (actionChosen || node.Action2 != AINode.ActionKind.None) && (actionSelectorChosen || node.TargetMode != TargetSelection.SelectorKind.None || !hasPending || CollectionUtil.IsNullOrEmpty(selectorKinds)) ||
-                        node.Type2 == AINode.NodeType.Finished && (conditionChosen || node.Condition2 != AINode.ConditionKind.None))
+                if (node.Type2 == AINode.NodeType.Paused && (actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF) && (actionSelectorChosen || node.TargetMode != TargetSelection.SelectorKind.None || !hasPending || CollectionUtil.IsNullOrEmpty(selectorKinds)) ||
+                        node.Type2 == AINode.NodeType.Finished && (conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF))
                 {
                     canApply = true;
                 }
                 else
                 {
-                    canApply = node.Type2 != AINode.NodeType.Running || subAIChosen || node.ExtraId > 1;
+                    canApply = node.Type2 != AINode.NodeType.Ready || subAIChosen || node.ExtraId > 1;
                 }
             }
             else
@@ -1136,7 +1136,7 @@ public class AIEditorPanel : PanelBase
         bool hasPending = node.HasPendingKinds();
         node.FillTargetKinds(ref selectorKinds);
 
-        bool targetEditable = hasPending && (node.Type2 != AINode.NodeType.Paused || actionChosen || node.Action2 != AINode.ActionKind.None);
+        bool targetEditable = hasPending && (node.Type2 != AINode.NodeType.Paused || actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF);
         actionGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Paused);
         actionSelectorGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Paused);
         conditionGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Finished);
@@ -1146,7 +1146,7 @@ public class AIEditorPanel : PanelBase
         {
             case AINode.NodeType.Paused:
                 {
-                    bool actionSet = actionChosen || node.Action2 != AINode.ActionKind.None;
+                    bool actionSet = actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF;
                     actionButtonAnim.runtimeAnimatorController = actionSet ? normalButtonAnim : requiredButtonAnim;
                     selectActionLabel.SetVisible(!actionSet, false);
                     actionLabel.SetVisible(actionSet);
@@ -1202,7 +1202,7 @@ public class AIEditorPanel : PanelBase
                 break;
             case AINode.NodeType.Finished:
                 {
-                    bool conditionSet = conditionChosen || node.Condition2 != AINode.ConditionKind.None;
+                    bool conditionSet = conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF;
                     selectConditionButton.SetInteractable(targetChosen);
                     conditionButtonAnim.runtimeAnimatorController = !targetChosen || conditionSet ? normalButtonAnim : requiredButtonAnim;
                     selectConditionLabel.SetVisible(!conditionSet, false);
@@ -1224,7 +1224,7 @@ public class AIEditorPanel : PanelBase
                     negativeConditionToggle.isOn = node.InvertCondition;
 
                     node.FillDefaultFilters(ref targetKinds);
-                    bool paramEnabled = (conditionChosen || node.Condition2 != AINode.ConditionKind.None) && !CollectionUtil.IsNullOrEmpty(targetKinds) && targetKinds.Count >= 1;
+                    bool paramEnabled = (conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF) && !CollectionUtil.IsNullOrEmpty(targetKinds) && targetKinds.Count >= 1;
                     conditionParamTargetTypeButton.SetInteractable(paramEnabled);
                     if (paramEnabled)
                     {
@@ -1334,8 +1334,8 @@ public class AIEditorPanel : PanelBase
             bool canApply;
             if ((targetChosen && node.TargetNode.TargetType2 != TargetSelection.TargetKind.None) || !hasPending)
             {
-                if (node.Type2 == AINode.NodeType.Paused && (actionChosen || node.Action2 != AINode.ActionKind.None) && (actionSelectorChosen || node.TargetMode != TargetSelection.SelectorKind.None || !hasPending || CollectionUtil.IsNullOrEmpty(selectorKinds)) ||
-                        node.Type2 == AINode.NodeType.Finished && (conditionChosen || node.Condition2 != AINode.ConditionKind.None))
+                if (node.Type2 == AINode.NodeType.Paused && (actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF) && (actionSelectorChosen || node.TargetMode != TargetSelection.SelectorKind.None || !hasPending || CollectionUtil.IsNullOrEmpty(selectorKinds)) ||
+                        node.Type2 == AINode.NodeType.Finished && (conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF))
                 {
                     canApply = true;
                 }
@@ -1482,18 +1482,18 @@ public class AIEditorPanel : PanelBase
 
         if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.AutoOpenSelectors))
         {
-            if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.None)
+            if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.FEJKNCKICAF)
             {
                 node.FillConditions(ref conditionKinds);
                 if (!CollectionUtil.IsNullOrEmpty(conditionKinds))
                 {
-                    if (conditionKinds.Contains(AINode.ConditionKind.Exists))
+                    if (conditionKinds.Contains(AINode.ConditionKind.NJJDANHNDGJ))
                     {
-                        SetCondition(AINode.ConditionKind.Exists);
+                        SetCondition(AINode.ConditionKind.NJJDANHNDGJ);
                     }
-                    else if (conditionKinds.Contains(AINode.ConditionKind.InRangeOf))
+                    else if (conditionKinds.Contains(AINode.ConditionKind.BOCGNKDCDCC))
                     {
-                        SetCondition(AINode.ConditionKind.InRangeOf);
+                        SetCondition(AINode.ConditionKind.BOCGNKDCDCC);
                         SetTargetParam(TargetSelection.TargetKind.Object);
                     }
                 }
@@ -1656,7 +1656,7 @@ public class AIEditorPanel : PanelBase
 
     public void RefreshIfOpen()
     {
-        if (node.Type2 == AINode.NodeType.Stopped)
+        if (node.Type2 == AINode.NodeType.Group)
         {
             return;
         }
@@ -1723,19 +1723,19 @@ public class AIEditorPanel : PanelBase
 
         if (TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.FilterChaining))
         {
-            if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.None)
+            if (isNewNode || repaired || node.Condition2 == AINode.ConditionKind.FEJKNCKICAF)
             {
                 node.FillConditions(ref conditionKinds);
                 if (!CollectionUtil.IsNullOrEmpty(conditionKinds))
                 {
-                    if (conditionKinds.Contains(AINode.ConditionKind.ExistsAlt))
+                    if (conditionKinds.Contains(AINode.ConditionKind.NJJDANHNDGJ))
                     {
-                        SetCondition(AINode.ConditionKind.ExistsAlt);
+                        SetCondition(AINode.ConditionKind.NJJDANHNDGJ);
                     }
-                    else if (conditionKinds.Contains(AINode.ConditionKind.OutOfRangeOf))
+                    else if (conditionKinds.Contains(AINode.ConditionKind.BOCGNKDCDCC))
                     {
-                        SetConditionAndParam(AINode.ConditionKind.OutOfRangeOfAlt);
-                        SetParamTargetType(TargetSelection.TargetKind.Base);
+                        SetConditionAndParam(AINode.ConditionKind.BOCGNKDCDCC);
+                        SetParamTargetType(TargetSelection.TargetKind.Object);
                     }
                 }
             }
@@ -1794,7 +1794,7 @@ public class AIEditorPanel : PanelBase
         {
             switch (node.Type2)
             {
-                case AINode.NodeType.Stopped:
+                case AINode.NodeType.Group:
                     OnApplyButtonClick();
                     return;
             }

@@ -89,7 +89,7 @@ public class AIEditorNodeSelector : PanelBase
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 1);
 		actionToggle.SetOn(selectedType == AINode.NodeType.Paused);
 		conditionToggle.SetOn(selectedType == AINode.NodeType.Finished);
-		connectorToggle.SetOn(selectedType == AINode.NodeType.Connector);
+		connectorToggle.SetOn(selectedType == AINode.NodeType.Group);
 		subAIToggle.SetOn(selectedType == AINode.NodeType.Ready);
 		onNodeTypeSelected = onSelected;
 		((ActivatableBehaviour)AIEditorPanel.Instance).Hide();
@@ -107,7 +107,7 @@ public class AIEditorNodeSelector : PanelBase
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.Instance.GetActiveEntryStore();
 		if (entryStore.Count() > 1)
 		{
-			onNodeTypeSelected(AINode.NodeType.Connector);
+			onNodeTypeSelected(AINode.NodeType.Group);
 			Hide();
 			TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_AIDebuggerDragEnd, true);
 		}
@@ -118,7 +118,7 @@ public class AIEditorNodeSelector : PanelBase
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.Instance.GetActiveEntryStore();
 		if (entryStore.Count() > 1)
 		{
-			onNodeTypeSelected(AINode.NodeType.CameraDrag);
+			onNodeTypeSelected(AINode.NodeType.Paused);
 			Hide();
 			TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_CamDragEnd, false);
 		}
@@ -176,9 +176,9 @@ public class AIEditorNodeSelector : PanelBase
 		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ActionOptionsSubAI));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.GetInstance().GetActiveEntryStore();
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 0);
-		actionToggle.SetOn(selectedType == AINode.NodeType.CameraDrag);
+		actionToggle.SetOn(selectedType == AINode.NodeType.Paused);
 		conditionToggle.SetOn(selectedType == AINode.NodeType.Finished);
-		connectorToggle.SetOn(selectedType == AINode.NodeType.Custom);
+		connectorToggle.SetOn(selectedType == AINode.NodeType.Group);
 		subAIToggle.SetOn(selectedType == AINode.NodeType.Ready);
 		onNodeTypeSelected = onSelected;
 		((ActivatableBehaviour)AIEditorPanel.Instance).Hide();
@@ -195,7 +195,7 @@ public class AIEditorNodeSelector : PanelBase
 		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.LockedFeature6));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.Instance.GetActiveEntryStore();
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 0);
-		actionToggle.SetOn(selectedType == AINode.NodeType.CameraDrag);
+		actionToggle.SetOn(selectedType == AINode.NodeType.Paused);
 		conditionToggle.SetOn(selectedType == AINode.NodeType.Active);
 		connectorToggle.SetOn(selectedType == AINode.NodeType.Finished);
 		subAIToggle.SetOn(selectedType == AINode.NodeType.Active);
@@ -226,7 +226,7 @@ public class AIEditorNodeSelector : PanelBase
 
 	public void OnNeutralButtonClick()
 	{
-		onNodeTypeSelected(AINode.NodeType.Connector);
+		onNodeTypeSelected(AINode.NodeType.Group);
 		Hide();
 		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_ConnectorNodeSelected, true);
 	}
@@ -258,8 +258,8 @@ public class AIEditorNodeSelector : PanelBase
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 1);
 		actionToggle.SetOn(selectedType == AINode.NodeType.Active);
 		conditionToggle.SetOn(selectedType == AINode.NodeType.Active);
-		connectorToggle.SetOn(selectedType == AINode.NodeType.CameraDrag);
-		subAIToggle.SetOn(selectedType == AINode.NodeType.Connector);
+		connectorToggle.SetOn(selectedType == AINode.NodeType.Paused);
+		subAIToggle.SetOn(selectedType == AINode.NodeType.Group);
 		onNodeTypeSelected = onSelected;
 		((ActivatableBehaviour)AIEditorPanel.Instance).Hide();
 		this.Show();
@@ -290,7 +290,7 @@ public class AIEditorNodeSelector : PanelBase
 	public void OnDismissClick()
 	{
 		Hide();
-		onNodeTypeSelected(AINode.NodeType.Dismissed);
+		onNodeTypeSelected(AINode.NodeType.None);
 		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_Dismiss, false);
 	}
 

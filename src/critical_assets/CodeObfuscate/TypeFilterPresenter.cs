@@ -164,4 +164,19 @@ public class TypeFilterPresenter : CategorizedList<TargetSelection.TypeCategory,
             typeList.SetItems(typeBuffer, null, true);
         }
     }
+
+    public void ReloadSelectedTypesFromFirstItem(System.Collections.Generic.List<TargetSelection.TargetKind> types)
+    {
+        ReapplySelectedTypesFromFirstItem(types);
+    }
+
+    public void ReloadSelectedTypesFromSecondItem(System.Collections.Generic.List<TargetSelection.TargetKind> types)
+    {
+        ReapplySelectedTypesFromFirstItem(types);
+    }
+
+    public void ReloadTypesFromSecondItemNoRedraw(System.Collections.Generic.List<TargetSelection.TargetKind> types)
+    {
+        ReapplySelectedTypesFromFirstItem(types);
+    }
 }

@@ -29,6 +29,11 @@ public class ConditionGroupBinder : CategorizedList<AINode.ConditionGroup, Condi
             conditionListView.SetItems(matchingConditions, null, true);
         }
     }
+    public void RefreshPrimaryConditions(List<ConditionKind> conditions) { RefreshSeptenaryConditions(conditions); }
+    public void RefreshSecondaryConditions(List<ConditionKind> conditions) { RefreshSeptenaryConditions(conditions); }
+    public void RefreshQuinaryConditions(List<ConditionKind> conditions) { RefreshSeptenaryConditions(conditions); }
+    public void RefreshOctonaryConditions(List<ConditionKind> conditions) { RefreshSeptenaryConditions(conditions); }
+    public void RefreshNonaryConditions(List<ConditionKind> conditions) { RefreshSeptenaryConditions(conditions); }
 }
 
 public class ConditionListHolder : CategorizedItemView<AINode.ConditionGroup, ConditionKind>

@@ -139,6 +139,18 @@ public class AINode : IDisposable, IAIReference {
 		GGEGLMIAJJM,
 		JOMFDECMDDB,
 		DMPKDGFABNL,
+		LegacyTargetGroup1,
+		LegacyTargetGroup2,
+		LegacyTargetGroup3,
+		LegacyTimer240,
+		LegacyTimer180,
+		LegacyTimer120,
+		LegacyTimer60,
+		LegacyTimer30,
+		LegacyTimer20,
+		LegacyTimer10,
+		TimerAtLeast,
+		TimerLessThan,
 	}
 	public enum ConditionGroup {
 		Primary,
@@ -216,6 +228,17 @@ public class AINode : IDisposable, IAIReference {
 		APIBJEJKNFP,
 		KCFFFLBMMAP,
 		KKHPOJIDFNN,
+		LegacyAttack,
+		LegacyDefend,
+		LegacyHeal,
+		LegacyFlee,
+		Melee,
+		Magic,
+		Physical,
+		Elemental,
+		Ice,
+		Defend,
+		Heal,
 	}
 	public enum ActionCategory {
 		General,
@@ -1179,5 +1202,13 @@ public class AINode : IDisposable, IAIReference {
 		if (copySubNodes) {
 			ListUtility.CFPLMHAMAHI(ref this.SubNodeIds, source.SubNodeIds);
 		}
+	}
+
+	public void CopyFromNode(AINode source, bool copySubNodes = true) { CopyFrom(source, copySubNodes); }
+	public bool Sanitize(bool notify = true) { return TryRepairAction(notify); }
+	public bool ValidateAndFixNode(bool notify = true) { return TryRepairAction(notify); }
+	public void FillDefaultConditionFilters(ref List<TargetSelection.TargetKind> kinds) { FillDefaultFilters(ref kinds); }
+	public bool IsDefaultAction() {
+		return Type2 == NodeType.Paused && Action2 == ActionKind.GJNJOJBINJA;
 	}
 }

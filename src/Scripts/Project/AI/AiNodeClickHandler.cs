@@ -191,7 +191,7 @@ public class AiNodeClickHandler : LocalizedTooltipBase, IPointerDownHandler
 
     public override string GetFocusText()
     {
-        if (aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Stopped
+        if (aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Paused
             || aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Finished)
         {
             return aiNodeViewer.NodeDataRef.BuildDescription();
@@ -207,7 +207,7 @@ public class AiNodeClickHandler : LocalizedTooltipBase, IPointerDownHandler
 
     public override string GetWarningText()
     {
-        if (aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Blocked
+        if (aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Paused
             || aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Active)
         {
             return aiNodeViewer.NodeDataRef.BuildDescription();
@@ -238,7 +238,7 @@ public class AiNodeClickHandler : LocalizedTooltipBase, IPointerDownHandler
 
     public override string GetSummaryText()
     {
-        if (aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Stopped
+        if (aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Paused
             || aiNodeViewer.NodeDataRef.Type2 == AINode.NodeType.Active)
         {
             return aiNodeViewer.NodeDataRef.BuildDescription();

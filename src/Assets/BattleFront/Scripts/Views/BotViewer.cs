@@ -499,7 +499,7 @@ public class BotViewer : EntityColorViewer
 
         if (Data.CurrentAction != null)
         {
-            var targetIconSprite = SharedConfigManager.Instance.GameConfig.GetTargetInfo(Data.CurrentAction.TargetNode.Type2).Sprite;
+            var targetIconSprite = SharedConfigManager.Instance.GameConfig.GetTargetInfo(Data.CurrentAction.TargetNode.TargetType2).Sprite;
             UiVisibility.SetVisible(actionTargetIconRT, null != targetIconSprite, false, VisibilityMode.Immediate);
             if (null != targetIconSprite)
             {

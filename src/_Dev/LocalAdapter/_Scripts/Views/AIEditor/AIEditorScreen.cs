@@ -178,9 +178,9 @@ public class AIEditorScreen : HeaderFooterScene
 			AINode sourceNode = copiedNodes[i];
 			ColorPalette.Vector2I position = ColorPalette.Vector2I.NGNEOHJLIEJ(sourceNode.Position, pastePositionOffset);
 			NodeViewer viewer = null;
-			if (sourceNode.Type2 == AINode.NodeType.NNHFCOIELOI)
+			if (sourceNode.Type2 == AINode.NodeType.Active)
 			{
-				AINode newNode = new AINode(AINode.NodeType.NNHFCOIELOI, position);
+				AINode newNode = new AINode(AINode.NodeType.Active, position);
 				viewer = aiViewer.AddNewNodeAndLink(newNode, null);
 			}
 			else
@@ -236,9 +236,9 @@ public class AIEditorScreen : HeaderFooterScene
 			AINode sourceNode = copiedNodes[i];
 			ColorPalette.Vector2I position = ColorPalette.Vector2I.NGNEOHJLIEJ(sourceNode.Position, pastePositionOffset);
 			NodeViewer viewer = null;
-			if (sourceNode.Type2 == AINode.NodeType.NNHFCOIELOI)
+			if (sourceNode.Type2 == AINode.NodeType.Active)
 			{
-				AINode newNode = new AINode(AINode.NodeType.MBEKOLJCCJG, position);
+				AINode newNode = new AINode(AINode.NodeType.Group, position);
 				viewer = aiViewer.AddNewNodeAndLink(newNode, null);
 			}
 			else
@@ -288,7 +288,7 @@ public class AIEditorScreen : HeaderFooterScene
 		while (!CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
 		{
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[0];
-			if (viewer.NodeDataRef.Type2 == AINode.NodeType.NNHFCOIELOI)
+			if (viewer.NodeDataRef.Type2 == AINode.NodeType.Active)
 			{
 				viewer.KIOJAHOGIND(false);
 			}
@@ -461,7 +461,7 @@ public class AIEditorScreen : HeaderFooterScene
 		while (!CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
 		{
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[0];
-			if (viewer.NodeDataRef.Type2 == AINode.NodeType.NNHFCOIELOI)
+			if (viewer.NodeDataRef.Type2 == AINode.NodeType.Active)
 			{
 				viewer.KIOJAHOGIND(true);
 			}
@@ -767,5 +767,10 @@ public class AIEditorScreen : HeaderFooterScene
 			copiedNodes.Add(viewer.NodeDataRef);
 		}
 		UpdateSelectionMenu();
+	}
+
+	public void OpenEditorInMode(Action onBack, bool hideBanner = false, bool showHeader = true, bool showFooter = true)
+	{
+		OpenEditorForNewAI(onBack, hideBanner, showHeader, showFooter);
 	}
 }

@@ -287,7 +287,7 @@ public class AIViewer : ActivatableBehaviour, IPointerClickHandler, IDropHandler
         for (int i = 0; i < nodeViewers.Count; i++)
         {
             NodeViewer nv = nodeViewers[i];
-            if (nv.NodeDataRef.Type2 == AINode.NodeType.Root)
+            if (nv.NodeDataRef.Type2 == AINode.NodeType.Active)
                 return nv;
         }
         Debug.LogError("Unable to get root node viewer!");
@@ -401,7 +401,7 @@ public class AIViewer : ActivatableBehaviour, IPointerClickHandler, IDropHandler
 
         if (aiTickProgressBar != null)
         {
-            if (MatchController2.Instance.IsMatchOver())
+            if (MatchController2.Instance.IsMatchOver)
             {
                 TextUtil.SetFillAmount(aiTickProgressBar, 1f);
             }
@@ -479,7 +479,7 @@ public class AIViewer : ActivatableBehaviour, IPointerClickHandler, IDropHandler
                     y -= 90f;
                     break;
                 case AINode.NodeType.Finished:
-                case AINode.NodeType.Pending:
+                case AINode.NodeType.Group:
                     if (CollectionUtil.IsNullOrEmpty(node.SubNodeIds))
                         y -= 1.5f * size.y;
                     break;
@@ -838,5 +838,16 @@ public class AIViewer : ActivatableBehaviour, IPointerClickHandler, IDropHandler
                 null, null, null, null);
 
         maxSizeErrorShown = true;
+    }
+
+    public AINode.NodeVisibility GetNodeStatusForAI(AINode node) => GetNodeStatus(node);
+
+    public Vector2I SnapToGridOffset(Vector2I pos) => SnapToGrid(pos);
+
+    public bool NMOPIIHLGAM() => IsVisible();
+
+    public void LoadAIAsyncWithBackStack(AiBehaviorTree ai, bool readOnly = false, bool fitToViewport = true, AiBehaviorTree linkFromAI = null, AINode linkToNode = null, bool popFromStack = false, Action onLoaded = null, bool showLoadingPanel = false, Action onLoadCancelled = null, bool forceReload = false, List<IAIReference> customNavigationHistory = null, bool refreshBackToParentButton = true, bool updateNavigationHistory = true)
+    {
+        LoadAIAsync(ai, readOnly, fitToViewport, linkFromAI, linkToNode, popFromStack, onLoaded, showLoadingPanel, onLoadCancelled, forceReload, customNavigationHistory, refreshBackToParentButton, updateNavigationHistory);
     }
 }

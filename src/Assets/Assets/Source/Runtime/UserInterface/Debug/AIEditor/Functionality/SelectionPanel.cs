@@ -345,4 +345,12 @@ public class SelectionPanel : AIViewer, IDragHandler, IBeginDragHandler, IEndDra
 	{
 		return new Rect(Mathf.Min(nodePointerDownPosition.x, nodeLastDragPosition.x), Mathf.Min(nodePointerDownPosition.y, nodeLastDragPosition.y), Mathf.Abs(nodeLastDragPosition.x - nodePointerDownPosition.x), Mathf.Abs(nodeLastDragPosition.y - nodePointerDownPosition.y));
 	}
+
+	public bool IsSelectionModeVisible() => IsSelectionModeActive();
+	public bool IsSelectionModeShown() => IsSelectionModeActive();
+	public void PNCIACLFIJO(bool shouldSelect) => SetSelectionMode(shouldSelect);
+	public void FCFPKNBIJIP(bool shouldEdit) => SetCommentModeEnabled(shouldEdit);
+	public void DeleteSelected() => ApplySecondaryAction();
+	public void DuplicateSelected() => ApplyPrimaryAction();
+	public NodeViewer AddNodeAndHiddenViewers(AINode node, ColorPalette.Vector2I position, bool firstOption = false, bool secondOption = false, bool save = true) => AddNodeAndViewers(node, position, firstOption, secondOption, save);
 }
