@@ -16,6 +16,8 @@ namespace Gladiabots {
 		public ActionCategoryConfig GetActionCategoryConfigAlt(ActionCategory category) { return RequireActionCategoryConfig(category); }
 		public ActionCategoryConfig FindActionCategoryConfig(ActionCategory category) { return RequireActionCategoryConfig(category); }
 		public ActionCategoryConfig LookupCategoryConfig(ActionCategory category) { return RequireActionCategoryConfig(category); }
+		public TargetSelection.TypeCategoryConfig LookupCategoryConfig(TypeCategory category) { return RequireTargetTypeCategoryConfig(category); }
+		public ActionCategoryConfig GetCategoryConfig(ActionCategory category) { return RequireActionCategoryConfig(category); }
 		public ActionCategoryConfig FindCategoryConfig(ActionCategory category) { return RequireActionCategoryConfig(category); }
 		public ConditionConfig OINJIFLCKCA(ConditionKind condition) { return GetConditionConfig(condition); }
 		public ConditionCategoryConfig BGEJAFKOKAA(ConditionKind condition) { return GetConditionCategoryForCondition(condition); }

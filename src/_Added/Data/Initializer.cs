@@ -109,6 +109,7 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public T FindMatch(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
 	public T FindItem(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
 	public T KEFFKFLHBKB(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
+	public T KEFFKFLHBKB(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
 
 	public T FindByName(string objectName, bool warnIfMissing = true) {
 		List<T> all = GetAll();
@@ -125,6 +126,7 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 
 	public T GetDef(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
 	public T Find(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
+	public T Find(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
 	public T FindRecord(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
 	public T FindItem(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
 
