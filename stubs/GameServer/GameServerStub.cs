@@ -25,7 +25,16 @@ public sealed class GameServerStub : IDisposable {
 		Task.Run(Serve);
 	}
 
-	public static GameServerStub Start(int port) { return new GameServerStub(port); }
+	// port 0: a free port of this machine
+	public static GameServerStub Start(int port) {
+		if (port == 0) {
+			var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+		}
+		return new GameServerStub(port);
+	}
 
 	async Task Serve() {
 		while (listener.IsListening) {

@@ -10,6 +10,8 @@ public class MissionStorageHub : BotBehaviour
 	[SerializeField]
 	private CampaignManager[] storageManagers;
 
+	public MissionStorageHub() { instance = this; }
+
 	[SpecialName]
 	public CampaignManager[] ReadStorageManagers()
 	{

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.IO;
+using Gladiabots;
+using Opencoding.Console;
+using UnityEngine;
+
+// The boot scene, built in code as Unity would load it: the GameLoader with its serialized fields, and the
+// services, repositories and caches the boot drives, each given its config asset from data/
+public static class BootScene {
+
+	static T Add<T>(GameObject parent) where T : Component {
+		var go = new GameObject(typeof(T).Name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
+	}
+
+	public static GameLoader Create() {
+		var root = new GameObject("Boot");
+
+		// services and stores that others reach from their Awake
+		Add<DebugConsole>(root);
+		Add<SharedConfigManager>(root)
+			.Set("appConfig", Assets.Load<GladiabotsConfig>())
+			.Set("gameConfig", Assets.Load<GladiabotsGameConfig>())
+			.Set("editorConfig", ScriptableObject.CreateInstance<GladiabotsEditorConfig>())
+			.Set("defaultSharedConfig", ScriptableObject.CreateInstance<DefaultSharedConfig>());
+		Add<LocalizationService>(root).Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"));
+		Add<LanguageManager>(root)
+			.Set("supportedLanguages", new List<string> { "en", "fr" })
+			.Set("languageLocalNames", new[] { "English", "Français" });
+		Add<LocalizationKeyProvider>(root);
+		Add<DeviceReporter>(root);
+		Add<PageCache>(root);
+		Add<SessionManager3>(root);
+		Add<MultiplayerService>(root);
+		Add<AnalyticsService>(root);
+		Add<AudioManager>(root);
+		Add<DemoTextProvider>(root);
+		Add<DialogService>(root);
+		Add<DialogManager>(root);
+		Add<GameServerController>(root);
+		Add<DialogScreen>(root);
+		Add<MatchResultReporter>(root);
+
+		// repositories and caches
+		Add<SelectionManager>(root);
+		Add<AIStorageManager>(root);
+		Add<BotClassRepository>(root).Set("config", Assets.Load<BotClassesConfig>());
+		Add<BotModelManager>(root).Set("config", Assets.Load<BotModelsConfig>());
+		Add<TutorialMissionManager>(root).Set("config", Assets.Load<TutorialMissionsConfig>());
+		Add<SandboxMissionManager>(root).Set("config", Assets.Load<SandboxMissionsConfig>());
+		Add<MultiplayerMissionManager>(root).Set("config", Assets.Load<MultiplayerMissionsConfig>());
+		Add<ConditionGate>(root);
+		CampaignManager campaign = Add<CampaignManager>(root).Set("config", Assets.Load<CampaignMissionsConfig>());
+		Add<MissionStorageHub>(root).Set("storageManagers", new[] { campaign });
+		Add<PlayerDescriptor>(root);
+		Add<LeagueMatchCache>(root);
+		Add<AllScopeMatchCache>(root);
+		Add<PlayerRole>(root);
+		Add<PlayerMatchCache>(root);
+		Add<MatchSelectionManager>(root);
+		Add<SaveItemRegistry>(root);
+
+		// the loader, with its UI and loading panel
+		var ui = new GameObject("UI");
+		LoadingPanel loadingPanel = Add<LoadingPanel>(ui);
+		return new GameObject("GameLoader").AddComponent<GameLoader>()
+			.Set("loadingPanel", loadingPanel)
+			.Set("bgmName", "Menu")
+			.Set("uiGO", ui)
+			.Set("qualityLevelIndexesFromGraphicsTiers", new[] { "0", "1", "2" });
+	}
+}
