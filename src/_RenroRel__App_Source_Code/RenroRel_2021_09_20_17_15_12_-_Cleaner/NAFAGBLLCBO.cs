@@ -10,8 +10,6 @@ public class MissionStorageHub : BotBehaviour
 	[SerializeField]
 	private CampaignManager[] storageManagers;
 
-	public MissionStorageHub() { instance = this; }
-
 	[SpecialName]
 	public CampaignManager[] ReadStorageManagers()
 	{
