@@ -20,6 +20,7 @@ public class GameServerState {
 		public int Wins;
 		public readonly Dictionary<int, int> Ratings = new Dictionary<int, int>();
 		public readonly Dictionary<string, int> CampaignScores = new Dictionary<string, int>();
+		public JObject Data; // the player's synced data: version, where and when it was pushed from, the values
 	}
 
 	class Match {
@@ -86,7 +87,9 @@ public class GameServerState {
 			case "GetSecurityCode": return Account(player).SecurityCode;
 			case "SetEmail": return SetEmail(Account(player), Param(form, "email"));
 			case "GetPlayerEmail": return Account(player).Email ?? "";
-			case "GetPlayerDataVersion": return 0;
+			case "GetPlayerDataVersion": return player.Data == null ? 0 : (int)player.Data["Version"];
+			case "SetPlayerData": return SetPlayerData(player, form);
+			case "GetPlayerData": return player.Data ?? new JObject { { "Version", 0 } };
 			case "CreateMatch": return CreateMatch(Account(player), form);
 			case "JoinMatch": return JoinMatch(Account(player), FindMatch(form));
 			case "GetMatchList": return MatchList(Account(player), Int(form, "matchType"), IntOr(form, "matchScope", 3));
@@ -123,6 +126,10 @@ public class GameServerState {
 		}
 	}
 
+	// What the player would read in the e-mail the server sends, and what it keeps
+	public string SecurityCodeOf(string name) { lock (gate) { Player p = FindByName(name); return p == null ? null : p.SecurityCode; } }
+	public string EmailOf(string name) { lock (gate) { Player p = FindByName(name); return p == null ? null : p.Email; } }
+
 	JToken Register(string session, string name) {
 		name = (name ?? "").Trim();
 		if (name.Length < 3 || name.Length > 16) throw new ServiceError("IPN");
@@ -141,6 +148,23 @@ public class GameServerState {
 				throw new ServiceError("DEM");
 		player.Email = email.Length == 0 ? null : email;
 		return "";
+	}
+
+	// A push made over a newer one from elsewhere is refused (UD) unless forced
+	JToken SetPlayerData(Player player, Dictionary<string, string> form) {
+		int version = player.Data == null ? 0 : (int)player.Data["Version"];
+		if (IntOr(form, "pv", 0) < version && Param(form, "f") != "1") throw new ServiceError("UD");
+		JObject data;
+		try {
+			data = JObject.Parse(Param(form, "pd") ?? "{}");
+		} catch (JsonReaderException) {
+			throw new ServiceError("IP");
+		}
+		player.Data = new JObject {
+			{ "Version", version + 1 }, { "Device", Param(form, "d") }, { "Platform", Param(form, "p") },
+			{ "Time", Now() }, { "GameVersion", Param(form, "g") }, { "Data", data }
+		};
+		return version + 1;
 	}
 
 	JToken CreateMatch(Player player, Dictionary<string, string> form) {

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The server jobs: the game's server stand-in on a free port, the boot scene, and what the game scene holds
+public abstract class ServerTest : GameTest {
+	protected readonly GameServerStub Server;
+
+	protected ServerTest() {
+		Server = GameServerStub.Start(0);
+		Environment.SetEnvironmentVariable(DialogSystem.ServerUrlVariable, Server.Url);
+	}
+
+	public override void Dispose() {
+		base.Dispose();
+		Server.Dispose();
+	}
+
+	protected static DialogService Dialogs { get { return DialogService.Instance; } }
+	protected static DialogManager Inputs { get { return DialogManager.Instance; } }
+
+	protected static void Boot() {
+		GameLoader loader = BootScene.Create();
+		foreach (Type type in new[] { typeof(PlayerPrefsManager), typeof(DemoController), typeof(DaemonMatchWatcher), typeof(ServiceLocator), typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen) })
+			Make(type, null, type.Name, 2);
+		NoNullArrays(SharedConfigManager.Instance.AppConfig);
+		NoNullArrays(SharedConfigManager.Instance.GameConfig);
+		PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game" || !Busy(loader), 2000);
+	}
+
+	// Whether the behaviour still runs a coroutine (a request waiting for its answer)
+	protected static bool Busy(MonoBehaviour behaviour) {
+		var running = (System.Collections.IList)typeof(MonoBehaviour).GetField("coroutines", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(behaviour);
+		return running.Count > 0;
+	}
+
+	// Waits for every request sent to be answered
+	protected static void Idle() { Wait(() => !Busy(GameServerController.Instance)); }
+
+	// Unity's serializer leaves no serialized array null: an empty one where the asset has none
+	protected static void NoNullArrays(object asset) {
+		foreach (FieldInfo f in asset.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+	}
+
+	// A scene object: its serialized widget fields (a component, or an array of them) linked to new ones, as the
+	// scene would, to the given depth; it wakes once linked
+	protected static Component Make(Type type, Transform parent, string name, int depth) {
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent, false);
+		Component component = type == typeof(Transform) || type == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.AddComponent(type);
+		for (Type t = type; depth > 0 && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(component) != null) continue;
+				if (typeof(Component).IsAssignableFrom(f.FieldType))
+					f.SetValue(component, Make(f.FieldType, go.transform, f.Name, depth - 1));
+				else if (f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType())) {
+					Array items = Array.CreateInstance(f.FieldType.GetElementType(), 1);
+					items.SetValue(Make(f.FieldType.GetElementType(), go.transform, f.Name, depth - 1), 0);
+					f.SetValue(component, items);
+				}
+			}
+		go.SetActive(true);
+		return component;
+	}
+
+	protected static T Make<T>(int depth = 2) where T : Component { return (T)Make(typeof(T), null, typeof(T).Name, depth); }
+
+	protected static bool Wait(Func<bool> condition) { return PlayerLoop.RunUntil(condition, 5000); }
+
+	// Waits for the dialog (section/key) to show
+	protected static DialogService.Dialog WaitDialog(string key) {
+		Wait(() => Dialogs.Current != null && Dialogs.Current.Key == key);
+		Assert.Equal(key, Dialogs.Current == null ? null : Dialogs.Current.Key);
+		return Dialogs.Current;
+	}
+
+	protected static DialogManager.InputDialog WaitInput(string key) {
+		Wait(() => Inputs.Current != null && Inputs.Current.Key == key);
+		Assert.Equal(key, Inputs.Current == null ? null : Inputs.Current.Key);
+		return Inputs.Current;
+	}
+}
+
+public class AccountTests : ServerTest {
+
+	[Fact]
+	public void RegisterSetEmailThenLogInOnAnotherDeviceWithTheSecurityCode() {
+		Boot();
+		GameServerController server = GameServerController.Instance;
+		server.ShowPlayerAccountRequiredDisclaimer();
+		WaitDialog("PlayerAccountRequiredDisclaimer");
+		Dialogs.Confirm();
+		Assert.True(Inputs.Submit("Alice"));
+		WaitDialog("EmailRequiredDisclaimer");
+		Assert.Equal("Alice", PageCache.Instance.GetPlayerName());
+		Dialogs.Confirm();
+		Assert.True(Inputs.Submit("alice@example.com"));
+		Idle();
+		Assert.Equal("alice@example.com", Server.State.EmailOf("Alice"));
+
+		// another device: a new session, then change account, name, security code (e-mailed by the server)
+		PlayerPrefs.DeleteAll();
+		server.ChangeAccount();
+		Assert.True(Inputs.Submit("alice"));
+		WaitInput("SecurityCodeInput");
+		Assert.True(Inputs.Submit(Server.State.SecurityCodeOf("Alice")));
+		Wait(() => PageCache.Instance.GetPlayerName() == "Alice");
+		Assert.Equal("Alice", PageCache.Instance.GetPlayerName());
+		Assert.False(string.IsNullOrEmpty(PageCache.Instance.GetPlayerId()));
+	}
+}
+
+public class PlayerDataSyncTests : ServerTest {
+
+	[Fact]
+	public void LoggingInOnAnotherDeviceShowsTheConflictAndKeepingTheServersDataAppliesIt() {
+		Boot();
+		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" });
+		GameServerController.Instance.ShowPlayerAccountRequiredDisclaimer();
+		Dialogs.Confirm();
+		Inputs.Submit("Alice");
+		WaitDialog("EmailRequiredDisclaimer");
+		Dialogs.Cancel();
+		PlayerPrefs.SetString("SyncedValue", "from the first device");
+		Assert.True(DialogScreen.Instance.TryShowPanel(false, false, true));
+		Wait(() => !DialogScreen.Instance.IsSaving());
+		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
+
+		// the second device logs in: its push is refused, the server's data is shown against its own
+		PlayerLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetString("SyncedValue", "from the second device");
+		Boot();
+		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" });
+		GameServerController.Instance.ChangeAccount();
+		Inputs.Submit("Alice");
+		WaitInput("SecurityCodeInput");
+		Inputs.Submit(Server.State.SecurityCodeOf("Alice"));
+		DialogService.Dialog conflict = WaitDialog("DataSyncConflictError");
+		Dialogs.Confirm();
+		Assert.Equal("from the first device", PlayerPrefs.GetString("SyncedValue"));
+		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
+	}
+}
