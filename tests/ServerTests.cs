@@ -11,6 +11,12 @@ public abstract class ServerTest : GameTest {
 
 	protected ServerTest() {
 		Server = GameServerStub.Start(0);
+		Server.State.SharedConfig = Newtonsoft.Json.Linq.JObject.Parse(@"{ Version: 1, InitUnlockPoints: 0, FreeAccountUnlockPointsRewardMultiplier: 1,
+			DefaultXPLevel: 1, XPLevelFirstThreshold: 100, XPLevelThresholdIncrement: 50, XPLevelMaxThreshold: 300,
+			LevelUpUnlockPointsRewardStart: 10, LevelUpUnlockPointsRewardInc: 5, DefaultLeague: 1, InitEloRating: 1000,
+			LeaguePromotionUnlockPointsRewardStart: 20, LeaguePromotionUnlockPointsRewardInc: 10,
+			LeagueConfigs: [ { League: 1, PromotionScore: 1100, DemotionScore: 0 }, { League: 2, PromotionScore: 1200, DemotionScore: 1050 } ],
+			CampaignChaterUnlockPointsRewardStart: 10, CampaignChaterUnlockPointsRewardInc: 10, CustomizationItemCategories: [], UnlockPointsIAPProducts: [] }");
 		Environment.SetEnvironmentVariable(DialogSystem.ServerUrlVariable, Server.Url);
 	}
 
@@ -24,8 +30,11 @@ public abstract class ServerTest : GameTest {
 
 	protected static void Boot() {
 		GameLoader loader = BootScene.Create();
-		foreach (Type type in new[] { typeof(PlayerPrefsManager), typeof(DemoController), typeof(DaemonMatchWatcher), typeof(ServiceLocator), typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen) })
+		foreach (Type type in new[] { typeof(UrlBuilder), typeof(DemoController), typeof(DaemonMatchWatcher), typeof(ServiceLocator), typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
+			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager) })
 			Make(type, null, type.Name, 2);
+		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
+			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
 		NoNullArrays(SharedConfigManager.Instance.AppConfig);
 		NoNullArrays(SharedConfigManager.Instance.GameConfig);
 		PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game" || !Busy(loader), 2000);
@@ -56,6 +65,11 @@ public abstract class ServerTest : GameTest {
 		for (Type t = type; depth > 0 && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(component) != null) continue;
+				if (f.FieldType.IsAbstract || f.FieldType.IsArray && f.FieldType.GetElementType().IsAbstract) continue;
+				if (f.FieldType == typeof(GameObject)) {
+					f.SetValue(component, Make(typeof(Transform), go.transform, f.Name, 0).gameObject);
+					continue;
+				}
 				if (typeof(Component).IsAssignableFrom(f.FieldType))
 					f.SetValue(component, Make(f.FieldType, go.transform, f.Name, depth - 1));
 				else if (f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType())) {
@@ -145,5 +159,28 @@ public class PlayerDataSyncTests : ServerTest {
 		Dialogs.Confirm();
 		Assert.Equal("from the first device", PlayerPrefs.GetString("SyncedValue"));
 		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
+	}
+}
+
+public class BugReportTests : ServerTest {
+
+	[Fact]
+	public void TheReportSendsTheMessageWithTheLogOrShowsTheErrorWhenTheServerIsGone() {
+		Boot();
+		Make<AudioAndGameSettingsScreen>();
+		ConsoleCommands commands = Make<ConsoleCommands>();
+		commands.OnBugReportButtonClick();
+		Assert.False(Inputs.Submit("too short"));
+		Debug.Log("a line of the log");
+		Assert.True(Inputs.Submit("The bots stop moving after the second respawn."));
+		WaitDialog("BugReportSuccess");
+		Assert.Equal(new[] { "The bots stop moving after the second respawn." }, Server.State.BugReports);
+		Assert.Contains("a line of the log", Server.State.BugLogs[0]);
+
+		Dialogs.Confirm();
+		Server.Dispose();
+		commands.OnBugReportButtonClick();
+		Inputs.Submit("The bots stop moving after the third respawn.");
+		WaitDialog("BugReportError");
 	}
 }

@@ -43,7 +43,9 @@ public class GameServerState {
 	public int InitialRating = 1000;
 	public int DefaultLeague = 1;
 	public int[] RatedModes = { 2, 3, 6 }; // Match.GameMode Collection, Elimination, Domination
+	public JObject SharedConfig; // the game's shared config ("Version" and its values), sent to a game whose version ("gcv") is older
 	public readonly List<string> BugReports = new List<string>();
+	public readonly List<string> BugLogs = new List<string>();
 	public readonly Dictionary<string, string> SurveyAnswers = new Dictionary<string, string>();
 
 	readonly object gate = new object();
@@ -65,7 +67,9 @@ public class GameServerState {
 				return new JObject { { "E", e.Code } }.ToString(Formatting.None);
 			}
 			Console.WriteLine("{0}: ok", service);
-			return Envelope(sessions[session], data).ToString(Formatting.None);
+			JObject envelope = Envelope(sessions[session], data);
+			if (SharedConfig != null && IntOr(form, "gcv", 0) < (int)SharedConfig["Version"]) envelope["SGC"] = SharedConfig;
+			return envelope.ToString(Formatting.None);
 		}
 	}
 
@@ -120,6 +124,7 @@ public class GameServerState {
 				return "";
 			case "ReportBug":
 				BugReports.Add(Param(form, "message") ?? "");
+				BugLogs.Add(Param(form, "logs") ?? "");
 				return "";
 			default:
 				throw new ServiceError("BR");
