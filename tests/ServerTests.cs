@@ -15,7 +15,7 @@ public abstract class ServerTest : GameTest {
 			DefaultXPLevel: 1, XPLevelFirstThreshold: 100, XPLevelThresholdIncrement: 50, XPLevelMaxThreshold: 300,
 			LevelUpUnlockPointsRewardStart: 10, LevelUpUnlockPointsRewardInc: 5, DefaultLeague: 1, InitEloRating: 1000,
 			LeaguePromotionUnlockPointsRewardStart: 20, LeaguePromotionUnlockPointsRewardInc: 10,
-			LeagueConfigs: [ { League: 1, PromotionScore: 1100, DemotionScore: 0 }, { League: 2, PromotionScore: 1200, DemotionScore: 1050 } ],
+			LeagueConfigs: [ { League: 1, PromotionScore: 3010, DemotionScore: 0 }, { League: 2, PromotionScore: 3100, DemotionScore: 2990 } ],
 			CampaignChaterUnlockPointsRewardStart: 10, CampaignChaterUnlockPointsRewardInc: 10, CustomizationItemCategories: [], UnlockPointsIAPProducts: [] }");
 		Environment.SetEnvironmentVariable(DialogSystem.ServerUrlVariable, Server.Url);
 	}
@@ -84,6 +84,15 @@ public abstract class ServerTest : GameTest {
 
 	protected static T Make<T>(int depth = 2) where T : Component { return (T)Make(typeof(T), null, typeof(T).Name, depth); }
 
+	// Registers the player through the account dialogs
+	protected static void Register(string name) {
+		GameServerController.Instance.ShowPlayerAccountRequiredDisclaimer();
+		Dialogs.Confirm();
+		Inputs.Submit(name);
+		WaitDialog("EmailRequiredDisclaimer");
+		Dialogs.Cancel();
+	}
+
 	protected static bool Wait(Func<bool> condition) { return PlayerLoop.RunUntil(condition, 5000); }
 
 	// Waits for the dialog (section/key) to show
@@ -135,11 +144,7 @@ public class PlayerDataSyncTests : ServerTest {
 	public void LoggingInOnAnotherDeviceShowsTheConflictAndKeepingTheServersDataAppliesIt() {
 		Boot();
 		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" });
-		GameServerController.Instance.ShowPlayerAccountRequiredDisclaimer();
-		Dialogs.Confirm();
-		Inputs.Submit("Alice");
-		WaitDialog("EmailRequiredDisclaimer");
-		Dialogs.Cancel();
+		Register("Alice");
 		PlayerPrefs.SetString("SyncedValue", "from the first device");
 		Assert.True(DialogScreen.Instance.TryShowPanel(false, false, true));
 		Wait(() => !DialogScreen.Instance.IsSaving());
@@ -182,5 +187,28 @@ public class BugReportTests : ServerTest {
 		commands.OnBugReportButtonClick();
 		Inputs.Submit("The bots stop moving after the third respawn.");
 		WaitDialog("BugReportError");
+	}
+}
+
+public class CampaignResultTests : ServerTest {
+
+	[Fact]
+	public void AWonLevelReportsItsScoreAndTheNextStandingLevelsThePlayerUp() {
+		Boot();
+		Register("Alice");
+		LevelProgressPanel panel = Make<LevelProgressPanel>();
+		Assert.Equal(1, MatchResultReporter.Instance.GetLeagueLevel());
+
+		var level = new CampaignLevel { ID = 7, SlotCount = 1, Level = 2 };
+		level.ReportMissionResult(false, 3000, 30, 90);
+		level.ReportMissionResult(true, 2500, 120, 40);
+		Idle();
+
+		// the standing comes with the next match list
+		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		WaitDialog("LevelUpNotification");
+		Assert.Equal(2, MatchResultReporter.Instance.GetLeagueLevel());
+		Assert.Equal(120, MatchResultReporter.Instance.GetSavedLeaguePoints());
+		Assert.Equal("20/150", ((UnityEngine.UI.Text)typeof(LevelProgressPanel).GetField("scoreLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).text);
 	}
 }

@@ -18,6 +18,7 @@ public class GameServerState {
 		public int League;
 		public int BestLeague;
 		public int Wins;
+		public int Points; // experience: each better campaign score and each match score adds to it
 		public readonly Dictionary<int, int> Ratings = new Dictionary<int, int>();
 		public readonly Dictionary<string, int> CampaignScores = new Dictionary<string, int>();
 		public JObject Data; // the player's synced data: version, where and when it was pushed from, the values
@@ -117,7 +118,11 @@ public class GameServerState {
 			case "SetCampaignMissionResult":
 				string key = string.Format("{0}/{1}/{2}", Int(form, "matchMode"), Int(form, "chapter"), Int(form, "level"));
 				int score = Int(form, "playerScore"), best;
-				if (!player.CampaignScores.TryGetValue(key, out best) || score > best) player.CampaignScores[key] = score;
+				player.CampaignScores.TryGetValue(key, out best);
+				if (score > best) {
+					player.CampaignScores[key] = score;
+					player.Points += score - best;
+				}
 				return "";
 			case "AnswerSurvey":
 				SurveyAnswers[player.Id + "/" + Param(form, "announcementID")] = Param(form, "answerNumber");
@@ -230,6 +235,8 @@ public class GameServerState {
 			match.Winner = winner == 1 || winner == 2 ? winner : 3;
 			match.Scores[0] = IntOr(form, "player1Score", 0);
 			match.Scores[1] = IntOr(form, "player2Score", 0);
+			match.Players[0].Points += match.Scores[0];
+			match.Players[1].Points += match.Scores[1];
 			if (match.Type == 1) Rate(match);
 			if (match.Winner != 3) match.Players[match.Winner - 1].Wins++;
 		}
@@ -244,6 +251,19 @@ public class GameServerState {
 		int change = (int)Math.Round(32.0 * (result - expected));
 		match.Players[0].Ratings[match.Mode] = r1 + change;
 		match.Players[1].Ratings[match.Mode] = r2 - change;
+		Move(match.Players[0]);
+		Move(match.Players[1]);
+	}
+
+	// Promotion and demotion by the rating over all modes, at the scores of the shared config's leagues
+	void Move(Player player) {
+		JArray leagues = SharedConfig == null ? null : SharedConfig["LeagueConfigs"] as JArray;
+		if (leagues == null || player.League < 1 || player.League > leagues.Count) return;
+		int rating = Rating(player, 1);
+		JToken league = leagues[player.League - 1];
+		if (player.League < leagues.Count && rating >= (int)league["PromotionScore"]) player.League++;
+		else if (player.League > 1 && rating < (int)league["DemotionScore"]) player.League--;
+		player.BestLeague = Math.Max(player.BestLeague, player.League);
 	}
 
 	JToken DeleteMatch(Player player, Match match) {
@@ -299,7 +319,7 @@ public class GameServerState {
 	// The player's own standing, sent with the match list and the leaderboard: rating, league, best league, rank, points
 	JObject Standing(Player player) {
 		int rank = Ranked(1).IndexOf(player) + 1;
-		return new JObject { { "S", Rating(player, 1) }, { "L", player.League }, { "ML", player.BestLeague }, { "TS", rank }, { "PP", player.Wins } };
+		return new JObject { { "S", Rating(player, 1) }, { "L", player.League }, { "ML", player.BestLeague }, { "TS", rank }, { "PP", player.Points } };
 	}
 
 	List<Player> Ranked(int mode) {
