@@ -31,7 +31,8 @@ public abstract class ServerTest : GameTest {
 	protected static void Boot() {
 		GameLoader loader = BootScene.Create();
 		foreach (Type type in new[] { typeof(UrlBuilder), typeof(DemoController), typeof(DaemonMatchWatcher), typeof(ServiceLocator), typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
-			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager) })
+			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager),
+			typeof(MultiplayerScreen), typeof(MatchSetupPopup) })
 			Make(type, null, type.Name, 2);
 		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
@@ -91,6 +92,14 @@ public abstract class ServerTest : GameTest {
 		Inputs.Submit(name);
 		WaitDialog("EmailRequiredDisclaimer");
 		Dialogs.Cancel();
+	}
+
+	// Another player's game: a request to the server in its own session
+	protected Newtonsoft.Json.Linq.JObject Other(string session, string service, params string[] fields) {
+		var form = new Dictionary<string, string> { { "s", session } };
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using (var http = new System.Net.Http.HttpClient())
+			return Newtonsoft.Json.Linq.JObject.Parse(http.PostAsync(Server.Url + service, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
 	}
 
 	protected static bool Wait(Func<bool> condition) { return PlayerLoop.RunUntil(condition, 5000); }
@@ -210,5 +219,48 @@ public class CampaignResultTests : ServerTest {
 		Assert.Equal(2, MatchResultReporter.Instance.GetLeagueLevel());
 		Assert.Equal(120, MatchResultReporter.Instance.GetSavedLeaguePoints());
 		Assert.Equal("20/150", ((UnityEngine.UI.Text)typeof(LevelProgressPanel).GetField("scoreLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).text);
+	}
+}
+
+public class MultiplayerMatchTests : ServerTest {
+
+	[Fact]
+	public void ARankedMatchIsCreatedJoinedCommittedAndItsResultReported() {
+		Boot();
+		Register("Alice");
+		Other("bob", "Register", "playerName", "Bob");
+
+		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Ranked, Match.GameMode.Collection, null, -1, true, true, false);
+		Idle();
+		var mine = new List<MultiplayerMatch>();
+		PlayerDescriptor.Instance.FillMatchList(ref mine);
+		MultiplayerMatch match = Assert.Single(mine);
+		Assert.True(match.ID > 0);
+
+		// Bob takes the open seat and commits his team, Alice commits hers: the match is ready
+		Other("bob", "JoinMatch", "matchID", match.ID.ToString());
+		Other("bob", "CommitMatch", "matchID", match.ID.ToString(), "playerConfig", "{}");
+		MatchResultReporter.Instance.CommitMultiplayerMatch(match, new Match.TeamSetup2 { Slots = new Match.TeamSlot[0], Bots = new AiBehaviorTree[0] });
+		Idle();
+		Assert.True((bool)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["P1P"]);
+
+		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash");
+		Idle();
+		Assert.Equal(1, (int)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["WPS"]);
+
+		// a played match cannot be deleted; an open one can
+		MatchResultReporter.Instance.RemoveMatch(match);
+		WaitDialog("CannotDeleteMatchError");
+		Dialogs.Confirm();
+		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Unranked, Match.GameMode.Collection, null, -1, true, true, false);
+		Idle();
+		var unranked = new List<MultiplayerMatch>();
+		PlayerRole.Current.FillMatchList(ref unranked);
+		MultiplayerMatch open = Assert.Single(unranked);
+		MatchResultReporter.Instance.RemoveMatch(open);
+		Idle();
+		PlayerRole.Current.FillMatchList(ref unranked);
+		Assert.Empty(unranked);
+		Assert.Equal("DM", (string)Other("bob", "JoinMatch", "matchID", open.ID.ToString())["E"]);
 	}
 }
