@@ -38,6 +38,7 @@ public abstract class ServerTest : GameTest {
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
 		NoNullArrays(SharedConfigManager.Instance.AppConfig);
 		NoNullArrays(SharedConfigManager.Instance.GameConfig);
+		if (SharedConfigManager.Instance.AppConfig.LeaderboardMaxPlayerCount <= 0) SharedConfigManager.Instance.AppConfig.LeaderboardMaxPlayerCount = 100; // not yet in data/GladiabotsConfig.json
 		PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game" || !Busy(loader), 2000);
 	}
 
@@ -262,5 +263,52 @@ public class MultiplayerMatchTests : ServerTest {
 		PlayerRole.Current.FillMatchList(ref unranked);
 		Assert.Empty(unranked);
 		Assert.Equal("DM", (string)Other("bob", "JoinMatch", "matchID", open.ID.ToString())["E"]);
+	}
+}
+
+public class MultiplayerHubTests : ServerTest {
+
+	static T Field<T>(object target, string name) {
+		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	}
+
+	static void Prefab<TRow>(Component list) where TRow : Component {
+		GameObject row = Make(typeof(TRow), null, typeof(TRow).Name, 2).gameObject;
+		row.SetActive(false);
+		list.Set("elementPrefab", row);
+	}
+
+	[Fact]
+	public void TheHubListsTheMatchesOfTheScopeAndModeAndTheLeaderboard() {
+		Boot();
+		Register("Alice");
+		Other("bob", "Register", "playerName", "Bob");
+		string engine = SharedConfigManager.Instance.GameConfig.ResolutionEngineVersion.ToString();
+		Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Ranked).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "resolutionEngineVersion", engine);
+		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
+		var matchList = Field<SelectableItemList>(screen, "matchList");
+		var leaderboard = Field<LeagueEntryCollection>(screen, "leaderboardPlayerList");
+		Prefab<MultiplayerMatchUIListElement>(matchList);
+		Prefab<LeaderboardPlayerRow>(leaderboard);
+
+		// the first visit asks to accept the asynchronous play (the basic training is done: there is none)
+		screen.SelectMatchType(MultiplayerMatch.MatchType.Ranked);
+		WaitDialog("AsynchronousMultiplayerDisclaimer");
+		Dialogs.Confirm();
+		Idle();
+		Assert.Equal(0, matchList.GetItemCount());
+
+		screen.OnAllMatchesTabClick();
+		Idle();
+		Assert.Equal(MultiplayerMatch.MatchScope.All, screen.SelectedMatchScope);
+		Assert.Equal(1, matchList.GetItemCount());
+		screen.OnEliminationModeTabClick();
+		Assert.Equal(0, matchList.GetItemCount());
+		screen.OnCollectionModeTabClick();
+		Assert.Equal(1, matchList.GetItemCount());
+
+		screen.OnGlobalLeaderboardTabClick();
+		Idle();
+		Assert.Equal(2, leaderboard.GetItemCount());
 	}
 }
