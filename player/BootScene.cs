@@ -31,11 +31,12 @@ public static class BootScene {
 		Add<LocalizationKeyProvider>(root);
 		Add<DeviceReporter>(root);
 		Add<PageCache>(root);
-		Add<SessionManager3>(root);
+		Add<DemoTextProvider>(root);
+		Add<DemoController>(root).Set("commandArgName", "Demo").Set("shortTimeout", 60f).Set("longTimeout", 300f);
+		Add<DaemonMatchWatcher>(root).Set("commandArgName", "Daemon");
 		Add<MultiplayerService>(root);
 		Add<AnalyticsService>(root);
 		Add<AudioManager>(root);
-		Add<DemoTextProvider>(root);
 		Add<DialogService>(root);
 		Add<DialogManager>(root);
 		Add<GameServerController>(root);
@@ -44,6 +45,7 @@ public static class BootScene {
 
 		// repositories and caches
 		Add<SelectionManager>(root);
+		Add<SessionManager>(root).Set("config", Assets.Load<AIsConfig>());
 		Add<AIStorageManager>(root);
 		Add<BotClassRepository>(root).Set("config", Assets.Load<BotClassesConfig>());
 		Add<BotModelManager>(root).Set("config", Assets.Load<BotModelsConfig>());
@@ -51,8 +53,13 @@ public static class BootScene {
 		Add<SandboxMissionManager>(root).Set("config", Assets.Load<SandboxMissionsConfig>());
 		Add<MultiplayerMissionManager>(root).Set("config", Assets.Load<MultiplayerMissionsConfig>());
 		Add<ConditionGate>(root);
-		CampaignManager campaign = Add<CampaignManager>(root).Set("config", Assets.Load<CampaignMissionsConfig>());
-		Add<MissionStorageHub>(root).Set("storageManagers", new[] { campaign });
+		// a campaign a game mode, on the same chapters
+		CampaignMissionsConfig campaignConfig = Assets.Load<CampaignMissionsConfig>();
+		var modes = new[] { Match.GameMode.Collection, Match.GameMode.Elimination, Match.GameMode.Domination, Match.GameMode.CommunityMaps, Match.GameMode.BattleRoyale_1Bot };
+		var campaigns = new CampaignManager[modes.Length];
+		for (int i = 0; i < modes.Length; i++)
+			campaigns[i] = Add<CampaignManager>(root).Set("config", campaignConfig).Set("matchMode", modes[i]);
+		Add<MissionStorageHub>(root).Set("storageManagers", campaigns);
 		Add<PlayerDescriptor>(root);
 		Add<LeagueMatchCache>(root);
 		Add<AllScopeMatchCache>(root);
