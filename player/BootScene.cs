@@ -44,6 +44,7 @@ public static class BootScene {
 		Add<MatchResultReporter>(root);
 
 		// repositories and caches
+		Add<FavoriteTargetsManager>(root).Set("config", Assets.Load<FavoriteAINodeTargetsConfig>());
 		Add<SelectionManager>(root);
 		Add<SessionManager>(root).Set("config", Assets.Load<AIsConfig>());
 		Add<AIStorageManager>(root);

@@ -23,3 +23,23 @@ public class BootTests : GameTest {
 		Assert.Equal("1920x1080@60fps (Fullscreen)", reporter.GetString(DeviceReporter.ResolutionKey));
 	}
 }
+
+public class BootSequenceTests : GameTest {
+
+	[Fact]
+	public void TheBootLoadsEveryRepositoryThenAsksForTheGameScene() {
+		using (GameServerStub server = GameServerStub.Start(0)) {
+			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+			BootScene.Create();
+			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
+
+			Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.RequestedScenes[0]);
+			Assert.Equal(4, BotClassRepository.Instance.GetAll().Count);
+			Assert.Equal(4, BotModelManager.Instance.GetAll().Count);
+			Assert.Equal(2, SandboxMissionManager.Instance.GetAll().Count);
+			Assert.Equal(2, TutorialMissionManager.Instance.GetAll().Count);
+			Assert.Equal(4, MissionStorageHub.Instance.ReadStorageManagers()[0].GetAll().Count);
+			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 100));
+		}
+	}
+}
