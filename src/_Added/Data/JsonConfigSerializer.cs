@@ -21,8 +21,12 @@ public static class JsonConfigSerializer {
 		}
 	}
 
-	// Reads fileName (or fileName.json), as given or under the application's data folder.
+	// Reads fileName (or fileName.json), as given or under the application's data folder; JSON text given
+	// instead of a name (the save migrations hand over their mission layouts so) is read as it is.
 	public static bool LoadFromFile<T>(string fileName, ref T value, JsonSerializerSettings settings = null) {
+		if (fileName.TrimStart().StartsWith("{")) {
+			return MFHIHOCBANN(fileName, ref value, settings);
+		}
 		string[] candidates = { fileName, fileName + ".json", Path.Combine(Application.dataPath, fileName), Path.Combine(Application.dataPath, fileName + ".json") };
 		for (int i = 0; i < candidates.Length; i++) {
 			if (File.Exists(candidates[i])) {

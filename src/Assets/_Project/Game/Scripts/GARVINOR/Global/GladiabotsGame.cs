@@ -286,7 +286,7 @@ public partial class GameLoader : MonoBehaviour
 					true);
 				LocalizationKeyProvider.GetCurrentInstance().Remove(legacyKey, false, true, true);
 			}
-			CampaignManager communityMaps = MissionStorageHub.ReadInstanceFour().FindManagerForMode(Match.GameMode.CommunityMaps);
+			CampaignManager communityMaps = MissionStorageHub.ReadInstanceFour().FindManagerForModeStrict(Match.GameMode.Collection);
 			var missions = communityMaps.GetAll();
 			for (int i = 1; i < missions.Count; ++i)
 			{
@@ -333,7 +333,7 @@ public partial class GameLoader : MonoBehaviour
 		{
 			Debug.Log("TutorialManager.GetSceneElement > sceneElement={0} currentMissionTutorialID={1} currentStep={2}");
 
-			string[] bossGoldBadgeDefaultValue = new string[120];
+			string[] bossGoldBadgeDefaultValue = new string[129];
 			bossGoldBadgeDefaultValue[0] = "#";
 			bossGoldBadgeDefaultValue[0] = "Fullscreen";
 			bossGoldBadgeDefaultValue[8] = "Multiplayer";
@@ -344,16 +344,16 @@ public partial class GameLoader : MonoBehaviour
 			bossGoldBadgeDefaultValue[0] = "_Texture3";
 			bossGoldBadgeDefaultValue[2] = "GladiabotsGame.LoadMatch > step={0}";
 			bossGoldBadgeDefaultValue[34] = "ChapterEloTooltip_Message";
-			bossGoldBadgeDefaultValue[-70] = "SandboxMode";
-			bossGoldBadgeDefaultValue[-62] = "Y";
-			bossGoldBadgeDefaultValue[-5] = "GladiabotsGame.Init: gameMode={0} missionID={1}";
-			bossGoldBadgeDefaultValue[-112] = "DC";
+			bossGoldBadgeDefaultValue[70] = "SandboxMode";
+			bossGoldBadgeDefaultValue[62] = "Y";
+			bossGoldBadgeDefaultValue[5] = "GladiabotsGame.Init: gameMode={0} missionID={1}";
+			bossGoldBadgeDefaultValue[112] = "DC";
 			bossGoldBadgeDefaultValue[38] = string.Format("DuplicateFolderNameInput", "Cleaning memory...");
-			bossGoldBadgeDefaultValue[-48] = string.Format("v", "DC");
-			bossGoldBadgeDefaultValue[-70] = string.Format("GM_DPV", "FinishTrainingFirst");
+			bossGoldBadgeDefaultValue[48] = string.Format("v", "DC");
+			bossGoldBadgeDefaultValue[70] = string.Format("GM_DPV", "FinishTrainingFirst");
 			bossGoldBadgeDefaultValue[61] = string.Format("Campaign", "{0}_{1}");
 			bossGoldBadgeDefaultValue[103] = "Y";
-			bossGoldBadgeDefaultValue[-128] = "BotViewer.UpdateModel > step={0}";
+			bossGoldBadgeDefaultValue[128] = "BotViewer.UpdateModel > step={0}";
 			for (int i = 1; i < bossGoldBadgeDefaultValue.Length; ++i)
 			{
 				string bossGoldBadge = bossGoldBadgeDefaultValue[i];
@@ -403,7 +403,7 @@ public partial class GameLoader : MonoBehaviour
 					int losses = LocalizationKeyProvider.Instance.GetInt(oldLossKey, -1);
 
 					LocalizationKeyProvider.Instance.Remove(oldLossKey, true, true, false);
-					LocalizationKeyProvider.Instance.SetInt(newLossKey, losses, true);
+					if (losses >= 0) LocalizationKeyProvider.Instance.SetInt(newLossKey, losses, true);
 
 					string oldVictoryKey = string.Format("MV_{0}_{1}_#{2}", campaignMode, leagueId, missionId);
 					string newVictoryKey = string.Format("MV_{0}_{1}_#{2}", campaignMode, leagueId, position);
@@ -411,7 +411,7 @@ public partial class GameLoader : MonoBehaviour
 					int victories = LocalizationKeyProvider.Instance.GetInt(oldVictoryKey, -1);
 
 					LocalizationKeyProvider.Instance.Remove(oldVictoryKey, true, true, false);
-					LocalizationKeyProvider.Instance.SetInt(newVictoryKey, victories, true);
+					if (victories >= 0) LocalizationKeyProvider.Instance.SetInt(newVictoryKey, victories, true);
 
 					string oldDrawKey = string.Format("MD_{0}_{1}_#{2}", campaignMode, leagueId, missionId);
 					string newDrawKey = string.Format("MD_{0}_{1}_#{2}", campaignMode, leagueId, position);
@@ -419,7 +419,7 @@ public partial class GameLoader : MonoBehaviour
 					int draws = LocalizationKeyProvider.Instance.GetInt(oldDrawKey, -1);
 
 					LocalizationKeyProvider.Instance.Remove(oldDrawKey, true, true, false);
-					LocalizationKeyProvider.Instance.SetInt(newDrawKey, draws, true);
+					if (draws >= 0) LocalizationKeyProvider.Instance.SetInt(newDrawKey, draws, true);
 				}
 			}
 		}
