@@ -57,7 +57,7 @@ public class SaveMigrationTests : GameTest {
 	}
 
 	// the AI part of the game config asset (node sizes, the actions), as its data gives them
-	internal static void GiveAINodeSizes() {
+	internal static void GiveAIConfig() {
 		Gladiabots.GladiabotsGameConfig game = SharedConfigManager.Instance.GameConfig;
 		game.NodeTypeConfigs = System.Array.ConvertAll((AINode.NodeType[])System.Enum.GetValues(typeof(AINode.NodeType)),
 			t => new AINode.TypeConfig { Type = t, MinSize = new Vector2(160, 60) });
@@ -78,7 +78,7 @@ public class SaveMigrationTests : GameTest {
 		stats.Load();
 		DeviceReporter.Instance.Load();
 		AIStorageManager.Instance.Load();
-		GiveAINodeSizes();
+		GiveAIConfig();
 
 		// an old save: Alpha stat names, a campaign result under the mission's ID, an AI with a disabled action and broken links
 		stats.SetString("GameLaunchCount", "7");
@@ -108,5 +108,138 @@ public class SaveMigrationTests : GameTest {
 		Migrate(loader, "RunMigrations2");
 		Assert.Equal("4", DeviceReporter.Instance.GetString("SRK"));
 		Assert.Null(stats.GetString("SRK"));
+	}
+}
+
+// Job 22: feature gates, the unlock and purchase panels (purchases only log), DLC packs (Steam stand-in: none)
+public class UnlockTests : GameTest {
+	readonly List<string> events = new List<string>();
+
+	public UnlockTests() {
+		Application.logMessageReceived += Logged;
+	}
+
+	void Logged(string text, string trace, LogType type) {
+		if (text.StartsWith("[Analytics] ")) events.Add(text.Substring(12, text.IndexOf(' ', 12) - 12));
+	}
+
+	public override void Dispose() {
+		Application.logMessageReceived -= Logged;
+		Application.platform = RuntimePlatform.LinuxPlayer;
+		base.Dispose();
+	}
+
+	internal static TextLabel Label() {
+		var go = new GameObject("Label");
+		go.AddComponent<UnityEngine.UI.Text>();
+		return go.AddComponent<TextLabel>();
+	}
+
+	static T Hidden<T>(T panel) where T : ActivatableBehaviour {
+		panel.Hide();
+		return panel;
+	}
+
+	// What the scene holds for unlocks: the stores, the unlock manager and its panels
+	static void Scene() {
+		Create<UrlBuilder>();
+		Create<DemoController>();
+		Create<DemoTextProvider>();
+		Create<LocalizationKeyProvider>().Load();
+		Create<DeviceReporter>().Load();
+		Create<ConditionGate>().Load();
+		Create<PageCache>();
+		Create<DialogService>();
+		Create<AnalyticsService>();
+		Create<AdsManager>();
+		Create<GameServerController>();
+		var defaults = ScriptableObject.CreateInstance<DefaultSharedConfig>();
+		defaults.Config.Version = 1;
+		defaults.Config.InitUnlockPoints = 50;
+		defaults.Config.UnlockPointsIAPProducts = new[] {
+			new SharedConfigManager.UnlockPointsIAPProduct { ProductID = "points_100", Reward = 100 },
+			new SharedConfigManager.UnlockPointsIAPProduct { ProductID = "points_500", Reward = 500, Bonus = 50 },
+		};
+		Create<SharedConfigManager>().Set("defaultSharedConfig", defaults).Set("appConfig", ScriptableObject.CreateInstance<Gladiabots.GladiabotsConfig>());
+		Create<FeatureUnlockManager>().Set("featureConfigs", new[] {
+			new FeatureUnlockManager.FeatureConfig { Feature = FeatureUnlockManager.FeatureId.SandboxMode, ProductID = "sandbox" } });
+		Hidden(Create<FeatureUnlockIapPanel>().Set("featureIcon", new GameObject("Icon").AddComponent<UnityEngine.UI.Image>())
+			.Set("featureTitleLabel", Label()).Set("featureDescriptionLabel", Label()));
+		var shopItem = new GameObject("ShopItem");
+		shopItem.AddComponent<ShopItemView>();
+		shopItem.SetActive(false);
+		var products = new GameObject("Products").AddComponent<StringRegistry>().Set("elementPrefab", shopItem);
+		Hidden(Create<UnlockPointsPanel>().Set("iapProductList", products).Set("steamDLCButton", new GameObject("DLC").AddComponent<RectTransform>()));
+	}
+
+	[Fact]
+	public void ALockedFeatureOpensTheUnlockPanelAndItsPurchaseButtonUnlocksNothing() {
+		Application.platform = RuntimePlatform.Android; // the platform whose features are sold
+		Scene();
+		FeatureUnlockManager unlocks = FeatureUnlockManager.Instance;
+		DeviceReporter.Instance.ReportDisplayInfo(); // first launch
+		int opened = 0;
+		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
+		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
+		Assert.Equal(2, opened); // previewed for the whole first launch, with its disclaimer
+		Assert.Equal("SandboxPreviewDisclaimer", DialogService.Instance.Last.Key);
+
+		DeviceReporter.Instance.ReportDisplayInfo(); // next launch: locked
+		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
+		Assert.Equal(2, opened);
+		FeatureUnlockIapPanel panel = FeatureUnlockIapPanel.Instance;
+		Assert.True(panel.IsShown());
+		Assert.Contains("FeatureUnlockIAPPanel_Show", events);
+
+		panel.OnUnlockFeatureButtonClick();
+		Assert.False(panel.IsShown());
+		Assert.Contains("FeatureUnlockIAPPanel_UnlockFeatureButtonClick", events);
+		Assert.False(unlocks.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.SandboxMode));
+		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
+		Assert.Equal(2, opened);
+	}
+
+	[Fact]
+	public void PointsPurchasesOnlyLogTheServerGrantsFeaturesAndSteamHasNoDlc() {
+		Application.platform = RuntimePlatform.Android;
+		Scene();
+		TextLabel points = Label();
+		PointsPurchaseView view = Create<PointsPurchaseView>().Set("pointsLabel", points).Set("iapSource", IapService.UnlockSource.ScreenFooter);
+		PlayerLoop.RunFrame();
+		Assert.Equal("50", points.GetText());
+
+		view.OnPurchaseButtonClick(); // the store's offers
+		Assert.True(UnlockPointsPanel.Instance.IsShown());
+		var products = Object.FindObjectOfType<StringRegistry>();
+		Assert.Equal(new[] { "points_100", "points_500" }, products.Items.ConvertAll(i => i.GetData()));
+		((ShopItemView)products.GetItemAt(1)).OnPurchaseButtonClick();
+		Assert.Contains("UnlockPointsIAPPanel_IAPButtonClick", events);
+		Assert.Equal(50, PageCache.Instance.GetUnlockPoints());
+
+		// a feature the server lists as unlocked opens
+		Assert.False(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.PrivateMatches));
+		ConditionGate.Instance.AddRecord(new StorableRecord("PrivateMatches"));
+		Assert.True(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.PrivateMatches));
+
+		// premium: no ad is ever ready, so no ad button
+		RectTransform adButton = new GameObject("AdButton").AddComponent<RectTransform>();
+		PremiumPanel premium = Create<PremiumPanel>().Set("titleLabel", Label()).Set("adButtonContainer", adButton).Set("adButtonLabel", Label());
+		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, "Premium", true, false, true, "Watch", null);
+		Assert.True(premium.IsShown());
+		Assert.False(UiVisibility.IsVisible(adButton, VisibilityMode.ENIINENMGNI));
+		premium.OnCancelButtonClick();
+		Assert.False(premium.IsShown());
+
+		// on Steam every feature is open; points are sold as DLCs in the Steam store, and Steam has none
+		Application.platform = RuntimePlatform.LinuxPlayer;
+		Assert.True(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.SandboxMode));
+		Assert.False(UnlockPointsPanel.Instance.Show(IapService.UnlockSource.ScreenFooter));
+		Assert.StartsWith("https://store.steampowered.com/dlc/871930/", Application.lastOpenedUrl);
+		DlcPackCatalog dlcs = Create<DlcPackCatalog>();
+		dlcs.Initialize();
+		var owned = new List<string> { "old" };
+		dlcs.FillDlcAppIdsFromDefault(ref owned);
+		Assert.Empty(owned);
+		Assert.False(dlcs.IsCreditPackUnlocked());
 	}
 }
