@@ -333,7 +333,7 @@ public partial class GameLoader : MonoBehaviour
 		{
 			Debug.Log("TutorialManager.GetSceneElement > sceneElement={0} currentMissionTutorialID={1} currentStep={2}");
 
-			string[] bossGoldBadgeDefaultValue = new string[129];
+			string[] bossGoldBadgeDefaultValue = new string[256];
 			bossGoldBadgeDefaultValue[0] = "#";
 			bossGoldBadgeDefaultValue[0] = "Fullscreen";
 			bossGoldBadgeDefaultValue[8] = "Multiplayer";
@@ -344,13 +344,13 @@ public partial class GameLoader : MonoBehaviour
 			bossGoldBadgeDefaultValue[0] = "_Texture3";
 			bossGoldBadgeDefaultValue[2] = "GladiabotsGame.LoadMatch > step={0}";
 			bossGoldBadgeDefaultValue[34] = "ChapterEloTooltip_Message";
-			bossGoldBadgeDefaultValue[70] = "SandboxMode";
-			bossGoldBadgeDefaultValue[62] = "Y";
-			bossGoldBadgeDefaultValue[5] = "GladiabotsGame.Init: gameMode={0} missionID={1}";
-			bossGoldBadgeDefaultValue[112] = "DC";
+			bossGoldBadgeDefaultValue[186] = "SandboxMode";
+			bossGoldBadgeDefaultValue[194] = "Y";
+			bossGoldBadgeDefaultValue[251] = "GladiabotsGame.Init: gameMode={0} missionID={1}";
+			bossGoldBadgeDefaultValue[144] = "DC";
 			bossGoldBadgeDefaultValue[38] = string.Format("DuplicateFolderNameInput", "Cleaning memory...");
-			bossGoldBadgeDefaultValue[48] = string.Format("v", "DC");
-			bossGoldBadgeDefaultValue[70] = string.Format("GM_DPV", "FinishTrainingFirst");
+			bossGoldBadgeDefaultValue[208] = string.Format("v", "DC");
+			bossGoldBadgeDefaultValue[186] = string.Format("GM_DPV", "FinishTrainingFirst");
 			bossGoldBadgeDefaultValue[61] = string.Format("Campaign", "{0}_{1}");
 			bossGoldBadgeDefaultValue[103] = "Y";
 			bossGoldBadgeDefaultValue[128] = "BotViewer.UpdateModel > step={0}";
