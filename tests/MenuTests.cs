@@ -56,19 +56,6 @@ public class SaveMigrationTests : GameTest {
 		typeof(GameLoader).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(loader, null);
 	}
 
-	// the AI part of the game config asset (node sizes, the actions), as its data gives them
-	internal static void GiveAIConfig() {
-		Gladiabots.GladiabotsGameConfig game = SharedConfigManager.Instance.GameConfig;
-		game.NodeTypeConfigs = System.Array.ConvertAll((AINode.NodeType[])System.Enum.GetValues(typeof(AINode.NodeType)),
-			t => new AINode.TypeConfig { Type = t, MinSize = new Vector2(160, 60) });
-		game.ActionConfigs = new[] {
-			new AINode.ActionConfig { Action = AINode.ActionKind.GJNJOJBINJA, Disabled = true },
-			new AINode.ActionConfig { Action = AINode.ActionKind.MICGBJPECDM },
-		};
-		game.TargetSelectorConfigs = game.TargetSelectorConfigs ?? new TargetSelection.SelectorConfig[0];
-		game.TargetFilterConfigs = game.TargetFilterConfigs ?? new TargetSelection.FilterConfig[0];
-	}
-
 	[Fact]
 	public void OldStatsAndAIsTakeTheCurrentForm() {
 		GameLoader loader = BootScene.Create();
@@ -78,7 +65,9 @@ public class SaveMigrationTests : GameTest {
 		stats.Load();
 		DeviceReporter.Instance.Load();
 		AIStorageManager.Instance.Load();
-		GiveAIConfig();
+		// a game update disabled an action that an old AI uses
+		AINode.ActionConfig[] actions = SharedConfigManager.Instance.GameConfig.ActionConfigs;
+		actions[System.Array.FindIndex(actions, a => a.Action == AINode.ActionKind.GJNJOJBINJA)].Disabled = true;
 
 		// an old save: Alpha stat names, a campaign result under the mission's ID, an AI with a disabled action and broken links
 		stats.SetString("GameLaunchCount", "7");
@@ -99,7 +88,7 @@ public class SaveMigrationTests : GameTest {
 		Assert.Null(stats.GetString("Options_ToggleClick"));
 		Assert.Equal(3, stats.GetInt("MV_0_2_#1-1"));                 // the 1.3.10 mission layout: chapter 1, level 1
 		Assert.Null(stats.GetString("MV_0_2_#818955"));
-		Assert.Equal(AINode.ActionKind.MICGBJPECDM, action.Action2);   // a disabled action repaired
+		Assert.Equal(AINode.ActionKind.CBHMODKHDHE, action.Action2);   // the disabled action repaired: the first one available
 		Assert.Equal(new List<int> { action.NodeId }, root.SubNodeIds); // links rebuilt
 		Assert.Equal(AiBehaviorTree.LatestMigrationVersion, ai.MigrationVersion);
 
