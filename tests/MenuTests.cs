@@ -232,3 +232,80 @@ public class UnlockTests : GameTest {
 		Assert.False(dlcs.IsCreditPackUnlocked());
 	}
 }
+
+// Job 23: a tutorial mission's steps, highlights, feature and action locks
+public class TutorialTests : GameTest {
+
+	// Sets the scene's UI elements a component refers to: each empty serialized field of a plain UI type
+	// gets an element of its own (buttons get a button)
+	internal static T Wire<T>(T component) where T : Component {
+		var kinds = new[] { typeof(RectTransform), typeof(ActionButton), typeof(UnityEngine.UI.Image), typeof(TextLabel), typeof(ActivatableBehaviour),
+			typeof(RectPanelBase), typeof(TransformPanelBase), typeof(HighlighterDragAnim), typeof(Animator) };
+		for (System.Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)) {
+				if (System.Array.IndexOf(kinds, field.FieldType) < 0 || field.GetValue(component) != null) continue;
+				var go = new GameObject(field.Name);
+				go.transform.SetParent(component.transform, false);
+				if (field.FieldType == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
+				if (field.FieldType == typeof(ActionButton) || field.Name.EndsWith("Button")) {
+					go.AddComponent<UnityEngine.UI.Button>();
+					go.AddComponent<ActionButton>();
+				}
+				field.SetValue(component, field.FieldType == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(field.FieldType) ?? go.AddComponent(field.FieldType));
+			}
+		return component;
+	}
+
+	static bool Interactable(TutorialManager tutorial, string button) {
+		var element = (RectTransform)typeof(TutorialManager).GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
+		return element.GetComponent<UnityEngine.UI.Button>().interactable;
+	}
+
+	[Fact]
+	public void TheFirstTutorialWalksItsStepsAndUnlocksTheAIEditorWhenTheEnemyIsDown() {
+		Create<UrlBuilder>();
+		Create<DemoController>();
+		Create<DemoTextProvider>();
+		Create<AnalyticsService>();
+		Create<AudioManager>();
+		Create<ServiceLocator>();
+		new GameObject("SettingsManager", typeof(RectTransform)).AddComponent<SettingsManager>(); // the UI root, the shared highlighter panel
+		Create<LanguageManager>().Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json")).Set("supportedLanguages", new List<string> { "en", "fr" });
+		Create<TutorialMissionManager>().Set("config", Assets.Load<Gladiabots.TutorialMissionsConfig>()).Load();
+		var gameScreen = new GameObject("GameScreen");
+		gameScreen.SetActive(false);
+		gameScreen.AddComponent<AiEditorScreen>();
+		var matchGo = new GameObject("MatchController");
+		matchGo.SetActive(false);
+		MatchController2 match = matchGo.AddComponent<MatchController2>().Set("gameScreenAIDebuggerContainer", new GameObject("Debuggers").AddComponent<ActivatableBehaviour>());
+		matchGo.SetActive(true);
+		TutorialManager tutorial = Wire(Create<TutorialManager>());
+		PlayerLoop.RunFrame();
+
+		// the first tutorial mission, as its match start leaves it
+		TutorialMission mission = TutorialMissionManager.Instance.GetFirst();
+		mission.TutorialConfig = Assets.Load<Gladiabots.MissionTutorialConfig>();
+		typeof(MatchController2).GetProperty("GameMode").SetValue(match, MatchController2.GameMode2.Tutorial);
+		typeof(MatchController2).GetProperty("CurrentSetup").SetValue(match, new ObjectResultView(mission));
+		var label = (TextLabel)typeof(TutorialManager).GetField("highlighterLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
+
+		tutorial.TriggerEvent(TutorialManager.TutorialEvent.TutorialMissionStart);
+		Assert.StartsWith("Welcome to the arena!", label.GetText());
+		Assert.False(Interactable(tutorial, "gameScreenAIEditorButton"));
+		Assert.False(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
+		Assert.True(tutorial.IsActionAvailable(AINode.ActionKind.GJNJOJBINJA));
+		Assert.False(tutorial.IsActionAvailable(AINode.ActionKind.DDHFLHPNPME));
+
+		tutorial.OnNextButtonClick();
+		Assert.Equal("Press Play to start the match.", label.GetText());
+		Assert.True(InputBlocker.GetInstance().IsBlocked()); // only the play button takes a click
+		tutorial.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_PlaybackButtonClick);
+		Assert.True(PlayerLoop.RunUntil(() => label.GetText().StartsWith("Your bot moves"), 5000)); // after its start delay of 1 s
+
+		tutorial.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_EnemyBotDeath);
+		Assert.StartsWith("Enemy destroyed!", label.GetText());
+		Assert.True(Interactable(tutorial, "gameScreenAIEditorButton"));
+		Assert.True(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
+		Assert.False(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.BotClassSelection));
+	}
+}
