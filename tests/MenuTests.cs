@@ -57,46 +57,50 @@ public class SaveMigrationTests : GameTest {
 	}
 
 	[Fact]
-	public void OldStatsAndAIsTakeTheCurrentForm() {
-		GameLoader loader = BootScene.Create();
+	public void TheBootTurnsAnOldSaveIntoTheCurrentForm() {
+		// an old save: Alpha stat names, a campaign result under the mission's ID, an AI with broken links
 		Create<UrlBuilder>();
-		MissionStorageHub.Instance.StorageManagers[0].Set("matchMode", Match.GameMode.Collection);
-		LocalizationKeyProvider stats = LocalizationKeyProvider.Instance;
+		LocalizationKeyProvider stats = Create<LocalizationKeyProvider>();
 		stats.Load();
-		DeviceReporter.Instance.Load();
-		AIStorageManager.Instance.Load();
-		// a game update disabled an action that an old AI uses
-		AINode.ActionConfig[] actions = SharedConfigManager.Instance.GameConfig.ActionConfigs;
-		actions[System.Array.FindIndex(actions, a => a.Action == AINode.ActionKind.GJNJOJBINJA)].Disabled = true;
-
-		// an old save: Alpha stat names, a campaign result under the mission's ID, an AI with a disabled action and broken links
 		stats.SetString("GameLaunchCount", "7");
 		stats.SetString("Options_ToggleClick", "2");
 		stats.SetString("MV_0_2_#818955", "3");
+		stats.SetString("SRK", "4");
 		var ai = new AiBehaviorTree("Old AI");
 		AINode root = ai.NodeList[0];
 		var action = new AINode(AINode.NodeType.Paused, new ColorPalette.Vector2I(0, -2)) { Action2 = AINode.ActionKind.GJNJOJBINJA };
 		ai.AddNode(action, false);
 		root.SubNodeIds.AddRange(new[] { action.NodeId, action.NodeId, 99 });
 		ai.MigrationVersion = 0;
-		AIStorageManager.Instance.Add(ai);
+		Create<AIStorageManager>().Add(ai);
+		PlayerLoop.Reset();
 
-		Migrate(loader, "RunMigrations");
-		Assert.Equal("7", DeviceReporter.Instance.GetString("GL"));    // renamed "GL", then moved to the device stats
-		Assert.Null(stats.GetString("GL"));
-		Assert.Null(stats.GetString("GameLaunchCount"));
-		Assert.Null(stats.GetString("Options_ToggleClick"));
-		Assert.Equal(3, stats.GetInt("MV_0_2_#1-1"));                 // the 1.3.10 mission layout: chapter 1, level 1
-		Assert.Null(stats.GetString("MV_0_2_#818955"));
-		Assert.Equal(AINode.ActionKind.CBHMODKHDHE, action.Action2);   // the disabled action repaired: the first one available
-		Assert.Equal(new List<int> { action.NodeId }, root.SubNodeIds); // links rebuilt
-		Assert.Equal(AiBehaviorTree.LatestMigrationVersion, ai.MigrationVersion);
+		using (GameServerStub server = GameServerStub.Start(0)) {
+			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+			GameLoader loader = BootScene.Create();
+			Create<UrlBuilder>();
+			// this version disabled the action the old AI uses
+			AINode.ActionConfig[] actions = SharedConfigManager.Instance.GameConfig.ActionConfigs;
+			actions[System.Array.FindIndex(actions, a => a.Action == AINode.ActionKind.GJNJOJBINJA)].Disabled = true;
+			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
 
-		// the boot's copy moves its keys to the device stats too
-		stats.SetString("SRK", "4");
-		Migrate(loader, "RunMigrations2");
-		Assert.Equal("4", DeviceReporter.Instance.GetString("SRK"));
-		Assert.Null(stats.GetString("SRK"));
+			stats = LocalizationKeyProvider.Instance;
+			Assert.Equal("4", DeviceReporter.Instance.GetString("SRK")); // moved to the device stats
+			Assert.Null(stats.GetString("SRK"));
+			ai = AIStorageManager.Instance.FindByName("Old AI");
+			Assert.Equal(AINode.ActionKind.CBHMODKHDHE, ai.NodeList[1].Action2); // repaired: the first action available
+			Assert.Equal(new List<int> { ai.NodeList[1].NodeId }, ai.NodeList[0].SubNodeIds); // links rebuilt
+			Assert.Equal(AiBehaviorTree.LatestMigrationVersion, ai.MigrationVersion);
+
+			// the other copy of the migrations
+			Migrate(loader, "RunMigrations");
+			Assert.Equal("7", DeviceReporter.Instance.GetString("GL")); // renamed "GL", then moved to the device stats
+			Assert.Null(stats.GetString("GL"));
+			Assert.Null(stats.GetString("GameLaunchCount"));
+			Assert.Null(stats.GetString("Options_ToggleClick"));
+			Assert.Equal(3, stats.GetInt("MV_0_2_#1-1")); // the 1.3.10 mission layout: chapter 1, level 1
+			Assert.Null(stats.GetString("MV_0_2_#818955"));
+		}
 	}
 }
 

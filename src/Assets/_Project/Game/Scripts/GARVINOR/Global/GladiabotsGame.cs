@@ -286,7 +286,7 @@ public partial class GameLoader : MonoBehaviour
 					true);
 				LocalizationKeyProvider.GetCurrentInstance().Remove(legacyKey, false, true, true);
 			}
-			CampaignManager communityMaps = MissionStorageHub.ReadInstanceFour().FindManagerForModeStrict(Match.GameMode.Collection);
+			CampaignManager communityMaps = MissionStorageHub.ReadInstanceFour().FindManagerForMode(Match.GameMode.CommunityMaps);
 			var missions = communityMaps.GetAll();
 			for (int i = 1; i < missions.Count; ++i)
 			{
