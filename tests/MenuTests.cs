@@ -244,14 +244,15 @@ public class TutorialTests : GameTest {
 	// gets an element of its own (buttons get a button)
 	internal static T Wire<T>(T component) where T : Component {
 		var kinds = new[] { typeof(RectTransform), typeof(ActionButton), typeof(UnityEngine.UI.Image), typeof(TextLabel), typeof(ActivatableBehaviour),
-			typeof(RectPanelBase), typeof(TransformPanelBase), typeof(HighlighterDragAnim), typeof(Animator) };
+			typeof(RectPanelBase), typeof(TransformPanelBase), typeof(HighlighterDragAnim), typeof(Animator),
+			typeof(UnityEngine.UI.Toggle), typeof(UnityEngine.UI.Scrollbar), typeof(UnityEngine.UI.Button) };
 		for (System.Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)) {
 				if (System.Array.IndexOf(kinds, field.FieldType) < 0 || field.GetValue(component) != null) continue;
 				var go = new GameObject(field.Name);
 				go.transform.SetParent(component.transform, false);
 				if (field.FieldType == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
-				if (field.FieldType == typeof(ActionButton) || field.Name.EndsWith("Button")) {
+				if (field.FieldType == typeof(ActionButton) || field.FieldType == typeof(RectTransform) && field.Name.EndsWith("Button")) {
 					go.AddComponent<UnityEngine.UI.Button>();
 					go.AddComponent<ActionButton>();
 				}
@@ -311,5 +312,110 @@ public class TutorialTests : GameTest {
 		Assert.True(Interactable(tutorial, "gameScreenAIEditorButton"));
 		Assert.True(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
 		Assert.False(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.BotClassSelection));
+	}
+}
+
+// Job 6: the settings screen (audio, toggles, quality, UI scale, language, account and data buttons)
+public class SettingsTests : GameTest {
+
+	// A list element prefab: a button with the element view, a label and a toggle
+	static GameObject Element<T>(string label) where T : Component {
+		var go = new GameObject(typeof(T).Name);
+		go.AddComponent<UnityEngine.UI.Button>();
+		var check = new GameObject("Toggle");
+		check.transform.SetParent(go.transform, false);
+		check.AddComponent<UnityEngine.UI.Toggle>();
+		ModeToggle toggle = check.AddComponent<ModeToggle>();
+		TextLabel text = UnlockTests.Label();
+		text.transform.SetParent(go.transform, false);
+		go.AddComponent<T>().Set(label, text).Set("advancedToggle", toggle);
+		go.SetActive(false);
+		return go;
+	}
+
+	static AudioAndGameSettingsScreen Scene() {
+		Create<UrlBuilder>();
+		Create<DemoController>();
+		Create<DemoTextProvider>();
+		Create<PageCache>();
+		Create<LocalizationKeyProvider>();
+		Create<DeviceReporter>();
+		Create<FeatureConfigManager>();
+		Create<SessionManager2>();
+		Create<AudioManager>();
+		Create<ServiceLocator2>();
+		Create<AccessibilityService>();
+		Create<MatchResultReporter>();
+		Create<GameServerController>();
+		Create<FeatureUnlockManager>();
+		Create<DialogService>();
+		Create<SessionManager>().Set("config", Assets.Load<Gladiabots.AIsConfig>());
+		Create<AIStorageManager>();
+		Create<LanguageManager>().Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json"))
+			.Set("supportedLanguages", new List<string> { "en", "fr" }).Set("languageLocalNames", new[] { "English", "Français" });
+		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
+		new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
+		var screen = new GameObject("Settings");
+		screen.SetActive(false);
+		AudioAndGameSettingsScreen settings = TutorialTests.Wire(screen.AddComponent<AudioAndGameSettingsScreen>())
+			.Set("qualityList", new GameObject("Qualities").AddComponent<StringOption>().Set("elementPrefab", Element<QualityOptionItem>("qualityNameLabel")))
+			.Set("languageList", new GameObject("Languages").AddComponent<OptionButtonItem>().Set("elementPrefab", Element<LanguageOptionView>("languageLabel")))
+			.Set("connectedButtons", new[] { new GameObject("ChangeAccount").AddComponent<ActionButton>() })
+			.Set("notConnectedButtons", new[] { new GameObject("LoginOrRegister").AddComponent<ActionButton>() });
+		LanguageManager.Instance.ApplyMatchLanguage();
+		PlayerLoop.RunFrame();
+		return settings;
+	}
+
+	static T Field<T>(AudioAndGameSettingsScreen screen, string name) {
+		return (T)typeof(AudioAndGameSettingsScreen).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen);
+	}
+
+	static void Click<T>(ListViewBase<T> list, int index) {
+		list.GetItemAt(index).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+	}
+
+	[Fact]
+	public void SettingsChangedOnTheScreenAreKeptAcrossARestart() {
+		AudioAndGameSettingsScreen screen = Scene();
+		screen.Show();
+		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn);
+		Assert.Equal(new[] { "Low", "Medium", "High" }, Field<StringOption>(screen, "qualityList").Items.ConvertAll(i => i.GetData()));
+
+		Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn = false;
+		screen.OnAudioBGMSettingChanged();
+		Field<UnityEngine.UI.Scrollbar>(screen, "audioSFXVolumeScrollbar").value = 0.25f;
+		screen.OnAudioSFXSettingChanged();
+		Assert.False(Field<UnityEngine.UI.Scrollbar>(screen, "audioBGMVolumeScrollbar").interactable);
+		screen.OnFPSCounterToggleValueChanged(true);
+		screen.OnFastAIEditionToggleValueChanged(true);
+		screen.OnTeamCompositionSaveSplitToggleValueChanged(false);
+		screen.OnInGameBrowserToggleValueChanged(false);
+		screen.OnColorBlindColorsToggleValueChanged(true);
+		screen.OnMultiplayerMatchResultRevealToggleValueChanged(true);
+		Click(Field<StringOption>(screen, "qualityList"), 0);
+		screen.OnUIScalingButtonClick(1.25f);
+		Assert.Equal(1.25f, Object.FindObjectOfType<UnityEngine.UI.CanvasScaler>().scaleFactor);
+		OptionButtonItem languages = Field<OptionButtonItem>(screen, "languageList");
+		Click(languages, 1);
+		Assert.Equal("fr", LanguageManager.Instance.GetCurrentLanguage());
+		screen.OnCloseButtonClick();
+		Assert.False(screen.IsShown());
+
+		PlayerLoop.Reset(); // restart
+		screen = Scene();
+		screen.Show();
+		Assert.False(Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn);
+		Assert.Equal(0.25f, Field<UnityEngine.UI.Scrollbar>(screen, "audioSFXVolumeScrollbar").value);
+		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "fpsCounterToggle").isOn);
+		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "fastAIEditionToggle").isOn);
+		Assert.False(Field<UnityEngine.UI.Toggle>(screen, "teamCompositionSaveSplitToggle").isOn);
+		Assert.False(Field<UnityEngine.UI.Toggle>(screen, "inGameBrowserToggle").isOn);
+		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "colorBlindColorsToggle").isOn);
+		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "mpMatchResultRevealToggle").isOn);
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
+		Assert.Equal(1.25f, Object.FindObjectOfType<UnityEngine.UI.CanvasScaler>().scaleFactor);
+		Assert.Equal("fr", LanguageManager.Instance.GetCurrentLanguage());
+		Assert.True(Field<OptionButtonItem>(screen, "languageList").GetItemAt(1).GetComponentInChildren<ModeToggle>().IsOn());
 	}
 }

@@ -109,6 +109,11 @@ public class SettingsManager : InputBlocker
     {
         base.Start();
         ApplyFpsCounterState(IsFpsCounterEnabled());
+        float uiScale;
+        if (float.TryParse(((ConfigStore)FeatureConfigManager.Instance).GetString("UIScale", null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out uiScale))
+        {
+            SetUIScale(uiScale);
+        }
     }
 
     public bool IsFastAIEditionEnabled()

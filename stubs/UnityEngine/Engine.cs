@@ -203,13 +203,14 @@ namespace UnityEngine {
 		public static int processorCount { get { return Environment.ProcessorCount; } }
 	}
 
+	// The player keeps the chosen quality level in its prefs, as Unity's standalone player does
 	public static class QualitySettings {
-		static int level = 2;
+		const string LevelKey = "UnityGraphicsQuality";
 		public static string[] names = { "Low", "Medium", "High" };
 		public static int vSyncCount;
 		public static int antiAliasing;
-		public static int GetQualityLevel() { return level; }
-		public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+		public static int GetQualityLevel() { return PlayerPrefs.GetInt(LevelKey, names.Length - 1); }
+		public static void SetQualityLevel(int index) { PlayerPrefs.SetInt(LevelKey, Mathf.Clamp(index, 0, names.Length - 1)); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 	}
 
