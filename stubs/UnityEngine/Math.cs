@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine {
 
-	[Serializable]
+	[Serializable, Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)] // as Unity's serializers: the fields
 	public struct Vector2 : IEquatable<Vector2> {
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
@@ -67,7 +67,7 @@ namespace UnityEngine {
 		public override string ToString() { return string.Format("({0}, {1})", x, y); }
 	}
 
-	[Serializable]
+	[Serializable, Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)] // as Unity's serializers: the fields
 	public struct Vector3 : IEquatable<Vector3> {
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
