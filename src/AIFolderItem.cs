@@ -267,7 +267,7 @@ public class AIFolderItem : BaseFolderItem<string, AiBehaviorTree>
 
 	public void EjectAI(AiBehaviorTree ai)
 	{
-		aiList.RemoveItem(ai, null);
+		aiList.SelectItem(ai, null);
 	}
 
 	private void OnDuplicateFolderNameConfirmed(string newName)

@@ -13,6 +13,7 @@ public class TeamScene {
 	public BotSlotController Slots;
 	public BotClassSelectPanel ClassPanel;
 	public AISelectPanel AIPanel;
+	public FolderNodeList Folders;
 	public SkinCustomizationScreen SkinPanel;
 	public ActionButton Ready, Back;
 	public RectTransform ErrorGroup;
@@ -102,7 +103,7 @@ public class TeamScene {
 		var gameConfig = ScriptableObject.CreateInstance<GladiabotsGameConfig>();
 		gameConfig.MatchModeConfigs = new[] { new GladiabotsGameConfig.MatchModeConfig { Mode = Match.GameMode.Collection, TeamSize = 3 } };
 		scene.OriginalMaterial = new Material((Shader)null) { name = "BotOriginal" };
-		gameConfig.LocomotionModulePrefabs = new[] { Model<CharacterAnimationDriver>("Wheels", scene.OriginalMaterial) };
+		gameConfig.LocomotionModulePrefabs = new[] { Model<CharacterAnimationDriver>("Wheels", scene.OriginalMaterial), Model<CharacterAnimationDriver>("Tracks", scene.OriginalMaterial) };
 		gameConfig.WeaponModulePrefabs = new[] { Model<WeaponFeedback>("Gun", scene.OriginalMaterial) };
 		Add<SharedConfigManager>()
 			.Set("gameConfig", gameConfig)
@@ -118,7 +119,7 @@ public class TeamScene {
 		var models = ScriptableObject.CreateInstance<BotModelsConfig>();
 		models.Objects = new List<BotModel> {
 			new BotModel { Name = "AssaultModel", ID = 1, ClassName = "Assault", LocomotionModel = "Wheels", WeaponModel = "Gun" },
-			new BotModel { Name = "ShotgunModel", ID = 2, ClassName = "Shotgun", LocomotionModel = "Wheels", WeaponModel = "Gun" },
+			new BotModel { Name = "ShotgunModel", ID = 2, ClassName = "Shotgun", LocomotionModel = "Tracks", WeaponModel = "Gun" },
 		};
 		Add<BotModelManager>().Set("config", models);
 		scene.Skins = SkinsConfig(scene.OriginalMaterial);
@@ -126,12 +127,6 @@ public class TeamScene {
 
 		var controller = Add<MatchController2>("MatchController");
 		controller.Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>("AIDebuggerContainer"));
-
-		// AIs of the player, in two folders
-		scene.RushAI = new AiBehaviorTree("Attack/Rush");
-		scene.CampAI = new AiBehaviorTree("Defense/Camp");
-		AIStorageManager.Instance.Add(scene.RushAI, false);
-		AIStorageManager.Instance.Add(scene.CampAI, false);
 
 		// header and footer the screen lays itself out around
 		Add<MainMenuScreen>();
@@ -174,11 +169,11 @@ public class TeamScene {
 
 		// panels
 		scene.ClassPanel = Panel<BotClassSelectPanel>("BotClassPanel")
-			.Set("botClassList", Add<BotClassList>())
+			.Set("botClassList", Add<BotClassList>().Set("elementPrefab", ClassItemPrefab()))
 			.Set("classStatsLabel", Label("ClassStats"))
 			.Set("selectedButtonLabel", Label("SelectedClass"));
 		scene.AIPanel = Panel<AISelectPanel>("AIPanel")
-			.Set("aiFolderList", Add<FolderNodeList>())
+			.Set("aiFolderList", scene.Folders = Add<FolderNodeList>().Set("elementPrefab", FolderPrefab()))
 			.Set("addAIButton", Widget<ActionButton>("AddAIButton"))
 			.Set("selectedButtonLabel", Label("SelectedAI"));
 		scene.SkinPanel = CreateSkinPanel();
@@ -216,7 +211,51 @@ public class TeamScene {
 		scene.Ready.GetComponent<Button>().onClick.AddListener(scene.Screen.OnReadyButtonClick);
 		scene.Back.GetComponent<Button>().onClick.AddListener(scene.Screen.OnBackButtonClick);
 		root.SetActive(true);
+
+		// AIs the player made, in two folders
+		scene.RushAI = new AiBehaviorTree("Attack/Rush");
+		scene.CampAI = new AiBehaviorTree("Defense/Camp");
+		AIStorageManager.Instance.Add(scene.RushAI, false);
+		AIStorageManager.Instance.Add(scene.CampAI, false);
+
 		return scene;
+	}
+
+	static GameObject Prefab(string name) {
+		var prefab = new GameObject(name);
+		prefab.SetActive(false);
+		return prefab;
+	}
+
+	static T Child<T>(GameObject parent, string name) where T : Component {
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
+	}
+
+	// a folder of the AI list: its name, and the list of its AIs (an AI element is a button)
+	static GameObject FolderPrefab() {
+		GameObject aiItem = Prefab("AIItem");
+		aiItem.AddComponent<Button>();
+		aiItem.AddComponent<AIListItem>()
+			.Set("nameLabel", Child<Text>(aiItem, "Name"))
+			.Set("advancedToggle", Child<ModeToggle>(aiItem, "Toggle"));
+		GameObject folder = Prefab("AIFolder");
+		TextLabel label = Child<TextLabel>(folder, "Name");
+		label.gameObject.AddComponent<Text>();
+		AINodeList ais = Child<AINodeList>(folder, "AIs").Set("elementPrefab", aiItem);
+		folder.AddComponent<AIFolderItem>().Set("label", label).Set("aiList", ais);
+		return folder;
+	}
+
+	static GameObject ClassItemPrefab() {
+		GameObject item = Prefab("BotClassItem");
+		item.AddComponent<Button>();
+		TextLabel label = Child<TextLabel>(item, "Name");
+		label.gameObject.AddComponent<Text>();
+		item.AddComponent<MapSelectionItem>().Set("nameLabel", label).Set("lockedTag", Child<RectTransform>(item, "Locked"))
+			.Set("advancedToggle", Child<ModeToggle>(item, "Toggle"));
+		return item;
 	}
 
 	static GladiabotsConfig AppConfig() {
@@ -248,7 +287,6 @@ public class TeamScene {
 			.Set("modelAnimator", model.AddComponent<Animator>())
 			.Set("meshRndsController", model.AddComponent<MeshColorController>())
 			.Set("proceduralAnimations", new ProceduralAnimation[0]);
-		model.SetActive(false);
 		return model;
 	}
 
@@ -355,6 +393,23 @@ public abstract class TeamTest : GameTest {
 
 public class TeamSetupTests : TeamTest {
 
+	// the locomotion model a bot slot of the 3D scene shows
+	static string Model(TeamScene scene, int slot) {
+		return scene.Slots.GetBotSlot(slot).GetComponentInChildren<CharacterAnimationDriver>().name.Replace("(Clone)", "");
+	}
+
+	// the element of an AI in a folder of the AI panel
+	static AIListItem AIItem(TeamScene scene, string folder, AiBehaviorTree ai) {
+		for (int i = 0; i < scene.Folders.GetItemCount(); i++) {
+			var folderItem = (AIFolderItem)scene.Folders.GetItemAt(i);
+			if (folderItem.GetKey() != folder) continue;
+			ListViewBase<AiBehaviorTree> ais = folderItem.GetItemSource();
+			for (int j = 0; j < ais.GetItemCount(); j++)
+				if (ais.GetItemAt(j).GetItem() == ai) return (AIListItem)ais.GetItemAt(j);
+		}
+		return null;
+	}
+
 	[Fact]
 	public void TeamSetupAppliesClassAIAndPresetAndChecksTheComposition() {
 		TeamScene scene = Scene;
@@ -365,8 +420,12 @@ public class TeamSetupTests : TeamTest {
 		Assert.True(scene.Screen.IsShown());
 		for (int i = 0; i < 3; i++) Assert.True(scene.Slots.GetBotSlot(i).gameObject.activeSelf);
 
-		// the whole team to shotgun: refused (at most three quarters of a class)
+		// the first bot: the AIs by folder, its own one selected
 		scene.Screen.OnBotClick(0);
+		AIListItem rush = AIItem(scene, "Attack", scene.RushAI);
+		Assert.True(rush.IsSelected);
+
+		// the whole team to shotgun: refused (at most three quarters of a class)
 		scene.ClassPanel.ShowBotClass(scene.Shotgun);
 		scene.ClassPanel.OnApplyToTeamButtonClick();
 		Assert.True(scene.ErrorGroup.gameObject.activeSelf);
@@ -374,9 +433,12 @@ public class TeamSetupTests : TeamTest {
 
 		// one bot to assault, with another AI: accepted
 		scene.ClassPanel.SelectBotClass(scene.Assault);
-		scene.AIPanel.ToggleAIAssignment(scene.CampAI);
+		AIListItem camp = AIItem(scene, "Defense", scene.CampAI);
+		camp.GetComponent<Button>().onClick.Invoke();
 		Assert.False(scene.ErrorGroup.gameObject.activeSelf);
+		PlayerLoop.RunFrame();
 		Assert.Equal("Defense/Camp", scene.Slots.GetBotSlot(0).GetComponentInChildren<Text>(true).text);
+		Assert.Equal(new[] { "Wheels", "Tracks", "Tracks" }, new[] { Model(scene, 0), Model(scene, 1), Model(scene, 2) });
 
 		// a second preset starts from the default team, and the first one comes back
 		scene.Screen.OnBackButtonClick();
@@ -384,6 +446,8 @@ public class TeamSetupTests : TeamTest {
 		Assert.Equal("2", scene.Screen.ConfigName);
 		Assert.Null(MatchController2.Instance.LoadPlayerConfig("2", Match.GameMode.Collection, 1).Slots[0].WeaponName);
 		scene.Screen.OnSetupButtonClick("0");
+		PlayerLoop.RunFrame();
+		Assert.Equal("Wheels", Model(scene, 0));
 		Match.TeamSetup2 setup = MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1);
 		Assert.Equal(new[] { "Assault", "Shotgun", "Shotgun" }, System.Array.ConvertAll(setup.Slots, s => s.WeaponName));
 		Assert.Equal(scene.CampAI.ID, setup.Slots[0].BotId);
