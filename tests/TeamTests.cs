@@ -16,6 +16,9 @@ public class TeamScene {
 	public FolderNodeList Folders;
 	public SkinCustomizationScreen SkinPanel;
 	public ActionButton Ready, Back;
+	public Text PointsText;
+	public ActionButton UnlockSkinButton;
+	public Text UnlockPriceText;
 	public RectTransform ErrorGroup;
 	public Text ErrorText;
 	public BotClass Assault, Shotgun;
@@ -96,6 +99,9 @@ public class TeamScene {
 			.Set("worldHighlighterSync", Add<TransformPanelBase>("WorldHighlighter"))
 			.Set("highlighterMessageGroup", Add<ActivatableBehaviour>("HighlighterMessage"));
 		Add<InputBlocker>();
+		Add<SettingsManager>();
+		Add<UnlockPointsPanel>().Set("iapProductList", Add<StringRegistry>("IapProducts")).Set("steamDLCButton", Add<RectTransform>("SteamDLCButton"))
+			.gameObject.SetActive(false);
 		Add<ServiceLocator>();
 		Add<ServiceLocator2>();
 
@@ -176,7 +182,7 @@ public class TeamScene {
 			.Set("aiFolderList", scene.Folders = Add<FolderNodeList>().Set("elementPrefab", FolderPrefab()))
 			.Set("addAIButton", Widget<ActionButton>("AddAIButton"))
 			.Set("selectedButtonLabel", Label("SelectedAI"));
-		scene.SkinPanel = CreateSkinPanel();
+		scene.SkinPanel = CreateSkinPanel(scene);
 
 		// the screen
 		scene.Ready = Widget<ActionButton>("ReadyButton");
@@ -184,6 +190,8 @@ public class TeamScene {
 		scene.ErrorGroup = Add<RectTransform>("CompositionError");
 		TextLabel errorLabel = Label("CompositionErrorLabel", "TeamSetup", "TeamCompositionError");
 		scene.ErrorText = errorLabel.GetComponent<Text>();
+		TextLabel pointsLabel = Label("UnlockPoints");
+		scene.PointsText = pointsLabel.GetComponent<Text>();
 		var setups = new[] { Widget<ModeToggle>("0"), Widget<ModeToggle>("1"), Widget<ModeToggle>("2") };
 		scene.Screen = Add<TeamSetupScreen>()
 			.Set("teamSetupScene", scene.Slots)
@@ -193,7 +201,7 @@ public class TeamScene {
 			.Set("previousBotButton", Widget<ActionButton>("PreviousBot"))
 			.Set("nextBotButton", Widget<ActionButton>("NextBot"))
 			.Set("backButton", scene.Back)
-			.Set("unlockPointsUI", Add<PointsPurchaseView>())
+			.Set("unlockPointsUI", Add<PointsPurchaseView>().Set("pointsLabel", pointsLabel))
 			.Set("setupTogglesContainer", Add<RectTransform>("Setups"))
 			.Set("setupToggles", setups)
 			.Set("matchModesTogglesContainer", Add<RectTransform>("MatchModes"))
@@ -266,10 +274,12 @@ public class TeamScene {
 
 	// the prices of the customization items by tier, as the server's shared config sets them
 	public static readonly int[] TierPrices = { 100, 250 };
+	public const int InitUnlockPoints = 150;
 
 	static DefaultSharedConfig SharedConfig() {
 		var shared = ScriptableObject.CreateInstance<DefaultSharedConfig>();
 		shared.Config.Version = 1;
+		shared.Config.InitUnlockPoints = InitUnlockPoints;
 		shared.Config.CustomizationItemCategories = new[] {
 			new SharedConfigManager.CustomizationItemCategory { Category = "SkinColorPattern", TierPrices = TierPrices },
 			new SharedConfigManager.CustomizationItemCategory { Category = "SkinColor", TierPrices = TierPrices },
@@ -327,7 +337,9 @@ public class TeamScene {
 			new CharacterSkin.SpriteTransform { Name = texture });
 	}
 
-	static SkinCustomizationScreen CreateSkinPanel() {
+	static SkinCustomizationScreen CreateSkinPanel(TeamScene scene) {
+		TextLabel price = Label("UnlockPrice");
+		scene.UnlockPriceText = price.GetComponent<Text>();
 		var images = new Image[4];
 		var altImages = new Image[4];
 		var altButtons = new ActionButton[4];
@@ -363,8 +375,8 @@ public class TeamScene {
 			.Set("skinTextureMoveSpeedYSB", Add<Scrollbar>("MoveSpeedY"))
 			.Set("textureScalingRange", new Vector2(-1f, 1f))
 			.Set("textureMoveSpeedRange", new Vector2(-1f, 1f))
-			.Set("unlockSkinButton", Widget<ActionButton>("UnlockSkin"))
-			.Set("unlockButtonLabel", Label("UnlockPrice"))
+			.Set("unlockSkinButton", scene.UnlockSkinButton = Widget<ActionButton>("UnlockSkin"))
+			.Set("unlockButtonLabel", price)
 			.Set("unlockExclusiveSkinsButton", Widget<ActionButton>("UnlockExclusive"))
 			.Set("advancedSkinsLockTags", new RectTransform[0])
 			.Set("applyToTeamButton", Widget<ActionButton>("ApplySkinToTeam"))
@@ -378,6 +390,8 @@ public abstract class TeamTest : GameTest {
 	protected readonly TeamScene Scene;
 
 	protected TeamTest() {
+		Server.State.InitialUnlockPoints = TeamScene.InitUnlockPoints;
+		foreach (string category in new[] { "SkinColorPattern", "SkinColor", "SkinTexture" }) Server.State.TierPrices[category] = TeamScene.TierPrices;
 		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", Server.Url);
 		Directory.CreateDirectory(DataPath);
 		string texts = Path.Combine(DataPath, "texts.json");
@@ -457,5 +471,81 @@ public class TeamSetupTests : TeamTest {
 		Assert.True(ready);
 		Assert.True(back);
 		Assert.False(scene.Screen.IsShown());
+	}
+}
+
+public class SkinTests : TeamTest {
+
+	static SkinPattern.SkinColor Color(TeamScene scene, string name) {
+		foreach (SkinPattern.ColorGroup group in scene.Skins.SkinBaseColors)
+			foreach (SkinPattern.SkinColor color in group.Colors)
+				if (color.Variant == name) return color;
+		return null;
+	}
+
+	// the skin saved for a bot of the shown team
+	static CharacterSkin Saved(int slot) {
+		return MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1).Slots[slot].Loadout;
+	}
+
+	// the material of the bot shown on a slot of the 3D scene
+	static Material Shown(TeamScene scene, int slot) {
+		return scene.Slots.GetBotSlot(slot).GetComponentInChildren<MeshRenderer>().sharedMaterials[0];
+	}
+
+	[Fact]
+	public void SkinChangesArePreviewedSavedCopiedAppliedToTheTeamAndUnlockedWithPoints() {
+		TeamScene scene = Scene;
+		SkinCustomizationScreen skins = scene.SkinPanel;
+		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => { }, () => { });
+		PlayerLoop.RunFrames(2);
+		scene.Screen.OnBotClick(0);
+		skins.OnSelectButtonClick();
+
+		// colour, emission, texture and its scale of the first bot: shown on it and saved
+		skins.OnColorSlotColorButtonClick(1);
+		skins.ApplyColorOption(Color(scene, "Black"));
+		skins.OnSkinColorEmissionScrollbarChanged(0.5f);
+		skins.OnColorSlotTextureButtonClick(2);
+		skins.OnSkinTextureScalingScrollbarChanged(1f);
+		Material shown = Shown(scene, 0);
+		Assert.Equal((Color)new Color32(0, 0, 0, 255), shown.GetColor("_Color1"));
+		Assert.Equal(1f, shown.GetFloat("_Color1Emission"));
+		Assert.Equal(0.1f, shown.GetFloat("_Texture2Scale"), 4);
+		Assert.Equal("000000", Saved(0).Head.PrimaryTint.ColorName);
+		Assert.Equal(1f, Saved(0).Head.PrimaryTint.Intensity);
+		Assert.Equal(1f, Saved(0).Torso.Decal.Scale);
+
+		// copy the first colour slot onto the third, then the skin onto the whole team
+		skins.OnCopySkinColorButtonClick(1);
+		skins.OnPasteSkinColorButtonClick(3);
+		Assert.Equal("000000", Saved(0).Legs.PrimaryTint.ColorName);
+		skins.OnApplyToTeamButtonClick();
+		Assert.Equal("000000", Saved(2).Head.PrimaryTint.ColorName);
+		Assert.Equal((Color)new Color32(0, 0, 0, 255), Shown(scene, 2).GetColor("_Color3"));
+
+		// randomised among the unlocked items only: still usable
+		skins.OnRandomizeUnlockedSkinButtonClick();
+		Assert.Equal("Plain", Saved(0).Key.Name);
+
+		// red and pink cost more points than the player has: the store opens, they stay locked
+		skins.OnColorSlotColorButtonClick(1);
+		skins.ApplyColorOption(Color(scene, "Red"));
+		skins.OnColorSlotColorAltButtonClick(1);
+		skins.ApplyColorOption(Color(scene, "Pink"));
+		Assert.True(scene.UnlockSkinButton.IsShown());
+		Assert.Equal("200", scene.UnlockPriceText.text);
+		skins.OnUnlockSkinButtonClick();
+		Assert.Contains("TeamSetupScreen_UnlockSkinButton", Application.lastOpenedUrl);
+		Assert.False(ConditionGate.Instance.HasKey("SkinColor_Red"));
+
+		// red alone: the server takes the points and unlocks it, the skin is saved
+		skins.ApplyColorOption(Color(scene, "White"));
+		skins.OnUnlockSkinButtonClick();
+		DialogService.Instance.Confirm();
+		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey("SkinColor_Red"), 2000));
+		Assert.Equal("50", scene.PointsText.text);
+		Assert.Equal("C80000", Saved(0).Head.PrimaryTint.ColorName);
+		Assert.False(scene.UnlockSkinButton.IsShown());
 	}
 }

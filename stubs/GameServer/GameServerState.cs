@@ -20,6 +20,7 @@ public class GameServerState {
 		public int Wins;
 		public readonly Dictionary<int, int> Ratings = new Dictionary<int, int>();
 		public readonly Dictionary<string, int> CampaignScores = new Dictionary<string, int>();
+		public readonly List<string> Unlocks = new List<string>(); // customization items, "<category>[-<bot class>]_<name>"
 	}
 
 	class Match {
@@ -42,6 +43,10 @@ public class GameServerState {
 	public int InitialRating = 1000;
 	public int DefaultLeague = 1;
 	public int[] RatedModes = { 2, 3, 6 }; // Match.GameMode Collection, Elimination, Domination
+	// Unlock points price of a customization item, by its category and tier (1 to 3)
+	public readonly Dictionary<string, int[]> TierPrices = new Dictionary<string, int[]> {
+		{ "SkinColorPattern", new[] { 100, 250, 500 } }, { "SkinColor", new[] { 100, 250, 500 } }, { "SkinTexture", new[] { 100, 250, 500 } }
+	};
 	public readonly List<string> BugReports = new List<string>();
 	public readonly Dictionary<string, string> SurveyAnswers = new Dictionary<string, string>();
 
@@ -115,6 +120,7 @@ public class GameServerState {
 			case "AnswerSurvey":
 				SurveyAnswers[player.Id + "/" + Param(form, "announcementID")] = Param(form, "answerNumber");
 				return "";
+			case "UnlockCustomizationItems": return UnlockItems(player, Param(form, "items"));
 			case "ReportBug":
 				BugReports.Add(Param(form, "message") ?? "");
 				return "";
@@ -131,6 +137,27 @@ public class GameServerState {
 		if (player.Name != null) sessions[session] = player = NewPlayer();
 		player.Name = name;
 		player.SecurityCode = NewSecurityCode();
+		return "";
+	}
+
+	// items: "<category>[-<bot class>]_<name>/<tier>" separated by spaces, paid together with unlock points
+	JToken UnlockItems(Player player, string items) {
+		var keys = new List<string>();
+		int price = 0;
+		foreach (string item in (items ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
+			int slash = item.LastIndexOf('/'), tier;
+			if (slash < 0 || !int.TryParse(item.Substring(slash + 1), out tier)) throw new ServiceError("IP");
+			string key = item.Substring(0, slash);
+			int[] prices;
+			if (!TierPrices.TryGetValue(key.Split('_', '-')[0], out prices) || tier < 1 || tier > prices.Length) throw new ServiceError("IP");
+			if (player.Unlocks.Contains(key)) throw new ServiceError("AU");
+			price += prices[tier - 1];
+			keys.Add(key);
+		}
+		if (keys.Count == 0) throw new ServiceError("IP");
+		if (price > player.UnlockPoints) throw new ServiceError("NU");
+		player.UnlockPoints -= price;
+		player.Unlocks.AddRange(keys);
 		return "";
 	}
 
@@ -295,7 +322,7 @@ public class GameServerState {
 		return new JObject {
 			{ "PN", player.Name }, { "PI", player.Name != null ? player.Id.ToString() : "" },
 			{ "PG", 0 }, { "PR", false }, { "DC", false }, { "UP", player.UnlockPoints },
-			{ "GR", -1 }, { "LR", -1 }, { "US", new JArray() }, { "A", new JArray() }, { "D", data }
+			{ "GR", -1 }, { "LR", -1 }, { "US", new JArray(player.Unlocks) }, { "A", new JArray() }, { "D", data }
 		};
 	}
 

@@ -107,7 +107,7 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		Material[] materials_ = { new Material((Shader)null) };
+		[SerializeField] Material[] materials_ = { new Material((Shader)null) };
 		public bool enabled = true;
 		public bool receiveShadows = true;
 		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
