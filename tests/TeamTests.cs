@@ -6,8 +6,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The team setup scene as the menus scene holds it: the screen, its panels, the bot slots of the 3D scene,
-// and the services they reach (match controller, repositories, skin customizer, stores)
+// The team setup part of the game scene, on top of the booted game (player/BootScene.cs): the screen, its panels,
+// the bot slots of the 3D scene, and the services they reach that the boot scene does not hold (match controller,
+// tutorial and feature locks, skin customizer, team setups store); configs from data/, art (prefabs, textures,
+// materials) made here
 public class TeamScene {
 	public TeamSetupScreen Screen;
 	public BotSlotController Slots;
@@ -16,16 +18,13 @@ public class TeamScene {
 	public FolderNodeList Folders;
 	public SkinCustomizationScreen SkinPanel;
 	public ActionButton Ready, Back;
+	public RectTransform ErrorGroup;
+	public Text ErrorText;
 	public Text PointsText;
 	public ActionButton UnlockSkinButton;
 	public Text UnlockPriceText;
-	public RectTransform ErrorGroup;
-	public Text ErrorText;
-	public BotClass Assault, Shotgun;
 	public AiBehaviorTree RushAI, CampAI;
 	public CustomizationItemsConfig Skins;
-	public Material OriginalMaterial;
-	public readonly List<string> Calls = new List<string>();
 
 	static GameObject root;
 
@@ -56,42 +55,15 @@ public class TeamScene {
 		return go.AddComponent<T>();
 	}
 
-	static BotClass Class(string name, int id, float maxShare) {
-		return new BotClass { Name = name, ID = id, MoveInterval = maxShare, Health = 100 };
-	}
-
-	public static TeamScene Create(string textsPath) {
+	public static TeamScene Create() {
 		var scene = new TeamScene();
-		root = new GameObject("Menus");
+		root = new GameObject("Game");
 		root.SetActive(false); // loaded with its serialized fields, then awoken
 
-		// services and stores, as the boot scene holds them (player/BootScene.cs), configs made here
-		Add<DebugConsole>();
+		// services and stores of the game scene
 		Add<UrlBuilder>();
-		Add<LanguageManager>().Set("textsPath", textsPath)
-			.Set("supportedLanguages", new List<string> { "en" }).Set("languageLocalNames", new[] { "English" });
-		Add<LocalizationKeyProvider>();
-		Add<DeviceReporter>();
-		Add<PageCache>();
 		Add<SessionManager2>();
 		Add<SessionManager3>();
-		Add<MultiplayerService>();
-		Add<AnalyticsService>();
-		Add<AudioManager>();
-		Add<DemoTextProvider>();
-		Add<DemoController>();
-		Add<DaemonMatchWatcher>();
-		Add<DialogService>();
-		Add<DialogManager>();
-		Add<GameServerController>();
-		Add<DialogScreen>();
-		Add<MatchResultReporter>();
-		Add<SelectionManager>();
-		Add<AIStorageManager>();
-		Add<TutorialMissionManager>().Set("config", ScriptableObject.CreateInstance<TutorialMissionsConfig>());
-		Add<ConditionGate>();
-		CampaignManager campaign = Add<CampaignManager>().Set("config", ScriptableObject.CreateInstance<CampaignMissionsConfig>());
-		Add<MissionStorageHub>().Set("storageManagers", new[] { campaign });
 		Add<FeatureConfigManager>();
 		Add<FeatureUnlockManager>();
 		Add<TutorialManager>()
@@ -100,39 +72,27 @@ public class TeamScene {
 			.Set("highlighterMessageGroup", Add<ActivatableBehaviour>("HighlighterMessage"));
 		Add<InputBlocker>();
 		Add<SettingsManager>();
+		Add<ServiceLocator2>();
 		Add<UnlockPointsPanel>().Set("iapProductList", Add<StringRegistry>("IapProducts")).Set("steamDLCButton", Add<RectTransform>("SteamDLCButton"))
 			.gameObject.SetActive(false);
-		Add<ServiceLocator>();
-		Add<ServiceLocator2>();
+		Add<MatchController2>("MatchController")
+			.Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>("AIDebuggerContainer"));
 
-		// configs
-		var gameConfig = ScriptableObject.CreateInstance<GladiabotsGameConfig>();
-		gameConfig.MatchModeConfigs = new[] { new GladiabotsGameConfig.MatchModeConfig { Mode = Match.GameMode.Collection, TeamSize = 3 } };
-		scene.OriginalMaterial = new Material((Shader)null) { name = "BotOriginal" };
-		gameConfig.LocomotionModulePrefabs = new[] { Model<CharacterAnimationDriver>("Wheels", scene.OriginalMaterial), Model<CharacterAnimationDriver>("Tracks", scene.OriginalMaterial) };
-		gameConfig.WeaponModulePrefabs = new[] { Model<WeaponFeedback>("Gun", scene.OriginalMaterial) };
-		Add<SharedConfigManager>()
-			.Set("gameConfig", gameConfig)
-			.Set("appConfig", AppConfig())
-			.Set("editorConfig", ScriptableObject.CreateInstance<GladiabotsEditorConfig>())
-			.Set("defaultSharedConfig", SharedConfig());
+		// the texts (the boot scene gives their path to the plain localization service, not to the language manager)
+		LanguageManager.Instance.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json")).UpdateLocalizationData();
 
-		scene.Assault = Class("Assault", 1, 0.75f);
-		scene.Shotgun = Class("Shotgun", 2, 0.75f);
-		var classes = ScriptableObject.CreateInstance<BotClassesConfig>();
-		classes.Objects = new List<BotClass> { scene.Assault, scene.Shotgun };
-		Add<BotClassRepository>().Set("config", classes);
-		var models = ScriptableObject.CreateInstance<BotModelsConfig>();
-		models.Objects = new List<BotModel> {
-			new BotModel { Name = "AssaultModel", ID = 1, ClassName = "Assault", LocomotionModel = "Wheels", WeaponModel = "Gun" },
-			new BotModel { Name = "ShotgunModel", ID = 2, ClassName = "Shotgun", LocomotionModel = "Tracks", WeaponModel = "Gun" },
-		};
-		Add<BotModelManager>().Set("config", models);
-		scene.Skins = SkinsConfig(scene.OriginalMaterial);
-		Add<SkinCustomizer>().Set("config", scene.Skins).Set("botSkinMaterial", scene.OriginalMaterial);
-
-		var controller = Add<MatchController2>("MatchController");
-		controller.Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>("AIDebuggerContainer"));
+		// configs: the shared config the game ships with, the bot prefabs, the skins' textures and materials
+		SharedConfigManager.Instance.Set("defaultSharedConfig", Assets.Load<DefaultSharedConfig>());
+		var original = new Material((Shader)null) { name = "BotOriginal" };
+		GladiabotsGameConfig gameConfig = SharedConfigManager.Instance.GameConfig;
+		gameConfig.LocomotionModulePrefabs = new[] { Model<CharacterAnimationDriver>("Wheels", original), Model<CharacterAnimationDriver>("Legs", original),
+			Model<CharacterAnimationDriver>("Tracks", original), Model<CharacterAnimationDriver>("Hover", original) };
+		gameConfig.WeaponModulePrefabs = new[] { Model<WeaponFeedback>("AssaultRifle", original), Model<WeaponFeedback>("Shotgun", original),
+			Model<WeaponFeedback>("MachineGun", original), Model<WeaponFeedback>("SniperRifle", original) };
+		scene.Skins = Assets.Load<CustomizationItemsConfig>();
+		scene.Skins.OriginalMaterial = original;
+		foreach (SkinPattern.SkinTexture texture in scene.Skins.SkinTextures) texture.Texture = new Texture2D(64, 64);
+		Add<SkinCustomizer>().Set("config", scene.Skins).Set("botSkinMaterial", original);
 
 		// header and footer the screen lays itself out around
 		Add<MainMenuScreen>();
@@ -141,7 +101,6 @@ public class TeamScene {
 			.Set("playerIcon", Add<Image>("PlayerIcon"))
 			.Set("globalRankLabel", Label("GlobalRank"))
 			.Set("leagueRankLabel", Label("LeagueRank"));
-
 		// the 3D scene: bot slots
 		var slotPrefab = new GameObject("BotSlot");
 		var rotator = new GameObject("Rotator").AddComponent<CameraRotator>();
@@ -188,7 +147,7 @@ public class TeamScene {
 		scene.Ready = Widget<ActionButton>("ReadyButton");
 		scene.Back = Widget<ActionButton>("BackButton");
 		scene.ErrorGroup = Add<RectTransform>("CompositionError");
-		TextLabel errorLabel = Label("CompositionErrorLabel", "TeamSetup", "TeamCompositionError");
+		TextLabel errorLabel = Label("CompositionErrorLabel", "TeamSetup", "InvalidTeamCompositionError_Message");
 		scene.ErrorText = errorLabel.GetComponent<Text>();
 		TextLabel pointsLabel = Label("UnlockPoints");
 		scene.PointsText = pointsLabel.GetComponent<Text>();
@@ -219,6 +178,7 @@ public class TeamScene {
 		scene.Ready.GetComponent<Button>().onClick.AddListener(scene.Screen.OnReadyButtonClick);
 		scene.Back.GetComponent<Button>().onClick.AddListener(scene.Screen.OnBackButtonClick);
 		root.SetActive(true);
+		PlayerLoop.RunFrame();
 
 		// AIs the player made, in two folders
 		scene.RushAI = new AiBehaviorTree("Attack/Rush");
@@ -266,28 +226,6 @@ public class TeamScene {
 		return item;
 	}
 
-	static GladiabotsConfig AppConfig() {
-		var config = ScriptableObject.CreateInstance<GladiabotsConfig>();
-		config.PlayerIcons = new GladiabotsConfig.PlayerIconConfig[0];
-		return config;
-	}
-
-	// the prices of the customization items by tier, as the server's shared config sets them
-	public static readonly int[] TierPrices = { 100, 250 };
-	public const int InitUnlockPoints = 150;
-
-	static DefaultSharedConfig SharedConfig() {
-		var shared = ScriptableObject.CreateInstance<DefaultSharedConfig>();
-		shared.Config.Version = 1;
-		shared.Config.InitUnlockPoints = InitUnlockPoints;
-		shared.Config.CustomizationItemCategories = new[] {
-			new SharedConfigManager.CustomizationItemCategory { Category = "SkinColorPattern", TierPrices = TierPrices },
-			new SharedConfigManager.CustomizationItemCategory { Category = "SkinColor", TierPrices = TierPrices },
-			new SharedConfigManager.CustomizationItemCategory { Category = "SkinTexture", TierPrices = TierPrices },
-		};
-		return shared;
-	}
-
 	static GameObject Model<T>(string name, Material original) where T : BotAnimator {
 		var model = new GameObject(name);
 		var mesh = new GameObject("Mesh");
@@ -298,43 +236,6 @@ public class TeamScene {
 			.Set("meshRndsController", model.AddComponent<MeshColorController>())
 			.Set("proceduralAnimations", new ProceduralAnimation[0]);
 		return model;
-	}
-
-	static SkinPattern.SkinColor Color(string name, byte r, byte g, byte b, int tier = 0) {
-		return new SkinPattern.SkinColor { Variant = name, Color = new Color32(r, g, b, 255), Tier = tier };
-	}
-
-	static CustomizationItemsConfig SkinsConfig(Material original) {
-		var config = ScriptableObject.CreateInstance<CustomizationItemsConfig>();
-		config.OriginalMaterial = original;
-		config.SkinColorPatterns = new[] {
-			new SkinPattern.PatternInfo { Variant = "Plain", PatternId = 1, Version = 2, Rank = 4, Thumbnails = new SkinPattern.PatternInfo.BotClassThumbnail[0] },
-			new SkinPattern.PatternInfo { Variant = "Stripes", PatternId = 2, Version = 4, Rank = 4, Tier = 1, Thumbnails = new SkinPattern.PatternInfo.BotClassThumbnail[0] },
-		};
-		config.SkinBaseColors = new[] {
-			new SkinPattern.ColorGroup { Variant = "Greys", Tier = 0, Colors = new[] { Color("White", 255, 255, 255), Color("Black", 0, 0, 0) } },
-			new SkinPattern.ColorGroup { Variant = "Reds", Tier = 1, Colors = new[] { Color("Red", 200, 0, 0, 1), Color("Pink", 255, 128, 128, 1) } },
-		};
-		var texture = new Texture2D(4, 4);
-		config.SkinTextures = new[] {
-			new SkinPattern.SkinTexture { Variant = "Smooth", Texture = texture },
-			new SkinPattern.SkinTexture { Variant = "Camo", Texture = texture, Tier = 1 },
-		};
-		var slot = new Match.TeamSlot { Loadout = new CharacterSkin {
-			Key = new CharacterSkin.SkinKey { Name = "Plain" },
-			Head = Layer("FFFFFF", "000000", "Smooth"), Torso = Layer("000000", "FFFFFF", "Smooth"),
-			Legs = Layer("FFFFFF", "FFFFFF", "Smooth"), Feet = Layer("000000", "000000", "Smooth"),
-		} };
-		config.DefaultPlayerCustomizationConfigs = new[] {
-			new CustomizationItemsConfig.TeamCustomization { Side = Match.GameMode.Collection, Items = new[] { slot, slot, slot } },
-		};
-		config.DefaultOpponentCustomizationConfigs = config.DefaultPlayerCustomizationConfigs;
-		return config;
-	}
-
-	static CharacterSkin.SkinLayer Layer(string color, string altColor, string texture) {
-		return new CharacterSkin.SkinLayer(new CharacterSkin.TintSetting { ColorName = color }, new CharacterSkin.TintSetting { ColorName = altColor },
-			new CharacterSkin.SpriteTransform { Name = texture });
 	}
 
 	static SkinCustomizationScreen CreateSkinPanel(TeamScene scene) {
@@ -384,19 +285,20 @@ public class TeamScene {
 	}
 }
 
-// A team scene with the game's server stand-in
+// The booted game with its server stand-in, and the team setup part of the game scene
 public abstract class TeamTest : GameTest {
 	protected readonly GameServerStub Server = GameServerStub.Start(0);
 	protected readonly TeamScene Scene;
 
 	protected TeamTest() {
-		Server.State.InitialUnlockPoints = TeamScene.InitUnlockPoints;
-		foreach (string category in new[] { "SkinColorPattern", "SkinColor", "SkinTexture" }) Server.State.TierPrices[category] = TeamScene.TierPrices;
 		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", Server.Url);
-		Directory.CreateDirectory(DataPath);
-		string texts = Path.Combine(DataPath, "texts.json");
-		File.WriteAllText(texts, "{\"en\":{\"TeamSetup\":{\"TeamCompositionError\":\"Too many {0}: {1}% at most\"}}}");
-		Scene = TeamScene.Create(texts);
+		BootScene.Create();
+		// the boot scene's services live on in the game scene (BootScene does not keep them yet)
+		Object.DontDestroyOnLoad(SharedConfigManager.Instance.gameObject);
+		Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 20000));
+		Scene = TeamScene.Create();
+		// a new player starts with the points of the shared config, on the server as in the game
+		Server.State.InitialUnlockPoints = SharedConfigManager.Instance.GetSharedConfig().InitUnlockPoints;
 	}
 
 	public override void Dispose() {
@@ -407,9 +309,18 @@ public abstract class TeamTest : GameTest {
 
 public class TeamSetupTests : TeamTest {
 
+	static BotClass Class(string name) {
+		return BotClassRepository.Instance.Find(name);
+	}
+
 	// the locomotion model a bot slot of the 3D scene shows
 	static string Model(TeamScene scene, int slot) {
 		return scene.Slots.GetBotSlot(slot).GetComponentInChildren<CharacterAnimationDriver>().name.Replace("(Clone)", "");
+	}
+
+	// the AI name a bot slot of the 3D scene shows
+	static string AILabel(TeamScene scene, int slot) {
+		return scene.Slots.GetBotSlot(slot).GetComponentInChildren<Text>(true).text;
 	}
 
 	// the element of an AI in a folder of the AI panel
@@ -430,45 +341,54 @@ public class TeamSetupTests : TeamTest {
 		bool ready = false, back = false;
 		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => ready = true, () => back = true);
 		PlayerLoop.RunFrames(2);
-
 		Assert.True(scene.Screen.IsShown());
 		for (int i = 0; i < 3; i++) Assert.True(scene.Slots.GetBotSlot(i).gameObject.activeSelf);
 
 		// the first bot: the AIs by folder, its own one selected
 		scene.Screen.OnBotClick(0);
-		AIListItem rush = AIItem(scene, "Attack", scene.RushAI);
-		Assert.True(rush.IsSelected);
+		Assert.True(AIItem(scene, "Attack", scene.RushAI).IsSelected);
 
-		// the whole team to shotgun: refused (at most three quarters of a class)
-		scene.ClassPanel.ShowBotClass(scene.Shotgun);
+		// the whole team to sniper: refused (half of the team at most)
+		scene.ClassPanel.ShowBotClass(Class("Sniper"));
 		scene.ClassPanel.OnApplyToTeamButtonClick();
 		Assert.True(scene.ErrorGroup.gameObject.activeSelf);
-		Assert.Equal("Too many Shotgun: 75% at most", scene.ErrorText.text);
+		Assert.Equal("Too many bots of the same class: Sniper.", scene.ErrorText.text);
+		Assert.False(scene.Ready.GetComponent<Button>().interactable);
 
-		// one bot to assault, with another AI: accepted
-		scene.ClassPanel.SelectBotClass(scene.Assault);
-		AIListItem camp = AIItem(scene, "Defense", scene.CampAI);
-		camp.GetComponent<Button>().onClick.Invoke();
+		// the first bot to assault, with the AI clicked in its folder: two snipers of three are still too many
+		scene.ClassPanel.SelectBotClass(Class("Assault"));
+		AIItem(scene, "Defense", scene.CampAI).GetComponent<Button>().onClick.Invoke();
+		Assert.True(scene.ErrorGroup.gameObject.activeSelf);
+
+		// the next bot to shotgun: accepted
+		scene.Screen.OnNextBotButtonClick();
+		scene.ClassPanel.SelectBotClass(Class("Shotgun"));
 		Assert.False(scene.ErrorGroup.gameObject.activeSelf);
+		Assert.True(scene.Ready.GetComponent<Button>().interactable);
 		PlayerLoop.RunFrame();
-		Assert.Equal("Defense/Camp", scene.Slots.GetBotSlot(0).GetComponentInChildren<Text>(true).text);
-		Assert.Equal(new[] { "Wheels", "Tracks", "Tracks" }, new[] { Model(scene, 0), Model(scene, 1), Model(scene, 2) });
+		Assert.Equal(new[] { "Wheels", "Legs", "Hover" }, new[] { Model(scene, 0), Model(scene, 1), Model(scene, 2) });
+		Assert.Equal("Defense/Camp", AILabel(scene, 0));
 
-		// a second preset starts from the default team, and the first one comes back
+		// another preset shows its own team (the default AI), and the first one comes back
 		scene.Screen.OnBackButtonClick();
 		scene.Screen.OnSetupButtonClick("2");
-		Assert.Equal("2", scene.Screen.ConfigName);
-		Assert.Null(MatchController2.Instance.LoadPlayerConfig("2", Match.GameMode.Collection, 1).Slots[0].WeaponName);
+		Assert.Equal("Attack/Rush", AILabel(scene, 0));
 		scene.Screen.OnSetupButtonClick("0");
-		PlayerLoop.RunFrame();
-		Assert.Equal("Wheels", Model(scene, 0));
+		Assert.Equal("Defense/Camp", AILabel(scene, 0));
 		Match.TeamSetup2 setup = MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1);
-		Assert.Equal(new[] { "Assault", "Shotgun", "Shotgun" }, System.Array.ConvertAll(setup.Slots, s => s.WeaponName));
-		Assert.Equal(scene.CampAI.ID, setup.Slots[0].BotId);
+		Assert.Equal(new[] { "Assault", "Shotgun", "Sniper" }, System.Array.ConvertAll(setup.Slots, s => s.WeaponName));
 
+		// ready; back closes the open class list, then the selected bot, then the screen
 		scene.Ready.GetComponent<Button>().onClick.Invoke();
-		scene.Back.GetComponent<Button>().onClick.Invoke();
 		Assert.True(ready);
+		scene.Screen.OnBotClick(1);
+		Assert.True(scene.ClassPanel.IsSelected());
+		scene.Back.GetComponent<Button>().onClick.Invoke();
+		Assert.False(scene.ClassPanel.IsSelected());
+		scene.Back.GetComponent<Button>().onClick.Invoke();
+		Assert.Null(scene.Screen.GetSelectedBot());
+		Assert.True(scene.Screen.IsShown());
+		scene.Back.GetComponent<Button>().onClick.Invoke();
 		Assert.True(back);
 		Assert.False(scene.Screen.IsShown());
 	}
@@ -502,50 +422,53 @@ public class SkinTests : TeamTest {
 		scene.Screen.OnBotClick(0);
 		skins.OnSelectButtonClick();
 
-		// colour, emission, texture and its scale of the first bot: shown on it and saved
+		// colour and its emission, texture and its scale, of the first bot: shown on it and saved
 		skins.OnColorSlotColorButtonClick(1);
-		skins.ApplyColorOption(Color(scene, "Black"));
+		skins.ApplyColorOption(Color(scene, "DarkRed"));
 		skins.OnSkinColorEmissionScrollbarChanged(0.5f);
-		skins.OnColorSlotTextureButtonClick(2);
+		skins.OnColorSlotTextureButtonClick(1);
 		skins.OnSkinTextureScalingScrollbarChanged(1f);
 		Material shown = Shown(scene, 0);
-		Assert.Equal((Color)new Color32(0, 0, 0, 255), shown.GetColor("_Color1"));
+		Assert.Equal((Color)new Color32(128, 24, 24, 255), shown.GetColor("_Color1"));
 		Assert.Equal(1f, shown.GetFloat("_Color1Emission"));
-		Assert.Equal(0.1f, shown.GetFloat("_Texture2Scale"), 4);
-		Assert.Equal("000000", Saved(0).Head.PrimaryTint.ColorName);
+		Assert.Equal(0.1f, shown.GetFloat("_Texture1Scale"), 4);
+		Assert.Equal("801818", Saved(0).Head.PrimaryTint.ColorName);
 		Assert.Equal(1f, Saved(0).Head.PrimaryTint.Intensity);
-		Assert.Equal(1f, Saved(0).Torso.Decal.Scale);
+		Assert.Equal(1f, Saved(0).Head.Decal.Scale);
 
-		// copy the first colour slot onto the third, then the skin onto the whole team
-		skins.OnCopySkinColorButtonClick(1);
-		skins.OnPasteSkinColorButtonClick(3);
-		Assert.Equal("000000", Saved(0).Legs.PrimaryTint.ColorName);
+		// the skin copied onto the next bot, then onto the whole team
+		skins.OnCopySkinButtonClick();
+		scene.Screen.OnNextBotButtonClick();
+		skins.OnPasteSkinButtonClick();
+		Assert.Equal("801818", Saved(1).Head.PrimaryTint.ColorName);
+		Assert.NotEqual("801818", Saved(2).Head.PrimaryTint.ColorName);
 		skins.OnApplyToTeamButtonClick();
-		Assert.Equal("000000", Saved(2).Head.PrimaryTint.ColorName);
-		Assert.Equal((Color)new Color32(0, 0, 0, 255), Shown(scene, 2).GetColor("_Color3"));
+		Assert.Equal("801818", Saved(2).Head.PrimaryTint.ColorName);
+		Assert.Equal((Color)new Color32(128, 24, 24, 255), Shown(scene, 2).GetColor("_Color1"));
 
-		// randomised among the unlocked items only: still usable
+		// randomised among the unlocked items only: still usable, saved
 		skins.OnRandomizeUnlockedSkinButtonClick();
-		Assert.Equal("Plain", Saved(0).Key.Name);
+		Assert.Equal("Plain", Saved(1).Key.Name);
+		Assert.NotEqual("Camo", Saved(1).Head.Decal.Name);
 
-		// red and pink cost more points than the player has: the store opens, they stay locked
+		// orange and cyan cost more points than the player has: the store opens, they stay locked
 		skins.OnColorSlotColorButtonClick(1);
-		skins.ApplyColorOption(Color(scene, "Red"));
+		skins.ApplyColorOption(Color(scene, "Orange"));
 		skins.OnColorSlotColorAltButtonClick(1);
-		skins.ApplyColorOption(Color(scene, "Pink"));
+		skins.ApplyColorOption(Color(scene, "Cyan"));
 		Assert.True(scene.UnlockSkinButton.IsShown());
 		Assert.Equal("200", scene.UnlockPriceText.text);
 		skins.OnUnlockSkinButtonClick();
 		Assert.Contains("TeamSetupScreen_UnlockSkinButton", Application.lastOpenedUrl);
-		Assert.False(ConditionGate.Instance.HasKey("SkinColor_Red"));
+		Assert.NotEqual("F08020", Saved(1).Head.PrimaryTint.ColorName);
 
-		// red alone: the server takes the points and unlocks it, the skin is saved
+		// orange alone: the server takes the points and unlocks it, the skin is saved
 		skins.ApplyColorOption(Color(scene, "White"));
 		skins.OnUnlockSkinButtonClick();
 		DialogService.Instance.Confirm();
-		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey("SkinColor_Red"), 2000));
-		Assert.Equal("50", scene.PointsText.text);
-		Assert.Equal("C80000", Saved(0).Head.PrimaryTint.ColorName);
+		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey("SkinColor_Orange"), 2000));
+		Assert.Equal("0", scene.PointsText.text);
+		Assert.Equal("F08020", Saved(1).Head.PrimaryTint.ColorName);
 		Assert.False(scene.UnlockSkinButton.IsShown());
 	}
 }

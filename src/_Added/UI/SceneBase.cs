@@ -18,6 +18,9 @@ public class SceneBase : ActivatableBehaviour {
 
 	public override void SetVisible(bool visible) {
 		if (visible == IsShown()) {
+			if (visible) {
+				OnBeforeShow(); // shown again (e.g. with another setup): the screen lays itself out again
+			}
 			base.SetVisible(visible);
 			return;
 		}
