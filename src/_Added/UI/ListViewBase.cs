@@ -12,11 +12,9 @@ public class ListViewBase<T> : ItemCollection<T> {
 
 	public bool LNGAACEECPJ(T value, IEqualityComparer<T> comparer = null) { return SelectItem(value, comparer); }
 
+	// The folder views call it to show which value is the current one: selects the element showing it, none if no element does
 	public void RemoveItem(T value, IEqualityComparer<T> comparer = null) {
-		int index = IndexOf(value, comparer);
-		if (index >= 0) {
-			RemoveAt(index);
-		}
+		SelectItem(value, comparer);
 	}
 
 	// Makes active the elements showing one of these values, and only them

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Gladiabots;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// The AI editor's part of the game scene, built as the scene file would hold it: the services the editor
+// reaches, the editor screen with its graph view, AI list and node editor panels, and the prefabs they spawn.
+public class AiEditorScene {
+	public AIEditorScreen Screen;
+	public SelectionPanel Viewer;
+	public FolderBrowser Folders;
+	public AIStorageManager Storage;
+
+	GameObject root;
+
+	// The widgets a scene gives the views: each serialized field of one of these types that the scene left empty
+	// gets a child object holding it (arrays get three)
+	static readonly Type[] Widgets = {
+		typeof(RectTransform), typeof(Image), typeof(Text), typeof(TextLabel), typeof(ActionButton), typeof(ModeToggle),
+		typeof(Toggle), typeof(Button), typeof(Animator), typeof(CanvasGroup), typeof(Canvas), typeof(LabelSizePropagator),
+		typeof(BasePointerInputModule), typeof(ActivatableBehaviour), typeof(InputField), typeof(RectPanelBase), typeof(TransformPanelBase),
+	};
+
+	public static T Add<T>(GameObject parent, string name = null) where T : Component {
+		var go = new GameObject(name ?? typeof(T).Name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent.transform, false);
+		T component = go.GetComponent<T>() ?? go.AddComponent<T>();
+		FillWidgets(component);
+		return component;
+	}
+
+	public static void FillWidgets(Component component) {
+		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType) {
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (!f.IsDefined(typeof(SerializeField), true) && !f.IsPublic) continue;
+				Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+				if (!Widgets.Contains(type) || f.GetValue(component) != null) continue;
+				if (f.FieldType.IsArray) {
+					Array array = Array.CreateInstance(type, 3);
+					for (int i = 0; i < 3; i++) array.SetValue(Widget(component, type, f.Name + i), i);
+					f.SetValue(component, array);
+				} else {
+					f.SetValue(component, Widget(component, type, f.Name));
+				}
+			}
+		}
+	}
+
+	static Component Widget(Component owner, Type type, string name) {
+		var go = new GameObject(name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(owner.transform, false);
+		return type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
+	}
+
+	// The AI part of the game config (nodes, actions, conditions, target types, selectors and filters)
+	const string AiConfig = @"{
+		'InputPositionOffset':{'x':0,'y':40}, 'OutputPositionOffset':{'x':0,'y':-40}, 'InstantActionSizeOffset':{'x':0,'y':-20},
+		'NodeTypeConfigs':[
+			{'Type':'Active','MinSize':{'x':200,'y':60},'LabelFontSize':24,'FolderLabelFontSize':16},
+			{'Type':'Paused','MinSize':{'x':200,'y':80},'TargetSizeOffset':{'x':0,'y':40},'FilterSize':{'x':32,'y':32},'MaxDisplayedFilterCount':4},
+			{'Type':'Paused','InstantAction':true,'MinSize':{'x':200,'y':60},'FilterSize':{'x':32,'y':32},'MaxDisplayedFilterCount':4},
+			{'Type':'Finished','MinSize':{'x':200,'y':80},'TargetSizeOffset':{'x':0,'y':40},'FilterSize':{'x':32,'y':32},'MaxDisplayedFilterCount':4},
+			{'Type':'Group','MinSize':{'x':40,'y':40}},
+			{'Type':'Ready','MinSize':{'x':200,'y':60},'LabelFontSize':20,'FolderLabelFontSize':14},
+			{'Type':'Idle','MinSize':{'x':200,'y':60},'LabelFontSize':18}],
+		'ActionConfigs':[{'Action':'GJNJOJBINJA'},{'Action':'MICGBJPECDM','AllowSeveralTargets':true},{'Action':'LPCNGJAOMEN','ExecuteOnCheck':true}],
+		'ActionCategoryConfigs':[{'Category':'Attack','Actions':['GJNJOJBINJA']},{'Category':'Movement','Actions':['MICGBJPECDM','LPCNGJAOMEN']}],
+		'ConditionConfigs':[{'Condition':'NJJDANHNDGJ'},{'Condition':'JOMFDECMDDB'},{'Condition':'BOCGNKDCDCC'},{'Condition':'MLJLIKIHPCM'},
+			{'Condition':'EIEPHNPKGGH'},{'Condition':'DMPKDGFABNL'},{'Condition':'LAEHJMHNELJ'},{'Condition':'GGEGLMIAJJM'}],
+		'ConditionCategoryConfigs':[{'Category':'Primary','Conditions':['NJJDANHNDGJ','JOMFDECMDDB']},
+			{'Category':'Secondary','Conditions':['BOCGNKDCDCC','MLJLIKIHPCM','EIEPHNPKGGH','DMPKDGFABNL','LAEHJMHNELJ','GGEGLMIAJJM']}],
+		'TargetTypeConfigs':[{'TargetType':'Player'},{'TargetType':'Ally'},{'TargetType':'Enemy'},{'TargetType':'Building'},{'TargetType':'Vehicle'},
+			{'TargetType':'Hero'},{'TargetType':'Minion'},{'TargetType':'Zone'},{'TargetType':'Area'},{'TargetType':'Any'},{'TargetType':'Other'},
+			{'TargetType':'Manual'},{'TargetType':'Object'},{'TargetType':'Structure'}],
+		'TargetTypeCategoryConfigs':[{'Category':'Humanoid','Types':['Player','Ally','Enemy','Any']},
+			{'Category':'Beast','Types':['Hero','Zone','Minion']},{'Category':'Flying','Types':['Building','Vehicle','Area','Other']},
+			{'Category':'Mechanical','Types':['Manual','Object','Structure']}],
+		'TargetSelectorConfigs':[{'TargetSelector':'Nearest'},{'TargetSelector':'Farthest'},{'TargetSelector':'Unlimited'},{'TargetSelector':'Strongest'}],
+		'TargetSelectorCategoryConfigs':[{'Category':'Close','TargetSelectors':['Nearest','Farthest','Unlimited']},{'Category':'Far','TargetSelectors':['Strongest']}],
+		'TargetFilterConfigs':[{'TargetFilter':'Melee'},{'TargetFilter':'Ranged'},{'TargetFilter':'Magic'},{'TargetFilter':'Heal','Invertable':true},{'TargetFilter':'Shield','Invertable':true}],
+		'TargetFilterCategoryConfigs':[
+			{'Category':'General','Section':'Basic','Filters':['Melee','Ranged','Magic'],'AllowMultipleFilters':true,'DefaultOrCombination':true,'ExclusiveFilters':true},
+			{'Category':'Defensive','Section':'Basic','Filters':['Heal','Shield'],'AllowMultipleFilters':true,'DefaultOrCombination':true}]
+	}";
+
+	static GladiabotsGameConfig GameConfig() {
+		var config = ScriptableObject.CreateInstance<GladiabotsGameConfig>();
+		Newtonsoft.Json.JsonConvert.PopulateObject(AiConfig, config, Assets.Settings);
+		return config;
+	}
+
+	// The stock AIs the player starts with
+	public const string StockAI = "StockAI";
+
+	static AIsConfig StockAIs() {
+		var config = ScriptableObject.CreateInstance<AIsConfig>();
+		Newtonsoft.Json.JsonConvert.PopulateObject(@"{'Objects':[{'I':1,'N':'" + StockAI + @"','M':10,'ND':[
+			{'I':1,'PI':{'x':0,'y':0},'T':'Active','O':[2]},
+			{'I':2,'PI':{'x':0,'y':-200},'T':'Paused','A':'MICGBJPECDM','AS':'Nearest','G':{'T':'Enemy'}}]}]}", config, Assets.Settings);
+		return config;
+	}
+
+	public static AiEditorScene Create() {
+		var scene = new AiEditorScene();
+		// built inactive, then woken at once as a loaded scene
+		GameObject root = scene.root = new GameObject("GameScene");
+		root.SetActive(false);
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+
+		Add<SharedConfigManager>(root)
+			.Set("appConfig", Assets.Load<GladiabotsConfig>())
+			.Set("gameConfig", GameConfig())
+			.Set("editorConfig", ScriptableObject.CreateInstance<GladiabotsEditorConfig>())
+			.Set("defaultSharedConfig", ScriptableObject.CreateInstance<DefaultSharedConfig>());
+		Add<LanguageManager>(root)
+			.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"))
+			.Set("supportedLanguages", new List<string> { "en" })
+			.Set("languageLocalNames", new[] { "English" });
+		Add<PlayerPrefsManager>(root);
+		Add<DeviceReporter>(root);
+		Add<AudioManager>(root);
+		Add<DemoTextProvider>(root);
+		Add<DialogService>(root);
+		Add<DialogManager>(root);
+		Add<AccessibilityService>(root);
+		Add<InputBlocker>(root);
+		Add<TouchTracker>(root);
+		Add<ServiceLocator>(root);
+		Add<ServiceLocator2>(root);
+		Add<FeatureConfigManager>(root);
+		Add<MatchResultReporter>(root);
+		Add<SessionManager>(root).Set("config", StockAIs());
+		Add<SelectionManager>(root);
+		scene.Storage = Add<AIStorageManager>(root);
+		Add<TutorialManager>(root);
+		Add<MatchController2>(root).Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>(root, "AIDebuggerContainer"));
+		LoadingPanel loadingPanel = Add<LoadingPanel>(root);
+
+		// the graph view's prefabs: a node and its output link
+		NodeLinkHandle link = Add<NodeLinkHandle>(prefabs, "AINodeOutput");
+		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject);
+
+		GameObject ui = Add<RectTransform>(root, "AIEditor").gameObject;
+		scene.Viewer = Add<SelectionPanel>(ui, "AIViewer")
+			.Set("nodeViewerPfb", node.gameObject)
+			.Set("loadingPanel", loadingPanel)
+			.Set("zoomSpeed", 1.2f)
+			.Set("maxZoomFactor", 1f)
+			.Set("snapSize", new ColorPalette.Vector2I(20, 20));
+		scene.Viewer.GetRectTransform().sizeDelta = new Vector2(1600f, 900f);
+		scene.Viewer.Set("nodesContainer", scene.Viewer.ScalerRect);
+
+		AIFolderItem folder = Add<AIFolderItem>(prefabs, "AIFolderItem");
+		AINodeListItem aiItem = Add<AINodeListItem>(prefabs, "AIListItem");
+		aiItem.gameObject.AddComponent<Button>();
+		Add<AINodeList>(folder.gameObject, "AIList").Set("elementPrefab", aiItem.gameObject);
+		FolderNodeList folderList = Add<FolderNodeList>(ui, "AIFolderList").Set("elementPrefab", folder.gameObject);
+		scene.Folders = Add<FolderBrowser>(ui).Set("aiFolderList", folderList);
+
+		scene.Screen = Add<AIEditorScreen>(ui)
+			.Set("aiViewer", scene.Viewer)
+			.Set("aiFolderListPanel", scene.Folders)
+			.Set("aiListScrollRect", Add<AIListScrollRect>(ui))
+			.Set("pastePositionOffset", new Vector2(40f, -40f));
+
+		root.SetActive(true);
+		PlayerLoop.RunFrame();
+		return scene;
+	}
+
+	// A click on a button of the view
+	public static void Click(Component button) {
+		button.GetComponent<Button>().onClick.Invoke();
+	}
+
+	public AINodeListItem ListItem(AiBehaviorTree ai) {
+		return root.GetComponentsInChildren<AINodeListItem>(true).First(i => i.GetData() == ai);
+	}
+
+	public AIFolderItem FolderItem(string folder) {
+		return root.GetComponentsInChildren<AIFolderItem>(true).First(i => i.GetKey() == folder);
+	}
+}
+
+// The editor's tests: each builds the scene, and fails on an exception logged by a message or a coroutine
+public abstract class AiEditorTest : GameTest {
+	protected readonly AiEditorScene Scene;
+	readonly List<string> exceptions = new List<string>();
+
+	protected AiEditorTest() {
+		Debug.Logged += OnLogged;
+		Scene = AiEditorScene.Create();
+	}
+
+	void OnLogged(string text, string trace, LogType type) {
+		if (type == LogType.Exception) exceptions.Add(text);
+	}
+
+	protected void AssertNoException() {
+		Assert.Empty(exceptions);
+	}
+
+	public override void Dispose() {
+		Debug.Logged -= OnLogged;
+		base.Dispose();
+	}
+}
+
+public class AiManagementTests : AiEditorTest {
+
+	[Fact]
+	public void CreateOpenDuplicateRenameResetAndDeleteAIs() {
+		AIEditorScreen screen = Scene.Screen;
+		screen.OpenEditorForNewAI(null);
+		PlayerLoop.RunFrames(3);
+		AiBehaviorTree stock = Scene.Storage.FindByName(AiEditorScene.StockAI);
+		Assert.Same(stock, Scene.Viewer.CurrentAI);
+
+		// a new AI from its name: opened, listed in its folder
+		screen.OnAddAIButtonClick();
+		Assert.True(DialogManager.Instance.Submit("Rusher"));
+		PlayerLoop.RunFrames(3);
+		AiBehaviorTree rusher = Scene.Storage.FindByName("Rusher");
+		Assert.Same(rusher, screen.CurrentAI);
+		Assert.Same(rusher, Scene.Viewer.CurrentAI);
+		Assert.Single(Scene.Viewer.NodeViewers);
+
+		// duplicated as "Mk II", then "Mk III"
+		Scene.ListItem(rusher).OnDuplicateButtonClick();
+		Assert.Equal("Rusher Mk II", DialogManager.Instance.Current.Text);
+		Assert.True(DialogManager.Instance.Submit(DialogManager.Instance.Current.Text));
+		PlayerLoop.RunFrames(3);
+		AiBehaviorTree copy = Scene.Storage.FindByName("Rusher Mk II");
+		Assert.Same(copy, Scene.Viewer.CurrentAI);
+		Scene.ListItem(copy).OnDuplicateButtonClick();
+		Assert.Equal("Rusher Mk III", DialogManager.Instance.Current.Text);
+		DialogManager.Instance.Cancel();
+
+		// renamed: a used name is refused
+		Scene.ListItem(copy).OnRenameButtonClick();
+		Assert.False(DialogManager.Instance.Submit("Rusher"));
+		Assert.True(DialogManager.Instance.Submit("Tank"));
+		PlayerLoop.RunFrames(3);
+		Assert.Equal("Tank", copy.Name);
+		Assert.Null(Scene.Storage.FindByName("Rusher Mk II", false));
+
+		// reset: back to the root node alone
+		copy.AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
+		screen.OnResetAIButtonClick();
+		DialogService.Instance.Confirm();
+		PlayerLoop.RunFrames(3);
+		Assert.Single(copy.NodeList);
+		Assert.Single(Scene.Viewer.NodeViewers);
+
+		// opened from the list
+		AiEditorScene.Click(Scene.ListItem(stock));
+		PlayerLoop.RunFrames(3);
+		Assert.Same(stock, Scene.Viewer.CurrentAI);
+		Assert.Equal(2, Scene.Viewer.NodeViewers.Count);
+
+		// deleted after confirmation
+		Scene.ListItem(copy).OnDeleteButtonClick();
+		DialogService.Instance.Confirm();
+		PlayerLoop.RunFrames(3);
+		Assert.Null(Scene.Storage.FindByName("Tank", false));
+		Assert.Equal(2, Scene.Storage.Count());
+		AssertNoException();
+	}
+}
