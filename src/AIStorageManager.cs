@@ -165,7 +165,7 @@ public class AIStorageManager : ObjectManagerBase<AiBehaviorTree>
 	{
 		base.SetVisible(false);
 		this.ImportAIEditorAIs();
-		SelectionManager.Instance.SetVisible(true);
+		base.SetVisible(true);
 	}
 	
 	protected override void CheckSettingsOnStart()

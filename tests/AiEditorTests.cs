@@ -186,6 +186,10 @@ public class AiEditorScene {
 		return root.GetComponentsInChildren<AINodeListItem>(true).First(i => i.GetData() == ai);
 	}
 
+	public List<string> FolderKeys() {
+		return root.GetComponentsInChildren<AIFolderItem>(false).Select(i => i.GetKey()).ToList();
+	}
+
 	public AIFolderItem FolderItem(string folder) {
 		return root.GetComponentsInChildren<AIFolderItem>(true).First(i => i.GetKey() == folder);
 	}
@@ -273,6 +277,97 @@ public class AiManagementTests : AiEditorTest {
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Scene.Storage.FindByName("Tank", false));
 		Assert.Equal(2, Scene.Storage.Count());
+		AssertNoException();
+	}
+
+	[Fact]
+	public void FoldersAreAddedRenamedDuplicatedAndDeleted() {
+		AIEditorScreen screen = Scene.Screen;
+		screen.OpenEditorForNewAI(null);
+		screen.OnAddAIButtonClick();
+		DialogManager.Instance.Submit("Squad/Scout");
+		PlayerLoop.RunFrames(3);
+
+		// an AI added in the folder, calling the first one as its sub-AI
+		Scene.FolderItem("Squad").OnAddAIButtonClick();
+		Assert.Equal("Squad/", DialogManager.Instance.Current.Text);
+		DialogManager.Instance.Submit("Squad/Sniper");
+		PlayerLoop.RunFrames(3);
+		AiBehaviorTree scout = Scene.Storage.FindByName("Squad/Scout");
+		AiBehaviorTree sniper = Scene.Storage.FindByName("Squad/Sniper");
+		AINode subAI = new AINode(AINode.NodeType.Ready, new ColorPalette.Vector2I(0, -100)) { ExtraId = scout.ID };
+		sniper.AddNode(subAI);
+
+		// renamed: its AIs move
+		Scene.FolderItem("Squad").OnRenameButtonClick();
+		Assert.True(DialogManager.Instance.Submit("Team"));
+		PlayerLoop.RunFrames(3);
+		Assert.Equal("Team/Scout", scout.Name);
+		Assert.Equal("Team/Sniper", sniper.Name);
+		Assert.Contains("Team", Scene.FolderKeys());
+		Assert.DoesNotContain("Squad", Scene.FolderKeys());
+
+		// duplicated: its AIs copied, their sub-AIs pointing at the copies
+		Scene.FolderItem("Team").OnDuplicateButtonClick();
+		Assert.False(DialogManager.Instance.Submit("Team"));
+		Assert.True(DialogManager.Instance.Submit("Reserve"));
+		PlayerLoop.RunFrames(3);
+		AiBehaviorTree scoutCopy = Scene.Storage.FindByName("Reserve/Scout");
+		AiBehaviorTree sniperCopy = Scene.Storage.FindByName("Reserve/Sniper");
+		Assert.Equal(scoutCopy.ID, sniperCopy.NodeList.Single(n => n.Type2 == AINode.NodeType.Ready).ExtraId);
+		Assert.Equal(scout.ID, subAI.ExtraId);
+
+		// deleted after confirmation, with its AIs
+		Scene.FolderItem("Reserve").OnDeleteButtonClick();
+		DialogService.Instance.Confirm();
+		PlayerLoop.RunFrames(3);
+		Assert.Null(Scene.Storage.FindByName("Reserve/Scout", false));
+		Assert.Null(Scene.Storage.FindByName("Reserve/Sniper", false));
+		Assert.Equal(3, Scene.Storage.Count());
+		Assert.DoesNotContain("Reserve", Scene.FolderKeys());
+		AssertNoException();
+	}
+
+	[Fact]
+	public void NamesAreCheckedAndTheLastAICannotBeDeleted() {
+		AIEditorScreen screen = Scene.Screen;
+		screen.OpenEditorForNewAI(null);
+
+		// too short, forbidden characters, already used: the dialog refuses them
+		screen.OnAddAIButtonClick();
+		Assert.False(DialogManager.Instance.Submit(""));
+		Assert.False(DialogManager.Instance.Submit("Bad:Name"));
+		Assert.False(DialogManager.Instance.Submit(AiEditorScene.StockAI));
+		// a folder without a name: an error, then the name is asked again
+		Assert.True(DialogManager.Instance.Submit("Squad/"));
+		Assert.Equal("InvalidAINameError", DialogService.Instance.Current.Key);
+		DialogService.Instance.Confirm();
+		Assert.Equal("NewAINameInput", DialogManager.Instance.Current.Key);
+		DialogManager.Instance.Cancel();
+		Assert.Equal(1, Scene.Storage.Count());
+
+		// the last AI stays
+		PlayerLoop.RunFrames(3);
+		Scene.ListItem(Scene.Storage.GetFirst()).OnDeleteButtonClick();
+		Assert.Equal("CannotDeleteLastAIWarning", DialogService.Instance.Current.Key);
+		DialogService.Instance.Confirm();
+		Assert.Equal(1, Scene.Storage.Count());
+		AssertNoException();
+	}
+
+	[Fact]
+	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce() {
+		Assert.Equal(new[] { AiEditorScene.StockAI }, Scene.Storage.GetAll().Select(ai => ai.Name));
+		Scene.Screen.OpenEditorForNewAI(null);
+		Scene.Screen.OnAddAIButtonClick();
+		DialogManager.Instance.Submit("Rusher");
+		PlayerLoop.RunFrames(3);
+		Scene.Storage.FindByName("Rusher").AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
+
+		PlayerLoop.Reset();
+		AiEditorScene restarted = AiEditorScene.Create();
+		Assert.Equal(new[] { "Rusher", AiEditorScene.StockAI }, restarted.Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(2, restarted.Storage.FindByName("Rusher").NodeList.Count);
 		AssertNoException();
 	}
 }

@@ -76,10 +76,9 @@ namespace ColorPalette {
 		public void SetName(string newName, bool save = true) { Rename(newName, save); }
 		public void CHJBACAMNLJ(string newName, bool save = true) { Rename(newName, save); }
 
-		public void NotifyChanged(bool save = true, bool notify = true) {
-			if (save) {
-				SaveWithNodes(false, notify);
-			}
+		// The object changed: writes its repository (as SaveWithNodes)
+		public void NotifyChanged(bool forceSave = false, bool notify = true) {
+			SaveWithNodes(forceSave, notify);
 		}
 
 		// Writes the repository this object belongs to.
