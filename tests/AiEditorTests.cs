@@ -57,6 +57,8 @@ public class AiEditorScene {
 		var go = new GameObject(name);
 		go.AddComponent<RectTransform>();
 		go.transform.SetParent(owner.transform, false);
+		if (type == typeof(ModeToggle)) go.AddComponent<Toggle>();
+		if (type == typeof(ActionButton)) go.AddComponent<Button>();
 		return type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
 	}
 
@@ -137,6 +139,9 @@ public class AiEditorScene {
 		Add<ServiceLocator>(root);
 		Add<ServiceLocator2>(root);
 		Add<FeatureConfigManager>(root);
+		Add<PageCache>(root);
+		Add<ConditionGate>(root);
+		Add<FeatureUnlockManager>(root);
 		Add<MatchResultReporter>(root);
 		Add<SessionManager>(root).Set("config", StockAIs());
 		Add<SelectionManager>(root);
@@ -166,6 +171,18 @@ public class AiEditorScene {
 		FolderNodeList folderList = Add<FolderNodeList>(ui, "AIFolderList").Set("elementPrefab", folder.gameObject);
 		scene.Folders = Add<FolderBrowser>(ui).Set("aiFolderList", folderList);
 
+		// the node editor: the node type selector, the editor panel and its option panels, each a list of
+		// categories holding a list of options
+		Add<AIEditorNodeSelector>(ui);
+		Add<AIEditorPanel>(ui);
+		OptionPanel<ActionCategoryController, ActionSelectionPanel, ActionCategoryView, ActionList, ActionSlotView>(ui, prefabs, "actionCategoryList");
+		OptionPanel<SelectorCategoryManager, SelectorTargetPanel, CategorySelectorPanel, SelectorListView, SelectorItemView>(ui, prefabs, "targetSelectorCategoryList");
+		OptionPanel<ConditionManager, ConditionGroupBinder, ConditionListHolder, ConditionListView, ConditionItemView>(ui, prefabs, "conditionCategoryList");
+		OptionPanel<TypeCategoryManager, TypeFilterPresenter, CategoryIconItem, TypeListView, MissionItemView>(ui, prefabs, "targetTypeCategoryList");
+		OptionPanel<FilterPanel, FilterSelectionGroup, CategoryFilterPanel2, FilterItemList, AIFilterItemView>(ui, prefabs, "filterCategoryList", false);
+		OptionPanel<CategoryFilterPanel, SelectionSyncBehaviour, CategoryItemView, EmptyTargetFilterView, TargetFilterView>(ui, prefabs, "targetCategoryList");
+		OptionPanel<FolderPickerDialog, FolderNodeList, AIFolderItem, AINodeList, ItemRowView>(ui, prefabs, "aiFolderList");
+
 		scene.Screen = Add<AIEditorScreen>(ui)
 			.Set("aiViewer", scene.Viewer)
 			.Set("aiFolderListPanel", scene.Folders)
@@ -175,6 +192,33 @@ public class AiEditorScene {
 		root.SetActive(true);
 		PlayerLoop.RunFrame();
 		return scene;
+	}
+
+	// A panel whose list shows categories, each holding a list of options (each option a button)
+	// (a button, or only the toggle that shows its selection)
+	static TPanel OptionPanel<TPanel, TList, TCategory, TOptionList, TOption>(GameObject ui, GameObject prefabs, string listField, bool button = true)
+			where TPanel : Component where TList : Component where TCategory : Component where TOptionList : Component where TOption : Component {
+		TOption option = Add<TOption>(prefabs, typeof(TPanel).Name + "Option");
+		if (button) option.gameObject.AddComponent<Button>();
+		TCategory category = Add<TCategory>(prefabs, typeof(TPanel).Name + "Category");
+		Add<TOptionList>(category.gameObject).Set("elementPrefab", option.gameObject);
+		TPanel panel = Add<TPanel>(ui);
+		panel.Set(listField, Add<TList>(panel.gameObject).Set("elementPrefab", category.gameObject));
+		return panel;
+	}
+
+	// The options a panel shows
+	public static List<TOption> Options<TOption>(Component panel) where TOption : Component {
+		return panel.GetComponentsInChildren<TOption>(true).ToList();
+	}
+
+	// The toggle of a view (its selection toggle by default), as the player clicks it
+	public static Toggle Toggle(Component view, string field = "advancedToggle") {
+		for (Type t = view.GetType(); t != null; t = t.BaseType) {
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return ((Component)f.GetValue(view)).GetComponent<Toggle>();
+		}
+		throw new MissingFieldException(view.GetType().Name, field);
 	}
 
 	// A click on a button of the view
@@ -368,6 +412,74 @@ public class AiManagementTests : AiEditorTest {
 		AiEditorScene restarted = AiEditorScene.Create();
 		Assert.Equal(new[] { "Rusher", AiEditorScene.StockAI }, restarted.Storage.GetAll().Select(ai => ai.Name));
 		Assert.Equal(2, restarted.Storage.FindByName("Rusher").NodeList.Count);
+		AssertNoException();
+	}
+}
+
+public class NodeEditorTests : AiEditorTest {
+
+	// Drags the free output of a node onto the graph's background: the node editor opens for a new node
+	void DropNewNodeFrom(NodeViewer parent) {
+		NodeLinkHandle output = parent.Outputs.Last();
+		var drag = new PointerEventData(null) { pointerDrag = output.gameObject, position = new Vector2(960f, 300f) };
+		output.OnBeginDrag(drag);
+		Scene.Viewer.OnDrop(drag);
+	}
+
+	static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T> {
+		return AiEditorScene.Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
+	}
+
+	static AIFilterItemView Filter(TargetSelection.FilterKind filter) {
+		return AiEditorScene.Options<AIFilterItemView>(FilterPanel.Instance).First(o => o.GetData().FilterKind == filter);
+	}
+
+	[Fact]
+	public void AnActionNodeIsBuiltFromItsOptions() {
+		Scene.Screen.OpenEditorForNewAI(null);
+		PlayerLoop.RunFrames(3);
+		Scene.Screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
+		DropNewNodeFrom(Scene.Viewer.GetRootNodeViewer());
+		Assert.True(AIEditorNodeSelector.Instance.IsShown());
+
+		AIEditorNodeSelector.Instance.OnActionButtonClick();
+		Assert.True(ActionCategoryController.Instance.IsShown());
+		// the action: the options follow the config
+		Assert.Equal(new[] { AINode.ActionKind.GJNJOJBINJA, AINode.ActionKind.MICGBJPECDM, AINode.ActionKind.LPCNGJAOMEN },
+			AiEditorScene.Options<ActionSlotView>(ActionCategoryController.Instance).Select(o => o.GetData()));
+		AiEditorScene.Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.MICGBJPECDM));
+		// the target type: the moves' types, no player
+		Assert.True(TypeCategoryManager.Instance.IsShown());
+		List<TargetSelection.TargetKind> types = AiEditorScene.Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
+		Assert.Contains(TargetSelection.TargetKind.Ally, types);
+		Assert.DoesNotContain(TargetSelection.TargetKind.Player, types);
+		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
+		// the filters: two of a category, one inverted of another
+		Assert.True(FilterPanel.Instance.IsShown());
+		AiEditorScene.Toggle(Filter(TargetSelection.FilterKind.Melee)).isOn = true;
+		AiEditorScene.Toggle(Filter(TargetSelection.FilterKind.Ranged)).isOn = true;
+		AiEditorScene.Toggle(Filter(TargetSelection.FilterKind.Heal)).isOn = true;
+		Filter(TargetSelection.FilterKind.Heal).OnInvertToggleValueChanged(true);
+		FilterPanel.Instance.OnApplyButtonClick();
+
+		// the selector: the move takes several targets
+		AIEditorPanel.Instance.OnActionSelectorButtonClick();
+		Assert.Contains(TargetSelection.SelectorKind.Unlimited, AiEditorScene.Options<SelectorItemView>(SelectorCategoryManager.Instance).Select(o => o.GetData()));
+		AiEditorScene.Click(Option<SelectorItemView, TargetSelection.SelectorKind>(SelectorCategoryManager.Instance, TargetSelection.SelectorKind.Farthest));
+
+		// applied: the node joins the AI under the root, and shows
+		AIEditorPanel.Instance.OnApplyButtonClick();
+		Assert.False(AIEditorPanel.Instance.IsShown());
+		AINode node = ai.NodeList.Last();
+		Assert.Equal(AINode.NodeType.Paused, node.Type2);
+		Assert.Equal(AINode.ActionKind.MICGBJPECDM, node.Action2);
+		Assert.Equal(TargetSelection.SelectorKind.Farthest, node.TargetMode);
+		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
+		Assert.Equal(new[] { "Melee", "Ranged", "Heal!" }, node.TargetNode.Filters2.Select(f => f.FilterKind + (f.Inverted ? "!" : "")));
+		Assert.Contains(node.NodeId, ai.FindRootNode().SubNodeIds);
+		Assert.NotNull(Scene.Viewer.GetNodeViewerById(node.NodeId));
+		Assert.Equal("ally in my short range or in my medium range, not with critical health", node.TargetNode.BuildTargetDescription());
 		AssertNoException();
 	}
 }

@@ -100,7 +100,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
             }
         }
         TargetSelection.FilterCategoryConfig config = SharedConfigManager.Instance.GameConfig.GetFilterCategoryConfig(GetData());
-        if (!CollectionUtil.HasAny(config.Filters))
+        if (CollectionUtil.HasAny(config.Filters))
         {
             UpdateCombinationToggle(visible, true);
         }

@@ -104,7 +104,10 @@ public class ItemCollection<T> : ActivatableBehaviour {
 	}
 
 	internal void OnElementClicked(ListItemBase<T> view) {
-		SelectIndex(views.IndexOf(view));
+		// a toggle element holds its selection in its toggle
+		if (view.GetSelectionToggle() == null || view.GetComponent<Button>() != null) {
+			SelectIndex(views.IndexOf(view));
+		}
 	}
 
 	// Binds the element views again to their values, keeping the selection

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // Base of the list elements: the view of one value of a list (ItemCollection), made by the list from its element
-// prefab. A click on the element's button selects it in its list and runs the element's click hooks.
+// prefab. A click on the element's button selects it in its list and runs the element's click hooks. An element
+// with a toggle (advancedToggle) shows its selection there; one without a button is clicked through that toggle.
 // The element families of the game each override one of the bind hooks and one of the click hooks below: the
 // list runs every one of them, and those an element does not override only keep the value.
 public class ListItemBase<T> : ActivatableBehaviour {
@@ -13,13 +14,24 @@ public class ListItemBase<T> : ActivatableBehaviour {
 	T data;
 	int index = -1;
 
-	public bool IsSelected { get; private set; }
+	bool selected;
+
+	public bool IsSelected {
+		get { return GetSelectionToggle() != null ? GetSelectionToggle().isOn : selected; }
+		private set { selected = value; if (advancedToggle != null) advancedToggle.SetIsOnWithoutNotify(value); }
+	}
+
+	internal Toggle GetSelectionToggle() {
+		return advancedToggle != null ? advancedToggle.GetComponent<Toggle>() : null;
+	}
 
 	protected override void Awake() {
 		base.Awake();
 		Button button = GetComponent<Button>();
 		if (button != null) {
 			button.onClick.AddListener(Click);
+		} else if (GetSelectionToggle() != null) {
+			GetSelectionToggle().onValueChanged.AddListener(isOn => Click());
 		}
 	}
 
