@@ -79,7 +79,7 @@ public class AiEditorScene {
 			{'Condition':'EIEPHNPKGGH'},{'Condition':'DMPKDGFABNL'},{'Condition':'LAEHJMHNELJ'},{'Condition':'GGEGLMIAJJM'}],
 		'ConditionCategoryConfigs':[{'Category':'Primary','Conditions':['NJJDANHNDGJ','JOMFDECMDDB']},
 			{'Category':'Secondary','Conditions':['BOCGNKDCDCC','MLJLIKIHPCM','EIEPHNPKGGH','DMPKDGFABNL','LAEHJMHNELJ','GGEGLMIAJJM']}],
-		'TargetTypeConfigs':[{'TargetType':'Player'},{'TargetType':'Ally'},{'TargetType':'Enemy'},{'TargetType':'Building'},{'TargetType':'Vehicle'},
+		'TargetTypeConfigs':[{'TargetType':'None'},{'TargetType':'Player'},{'TargetType':'Ally'},{'TargetType':'Enemy'},{'TargetType':'Building'},{'TargetType':'Vehicle'},
 			{'TargetType':'Hero'},{'TargetType':'Minion'},{'TargetType':'Zone'},{'TargetType':'Area'},{'TargetType':'Any'},{'TargetType':'Other'},
 			{'TargetType':'Manual'},{'TargetType':'Object'},{'TargetType':'Structure'}],
 		'TargetTypeCategoryConfigs':[{'Category':'Humanoid','Types':['Player','Ally','Enemy','Any']},
@@ -152,13 +152,14 @@ public class AiEditorScene {
 
 		// the graph view's prefabs: a node and its output link
 		NodeLinkHandle link = Add<NodeLinkHandle>(prefabs, "AINodeOutput");
-		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject);
+		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 15);
 
 		GameObject ui = Add<RectTransform>(root, "AIEditor").gameObject;
 		scene.Viewer = Add<SelectionPanel>(ui, "AIViewer")
 			.Set("nodeViewerPfb", node.gameObject)
 			.Set("loadingPanel", loadingPanel)
 			.Set("zoomSpeed", 1.2f)
+			.Set("aiLoadingFrameDurationBudget", 0.05f)
 			.Set("maxZoomFactor", 1f)
 			.Set("snapSize", new ColorPalette.Vector2I(20, 20));
 		scene.Viewer.GetRectTransform().sizeDelta = new Vector2(1600f, 900f);
@@ -251,6 +252,23 @@ public abstract class AiEditorTest : GameTest {
 
 	void OnLogged(string text, string trace, LogType type) {
 		if (type == LogType.Exception) exceptions.Add(text);
+	}
+
+	// Drags the free output of a node onto the graph's background (the node editor opens for a new node), or onto a node
+	protected void DragLink(NodeViewer parent, NodeViewer target = null) {
+		NodeLinkHandle output = parent.Outputs.Last();
+		var drag = new PointerEventData(null) { pointerDrag = output.gameObject, position = new Vector2(960f, 300f) };
+		output.OnBeginDrag(drag);
+		if (target == null) Scene.Viewer.OnDrop(drag);
+		else target.OnDrop(drag);
+		output.OnEndDrag(drag);
+	}
+
+	// A new node from the node editor: dropped from the parent, its type picked
+	protected NodeViewer AddNode(NodeViewer parent, Action pickType) {
+		DragLink(parent);
+		pickType();
+		return Scene.Viewer.NodeViewers.Last();
 	}
 
 	protected void AssertNoException() {
@@ -418,14 +436,6 @@ public class AiManagementTests : AiEditorTest {
 
 public class NodeEditorTests : AiEditorTest {
 
-	// Drags the free output of a node onto the graph's background: the node editor opens for a new node
-	void DropNewNodeFrom(NodeViewer parent) {
-		NodeLinkHandle output = parent.Outputs.Last();
-		var drag = new PointerEventData(null) { pointerDrag = output.gameObject, position = new Vector2(960f, 300f) };
-		output.OnBeginDrag(drag);
-		Scene.Viewer.OnDrop(drag);
-	}
-
 	static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T> {
 		return AiEditorScene.Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
 	}
@@ -440,7 +450,7 @@ public class NodeEditorTests : AiEditorTest {
 		PlayerLoop.RunFrames(3);
 		Scene.Screen.OpenAIEditorFromButton();
 		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
-		DropNewNodeFrom(Scene.Viewer.GetRootNodeViewer());
+		DragLink(Scene.Viewer.GetRootNodeViewer());
 		Assert.True(AIEditorNodeSelector.Instance.IsShown());
 
 		AIEditorNodeSelector.Instance.OnActionButtonClick();
@@ -480,6 +490,100 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.Contains(node.NodeId, ai.FindRootNode().SubNodeIds);
 		Assert.NotNull(Scene.Viewer.GetNodeViewerById(node.NodeId));
 		Assert.Equal("ally in my short range or in my medium range, not with critical health", node.TargetNode.BuildTargetDescription());
+		AssertNoException();
+	}
+}
+
+public class GraphEditingTests : AiEditorTest {
+
+	// Drags a node by the pointer's offset
+	static void Move(NodeViewer node, Vector2 offset) {
+		var input = (BasePointerInputModule)typeof(NodeViewer).GetField("dragController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(node);
+		var drag = new PointerEventData(null) { position = new Vector2(500f, 500f) };
+		input.OnBeginDrag(drag);
+		drag.position += offset;
+		input.OnDrag(drag);
+		input.OnEndDrag(drag);
+	}
+
+	static List<int> Ids(AiBehaviorTree ai) {
+		return ai.NodeList.Select(n => n.NodeId).ToList();
+	}
+
+	[Fact]
+	public void NodesAreAddedLinkedMovedCopiedDeletedUndoneAndSaved() {
+		AIEditorScreen screen = Scene.Screen;
+		screen.OpenEditorForNewAI(null);
+		screen.OnAddAIButtonClick();
+		DialogManager.Instance.Submit("Graph");
+		PlayerLoop.RunFrames(3);
+		screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
+		NodeViewer root = Scene.Viewer.GetRootNodeViewer();
+
+		// two connectors under the root, an action under the first, linked to the second by a drag
+		NodeViewer left = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
+		NodeViewer right = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
+		NodeViewer action = AddNode(left, () => {
+			AIEditorNodeSelector.Instance.OnActionButtonClick();
+			AiEditorScene.Click(AiEditorScene.Options<ActionSlotView>(ActionCategoryController.Instance).Single(o => o.GetData() == AINode.ActionKind.LPCNGJAOMEN));
+			AIEditorPanel.Instance.OnApplyButtonClick();
+		});
+		DragLink(right, action);
+		Assert.Equal(4, ai.NodeList.Count);
+		Assert.Equal(new[] { left.NodeDataRef.NodeId, right.NodeDataRef.NodeId }.OrderBy(i => i), root.NodeDataRef.SubNodeIds.OrderBy(i => i));
+		Assert.Equal(new[] { action.NodeDataRef.NodeId }, left.NodeDataRef.SubNodeIds);
+		Assert.Equal(new[] { action.NodeDataRef.NodeId }, right.NodeDataRef.SubNodeIds);
+		Assert.Equal(2, right.Outputs.Count);
+
+		// moved: snapped to the grid when close to it
+		ColorPalette.Vector2I start = action.NodeDataRef.Position;
+		Move(action, new Vector2(33f, -47f));
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), action.NodeDataRef.Position);
+		Move(action, new Vector2(3f, 9f));
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), action.NodeDataRef.Position);
+
+		// copied and pasted aside, unlinked; duplicated with its links
+		action.Select();
+		screen.OnCopySelectedNodeButtonClick();
+		screen.OnPasteSelectedNodeButtonClick();
+		AINode pasted = ai.NodeList.Last();
+		Assert.Equal(AINode.ActionKind.LPCNGJAOMEN, pasted.Action2);
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 80, start.y - 80), pasted.Position);
+		Assert.Equal(0, ai.CountNodesReferencingId(pasted.NodeId));
+		Scene.Viewer.DeselectAllNodes();
+		action.Select();
+		screen.OnDuplicateSelectedNodeAndLinksButtonClick();
+		AINode duplicate = ai.NodeList.Last();
+		Assert.Equal(2, ai.CountNodesReferencingId(duplicate.NodeId));
+
+		// cut, then deleted: gone from the AI and the view
+		Scene.Viewer.DeselectAllNodes();
+		Scene.Viewer.GetNodeViewerById(duplicate.NodeId).Select();
+		screen.OnCutSelectedNodeButtonClick();
+		Assert.Null(ai.FindNodeById(duplicate.NodeId));
+		Scene.Viewer.GetNodeViewerById(pasted.NodeId).Select();
+		screen.OnDeleteSelectedNodeButtonClick();
+		Assert.Null(ai.FindNodeById(pasted.NodeId));
+		Assert.Null(Scene.Viewer.GetNodeViewerById(pasted.NodeId, false));
+		Assert.Equal(4, Scene.Viewer.NodeViewers.Count);
+
+		// undone and redone
+		List<int> afterDelete = Ids(ai);
+		screen.OnUndoButtonClick();
+		PlayerLoop.RunFrames(3);
+		Assert.Contains(pasted.NodeId, Ids(ai));
+		Assert.Equal(5, Scene.Viewer.NodeViewers.Count);
+		screen.OnRedoButtonClick();
+		PlayerLoop.RunFrames(3);
+		Assert.Equal(afterDelete, Ids(ai));
+
+		// saved: the AI comes back after a restart
+		PlayerLoop.Reset();
+		AiEditorScene restarted = AiEditorScene.Create();
+		AiBehaviorTree saved = restarted.Storage.FindByName("Graph");
+		Assert.Equal(afterDelete, Ids(saved));
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
 		AssertNoException();
 	}
 }

@@ -78,8 +78,11 @@ public partial class ActivatableBehaviour : MonoBehaviour {
 		return isActiveAndEnabled;
 	}
 
+	// Takes the view away: back to the pool it was spawned from, else destroyed
 	public virtual void RemoveAndDestroySelf() {
-		Destroy(gameObject);
+		if (FeatureGate.Instance == null || !FeatureGate.Instance.Despawn(gameObject)) {
+			Destroy(gameObject);
+		}
 	}
 
 	// Hooks the views override

@@ -64,6 +64,17 @@ public class FeatureGate : MonoBehaviour {
 		return Spawn(prefab, position, rotation, parent, worldPositionStays, mode);
 	}
 
+	// Puts a pooled copy back in its pool (deactivated, for a next Spawn); tells whether it was one
+	public bool Despawn(GameObject instance) {
+		foreach (List<GameObject> pool in pools.Values) {
+			if (pool.Contains(instance)) {
+				instance.SetActive(false);
+				return true;
+			}
+		}
+		return false;
+	}
+
 	GameObject TakeFromPool(GameObject prefab) {
 		List<GameObject> pool;
 		if (!pools.TryGetValue(prefab, out pool)) {

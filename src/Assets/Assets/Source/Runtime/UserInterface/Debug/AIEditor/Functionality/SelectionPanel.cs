@@ -97,8 +97,8 @@ public class SelectionPanel : AIViewer, IDragHandler, IBeginDragHandler, IEndDra
 		if (!currentHierarchy.UndoAndKeepNodes())
 			return;
 
-		currentHierarchy.RebuildLinks(true, false);
-		LoadAIAsyncWithBackStack(currentHierarchy, true, true, null, null, true, null, false, null, false, null, true, true);
+		currentHierarchy.RebuildLinks(false, false);
+		LoadAIAsyncWithBackStack(currentHierarchy, false, false, null, null, false, null, true, null, false, null, false, false);
 	}
 
 	public void ApplyPrimaryAction()
