@@ -16,6 +16,7 @@ public class AiEditorScene {
 	public SelectionPanel Viewer;
 	public FolderBrowser Folders;
 	public AIStorageManager Storage;
+	public FolderNodeList FolderList;
 
 	GameObject root;
 
@@ -168,8 +169,8 @@ public class AiEditorScene {
 		AIFolderItem folder = Add<AIFolderItem>(prefabs, "AIFolderItem");
 		AINodeListItem aiItem = Add<AINodeListItem>(prefabs, "AIListItem");
 		aiItem.gameObject.AddComponent<Button>();
-		Add<AINodeList>(folder.gameObject, "AIList").Set("elementPrefab", aiItem.gameObject);
-		FolderNodeList folderList = Add<FolderNodeList>(ui, "AIFolderList").Set("elementPrefab", folder.gameObject);
+		Link(folder, Add<AINodeList>(folder.gameObject, "AIList").Set("elementPrefab", aiItem.gameObject));
+		FolderNodeList folderList = scene.FolderList = Add<FolderNodeList>(ui, "AIFolderList").Set("elementPrefab", folder.gameObject);
 		scene.Folders = Add<FolderBrowser>(ui).Set("aiFolderList", folderList);
 
 		// the node editor: the node type selector, the editor panel and its option panels, each a list of
@@ -195,6 +196,13 @@ public class AiEditorScene {
 		return scene;
 	}
 
+	// Sets the prefab's serialized fields that take this child
+	static void Link(Component owner, Component child) {
+		for (Type t = owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				if (f.IsDefined(typeof(SerializeField), true) && f.FieldType.IsInstanceOfType(child) && f.GetValue(owner) == null) f.SetValue(owner, child);
+	}
+
 	// A panel whose list shows categories, each holding a list of options (each option a button)
 	// (a button, or only the toggle that shows its selection)
 	static TPanel OptionPanel<TPanel, TList, TCategory, TOptionList, TOption>(GameObject ui, GameObject prefabs, string listField, bool button = true)
@@ -202,7 +210,7 @@ public class AiEditorScene {
 		TOption option = Add<TOption>(prefabs, typeof(TPanel).Name + "Option");
 		if (button) option.gameObject.AddComponent<Button>();
 		TCategory category = Add<TCategory>(prefabs, typeof(TPanel).Name + "Category");
-		Add<TOptionList>(category.gameObject).Set("elementPrefab", option.gameObject);
+		Link(category, Add<TOptionList>(category.gameObject).Set("elementPrefab", option.gameObject));
 		TPanel panel = Add<TPanel>(ui);
 		panel.Set(listField, Add<TList>(panel.gameObject).Set("elementPrefab", category.gameObject));
 		return panel;
@@ -227,16 +235,17 @@ public class AiEditorScene {
 		button.GetComponent<Button>().onClick.Invoke();
 	}
 
+	// The AI list: its AIs, in their folders
 	public AINodeListItem ListItem(AiBehaviorTree ai) {
-		return root.GetComponentsInChildren<AINodeListItem>(true).First(i => i.GetData() == ai);
+		return FolderList.GetComponentsInChildren<AINodeListItem>(true).First(i => i.GetData() == ai);
 	}
 
 	public List<string> FolderKeys() {
-		return root.GetComponentsInChildren<AIFolderItem>(false).Select(i => i.GetKey()).ToList();
+		return FolderList.GetComponentsInChildren<AIFolderItem>(false).Select(i => i.GetKey()).ToList();
 	}
 
 	public AIFolderItem FolderItem(string folder) {
-		return root.GetComponentsInChildren<AIFolderItem>(true).First(i => i.GetKey() == folder);
+		return FolderList.GetComponentsInChildren<AIFolderItem>(true).First(i => i.GetKey() == folder);
 	}
 }
 
@@ -492,6 +501,52 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.Equal("ally in my short range or in my medium range, not with critical health", node.TargetNode.BuildTargetDescription());
 		AssertNoException();
 	}
+
+	[Fact]
+	public void AConditionNodeIsBuiltThenEdited() {
+		Scene.Screen.OpenEditorForNewAI(null);
+		PlayerLoop.RunFrames(3);
+		Scene.Screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
+		DragLink(Scene.Viewer.GetRootNodeViewer());
+		AIEditorNodeSelector.Instance.OnConditionButtonClick();
+
+		// the target: no typed values for a condition
+		List<TargetSelection.TargetKind> types = AiEditorScene.Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
+		Assert.Contains(TargetSelection.TargetKind.Player, types);
+		Assert.DoesNotContain(TargetSelection.TargetKind.Manual, types);
+		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Enemy));
+
+		// the condition: a count, compared to a typed value, negated
+		AIEditorPanel.Instance.OnConditionButtonClick();
+		Assert.True(ConditionManager.Instance.IsShown());
+		AiEditorScene.Click(Option<ConditionItemView, AINode.ConditionKind>(ConditionManager.Instance, AINode.ConditionKind.BOCGNKDCDCC));
+		AIEditorPanel.Instance.OnConditionParamTargetTypeButtonClick();
+		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Manual));
+		Assert.False(DialogManager.Instance.Submit("two"));
+		Assert.True(DialogManager.Instance.Submit("2"));
+		AIEditorPanel.Instance.OnNegativeConditionValueChanged(true);
+		AIEditorPanel.Instance.OnApplyButtonClick();
+		AINode node = ai.NodeList.Last();
+		Assert.Equal(AINode.NodeType.Finished, node.Type2);
+		Assert.Equal(TargetSelection.TargetKind.Enemy, node.TargetNode.TargetType2);
+		Assert.Equal(AINode.ConditionKind.BOCGNKDCDCC, node.Condition2);
+		Assert.Equal(TargetSelection.TargetKind.Manual, node.ConditionNode.TargetType2);
+		Assert.Equal("2", node.ConditionNode.CustomValue);
+		Assert.True(node.InvertCondition);
+
+		// edited from the graph: another target type
+		NodeViewer viewer = Scene.Viewer.GetNodeViewerById(node.NodeId);
+		viewer.Select();
+		Scene.Screen.OnEditSelectedNodeButtonClick();
+		Assert.True(AIEditorPanel.Instance.IsShown());
+		AIEditorPanel.Instance.OnTargetTypeButtonClick();
+		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
+		AIEditorPanel.Instance.OnApplyButtonClick();
+		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
+		Assert.Equal("2", node.ConditionNode.CustomValue);
+		AssertNoException();
+	}
 }
 
 public class GraphEditingTests : AiEditorTest {
@@ -584,6 +639,41 @@ public class GraphEditingTests : AiEditorTest {
 		AiBehaviorTree saved = restarted.Storage.FindByName("Graph");
 		Assert.Equal(afterDelete, Ids(saved));
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void ASubAINodeOpensItsAIAndReturns() {
+		AIEditorScreen screen = Scene.Screen;
+		screen.OpenEditorForNewAI(null);
+		screen.OnAddAIButtonClick();
+		DialogManager.Instance.Submit("Main");
+		PlayerLoop.RunFrames(3);
+		screen.OpenAIEditorFromButton();
+		AiBehaviorTree main = Scene.Viewer.CurrentAI;
+		AiBehaviorTree stock = Scene.Storage.FindByName(AiEditorScene.StockAI);
+
+		// the sub-AI picked among the other AIs
+		NodeViewer subAI = AddNode(Scene.Viewer.GetRootNodeViewer(), () => {
+			AIEditorNodeSelector.Instance.OnSubAIButtonClick();
+			Assert.True(FolderPickerDialog.Instance.IsShown());
+			List<ItemRowView> ais = AiEditorScene.Options<ItemRowView>(FolderPickerDialog.Instance);
+			Assert.DoesNotContain(ais, i => i.GetData() == main);
+			AiEditorScene.Click(ais.Single(i => i.GetData() == stock));
+		});
+		Assert.Equal(AINode.NodeType.Ready, subAI.NodeDataRef.Type2);
+		Assert.Equal(stock.ID, subAI.NodeDataRef.ExtraId);
+		Assert.Equal(AiEditorScene.StockAI, subAI.label.GetText());
+
+		// opened, then back to the calling AI
+		subAI.OnOpenSubAIButtonClick();
+		PlayerLoop.RunFrames(3);
+		Assert.Same(stock, Scene.Viewer.CurrentAI);
+		Assert.Equal(2, Scene.Viewer.NodeViewers.Count);
+		Scene.Viewer.OnBackToParentAIButtonClick();
+		PlayerLoop.RunFrames(3);
+		Assert.Same(main, Scene.Viewer.CurrentAI);
+		Assert.Equal(2, Scene.Viewer.NodeViewers.Count);
 		AssertNoException();
 	}
 }
