@@ -547,6 +547,97 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.Equal("2", node.ConditionNode.CustomValue);
 		AssertNoException();
 	}
+
+	static AINode Action(AINode.ActionKind action, TargetSelection.TargetKind target, params TargetSelection.FilterKind[] filters) {
+		var node = new AINode(AINode.NodeType.Paused, ColorPalette.Vector2I.zero) { Action2 = action };
+		node.TargetNode.TargetType2 = target;
+		node.TargetNode.Filters2 = filters.Select(f => new TargetFilter { FilterKind = f }).ToList();
+		return node;
+	}
+
+	[Fact]
+	public void NodesOfferOnlyTheAllowedOptions() {
+		List<TargetSelection.TargetKind> kinds = null;
+		List<TargetSelection.SelectorKind> selectors = null;
+		List<TargetSelection.FilterKind> filters = null;
+		List<AINode.ConditionKind> conditions = null;
+
+		// an attack aims at enemies, one at a time; a move at more, several at once; an instant action at nothing
+		AINode attack = Action(AINode.ActionKind.GJNJOJBINJA, TargetSelection.TargetKind.Enemy);
+		attack.FillNodeKinds(ref kinds);
+		Assert.Equal(new[] { TargetSelection.TargetKind.Enemy }, kinds);
+		attack.FillTargetKinds(ref selectors);
+		Assert.Equal(new[] { TargetSelection.SelectorKind.Nearest, TargetSelection.SelectorKind.Farthest, TargetSelection.SelectorKind.Strongest }, selectors);
+		AINode move = Action(AINode.ActionKind.MICGBJPECDM, TargetSelection.TargetKind.Ally);
+		move.FillNodeKinds(ref kinds);
+		Assert.Contains(TargetSelection.TargetKind.Ally, kinds);
+		Assert.DoesNotContain(TargetSelection.TargetKind.Player, kinds);
+		move.FillTargetKinds(ref selectors);
+		Assert.Contains(TargetSelection.SelectorKind.Unlimited, selectors);
+		Assert.False(Action(AINode.ActionKind.LPCNGJAOMEN, TargetSelection.TargetKind.None).HasPendingKinds());
+
+		// filters by target type: myself has no range
+		move.TargetNode.CollectAvailableFilters(ref filters);
+		Assert.Equal(5, filters.Count);
+		new TargetSelection { TargetType2 = TargetSelection.TargetKind.Player }.CollectAvailableFilters(ref filters);
+		Assert.Equal(new[] { TargetSelection.FilterKind.Heal, TargetSelection.FilterKind.Shield }, filters);
+
+		// conditions by target type
+		var condition = new AINode(AINode.NodeType.Finished, ColorPalette.Vector2I.zero);
+		condition.TargetNode.TargetType2 = TargetSelection.TargetKind.Enemy;
+		condition.FillConditions(ref conditions);
+		Assert.Contains(AINode.ConditionKind.NJJDANHNDGJ, conditions);
+		condition.TargetNode.TargetType2 = TargetSelection.TargetKind.Spell;
+		condition.FillConditions(ref conditions);
+		Assert.DoesNotContain(AINode.ConditionKind.NJJDANHNDGJ, conditions);
+
+		// an option out of the allowed ones is repaired
+		AINode allyAttack = Action(AINode.ActionKind.GJNJOJBINJA, TargetSelection.TargetKind.Ally);
+		allyAttack.TargetMode = TargetSelection.SelectorKind.Unlimited;
+		Assert.True(allyAttack.TryRepairAction());
+		Assert.Equal(TargetSelection.TargetKind.Enemy, allyAttack.TargetNode.TargetType2);
+		Assert.Equal(TargetSelection.SelectorKind.Nearest, allyAttack.TargetMode);
+		Assert.False(allyAttack.TryRepairAction());
+		AssertNoException();
+	}
+
+	[Fact]
+	public void NodesAreValidatedAndDescribed() {
+		var none = new List<AINode.ValidationError>();
+		Assert.Equal(AINode.ValidationError.AttackActionNoRangeFromMe, Action(AINode.ActionKind.GJNJOJBINJA, TargetSelection.TargetKind.Enemy).GetValidationError(none));
+		AINode ranged = Action(AINode.ActionKind.GJNJOJBINJA, TargetSelection.TargetKind.Enemy, TargetSelection.FilterKind.Melee, TargetSelection.FilterKind.Ranged);
+		Assert.Equal(AINode.ValidationError.None, ranged.GetValidationError(none));
+		Assert.Equal("enemy in my short range or in my medium range", ranged.TargetNode.BuildTargetDescription());
+
+		// two ranges at once: only with "or"
+		ranged.TargetNode.SetCategoryState(TargetSelection.FilterCategory.General, false);
+		Assert.Equal(AINode.ValidationError.ExclusiveFiltersAndCombination, ranged.GetValidationError(none));
+		Assert.Equal("enemy in my short range and in my medium range", ranged.TargetNode.BuildTargetDescription());
+
+		// a negated filter among several "or" ones
+		AINode negated = Action(AINode.ActionKind.MICGBJPECDM, TargetSelection.TargetKind.Ally, TargetSelection.FilterKind.Heal, TargetSelection.FilterKind.Shield);
+		negated.TargetNode.Filters2[0] = new TargetFilter { FilterKind = TargetSelection.FilterKind.Heal, Inverted = true };
+		Assert.Equal(AINode.ValidationError.NegativeFiltersOrCombination, negated.GetValidationError(none));
+		Assert.Equal(AINode.ValidationError.None, negated.GetValidationError(new List<AINode.ValidationError> { AINode.ValidationError.NegativeFiltersOrCombination }));
+
+		// in the editor: the mistake is shown once, then the node is applied
+		Scene.Screen.OpenEditorForNewAI(null);
+		PlayerLoop.RunFrames(3);
+		Scene.Screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
+		DragLink(Scene.Viewer.GetRootNodeViewer());
+		AIEditorNodeSelector.Instance.OnActionButtonClick();
+		AiEditorScene.Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.GJNJOJBINJA));
+		AIEditorPanel.Instance.OnApplyButtonClick();
+		Assert.Equal("CommonMistake/AttackActionNoRangeFromMe", DialogService.Instance.Current.Key);
+		Assert.True(AIEditorPanel.Instance.IsShown());
+		Assert.Equal(2, ai.NodeList.Count);
+		DialogService.Instance.Confirm();
+		AIEditorPanel.Instance.OnApplyButtonClick();
+		Assert.Equal(3, ai.NodeList.Count);
+		Assert.Equal(TargetSelection.TargetKind.Enemy, ai.NodeList.Last().TargetNode.TargetType2);
+		AssertNoException();
+	}
 }
 
 public class GraphEditingTests : AiEditorTest {
