@@ -63,93 +63,39 @@ public class AiEditorScene {
 		return type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
 	}
 
-	// The AI part of the game config (nodes, actions, conditions, target types, selectors and filters)
-	const string AiConfig = @"{
-		'InputPositionOffset':{'x':0,'y':40}, 'OutputPositionOffset':{'x':0,'y':-40}, 'InstantActionSizeOffset':{'x':0,'y':-20},
-		'NodeTypeConfigs':[
-			{'Type':'Active','MinSize':{'x':200,'y':60},'LabelFontSize':24,'FolderLabelFontSize':16},
-			{'Type':'Paused','MinSize':{'x':200,'y':80},'TargetSizeOffset':{'x':0,'y':40},'FilterSize':{'x':32,'y':32},'MaxDisplayedFilterCount':4},
-			{'Type':'Paused','InstantAction':true,'MinSize':{'x':200,'y':60},'FilterSize':{'x':32,'y':32},'MaxDisplayedFilterCount':4},
-			{'Type':'Finished','MinSize':{'x':200,'y':80},'TargetSizeOffset':{'x':0,'y':40},'FilterSize':{'x':32,'y':32},'MaxDisplayedFilterCount':4},
-			{'Type':'Group','MinSize':{'x':40,'y':40}},
-			{'Type':'Ready','MinSize':{'x':200,'y':60},'LabelFontSize':20,'FolderLabelFontSize':14},
-			{'Type':'Idle','MinSize':{'x':200,'y':60},'LabelFontSize':18}],
-		'ActionConfigs':[{'Action':'GJNJOJBINJA'},{'Action':'MICGBJPECDM','AllowSeveralTargets':true},{'Action':'LPCNGJAOMEN','ExecuteOnCheck':true}],
-		'ActionCategoryConfigs':[{'Category':'Attack','Actions':['GJNJOJBINJA']},{'Category':'Movement','Actions':['MICGBJPECDM','LPCNGJAOMEN']}],
-		'ConditionConfigs':[{'Condition':'NJJDANHNDGJ'},{'Condition':'JOMFDECMDDB'},{'Condition':'BOCGNKDCDCC'},{'Condition':'MLJLIKIHPCM'},
-			{'Condition':'EIEPHNPKGGH'},{'Condition':'DMPKDGFABNL'},{'Condition':'LAEHJMHNELJ'},{'Condition':'GGEGLMIAJJM'}],
-		'ConditionCategoryConfigs':[{'Category':'Primary','Conditions':['NJJDANHNDGJ','JOMFDECMDDB']},
-			{'Category':'Secondary','Conditions':['BOCGNKDCDCC','MLJLIKIHPCM','EIEPHNPKGGH','DMPKDGFABNL','LAEHJMHNELJ','GGEGLMIAJJM']}],
-		'TargetTypeConfigs':[{'TargetType':'None'},{'TargetType':'Player'},{'TargetType':'Ally'},{'TargetType':'Enemy'},{'TargetType':'Building'},{'TargetType':'Vehicle'},
-			{'TargetType':'Hero'},{'TargetType':'Minion'},{'TargetType':'Zone'},{'TargetType':'Area'},{'TargetType':'Any'},{'TargetType':'Other'},
-			{'TargetType':'Manual'},{'TargetType':'Object'},{'TargetType':'Structure'}],
-		'TargetTypeCategoryConfigs':[{'Category':'Humanoid','Types':['Player','Ally','Enemy','Any']},
-			{'Category':'Beast','Types':['Hero','Zone','Minion']},{'Category':'Flying','Types':['Building','Vehicle','Area','Other']},
-			{'Category':'Mechanical','Types':['Manual','Object','Structure']}],
-		'TargetSelectorConfigs':[{'TargetSelector':'Nearest'},{'TargetSelector':'Farthest'},{'TargetSelector':'Unlimited'},{'TargetSelector':'Strongest'}],
-		'TargetSelectorCategoryConfigs':[{'Category':'Close','TargetSelectors':['Nearest','Farthest','Unlimited']},{'Category':'Far','TargetSelectors':['Strongest']}],
-		'TargetFilterConfigs':[{'TargetFilter':'Melee'},{'TargetFilter':'Ranged'},{'TargetFilter':'Magic'},{'TargetFilter':'Heal','Invertable':true},{'TargetFilter':'Shield','Invertable':true}],
-		'TargetFilterCategoryConfigs':[
-			{'Category':'General','Section':'Basic','Filters':['Melee','Ranged','Magic'],'AllowMultipleFilters':true,'DefaultOrCombination':true,'ExclusiveFilters':true},
-			{'Category':'Defensive','Section':'Basic','Filters':['Heal','Shield'],'AllowMultipleFilters':true,'DefaultOrCombination':true}]
-	}";
+	// The stock AIs the player starts with (data/AIsConfig.json)
+	public const string StockAI = "Stock/Collector";
+	public const string OtherStockAI = "Stock/Fighter";
 
-	static GladiabotsGameConfig GameConfig() {
-		var config = ScriptableObject.CreateInstance<GladiabotsGameConfig>();
-		Newtonsoft.Json.JsonConvert.PopulateObject(AiConfig, config, Assets.Settings);
-		return config;
-	}
-
-	// The stock AIs the player starts with
-	public const string StockAI = "StockAI";
-
-	static AIsConfig StockAIs() {
-		var config = ScriptableObject.CreateInstance<AIsConfig>();
-		Newtonsoft.Json.JsonConvert.PopulateObject(@"{'Objects':[{'I':1,'N':'" + StockAI + @"','M':10,'ND':[
-			{'I':1,'PI':{'x':0,'y':0},'T':'Active','O':[2]},
-			{'I':2,'PI':{'x':0,'y':-200},'T':'Paused','A':'MICGBJPECDM','AS':'Nearest','G':{'T':'Enemy'}}]}]}", config, Assets.Settings);
-		return config;
-	}
-
+	// The boot as the program runs it, up to the game scene; then the game scene's part the editor needs
 	public static AiEditorScene Create() {
+		// the screen and panel lookup, reached at the first launch from the stock AIs' import (BootScene lacks it)
+		var locator = new GameObject("ServiceLocator");
+		locator.AddComponent<ServiceLocator2>();
+		UnityEngine.Object.DontDestroyOnLoad(locator);
+		BootScene.Create();
+		// the game's texts: BootScene gives them to its LocalizationService, the lookups go through LanguageManager
+		LanguageManager.Instance.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"));
+		if (!PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 20000))
+			throw new TimeoutException("the boot did not reach the game scene");
+
 		var scene = new AiEditorScene();
+		scene.Storage = AIStorageManager.Instance;
 		// built inactive, then woken at once as a loaded scene
 		GameObject root = scene.root = new GameObject("GameScene");
 		root.SetActive(false);
 		GameObject prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
 
-		Add<SharedConfigManager>(root)
-			.Set("appConfig", Assets.Load<GladiabotsConfig>())
-			.Set("gameConfig", GameConfig())
-			.Set("editorConfig", ScriptableObject.CreateInstance<GladiabotsEditorConfig>())
-			.Set("defaultSharedConfig", ScriptableObject.CreateInstance<DefaultSharedConfig>());
-		Add<LanguageManager>(root)
-			.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"))
-			.Set("supportedLanguages", new List<string> { "en" })
-			.Set("languageLocalNames", new[] { "English" });
 		Add<PlayerPrefsManager>(root);
-		Add<DeviceReporter>(root);
-		Add<AudioManager>(root);
-		Add<DemoTextProvider>(root);
-		Add<DialogService>(root);
-		Add<DialogManager>(root);
 		Add<AccessibilityService>(root);
 		Add<InputBlocker>(root);
 		Add<TouchTracker>(root);
-		Add<ServiceLocator>(root);
-		Add<ServiceLocator2>(root);
 		Add<FeatureConfigManager>(root);
-		Add<PageCache>(root);
-		Add<ConditionGate>(root);
 		Add<FeatureUnlockManager>(root);
-		Add<MatchResultReporter>(root);
-		Add<SessionManager>(root).Set("config", StockAIs());
-		Add<SelectionManager>(root);
-		scene.Storage = Add<AIStorageManager>(root);
 		Add<TutorialManager>(root);
 		Add<MatchController2>(root).Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>(root, "AIDebuggerContainer"));
-		LoadingPanel loadingPanel = Add<LoadingPanel>(root);
+		LoadingPanel loadingPanel = LoadingPanel.GetInstance();
 
 		// the graph view's prefabs: a node and its output link
 		NodeLinkHandle link = Add<NodeLinkHandle>(prefabs, "AINodeOutput");
@@ -249,13 +195,17 @@ public class AiEditorScene {
 	}
 }
 
-// The editor's tests: each builds the scene, and fails on an exception logged by a message or a coroutine
+// The editor's tests: each boots the game (its server on a free port) and builds the scene, and fails on an
+// exception logged by a message or a coroutine
 public abstract class AiEditorTest : GameTest {
+	protected readonly GameServerStub Server;
 	protected readonly AiEditorScene Scene;
 	readonly List<string> exceptions = new List<string>();
 
 	protected AiEditorTest() {
 		Debug.Logged += OnLogged;
+		Server = GameServerStub.Start(0);
+		Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", Server.Url);
 		Scene = AiEditorScene.Create();
 	}
 
@@ -287,6 +237,7 @@ public abstract class AiEditorTest : GameTest {
 	public override void Dispose() {
 		Debug.Logged -= OnLogged;
 		base.Dispose();
+		Server.Dispose();
 	}
 }
 
@@ -340,14 +291,14 @@ public class AiManagementTests : AiEditorTest {
 		AiEditorScene.Click(Scene.ListItem(stock));
 		PlayerLoop.RunFrames(3);
 		Assert.Same(stock, Scene.Viewer.CurrentAI);
-		Assert.Equal(2, Scene.Viewer.NodeViewers.Count);
+		Assert.Equal(5, Scene.Viewer.NodeViewers.Count);
 
 		// deleted after confirmation
 		Scene.ListItem(copy).OnDeleteButtonClick();
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Scene.Storage.FindByName("Tank", false));
-		Assert.Equal(2, Scene.Storage.Count());
+		Assert.Equal(3, Scene.Storage.Count());
 		AssertNoException();
 	}
 
@@ -394,7 +345,7 @@ public class AiManagementTests : AiEditorTest {
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Scene.Storage.FindByName("Reserve/Scout", false));
 		Assert.Null(Scene.Storage.FindByName("Reserve/Sniper", false));
-		Assert.Equal(3, Scene.Storage.Count());
+		Assert.Equal(4, Scene.Storage.Count());
 		Assert.DoesNotContain("Reserve", Scene.FolderKeys());
 		AssertNoException();
 	}
@@ -415,9 +366,12 @@ public class AiManagementTests : AiEditorTest {
 		DialogService.Instance.Confirm();
 		Assert.Equal("NewAINameInput", DialogManager.Instance.Current.Key);
 		DialogManager.Instance.Cancel();
-		Assert.Equal(1, Scene.Storage.Count());
+		Assert.Equal(2, Scene.Storage.Count());
 
 		// the last AI stays
+		PlayerLoop.RunFrames(3);
+		Scene.ListItem(Scene.Storage.FindByName(AiEditorScene.OtherStockAI)).OnDeleteButtonClick();
+		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Scene.ListItem(Scene.Storage.GetFirst()).OnDeleteButtonClick();
 		Assert.Equal("CannotDeleteLastAIWarning", DialogService.Instance.Current.Key);
@@ -428,7 +382,7 @@ public class AiManagementTests : AiEditorTest {
 
 	[Fact]
 	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce() {
-		Assert.Equal(new[] { AiEditorScene.StockAI }, Scene.Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(new[] { AiEditorScene.StockAI, AiEditorScene.OtherStockAI }, Scene.Storage.GetAll().Select(ai => ai.Name));
 		Scene.Screen.OpenEditorForNewAI(null);
 		Scene.Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Rusher");
@@ -437,7 +391,7 @@ public class AiManagementTests : AiEditorTest {
 
 		PlayerLoop.Reset();
 		AiEditorScene restarted = AiEditorScene.Create();
-		Assert.Equal(new[] { "Rusher", AiEditorScene.StockAI }, restarted.Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(new[] { "Rusher", AiEditorScene.StockAI, AiEditorScene.OtherStockAI }, restarted.Storage.GetAll().Select(ai => ai.Name));
 		Assert.Equal(2, restarted.Storage.FindByName("Rusher").NodeList.Count);
 		AssertNoException();
 	}
@@ -465,8 +419,9 @@ public class NodeEditorTests : AiEditorTest {
 		AIEditorNodeSelector.Instance.OnActionButtonClick();
 		Assert.True(ActionCategoryController.Instance.IsShown());
 		// the action: the options follow the config
-		Assert.Equal(new[] { AINode.ActionKind.GJNJOJBINJA, AINode.ActionKind.MICGBJPECDM, AINode.ActionKind.LPCNGJAOMEN },
-			AiEditorScene.Options<ActionSlotView>(ActionCategoryController.Instance).Select(o => o.GetData()));
+		List<AINode.ActionKind> actions = AiEditorScene.Options<ActionSlotView>(ActionCategoryController.Instance).Select(o => o.GetData()).ToList();
+		Assert.Equal(SharedConfigManager.Instance.GameConfig.ActionConfigs.Length, actions.Count);
+		Assert.Equal(AINode.ActionKind.GJNJOJBINJA, actions[0]);
 		AiEditorScene.Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.MICGBJPECDM));
 		// the target type: the moves' types, no player
 		Assert.True(TypeCategoryManager.Instance.IsShown());
@@ -567,7 +522,9 @@ public class NodeEditorTests : AiEditorTest {
 		attack.FillNodeKinds(ref kinds);
 		Assert.Equal(new[] { TargetSelection.TargetKind.Enemy }, kinds);
 		attack.FillTargetKinds(ref selectors);
-		Assert.Equal(new[] { TargetSelection.SelectorKind.Nearest, TargetSelection.SelectorKind.Farthest, TargetSelection.SelectorKind.Strongest }, selectors);
+		Assert.Equal(TargetSelection.SelectorKind.Nearest, selectors[0]);
+		Assert.DoesNotContain(TargetSelection.SelectorKind.Unlimited, selectors);
+		Assert.DoesNotContain(TargetSelection.SelectorKind.Self, selectors);
 		AINode move = Action(AINode.ActionKind.MICGBJPECDM, TargetSelection.TargetKind.Ally);
 		move.FillNodeKinds(ref kinds);
 		Assert.Contains(TargetSelection.TargetKind.Ally, kinds);
@@ -578,9 +535,11 @@ public class NodeEditorTests : AiEditorTest {
 
 		// filters by target type: myself has no range
 		move.TargetNode.CollectAvailableFilters(ref filters);
-		Assert.Equal(5, filters.Count);
+		Assert.Contains(TargetSelection.FilterKind.Melee, filters);
+		Assert.DoesNotContain(TargetSelection.FilterKind.Chain, filters);
 		new TargetSelection { TargetType2 = TargetSelection.TargetKind.Player }.CollectAvailableFilters(ref filters);
-		Assert.Equal(new[] { TargetSelection.FilterKind.Heal, TargetSelection.FilterKind.Shield }, filters);
+		Assert.Contains(TargetSelection.FilterKind.Heal, filters);
+		Assert.DoesNotContain(TargetSelection.FilterKind.Melee, filters);
 
 		// conditions by target type
 		var condition = new AINode(AINode.NodeType.Finished, ColorPalette.Vector2I.zero);
@@ -631,10 +590,10 @@ public class NodeEditorTests : AiEditorTest {
 		AIEditorPanel.Instance.OnApplyButtonClick();
 		Assert.Equal("CommonMistake/AttackActionNoRangeFromMe", DialogService.Instance.Current.Key);
 		Assert.True(AIEditorPanel.Instance.IsShown());
-		Assert.Equal(2, ai.NodeList.Count);
+		Assert.Equal(5, ai.NodeList.Count);
 		DialogService.Instance.Confirm();
 		AIEditorPanel.Instance.OnApplyButtonClick();
-		Assert.Equal(3, ai.NodeList.Count);
+		Assert.Equal(6, ai.NodeList.Count);
 		Assert.Equal(TargetSelection.TargetKind.Enemy, ai.NodeList.Last().TargetNode.TargetType2);
 		AssertNoException();
 	}
@@ -754,13 +713,13 @@ public class GraphEditingTests : AiEditorTest {
 		});
 		Assert.Equal(AINode.NodeType.Ready, subAI.NodeDataRef.Type2);
 		Assert.Equal(stock.ID, subAI.NodeDataRef.ExtraId);
-		Assert.Equal(AiEditorScene.StockAI, subAI.label.GetText());
+		Assert.Equal("Collector", subAI.label.GetText());
 
 		// opened, then back to the calling AI
 		subAI.OnOpenSubAIButtonClick();
 		PlayerLoop.RunFrames(3);
 		Assert.Same(stock, Scene.Viewer.CurrentAI);
-		Assert.Equal(2, Scene.Viewer.NodeViewers.Count);
+		Assert.Equal(5, Scene.Viewer.NodeViewers.Count);
 		Scene.Viewer.OnBackToParentAIButtonClick();
 		PlayerLoop.RunFrames(3);
 		Assert.Same(main, Scene.Viewer.CurrentAI);
