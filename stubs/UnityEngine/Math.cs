@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine's math types: vectors, quaternions, colours, rects, Mathf and Random.
+// JSON writes them as their fields, as the Unity converters of Newtonsoft.Json do.
 using System;
 
 namespace UnityEngine {
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Vector2 : IEquatable<Vector2> {
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
@@ -52,6 +54,7 @@ namespace UnityEngine {
 	}
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Vector2Int : IEquatable<Vector2Int> {
 		public int x, y;
 		public Vector2Int(int x, int y) { this.x = x; this.y = y; }
@@ -68,6 +71,7 @@ namespace UnityEngine {
 	}
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Vector3 : IEquatable<Vector3> {
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -121,6 +125,7 @@ namespace UnityEngine {
 	}
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Vector4 {
 		public float x, y, z, w;
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -130,6 +135,7 @@ namespace UnityEngine {
 	}
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Quaternion {
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -210,6 +216,7 @@ namespace UnityEngine {
 	}
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Color : IEquatable<Color> {
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -271,6 +278,7 @@ namespace UnityEngine {
 	}
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Color32 {
 		public byte r, g, b, a;
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -282,6 +290,7 @@ namespace UnityEngine {
 	}
 
 	[Serializable]
+	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Rect {
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
