@@ -43,6 +43,10 @@ namespace Cinemachine {
 		public void AddMember(Transform t, float weight, float radius) {
 			m_Targets = m_Targets.Concat(new[] { new Target { target = t, weight = weight, radius = radius } }).ToArray();
 		}
-		public void RemoveMember(Transform t) { m_Targets = m_Targets.Where(m => m.target != t).ToArray(); }
+		// as Cinemachine: the first member with that target leaves
+		public void RemoveMember(Transform t) {
+			int index = Array.FindIndex(m_Targets, m => m.target == t);
+			if (index >= 0) m_Targets = m_Targets.Where((m, i) => i != index).ToArray();
+		}
 	}
 }
