@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Gladiabots;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -30,15 +31,27 @@ public abstract class ServerTest : GameTest {
 
 	protected static void Boot() {
 		GameLoader loader = BootScene.Create();
-		foreach (Type type in new[] { typeof(UrlBuilder), typeof(DemoController), typeof(DaemonMatchWatcher), typeof(ServiceLocator), typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
+		foreach (Type type in new[] { typeof(UrlBuilder), typeof(ServiceLocator), typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
 			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager),
 			typeof(MultiplayerScreen), typeof(MatchSetupPopup) })
 			Make(type, null, type.Name, 2);
+		// the skins' textures and materials, the team scene's layout and its bot slot prefab
+		var original = new Material((Shader)null) { name = "BotOriginal" };
+		CustomizationItemsConfig skins = Assets.Load<CustomizationItemsConfig>();
+		skins.OriginalMaterial = original;
+		foreach (SkinPattern.SkinTexture texture in skins.SkinTextures) texture.Texture = new Texture2D(64, 64);
+		new GameObject("SkinCustomizer").AddComponent<SkinCustomizer>().Set("config", skins).Set("botSkinMaterial", original);
+		GladiabotsGameConfig gameConfig = SharedConfigManager.Instance.GameConfig;
+		gameConfig.LocomotionModulePrefabs = new[] { Model<CharacterAnimationDriver>("Wheels", original), Model<CharacterAnimationDriver>("Legs", original),
+			Model<CharacterAnimationDriver>("Tracks", original), Model<CharacterAnimationDriver>("Hover", original) };
+		gameConfig.WeaponModulePrefabs = new[] { Model<WeaponFeedback>("AssaultRifle", original), Model<WeaponFeedback>("Shotgun", original),
+			Model<WeaponFeedback>("MachineGun", original), Model<WeaponFeedback>("SniperRifle", original) };
+		GameObject slot = Make(typeof(SceneBotController), null, "BotSlot", 1).gameObject;
+		slot.SetActive(false);
+		ServiceLocator.Instance.Get<TeamSetupScreen>().GetComponentInChildren<BotSlotController>(true)
+			.Set("botSlotPrefab", slot).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5);
 		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
-		NoNullArrays(SharedConfigManager.Instance.AppConfig);
-		NoNullArrays(SharedConfigManager.Instance.GameConfig);
-		if (SharedConfigManager.Instance.AppConfig.LeaderboardMaxPlayerCount <= 0) SharedConfigManager.Instance.AppConfig.LeaderboardMaxPlayerCount = 100; // not yet in data/GladiabotsConfig.json
 		PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game" || !Busy(loader), 2000);
 	}
 
@@ -51,10 +64,15 @@ public abstract class ServerTest : GameTest {
 	// Waits for every request sent to be answered
 	protected static void Idle() { Wait(() => !Busy(GameServerController.Instance)); }
 
-	// Unity's serializer leaves no serialized array null: an empty one where the asset has none
-	protected static void NoNullArrays(object asset) {
-		foreach (FieldInfo f in asset.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+	// A bot module's model (placeholder art)
+	static GameObject Model<T>(string name, Material original) where T : BotAnimator {
+		var model = new GameObject(name);
+		var mesh = new GameObject("Mesh");
+		mesh.transform.SetParent(model.transform, false);
+		mesh.AddComponent<MeshRenderer>().sharedMaterials = new[] { original };
+		model.AddComponent<T>().Set("modelAnimator", model.AddComponent<Animator>()).Set("meshRndsController", model.AddComponent<MeshColorController>())
+			.Set("proceduralAnimations", new ProceduralAnimation[0]);
+		return model;
 	}
 
 	// A scene object: its serialized widget fields (a component, or an array of them) linked to new ones, as the
@@ -291,7 +309,10 @@ public class MultiplayerHubTests : ServerTest {
 		Prefab<MultiplayerMatchUIListElement>(matchList);
 		Prefab<LeaderboardPlayerRow>(leaderboard);
 
-		// the first visit asks to accept the asynchronous play (the basic training is done: there is none)
+		// the first visit warns that the basic training is not done, the next asks to accept the asynchronous play
+		screen.SelectMatchType(MultiplayerMatch.MatchType.Ranked);
+		WaitDialog("BasicTrainingDisclaimer");
+		Dialogs.Cancel();
 		screen.SelectMatchType(MultiplayerMatch.MatchType.Ranked);
 		WaitDialog("AsynchronousMultiplayerDisclaimer");
 		Dialogs.Confirm();
