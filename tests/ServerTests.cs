@@ -166,6 +166,65 @@ public class AccountTests : ServerTest {
 	}
 }
 
+public class ServerAnswerTests : ServerTest {
+
+	[Fact]
+	public void EachErrorCodeShowsItsDialog() {
+		Boot();
+		// an account is needed: the disclaimer opens the account flow
+		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		WaitDialog("PlayerAccountRequiredDisclaimer");
+		Dialogs.Confirm();
+		Other("bob", "Register", "playerName", "Bob");
+		Inputs.Submit("bob");
+		WaitDialog("RegisterDuplicatePlayerNameError");
+		Dialogs.Confirm();
+		Assert.Equal("bob", WaitInput("RegisterPlayerNameInput").Text);
+		Inputs.Cancel();
+
+		GameServerController.Instance.ChangeAccount();
+		Inputs.Submit("Nobody");
+		WaitDialog("LoginInvalidPlayerNameError");
+		Dialogs.Confirm();
+		Inputs.Submit("Bob");
+		WaitInput("SecurityCodeInput");
+		Inputs.Submit("WRONG1");
+		WaitDialog("LoginInvalidSecurityCodeError");
+		Dialogs.Confirm();
+		Inputs.Cancel();
+
+		Server.State.Maintenance = true;
+		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		WaitDialog("MaintenanceModeError");
+		Dialogs.Confirm();
+		Server.Dispose();
+		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		WaitDialog("UnknownRequestError");
+	}
+
+	[Fact]
+	public void AnnouncementsAndSurveysShowOnceAndTheAnswerReachesTheServer() {
+		Boot();
+		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 1, L: 'NewSeason', A: 'OpenURL', U: 'https://example.com/season' }"));
+		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 2, L: 'FavoriteMode', W: [ 'Collection', 'Elimination', 'Domination' ] }"));
+		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
+		WaitDialog("NewSeason");
+		Dialogs.Confirm();
+		Assert.Equal("https://example.com/season", Application.lastOpenedUrl);
+
+		var answers = (List<UnityEngine.UI.Button>)typeof(SurveyDialog).GetField("answerButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SurveyDialog.GetInstance());
+		Assert.Equal(3, answers.Count);
+		answers[1].onClick.Invoke();
+		Wait(() => Server.State.SurveyAnswers.Count > 0);
+		Assert.Equal("1", Assert.Single(Server.State.SurveyAnswers).Value);
+
+		// shown once
+		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
+		Idle();
+		Assert.Null(Dialogs.Current);
+	}
+}
+
 public class PlayerDataSyncTests : ServerTest {
 
 	[Fact]

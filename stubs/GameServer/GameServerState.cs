@@ -50,6 +50,8 @@ public class GameServerState {
 	public readonly Dictionary<string, int[]> TierPrices = new Dictionary<string, int[]> {
 		{ "SkinColorPattern", new[] { 100, 250, 500 } }, { "SkinColor", new[] { 100, 250, 500 } }, { "SkinTexture", new[] { 100, 250, 500 } }
 	};
+	public bool Maintenance; // every service answers MT
+	public readonly List<JObject> Announcements = new List<JObject>(); // sent to a game that asks for them ("ga")
 	public readonly List<string> BugReports = new List<string>();
 	public readonly List<string> BugLogs = new List<string>();
 	public readonly Dictionary<string, string> SurveyAnswers = new Dictionary<string, string>();
@@ -67,6 +69,7 @@ public class GameServerState {
 			if (!sessions.ContainsKey(session)) sessions[session] = NewPlayer();
 			JToken data;
 			try {
+				if (Maintenance) throw new ServiceError("MT");
 				data = Run(service, form, session);
 			} catch (ServiceError e) {
 				Console.WriteLine("{0}: error {1}", service, e.Code);
@@ -74,6 +77,7 @@ public class GameServerState {
 			}
 			Console.WriteLine("{0}: ok", service);
 			JObject envelope = Envelope(sessions[session], data);
+			if (Param(form, "ga") == "true") envelope["A"] = new JArray(Announcements);
 			if (SharedConfig != null && IntOr(form, "gcv", 0) < (int)SharedConfig["Version"]) envelope["SGC"] = SharedConfig;
 			return envelope.ToString(Formatting.None);
 		}
