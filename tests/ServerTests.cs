@@ -343,6 +343,38 @@ public class MultiplayerMatchTests : ServerTest {
 	}
 }
 
+public class PrivateMatchTests : ServerTest {
+
+	[Fact]
+	public void APrivateMatchIsSetUpInThePopupAfterTheTeamAndItsListElementDeletesIt() {
+		Boot();
+		Register("Alice");
+		Other("bob", "Register", "playerName", "Bob");
+
+		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.Collection);
+		MatchSetupPopup popup = MatchSetupPopup.Instance;
+		UnityEngine.UI.InputField opponent = popup.GetComponentInChildren<UnityEngine.UI.InputField>(true);
+		opponent.text = "Alice"; // not oneself
+		popup.OnOKButtonClick();
+		opponent.text = "Bob";
+		popup.OnOKButtonClick();
+		ServiceLocator.Instance.Get<TeamSetupScreen>().OnReadyButtonClick();
+		Idle();
+		var matches = new List<MultiplayerMatch>();
+		PlayerMatchCache.Instance.FillMatchList(ref matches);
+		MultiplayerMatch match = Assert.Single(matches);
+		var bobs = (Newtonsoft.Json.Linq.JArray)Other("bob", "GetMatchList", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchScope", "1")["D"]["M"];
+		Assert.Equal("Alice", (string)Assert.Single(bobs)["P1"]);
+
+		MultiplayerMatchUIListElement element = Make<MultiplayerMatchUIListElement>();
+		element.SetElementData(match, 0);
+		element.OnDeleteButtonClick();
+		Idle();
+		PlayerMatchCache.Instance.FillMatchList(ref matches);
+		Assert.Empty(matches);
+	}
+}
+
 public class MultiplayerHubTests : ServerTest {
 
 	static T Field<T>(object target, string name) {
