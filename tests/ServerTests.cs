@@ -422,5 +422,16 @@ public class MultiplayerHubTests : ServerTest {
 		screen.OnGlobalLeaderboardTabClick();
 		Idle();
 		Assert.Equal(2, leaderboard.GetItemCount());
+		Assert.Equal("LeaderboardPresenceDisclaimer", Dialogs.Current.Key);
+		Dialogs.Confirm();
+
+		// a replay by its ID: an unknown ID asks again
+		screen.OnReplayButtonClick();
+		WaitInput("ReplayMatchIDInput");
+		Assert.False(Inputs.Submit("#1"));
+		Assert.True(Inputs.Submit("999"));
+		WaitDialog("InvalidMatchIDError");
+		Dialogs.Confirm();
+		Assert.Equal("999", WaitInput("ReplayMatchIDInput").Text);
 	}
 }

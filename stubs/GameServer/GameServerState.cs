@@ -107,7 +107,7 @@ public class GameServerState {
 			case "CreateMatch": return CreateMatch(Account(player), form);
 			case "JoinMatch": return JoinMatch(Account(player), FindMatch(form));
 			case "GetMatchList": return MatchList(Account(player), Int(form, "matchType"), IntOr(form, "matchScope", 3));
-			case "GetMatch": return MatchDetails(Account(player), FindMatch(form));
+			case "GetMatch": return MatchDetails(Account(player), FindMatch(form, "MI")); // a match asked for by its ID (replay)
 			case "GetMatchPlayerConfig":
 				Match config = FindMatch(form);
 				int slot = Slot(config, Account(player));
@@ -399,14 +399,14 @@ public class GameServerState {
 		return null;
 	}
 
-	Match FindMatch(Dictionary<string, string> form) {
+	Match FindMatch(Dictionary<string, string> form, string unknown = "UM") {
 		int id = Int(form, "matchID");
 		foreach (Match m in matches) {
 			if (m.Id != id) continue;
 			if (m.Deleted) throw new ServiceError("DM");
 			return m;
 		}
-		throw new ServiceError("UM");
+		throw new ServiceError(unknown);
 	}
 
 	static Player Account(Player player) {
