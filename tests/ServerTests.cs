@@ -433,5 +433,19 @@ public class MultiplayerHubTests : ServerTest {
 		WaitDialog("InvalidMatchIDError");
 		Dialogs.Confirm();
 		Assert.Equal("999", WaitInput("ReplayMatchIDInput").Text);
+		Inputs.Cancel();
+
+		// a private match Bob set up against Alice waits for her team: the private tags show it as new
+		screen.RefreshAllNewTags();
+		Assert.False(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newPrivateMatchTags")[0], VisibilityMode.Default));
+		Assert.False(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newMatchTags")[0], VisibilityMode.Default));
+		string id = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(),
+			"resolutionEngineVersion", engine, "opponentPlayerName", "Alice")["D"]["MI"];
+		Other("bob", "CommitMatch", "matchID", id, "playerConfig", "{}");
+		screen.SelectMatchType(MultiplayerMatch.MatchType.Private);
+		Idle();
+		Assert.Equal(1, matchList.GetItemCount());
+		Assert.True(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newPrivateMatchTags")[0], VisibilityMode.Default));
+		Assert.True(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newMatchTags")[0], VisibilityMode.Default));
 	}
 }
