@@ -52,6 +52,7 @@ public abstract class ServerTest : GameTest {
 			.Set("botSlotPrefab", slot).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5);
 		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
+		MatchSelectionManager.Instance.Set("selectedTournamentIDPlayerPrefKey", "STI");
 		PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game" || !Busy(loader), 2000);
 	}
 
@@ -376,6 +377,31 @@ public class PrivateMatchTests : ServerTest {
 }
 
 public class MultiplayerHubTests : ServerTest {
+
+	[Fact]
+	public void TheTournamentsAreListedAndThePlayerRegistersToTheSelectedOne() {
+		Boot();
+		Register("Alice");
+		LocalizationKeyProvider.Instance.SetInt("MDA", 1, true); // the multiplayer disclaimer accepted before
+		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 5, N: 'Spring Cup', S: 1, R: true }"));
+		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
+		var tournaments = Field<ChapterRowView>(screen, "tournamentList");
+		Prefab<PlayerRowView>(tournaments);
+		screen.OnTournamentsButtonClick();
+		WaitDialog("BasicTrainingDisclaimer");
+		Dialogs.Cancel();
+		screen.OnTournamentsButtonClick();
+		Idle();
+		Assert.Equal(1, tournaments.GetItemCount());
+		Assert.Equal("Spring Cup", screen.SelectedTournament.Name);
+		Assert.True(Field<ActionButton>(screen, "registerToTournamentButton").gameObject.activeSelf);
+
+		screen.OnRegisterToTournamentButtonClick();
+		Assert.Equal("TournamentRegistrationDisclaimer", Dialogs.Current.Key);
+		Dialogs.Confirm();
+		WaitDialog("TournamentRegistrationConfirmation");
+		Assert.Contains("Alice/5", Server.State.TournamentRegistrations);
+	}
 
 	static T Field<T>(object target, string name) {
 		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);

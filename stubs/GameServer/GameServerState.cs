@@ -51,6 +51,8 @@ public class GameServerState {
 		{ "SkinColorPattern", new[] { 100, 250, 500 } }, { "SkinColor", new[] { 100, 250, 500 } }, { "SkinTexture", new[] { 100, 250, 500 } }
 	};
 	public bool Maintenance; // every service answers MT
+	public readonly List<JObject> Tournaments = new List<JObject>(); // { I: id, N: name, S: state, R: open to registration }, sent with the tournament match lists
+	public readonly HashSet<string> TournamentRegistrations = new HashSet<string>(); // "<player name>/<tournament id>"
 	public readonly List<JObject> Announcements = new List<JObject>(); // sent to a game that asks for them ("ga")
 	public readonly List<string> BugReports = new List<string>();
 	public readonly List<string> BugLogs = new List<string>();
@@ -132,6 +134,11 @@ public class GameServerState {
 					player.CampaignScores[key] = score;
 					player.Points += score - best;
 				}
+				return "";
+			case "RegisterToTournament":
+				string tournament = Param(form, "tournamentID");
+				if (!Tournaments.Exists(t => (string)t["I"] == tournament)) throw new ServiceError("TN");
+				TournamentRegistrations.Add(Account(player).Name + "/" + tournament);
 				return "";
 			case "AnswerSurvey":
 				SurveyAnswers[player.Id + "/" + Param(form, "announcementID")] = Param(form, "answerNumber");
@@ -320,7 +327,7 @@ public class GameServerState {
 			});
 		}
 		JObject answer = Standing(player);
-		answer["T"] = new JArray();
+		answer["T"] = type == 3 ? new JArray(Tournaments) : new JArray(); // MatchType.Tournament
 		answer["M"] = list;
 		return answer;
 	}
