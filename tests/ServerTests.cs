@@ -29,9 +29,16 @@ public abstract class ServerTest : GameTest {
 	protected static DialogService Dialogs { get { return DialogService.Instance; } }
 	protected static DialogManager Inputs { get { return DialogManager.Instance; } }
 
+	// The booted game, then the game scene's objects that the server jobs reach
 	protected static void Boot() {
-		GameLoader loader = BootScene.Create();
-		foreach (Type type in new[] { typeof(UrlBuilder), typeof(ServiceLocator), typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
+		// the panel lookup, reached from the boot (the stock AIs' import)
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("ServiceLocator2").AddComponent<ServiceLocator2>());
+		BootScene.Create();
+		// the boot scene's services live on in the game scene (BootScene does not keep them yet)
+		UnityEngine.Object.DontDestroyOnLoad(SharedConfigManager.Instance.gameObject);
+		Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game", 20000));
+
+		foreach (Type type in new[] { typeof(UrlBuilder), typeof(ServiceLocator), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
 			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager),
 			typeof(MultiplayerScreen), typeof(MatchSetupPopup) })
 			Make(type, null, type.Name, 2);
@@ -53,7 +60,7 @@ public abstract class ServerTest : GameTest {
 		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
 		MatchSelectionManager.Instance.Set("selectedTournamentIDPlayerPrefKey", "STI");
-		PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game" || !Busy(loader), 2000);
+		PlayerLoop.RunFrame();
 	}
 
 	// Whether the behaviour still runs a coroutine (a request waiting for its answer)
@@ -142,6 +149,7 @@ public class AccountTests : ServerTest {
 
 	[Fact]
 	public void RegisterSetEmailThenLogInOnAnotherDeviceWithTheSecurityCode() {
+		Server.State.InitialUnlockPoints = 150;
 		Boot();
 		GameServerController server = GameServerController.Instance;
 		server.ShowPlayerAccountRequiredDisclaimer();
@@ -150,6 +158,7 @@ public class AccountTests : ServerTest {
 		Assert.True(Inputs.Submit("Alice"));
 		WaitDialog("EmailRequiredDisclaimer");
 		Assert.Equal("Alice", PageCache.Instance.GetPlayerName());
+		Assert.Equal(150, PageCache.Instance.GetUnlockPoints());
 		Dialogs.Confirm();
 		Assert.True(Inputs.Submit("alice@example.com"));
 		Idle();
@@ -326,6 +335,12 @@ public class MultiplayerMatchTests : ServerTest {
 		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash");
 		Idle();
 		Assert.Equal(1, (int)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["WPS"]);
+
+		// the win's rating moves Alice up a league: the next standing tells it
+		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		WaitDialog("LeaguePromotionNotification");
+		Dialogs.Confirm();
+		Assert.Equal(2, MatchResultReporter.Instance.GetDefaultLeague());
 
 		// a played match cannot be deleted; an open one can
 		MatchResultReporter.Instance.RemoveMatch(match);
