@@ -296,7 +296,7 @@ public class CampaignResultTests : ServerTest {
 		LevelProgressPanel panel = Make<LevelProgressPanel>();
 		Assert.Equal(1, MatchResultReporter.Instance.GetLeagueLevel());
 
-		var level = new CampaignLevel { ID = 7, SlotCount = 1, Level = 2 };
+		CampaignLevel level = MissionStorageHub.Instance.StorageManagers[0].GetAll()[1]; // chapter 1, level 2
 		level.ReportMissionResult(false, 3000, 30, 90);
 		level.ReportMissionResult(true, 2500, 120, 40);
 		Idle();
