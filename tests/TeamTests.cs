@@ -369,6 +369,10 @@ public class TeamSetupTests : TeamTest {
 		Assert.Equal(new[] { "Wheels", "Legs", "Hover" }, new[] { Model(scene, 0), Model(scene, 1), Model(scene, 2) });
 		Assert.Equal("Defense/Camp", AILabel(scene, 0));
 
+		// an AI for the whole team
+		AIItem(scene, "Defense", scene.CampAI).OnApplyToTeamButtonClick();
+		Assert.Equal(new[] { "Defense/Camp", "Defense/Camp", "Defense/Camp" }, new[] { AILabel(scene, 0), AILabel(scene, 1), AILabel(scene, 2) });
+
 		// another preset shows its own team (the default AI), and the first one comes back
 		scene.Screen.OnBackButtonClick();
 		scene.Screen.OnSetupButtonClick("2");
@@ -377,6 +381,7 @@ public class TeamSetupTests : TeamTest {
 		Assert.Equal("Defense/Camp", AILabel(scene, 0));
 		Match.TeamSetup2 setup = MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1);
 		Assert.Equal(new[] { "Assault", "Shotgun", "Sniper" }, System.Array.ConvertAll(setup.Slots, s => s.WeaponName));
+		Assert.Equal(new[] { scene.CampAI.ID, scene.CampAI.ID, scene.CampAI.ID }, System.Array.ConvertAll(setup.Slots, s => s.BotId));
 
 		// ready; back closes the open class list, then the selected bot, then the screen
 		scene.Ready.GetComponent<Button>().onClick.Invoke();
@@ -401,6 +406,10 @@ public class SkinTests : TeamTest {
 			foreach (SkinPattern.SkinColor color in group.Colors)
 				if (color.Variant == name) return color;
 		return null;
+	}
+
+	static SkinPattern.PatternInfo Pattern(TeamScene scene, string name) {
+		return System.Array.Find(scene.Skins.SkinColorPatterns, p => p.Variant == name);
 	}
 
 	// the skin saved for a bot of the shown team
@@ -449,26 +458,27 @@ public class SkinTests : TeamTest {
 		// randomised among the unlocked items only: still usable, saved
 		skins.OnRandomizeUnlockedSkinButtonClick();
 		Assert.Equal("Plain", Saved(1).Key.Name);
-		Assert.NotEqual("Camo", Saved(1).Head.Decal.Name);
+		Assert.Equal("None", Saved(1).Head.Decal.Name);
 
-		// orange and cyan cost more points than the player has: the store opens, they stay locked
+		// the stripes pattern and orange cost more points than the player has: the store opens, they stay locked
+		skins.OnColorPatternButtonClick();
+		skins.SetColorPatternAndRefresh(Pattern(scene, "Stripes"));
 		skins.OnColorSlotColorButtonClick(1);
 		skins.ApplyColorOption(Color(scene, "Orange"));
-		skins.OnColorSlotColorAltButtonClick(1);
-		skins.ApplyColorOption(Color(scene, "Cyan"));
 		Assert.True(scene.UnlockSkinButton.IsShown());
 		Assert.Equal("200", scene.UnlockPriceText.text);
 		skins.OnUnlockSkinButtonClick();
 		Assert.Contains("TeamSetupScreen_UnlockSkinButton", Application.lastOpenedUrl);
-		Assert.NotEqual("F08020", Saved(1).Head.PrimaryTint.ColorName);
+		Assert.Equal("Plain", Saved(1).Key.Name);
 
-		// orange alone: the server takes the points and unlocks it, the skin is saved
+		// the stripes alone: the server takes the points and unlocks them for this class, the skin is saved
 		skins.ApplyColorOption(Color(scene, "White"));
 		skins.OnUnlockSkinButtonClick();
 		DialogService.Instance.Confirm();
-		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey("SkinColor_Orange"), 2000));
+		string stripes = "SkinColorPattern-" + skins.SelectedCharacterKey.Name + "_Stripes";
+		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey(stripes), 2000));
 		Assert.Equal("0", scene.PointsText.text);
-		Assert.Equal("F08020", Saved(1).Head.PrimaryTint.ColorName);
+		Assert.Equal("Stripes", Saved(1).Key.Name);
 		Assert.False(scene.UnlockSkinButton.IsShown());
 	}
 }
