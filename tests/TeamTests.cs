@@ -481,4 +481,23 @@ public class SkinTests : TeamTest {
 		Assert.Equal("Stripes", Saved(1).Key.Name);
 		Assert.False(scene.UnlockSkinButton.IsShown());
 	}
+
+	[Fact]
+	public void AnUnlockTheServerRefusesLeavesTheItemLocked() {
+		TeamScene scene = Scene;
+		SkinCustomizationScreen skins = scene.SkinPanel;
+		Server.State.InitialUnlockPoints = 0; // the server knows the player spent the points elsewhere
+		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => { }, () => { });
+		PlayerLoop.RunFrames(2);
+		scene.Screen.OnBotClick(0);
+		skins.OnSelectButtonClick();
+		skins.SetColorPatternAndRefresh(Pattern(scene, "Stripes"));
+		skins.OnUnlockSkinButtonClick();
+		DialogService.Instance.Confirm();
+
+		Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Last.Key == "NotEnoughUnlockPointsError", 2000));
+		Assert.False(ConditionGate.Instance.HasKey("SkinColorPattern-" + skins.SelectedCharacterKey.Name + "_Stripes"));
+		Assert.True(scene.UnlockSkinButton.IsShown());
+		Assert.NotEqual("Stripes", Saved(0).Key.Name);
+	}
 }
