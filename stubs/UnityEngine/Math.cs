@@ -4,7 +4,6 @@ using System;
 
 namespace UnityEngine {
 
-	[Serializable, Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)] // as Unity's serializers: the fields
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Vector2 : IEquatable<Vector2> {
@@ -71,7 +70,6 @@ namespace UnityEngine {
 		public override string ToString() { return string.Format("({0}, {1})", x, y); }
 	}
 
-	[Serializable, Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)] // as Unity's serializers: the fields
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
 	public struct Vector3 : IEquatable<Vector3> {
