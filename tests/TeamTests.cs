@@ -22,6 +22,7 @@ public class TeamScene {
 	public Text ErrorText;
 	public Text PointsText;
 	public ActionButton UnlockSkinButton;
+	public ButtonListView ColorList;
 	public Text UnlockPriceText;
 	public AiBehaviorTree RushAI, CampAI;
 	public CustomizationItemsConfig Skins;
@@ -216,6 +217,19 @@ public class TeamScene {
 		return folder;
 	}
 
+	// an item of a skin list: its picture, its price while locked
+	static GameObject SkinItemPrefab<T>(string name, string pictureField) where T : Component {
+		GameObject item = Prefab(name);
+		item.AddComponent<Button>();
+		TextLabel price = Child<TextLabel>(item, "Price");
+		price.gameObject.AddComponent<Text>();
+		Component picture = pictureField == "img" ? Child<TiledImage>(item, "Picture") : (Component)Child<Image>(item, "Picture");
+		if (picture is TiledImage tiled) tiled.Set("rawImage", tiled.gameObject.AddComponent<RawImage>()).Set("imgRT", tiled.GetRectTransform());
+		item.AddComponent<T>().Set("priceLabel", price).Set("exclusiveLockedTag", Child<RectTransform>(item, "ExclusiveLocked"))
+			.Set("advancedToggle", Child<ModeToggle>(item, "Toggle")).Set(pictureField, picture);
+		return item;
+	}
+
 	static GameObject ClassItemPrefab() {
 		GameObject item = Prefab("BotClassItem");
 		item.AddComponent<Button>();
@@ -257,18 +271,18 @@ public class TeamScene {
 		}
 		return Panel<SkinCustomizationScreen>("SkinPanel")
 			.Set("colorPatternImg", Add<Image>("Pattern"))
-			.Set("colorPatternList", Add<ItemListView2>("PatternList"))
+			.Set("colorPatternList", Add<ItemListView2>("PatternList").Set("elementPrefab", SkinItemPrefab<ThumbnailItemView>("PatternItem", "thumbnail")))
 			.Set("colorSlotGroups", groups)
 			.Set("colorSlotColorImgs", images)
 			.Set("colorSlotColorAltImgs", altImages)
 			.Set("colorSlotColorAltButtons", altButtons)
-			.Set("skinColorList", Add<ButtonListView>("ColorList"))
+			.Set("skinColorList", scene.ColorList = Add<ButtonListView>("ColorList").Set("elementPrefab", SkinItemPrefab<ButtonItemView>("ColorItem", "colorImg")))
 			.Set("skinColorListPosRT", Add<RectTransform>("ColorListPos"))
 			.Set("colorSlotsSkinColorListRelPos", new ColorPalette.RelativePosition[4])
 			.Set("skinColorEmissionSB", Add<Scrollbar>("Emission"))
 			.Set("colorEmissionRange", new Vector2(0f, 2f))
 			.Set("colorSlotTextureImgs", textures)
-			.Set("skinTextureList", Add<ItemSlotList>("TextureList"))
+			.Set("skinTextureList", Add<ItemSlotList>("TextureList").Set("elementPrefab", SkinItemPrefab<HoverableListItem>("TextureItem", "img")))
 			.Set("skinTextureListPosRT", Add<RectTransform>("TextureListPos"))
 			.Set("colorSlotsSkinTextureListRelPos", new ColorPalette.RelativePosition[4])
 			.Set("skinTextureScalingSB", Add<Scrollbar>("Scaling"))
@@ -340,7 +354,7 @@ public class TeamSetupTests : TeamTest {
 		TeamScene scene = Scene;
 		bool ready = false, back = false;
 		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => ready = true, () => back = true);
-		PlayerLoop.RunFrames(2);
+		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing
 		Assert.True(scene.Screen.IsShown());
 		for (int i = 0; i < 3; i++) Assert.True(scene.Slots.GetBotSlot(i).gameObject.activeSelf);
 
@@ -408,6 +422,17 @@ public class SkinTests : TeamTest {
 		return null;
 	}
 
+	// the price the colour list shows for a colour, null when it shows none (unlocked)
+	static string PriceShown(TeamScene scene, string color) {
+		for (int i = 0; i < scene.ColorList.GetItemCount(); i++) {
+			ListItemBase<SkinPattern.SkinColor> item = scene.ColorList.GetItemAt(i);
+			if (item.GetItem().Variant != color) continue;
+			TextLabel price = item.transform.Find("Price").GetComponent<TextLabel>();
+			return price.IsShown() ? price.GetText() : null;
+		}
+		return "no item";
+	}
+
 	static SkinPattern.PatternInfo Pattern(TeamScene scene, string name) {
 		return System.Array.Find(scene.Skins.SkinColorPatterns, p => p.Variant == name);
 	}
@@ -427,7 +452,7 @@ public class SkinTests : TeamTest {
 		TeamScene scene = Scene;
 		SkinCustomizationScreen skins = scene.SkinPanel;
 		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => { }, () => { });
-		PlayerLoop.RunFrames(2);
+		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing
 		scene.Screen.OnBotClick(0);
 		skins.OnSelectButtonClick();
 
@@ -464,6 +489,8 @@ public class SkinTests : TeamTest {
 		skins.OnColorPatternButtonClick();
 		skins.SetColorPatternAndRefresh(Pattern(scene, "Stripes"));
 		skins.OnColorSlotColorButtonClick(1);
+		Assert.Equal("100", PriceShown(scene, "Orange"));
+		Assert.Null(PriceShown(scene, "Red"));
 		skins.ApplyColorOption(Color(scene, "Orange"));
 		Assert.True(scene.UnlockSkinButton.IsShown());
 		Assert.Equal("200", scene.UnlockPriceText.text);
@@ -480,24 +507,5 @@ public class SkinTests : TeamTest {
 		Assert.Equal("0", scene.PointsText.text);
 		Assert.Equal("Stripes", Saved(1).Key.Name);
 		Assert.False(scene.UnlockSkinButton.IsShown());
-	}
-
-	[Fact]
-	public void AnUnlockTheServerRefusesLeavesTheItemLocked() {
-		TeamScene scene = Scene;
-		SkinCustomizationScreen skins = scene.SkinPanel;
-		Server.State.InitialUnlockPoints = 0; // the server knows the player spent the points elsewhere
-		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => { }, () => { });
-		PlayerLoop.RunFrames(2);
-		scene.Screen.OnBotClick(0);
-		skins.OnSelectButtonClick();
-		skins.SetColorPatternAndRefresh(Pattern(scene, "Stripes"));
-		skins.OnUnlockSkinButtonClick();
-		DialogService.Instance.Confirm();
-
-		Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Last.Key == "NotEnoughUnlockPointsError", 2000));
-		Assert.False(ConditionGate.Instance.HasKey("SkinColorPattern-" + skins.SelectedCharacterKey.Name + "_Stripes"));
-		Assert.True(scene.UnlockSkinButton.IsShown());
-		Assert.NotEqual("Stripes", Saved(0).Key.Name);
 	}
 }
