@@ -34,11 +34,11 @@ public class BootSequenceTests : GameTest {
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
 
 			Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.RequestedScenes[0]);
-			Assert.Equal(4, BotClassRepository.Instance.GetAll().Count);
-			Assert.Equal(4, BotModelManager.Instance.GetAll().Count);
-			Assert.Equal(2, SandboxMissionManager.Instance.GetAll().Count);
-			Assert.Equal(2, TutorialMissionManager.Instance.GetAll().Count);
-			Assert.Equal(4, MissionStorageHub.Instance.ReadStorageManagers()[0].GetAll().Count);
+			Assert.Equal(Assets.Load<Gladiabots.BotClassesConfig>().Objects.Count, BotClassRepository.Instance.GetAll().Count);
+			Assert.Equal(Assets.Load<Gladiabots.BotModelsConfig>().Objects.Count, BotModelManager.Instance.GetAll().Count);
+			Assert.Equal(Assets.Load<SandboxMissionsConfig>().Objects.Count, SandboxMissionManager.Instance.GetAll().Count);
+			Assert.Equal(Assets.Load<TutorialMissionsConfig>().Objects.Count, TutorialMissionManager.Instance.GetAll().Count);
+			Assert.Equal(Assets.Load<Gladiabots.CampaignMissionsConfig>().Objects.Count, MissionStorageHub.Instance.ReadStorageManagers()[0].GetAll().Count);
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 100));
 		}
 	}
