@@ -37,7 +37,7 @@ public class BootSequenceTests : GameTest {
 			Assert.Equal(Assets.Load<Gladiabots.BotClassesConfig>().Objects.Count, BotClassRepository.Instance.GetAll().Count);
 			Assert.Equal(Assets.Load<Gladiabots.BotModelsConfig>().Objects.Count, BotModelManager.Instance.GetAll().Count);
 			Assert.Equal(Assets.Load<SandboxMissionsConfig>().Objects.Count, SandboxMissionManager.Instance.GetAll().Count);
-			Assert.Equal(Assets.Load<TutorialMissionsConfig>().Objects.Count, TutorialMissionManager.Instance.GetAll().Count);
+			Assert.Equal(Assets.Load<Gladiabots.TutorialMissionsConfig>().Objects.Count, TutorialMissionManager.Instance.GetAll().Count);
 			Assert.Equal(Assets.Load<Gladiabots.CampaignMissionsConfig>().Objects.Count, MissionStorageHub.Instance.ReadStorageManagers()[0].GetAll().Count);
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 100));
 		}
