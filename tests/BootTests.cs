@@ -36,7 +36,7 @@ public class BootSequenceTests : GameTest {
 			Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.RequestedScenes[0]);
 			Assert.Equal(Assets.Load<Gladiabots.BotClassesConfig>().Objects.Count, BotClassRepository.Instance.GetAll().Count);
 			Assert.Equal(Assets.Load<Gladiabots.BotModelsConfig>().Objects.Count, BotModelManager.Instance.GetAll().Count);
-			Assert.Equal(Assets.Load<SandboxMissionsConfig>().Objects.Count, SandboxMissionManager.Instance.GetAll().Count);
+			Assert.Equal(Assets.Load<Gladiabots.SandboxMissionsConfig>().Objects.Count, SandboxMissionManager.Instance.GetAll().Count);
 			Assert.Equal(Assets.Load<Gladiabots.TutorialMissionsConfig>().Objects.Count, TutorialMissionManager.Instance.GetAll().Count);
 			Assert.Equal(Assets.Load<Gladiabots.CampaignMissionsConfig>().Objects.Count, MissionStorageHub.Instance.ReadStorageManagers()[0].GetAll().Count);
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 100));
