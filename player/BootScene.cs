@@ -15,7 +15,10 @@ public static class BootScene {
 	}
 
 	public static GameLoader Create() {
+		// inactive while its fields are set: Awake runs once the scene is whole, as Unity loads a scene
 		var root = new GameObject("Boot");
+		root.SetActive(false);
+		Object.DontDestroyOnLoad(root);
 
 		// services and stores that others reach from their Awake
 		Add<DebugConsole>(root);
@@ -23,9 +26,9 @@ public static class BootScene {
 			.Set("appConfig", Assets.Load<GladiabotsConfig>())
 			.Set("gameConfig", Assets.Load<GladiabotsGameConfig>())
 			.Set("editorConfig", ScriptableObject.CreateInstance<GladiabotsEditorConfig>())
-			.Set("defaultSharedConfig", ScriptableObject.CreateInstance<DefaultSharedConfig>());
-		Add<LocalizationService>(root).Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"));
+			.Set("defaultSharedConfig", Assets.Load<DefaultSharedConfig>());
 		Add<LanguageManager>(root)
+			.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"))
 			.Set("supportedLanguages", new List<string> { "en", "fr" })
 			.Set("languageLocalNames", new[] { "English", "Français" });
 		Add<LocalizationKeyProvider>(root);
@@ -71,11 +74,14 @@ public static class BootScene {
 
 		// the loader, with its UI and loading panel
 		var ui = new GameObject("UI");
+		ui.transform.SetParent(root.transform, false);
 		LoadingPanel loadingPanel = Add<LoadingPanel>(ui);
-		return new GameObject("GameLoader").AddComponent<GameLoader>()
+		GameLoader loader = Add<GameLoader>(root)
 			.Set("loadingPanel", loadingPanel)
 			.Set("bgmName", "Menu")
 			.Set("uiGO", ui)
 			.Set("qualityLevelIndexesFromGraphicsTiers", new[] { "0", "1", "2" });
+		root.SetActive(true);
+		return loader;
 	}
 }
