@@ -453,7 +453,7 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.Equal(new[] { "Melee", "Ranged", "Heal!" }, node.TargetNode.Filters2.Select(f => f.FilterKind + (f.Inverted ? "!" : "")));
 		Assert.Contains(node.NodeId, ai.FindRootNode().SubNodeIds);
 		Assert.NotNull(Scene.Viewer.GetNodeViewerById(node.NodeId));
-		Assert.Equal("ally in my short range or in my medium range, not with critical health", node.TargetNode.BuildTargetDescription());
+		Assert.Equal("Move away from ally in my short range or in my medium range, not with critical health (farthest)", node.BuildDescription());
 		AssertNoException();
 	}
 
@@ -500,6 +500,7 @@ public class NodeEditorTests : AiEditorTest {
 		AIEditorPanel.Instance.OnApplyButtonClick();
 		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
 		Assert.Equal("2", node.ConditionNode.CustomValue);
+		Assert.Equal("ally < 2", node.BuildDescription());
 		AssertNoException();
 	}
 
