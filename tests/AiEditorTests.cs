@@ -74,6 +74,8 @@ public class AiEditorScene {
 		locator.AddComponent<ServiceLocator2>();
 		UnityEngine.Object.DontDestroyOnLoad(locator);
 		BootScene.Create();
+		// the boot's services live on in the game scene (BootScene does not keep them across the scene load)
+		UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("Boot"));
 		// the game's texts: BootScene gives them to its LocalizationService, the lookups go through LanguageManager
 		LanguageManager.Instance.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"));
 		if (!PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 20000))
@@ -94,6 +96,8 @@ public class AiEditorScene {
 		Add<FeatureConfigManager>(root);
 		Add<FeatureUnlockManager>(root);
 		Add<TutorialManager>(root);
+		Add<SettingsManager>(root);
+		Add<MatchStatusPanel>(root);
 		Add<MatchController2>(root).Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>(root, "AIDebuggerContainer"));
 		LoadingPanel loadingPanel = LoadingPanel.GetInstance();
 
@@ -393,6 +397,37 @@ public class AiManagementTests : AiEditorTest {
 		AiEditorScene restarted = AiEditorScene.Create();
 		Assert.Equal(new[] { "Rusher", AiEditorScene.StockAI, AiEditorScene.OtherStockAI }, restarted.Storage.GetAll().Select(ai => ai.Name));
 		Assert.Equal(2, restarted.Storage.FindByName("Rusher").NodeList.Count);
+		AssertNoException();
+	}
+
+	// A call to the game's server as another client would make it
+	string Call(string session, string service, params string[] form) {
+		var values = new Dictionary<string, string> { { "s", session } };
+		for (int i = 0; i < form.Length; i += 2) values[form[i]] = form[i + 1];
+		return Server.State.Handle(service, values);
+	}
+
+	[Fact]
+	public void AIsAreImportedFromAMatch() {
+		// a match of the player's on the server, with two AIs of theirs, one calling the other
+		string session = PageCache.Instance.GetSessionId();
+		Call(session, "Register", "playerName", "Tester");
+		Call("rival", "Register", "playerName", "Rival");
+		int matchId = (int)Newtonsoft.Json.Linq.JObject.Parse(Call(session, "CreateMatch", "matchType", "2", "matchMode", "2", "opponentPlayerName", "Rival"))["D"]["MI"];
+		Call(session, "CommitMatch", "matchID", matchId.ToString(), "playerConfig", @"{'A':[
+			{'I':7,'N':'Sniper','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active','O':[2]},{'I':2,'PI':{'x':0,'y':-200},'T':'Ready','SI':9}]},
+			{'I':9,'N':'Scout','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active'}]}]}");
+
+		Scene.Screen.OpenEditorForNewAI(null);
+		Scene.Screen.OnImportAIsButtonClick();
+		Assert.False(DialogManager.Instance.Submit("first"));
+		Assert.True(DialogManager.Instance.Submit(matchId.ToString()));
+		string folder = "Match #" + matchId;
+		Assert.True(PlayerLoop.RunUntil(() => Scene.Storage.FindByName(folder + "/Scout", false) != null, 2000));
+		AiBehaviorTree sniper = Scene.Storage.FindByName(folder + "/Sniper");
+		AiBehaviorTree scout = Scene.Storage.FindByName(folder + "/Scout");
+		Assert.Equal(scout.ID, sniper.NodeList.Single(n => n.Type2 == AINode.NodeType.Ready).ExtraId);
+		Assert.Equal(4, Scene.Storage.Count());
 		AssertNoException();
 	}
 }
