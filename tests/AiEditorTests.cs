@@ -103,7 +103,7 @@ public class AiEditorScene {
 
 		// the graph view's prefabs: a node and its output link
 		NodeLinkHandle link = Add<NodeLinkHandle>(prefabs, "AINodeOutput");
-		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 15);
+		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 10);
 
 		GameObject ui = Add<RectTransform>(root, "AIEditor").gameObject;
 		scene.Viewer = Add<SelectionPanel>(ui, "AIViewer")
@@ -681,8 +681,22 @@ public class GraphEditingTests : AiEditorTest {
 		ColorPalette.Vector2I start = action.NodeDataRef.Position;
 		Move(action, new Vector2(33f, -47f));
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), action.NodeDataRef.Position);
-		Move(action, new Vector2(3f, 9f));
-		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), action.NodeDataRef.Position);
+		Move(action, new Vector2(12f, -12f));
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 52, start.y - 52), action.NodeDataRef.Position);
+		action.Select();
+		screen.OnSnapNodesButtonClick();
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), action.NodeDataRef.Position);
+
+		// fitted to the view, after a pan away
+		RectTransform scaler = Scene.Viewer.ScalerRect;
+		scaler.localPosition = new Vector3(5000f, 5000f, 0f);
+		screen.OnFitToScreenButtonClick();
+		foreach (AINode n in ai.NodeList) {
+			Vector3 shown = scaler.localPosition + Vector3.Scale(n.Position.ToVector3(), scaler.localScale);
+			Assert.InRange(shown.x, -800f, 800f);
+			Assert.InRange(shown.y, -450f, 450f);
+		}
+		Scene.Viewer.DeselectAllNodes();
 
 		// copied and pasted aside, unlinked; duplicated with its links
 		action.Select();
@@ -690,7 +704,7 @@ public class GraphEditingTests : AiEditorTest {
 		screen.OnPasteSelectedNodeButtonClick();
 		AINode pasted = ai.NodeList.Last();
 		Assert.Equal(AINode.ActionKind.LPCNGJAOMEN, pasted.Action2);
-		Assert.Equal(new ColorPalette.Vector2I(start.x + 80, start.y - 80), pasted.Position);
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 100, start.y - 100), pasted.Position);
 		Assert.Equal(0, ai.CountNodesReferencingId(pasted.NodeId));
 		Scene.Viewer.DeselectAllNodes();
 		action.Select();
@@ -724,7 +738,7 @@ public class GraphEditingTests : AiEditorTest {
 		AiEditorScene restarted = AiEditorScene.Create();
 		AiBehaviorTree saved = restarted.Storage.FindByName("Graph");
 		Assert.Equal(afterDelete, Ids(saved));
-		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
 		AssertNoException();
 	}
 
