@@ -65,7 +65,11 @@ public class AiEditorScene {
 
 	// The stock AIs the player starts with (data/AIsConfig.json)
 	public const string StockAI = "Stock/Collector";
-	public const string OtherStockAI = "Stock/Fighter";
+
+	// Their names, in the order of the AI store (sorted)
+	public static List<string> StockAIs() {
+		return Assets.Load<AIsConfig>().Objects.Select(ai => ai.Name).OrderBy(n => n, StringComparer.Ordinal).ToList();
+	}
 
 	// The boot as the program runs it, up to the game scene; then the game scene's part the editor needs
 	public static AiEditorScene Create() {
@@ -302,7 +306,7 @@ public class AiManagementTests : AiEditorTest {
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Scene.Storage.FindByName("Tank", false));
-		Assert.Equal(3, Scene.Storage.Count());
+		Assert.Equal(AiEditorScene.StockAIs().Count + 1, Scene.Storage.Count());
 		AssertNoException();
 	}
 
@@ -349,7 +353,7 @@ public class AiManagementTests : AiEditorTest {
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Scene.Storage.FindByName("Reserve/Scout", false));
 		Assert.Null(Scene.Storage.FindByName("Reserve/Sniper", false));
-		Assert.Equal(4, Scene.Storage.Count());
+		Assert.Equal(AiEditorScene.StockAIs().Count + 2, Scene.Storage.Count());
 		Assert.DoesNotContain("Reserve", Scene.FolderKeys());
 		AssertNoException();
 	}
@@ -370,13 +374,15 @@ public class AiManagementTests : AiEditorTest {
 		DialogService.Instance.Confirm();
 		Assert.Equal("NewAINameInput", DialogManager.Instance.Current.Key);
 		DialogManager.Instance.Cancel();
-		Assert.Equal(2, Scene.Storage.Count());
+		Assert.Equal(AiEditorScene.StockAIs().Count, Scene.Storage.Count());
 
 		// the last AI stays
 		PlayerLoop.RunFrames(3);
-		Scene.ListItem(Scene.Storage.FindByName(AiEditorScene.OtherStockAI)).OnDeleteButtonClick();
-		DialogService.Instance.Confirm();
-		PlayerLoop.RunFrames(3);
+		while (Scene.Storage.Count() > 1) {
+			Scene.ListItem(Scene.Storage.GetLastObject()).OnDeleteButtonClick();
+			DialogService.Instance.Confirm();
+			PlayerLoop.RunFrames(3);
+		}
 		Scene.ListItem(Scene.Storage.GetFirst()).OnDeleteButtonClick();
 		Assert.Equal("CannotDeleteLastAIWarning", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
@@ -386,7 +392,7 @@ public class AiManagementTests : AiEditorTest {
 
 	[Fact]
 	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce() {
-		Assert.Equal(new[] { AiEditorScene.StockAI, AiEditorScene.OtherStockAI }, Scene.Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(AiEditorScene.StockAIs(), Scene.Storage.GetAll().Select(ai => ai.Name));
 		Scene.Screen.OpenEditorForNewAI(null);
 		Scene.Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Rusher");
@@ -395,7 +401,7 @@ public class AiManagementTests : AiEditorTest {
 
 		PlayerLoop.Reset();
 		AiEditorScene restarted = AiEditorScene.Create();
-		Assert.Equal(new[] { "Rusher", AiEditorScene.StockAI, AiEditorScene.OtherStockAI }, restarted.Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(new[] { "Rusher" }.Concat(AiEditorScene.StockAIs()), restarted.Storage.GetAll().Select(ai => ai.Name));
 		Assert.Equal(2, restarted.Storage.FindByName("Rusher").NodeList.Count);
 		AssertNoException();
 	}
@@ -427,7 +433,7 @@ public class AiManagementTests : AiEditorTest {
 		AiBehaviorTree sniper = Scene.Storage.FindByName(folder + "/Sniper");
 		AiBehaviorTree scout = Scene.Storage.FindByName(folder + "/Scout");
 		Assert.Equal(scout.ID, sniper.NodeList.Single(n => n.Type2 == AINode.NodeType.Ready).ExtraId);
-		Assert.Equal(4, Scene.Storage.Count());
+		Assert.Equal(AiEditorScene.StockAIs().Count + 2, Scene.Storage.Count());
 		AssertNoException();
 	}
 }
