@@ -65,7 +65,11 @@ public class AiEditorScene {
 
 	// The stock AIs the player starts with (data/AIsConfig.json)
 	public const string StockAI = "Stock/Collector";
-	public const string OtherStockAI = "Stock/Fighter";
+
+	// Their names, in the order of the AI store (sorted)
+	public static List<string> StockAIs() {
+		return Assets.Load<AIsConfig>().Objects.Select(ai => ai.Name).OrderBy(n => n, StringComparer.Ordinal).ToList();
+	}
 
 	// The boot as the program runs it, up to the game scene; then the game scene's part the editor needs
 	public static AiEditorScene Create() {
@@ -74,6 +78,8 @@ public class AiEditorScene {
 		locator.AddComponent<ServiceLocator2>();
 		UnityEngine.Object.DontDestroyOnLoad(locator);
 		BootScene.Create();
+		// the boot's services live on in the game scene (BootScene does not keep them across the scene load)
+		UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("Boot"));
 		// the game's texts: BootScene gives them to its LocalizationService, the lookups go through LanguageManager
 		LanguageManager.Instance.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"));
 		if (!PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 20000))
@@ -94,12 +100,14 @@ public class AiEditorScene {
 		Add<FeatureConfigManager>(root);
 		Add<FeatureUnlockManager>(root);
 		Add<TutorialManager>(root);
+		Add<SettingsManager>(root);
+		Add<MatchStatusPanel>(root);
 		Add<MatchController2>(root).Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>(root, "AIDebuggerContainer"));
 		LoadingPanel loadingPanel = LoadingPanel.GetInstance();
 
 		// the graph view's prefabs: a node and its output link
 		NodeLinkHandle link = Add<NodeLinkHandle>(prefabs, "AINodeOutput");
-		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 15);
+		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 10);
 
 		GameObject ui = Add<RectTransform>(root, "AIEditor").gameObject;
 		scene.Viewer = Add<SelectionPanel>(ui, "AIViewer")
@@ -298,7 +306,7 @@ public class AiManagementTests : AiEditorTest {
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Scene.Storage.FindByName("Tank", false));
-		Assert.Equal(3, Scene.Storage.Count());
+		Assert.Equal(AiEditorScene.StockAIs().Count + 1, Scene.Storage.Count());
 		AssertNoException();
 	}
 
@@ -345,7 +353,7 @@ public class AiManagementTests : AiEditorTest {
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Scene.Storage.FindByName("Reserve/Scout", false));
 		Assert.Null(Scene.Storage.FindByName("Reserve/Sniper", false));
-		Assert.Equal(4, Scene.Storage.Count());
+		Assert.Equal(AiEditorScene.StockAIs().Count + 2, Scene.Storage.Count());
 		Assert.DoesNotContain("Reserve", Scene.FolderKeys());
 		AssertNoException();
 	}
@@ -366,13 +374,15 @@ public class AiManagementTests : AiEditorTest {
 		DialogService.Instance.Confirm();
 		Assert.Equal("NewAINameInput", DialogManager.Instance.Current.Key);
 		DialogManager.Instance.Cancel();
-		Assert.Equal(2, Scene.Storage.Count());
+		Assert.Equal(AiEditorScene.StockAIs().Count, Scene.Storage.Count());
 
 		// the last AI stays
 		PlayerLoop.RunFrames(3);
-		Scene.ListItem(Scene.Storage.FindByName(AiEditorScene.OtherStockAI)).OnDeleteButtonClick();
-		DialogService.Instance.Confirm();
-		PlayerLoop.RunFrames(3);
+		while (Scene.Storage.Count() > 1) {
+			Scene.ListItem(Scene.Storage.GetLastObject()).OnDeleteButtonClick();
+			DialogService.Instance.Confirm();
+			PlayerLoop.RunFrames(3);
+		}
 		Scene.ListItem(Scene.Storage.GetFirst()).OnDeleteButtonClick();
 		Assert.Equal("CannotDeleteLastAIWarning", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
@@ -382,7 +392,7 @@ public class AiManagementTests : AiEditorTest {
 
 	[Fact]
 	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce() {
-		Assert.Equal(new[] { AiEditorScene.StockAI, AiEditorScene.OtherStockAI }, Scene.Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(AiEditorScene.StockAIs(), Scene.Storage.GetAll().Select(ai => ai.Name));
 		Scene.Screen.OpenEditorForNewAI(null);
 		Scene.Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Rusher");
@@ -391,8 +401,39 @@ public class AiManagementTests : AiEditorTest {
 
 		PlayerLoop.Reset();
 		AiEditorScene restarted = AiEditorScene.Create();
-		Assert.Equal(new[] { "Rusher", AiEditorScene.StockAI, AiEditorScene.OtherStockAI }, restarted.Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(new[] { "Rusher" }.Concat(AiEditorScene.StockAIs()), restarted.Storage.GetAll().Select(ai => ai.Name));
 		Assert.Equal(2, restarted.Storage.FindByName("Rusher").NodeList.Count);
+		AssertNoException();
+	}
+
+	// A call to the game's server as another client would make it
+	string Call(string session, string service, params string[] form) {
+		var values = new Dictionary<string, string> { { "s", session } };
+		for (int i = 0; i < form.Length; i += 2) values[form[i]] = form[i + 1];
+		return Server.State.Handle(service, values);
+	}
+
+	[Fact]
+	public void AIsAreImportedFromAMatch() {
+		// a match of the player's on the server, with two AIs of theirs, one calling the other
+		string session = PageCache.Instance.GetSessionId();
+		Call(session, "Register", "playerName", "Tester");
+		Call("rival", "Register", "playerName", "Rival");
+		int matchId = (int)Newtonsoft.Json.Linq.JObject.Parse(Call(session, "CreateMatch", "matchType", "2", "matchMode", "2", "opponentPlayerName", "Rival"))["D"]["MI"];
+		Call(session, "CommitMatch", "matchID", matchId.ToString(), "playerConfig", @"{'A':[
+			{'I':7,'N':'Sniper','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active','O':[2]},{'I':2,'PI':{'x':0,'y':-200},'T':'Ready','SI':9}]},
+			{'I':9,'N':'Scout','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active'}]}]}");
+
+		Scene.Screen.OpenEditorForNewAI(null);
+		Scene.Screen.OnImportAIsButtonClick();
+		Assert.False(DialogManager.Instance.Submit("first"));
+		Assert.True(DialogManager.Instance.Submit(matchId.ToString()));
+		string folder = "Match #" + matchId;
+		Assert.True(PlayerLoop.RunUntil(() => Scene.Storage.FindByName(folder + "/Scout", false) != null, 2000));
+		AiBehaviorTree sniper = Scene.Storage.FindByName(folder + "/Sniper");
+		AiBehaviorTree scout = Scene.Storage.FindByName(folder + "/Scout");
+		Assert.Equal(scout.ID, sniper.NodeList.Single(n => n.Type2 == AINode.NodeType.Ready).ExtraId);
+		Assert.Equal(AiEditorScene.StockAIs().Count + 2, Scene.Storage.Count());
 		AssertNoException();
 	}
 }
@@ -453,7 +494,7 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.Equal(new[] { "Melee", "Ranged", "Heal!" }, node.TargetNode.Filters2.Select(f => f.FilterKind + (f.Inverted ? "!" : "")));
 		Assert.Contains(node.NodeId, ai.FindRootNode().SubNodeIds);
 		Assert.NotNull(Scene.Viewer.GetNodeViewerById(node.NodeId));
-		Assert.Equal("ally in my short range or in my medium range, not with critical health", node.TargetNode.BuildTargetDescription());
+		Assert.Equal("Move away from ally in my short range or in my medium range, not with critical health (farthest)", node.BuildDescription());
 		AssertNoException();
 	}
 
@@ -500,6 +541,7 @@ public class NodeEditorTests : AiEditorTest {
 		AIEditorPanel.Instance.OnApplyButtonClick();
 		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
 		Assert.Equal("2", node.ConditionNode.CustomValue);
+		Assert.Equal("ally < 2", node.BuildDescription());
 		AssertNoException();
 	}
 
@@ -645,8 +687,22 @@ public class GraphEditingTests : AiEditorTest {
 		ColorPalette.Vector2I start = action.NodeDataRef.Position;
 		Move(action, new Vector2(33f, -47f));
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), action.NodeDataRef.Position);
-		Move(action, new Vector2(3f, 9f));
-		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), action.NodeDataRef.Position);
+		Move(action, new Vector2(12f, -12f));
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 52, start.y - 52), action.NodeDataRef.Position);
+		action.Select();
+		screen.OnSnapNodesButtonClick();
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), action.NodeDataRef.Position);
+
+		// fitted to the view, after a pan away
+		RectTransform scaler = Scene.Viewer.ScalerRect;
+		scaler.localPosition = new Vector3(5000f, 5000f, 0f);
+		screen.OnFitToScreenButtonClick();
+		foreach (AINode n in ai.NodeList) {
+			Vector3 shown = scaler.localPosition + Vector3.Scale(n.Position.ToVector3(), scaler.localScale);
+			Assert.InRange(shown.x, -800f, 800f);
+			Assert.InRange(shown.y, -450f, 450f);
+		}
+		Scene.Viewer.DeselectAllNodes();
 
 		// copied and pasted aside, unlinked; duplicated with its links
 		action.Select();
@@ -654,7 +710,7 @@ public class GraphEditingTests : AiEditorTest {
 		screen.OnPasteSelectedNodeButtonClick();
 		AINode pasted = ai.NodeList.Last();
 		Assert.Equal(AINode.ActionKind.LPCNGJAOMEN, pasted.Action2);
-		Assert.Equal(new ColorPalette.Vector2I(start.x + 80, start.y - 80), pasted.Position);
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 100, start.y - 100), pasted.Position);
 		Assert.Equal(0, ai.CountNodesReferencingId(pasted.NodeId));
 		Scene.Viewer.DeselectAllNodes();
 		action.Select();
@@ -688,7 +744,7 @@ public class GraphEditingTests : AiEditorTest {
 		AiEditorScene restarted = AiEditorScene.Create();
 		AiBehaviorTree saved = restarted.Storage.FindByName("Graph");
 		Assert.Equal(afterDelete, Ids(saved));
-		Assert.Equal(new ColorPalette.Vector2I(start.x + 40, start.y - 40), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
+		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
 		AssertNoException();
 	}
 
