@@ -22,6 +22,8 @@ public static class BootScene {
 
 		// services and stores that others reach from their Awake
 		Add<DebugConsole>(root);
+		Add<ServiceLocator>(root);
+		Add<UrlBuilder>(root);
 		Add<SharedConfigManager>(root)
 			.Set("appConfig", Assets.Load<GladiabotsConfig>())
 			.Set("gameConfig", Assets.Load<GladiabotsGameConfig>())
