@@ -12,7 +12,7 @@ public abstract class ServerTest : GameTest {
 
 	protected ServerTest() {
 		Server = GameServerStub.Start(0);
-		Server.State.SharedConfig = Newtonsoft.Json.Linq.JObject.Parse(@"{ Version: 1, InitUnlockPoints: 0, FreeAccountUnlockPointsRewardMultiplier: 1,
+		Server.State.SharedConfig = Newtonsoft.Json.Linq.JObject.Parse(@"{ Version: 2, InitUnlockPoints: 0, FreeAccountUnlockPointsRewardMultiplier: 1,
 			DefaultXPLevel: 1, XPLevelFirstThreshold: 100, XPLevelThresholdIncrement: 50, XPLevelMaxThreshold: 300,
 			LevelUpUnlockPointsRewardStart: 10, LevelUpUnlockPointsRewardInc: 5, DefaultLeague: 1, InitEloRating: 1000,
 			LeaguePromotionUnlockPointsRewardStart: 20, LeaguePromotionUnlockPointsRewardInc: 10,
@@ -31,14 +31,10 @@ public abstract class ServerTest : GameTest {
 
 	// The booted game, then the game scene's objects that the server jobs reach
 	protected static void Boot() {
-		// the panel lookup, reached from the boot (the stock AIs' import)
-		UnityEngine.Object.DontDestroyOnLoad(new GameObject("ServiceLocator2").AddComponent<ServiceLocator2>());
 		BootScene.Create();
-		// the boot scene's services live on in the game scene (BootScene does not keep them yet)
-		UnityEngine.Object.DontDestroyOnLoad(SharedConfigManager.Instance.gameObject);
 		Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game", 20000));
 
-		foreach (Type type in new[] { typeof(UrlBuilder), typeof(ServiceLocator), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
+		foreach (Type type in new[] { typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
 			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager),
 			typeof(MultiplayerScreen), typeof(MatchSetupPopup) })
 			Make(type, null, type.Name, 2);
@@ -159,6 +155,7 @@ public class AccountTests : ServerTest {
 		WaitDialog("EmailRequiredDisclaimer");
 		Assert.Equal("Alice", PageCache.Instance.GetPlayerName());
 		Assert.Equal(150, PageCache.Instance.GetUnlockPoints());
+		Assert.Equal(2, SharedConfigManager.Instance.GetSharedConfigVersion()); // the server's newer config
 		Dialogs.Confirm();
 		Assert.True(Inputs.Submit("alice@example.com"));
 		Idle();
