@@ -379,6 +379,15 @@ public class PrivateMatchTests : ServerTest {
 		var bobs = (Newtonsoft.Json.Linq.JArray)Other("bob", "GetMatchList", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchScope", "1")["D"]["M"];
 		Assert.Equal("Alice", (string)Assert.Single(bobs)["P1"]);
 
+		// the hub's list refresh stores the list: the match cache keeps it over a restart
+		ServiceLocator.Instance.Get<MultiplayerScreen>().RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
+		Idle();
+		PlayerLoop.Reset();
+		Boot();
+		PlayerMatchCache.Instance.FillMatchList(ref matches);
+		match = Assert.Single(matches);
+		Assert.Equal("Bob", match.Team2Name);
+
 		MultiplayerMatchUIListElement element = Make<MultiplayerMatchUIListElement>();
 		element.SetElementData(match, 0);
 		element.OnDeleteButtonClick();
