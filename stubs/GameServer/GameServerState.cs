@@ -1,5 +1,5 @@
-// Stand-in for the game's server: its data, kept in memory (players and their sessions, matches, results,
-// ratings, campaign results), and the answer to each service the game calls. Parameter names and answer
+// Stand-in for the game's server: its data, kept in memory (players and their sessions, synced player data,
+// matches, results, ratings, leagues, experience, campaign results, tournaments, announcements), and the answer to each service the game calls. Parameter names and answer
 // fields are the ones the game sends and reads (GameServerController, MatchResultReporter, MultiplayerMatch).
 // There is no purchase service: unlock points only change by the server's own rules, premium is never set.
 using System;
