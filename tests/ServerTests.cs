@@ -364,6 +364,7 @@ public class PrivateMatchTests : ServerTest {
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 
+		Server.State.MissionsByMode[(int)Match.GameMode.Collection] = new List<int> { 401 };
 		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.Collection);
 		MatchSetupPopup popup = MatchSetupPopup.Instance;
 		UnityEngine.UI.InputField opponent = popup.GetComponentInChildren<UnityEngine.UI.InputField>(true);
@@ -376,6 +377,7 @@ public class PrivateMatchTests : ServerTest {
 		var matches = new List<MultiplayerMatch>();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		MultiplayerMatch match = Assert.Single(matches);
+		Assert.Equal(401, match.MissionId); // the server's pick of the mode's missions
 		var bobs = (Newtonsoft.Json.Linq.JArray)Other("bob", "GetMatchList", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchScope", "1")["D"]["M"];
 		Assert.Equal("Alice", (string)Assert.Single(bobs)["P1"]);
 

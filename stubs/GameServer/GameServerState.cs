@@ -50,6 +50,7 @@ public class GameServerState {
 	public readonly Dictionary<string, int[]> TierPrices = new Dictionary<string, int[]> {
 		{ "SkinColorPattern", new[] { 100, 250, 500 } }, { "SkinColor", new[] { 100, 250, 500 } }, { "SkinTexture", new[] { 100, 250, 500 } }
 	};
+	public readonly Dictionary<int, List<int>> MissionsByMode = new Dictionary<int, List<int>>(); // the server's multiplayer missions, by match mode
 	public bool Maintenance; // every service answers MT
 	public readonly List<JObject> Tournaments = new List<JObject>(); // { I: id, N: name, S: state, R: open to registration }, sent with the tournament match lists
 	public readonly HashSet<string> TournamentRegistrations = new HashSet<string>(); // "<player name>/<tournament id>"
@@ -231,7 +232,11 @@ public class GameServerState {
 				return new JObject { { "NM", false }, { "MI", open.Id } };
 			}
 		}
-		var match = new Match { Id = nextMatchId++, Type = type, Mode = mode, MissionId = IntOr(form, "missionID", 0), EngineVersion = engine, Created = Now() };
+		// a match asked for without a mission gets one of its mode
+		int missionId = IntOr(form, "missionID", 0);
+		List<int> missions;
+		if (missionId <= 0 && MissionsByMode.TryGetValue(mode, out missions) && missions.Count > 0) missionId = missions[random.Next(missions.Count)];
+		var match = new Match { Id = nextMatchId++, Type = type, Mode = mode, MissionId = missionId, EngineVersion = engine, Created = Now() };
 		match.Players[0] = player;
 		match.Players[1] = opponent;
 		matches.Add(match);
