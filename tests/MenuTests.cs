@@ -333,6 +333,28 @@ public class SettingsTests : GameTest {
 		return go;
 	}
 
+	// What the settings need beside the boot scene's services
+	static void SettingsServices() {
+		Create<ServiceLocator>();
+		Create<FeatureConfigManager>();
+		Create<SessionManager2>();
+		Create<ServiceLocator2>();
+		Create<AccessibilityService>();
+		Create<FeatureUnlockManager>();
+		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
+		new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
+	}
+
+	static AudioAndGameSettingsScreen Screen() {
+		var screen = new GameObject("Settings");
+		screen.SetActive(false);
+		return TutorialTests.Wire(screen.AddComponent<AudioAndGameSettingsScreen>())
+			.Set("qualityList", new GameObject("Qualities").AddComponent<StringOption>().Set("elementPrefab", Element<QualityOptionItem>("qualityNameLabel")))
+			.Set("languageList", new GameObject("Languages").AddComponent<OptionButtonItem>().Set("elementPrefab", Element<LanguageOptionView>("languageLabel")))
+			.Set("connectedButtons", new[] { new GameObject("ChangeAccount").AddComponent<ActionButton>() })
+			.Set("notConnectedButtons", new[] { new GameObject("LoginOrRegister").AddComponent<ActionButton>() });
+	}
+
 	static AudioAndGameSettingsScreen Scene() {
 		Create<UrlBuilder>();
 		Create<DemoController>();
@@ -340,28 +362,14 @@ public class SettingsTests : GameTest {
 		Create<PageCache>();
 		Create<LocalizationKeyProvider>();
 		Create<DeviceReporter>();
-		Create<FeatureConfigManager>();
-		Create<SessionManager2>();
 		Create<AudioManager>();
-		Create<ServiceLocator2>();
-		Create<AccessibilityService>();
 		Create<MatchResultReporter>();
 		Create<GameServerController>();
-		Create<FeatureUnlockManager>();
 		Create<DialogService>();
-		Create<SessionManager>().Set("config", Assets.Load<Gladiabots.AIsConfig>());
-		Create<AIStorageManager>();
 		Create<LanguageManager>().Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json"))
 			.Set("supportedLanguages", new List<string> { "en", "fr" }).Set("languageLocalNames", new[] { "English", "Français" });
-		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
-		new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
-		var screen = new GameObject("Settings");
-		screen.SetActive(false);
-		AudioAndGameSettingsScreen settings = TutorialTests.Wire(screen.AddComponent<AudioAndGameSettingsScreen>())
-			.Set("qualityList", new GameObject("Qualities").AddComponent<StringOption>().Set("elementPrefab", Element<QualityOptionItem>("qualityNameLabel")))
-			.Set("languageList", new GameObject("Languages").AddComponent<OptionButtonItem>().Set("elementPrefab", Element<LanguageOptionView>("languageLabel")))
-			.Set("connectedButtons", new[] { new GameObject("ChangeAccount").AddComponent<ActionButton>() })
-			.Set("notConnectedButtons", new[] { new GameObject("LoginOrRegister").AddComponent<ActionButton>() });
+		SettingsServices();
+		AudioAndGameSettingsScreen settings = Screen();
 		LanguageManager.Instance.ApplyMatchLanguage();
 		PlayerLoop.RunFrame();
 		return settings;
@@ -417,5 +425,51 @@ public class SettingsTests : GameTest {
 		Assert.Equal(1.25f, Object.FindObjectOfType<UnityEngine.UI.CanvasScaler>().scaleFactor);
 		Assert.Equal("fr", LanguageManager.Instance.GetCurrentLanguage());
 		Assert.True(Field<OptionButtonItem>(screen, "languageList").GetItemAt(1).GetComponentInChildren<ModeToggle>().IsOn());
+	}
+
+	[Fact]
+	public void TheAccountAndDataButtonsAct() {
+		using (GameServerStub server = GameServerStub.Start(0)) {
+			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+			BootScene.Create().enabled = false; // the boot scene's services, staying (no game scene asked)
+			Create<UrlBuilder>();
+			SettingsServices();
+			TutorialTests.Wire(Create<MatchStatusPanel>());
+			AudioAndGameSettingsScreen screen = Screen();
+			PlayerLoop.RunFrame();
+			screen.Show();
+			ActionButton register = Field<ActionButton[]>(screen, "notConnectedButtons")[0], change = Field<ActionButton[]>(screen, "connectedButtons")[0];
+			Assert.True(register.IsShown());
+			Assert.False(change.IsShown());
+
+			// login or register: a new account
+			screen.OnLoginOrRegisterButtonClick();
+			Assert.Equal("PlayerAccountRequiredDisclaimer", DialogService.Instance.Current.Key);
+			DialogService.Instance.Confirm();
+			Assert.True(DialogManager.Instance.Submit("Tester"));
+			Assert.True(PlayerLoop.RunUntil(() => PageCache.Instance.IsConnected(), 5000));
+			Assert.Equal("EmailRequiredDisclaimer", DialogService.Instance.Current.Key);
+			DialogService.Instance.Cancel(); // no e-mail for now
+			screen.Hide();
+			screen.Show();
+			Assert.False(register.IsShown());
+			Assert.True(change.IsShown());
+
+			// the account's security code, from the server
+			screen.OnGetSecurityCodeButtonClick();
+			Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Last != null && DialogService.Instance.Last.Key == "SecurityCodeDisclaimer", 5000));
+			Assert.Matches("^[A-Z0-9]{5,10}$", DialogService.Instance.Last.Parameters[0]);
+			DialogService.Instance.Confirm();
+
+			// reset the player's AIs to the editor's, after a confirmation
+			AIStorageManager ais = AIStorageManager.Instance;
+			int count = ais.Count();
+			ais.Remove(ais.GetFirst());
+			screen.OnResetPlayerAIsButtonClick();
+			Assert.Equal(count - 1, ais.Count());
+			Assert.Equal("ResetPlayerAIsWarning", DialogService.Instance.Current.Key);
+			DialogService.Instance.Confirm();
+			Assert.Equal(count, ais.Count());
+		}
 	}
 }
