@@ -243,12 +243,16 @@ public class TutorialTests : GameTest {
 	// Sets the scene's UI elements a component refers to: each empty serialized field of a plain UI type
 	// gets an element of its own (buttons get a button)
 	internal static T Wire<T>(T component) where T : Component {
-		var kinds = new[] { typeof(RectTransform), typeof(ActionButton), typeof(UnityEngine.UI.Image), typeof(TextLabel), typeof(ActivatableBehaviour),
-			typeof(RectPanelBase), typeof(TransformPanelBase), typeof(HighlighterDragAnim), typeof(Animator),
-			typeof(UnityEngine.UI.Toggle), typeof(UnityEngine.UI.Scrollbar), typeof(UnityEngine.UI.Button) };
-		for (System.Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+		Wire(component, 3);
+		return component;
+	}
+
+	static void Wire(Component component, int depth) {
+		var kinds = new[] { typeof(RectTransform), typeof(ActivatableBehaviour), typeof(UnityEngine.UI.Selectable), typeof(UnityEngine.UI.Graphic),
+			typeof(RectPanelBase), typeof(TransformPanelBase), typeof(Animator) };
+		for (System.Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)) {
-				if (System.Array.IndexOf(kinds, field.FieldType) < 0 || field.GetValue(component) != null) continue;
+				if (field.FieldType.IsAbstract || !System.Array.Exists(kinds, k => k.IsAssignableFrom(field.FieldType)) || field.GetValue(component) != null) continue;
 				var go = new GameObject(field.Name);
 				go.transform.SetParent(component.transform, false);
 				if (field.FieldType == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
@@ -256,9 +260,19 @@ public class TutorialTests : GameTest {
 					go.AddComponent<UnityEngine.UI.Button>();
 					go.AddComponent<ActionButton>();
 				}
-				field.SetValue(component, field.FieldType == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(field.FieldType) ?? go.AddComponent(field.FieldType));
+				Component part = field.FieldType == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(field.FieldType) ?? go.AddComponent(field.FieldType);
+				field.SetValue(component, part);
+				if (depth > 0 && part is ActivatableBehaviour) Wire(part, depth - 1);
 			}
-		return component;
+	}
+
+	// The match controller of the game scene, with its AI debuggers' container
+	internal static MatchController2 Match() {
+		var go = new GameObject("MatchController");
+		go.SetActive(false);
+		MatchController2 match = Wire(go.AddComponent<MatchController2>());
+		go.SetActive(true);
+		return match;
 	}
 
 	static bool Interactable(TutorialManager tutorial, string button) {
@@ -280,10 +294,7 @@ public class TutorialTests : GameTest {
 		var gameScreen = new GameObject("GameScreen");
 		gameScreen.SetActive(false);
 		gameScreen.AddComponent<AiEditorScreen>();
-		var matchGo = new GameObject("MatchController");
-		matchGo.SetActive(false);
-		MatchController2 match = matchGo.AddComponent<MatchController2>().Set("gameScreenAIDebuggerContainer", new GameObject("Debuggers").AddComponent<ActivatableBehaviour>());
-		matchGo.SetActive(true);
+		MatchController2 match = Match();
 		TutorialManager tutorial = Wire(Create<TutorialManager>());
 		PlayerLoop.RunFrame();
 
@@ -471,5 +482,51 @@ public class SettingsTests : GameTest {
 			DialogService.Instance.Confirm();
 			Assert.Equal(count, ais.Count());
 		}
+	}
+}
+
+// Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
+public class MainMenuTests : GameTest {
+
+	internal static T Screen<T>() where T : Component {
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		return TutorialTests.Wire(go.AddComponent<T>());
+	}
+
+	// The boot scene's services (the boot itself not run: it would ask for the game scene) and the game scene's
+	// menus
+	internal static void Scene() {
+		BootScene.Create().enabled = false;
+		Create<UrlBuilder>();
+		Create<ServiceLocator>();
+		Create<ServiceLocator2>();
+		Create<FeatureConfigManager>();
+		Create<SessionManager2>();
+		Create<AccessibilityService>();
+		Create<FeatureUnlockManager>();
+		TutorialTests.Wire(Create<TutorialManager>());
+		TutorialTests.Match();
+		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
+		TutorialTests.Wire(Create<MatchStatusPanel>());
+		Screen<MainMenuScreen>().gameObject.SetActive(true);
+		Screen<MainMenuScreen2>();
+		Screen<TeamSetupScreen>();
+		Screen<GameModeMenu>();
+		Screen<MultiplayerScreen>();
+		Screen<AIEditorScreen>();
+		Screen<OptionsMenu>();
+		PlayerLoop.RunFrame();
+	}
+
+	[Fact]
+	public void Explore() {
+		Scene();
+		MainMenuScreen menu = Object.FindObjectOfType<MainMenuScreen>();
+		menu.OnTeamSetupButtonClick();
+		menu.OnSoloButtonClick();
+		menu.OnMultiplayerButtonClick();
+		menu.OnExtrasButtonClick();
+		menu.OnAIEditorButtonClick();
 	}
 }
