@@ -18,8 +18,11 @@ public class GameServerState {
 		public int League;
 		public int BestLeague;
 		public int Wins;
+		public int Points; // experience: each better campaign score and each match score adds to it
 		public readonly Dictionary<int, int> Ratings = new Dictionary<int, int>();
 		public readonly Dictionary<string, int> CampaignScores = new Dictionary<string, int>();
+		public JObject Data; // the player's synced data: version, where and when it was pushed from, the values
+		public readonly List<string> Unlocks = new List<string>(); // customization items, "<category>[-<bot class>]_<name>"
 	}
 
 	class Match {
@@ -42,7 +45,13 @@ public class GameServerState {
 	public int InitialRating = 1000;
 	public int DefaultLeague = 1;
 	public int[] RatedModes = { 2, 3, 6 }; // Match.GameMode Collection, Elimination, Domination
+	public JObject SharedConfig; // the game's shared config ("Version" and its values), sent to a game whose version ("gcv") is older
+	// Unlock points price of a customization item, by its category and tier (1 to 3)
+	public readonly Dictionary<string, int[]> TierPrices = new Dictionary<string, int[]> {
+		{ "SkinColorPattern", new[] { 100, 250, 500 } }, { "SkinColor", new[] { 100, 250, 500 } }, { "SkinTexture", new[] { 100, 250, 500 } }
+	};
 	public readonly List<string> BugReports = new List<string>();
+	public readonly List<string> BugLogs = new List<string>();
 	public readonly Dictionary<string, string> SurveyAnswers = new Dictionary<string, string>();
 
 	readonly object gate = new object();
@@ -64,7 +73,9 @@ public class GameServerState {
 				return new JObject { { "E", e.Code } }.ToString(Formatting.None);
 			}
 			Console.WriteLine("{0}: ok", service);
-			return Envelope(sessions[session], data).ToString(Formatting.None);
+			JObject envelope = Envelope(sessions[session], data);
+			if (SharedConfig != null && IntOr(form, "gcv", 0) < (int)SharedConfig["Version"]) envelope["SGC"] = SharedConfig;
+			return envelope.ToString(Formatting.None);
 		}
 	}
 
@@ -86,7 +97,9 @@ public class GameServerState {
 			case "GetSecurityCode": return Account(player).SecurityCode;
 			case "SetEmail": return SetEmail(Account(player), Param(form, "email"));
 			case "GetPlayerEmail": return Account(player).Email ?? "";
-			case "GetPlayerDataVersion": return 0;
+			case "GetPlayerDataVersion": return player.Data == null ? 0 : (int)player.Data["Version"];
+			case "SetPlayerData": return SetPlayerData(player, form);
+			case "GetPlayerData": return player.Data ?? new JObject { { "Version", 0 } };
 			case "CreateMatch": return CreateMatch(Account(player), form);
 			case "JoinMatch": return JoinMatch(Account(player), FindMatch(form));
 			case "GetMatchList": return MatchList(Account(player), Int(form, "matchType"), IntOr(form, "matchScope", 3));
@@ -110,18 +123,28 @@ public class GameServerState {
 			case "SetCampaignMissionResult":
 				string key = string.Format("{0}/{1}/{2}", Int(form, "matchMode"), Int(form, "chapter"), Int(form, "level"));
 				int score = Int(form, "playerScore"), best;
-				if (!player.CampaignScores.TryGetValue(key, out best) || score > best) player.CampaignScores[key] = score;
+				player.CampaignScores.TryGetValue(key, out best);
+				if (score > best) {
+					player.CampaignScores[key] = score;
+					player.Points += score - best;
+				}
 				return "";
 			case "AnswerSurvey":
 				SurveyAnswers[player.Id + "/" + Param(form, "announcementID")] = Param(form, "answerNumber");
 				return "";
+			case "UnlockCustomizationItems": return UnlockItems(player, Param(form, "items"));
 			case "ReportBug":
 				BugReports.Add(Param(form, "message") ?? "");
+				BugLogs.Add(Param(form, "logs") ?? "");
 				return "";
 			default:
 				throw new ServiceError("BR");
 		}
 	}
+
+	// What the player would read in the e-mail the server sends, and what it keeps
+	public string SecurityCodeOf(string name) { lock (gate) { Player p = FindByName(name); return p == null ? null : p.SecurityCode; } }
+	public string EmailOf(string name) { lock (gate) { Player p = FindByName(name); return p == null ? null : p.Email; } }
 
 	JToken Register(string session, string name) {
 		name = (name ?? "").Trim();
@@ -134,6 +157,27 @@ public class GameServerState {
 		return "";
 	}
 
+	// items: "<category>[-<bot class>]_<name>/<tier>" separated by spaces, paid together with unlock points
+	JToken UnlockItems(Player player, string items) {
+		var keys = new List<string>();
+		int price = 0;
+		foreach (string item in (items ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
+			int slash = item.LastIndexOf('/'), tier;
+			if (slash < 0 || !int.TryParse(item.Substring(slash + 1), out tier)) throw new ServiceError("IP");
+			string key = item.Substring(0, slash);
+			int[] prices;
+			if (!TierPrices.TryGetValue(key.Split('_', '-')[0], out prices) || tier < 1 || tier > prices.Length) throw new ServiceError("IP");
+			if (player.Unlocks.Contains(key)) throw new ServiceError("AU");
+			price += prices[tier - 1];
+			keys.Add(key);
+		}
+		if (keys.Count == 0) throw new ServiceError("IP");
+		if (price > player.UnlockPoints) throw new ServiceError("NU");
+		player.UnlockPoints -= price;
+		player.Unlocks.AddRange(keys);
+		return "";
+	}
+
 	JToken SetEmail(Player player, string email) {
 		email = (email ?? "").Trim();
 		foreach (Player other in players)
@@ -141,6 +185,23 @@ public class GameServerState {
 				throw new ServiceError("DEM");
 		player.Email = email.Length == 0 ? null : email;
 		return "";
+	}
+
+	// A push made over a newer one from elsewhere is refused (UD) unless forced
+	JToken SetPlayerData(Player player, Dictionary<string, string> form) {
+		int version = player.Data == null ? 0 : (int)player.Data["Version"];
+		if (IntOr(form, "pv", 0) < version && Param(form, "f") != "1") throw new ServiceError("UD");
+		JObject data;
+		try {
+			data = JObject.Parse(Param(form, "pd") ?? "{}");
+		} catch (JsonReaderException) {
+			throw new ServiceError("IP");
+		}
+		player.Data = new JObject {
+			{ "Version", version + 1 }, { "Device", Param(form, "d") }, { "Platform", Param(form, "p") },
+			{ "Time", Now() }, { "GameVersion", Param(form, "g") }, { "Data", data }
+		};
+		return version + 1;
 	}
 
 	JToken CreateMatch(Player player, Dictionary<string, string> form) {
@@ -201,6 +262,8 @@ public class GameServerState {
 			match.Winner = winner == 1 || winner == 2 ? winner : 3;
 			match.Scores[0] = IntOr(form, "player1Score", 0);
 			match.Scores[1] = IntOr(form, "player2Score", 0);
+			match.Players[0].Points += match.Scores[0];
+			match.Players[1].Points += match.Scores[1];
 			if (match.Type == 1) Rate(match);
 			if (match.Winner != 3) match.Players[match.Winner - 1].Wins++;
 		}
@@ -215,6 +278,19 @@ public class GameServerState {
 		int change = (int)Math.Round(32.0 * (result - expected));
 		match.Players[0].Ratings[match.Mode] = r1 + change;
 		match.Players[1].Ratings[match.Mode] = r2 - change;
+		Move(match.Players[0]);
+		Move(match.Players[1]);
+	}
+
+	// Promotion and demotion by the rating over all modes, at the scores of the shared config's leagues
+	void Move(Player player) {
+		JArray leagues = SharedConfig == null ? null : SharedConfig["LeagueConfigs"] as JArray;
+		if (leagues == null || player.League < 1 || player.League > leagues.Count) return;
+		int rating = Rating(player, 1);
+		JToken league = leagues[player.League - 1];
+		if (player.League < leagues.Count && rating >= (int)league["PromotionScore"]) player.League++;
+		else if (player.League > 1 && rating < (int)league["DemotionScore"]) player.League--;
+		player.BestLeague = Math.Max(player.BestLeague, player.League);
 	}
 
 	JToken DeleteMatch(Player player, Match match) {
@@ -270,7 +346,7 @@ public class GameServerState {
 	// The player's own standing, sent with the match list and the leaderboard: rating, league, best league, rank, points
 	JObject Standing(Player player) {
 		int rank = Ranked(1).IndexOf(player) + 1;
-		return new JObject { { "S", Rating(player, 1) }, { "L", player.League }, { "ML", player.BestLeague }, { "TS", rank }, { "PP", player.Wins } };
+		return new JObject { { "S", Rating(player, 1) }, { "L", player.League }, { "ML", player.BestLeague }, { "TS", rank }, { "PP", player.Points } };
 	}
 
 	List<Player> Ranked(int mode) {
@@ -295,7 +371,7 @@ public class GameServerState {
 		return new JObject {
 			{ "PN", player.Name }, { "PI", player.Name != null ? player.Id.ToString() : "" },
 			{ "PG", 0 }, { "PR", false }, { "DC", false }, { "UP", player.UnlockPoints },
-			{ "GR", -1 }, { "LR", -1 }, { "US", new JArray() }, { "A", new JArray() }, { "D", data }
+			{ "GR", -1 }, { "LR", -1 }, { "US", new JArray(player.Unlocks) }, { "A", new JArray() }, { "D", data }
 		};
 	}
 
