@@ -247,22 +247,46 @@ public class TutorialTests : GameTest {
 		return component;
 	}
 
+	static bool IsSingleton(System.Type type) {
+		for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+				if (f.FieldType == t) return true;
+		return false;
+	}
+
+	// The scene's object for a serialized field: a service the scene holds already, else a UI part of its own
 	static void Wire(Component component, int depth) {
-		var kinds = new[] { typeof(RectTransform), typeof(ActivatableBehaviour), typeof(UnityEngine.UI.Selectable), typeof(UnityEngine.UI.Graphic),
-			typeof(RectPanelBase), typeof(TransformPanelBase), typeof(Animator) };
 		for (System.Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)) {
-				if (field.FieldType.IsAbstract || !System.Array.Exists(kinds, k => k.IsAssignableFrom(field.FieldType)) || field.GetValue(component) != null) continue;
+				System.Type type = field.FieldType;
+				if (field.GetValue(component) != null || !field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) continue;
+				// Unity's serializer leaves no text, array or list null
+				if (type == typeof(string)) field.SetValue(component, "");
+				else if (type.IsArray) field.SetValue(component, System.Array.CreateInstance(type.GetElementType(), 0));
+				else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, System.Activator.CreateInstance(type));
+				if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) continue;
+				if (IsSingleton(type)) {
+					Component existing = System.Array.Find(Resources.FindObjectsOfTypeAll<Component>(), type.IsInstanceOfType);
+					if (existing != null) field.SetValue(component, existing);
+					continue;
+				}
+				// a part on the object itself (a view's button or toggle)
+				Component own = System.Array.Find(component.GetComponents<Component>(), c => c != component && type.IsInstanceOfType(c));
+				if (own != null && !(own is Transform)) {
+					field.SetValue(component, own);
+					continue;
+				}
 				var go = new GameObject(field.Name);
 				go.transform.SetParent(component.transform, false);
-				if (field.FieldType == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
-				if (field.FieldType == typeof(ActionButton) || field.FieldType == typeof(RectTransform) && field.Name.EndsWith("Button")) {
+				if (type == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
+				if (type == typeof(ActionButton) || type == typeof(RectTransform) && field.Name.EndsWith("Button")) {
 					go.AddComponent<UnityEngine.UI.Button>();
 					go.AddComponent<ActionButton>();
 				}
-				Component part = field.FieldType == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(field.FieldType) ?? go.AddComponent(field.FieldType);
+				if (type == typeof(ModeToggle)) go.AddComponent<UnityEngine.UI.Toggle>();
+				Component part = type == typeof(Transform) ? go.transform : type == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(type) ?? go.AddComponent(type);
 				field.SetValue(component, part);
-				if (depth > 0 && part is ActivatableBehaviour) Wire(part, depth - 1);
+				if (depth > 0 && part is MonoBehaviour) Wire(part, depth - 1);
 			}
 	}
 
@@ -486,47 +510,132 @@ public class SettingsTests : GameTest {
 }
 
 // Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
-public class MainMenuTests : GameTest {
+public class MainMenuTests : TeamTest {
 
+	// A screen of the game scene, its UI parts made as its prefab holds them
 	internal static T Screen<T>() where T : Component {
 		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
 		go.SetActive(false);
 		return TutorialTests.Wire(go.AddComponent<T>());
 	}
 
-	// The boot scene's services (the boot itself not run: it would ask for the game scene) and the game scene's
-	// menus
-	internal static void Scene() {
-		BootScene.Create().enabled = false;
-		Create<UrlBuilder>();
-		Create<ServiceLocator>();
-		Create<ServiceLocator2>();
-		Create<FeatureConfigManager>();
-		Create<SessionManager2>();
-		Create<AccessibilityService>();
-		Create<FeatureUnlockManager>();
-		TutorialTests.Wire(Create<TutorialManager>());
-		TutorialTests.Match();
-		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
-		TutorialTests.Wire(Create<MatchStatusPanel>());
-		Screen<MainMenuScreen>().gameObject.SetActive(true);
-		Screen<MainMenuScreen2>();
-		Screen<TeamSetupScreen>();
-		Screen<GameModeMenu>();
-		Screen<MultiplayerScreen>();
-		Screen<AIEditorScreen>();
-		Screen<OptionsMenu>();
-		PlayerLoop.RunFrame();
+	static bool Shown(RectTransform tag) {
+		return UiVisibility.IsVisible(tag, VisibilityMode.Animated);
 	}
 
 	[Fact]
 	public void Explore() {
-		Scene();
-		MainMenuScreen menu = Object.FindObjectOfType<MainMenuScreen>();
+		MainMenuScreen menu = TutorialTests.Wire(Object.FindObjectOfType<MainMenuScreen>());
+		GameModeMenu solo = Screen<GameModeMenu>();
+		MultiplayerScreen multiplayer = Screen<MultiplayerScreen>();
+		OptionsMenu extras = Screen<OptionsMenu>();
+		Screen<AIEditorScreen>();
+		menu.RefreshMenu();
 		menu.OnTeamSetupButtonClick();
+		Assert.True(Scene.Screen.IsShown());
 		menu.OnSoloButtonClick();
+		Assert.True(solo.IsShown());
 		menu.OnMultiplayerButtonClick();
+		Assert.True(multiplayer.IsShown());
 		menu.OnExtrasButtonClick();
+		Assert.True(extras.IsShown());
 		menu.OnAIEditorButtonClick();
+	}
+}
+
+// Job 5: the solo menu (tutorial, campaign chapters and levels, sandbox), its locks and new tags, and its levels
+// starting their missions
+public class SoloMenuTests : GameTest {
+
+	// A list element prefab of the menu: the element view with its parts, clicked through its button
+	static GameObject Element<T>() where T : Component {
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		go.AddComponent<UnityEngine.UI.Button>();
+		TutorialTests.Wire(go.AddComponent<T>());
+		return go;
+	}
+
+	// The game scene with its solo menu; a campaign a game mode, on the same chapters
+	internal static GameModeMenu Scene() {
+		GameScene.Create();
+		// the texts (the scene gives their path to the plain localization service, not to the language manager)
+		LanguageManager.Instance.Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json")).UpdateLocalizationData();
+		var modes = new[] { Match.GameMode.Collection, Match.GameMode.Domination, Match.GameMode.Elimination };
+		MissionStorageHub.Instance.Set("storageManagers", System.Array.ConvertAll(modes, mode => {
+			CampaignManager campaign = new GameObject(mode + "Campaign").AddComponent<CampaignManager>()
+				.Set("config", Assets.Load<Gladiabots.CampaignMissionsConfig>()).Set("matchMode", mode);
+			campaign.Load();
+			return campaign;
+		}));
+		TeamSetupScreen teams = MainMenuTests.Screen<TeamSetupScreen>();
+		teams.Get<BotSlotController>("teamSetupScene").Set("targetRatio", 1.5f)
+			.Set("botSlotPrefab", Resources.FindObjectsOfTypeAll<BotSlotController>()[0].Get<GameObject>("botSlotPrefab"));
+		GameObject chapter = Element<ChapterRewardView>();
+		chapter.AddComponent<ChapterTooltipProvider>();
+		GameModeMenu menu = MainMenuTests.Screen<GameModeMenu>()
+			.Set("campaignChapterUIListElementPfb", chapter)
+			.Set("tutorialChapterUIListElementPfb", Element<StubMenuItem>())
+			.Set("sandboxChapterUIListElementPfb", Element<StubMenuEntry>())
+			.Set("campaignMissionUIListElementPfb", Element<CampaignLevelButton>())
+			.Set("tutorialMissionUIListElementPfb", Element<ItemActionButton>())
+			.Set("sandboxMissionUIListElementPfb", Element<LockableModeButton>());
+		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // past the basic training disclaimer
+		return menu;
+	}
+
+	static List<ChapterRewardView> Chapters(GameModeMenu menu) {
+		return menu.Get<IntListItem>("chapterUIList").Items.ConvertAll(i => i as ChapterRewardView);
+	}
+
+	static List<T> Missions<T>(GameModeMenu menu) where T : Component {
+		return menu.Get<MissionListItem>("missionUIList").Items.ConvertAll(i => i as T);
+	}
+
+	static bool Visible(RectTransform element) {
+		return UiVisibility.IsVisible(element, VisibilityMode.Animated);
+	}
+
+	static List<string> Names<T>(List<T> views) where T : ListItemBase<Mission> {
+		return views.ConvertAll(v => v.GetData().Name);
+	}
+
+	[Fact]
+	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission() {
+		GameModeMenu menu = Scene();
+		menu.RefreshScreen(); // the main menu's solo button
+		Assert.Equal(new[] { "FirstSteps", "FirstHarvest" }, Names(Missions<ItemActionButton>(menu)));
+		Assert.True(Visible(menu.Get<RectTransform>("tutorialNewTag")));
+		Assert.True(Visible(menu.Get<RectTransform>("sandboxNewTag")));
+
+		// the collection campaign: chapter 2 locked until chapter 1 is won, the final level after the others
+		menu.OnCollectionCampaignButtonClick();
+		List<ChapterRewardView> chapters = Chapters(menu);
+		Assert.Equal(2, chapters.Count);
+		Assert.True(chapters[0].Get<ModeToggle>("toggle").GetComponent<UnityEngine.UI.Toggle>().interactable);
+		Assert.False(chapters[1].Get<ModeToggle>("toggle").GetComponent<UnityEngine.UI.Toggle>().interactable);
+		Assert.Equal("Opponents of this chapter are rated about 1000.", chapters[0].GetComponent<ChapterTooltipProvider>().GetChapterEloTooltip());
+		Assert.EndsWith("\nComplete the previous chapter to unlock this one.", chapters[1].GetComponent<ChapterTooltipProvider>().GetChapterEloTooltip());
+		List<CampaignLevelButton> levels = Missions<CampaignLevelButton>(menu);
+		Assert.Equal(new[] { "Chapter1-Level1", "Chapter1-Level2" }, Names(levels));
+		Assert.True(levels[0].Get<UnityEngine.UI.Selectable>("selectable").interactable);
+		Assert.True(Visible(levels[0].Get<RectTransform>("newTag")));
+		Assert.False(Visible(levels[0].Get<RectTransform>("lockedTag")));
+		Assert.False(levels[1].Get<UnityEngine.UI.Selectable>("selectable").interactable);
+		Assert.True(Visible(levels[1].Get<RectTransform>("rewardGroup"))); // the chapter's reward, on its final level
+		Assert.Equal(SharedConfigManager.Instance.GetCampaignChapterPoints(1).ToString(), levels[1].Get<TextLabel>("rewardLabel").GetText());
+
+		// a level's button starts its mission
+		levels[0].OnClick();
+		Assert.Equal(MatchController2.GameMode2.Campaign, MatchController2.Instance.GameMode);
+		Assert.Equal(levels[0].GetData().ID, MatchController2.Instance.GetCurrentMission().ID);
+
+		// the sandbox: its new tag goes after the first visit; its missions are open on Steam
+		menu.OnSandboxButtonClick();
+		Assert.False(Visible(menu.Get<RectTransform>("sandboxNewTag")));
+		((StubMenuEntry)menu.Get<IntListItem>("chapterUIList").Items[1]).OnClick();
+		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
+		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
+		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
 	}
 }
