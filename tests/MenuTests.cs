@@ -264,6 +264,11 @@ public class TutorialTests : GameTest {
 				if (type == typeof(string)) field.SetValue(component, "");
 				else if (type.IsArray) field.SetValue(component, System.Array.CreateInstance(type.GetElementType(), 0));
 				else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, System.Activator.CreateInstance(type));
+				if (type == typeof(GameObject)) {
+					var child = new GameObject(field.Name);
+					child.transform.SetParent(component.transform, false);
+					field.SetValue(component, child);
+				}
 				if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) continue;
 				if (IsSingleton(type)) {
 					Component existing = System.Array.Find(Resources.FindObjectsOfTypeAll<Component>(), type.IsInstanceOfType);
@@ -510,7 +515,7 @@ public class SettingsTests : GameTest {
 }
 
 // Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
-public class MainMenuTests : TeamTest {
+public class MainMenuTests : GameTest {
 
 	// A screen of the game scene, its UI parts made as its prefab holds them
 	internal static T Screen<T>() where T : Component {
@@ -519,27 +524,66 @@ public class MainMenuTests : TeamTest {
 		return TutorialTests.Wire(go.AddComponent<T>());
 	}
 
-	static bool Shown(RectTransform tag) {
-		return UiVisibility.IsVisible(tag, VisibilityMode.Animated);
+	static bool Visible(MainMenuScreen menu, string tag) {
+		return UiVisibility.IsActiveSelf(menu.Get<RectTransform>(tag), VisibilityMode.Animated);
 	}
 
 	[Fact]
-	public void Explore() {
-		MainMenuScreen menu = TutorialTests.Wire(Object.FindObjectOfType<MainMenuScreen>());
-		GameModeMenu solo = Screen<GameModeMenu>();
+	public void TheMenuButtonsOpenTheirScreensAndTheNewTagsGoOnceSeen() {
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		GameModeMenu solo = SoloMenuTests.Scene();
+		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true);
+		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
+		// the multiplayer screen's stores, as the boot leaves them
+		Create<UrlBuilder>();
+		TutorialTests.Wire(Create<PlayerDescriptor>());
+		TutorialTests.Wire(Create<GhostMatchCache>());
+		TutorialTests.Wire(Create<LeagueMatchCache>());
+		TutorialTests.Wire(Create<AllScopeMatchCache>());
 		MultiplayerScreen multiplayer = Screen<MultiplayerScreen>();
 		OptionsMenu extras = Screen<OptionsMenu>();
 		Screen<AIEditorScreen>();
+		MainMenuScreen2 home = Screen<MainMenuScreen2>();
+		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
+		LocalizationKeyProvider.Instance.StoreInt("TDWC", 0, true); // a new player
 		menu.RefreshMenu();
+		Assert.True(Visible(menu, "teamSetupNewTag") && Visible(menu, "soloNewTag") && Visible(menu, "multiplayerNewTag") && Visible(menu, "extrasNewTag"));
+
 		menu.OnTeamSetupButtonClick();
-		Assert.True(Scene.Screen.IsShown());
+		Assert.True(teams.IsShown());
+		Assert.False(Visible(menu, "teamSetupNewTag"));
 		menu.OnSoloButtonClick();
 		Assert.True(solo.IsShown());
-		menu.OnMultiplayerButtonClick();
-		Assert.True(multiplayer.IsShown());
+		Assert.True(Visible(menu, "soloNewTag")); // the tutorial is still to play
 		menu.OnExtrasButtonClick();
 		Assert.True(extras.IsShown());
+		Assert.False(Visible(menu, "extrasNewTag"));
+
+		// the AI editor and multiplayer come after the basic training: a disclaimer, once; multiplayer's own, then its screen
 		menu.OnAIEditorButtonClick();
+		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
+		DialogService.Instance.Cancel();
+		Assert.False(ServiceLocator.Instance.Get<AIEditorScreen>().IsShown());
+		menu.OnMultiplayerButtonClick();
+		Assert.Equal("AsynchronousMultiplayerDisclaimer", DialogService.Instance.Current.Key);
+		DialogService.Instance.Confirm();
+		Assert.True(multiplayer.IsShown());
+		menu.RefreshMenu(); // as the next button click does
+		Assert.False(Visible(menu, "multiplayerNewTag"));
+		// its match lists are for players with an account: this one has none, and makes none
+		Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Current?.Key == "PlayerAccountRequiredDisclaimer", 5000));
+		DialogService.Instance.Cancel();
+		DialogManager.Instance.Cancel();
+
+		// quit asks first (and quits once the player's data is saved)
+		int quits = Application.quitCount;
+		home.OnQuitButtonClick();
+		Assert.Equal("QuitGameDisclaimer", DialogService.Instance.Current.Key);
+		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 5000));
+		Assert.Equal(quits, Application.quitCount);
+		DialogService.Instance.Confirm();
+		Assert.Equal(quits + 1, Application.quitCount);
 	}
 }
 
