@@ -22,6 +22,7 @@ public class TeamScene {
 	public Text ErrorText;
 	public Text PointsText;
 	public ActionButton UnlockSkinButton;
+	public ButtonListView ColorList;
 	public Text UnlockPriceText;
 	public AiBehaviorTree RushAI, CampAI;
 	public CustomizationItemsConfig Skins;
@@ -216,6 +217,19 @@ public class TeamScene {
 		return folder;
 	}
 
+	// an item of a skin list: its picture, its price while locked
+	static GameObject SkinItemPrefab<T>(string name, string pictureField) where T : Component {
+		GameObject item = Prefab(name);
+		item.AddComponent<Button>();
+		TextLabel price = Child<TextLabel>(item, "Price");
+		price.gameObject.AddComponent<Text>();
+		Component picture = pictureField == "img" ? Child<TiledImage>(item, "Picture") : (Component)Child<Image>(item, "Picture");
+		if (picture is TiledImage tiled) tiled.Set("rawImage", tiled.gameObject.AddComponent<RawImage>()).Set("imgRT", tiled.GetRectTransform());
+		item.AddComponent<T>().Set("priceLabel", price).Set("exclusiveLockedTag", Child<RectTransform>(item, "ExclusiveLocked"))
+			.Set("advancedToggle", Child<ModeToggle>(item, "Toggle")).Set(pictureField, picture);
+		return item;
+	}
+
 	static GameObject ClassItemPrefab() {
 		GameObject item = Prefab("BotClassItem");
 		item.AddComponent<Button>();
@@ -257,18 +271,18 @@ public class TeamScene {
 		}
 		return Panel<SkinCustomizationScreen>("SkinPanel")
 			.Set("colorPatternImg", Add<Image>("Pattern"))
-			.Set("colorPatternList", Add<ItemListView2>("PatternList"))
+			.Set("colorPatternList", Add<ItemListView2>("PatternList").Set("elementPrefab", SkinItemPrefab<ThumbnailItemView>("PatternItem", "thumbnail")))
 			.Set("colorSlotGroups", groups)
 			.Set("colorSlotColorImgs", images)
 			.Set("colorSlotColorAltImgs", altImages)
 			.Set("colorSlotColorAltButtons", altButtons)
-			.Set("skinColorList", Add<ButtonListView>("ColorList"))
+			.Set("skinColorList", scene.ColorList = Add<ButtonListView>("ColorList").Set("elementPrefab", SkinItemPrefab<ButtonItemView>("ColorItem", "colorImg")))
 			.Set("skinColorListPosRT", Add<RectTransform>("ColorListPos"))
 			.Set("colorSlotsSkinColorListRelPos", new ColorPalette.RelativePosition[4])
 			.Set("skinColorEmissionSB", Add<Scrollbar>("Emission"))
 			.Set("colorEmissionRange", new Vector2(0f, 2f))
 			.Set("colorSlotTextureImgs", textures)
-			.Set("skinTextureList", Add<ItemSlotList>("TextureList"))
+			.Set("skinTextureList", Add<ItemSlotList>("TextureList").Set("elementPrefab", SkinItemPrefab<HoverableListItem>("TextureItem", "img")))
 			.Set("skinTextureListPosRT", Add<RectTransform>("TextureListPos"))
 			.Set("colorSlotsSkinTextureListRelPos", new ColorPalette.RelativePosition[4])
 			.Set("skinTextureScalingSB", Add<Scrollbar>("Scaling"))
@@ -340,7 +354,7 @@ public class TeamSetupTests : TeamTest {
 		TeamScene scene = Scene;
 		bool ready = false, back = false;
 		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => ready = true, () => back = true);
-		PlayerLoop.RunFrames(2);
+		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing
 		Assert.True(scene.Screen.IsShown());
 		for (int i = 0; i < 3; i++) Assert.True(scene.Slots.GetBotSlot(i).gameObject.activeSelf);
 
@@ -369,6 +383,10 @@ public class TeamSetupTests : TeamTest {
 		Assert.Equal(new[] { "Wheels", "Legs", "Hover" }, new[] { Model(scene, 0), Model(scene, 1), Model(scene, 2) });
 		Assert.Equal("Defense/Camp", AILabel(scene, 0));
 
+		// an AI for the whole team
+		AIItem(scene, "Defense", scene.CampAI).OnApplyToTeamButtonClick();
+		Assert.Equal(new[] { "Defense/Camp", "Defense/Camp", "Defense/Camp" }, new[] { AILabel(scene, 0), AILabel(scene, 1), AILabel(scene, 2) });
+
 		// another preset shows its own team (the default AI), and the first one comes back
 		scene.Screen.OnBackButtonClick();
 		scene.Screen.OnSetupButtonClick("2");
@@ -377,6 +395,7 @@ public class TeamSetupTests : TeamTest {
 		Assert.Equal("Defense/Camp", AILabel(scene, 0));
 		Match.TeamSetup2 setup = MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1);
 		Assert.Equal(new[] { "Assault", "Shotgun", "Sniper" }, System.Array.ConvertAll(setup.Slots, s => s.WeaponName));
+		Assert.Equal(new[] { scene.CampAI.ID, scene.CampAI.ID, scene.CampAI.ID }, System.Array.ConvertAll(setup.Slots, s => s.BotId));
 
 		// ready; back closes the open class list, then the selected bot, then the screen
 		scene.Ready.GetComponent<Button>().onClick.Invoke();
@@ -403,6 +422,21 @@ public class SkinTests : TeamTest {
 		return null;
 	}
 
+	// the price the colour list shows for a colour, null when it shows none (unlocked)
+	static string PriceShown(TeamScene scene, string color) {
+		for (int i = 0; i < scene.ColorList.GetItemCount(); i++) {
+			ListItemBase<SkinPattern.SkinColor> item = scene.ColorList.GetItemAt(i);
+			if (item.GetItem().Variant != color) continue;
+			TextLabel price = item.transform.Find("Price").GetComponent<TextLabel>();
+			return price.IsShown() ? price.GetText() : null;
+		}
+		return "no item";
+	}
+
+	static SkinPattern.PatternInfo Pattern(TeamScene scene, string name) {
+		return System.Array.Find(scene.Skins.SkinColorPatterns, p => p.Variant == name);
+	}
+
 	// the skin saved for a bot of the shown team
 	static CharacterSkin Saved(int slot) {
 		return MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1).Slots[slot].Loadout;
@@ -418,7 +452,7 @@ public class SkinTests : TeamTest {
 		TeamScene scene = Scene;
 		SkinCustomizationScreen skins = scene.SkinPanel;
 		scene.Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => { }, () => { });
-		PlayerLoop.RunFrames(2);
+		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing
 		scene.Screen.OnBotClick(0);
 		skins.OnSelectButtonClick();
 
@@ -449,26 +483,29 @@ public class SkinTests : TeamTest {
 		// randomised among the unlocked items only: still usable, saved
 		skins.OnRandomizeUnlockedSkinButtonClick();
 		Assert.Equal("Plain", Saved(1).Key.Name);
-		Assert.NotEqual("Camo", Saved(1).Head.Decal.Name);
+		Assert.Equal("None", Saved(1).Head.Decal.Name);
 
-		// orange and cyan cost more points than the player has: the store opens, they stay locked
+		// the stripes pattern and orange cost more points than the player has: the store opens, they stay locked
+		skins.OnColorPatternButtonClick();
+		skins.SetColorPatternAndRefresh(Pattern(scene, "Stripes"));
 		skins.OnColorSlotColorButtonClick(1);
+		Assert.Equal("100", PriceShown(scene, "Orange"));
+		Assert.Null(PriceShown(scene, "Red"));
 		skins.ApplyColorOption(Color(scene, "Orange"));
-		skins.OnColorSlotColorAltButtonClick(1);
-		skins.ApplyColorOption(Color(scene, "Cyan"));
 		Assert.True(scene.UnlockSkinButton.IsShown());
 		Assert.Equal("200", scene.UnlockPriceText.text);
 		skins.OnUnlockSkinButtonClick();
 		Assert.Contains("TeamSetupScreen_UnlockSkinButton", Application.lastOpenedUrl);
-		Assert.NotEqual("F08020", Saved(1).Head.PrimaryTint.ColorName);
+		Assert.Equal("Plain", Saved(1).Key.Name);
 
-		// orange alone: the server takes the points and unlocks it, the skin is saved
+		// the stripes alone: the server takes the points and unlocks them for this class, the skin is saved
 		skins.ApplyColorOption(Color(scene, "White"));
 		skins.OnUnlockSkinButtonClick();
 		DialogService.Instance.Confirm();
-		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey("SkinColor_Orange"), 2000));
+		string stripes = "SkinColorPattern-" + skins.SelectedCharacterKey.Name + "_Stripes";
+		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey(stripes), 2000));
 		Assert.Equal("0", scene.PointsText.text);
-		Assert.Equal("F08020", Saved(1).Head.PrimaryTint.ColorName);
+		Assert.Equal("Stripes", Saved(1).Key.Name);
 		Assert.False(scene.UnlockSkinButton.IsShown());
 	}
 }
