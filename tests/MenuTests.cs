@@ -683,3 +683,99 @@ public class SoloMenuTests : GameTest {
 		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
 	}
 }
+
+// Job 25: the demo (kiosk) and recording (daemon) modes, switched on by a command-line argument
+public class DemoAndDaemonTests : GameTest {
+	readonly string[] args = Application.CommandLineArgs;
+
+	public override void Dispose() {
+		Application.CommandLineArgs = args;
+		Input.Down.Clear();
+		base.Dispose();
+	}
+
+	[Fact]
+	public void TheDemoResetsTheProgressAfterTheIdleTimeThenAClickStartsTheFirstTutorial() {
+		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
+		SoloMenuTests.Scene();
+		MainMenuTests.Screen<AIEditorScreen>();
+		MainMenuTests.Screen<BgmVolumeSetting>();
+		DemoController demo = Create<DemoController>().Set("commandArgName", "Demo").Set("shortTimeout", 0.2f).Set("longTimeout", 10f);
+		Assert.True(demo.IsEnabled());
+
+		// a visitor played the first tutorial mission and a campaign level
+		TutorialMission tutorial = TutorialMissionManager.Instance.GetFirst();
+		CampaignLevel level = MissionStorageHub.Instance.StorageManagers[0].GetFirst();
+		LocalizationKeyProvider.Instance.SetInt(tutorial.BuildMissionVictoryKey(), 1);
+		LocalizationKeyProvider.Instance.SetInt(level.BuildMissionVictoryKey(), 1);
+		Assert.True(tutorial.HasVictoryEntries());
+
+		// left idle, the demo starts over
+		Assert.True(PlayerLoop.RunUntil(() => !tutorial.HasVictoryEntries(), 5000));
+		Assert.False(level.HasVictoryEntries());
+
+		// the next visitor's first click starts the first tutorial mission
+		float reset = Time.realtimeSinceStartup;
+		PlayerLoop.RunUntil(() => Time.realtimeSinceStartup > reset + 1.1f, 5000);
+		Input.Down.Add(KeyCode.Mouse0);
+		PlayerLoop.RunFrame();
+		Input.Down.Clear();
+		Assert.Equal(MatchController2.GameMode2.Tutorial, MatchController2.Instance.GameMode);
+		Assert.Equal(tutorial.ID, MatchController2.Instance.GetCurrentMission().ID);
+	}
+}
+
+// Job 25, recording mode: the daemon asks the server for the next recordable match and replays it
+public class DaemonTests : GameTest {
+	readonly string[] args = Application.CommandLineArgs;
+	readonly GameServerStub server = GameServerStub.Start(0);
+	readonly List<string> log = new List<string>();
+
+	void Logged(string text, string trace, LogType type) { log.Add(text); }
+
+	public override void Dispose() {
+		Debug.Logged -= Logged;
+		Application.CommandLineArgs = args;
+		base.Dispose();
+		server.Dispose();
+	}
+
+	// Another player's game: a request to the server in its own session
+	Newtonsoft.Json.Linq.JToken Other(string session, string service, params string[] fields) {
+		var form = new Dictionary<string, string> { { "s", session } };
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using (var http = new System.Net.Http.HttpClient())
+			return Newtonsoft.Json.Linq.JObject.Parse(http.PostAsync(server.Url + service, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result)["D"];
+	}
+
+	[Fact]
+	public void TheDaemonReplaysTheNextRecordableMatch() {
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
+		Debug.Logged += Logged;
+		GameScene.Create();
+		Create<UrlBuilder>();
+		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
+		MainMenuTests.Screen<MainMenuScreen2>().gameObject.SetActive(true);
+		Create<DaemonMatchWatcher>().Set("commandArgName", "Daemon").Set("requestCooldown", 0.1f);
+		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
+
+		// two other players play a match
+		AiBehaviorTree fighter = AIStorageManager.Instance.FindByName("Stock/Fighter");
+		string team = Newtonsoft.Json.JsonConvert.SerializeObject(new Match.TeamSetup2 {
+			Slots = new[] { new Match.TeamSlot { BotId = fighter.ID, WeaponName = "Assault" } }, Bots = new[] { fighter } });
+		Other("ann", "Register", "playerName", "Ann");
+		Other("bob", "Register", "playerName", "Bob");
+		string id = (string)Other("ann", "CreateMatch", "matchType", "0", "matchMode", "3", "missionID", "402")["MI"];
+		Other("bob", "JoinMatch", "matchID", id);
+		Other("ann", "CommitMatch", "matchID", id, "playerConfig", team);
+		Other("bob", "CommitMatch", "matchID", id, "playerConfig", team);
+		Other("ann", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "1", "player1Score", "3", "player2Score", "1");
+
+		// the daemon replays it
+		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.IsMatchLoaded, 5000));
+		Assert.Equal(MatchController2.GameMode2.MultiplayerMatch_Replay, MatchController2.Instance.GameMode);
+		Assert.Equal(int.Parse(id), ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).ID);
+		Assert.DoesNotContain(log, line => line.StartsWith("System."));
+	}
+}
