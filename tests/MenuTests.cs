@@ -49,6 +49,23 @@ public class SharedConfigTests : GameTest {
 	}
 }
 
+// Job 3, through a server answer: a newer shared config replaces the stored one
+public class SharedConfigServerTests : ServerTest {
+
+	[Fact]
+	public void AServerAnswerWithANewerConfigReplacesTheStoredOne() {
+		Boot();
+		int version = SharedConfigManager.Instance.GetSharedConfigVersion();
+		Server.State.SharedConfig["Version"] = version + 1;
+		Server.State.SharedConfig["LevelUpUnlockPointsRewardStart"] = 77;
+		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
+		Idle();
+		Assert.Equal(version + 1, SharedConfigManager.Instance.GetSharedConfigVersion());
+		Assert.Equal(77, SharedConfigManager.Instance.GetLevelUpUnlockPoints(2));
+		Assert.Contains("\"LevelUpUnlockPointsRewardStart\":77", PlayerPrefs.GetString(SharedConfigManager.SharedConfigStorageKey));
+	}
+}
+
 // Job 2: save migrations turn old saved stats and AIs into the current form
 public class SaveMigrationTests : GameTest {
 
