@@ -44,9 +44,9 @@ public class EntityViewerBase : BotBehaviour {
 	public virtual void CacheIconRectsOnAwake() { CacheTargetImageOnEnable(); }
 	public virtual void CacheIconRectsOnStart() { CacheTargetImageOnEnable(); }
 
+	// The subclasses build their model first, then refresh the view
 	public virtual void BindEntityHidden(Entity entity) {
 		this.entity = entity;
-		RefreshView();
 	}
 
 	public virtual void BindEntityDefault(Entity entity) { BindEntityHidden(entity); }
