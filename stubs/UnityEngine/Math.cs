@@ -365,9 +365,11 @@ namespace UnityEngine {
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+		public static int CeilToInt(float f) { return ToInt(Math.Ceiling(f)); }
+		public static int FloorToInt(float f) { return ToInt(Math.Floor(f)); }
+		public static int RoundToInt(float f) { return ToInt(Math.Round(f, MidpointRounding.ToEven)); }
+		// as the engine's runtime converts: a value out of the int range (infinity, NaN) gives int.MinValue
+		static int ToInt(double d) { return d >= int.MinValue && d <= int.MaxValue ? (int)d : int.MinValue; }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
