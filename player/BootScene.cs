@@ -22,7 +22,7 @@ public static class BootScene {
 
 		// services and stores that others reach from their Awake
 		Add<DebugConsole>(root);
-		Add<ServiceLocator>(root);
+		Add<ServiceLocator2>(root);
 		Add<UrlBuilder>(root);
 		Add<SharedConfigManager>(root)
 			.Set("appConfig", Assets.Load<GladiabotsConfig>())
