@@ -551,19 +551,17 @@ public class MainMenuTests : GameTest {
 		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		GameModeMenu solo = SoloMenuTests.Scene();
 		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true);
-		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
-		// the multiplayer screen's stores, as the boot leaves them
-		Create<UrlBuilder>();
-		TutorialTests.Wire(Create<PlayerDescriptor>());
-		TutorialTests.Wire(Create<GhostMatchCache>());
-		TutorialTests.Wire(Create<LeagueMatchCache>());
-		TutorialTests.Wire(Create<AllScopeMatchCache>());
+		// the match caches' values in the scene (the boot scene gives them none)
+		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
+			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
 		MultiplayerScreen multiplayer = Screen<MultiplayerScreen>();
 		OptionsMenu extras = Screen<OptionsMenu>();
 		Screen<AIEditorScreen>();
 		MainMenuScreen2 home = Screen<MainMenuScreen2>();
 		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 0, true); // a new player
+		teams.Deactivate(); // on the main menu, the other screens hidden
+		solo.Deactivate();
 		menu.RefreshMenu();
 		Assert.True(Visible(menu, "teamSetupNewTag") && Visible(menu, "soloNewTag") && Visible(menu, "multiplayerNewTag") && Visible(menu, "extrasNewTag"));
 
@@ -617,24 +615,12 @@ public class SoloMenuTests : GameTest {
 		return go;
 	}
 
-	// The game scene with its solo menu; a campaign a game mode, on the same chapters
+	// The game scene, its solo menu given the list element prefabs it holds
 	internal static GameModeMenu Scene() {
 		GameScene.Create();
-		// the texts (the scene gives their path to the plain localization service, not to the language manager)
-		LanguageManager.Instance.Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json")).UpdateLocalizationData();
-		var modes = new[] { Match.GameMode.Collection, Match.GameMode.Domination, Match.GameMode.Elimination };
-		MissionStorageHub.Instance.Set("storageManagers", System.Array.ConvertAll(modes, mode => {
-			CampaignManager campaign = new GameObject(mode + "Campaign").AddComponent<CampaignManager>()
-				.Set("config", Assets.Load<Gladiabots.CampaignMissionsConfig>()).Set("matchMode", mode);
-			campaign.Load();
-			return campaign;
-		}));
-		TeamSetupScreen teams = MainMenuTests.Screen<TeamSetupScreen>();
-		teams.Get<BotSlotController>("teamSetupScene").Set("targetRatio", 1.5f)
-			.Set("botSlotPrefab", Resources.FindObjectsOfTypeAll<BotSlotController>()[0].Get<GameObject>("botSlotPrefab"));
 		GameObject chapter = Element<ChapterRewardView>();
 		chapter.AddComponent<ChapterTooltipProvider>();
-		GameModeMenu menu = MainMenuTests.Screen<GameModeMenu>()
+		GameModeMenu menu = ServiceLocator.Instance.Get<GameModeMenu>()
 			.Set("campaignChapterUIListElementPfb", chapter)
 			.Set("tutorialChapterUIListElementPfb", Element<StubMenuItem>())
 			.Set("sandboxChapterUIListElementPfb", Element<StubMenuEntry>())
@@ -771,8 +757,6 @@ public class DaemonTests : GameTest {
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
 		Debug.Logged += Logged;
 		GameScene.Create();
-		Create<UrlBuilder>();
-		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
 		MainMenuTests.Screen<MainMenuScreen2>().gameObject.SetActive(true);
 		Create<DaemonMatchWatcher>().Set("commandArgName", "Daemon").Set("requestCooldown", 0.1f);
 		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
