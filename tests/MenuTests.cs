@@ -95,7 +95,6 @@ public class SaveMigrationTests : GameTest {
 		using (GameServerStub server = GameServerStub.Start(0)) {
 			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 			GameLoader loader = BootScene.Create();
-			Create<UrlBuilder>();
 			// this version disabled the action the old AI uses
 			AINode.ActionConfig[] actions = SharedConfigManager.Instance.GameConfig.ActionConfigs;
 			actions[System.Array.FindIndex(actions, a => a.Action == AINode.ActionKind.GJNJOJBINJA)].Disabled = true;
@@ -489,7 +488,6 @@ public class SettingsTests : GameTest {
 		using (GameServerStub server = GameServerStub.Start(0)) {
 			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 			BootScene.Create().enabled = false; // the boot scene's services, staying (no game scene asked)
-			Create<UrlBuilder>();
 			SettingsServices();
 			TutorialTests.Wire(Create<MatchStatusPanel>());
 			AudioAndGameSettingsScreen screen = Screen();
@@ -688,7 +686,7 @@ public class SoloMenuTests : GameTest {
 }
 
 // Job 25: the demo (kiosk) and recording (daemon) modes, switched on by a command-line argument
-public class DemoAndDaemonTests : GameTest {
+public class DemoTests : GameTest {
 	readonly string[] args = Application.CommandLineArgs;
 
 	public override void Dispose() {
