@@ -67,10 +67,8 @@ public static class BootScene {
 			campaigns[i] = Add<CampaignManager>(root).Set("config", campaignConfig).Set("matchMode", modes[i]);
 		Add<MissionStorageHub>(root).Set("storageManagers", campaigns);
 		Add<PlayerDescriptor>(root);
-		Add<LeagueMatchCache>(root);
-		Add<AllScopeMatchCache>(root);
-		Add<PlayerRole>(root);
-		Add<PlayerMatchCache>(root);
+		foreach (Component cache in new Component[] { Add<LeagueMatchCache>(root), Add<AllScopeMatchCache>(root), Add<PlayerRole>(root), Add<PlayerMatchCache>(root) })
+			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
 		Add<MatchSelectionManager>(root);
 		Add<SaveItemRegistry>(root);
 
