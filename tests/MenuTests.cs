@@ -49,6 +49,23 @@ public class SharedConfigTests : GameTest {
 	}
 }
 
+// Job 3, through a server answer: a newer shared config replaces the stored one
+public class SharedConfigServerTests : ServerTest {
+
+	[Fact]
+	public void AServerAnswerWithANewerConfigReplacesTheStoredOne() {
+		Boot();
+		int version = SharedConfigManager.Instance.GetSharedConfigVersion();
+		Server.State.SharedConfig["Version"] = version + 1;
+		Server.State.SharedConfig["LevelUpUnlockPointsRewardStart"] = 77;
+		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
+		Idle();
+		Assert.Equal(version + 1, SharedConfigManager.Instance.GetSharedConfigVersion());
+		Assert.Equal(77, SharedConfigManager.Instance.GetLevelUpUnlockPoints(2));
+		Assert.Contains("\"LevelUpUnlockPointsRewardStart\":77", PlayerPrefs.GetString(SharedConfigManager.SharedConfigStorageKey));
+	}
+}
+
 // Job 2: save migrations turn old saved stats and AIs into the current form
 public class SaveMigrationTests : GameTest {
 
@@ -78,7 +95,6 @@ public class SaveMigrationTests : GameTest {
 		using (GameServerStub server = GameServerStub.Start(0)) {
 			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 			GameLoader loader = BootScene.Create();
-			Create<UrlBuilder>();
 			// this version disabled the action the old AI uses
 			AINode.ActionConfig[] actions = SharedConfigManager.Instance.GameConfig.ActionConfigs;
 			actions[System.Array.FindIndex(actions, a => a.Action == AINode.ActionKind.GJNJOJBINJA)].Disabled = true;
@@ -243,22 +259,65 @@ public class TutorialTests : GameTest {
 	// Sets the scene's UI elements a component refers to: each empty serialized field of a plain UI type
 	// gets an element of its own (buttons get a button)
 	internal static T Wire<T>(T component) where T : Component {
-		var kinds = new[] { typeof(RectTransform), typeof(ActionButton), typeof(UnityEngine.UI.Image), typeof(TextLabel), typeof(ActivatableBehaviour),
-			typeof(RectPanelBase), typeof(TransformPanelBase), typeof(HighlighterDragAnim), typeof(Animator),
-			typeof(UnityEngine.UI.Toggle), typeof(UnityEngine.UI.Scrollbar), typeof(UnityEngine.UI.Button) };
-		for (System.Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+		Wire(component, 3);
+		return component;
+	}
+
+	static bool IsSingleton(System.Type type) {
+		for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+				if (f.FieldType == t) return true;
+		return false;
+	}
+
+	// The scene's object for a serialized field: a service the scene holds already, else a UI part of its own
+	static void Wire(Component component, int depth) {
+		for (System.Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)) {
-				if (System.Array.IndexOf(kinds, field.FieldType) < 0 || field.GetValue(component) != null) continue;
+				System.Type type = field.FieldType;
+				if (field.GetValue(component) != null || !field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) continue;
+				// Unity's serializer leaves no text, array or list null
+				if (type == typeof(string)) field.SetValue(component, "");
+				else if (type.IsArray) field.SetValue(component, System.Array.CreateInstance(type.GetElementType(), 0));
+				else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, System.Activator.CreateInstance(type));
+				if (type == typeof(GameObject)) {
+					var child = new GameObject(field.Name);
+					child.transform.SetParent(component.transform, false);
+					field.SetValue(component, child);
+				}
+				if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) continue;
+				if (IsSingleton(type)) {
+					Component existing = System.Array.Find(Resources.FindObjectsOfTypeAll<Component>(), type.IsInstanceOfType);
+					if (existing != null) field.SetValue(component, existing);
+					continue;
+				}
+				// a part on the object itself (a view's button or toggle)
+				Component own = System.Array.Find(component.GetComponents<Component>(), c => c != component && type.IsInstanceOfType(c));
+				if (own != null && !(own is Transform)) {
+					field.SetValue(component, own);
+					continue;
+				}
 				var go = new GameObject(field.Name);
 				go.transform.SetParent(component.transform, false);
-				if (field.FieldType == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
-				if (field.FieldType == typeof(ActionButton) || field.FieldType == typeof(RectTransform) && field.Name.EndsWith("Button")) {
+				if (type == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
+				if (type == typeof(ActionButton) || type == typeof(RectTransform) && field.Name.EndsWith("Button")) {
 					go.AddComponent<UnityEngine.UI.Button>();
 					go.AddComponent<ActionButton>();
 				}
-				field.SetValue(component, field.FieldType == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(field.FieldType) ?? go.AddComponent(field.FieldType));
+				if (type == typeof(ModeToggle)) go.AddComponent<UnityEngine.UI.Toggle>();
+				Component part = type == typeof(Transform) ? go.transform : type == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(type) ?? go.AddComponent(type);
+				field.SetValue(component, part);
+				if (depth > 0 && part is MonoBehaviour) Wire(part, depth - 1);
 			}
-		return component;
+	}
+
+	// The match controller of the game scene, with its AI debuggers' container
+	internal static MatchController2 Match() {
+		var go = new GameObject("MatchController");
+		go.SetActive(false);
+		MatchController2 match = Wire(go.AddComponent<MatchController2>());
+		go.SetActive(true);
+		return match;
 	}
 
 	static bool Interactable(TutorialManager tutorial, string button) {
@@ -280,10 +339,7 @@ public class TutorialTests : GameTest {
 		var gameScreen = new GameObject("GameScreen");
 		gameScreen.SetActive(false);
 		gameScreen.AddComponent<AiEditorScreen>();
-		var matchGo = new GameObject("MatchController");
-		matchGo.SetActive(false);
-		MatchController2 match = matchGo.AddComponent<MatchController2>().Set("gameScreenAIDebuggerContainer", new GameObject("Debuggers").AddComponent<ActivatableBehaviour>());
-		matchGo.SetActive(true);
+		MatchController2 match = Match();
 		TutorialManager tutorial = Wire(Create<TutorialManager>());
 		PlayerLoop.RunFrame();
 
@@ -333,6 +389,28 @@ public class SettingsTests : GameTest {
 		return go;
 	}
 
+	// What the settings need beside the boot scene's services
+	static void SettingsServices() {
+		Create<ServiceLocator>();
+		Create<FeatureConfigManager>();
+		Create<SessionManager2>();
+		Create<ServiceLocator2>();
+		Create<AccessibilityService>();
+		Create<FeatureUnlockManager>();
+		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
+		new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
+	}
+
+	static AudioAndGameSettingsScreen Screen() {
+		var screen = new GameObject("Settings");
+		screen.SetActive(false);
+		return TutorialTests.Wire(screen.AddComponent<AudioAndGameSettingsScreen>())
+			.Set("qualityList", new GameObject("Qualities").AddComponent<StringOption>().Set("elementPrefab", Element<QualityOptionItem>("qualityNameLabel")))
+			.Set("languageList", new GameObject("Languages").AddComponent<OptionButtonItem>().Set("elementPrefab", Element<LanguageOptionView>("languageLabel")))
+			.Set("connectedButtons", new[] { new GameObject("ChangeAccount").AddComponent<ActionButton>() })
+			.Set("notConnectedButtons", new[] { new GameObject("LoginOrRegister").AddComponent<ActionButton>() });
+	}
+
 	static AudioAndGameSettingsScreen Scene() {
 		Create<UrlBuilder>();
 		Create<DemoController>();
@@ -340,28 +418,14 @@ public class SettingsTests : GameTest {
 		Create<PageCache>();
 		Create<LocalizationKeyProvider>();
 		Create<DeviceReporter>();
-		Create<FeatureConfigManager>();
-		Create<SessionManager2>();
 		Create<AudioManager>();
-		Create<ServiceLocator2>();
-		Create<AccessibilityService>();
 		Create<MatchResultReporter>();
 		Create<GameServerController>();
-		Create<FeatureUnlockManager>();
 		Create<DialogService>();
-		Create<SessionManager>().Set("config", Assets.Load<Gladiabots.AIsConfig>());
-		Create<AIStorageManager>();
 		Create<LanguageManager>().Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json"))
 			.Set("supportedLanguages", new List<string> { "en", "fr" }).Set("languageLocalNames", new[] { "English", "Français" });
-		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
-		new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
-		var screen = new GameObject("Settings");
-		screen.SetActive(false);
-		AudioAndGameSettingsScreen settings = TutorialTests.Wire(screen.AddComponent<AudioAndGameSettingsScreen>())
-			.Set("qualityList", new GameObject("Qualities").AddComponent<StringOption>().Set("elementPrefab", Element<QualityOptionItem>("qualityNameLabel")))
-			.Set("languageList", new GameObject("Languages").AddComponent<OptionButtonItem>().Set("elementPrefab", Element<LanguageOptionView>("languageLabel")))
-			.Set("connectedButtons", new[] { new GameObject("ChangeAccount").AddComponent<ActionButton>() })
-			.Set("notConnectedButtons", new[] { new GameObject("LoginOrRegister").AddComponent<ActionButton>() });
+		SettingsServices();
+		AudioAndGameSettingsScreen settings = Screen();
 		LanguageManager.Instance.ApplyMatchLanguage();
 		PlayerLoop.RunFrame();
 		return settings;
@@ -417,5 +481,300 @@ public class SettingsTests : GameTest {
 		Assert.Equal(1.25f, Object.FindObjectOfType<UnityEngine.UI.CanvasScaler>().scaleFactor);
 		Assert.Equal("fr", LanguageManager.Instance.GetCurrentLanguage());
 		Assert.True(Field<OptionButtonItem>(screen, "languageList").GetItemAt(1).GetComponentInChildren<ModeToggle>().IsOn());
+	}
+
+	[Fact]
+	public void TheAccountAndDataButtonsAct() {
+		using (GameServerStub server = GameServerStub.Start(0)) {
+			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+			BootScene.Create().enabled = false; // the boot scene's services, staying (no game scene asked)
+			SettingsServices();
+			TutorialTests.Wire(Create<MatchStatusPanel>());
+			AudioAndGameSettingsScreen screen = Screen();
+			PlayerLoop.RunFrame();
+			screen.Show();
+			ActionButton register = Field<ActionButton[]>(screen, "notConnectedButtons")[0], change = Field<ActionButton[]>(screen, "connectedButtons")[0];
+			Assert.True(register.IsShown());
+			Assert.False(change.IsShown());
+
+			// login or register: a new account
+			screen.OnLoginOrRegisterButtonClick();
+			Assert.Equal("PlayerAccountRequiredDisclaimer", DialogService.Instance.Current.Key);
+			DialogService.Instance.Confirm();
+			Assert.True(DialogManager.Instance.Submit("Tester"));
+			Assert.True(PlayerLoop.RunUntil(() => PageCache.Instance.IsConnected(), 5000));
+			Assert.Equal("EmailRequiredDisclaimer", DialogService.Instance.Current.Key);
+			DialogService.Instance.Cancel(); // no e-mail for now
+			screen.Hide();
+			screen.Show();
+			Assert.False(register.IsShown());
+			Assert.True(change.IsShown());
+
+			// the account's security code, from the server
+			screen.OnGetSecurityCodeButtonClick();
+			Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Last != null && DialogService.Instance.Last.Key == "SecurityCodeDisclaimer", 5000));
+			Assert.Matches("^[A-Z0-9]{5,10}$", DialogService.Instance.Last.Parameters[0]);
+			DialogService.Instance.Confirm();
+
+			// reset the player's AIs to the editor's, after a confirmation
+			AIStorageManager ais = AIStorageManager.Instance;
+			int count = ais.Count();
+			ais.Remove(ais.GetFirst());
+			screen.OnResetPlayerAIsButtonClick();
+			Assert.Equal(count - 1, ais.Count());
+			Assert.Equal("ResetPlayerAIsWarning", DialogService.Instance.Current.Key);
+			DialogService.Instance.Confirm();
+			Assert.Equal(count, ais.Count());
+		}
+	}
+}
+
+// Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
+public class MainMenuTests : GameTest {
+
+	// A screen of the game scene, its UI parts made as its prefab holds them
+	internal static T Screen<T>() where T : Component {
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		return TutorialTests.Wire(go.AddComponent<T>());
+	}
+
+	static bool Visible(MainMenuScreen menu, string tag) {
+		return UiVisibility.IsActiveSelf(menu.Get<RectTransform>(tag), VisibilityMode.Animated);
+	}
+
+	[Fact]
+	public void TheMenuButtonsOpenTheirScreensAndTheNewTagsGoOnceSeen() {
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		GameModeMenu solo = SoloMenuTests.Scene();
+		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true);
+		// the match caches' values in the scene (the boot scene gives them none)
+		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
+			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
+		MultiplayerScreen multiplayer = Screen<MultiplayerScreen>();
+		OptionsMenu extras = Screen<OptionsMenu>();
+		Screen<AIEditorScreen>();
+		MainMenuScreen2 home = Screen<MainMenuScreen2>();
+		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
+		LocalizationKeyProvider.Instance.StoreInt("TDWC", 0, true); // a new player
+		teams.Deactivate(); // on the main menu, the other screens hidden
+		solo.Deactivate();
+		menu.RefreshMenu();
+		Assert.True(Visible(menu, "teamSetupNewTag") && Visible(menu, "soloNewTag") && Visible(menu, "multiplayerNewTag") && Visible(menu, "extrasNewTag"));
+
+		menu.OnTeamSetupButtonClick();
+		Assert.True(teams.IsShown());
+		Assert.False(Visible(menu, "teamSetupNewTag"));
+		menu.OnSoloButtonClick();
+		Assert.True(solo.IsShown());
+		Assert.True(Visible(menu, "soloNewTag")); // the tutorial is still to play
+		menu.OnExtrasButtonClick();
+		Assert.True(extras.IsShown());
+		Assert.False(Visible(menu, "extrasNewTag"));
+
+		// the AI editor and multiplayer come after the basic training: a disclaimer, once; multiplayer's own, then its screen
+		menu.OnAIEditorButtonClick();
+		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
+		DialogService.Instance.Cancel();
+		Assert.False(ServiceLocator.Instance.Get<AIEditorScreen>().IsShown());
+		menu.OnMultiplayerButtonClick();
+		Assert.Equal("AsynchronousMultiplayerDisclaimer", DialogService.Instance.Current.Key);
+		DialogService.Instance.Confirm();
+		Assert.True(multiplayer.IsShown());
+		menu.RefreshMenu(); // as the next button click does
+		Assert.False(Visible(menu, "multiplayerNewTag"));
+		// its match lists are for players with an account: this one has none, and makes none
+		Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Current?.Key == "PlayerAccountRequiredDisclaimer", 5000));
+		DialogService.Instance.Cancel();
+		DialogManager.Instance.Cancel();
+
+		// quit asks first (and quits once the player's data is saved)
+		int quits = Application.quitCount;
+		home.OnQuitButtonClick();
+		Assert.Equal("QuitGameDisclaimer", DialogService.Instance.Current.Key);
+		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 5000));
+		Assert.Equal(quits, Application.quitCount);
+		DialogService.Instance.Confirm();
+		Assert.Equal(quits + 1, Application.quitCount);
+	}
+}
+
+// Job 5: the solo menu (tutorial, campaign chapters and levels, sandbox), its locks and new tags, and its levels
+// starting their missions
+public class SoloMenuTests : GameTest {
+
+	// A list element prefab of the menu: the element view with its parts, clicked through its button
+	static GameObject Element<T>() where T : Component {
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		go.AddComponent<UnityEngine.UI.Button>();
+		TutorialTests.Wire(go.AddComponent<T>());
+		return go;
+	}
+
+	// The game scene, its solo menu given the list element prefabs it holds
+	internal static GameModeMenu Scene() {
+		GameScene.Create();
+		GameObject chapter = Element<ChapterRewardView>();
+		chapter.AddComponent<ChapterTooltipProvider>();
+		GameModeMenu menu = ServiceLocator.Instance.Get<GameModeMenu>()
+			.Set("campaignChapterUIListElementPfb", chapter)
+			.Set("tutorialChapterUIListElementPfb", Element<StubMenuItem>())
+			.Set("sandboxChapterUIListElementPfb", Element<StubMenuEntry>())
+			.Set("campaignMissionUIListElementPfb", Element<CampaignLevelButton>())
+			.Set("tutorialMissionUIListElementPfb", Element<ItemActionButton>())
+			.Set("sandboxMissionUIListElementPfb", Element<LockableModeButton>());
+		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // past the basic training disclaimer
+		return menu;
+	}
+
+	static List<ChapterRewardView> Chapters(GameModeMenu menu) {
+		return menu.Get<IntListItem>("chapterUIList").Items.ConvertAll(i => i as ChapterRewardView);
+	}
+
+	static List<T> Missions<T>(GameModeMenu menu) where T : Component {
+		return menu.Get<MissionListItem>("missionUIList").Items.ConvertAll(i => i as T);
+	}
+
+	static bool Visible(RectTransform element) {
+		return UiVisibility.IsVisible(element, VisibilityMode.Animated);
+	}
+
+	static List<string> Names<T>(List<T> views) where T : ListItemBase<Mission> {
+		return views.ConvertAll(v => v.GetData().Name);
+	}
+
+	[Fact]
+	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission() {
+		GameModeMenu menu = Scene();
+		menu.RefreshScreen(); // the main menu's solo button
+		Assert.Equal(new[] { "FirstSteps", "FirstHarvest" }, Names(Missions<ItemActionButton>(menu)));
+		Assert.True(Visible(menu.Get<RectTransform>("tutorialNewTag")));
+		Assert.True(Visible(menu.Get<RectTransform>("sandboxNewTag")));
+
+		// the collection campaign: chapter 2 locked until chapter 1 is won, the final level after the others
+		menu.OnCollectionCampaignButtonClick();
+		List<ChapterRewardView> chapters = Chapters(menu);
+		Assert.Equal(2, chapters.Count);
+		Assert.True(chapters[0].Get<ModeToggle>("toggle").GetComponent<UnityEngine.UI.Toggle>().interactable);
+		Assert.False(chapters[1].Get<ModeToggle>("toggle").GetComponent<UnityEngine.UI.Toggle>().interactable);
+		Assert.Equal("Opponents of this chapter are rated about 1000.", chapters[0].GetComponent<ChapterTooltipProvider>().GetChapterEloTooltip());
+		Assert.EndsWith("\nComplete the previous chapter to unlock this one.", chapters[1].GetComponent<ChapterTooltipProvider>().GetChapterEloTooltip());
+		List<CampaignLevelButton> levels = Missions<CampaignLevelButton>(menu);
+		Assert.Equal(new[] { "Chapter1-Level1", "Chapter1-Level2" }, Names(levels));
+		Assert.True(levels[0].Get<UnityEngine.UI.Selectable>("selectable").interactable);
+		Assert.True(Visible(levels[0].Get<RectTransform>("newTag")));
+		Assert.False(Visible(levels[0].Get<RectTransform>("lockedTag")));
+		Assert.False(levels[1].Get<UnityEngine.UI.Selectable>("selectable").interactable);
+		Assert.True(Visible(levels[1].Get<RectTransform>("rewardGroup"))); // the chapter's reward, on its final level
+		Assert.Equal(SharedConfigManager.Instance.GetCampaignChapterPoints(1).ToString(), levels[1].Get<TextLabel>("rewardLabel").GetText());
+
+		// a level's button starts its mission
+		levels[0].OnClick();
+		Assert.Equal(MatchController2.GameMode2.Campaign, MatchController2.Instance.GameMode);
+		Assert.Equal(levels[0].GetData().ID, MatchController2.Instance.GetCurrentMission().ID);
+
+		// the sandbox: its new tag goes after the first visit; its missions are open on Steam
+		menu.OnSandboxButtonClick();
+		Assert.False(Visible(menu.Get<RectTransform>("sandboxNewTag")));
+		((StubMenuEntry)menu.Get<IntListItem>("chapterUIList").Items[1]).OnClick();
+		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
+		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
+		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
+	}
+}
+
+// Job 25: the demo (kiosk) and recording (daemon) modes, switched on by a command-line argument
+public class DemoTests : GameTest {
+	readonly string[] args = Application.CommandLineArgs;
+
+	public override void Dispose() {
+		Application.CommandLineArgs = args;
+		Input.Down.Clear();
+		base.Dispose();
+	}
+
+	[Fact]
+	public void TheDemoResetsTheProgressAfterTheIdleTimeThenAClickStartsTheFirstTutorial() {
+		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
+		SoloMenuTests.Scene();
+		MainMenuTests.Screen<AIEditorScreen>();
+		MainMenuTests.Screen<BgmVolumeSetting>();
+		DemoController demo = Create<DemoController>().Set("commandArgName", "Demo").Set("shortTimeout", 0.2f).Set("longTimeout", 10f);
+		Assert.True(demo.IsEnabled());
+
+		// a visitor played the first tutorial mission and a campaign level
+		TutorialMission tutorial = TutorialMissionManager.Instance.GetFirst();
+		CampaignLevel level = MissionStorageHub.Instance.StorageManagers[0].GetFirst();
+		LocalizationKeyProvider.Instance.SetInt(tutorial.BuildMissionVictoryKey(), 1);
+		LocalizationKeyProvider.Instance.SetInt(level.BuildMissionVictoryKey(), 1);
+		Assert.True(tutorial.HasVictoryEntries());
+
+		// left idle, the demo starts over
+		Assert.True(PlayerLoop.RunUntil(() => !tutorial.HasVictoryEntries(), 5000));
+		Assert.False(level.HasVictoryEntries());
+
+		// the next visitor's first click starts the first tutorial mission
+		float reset = Time.realtimeSinceStartup;
+		PlayerLoop.RunUntil(() => Time.realtimeSinceStartup > reset + 1.1f, 5000);
+		Input.Down.Add(KeyCode.Mouse0);
+		PlayerLoop.RunFrame();
+		Input.Down.Clear();
+		Assert.Equal(MatchController2.GameMode2.Tutorial, MatchController2.Instance.GameMode);
+		Assert.Equal(tutorial.ID, MatchController2.Instance.GetCurrentMission().ID);
+	}
+}
+
+// Job 25, recording mode: the daemon asks the server for the next recordable match and replays it
+public class DaemonTests : GameTest {
+	readonly string[] args = Application.CommandLineArgs;
+	readonly GameServerStub server = GameServerStub.Start(0);
+	readonly List<string> log = new List<string>();
+
+	void Logged(string text, string trace, LogType type) { log.Add(text); }
+
+	public override void Dispose() {
+		Debug.Logged -= Logged;
+		Application.CommandLineArgs = args;
+		base.Dispose();
+		server.Dispose();
+	}
+
+	// Another player's game: a request to the server in its own session
+	Newtonsoft.Json.Linq.JToken Other(string session, string service, params string[] fields) {
+		var form = new Dictionary<string, string> { { "s", session } };
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using (var http = new System.Net.Http.HttpClient())
+			return Newtonsoft.Json.Linq.JObject.Parse(http.PostAsync(server.Url + service, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result)["D"];
+	}
+
+	[Fact]
+	public void TheDaemonReplaysTheNextRecordableMatch() {
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
+		Debug.Logged += Logged;
+		GameScene.Create();
+		MainMenuTests.Screen<MainMenuScreen2>().gameObject.SetActive(true);
+		Create<DaemonMatchWatcher>().Set("commandArgName", "Daemon").Set("requestCooldown", 0.1f);
+		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
+
+		// two other players play a match
+		AiBehaviorTree fighter = AIStorageManager.Instance.FindByName("Stock/Fighter");
+		string team = Newtonsoft.Json.JsonConvert.SerializeObject(new Match.TeamSetup2 {
+			Slots = new[] { new Match.TeamSlot { BotId = fighter.ID, WeaponName = "Assault" } }, Bots = new[] { fighter } });
+		Other("ann", "Register", "playerName", "Ann");
+		Other("bob", "Register", "playerName", "Bob");
+		string id = (string)Other("ann", "CreateMatch", "matchType", "0", "matchMode", "3", "missionID", "402")["MI"];
+		Other("bob", "JoinMatch", "matchID", id);
+		Other("ann", "CommitMatch", "matchID", id, "playerConfig", team);
+		Other("bob", "CommitMatch", "matchID", id, "playerConfig", team);
+		Other("ann", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "1", "player1Score", "3", "player2Score", "1");
+
+		// the daemon replays it
+		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.IsMatchLoaded, 5000));
+		Assert.Equal(MatchController2.GameMode2.MultiplayerMatch_Replay, MatchController2.Instance.GameMode);
+		Assert.Equal(int.Parse(id), ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).ID);
+		Assert.DoesNotContain(log, line => line.StartsWith("System."));
 	}
 }
