@@ -34,7 +34,7 @@ public abstract class ServerTest : GameTest {
 		BootScene.Create();
 		Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game", 20000));
 
-		foreach (Type type in new[] { typeof(ServiceLocator2), typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
+		foreach (Type type in new[] { typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
 			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager),
 			typeof(MultiplayerScreen), typeof(MatchSetupPopup) })
 			Make(type, null, type.Name, 2);
@@ -53,7 +53,8 @@ public abstract class ServerTest : GameTest {
 		slot.SetActive(false);
 		ServiceLocator.Instance.Get<TeamSetupScreen>().GetComponentInChildren<BotSlotController>(true)
 			.Set("botSlotPrefab", slot).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5);
-		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
+		// the match caches' prefs keys, validity and size that the boot scene does not give
+		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, MatchSelectionManager.Instance })
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
 		MatchSelectionManager.Instance.Set("selectedTournamentIDPlayerPrefKey", "STI");
 		PlayerLoop.RunFrame();
