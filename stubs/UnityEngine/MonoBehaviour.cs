@@ -196,8 +196,12 @@ namespace UnityEngine {
 		}
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) RunFrame(); }
 		public static bool RunUntil(Func<bool> condition, int maxFrames) {
-			// a millisecond a frame, so that web requests answered in real time can arrive
-			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; RunFrame(); System.Threading.Thread.Sleep(1); }
+			// a millisecond a frame, more while web requests are out, so that answers given in real time can arrive
+			for (int i = 0; i < maxFrames; i++) {
+				if (condition()) return true;
+				RunFrame();
+				System.Threading.Thread.Sleep(Networking.UnityWebRequest.InFlight > 0 ? 5 : 1);
+			}
 			return condition();
 		}
 

@@ -45,6 +45,9 @@ namespace UnityEngine.Networking {
 		public const string kHttpVerbGET = "GET";
 		public const string kHttpVerbPOST = "POST";
 		static readonly HttpClient client = new HttpClient();
+		static int inFlight;
+		// requests sent and not answered yet: the host lets real time pass while there are some
+		public static int InFlight { get { return inFlight; } }
 		public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
 		readonly Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -113,6 +116,7 @@ namespace UnityEngine.Networking {
 		public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
 
 		async Task Run() {
+			System.Threading.Interlocked.Increment(ref inFlight);
 			try {
 				var message = new HttpRequestMessage(new HttpMethod(method), url);
 				if (uploadHandler != null) {
@@ -133,6 +137,8 @@ namespace UnityEngine.Networking {
 			} catch (Exception e) {
 				result = Result.ConnectionError;
 				error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
+			} finally {
+				System.Threading.Interlocked.Decrement(ref inFlight);
 			}
 		}
 
