@@ -72,9 +72,8 @@ public static class BootScene {
 		Add<MatchSelectionManager>(root);
 		Add<SaveItemRegistry>(root);
 
-		// the loader, with its UI and loading panel
+		// the loader, with its UI and loading panel (the boot scene's own: gone with it)
 		var ui = new GameObject("UI");
-		ui.transform.SetParent(root.transform, false);
 		LoadingPanel loadingPanel = Add<LoadingPanel>(ui);
 		GameLoader loader = Add<GameLoader>(root)
 			.Set("loadingPanel", loadingPanel)

@@ -3,21 +3,39 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// The start: does the Unity player's part for the boot scene, with the game's server stand-in on a free port
-public static class Program {
-	public static int Main(string[] args) {
+// The start: does the Unity player's part, with the game's server stand-in on a free port: loads the boot scene,
+// then the game scene when the boot asks for it, and runs frames until the main menu shows
+public static class Program
+{
+	public static int Main(string[] args)
+	{
 		Application.CommandLineArgs = new[] { "Gladiabots" }.Concat(args).ToArray();
-		using (GameServerStub server = GameServerStub.Start(0)) {
+		using (GameServerStub server = GameServerStub.Start(0))
+		{
 			Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 			Debug.Log("Game server stand-in at " + server.Url);
-			BootScene.Create();
-			bool loaded = PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name != "Boot", 20000);
-			if (!loaded) {
-				Console.WriteLine("The boot did not ask for the game scene.");
+			if (!Start())
+			{
+				Console.WriteLine("The main menu did not show.");
 				return 1;
 			}
-			Console.WriteLine("Scene asked for: " + SceneManager.RequestedScenes.Last());
+			Console.WriteLine("Main menu shown");
 			return 0;
 		}
+	}
+
+	// The boot scene, the game scene once the boot asks for it, then frames until the main menu shows
+	public static bool Start()
+	{
+		SceneManager.sceneLoaded -= GameScene.OnSceneLoaded;
+		SceneManager.sceneLoaded += GameScene.OnSceneLoaded;
+		BootScene.Create();
+		return PlayerLoop.RunUntil(MainMenuShown, 20000);
+	}
+
+	public static bool MainMenuShown()
+	{
+		MainMenuScreen2 home = ServiceLocator.Instance == null ? null : UnityEngine.Object.FindObjectOfType<MainMenuScreen2>();
+		return SceneManager.GetActiveScene().name == "Game" && home != null && home.isActiveAndEnabled && !LoadingPanel.GetInstance().IsShown();
 	}
 }
