@@ -211,9 +211,83 @@ public static class GameScene
 		Add<PremiumPanel>();
 	}
 
+	// the AI editor: the graph view, the AI list in its folders, the node editor panels, the prefabs they spawn
 	static void AIEditor()
 	{
-		Add<AIEditorScreen>();
+		AIEditorScreen screen = Add<AIEditorScreen>();
+		Transform ui = screen.transform;
+		NodeLinkHandle link = Prefab<NodeLinkHandle>("AINodeOutput");
+		NodeViewer node = Prefab<NodeViewer>("AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 10);
+		SelectionPanel viewer = New<SelectionPanel>(ui, "AIViewer");
+		RectTransform scaler = New<RectTransform>(viewer.transform, "Scaler");
+		viewer.GetRectTransform().sizeDelta = new Vector2(1600f, 900f);
+		Wire(viewer.Set("nodeViewerPfb", node.gameObject)
+			.Set("loadingPanel", Add<LoadingPanel>())
+			.Set("zoomSpeed", 1.2f)
+			.Set("aiLoadingFrameDurationBudget", 0.05f)
+			.Set("maxZoomFactor", 1f)
+			.Set("snapSize", new ColorPalette.Vector2I(20, 20))
+			.Set("scaler", scaler)
+			.Set("nodesContainer", scaler));
+
+		AINodeListItem aiItem = Prefab<AINodeListItem>("AIListItem");
+		aiItem.gameObject.AddComponent<Button>();
+		AIFolderItem folder = Prefab<AIFolderItem>("AIFolderItem");
+		folder.Set("aiList", New<AINodeList>(folder.transform, "AIList").Set("elementPrefab", aiItem.gameObject));
+		FolderNodeList folderList = Wire(New<FolderNodeList>(ui, "AIFolderList").Set("elementPrefab", folder.gameObject));
+		FolderBrowser folders = Wire(New<FolderBrowser>(ui, "AIFolderListPanel").Set("aiFolderList", folderList));
+
+		Add<AIEditorNodeSelector>(ui);
+		Add<AIEditorPanel>(ui);
+		OptionPanel<ActionCategoryController, ActionSelectionPanel, ActionCategoryView, ActionList, ActionSlotView>(ui, "actionCategoryList", "actionList");
+		OptionPanel<SelectorCategoryManager, SelectorTargetPanel, CategorySelectorPanel, SelectorListView, SelectorItemView>(ui, "targetSelectorCategoryList", "selectorList");
+		OptionPanel<ConditionManager, ConditionGroupBinder, ConditionListHolder, ConditionListView, ConditionItemView>(ui, "conditionCategoryList", "conditionList");
+		OptionPanel<TypeCategoryManager, TypeFilterPresenter, CategoryIconItem, TypeListView, MissionItemView>(ui, "targetTypeCategoryList", "targetTypeList");
+		OptionPanel<FilterPanel, FilterSelectionGroup, CategoryFilterPanel2, FilterItemList, AIFilterItemView>(ui, "filterCategoryList", "filterList", false);
+		OptionPanel<CategoryFilterPanel, SelectionSyncBehaviour, CategoryItemView, EmptyTargetFilterView, TargetFilterView>(ui, "targetCategoryList", "targetList");
+		OptionPanel<FolderPickerDialog, FolderNodeList, AIFolderItem, AINodeList, ItemRowView>(ui, "aiFolderList", "aiList");
+
+		screen.Set("aiViewer", viewer)
+			.Set("aiFolderListPanel", folders)
+			.Set("aiListScrollRect", New<AIListScrollRect>(ui, "AIListScrollRect"))
+			.Set("pastePositionOffset", new Vector2(40f, -40f));
+		EditorButton(screen, "editNodeButton", screen.OnEditSelectedNodeButtonClick);
+		EditorButton(screen, "duplicateNodeButton", screen.OnDuplicateSelectedNodeButtonClick);
+		EditorButton(screen, "duplicateNodeAndLinksButton", screen.OnDuplicateSelectedNodeAndLinksButtonClick);
+		EditorButton(screen, "deleteNodeButton", screen.OnDeleteSelectedNodeButtonClick);
+		EditorButton(screen, "copyNodeButton", screen.OnCopySelectedNodeButtonClick);
+		EditorButton(screen, "cutNodeButton", screen.OnCutSelectedNodeButtonClick);
+		EditorButton(screen, "pasteNodeButton", screen.OnPasteSelectedNodeButtonClick);
+		EditorButton(screen, "aiListButton", screen.OnAIListButtonClick);
+		EditorButton(screen, "clearAIButton", screen.OnResetAIButtonClick);
+		EditorButton(screen, "fitToScreenButton", screen.OnFitToScreenButtonClick);
+		EditorButton(screen, "backButton", screen.OnBackButtonClick);
+		EditorButton(screen, "undoButton", screen.OnUndoButtonClick);
+		EditorButton(screen, "redoButton", screen.OnRedoButtonClick);
+		EditorButton(screen, null, screen.OnAddAIButtonClick);
+		EditorButton(screen, null, screen.OnImportAIsButtonClick);
+		EditorButton(screen, null, screen.OnEditButtonClick);
+		EditorButton(screen, null, screen.OnSnapNodesButtonClick);
+	}
+
+	// a button of the editor screen calling its handler (held in the screen's field, if it has one)
+	static void EditorButton(AIEditorScreen screen, string field, UnityEngine.Events.UnityAction click)
+	{
+		ActionButton button = New<ActionButton>(screen.transform, field ?? click.Method.Name);
+		button.GetComponent<Button>().onClick.AddListener(click);
+		if (field != null) screen.Set(field, button);
+	}
+
+	// a panel listing categories, each a list of options (buttons, or only the toggle that shows their selection)
+	static void OptionPanel<TPanel, TList, TCategory, TOptionList, TOption>(Transform ui, string listField, string optionListField, bool button = true)
+		where TPanel : Component where TList : Component where TCategory : Component where TOptionList : Component where TOption : Component
+	{
+		TOption option = Prefab<TOption>(typeof(TPanel).Name + "Option");
+		if (button) option.gameObject.AddComponent<Button>();
+		TCategory category = Prefab<TCategory>(typeof(TPanel).Name + "Category");
+		category.Set(optionListField, New<TOptionList>(category.transform).Set("elementPrefab", option.gameObject));
+		TPanel panel = Add<TPanel>(ui);
+		panel.Set(listField, Wire(New<TList>(panel.transform).Set("elementPrefab", category.gameObject)));
 	}
 
 	// the match: its controller, the game screen, the camera, the map selector and generator

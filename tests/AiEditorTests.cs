@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Gladiabots;
@@ -9,58 +8,42 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The AI editor's part of the game scene, built as the scene file would hold it: the services the editor
-// reaches, the editor screen with its graph view, AI list and node editor panels, and the prefabs they spawn.
-public class AiEditorScene {
-	public AIEditorScreen Screen;
-	public SelectionPanel Viewer;
-	public FolderBrowser Folders;
-	public AIStorageManager Storage;
-	public FolderNodeList FolderList;
+// The editor's tests: each starts the game (its server on a free port) and works in the game scene's AI editor,
+// and fails on an exception logged by a message or a coroutine
+public abstract class AiEditorTest : GameTest {
+	protected readonly GameServerStub Server;
+	protected AIEditorScreen Screen;
+	protected SelectionPanel Viewer;
+	protected AIStorageManager Storage;
+	FolderNodeList folderList;
+	readonly List<string> exceptions = new List<string>();
 
-	GameObject root;
-
-	// The widgets a scene gives the views: each serialized field of one of these types that the scene left empty
-	// gets a child object holding it (arrays get three)
-	static readonly Type[] Widgets = {
-		typeof(RectTransform), typeof(Image), typeof(Text), typeof(TextLabel), typeof(ActionButton), typeof(ModeToggle),
-		typeof(Toggle), typeof(Button), typeof(Animator), typeof(CanvasGroup), typeof(Canvas), typeof(LabelSizePropagator),
-		typeof(BasePointerInputModule), typeof(ActivatableBehaviour), typeof(InputField), typeof(RectPanelBase), typeof(TransformPanelBase),
-	};
-
-	public static T Add<T>(GameObject parent, string name = null) where T : Component {
-		var go = new GameObject(name ?? typeof(T).Name);
-		go.AddComponent<RectTransform>();
-		go.transform.SetParent(parent.transform, false);
-		T component = go.GetComponent<T>() ?? go.AddComponent<T>();
-		FillWidgets(component);
-		return component;
+	protected AiEditorTest() {
+		Debug.Logged += OnLogged;
+		Server = GameServerStub.Start(0);
+		Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", Server.Url);
+		Start();
 	}
 
-	public static void FillWidgets(Component component) {
-		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType) {
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-				if (!f.IsDefined(typeof(SerializeField), true) && !f.IsPublic) continue;
-				Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-				if (!Widgets.Contains(type) || f.GetValue(component) != null) continue;
-				if (f.FieldType.IsArray) {
-					Array array = Array.CreateInstance(type, 3);
-					for (int i = 0; i < 3; i++) array.SetValue(Widget(component, type, f.Name + i), i);
-					f.SetValue(component, array);
-				} else {
-					f.SetValue(component, Widget(component, type, f.Name));
-				}
-			}
+	// The game started; the editor as the game scene holds it
+	protected void Start() {
+		StartGame();
+		Storage = AIStorageManager.Instance;
+		Screen = ServiceLocator.Instance.Get<AIEditorScreen>();
+		Viewer = Screen.GraphView;
+		folderList = (FolderNodeList)Field(Field(Screen, "aiFolderListPanel"), "aiFolderList");
+	}
+
+	static object Field(object target, string name) {
+		for (Type t = target.GetType(); t != null; t = t.BaseType) {
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return f.GetValue(target);
 		}
+		throw new MissingFieldException(target.GetType().Name, name);
 	}
 
-	static Component Widget(Component owner, Type type, string name) {
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		go.transform.SetParent(owner.transform, false);
-		if (type == typeof(ModeToggle)) go.AddComponent<Toggle>();
-		if (type == typeof(ActionButton)) go.AddComponent<Button>();
-		return type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
+	void OnLogged(string text, string trace, LogType type) {
+		if (type == LogType.Exception) exceptions.Add(text);
 	}
 
 	// The stock AIs the player starts with (data/AIsConfig.json)
@@ -71,105 +54,6 @@ public class AiEditorScene {
 		return Assets.Load<AIsConfig>().Objects.Select(ai => ai.Name).OrderBy(n => n, StringComparer.Ordinal).ToList();
 	}
 
-	// The boot as the program runs it, up to the game scene; then the game scene's part the editor needs
-	public static AiEditorScene Create() {
-		// the screen and panel lookup, reached at the first launch from the stock AIs' import (BootScene lacks it)
-		var locator = new GameObject("ServiceLocator");
-		locator.AddComponent<ServiceLocator2>();
-		UnityEngine.Object.DontDestroyOnLoad(locator);
-		BootScene.Create();
-		// the boot's services live on in the game scene (BootScene does not keep them across the scene load)
-		UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("Boot"));
-		// the game's texts: BootScene gives them to its LocalizationService, the lookups go through LanguageManager
-		LanguageManager.Instance.Set("textsPath", Path.Combine(Assets.DataPath, "texts.json"));
-		if (!PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 20000))
-			throw new TimeoutException("the boot did not reach the game scene");
-
-		var scene = new AiEditorScene();
-		scene.Storage = AIStorageManager.Instance;
-		// built inactive, then woken at once as a loaded scene
-		GameObject root = scene.root = new GameObject("GameScene");
-		root.SetActive(false);
-		GameObject prefabs = new GameObject("Prefabs");
-		prefabs.SetActive(false);
-
-		Add<PlayerPrefsManager>(root);
-		Add<AccessibilityService>(root);
-		Add<InputBlocker>(root);
-		Add<TouchTracker>(root);
-		Add<FeatureConfigManager>(root);
-		Add<FeatureUnlockManager>(root);
-		Add<TutorialManager>(root);
-		Add<SettingsManager>(root);
-		Add<MatchStatusPanel>(root);
-		Add<MatchController2>(root).Set("gameScreenAIDebuggerContainer", Add<ActivatableBehaviour>(root, "AIDebuggerContainer"));
-		LoadingPanel loadingPanel = LoadingPanel.GetInstance();
-
-		// the graph view's prefabs: a node and its output link
-		NodeLinkHandle link = Add<NodeLinkHandle>(prefabs, "AINodeOutput");
-		NodeViewer node = Add<NodeViewer>(prefabs, "AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 10);
-
-		GameObject ui = Add<RectTransform>(root, "AIEditor").gameObject;
-		scene.Viewer = Add<SelectionPanel>(ui, "AIViewer")
-			.Set("nodeViewerPfb", node.gameObject)
-			.Set("loadingPanel", loadingPanel)
-			.Set("zoomSpeed", 1.2f)
-			.Set("aiLoadingFrameDurationBudget", 0.05f)
-			.Set("maxZoomFactor", 1f)
-			.Set("snapSize", new ColorPalette.Vector2I(20, 20));
-		scene.Viewer.GetRectTransform().sizeDelta = new Vector2(1600f, 900f);
-		scene.Viewer.Set("nodesContainer", scene.Viewer.ScalerRect);
-
-		AIFolderItem folder = Add<AIFolderItem>(prefabs, "AIFolderItem");
-		AINodeListItem aiItem = Add<AINodeListItem>(prefabs, "AIListItem");
-		aiItem.gameObject.AddComponent<Button>();
-		Link(folder, Add<AINodeList>(folder.gameObject, "AIList").Set("elementPrefab", aiItem.gameObject));
-		FolderNodeList folderList = scene.FolderList = Add<FolderNodeList>(ui, "AIFolderList").Set("elementPrefab", folder.gameObject);
-		scene.Folders = Add<FolderBrowser>(ui).Set("aiFolderList", folderList);
-
-		// the node editor: the node type selector, the editor panel and its option panels, each a list of
-		// categories holding a list of options
-		Add<AIEditorNodeSelector>(ui);
-		Add<AIEditorPanel>(ui);
-		OptionPanel<ActionCategoryController, ActionSelectionPanel, ActionCategoryView, ActionList, ActionSlotView>(ui, prefabs, "actionCategoryList");
-		OptionPanel<SelectorCategoryManager, SelectorTargetPanel, CategorySelectorPanel, SelectorListView, SelectorItemView>(ui, prefabs, "targetSelectorCategoryList");
-		OptionPanel<ConditionManager, ConditionGroupBinder, ConditionListHolder, ConditionListView, ConditionItemView>(ui, prefabs, "conditionCategoryList");
-		OptionPanel<TypeCategoryManager, TypeFilterPresenter, CategoryIconItem, TypeListView, MissionItemView>(ui, prefabs, "targetTypeCategoryList");
-		OptionPanel<FilterPanel, FilterSelectionGroup, CategoryFilterPanel2, FilterItemList, AIFilterItemView>(ui, prefabs, "filterCategoryList", false);
-		OptionPanel<CategoryFilterPanel, SelectionSyncBehaviour, CategoryItemView, EmptyTargetFilterView, TargetFilterView>(ui, prefabs, "targetCategoryList");
-		OptionPanel<FolderPickerDialog, FolderNodeList, AIFolderItem, AINodeList, ItemRowView>(ui, prefabs, "aiFolderList");
-
-		scene.Screen = Add<AIEditorScreen>(ui)
-			.Set("aiViewer", scene.Viewer)
-			.Set("aiFolderListPanel", scene.Folders)
-			.Set("aiListScrollRect", Add<AIListScrollRect>(ui))
-			.Set("pastePositionOffset", new Vector2(40f, -40f));
-
-		root.SetActive(true);
-		PlayerLoop.RunFrame();
-		return scene;
-	}
-
-	// Sets the prefab's serialized fields that take this child
-	static void Link(Component owner, Component child) {
-		for (Type t = owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-				if (f.IsDefined(typeof(SerializeField), true) && f.FieldType.IsInstanceOfType(child) && f.GetValue(owner) == null) f.SetValue(owner, child);
-	}
-
-	// A panel whose list shows categories, each holding a list of options (each option a button)
-	// (a button, or only the toggle that shows its selection)
-	static TPanel OptionPanel<TPanel, TList, TCategory, TOptionList, TOption>(GameObject ui, GameObject prefabs, string listField, bool button = true)
-			where TPanel : Component where TList : Component where TCategory : Component where TOptionList : Component where TOption : Component {
-		TOption option = Add<TOption>(prefabs, typeof(TPanel).Name + "Option");
-		if (button) option.gameObject.AddComponent<Button>();
-		TCategory category = Add<TCategory>(prefabs, typeof(TPanel).Name + "Category");
-		Link(category, Add<TOptionList>(category.gameObject).Set("elementPrefab", option.gameObject));
-		TPanel panel = Add<TPanel>(ui);
-		panel.Set(listField, Add<TList>(panel.gameObject).Set("elementPrefab", category.gameObject));
-		return panel;
-	}
-
 	// The options a panel shows
 	public static List<TOption> Options<TOption>(Component panel) where TOption : Component {
 		return panel.GetComponentsInChildren<TOption>(true).ToList();
@@ -177,11 +61,7 @@ public class AiEditorScene {
 
 	// The toggle of a view (its selection toggle by default), as the player clicks it
 	public static Toggle Toggle(Component view, string field = "advancedToggle") {
-		for (Type t = view.GetType(); t != null; t = t.BaseType) {
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) return ((Component)f.GetValue(view)).GetComponent<Toggle>();
-		}
-		throw new MissingFieldException(view.GetType().Name, field);
+		return ((Component)Field(view, field)).GetComponent<Toggle>();
 	}
 
 	// A click on a button of the view
@@ -189,36 +69,22 @@ public class AiEditorScene {
 		button.GetComponent<Button>().onClick.Invoke();
 	}
 
+	// A click on a button of the editor screen
+	protected void Press(string button) {
+		Click((Component)Field(Screen, button));
+	}
+
 	// The AI list: its AIs, in their folders
 	public AINodeListItem ListItem(AiBehaviorTree ai) {
-		return FolderList.GetComponentsInChildren<AINodeListItem>(true).First(i => i.GetData() == ai);
+		return folderList.GetComponentsInChildren<AINodeListItem>(true).First(i => i.GetData() == ai);
 	}
 
 	public List<string> FolderKeys() {
-		return FolderList.GetComponentsInChildren<AIFolderItem>(false).Select(i => i.GetKey()).ToList();
+		return folderList.GetComponentsInChildren<AIFolderItem>(false).Select(i => i.GetKey()).ToList();
 	}
 
 	public AIFolderItem FolderItem(string folder) {
-		return FolderList.GetComponentsInChildren<AIFolderItem>(true).First(i => i.GetKey() == folder);
-	}
-}
-
-// The editor's tests: each boots the game (its server on a free port) and builds the scene, and fails on an
-// exception logged by a message or a coroutine
-public abstract class AiEditorTest : GameTest {
-	protected readonly GameServerStub Server;
-	protected readonly AiEditorScene Scene;
-	readonly List<string> exceptions = new List<string>();
-
-	protected AiEditorTest() {
-		Debug.Logged += OnLogged;
-		Server = GameServerStub.Start(0);
-		Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", Server.Url);
-		Scene = AiEditorScene.Create();
-	}
-
-	void OnLogged(string text, string trace, LogType type) {
-		if (type == LogType.Exception) exceptions.Add(text);
+		return folderList.GetComponentsInChildren<AIFolderItem>(true).First(i => i.GetKey() == folder);
 	}
 
 	// Drags the free output of a node onto the graph's background (the node editor opens for a new node), or onto a node
@@ -226,7 +92,7 @@ public abstract class AiEditorTest : GameTest {
 		NodeLinkHandle output = parent.Outputs.Last();
 		var drag = new PointerEventData(null) { pointerDrag = output.gameObject, position = new Vector2(960f, 300f) };
 		output.OnBeginDrag(drag);
-		if (target == null) Scene.Viewer.OnDrop(drag);
+		if (target == null) Viewer.OnDrop(drag);
 		else target.OnDrop(drag);
 		output.OnEndDrag(drag);
 	}
@@ -235,7 +101,7 @@ public abstract class AiEditorTest : GameTest {
 	protected NodeViewer AddNode(NodeViewer parent, Action pickType) {
 		DragLink(parent);
 		pickType();
-		return Scene.Viewer.NodeViewers.Last();
+		return Viewer.NodeViewers.Last();
 	}
 
 	protected void AssertNoException() {
@@ -253,156 +119,155 @@ public class AiManagementTests : AiEditorTest {
 
 	[Fact]
 	public void CreateOpenDuplicateRenameResetAndDeleteAIs() {
-		AIEditorScreen screen = Scene.Screen;
-		screen.OpenEditorForNewAI(null);
+		// opened from the main menu, the basic training disclaimer seen
+		LocalizationKeyProvider.Instance.SetInt("TDWC", 1);
+		ServiceLocator.Instance.Get<MainMenuScreen>().OnAIEditorButtonClick();
 		PlayerLoop.RunFrames(3);
-		AiBehaviorTree stock = Scene.Storage.FindByName(AiEditorScene.StockAI);
-		Assert.Same(stock, Scene.Viewer.CurrentAI);
+		AiBehaviorTree stock = Storage.FindByName(StockAI);
+		Assert.Same(stock, Viewer.CurrentAI);
 
 		// a new AI from its name: opened, listed in its folder
-		screen.OnAddAIButtonClick();
+		Screen.OnAddAIButtonClick();
 		Assert.True(DialogManager.Instance.Submit("Rusher"));
 		PlayerLoop.RunFrames(3);
-		AiBehaviorTree rusher = Scene.Storage.FindByName("Rusher");
-		Assert.Same(rusher, screen.CurrentAI);
-		Assert.Same(rusher, Scene.Viewer.CurrentAI);
-		Assert.Single(Scene.Viewer.NodeViewers);
+		AiBehaviorTree rusher = Storage.FindByName("Rusher");
+		Assert.Same(rusher, Screen.CurrentAI);
+		Assert.Same(rusher, Viewer.CurrentAI);
+		Assert.Single(Viewer.NodeViewers);
 
 		// duplicated as "Mk II", then "Mk III"
-		Scene.ListItem(rusher).OnDuplicateButtonClick();
+		ListItem(rusher).OnDuplicateButtonClick();
 		Assert.Equal("Rusher Mk II", DialogManager.Instance.Current.Text);
 		Assert.True(DialogManager.Instance.Submit(DialogManager.Instance.Current.Text));
 		PlayerLoop.RunFrames(3);
-		AiBehaviorTree copy = Scene.Storage.FindByName("Rusher Mk II");
-		Assert.Same(copy, Scene.Viewer.CurrentAI);
-		Scene.ListItem(copy).OnDuplicateButtonClick();
+		AiBehaviorTree copy = Storage.FindByName("Rusher Mk II");
+		Assert.Same(copy, Viewer.CurrentAI);
+		ListItem(copy).OnDuplicateButtonClick();
 		Assert.Equal("Rusher Mk III", DialogManager.Instance.Current.Text);
 		DialogManager.Instance.Cancel();
 
 		// renamed: a used name is refused
-		Scene.ListItem(copy).OnRenameButtonClick();
+		ListItem(copy).OnRenameButtonClick();
 		Assert.False(DialogManager.Instance.Submit("Rusher"));
 		Assert.True(DialogManager.Instance.Submit("Tank"));
 		PlayerLoop.RunFrames(3);
 		Assert.Equal("Tank", copy.Name);
-		Assert.Null(Scene.Storage.FindByName("Rusher Mk II", false));
+		Assert.Null(Storage.FindByName("Rusher Mk II", false));
 
 		// reset: back to the root node alone
 		copy.AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
-		screen.OnResetAIButtonClick();
+		Press("clearAIButton");
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Assert.Single(copy.NodeList);
-		Assert.Single(Scene.Viewer.NodeViewers);
+		Assert.Single(Viewer.NodeViewers);
 
 		// opened from the list
-		AiEditorScene.Click(Scene.ListItem(stock));
+		Click(ListItem(stock));
 		PlayerLoop.RunFrames(3);
-		Assert.Same(stock, Scene.Viewer.CurrentAI);
-		Assert.Equal(5, Scene.Viewer.NodeViewers.Count);
+		Assert.Same(stock, Viewer.CurrentAI);
+		Assert.Equal(5, Viewer.NodeViewers.Count);
 
 		// deleted after confirmation
-		Scene.ListItem(copy).OnDeleteButtonClick();
+		ListItem(copy).OnDeleteButtonClick();
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
-		Assert.Null(Scene.Storage.FindByName("Tank", false));
-		Assert.Equal(AiEditorScene.StockAIs().Count + 1, Scene.Storage.Count());
+		Assert.Null(Storage.FindByName("Tank", false));
+		Assert.Equal(StockAIs().Count + 1, Storage.Count());
 		AssertNoException();
 	}
 
 	[Fact]
 	public void FoldersAreAddedRenamedDuplicatedAndDeleted() {
-		AIEditorScreen screen = Scene.Screen;
-		screen.OpenEditorForNewAI(null);
-		screen.OnAddAIButtonClick();
+		Screen.OpenEditorForNewAI(null);
+		Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Squad/Scout");
 		PlayerLoop.RunFrames(3);
 
 		// an AI added in the folder, calling the first one as its sub-AI
-		Scene.FolderItem("Squad").OnAddAIButtonClick();
+		FolderItem("Squad").OnAddAIButtonClick();
 		Assert.Equal("Squad/", DialogManager.Instance.Current.Text);
 		DialogManager.Instance.Submit("Squad/Sniper");
 		PlayerLoop.RunFrames(3);
-		AiBehaviorTree scout = Scene.Storage.FindByName("Squad/Scout");
-		AiBehaviorTree sniper = Scene.Storage.FindByName("Squad/Sniper");
+		AiBehaviorTree scout = Storage.FindByName("Squad/Scout");
+		AiBehaviorTree sniper = Storage.FindByName("Squad/Sniper");
 		AINode subAI = new AINode(AINode.NodeType.Ready, new ColorPalette.Vector2I(0, -100)) { ExtraId = scout.ID };
 		sniper.AddNode(subAI);
 
 		// renamed: its AIs move
-		Scene.FolderItem("Squad").OnRenameButtonClick();
+		FolderItem("Squad").OnRenameButtonClick();
 		Assert.True(DialogManager.Instance.Submit("Team"));
 		PlayerLoop.RunFrames(3);
 		Assert.Equal("Team/Scout", scout.Name);
 		Assert.Equal("Team/Sniper", sniper.Name);
-		Assert.Contains("Team", Scene.FolderKeys());
-		Assert.DoesNotContain("Squad", Scene.FolderKeys());
+		Assert.Contains("Team", FolderKeys());
+		Assert.DoesNotContain("Squad", FolderKeys());
 
 		// duplicated: its AIs copied, their sub-AIs pointing at the copies
-		Scene.FolderItem("Team").OnDuplicateButtonClick();
+		FolderItem("Team").OnDuplicateButtonClick();
 		Assert.False(DialogManager.Instance.Submit("Team"));
 		Assert.True(DialogManager.Instance.Submit("Reserve"));
 		PlayerLoop.RunFrames(3);
-		AiBehaviorTree scoutCopy = Scene.Storage.FindByName("Reserve/Scout");
-		AiBehaviorTree sniperCopy = Scene.Storage.FindByName("Reserve/Sniper");
+		AiBehaviorTree scoutCopy = Storage.FindByName("Reserve/Scout");
+		AiBehaviorTree sniperCopy = Storage.FindByName("Reserve/Sniper");
 		Assert.Equal(scoutCopy.ID, sniperCopy.NodeList.Single(n => n.Type2 == AINode.NodeType.Ready).ExtraId);
 		Assert.Equal(scout.ID, subAI.ExtraId);
 
 		// deleted after confirmation, with its AIs
-		Scene.FolderItem("Reserve").OnDeleteButtonClick();
+		FolderItem("Reserve").OnDeleteButtonClick();
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
-		Assert.Null(Scene.Storage.FindByName("Reserve/Scout", false));
-		Assert.Null(Scene.Storage.FindByName("Reserve/Sniper", false));
-		Assert.Equal(AiEditorScene.StockAIs().Count + 2, Scene.Storage.Count());
-		Assert.DoesNotContain("Reserve", Scene.FolderKeys());
+		Assert.Null(Storage.FindByName("Reserve/Scout", false));
+		Assert.Null(Storage.FindByName("Reserve/Sniper", false));
+		Assert.Equal(StockAIs().Count + 2, Storage.Count());
+		Assert.DoesNotContain("Reserve", FolderKeys());
 		AssertNoException();
 	}
 
 	[Fact]
 	public void NamesAreCheckedAndTheLastAICannotBeDeleted() {
-		AIEditorScreen screen = Scene.Screen;
-		screen.OpenEditorForNewAI(null);
+		Screen.OpenEditorForNewAI(null);
 
 		// too short, forbidden characters, already used: the dialog refuses them
-		screen.OnAddAIButtonClick();
+		Screen.OnAddAIButtonClick();
 		Assert.False(DialogManager.Instance.Submit(""));
 		Assert.False(DialogManager.Instance.Submit("Bad:Name"));
-		Assert.False(DialogManager.Instance.Submit(AiEditorScene.StockAI));
+		Assert.False(DialogManager.Instance.Submit(StockAI));
 		// a folder without a name: an error, then the name is asked again
 		Assert.True(DialogManager.Instance.Submit("Squad/"));
 		Assert.Equal("InvalidAINameError", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
 		Assert.Equal("NewAINameInput", DialogManager.Instance.Current.Key);
 		DialogManager.Instance.Cancel();
-		Assert.Equal(AiEditorScene.StockAIs().Count, Scene.Storage.Count());
+		Assert.Equal(StockAIs().Count, Storage.Count());
 
 		// the last AI stays
 		PlayerLoop.RunFrames(3);
-		while (Scene.Storage.Count() > 1) {
-			Scene.ListItem(Scene.Storage.GetLastObject()).OnDeleteButtonClick();
+		while (Storage.Count() > 1) {
+			ListItem(Storage.GetLastObject()).OnDeleteButtonClick();
 			DialogService.Instance.Confirm();
 			PlayerLoop.RunFrames(3);
 		}
-		Scene.ListItem(Scene.Storage.GetFirst()).OnDeleteButtonClick();
+		ListItem(Storage.GetFirst()).OnDeleteButtonClick();
 		Assert.Equal("CannotDeleteLastAIWarning", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
-		Assert.Equal(1, Scene.Storage.Count());
+		Assert.Equal(1, Storage.Count());
 		AssertNoException();
 	}
 
 	[Fact]
 	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce() {
-		Assert.Equal(AiEditorScene.StockAIs(), Scene.Storage.GetAll().Select(ai => ai.Name));
-		Scene.Screen.OpenEditorForNewAI(null);
-		Scene.Screen.OnAddAIButtonClick();
+		Assert.Equal(StockAIs(), Storage.GetAll().Select(ai => ai.Name));
+		Screen.OpenEditorForNewAI(null);
+		Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Rusher");
 		PlayerLoop.RunFrames(3);
-		Scene.Storage.FindByName("Rusher").AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
+		Storage.FindByName("Rusher").AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
 
 		PlayerLoop.Reset();
-		AiEditorScene restarted = AiEditorScene.Create();
-		Assert.Equal(new[] { "Rusher" }.Concat(AiEditorScene.StockAIs()), restarted.Storage.GetAll().Select(ai => ai.Name));
-		Assert.Equal(2, restarted.Storage.FindByName("Rusher").NodeList.Count);
+		Start();
+		Assert.Equal(new[] { "Rusher" }.Concat(StockAIs()), Storage.GetAll().Select(ai => ai.Name));
+		Assert.Equal(2, Storage.FindByName("Rusher").NodeList.Count);
 		AssertNoException();
 	}
 
@@ -424,16 +289,16 @@ public class AiManagementTests : AiEditorTest {
 			{'I':7,'N':'Sniper','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active','O':[2]},{'I':2,'PI':{'x':0,'y':-200},'T':'Ready','SI':9}]},
 			{'I':9,'N':'Scout','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active'}]}]}");
 
-		Scene.Screen.OpenEditorForNewAI(null);
-		Scene.Screen.OnImportAIsButtonClick();
+		Screen.OpenEditorForNewAI(null);
+		Screen.OnImportAIsButtonClick();
 		Assert.False(DialogManager.Instance.Submit("first"));
 		Assert.True(DialogManager.Instance.Submit(matchId.ToString()));
 		string folder = "Match #" + matchId;
-		Assert.True(PlayerLoop.RunUntil(() => Scene.Storage.FindByName(folder + "/Scout", false) != null, 2000));
-		AiBehaviorTree sniper = Scene.Storage.FindByName(folder + "/Sniper");
-		AiBehaviorTree scout = Scene.Storage.FindByName(folder + "/Scout");
+		Assert.True(PlayerLoop.RunUntil(() => Storage.FindByName(folder + "/Scout", false) != null, 2000));
+		AiBehaviorTree sniper = Storage.FindByName(folder + "/Sniper");
+		AiBehaviorTree scout = Storage.FindByName(folder + "/Scout");
 		Assert.Equal(scout.ID, sniper.NodeList.Single(n => n.Type2 == AINode.NodeType.Ready).ExtraId);
-		Assert.Equal(AiEditorScene.StockAIs().Count + 2, Scene.Storage.Count());
+		Assert.Equal(StockAIs().Count + 2, Storage.Count());
 		AssertNoException();
 	}
 }
@@ -441,47 +306,47 @@ public class AiManagementTests : AiEditorTest {
 public class NodeEditorTests : AiEditorTest {
 
 	static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T> {
-		return AiEditorScene.Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
+		return Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
 	}
 
 	static AIFilterItemView Filter(TargetSelection.FilterKind filter) {
-		return AiEditorScene.Options<AIFilterItemView>(FilterPanel.Instance).First(o => o.GetData().FilterKind == filter);
+		return Options<AIFilterItemView>(FilterPanel.Instance).First(o => o.GetData().FilterKind == filter);
 	}
 
 	[Fact]
 	public void AnActionNodeIsBuiltFromItsOptions() {
-		Scene.Screen.OpenEditorForNewAI(null);
+		Screen.OpenEditorForNewAI(null);
 		PlayerLoop.RunFrames(3);
-		Scene.Screen.OpenAIEditorFromButton();
-		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
-		DragLink(Scene.Viewer.GetRootNodeViewer());
+		Screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Viewer.CurrentAI;
+		DragLink(Viewer.GetRootNodeViewer());
 		Assert.True(AIEditorNodeSelector.Instance.IsShown());
 
 		AIEditorNodeSelector.Instance.OnActionButtonClick();
 		Assert.True(ActionCategoryController.Instance.IsShown());
 		// the action: the options follow the config
-		List<AINode.ActionKind> actions = AiEditorScene.Options<ActionSlotView>(ActionCategoryController.Instance).Select(o => o.GetData()).ToList();
+		List<AINode.ActionKind> actions = Options<ActionSlotView>(ActionCategoryController.Instance).Select(o => o.GetData()).ToList();
 		Assert.Equal(SharedConfigManager.Instance.GameConfig.ActionConfigs.Length, actions.Count);
 		Assert.Equal(AINode.ActionKind.GJNJOJBINJA, actions[0]);
-		AiEditorScene.Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.MICGBJPECDM));
+		Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.MICGBJPECDM));
 		// the target type: the moves' types, no player
 		Assert.True(TypeCategoryManager.Instance.IsShown());
-		List<TargetSelection.TargetKind> types = AiEditorScene.Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
+		List<TargetSelection.TargetKind> types = Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
 		Assert.Contains(TargetSelection.TargetKind.Ally, types);
 		Assert.DoesNotContain(TargetSelection.TargetKind.Player, types);
-		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
+		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
 		// the filters: two of a category, one inverted of another
 		Assert.True(FilterPanel.Instance.IsShown());
-		AiEditorScene.Toggle(Filter(TargetSelection.FilterKind.Melee)).isOn = true;
-		AiEditorScene.Toggle(Filter(TargetSelection.FilterKind.Ranged)).isOn = true;
-		AiEditorScene.Toggle(Filter(TargetSelection.FilterKind.Heal)).isOn = true;
+		Toggle(Filter(TargetSelection.FilterKind.Melee)).isOn = true;
+		Toggle(Filter(TargetSelection.FilterKind.Ranged)).isOn = true;
+		Toggle(Filter(TargetSelection.FilterKind.Heal)).isOn = true;
 		Filter(TargetSelection.FilterKind.Heal).OnInvertToggleValueChanged(true);
 		FilterPanel.Instance.OnApplyButtonClick();
 
 		// the selector: the move takes several targets
 		AIEditorPanel.Instance.OnActionSelectorButtonClick();
-		Assert.Contains(TargetSelection.SelectorKind.Unlimited, AiEditorScene.Options<SelectorItemView>(SelectorCategoryManager.Instance).Select(o => o.GetData()));
-		AiEditorScene.Click(Option<SelectorItemView, TargetSelection.SelectorKind>(SelectorCategoryManager.Instance, TargetSelection.SelectorKind.Farthest));
+		Assert.Contains(TargetSelection.SelectorKind.Unlimited, Options<SelectorItemView>(SelectorCategoryManager.Instance).Select(o => o.GetData()));
+		Click(Option<SelectorItemView, TargetSelection.SelectorKind>(SelectorCategoryManager.Instance, TargetSelection.SelectorKind.Farthest));
 
 		// applied: the node joins the AI under the root, and shows
 		AIEditorPanel.Instance.OnApplyButtonClick();
@@ -493,32 +358,32 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
 		Assert.Equal(new[] { "Melee", "Ranged", "Heal!" }, node.TargetNode.Filters2.Select(f => f.FilterKind + (f.Inverted ? "!" : "")));
 		Assert.Contains(node.NodeId, ai.FindRootNode().SubNodeIds);
-		Assert.NotNull(Scene.Viewer.GetNodeViewerById(node.NodeId));
+		Assert.NotNull(Viewer.GetNodeViewerById(node.NodeId));
 		Assert.Equal("Move away from ally in my short range or in my medium range, not with critical health (farthest)", node.BuildDescription());
 		AssertNoException();
 	}
 
 	[Fact]
 	public void AConditionNodeIsBuiltThenEdited() {
-		Scene.Screen.OpenEditorForNewAI(null);
+		Screen.OpenEditorForNewAI(null);
 		PlayerLoop.RunFrames(3);
-		Scene.Screen.OpenAIEditorFromButton();
-		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
-		DragLink(Scene.Viewer.GetRootNodeViewer());
+		Screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Viewer.CurrentAI;
+		DragLink(Viewer.GetRootNodeViewer());
 		AIEditorNodeSelector.Instance.OnConditionButtonClick();
 
 		// the target: no typed values for a condition
-		List<TargetSelection.TargetKind> types = AiEditorScene.Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
+		List<TargetSelection.TargetKind> types = Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
 		Assert.Contains(TargetSelection.TargetKind.Player, types);
 		Assert.DoesNotContain(TargetSelection.TargetKind.Manual, types);
-		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Enemy));
+		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Enemy));
 
 		// the condition: a count, compared to a typed value, negated
 		AIEditorPanel.Instance.OnConditionButtonClick();
 		Assert.True(ConditionManager.Instance.IsShown());
-		AiEditorScene.Click(Option<ConditionItemView, AINode.ConditionKind>(ConditionManager.Instance, AINode.ConditionKind.BOCGNKDCDCC));
+		Click(Option<ConditionItemView, AINode.ConditionKind>(ConditionManager.Instance, AINode.ConditionKind.BOCGNKDCDCC));
 		AIEditorPanel.Instance.OnConditionParamTargetTypeButtonClick();
-		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Manual));
+		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Manual));
 		Assert.False(DialogManager.Instance.Submit("two"));
 		Assert.True(DialogManager.Instance.Submit("2"));
 		AIEditorPanel.Instance.OnNegativeConditionValueChanged(true);
@@ -532,12 +397,12 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.True(node.InvertCondition);
 
 		// edited from the graph: another target type
-		NodeViewer viewer = Scene.Viewer.GetNodeViewerById(node.NodeId);
+		NodeViewer viewer = Viewer.GetNodeViewerById(node.NodeId);
 		viewer.Select();
-		Scene.Screen.OnEditSelectedNodeButtonClick();
+		Press("editNodeButton");
 		Assert.True(AIEditorPanel.Instance.IsShown());
 		AIEditorPanel.Instance.OnTargetTypeButtonClick();
-		AiEditorScene.Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
+		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
 		AIEditorPanel.Instance.OnApplyButtonClick();
 		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
 		Assert.Equal("2", node.ConditionNode.CustomValue);
@@ -622,13 +487,13 @@ public class NodeEditorTests : AiEditorTest {
 		Assert.Equal(AINode.ValidationError.None, negated.GetValidationError(new List<AINode.ValidationError> { AINode.ValidationError.NegativeFiltersOrCombination }));
 
 		// in the editor: the mistake is shown once, then the node is applied
-		Scene.Screen.OpenEditorForNewAI(null);
+		Screen.OpenEditorForNewAI(null);
 		PlayerLoop.RunFrames(3);
-		Scene.Screen.OpenAIEditorFromButton();
-		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
-		DragLink(Scene.Viewer.GetRootNodeViewer());
+		Screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Viewer.CurrentAI;
+		DragLink(Viewer.GetRootNodeViewer());
 		AIEditorNodeSelector.Instance.OnActionButtonClick();
-		AiEditorScene.Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.GJNJOJBINJA));
+		Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.GJNJOJBINJA));
 		AIEditorPanel.Instance.OnApplyButtonClick();
 		Assert.Equal("CommonMistake/AttackActionNoRangeFromMe", DialogService.Instance.Current.Key);
 		Assert.True(AIEditorPanel.Instance.IsShown());
@@ -659,21 +524,20 @@ public class GraphEditingTests : AiEditorTest {
 
 	[Fact]
 	public void NodesAreAddedLinkedMovedCopiedDeletedUndoneAndSaved() {
-		AIEditorScreen screen = Scene.Screen;
-		screen.OpenEditorForNewAI(null);
-		screen.OnAddAIButtonClick();
+		Screen.OpenEditorForNewAI(null);
+		Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Graph");
 		PlayerLoop.RunFrames(3);
-		screen.OpenAIEditorFromButton();
-		AiBehaviorTree ai = Scene.Viewer.CurrentAI;
-		NodeViewer root = Scene.Viewer.GetRootNodeViewer();
+		Screen.OpenAIEditorFromButton();
+		AiBehaviorTree ai = Viewer.CurrentAI;
+		NodeViewer root = Viewer.GetRootNodeViewer();
 
 		// two connectors under the root, an action under the first, linked to the second by a drag
 		NodeViewer left = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
 		NodeViewer right = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
 		NodeViewer action = AddNode(left, () => {
 			AIEditorNodeSelector.Instance.OnActionButtonClick();
-			AiEditorScene.Click(AiEditorScene.Options<ActionSlotView>(ActionCategoryController.Instance).Single(o => o.GetData() == AINode.ActionKind.LPCNGJAOMEN));
+			Click(Options<ActionSlotView>(ActionCategoryController.Instance).Single(o => o.GetData() == AINode.ActionKind.LPCNGJAOMEN));
 			AIEditorPanel.Instance.OnApplyButtonClick();
 		});
 		DragLink(right, action);
@@ -690,59 +554,59 @@ public class GraphEditingTests : AiEditorTest {
 		Move(action, new Vector2(12f, -12f));
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 52, start.y - 52), action.NodeDataRef.Position);
 		action.Select();
-		screen.OnSnapNodesButtonClick();
+		Screen.OnSnapNodesButtonClick();
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), action.NodeDataRef.Position);
 
 		// fitted to the view, after a pan away
-		RectTransform scaler = Scene.Viewer.ScalerRect;
+		RectTransform scaler = Viewer.ScalerRect;
 		scaler.localPosition = new Vector3(5000f, 5000f, 0f);
-		screen.OnFitToScreenButtonClick();
+		Press("fitToScreenButton");
 		foreach (AINode n in ai.NodeList) {
 			Vector3 shown = scaler.localPosition + Vector3.Scale(n.Position.ToVector3(), scaler.localScale);
 			Assert.InRange(shown.x, -800f, 800f);
 			Assert.InRange(shown.y, -450f, 450f);
 		}
-		Scene.Viewer.DeselectAllNodes();
+		Viewer.DeselectAllNodes();
 
 		// copied and pasted aside, unlinked; duplicated with its links
 		action.Select();
-		screen.OnCopySelectedNodeButtonClick();
-		screen.OnPasteSelectedNodeButtonClick();
+		Press("copyNodeButton");
+		Press("pasteNodeButton");
 		AINode pasted = ai.NodeList.Last();
 		Assert.Equal(AINode.ActionKind.LPCNGJAOMEN, pasted.Action2);
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 100, start.y - 100), pasted.Position);
 		Assert.Equal(0, ai.CountNodesReferencingId(pasted.NodeId));
-		Scene.Viewer.DeselectAllNodes();
+		Viewer.DeselectAllNodes();
 		action.Select();
-		screen.OnDuplicateSelectedNodeAndLinksButtonClick();
+		Press("duplicateNodeAndLinksButton");
 		AINode duplicate = ai.NodeList.Last();
 		Assert.Equal(2, ai.CountNodesReferencingId(duplicate.NodeId));
 
 		// cut, then deleted: gone from the AI and the view
-		Scene.Viewer.DeselectAllNodes();
-		Scene.Viewer.GetNodeViewerById(duplicate.NodeId).Select();
-		screen.OnCutSelectedNodeButtonClick();
+		Viewer.DeselectAllNodes();
+		Viewer.GetNodeViewerById(duplicate.NodeId).Select();
+		Press("cutNodeButton");
 		Assert.Null(ai.FindNodeById(duplicate.NodeId));
-		Scene.Viewer.GetNodeViewerById(pasted.NodeId).Select();
-		screen.OnDeleteSelectedNodeButtonClick();
+		Viewer.GetNodeViewerById(pasted.NodeId).Select();
+		Press("deleteNodeButton");
 		Assert.Null(ai.FindNodeById(pasted.NodeId));
-		Assert.Null(Scene.Viewer.GetNodeViewerById(pasted.NodeId, false));
-		Assert.Equal(4, Scene.Viewer.NodeViewers.Count);
+		Assert.Null(Viewer.GetNodeViewerById(pasted.NodeId, false));
+		Assert.Equal(4, Viewer.NodeViewers.Count);
 
 		// undone and redone
 		List<int> afterDelete = Ids(ai);
-		screen.OnUndoButtonClick();
+		Press("undoButton");
 		PlayerLoop.RunFrames(3);
 		Assert.Contains(pasted.NodeId, Ids(ai));
-		Assert.Equal(5, Scene.Viewer.NodeViewers.Count);
-		screen.OnRedoButtonClick();
+		Assert.Equal(5, Viewer.NodeViewers.Count);
+		Press("redoButton");
 		PlayerLoop.RunFrames(3);
 		Assert.Equal(afterDelete, Ids(ai));
 
 		// saved: the AI comes back after a restart
 		PlayerLoop.Reset();
-		AiEditorScene restarted = AiEditorScene.Create();
-		AiBehaviorTree saved = restarted.Storage.FindByName("Graph");
+		Start();
+		AiBehaviorTree saved = Storage.FindByName("Graph");
 		Assert.Equal(afterDelete, Ids(saved));
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
 		AssertNoException();
@@ -750,22 +614,21 @@ public class GraphEditingTests : AiEditorTest {
 
 	[Fact]
 	public void ASubAINodeOpensItsAIAndReturns() {
-		AIEditorScreen screen = Scene.Screen;
-		screen.OpenEditorForNewAI(null);
-		screen.OnAddAIButtonClick();
+		Screen.OpenEditorForNewAI(null);
+		Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Main");
 		PlayerLoop.RunFrames(3);
-		screen.OpenAIEditorFromButton();
-		AiBehaviorTree main = Scene.Viewer.CurrentAI;
-		AiBehaviorTree stock = Scene.Storage.FindByName(AiEditorScene.StockAI);
+		Screen.OpenAIEditorFromButton();
+		AiBehaviorTree main = Viewer.CurrentAI;
+		AiBehaviorTree stock = Storage.FindByName(StockAI);
 
 		// the sub-AI picked among the other AIs
-		NodeViewer subAI = AddNode(Scene.Viewer.GetRootNodeViewer(), () => {
+		NodeViewer subAI = AddNode(Viewer.GetRootNodeViewer(), () => {
 			AIEditorNodeSelector.Instance.OnSubAIButtonClick();
 			Assert.True(FolderPickerDialog.Instance.IsShown());
-			List<ItemRowView> ais = AiEditorScene.Options<ItemRowView>(FolderPickerDialog.Instance);
+			List<ItemRowView> ais = Options<ItemRowView>(FolderPickerDialog.Instance);
 			Assert.DoesNotContain(ais, i => i.GetData() == main);
-			AiEditorScene.Click(ais.Single(i => i.GetData() == stock));
+			Click(ais.Single(i => i.GetData() == stock));
 		});
 		Assert.Equal(AINode.NodeType.Ready, subAI.NodeDataRef.Type2);
 		Assert.Equal(stock.ID, subAI.NodeDataRef.ExtraId);
@@ -774,12 +637,12 @@ public class GraphEditingTests : AiEditorTest {
 		// opened, then back to the calling AI
 		subAI.OnOpenSubAIButtonClick();
 		PlayerLoop.RunFrames(3);
-		Assert.Same(stock, Scene.Viewer.CurrentAI);
-		Assert.Equal(5, Scene.Viewer.NodeViewers.Count);
-		Scene.Viewer.OnBackToParentAIButtonClick();
+		Assert.Same(stock, Viewer.CurrentAI);
+		Assert.Equal(5, Viewer.NodeViewers.Count);
+		Viewer.OnBackToParentAIButtonClick();
 		PlayerLoop.RunFrames(3);
-		Assert.Same(main, Scene.Viewer.CurrentAI);
-		Assert.Equal(2, Scene.Viewer.NodeViewers.Count);
+		Assert.Same(main, Viewer.CurrentAI);
+		Assert.Equal(2, Viewer.NodeViewers.Count);
 		AssertNoException();
 	}
 }
