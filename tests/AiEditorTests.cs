@@ -110,6 +110,9 @@ public abstract class AiEditorTest : GameTest {
 
 	public override void Dispose() {
 		Debug.Logged -= OnLogged;
+		// until every test starts the game: the start's scene hook off for tests building their own scene (MatchTests' GameScene hides it)
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= (UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>)
+			Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>), typeof(Program).Assembly.GetType("GameScene").GetMethod("OnSceneLoaded"));
 		base.Dispose();
 		Server.Dispose();
 	}
