@@ -167,9 +167,10 @@ public static class GameScene
 	static GameObject Model<T>(string name, Material original) where T : BotAnimator
 	{
 		T model = Prefab<T>(name);
-		New<MeshRenderer>(model.transform, "Mesh").sharedMaterials = new[] { original };
+		MeshRenderer mesh = New<MeshRenderer>(model.transform, "Mesh");
+		mesh.sharedMaterials = new[] { original };
 		model.Set("modelAnimator", model.gameObject.AddComponent<Animator>())
-			.Set("meshRndsController", model.gameObject.AddComponent<MeshColorController>())
+			.Set("meshRndsController", model.gameObject.AddComponent<MeshColorController>().Set("renderers", new Renderer[] { mesh }))
 			.Set("proceduralAnimations", new ProceduralAnimation[0]);
 		return model.gameObject;
 	}
@@ -195,20 +196,149 @@ public static class GameScene
 		Add<GameModeMenu>();
 	}
 
+	// the team setup screen, its class and AI panels, the bot slots of its 3D scene
 	static void TeamSetup()
 	{
-		Add<TeamSetupScreen>();
+		TeamSetupScreen screen = Add<TeamSetupScreen>();
+		Transform t = screen.transform;
+		BotSlotController slots = New<BotSlotController>(root.transform, "TeamSetupScene");
+		GameObject slotsContainer = New<RectTransform>(slots.transform, "BotSlots").gameObject;
+		Wire(slots.Set("botSlotsContainer", slotsContainer.transform).Set("sceneContainer", slotsContainer).Set("botSlotPrefab", BotSlotPrefab())
+			.Set("botSlotColumnPadding", new Vector3(2f, 0f, 0f)).Set("botSlotRowPadding", new Vector3(0f, 0f, 2f)).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5));
+		BotClassSelectPanel classes = New<BotClassSelectPanel>(t, "BotClassPanel")
+			.Set("botClassList", New<BotClassList>(t, "BotClassList").Set("elementPrefab", BotClassItemPrefab()))
+			.Set("selectedButtonLabel", New<TextLabel>(t, "SelectedClass").Set("category", "TeamSetup/BotClass"));
+		AISelectPanel ais = New<AISelectPanel>(t, "AIPanel")
+			.Set("aiFolderList", New<FolderNodeList>(t, "AIFolders").Set("elementPrefab", AIFolderPrefab()))
+			.Set("addAIButton", Click(New<ActionButton>(t, "AddAIButton"), screen.OnAddAIButtonClick));
+		ModeToggle[] setups = new[] { "0", "1", "2" }.Select(n => New<ModeToggle>(t, n)).ToArray();
+		foreach (ModeToggle setup in setups) setup.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) screen.OnSetupButtonClick(setup.name); });
+		Wire(classes);
+		Wire(ais);
+		screen.Set("teamSetupScene", slots).Set("needTeamSetupScene", true).Set("setupToggles", setups).Set("botClassListPanel", classes).Set("aiListPanel", ais)
+			.Set("teamCompositionErrorLabel", New<TextLabel>(t, "CompositionError").Set("category", "TeamSetup").Set("key", "InvalidTeamCompositionError_Message"))
+			.Set("readyButton", Click(New<ActionButton>(t, "ReadyButton"), screen.OnReadyButtonClick))
+			.Set("backButton", Click(New<ActionButton>(t, "BackButton"), screen.OnBackButtonClick))
+			.Set("previousBotButton", Click(New<ActionButton>(t, "PreviousBot"), screen.OnPreviousBotButtonClick))
+			.Set("nextBotButton", Click(New<ActionButton>(t, "NextBot"), screen.OnNextBotButtonClick))
+			.Set("collectionModeToggle", Click(New<ModeToggle>(t, "Collection"), screen.OnCollectionModeButtonClick))
+			.Set("dominationModeToggle", Click(New<ModeToggle>(t, "Domination"), screen.OnDominationModeButtonClick))
+			.Set("eliminationModeToggle", Click(New<ModeToggle>(t, "Elimination"), screen.OnEliminationModeButtonClick))
+			.Set("unlockPointsUI", PointsView(t, IapService.UnlockSource.TeamSetupScreen));
 	}
 
+	// the scene's click on a button (a toggle: when it turns on)
+	static T Click<T>(T widget, UnityEngine.Events.UnityAction click) where T : Component
+	{
+		Toggle toggle = widget.GetComponent<Toggle>();
+		if (toggle != null) toggle.onValueChanged.AddListener(on => { if (on) click(); });
+		else widget.GetComponent<Button>().onClick.AddListener(click);
+		return widget;
+	}
+
+	// a bot slot of the team setup's 3D scene: the bot's rotator, its AI's name
+	static GameObject BotSlotPrefab()
+	{
+		SceneBotController slot = Prefab<SceneBotController>("BotSlot");
+		slot.Set("rotator", New<CameraRotator>(slot.transform, "Rotator")).Set("aiLabel", New<TextLabel>(slot.transform, "AILabel"))
+			.Set("selectCollider", slot.gameObject.AddComponent<BoxCollider>()).Set("teamCamGroupRefTfm", slot.transform)
+			.Set("focusedLayer", "Focused").Set("unfocusedLayer", "Default");
+		return slot.gameObject;
+	}
+
+	// an element of the class list: the class's name, translated
+	static GameObject BotClassItemPrefab()
+	{
+		MapSelectionItem item = Prefab<MapSelectionItem>("BotClassItem");
+		item.gameObject.AddComponent<Button>();
+		return item.Set("nameLabel", New<TextLabel>(item.transform, "Name").Set("category", "TeamSetup/BotClass")).gameObject;
+	}
+
+	// a folder of the AI list: its name and the list of its AIs, each a button
+	static GameObject AIFolderPrefab()
+	{
+		AIListItem ai = Prefab<AIListItem>("AIItem");
+		ai.gameObject.AddComponent<Button>();
+		AIFolderItem folder = Prefab<AIFolderItem>("AIFolder");
+		return folder.Set("aiList", New<AINodeList>(folder.transform, "AIs").Set("elementPrefab", ai.gameObject)).gameObject;
+	}
+
+	// the skin panel, a part of the team setup screen: four colour slots, the pattern, colour and texture lists, the sliders
 	static void Skins()
 	{
+		TeamSetupScreen screen = Add<TeamSetupScreen>();
+		SkinCustomizationScreen skins = New<SkinCustomizationScreen>(screen.transform, "SkinPanel");
+		Transform t = skins.transform;
+		screen.Set("customizationPanel", skins.Set("colorSlotGroups", Slots(i => New<RectTransform>(t, "ColorSlot" + i)))
+			.Set("colorSlotColorImgs", Slots(i => New<Image>(t, "Color" + i)))
+			.Set("colorSlotColorAltImgs", Slots(i => New<Image>(t, "AltColor" + i)))
+			.Set("colorSlotColorAltButtons", Slots(i => Click(New<ActionButton>(t, "AltColorButton" + i), () => skins.OnColorSlotColorAltButtonClick(i - 1))))
+			.Set("colorSlotTextureImgs", Slots(i => Tiled(New<TiledImage>(t, "Texture" + i))))
+			.Set("colorSlotsSkinColorListRelPos", new ColorPalette.RelativePosition[4])
+			.Set("colorSlotsSkinTextureListRelPos", new ColorPalette.RelativePosition[4])
+			.Set("colorPatternList", New<ItemListView2>(t, "PatternList").Set("elementPrefab", SkinItemPrefab<ThumbnailItemView>("PatternItem", "thumbnail", New<Image>)))
+			.Set("skinColorList", New<ButtonListView>(t, "ColorList").Set("elementPrefab", SkinItemPrefab<ButtonItemView>("ColorItem", "colorImg", New<Image>)))
+			.Set("skinTextureList", New<ItemSlotList>(t, "TextureList").Set("elementPrefab", SkinItemPrefab<HoverableListItem>("TextureItem", "img", (p, n) => Tiled(New<TiledImage>(p, n)))))
+			.Set("colorEmissionRange", new Vector2(0f, 2f)).Set("textureScalingRange", new Vector2(-1f, 1f)).Set("textureMoveSpeedRange", new Vector2(-1f, 1f))
+			.Set("skinColorEmissionSB", Slide(New<Scrollbar>(t, "Emission"), skins.OnSkinColorEmissionScrollbarChanged))
+			.Set("skinTextureScalingSB", Slide(New<Scrollbar>(t, "Scaling"), skins.OnSkinTextureScalingScrollbarChanged))
+			.Set("skinTextureMoveSpeedXSB", Slide(New<Scrollbar>(t, "MoveSpeedX"), skins.OnSkinTextureMoveSpeedXScrollbarChanged))
+			.Set("skinTextureMoveSpeedYSB", Slide(New<Scrollbar>(t, "MoveSpeedY"), skins.OnSkinTextureMoveSpeedYScrollbarChanged))
+			.Set("unlockSkinButton", Click(New<ActionButton>(t, "UnlockSkin"), skins.OnUnlockSkinButtonClick))
+			.Set("unlockExclusiveSkinsButton", Click(New<ActionButton>(t, "UnlockExclusiveSkins"), skins.OnUnlockExclusiveSkinsButtonClick))
+			.Set("applyToTeamButton", Click(New<ActionButton>(t, "ApplyToTeam"), skins.OnApplyToTeamButtonClick)));
+		Wire(skins);
 	}
 
+	static T[] Slots<T>(Func<int, T> make)
+	{
+		return Enumerable.Range(1, 4).Select(make).ToArray();
+	}
+
+	static TiledImage Tiled(TiledImage image)
+	{
+		return image.Set("rawImage", image.gameObject.AddComponent<RawImage>()).Set("imgRT", image.GetComponent<RectTransform>()).Set("tilingFactor", 1f);
+	}
+
+	static Scrollbar Slide(Scrollbar bar, UnityEngine.Events.UnityAction<float> changed)
+	{
+		bar.onValueChanged.AddListener(changed);
+		return bar;
+	}
+
+	// an item of a skin list: its picture, its price (a child "Price") while locked
+	static GameObject SkinItemPrefab<T>(string name, string pictureField, Func<Transform, string, Component> picture) where T : Component
+	{
+		T item = Prefab<T>(name);
+		item.gameObject.AddComponent<Button>();
+		return item.Set("priceLabel", New<TextLabel>(item.transform, "Price")).Set(pictureField, picture(item.transform, "Picture")).gameObject;
+	}
+
+	// the feature locks and their panels, the points store and its offers, the premium panel, the footer's points
 	static void Unlocks()
 	{
+		var features = new[] { FeatureUnlockManager.FeatureId.SandboxMode, FeatureUnlockManager.FeatureId.PrivateMatches, FeatureUnlockManager.FeatureId.UnrankedMatches,
+			FeatureUnlockManager.FeatureId.ReplayMatches, FeatureUnlockManager.FeatureId.PlayerStats, FeatureUnlockManager.FeatureId.CollectionCampaign,
+			FeatureUnlockManager.FeatureId.DominationCampaign, FeatureUnlockManager.FeatureId.EliminationCampaign, FeatureUnlockManager.FeatureId.AdvancedSkins,
+			FeatureUnlockManager.FeatureId.ExclusiveSkins };
+		Add<FeatureUnlockManager>().Set("proProductID", "pro").Set("featureConfigs", features.Select(f => new FeatureUnlockManager.FeatureConfig
+			{ Feature = f, ProductID = f.ToString().ToLowerInvariant(), Icon = Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f)) }).ToArray());
 		Add<FeatureUnlockIapPanel>();
-		Add<UnlockPointsPanel>();
+		UnlockPointsPanel points = Add<UnlockPointsPanel>();
+		ShopItemView offer = Prefab<ShopItemView>("ShopItem");
+		offer.gameObject.AddComponent<Button>();
+		points.Set("iapProductList", New<StringRegistry>(points.transform, "Products").Set("elementPrefab", offer.gameObject));
 		Add<PremiumPanel>();
+		Add<DlcPackCatalog>();
+		PointsView(Add<MatchStatusPanel>().transform, IapService.UnlockSource.ScreenFooter);
+	}
+
+	// the player's unlock points; a click opens the points store
+	static PointsPurchaseView PointsView(Transform parent, IapService.UnlockSource source)
+	{
+		PointsPurchaseView view = New<PointsPurchaseView>(parent, "UnlockPoints").Set("iapSource", source);
+		view.gameObject.AddComponent<Button>().onClick.AddListener(view.OnPurchaseButtonClick);
+		return view.Set("pointsLabel", New<TextLabel>(view.transform, "Points"));
 	}
 
 	static void AIEditor()
