@@ -329,7 +329,6 @@ public static class GameScene
 		offer.gameObject.AddComponent<Button>();
 		points.Set("iapProductList", New<StringRegistry>(points.transform, "Products").Set("elementPrefab", offer.gameObject));
 		Add<PremiumPanel>();
-		Add<DlcPackCatalog>();
 		PointsView(Add<MatchStatusPanel>().transform, IapService.UnlockSource.ScreenFooter);
 	}
 

@@ -122,10 +122,12 @@ public class SaveMigrationTests : GameTest {
 
 // Job 22: feature gates, the unlock and purchase panels (purchases only log), DLC packs (Steam stand-in: none)
 public class UnlockTests : GameTest {
+	readonly GameServerStub server = GameServerStub.Start(0);
 	readonly List<string> events = new List<string>();
 
 	public UnlockTests() {
 		Application.logMessageReceived += Logged;
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 	}
 
 	void Logged(string text, string trace, LogType type) {
@@ -136,6 +138,7 @@ public class UnlockTests : GameTest {
 		Application.logMessageReceived -= Logged;
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		base.Dispose();
+		server.Dispose();
 	}
 
 	internal static TextLabel Label() {
@@ -144,49 +147,15 @@ public class UnlockTests : GameTest {
 		return go.AddComponent<TextLabel>();
 	}
 
-	static T Hidden<T>(T panel) where T : ActivatableBehaviour {
-		panel.Hide();
-		return panel;
-	}
-
-	// What the scene holds for unlocks: the stores, the unlock manager and its panels
-	static void Scene() {
-		Create<UrlBuilder>();
-		Create<DemoController>();
-		Create<DemoTextProvider>();
-		Create<LocalizationKeyProvider>().Load();
-		Create<DeviceReporter>().Load();
-		Create<ConditionGate>().Load();
-		Create<PageCache>();
-		Create<DialogService>();
-		Create<AnalyticsService>();
-		Create<AdsManager>();
-		Create<GameServerController>();
-		var defaults = ScriptableObject.CreateInstance<DefaultSharedConfig>();
-		defaults.Config.Version = 1;
-		defaults.Config.InitUnlockPoints = 50;
-		defaults.Config.UnlockPointsIAPProducts = new[] {
-			new SharedConfigManager.UnlockPointsIAPProduct { ProductID = "points_100", Reward = 100 },
-			new SharedConfigManager.UnlockPointsIAPProduct { ProductID = "points_500", Reward = 500, Bonus = 50 },
-		};
-		Create<SharedConfigManager>().Set("defaultSharedConfig", defaults).Set("appConfig", ScriptableObject.CreateInstance<Gladiabots.GladiabotsConfig>());
-		Create<FeatureUnlockManager>().Set("featureConfigs", new[] {
-			new FeatureUnlockManager.FeatureConfig { Feature = FeatureUnlockManager.FeatureId.SandboxMode, ProductID = "sandbox" } });
-		Hidden(Create<FeatureUnlockIapPanel>().Set("featureIcon", new GameObject("Icon").AddComponent<UnityEngine.UI.Image>())
-			.Set("featureTitleLabel", Label()).Set("featureDescriptionLabel", Label()));
-		var shopItem = new GameObject("ShopItem");
-		shopItem.AddComponent<ShopItemView>();
-		shopItem.SetActive(false);
-		var products = new GameObject("Products").AddComponent<StringRegistry>().Set("elementPrefab", shopItem);
-		Hidden(Create<UnlockPointsPanel>().Set("iapProductList", products).Set("steamDLCButton", new GameObject("DLC").AddComponent<RectTransform>()));
+	static T Field<T>(object owner, string name) {
+		return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
 	}
 
 	[Fact]
 	public void ALockedFeatureOpensTheUnlockPanelAndItsPurchaseButtonUnlocksNothing() {
 		Application.platform = RuntimePlatform.Android; // the platform whose features are sold
-		Scene();
+		StartGame(); // the boot counts the first launch
 		FeatureUnlockManager unlocks = FeatureUnlockManager.Instance;
-		DeviceReporter.Instance.ReportDisplayInfo(); // first launch
 		int opened = 0;
 		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
 		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
@@ -211,19 +180,18 @@ public class UnlockTests : GameTest {
 	[Fact]
 	public void PointsPurchasesOnlyLogTheServerGrantsFeaturesAndSteamHasNoDlc() {
 		Application.platform = RuntimePlatform.Android;
-		Scene();
-		TextLabel points = Label();
-		PointsPurchaseView view = Create<PointsPurchaseView>().Set("pointsLabel", points).Set("iapSource", IapService.UnlockSource.ScreenFooter);
+		StartGame();
+		PointsPurchaseView view = Object.FindObjectOfType<PointsPurchaseView>(); // the footer's
 		PlayerLoop.RunFrame();
-		Assert.Equal("50", points.GetText());
+		Assert.Equal("100", Field<TextLabel>(view, "pointsLabel").GetText());
 
 		view.OnPurchaseButtonClick(); // the store's offers
 		Assert.True(UnlockPointsPanel.Instance.IsShown());
-		var products = Object.FindObjectOfType<StringRegistry>();
+		var products = Field<StringRegistry>(UnlockPointsPanel.Instance, "iapProductList");
 		Assert.Equal(new[] { "points_100", "points_500" }, products.Items.ConvertAll(i => i.GetData()));
 		((ShopItemView)products.GetItemAt(1)).OnPurchaseButtonClick();
 		Assert.Contains("UnlockPointsIAPPanel_IAPButtonClick", events);
-		Assert.Equal(50, PageCache.Instance.GetUnlockPoints());
+		Assert.Equal(100, PageCache.Instance.GetUnlockPoints());
 
 		// a feature the server lists as unlocked opens
 		Assert.False(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.PrivateMatches));
@@ -231,11 +199,10 @@ public class UnlockTests : GameTest {
 		Assert.True(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.PrivateMatches));
 
 		// premium: no ad is ever ready, so no ad button
-		RectTransform adButton = new GameObject("AdButton").AddComponent<RectTransform>();
-		PremiumPanel premium = Create<PremiumPanel>().Set("titleLabel", Label()).Set("adButtonContainer", adButton).Set("adButtonLabel", Label());
+		PremiumPanel premium = ServiceLocator.Instance.Get<PremiumPanel>();
 		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, "Premium", true, false, true, "Watch", null);
 		Assert.True(premium.IsShown());
-		Assert.False(UiVisibility.IsVisible(adButton, VisibilityMode.ENIINENMGNI));
+		Assert.False(UiVisibility.IsVisible(Field<RectTransform>(premium, "adButtonContainer"), VisibilityMode.ENIINENMGNI));
 		premium.OnCancelButtonClick();
 		Assert.False(premium.IsShown());
 
@@ -244,7 +211,7 @@ public class UnlockTests : GameTest {
 		Assert.True(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.SandboxMode));
 		Assert.False(UnlockPointsPanel.Instance.Show(IapService.UnlockSource.ScreenFooter));
 		Assert.StartsWith("https://store.steampowered.com/dlc/871930/", Application.lastOpenedUrl);
-		DlcPackCatalog dlcs = Create<DlcPackCatalog>();
+		DlcPackCatalog dlcs = Create<DlcPackCatalog>(); // until BootScene gives it (its platform service)
 		dlcs.Initialize();
 		var owned = new List<string> { "old" };
 		dlcs.FillDlcAppIdsFromDefault(ref owned);
