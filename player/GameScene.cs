@@ -201,7 +201,7 @@ public static class GameScene
 	{
 		TeamSetupScreen screen = Add<TeamSetupScreen>();
 		Transform t = screen.transform;
-		BotSlotController slots = New<BotSlotController>(root.transform, "TeamSetupScene");
+		BotSlotController slots = New<BotSlotController>(t, "TeamSetupScene");
 		GameObject slotsContainer = New<RectTransform>(slots.transform, "BotSlots").gameObject;
 		Wire(slots.Set("botSlotsContainer", slotsContainer.transform).Set("sceneContainer", slotsContainer).Set("botSlotPrefab", BotSlotPrefab())
 			.Set("botSlotColumnPadding", new Vector3(2f, 0f, 0f)).Set("botSlotRowPadding", new Vector3(0f, 0f, 2f)).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5));

@@ -139,6 +139,7 @@ public class UnlockTests : GameTest {
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		base.Dispose();
 		server.Dispose();
+		TeamTest.Unhook();
 	}
 
 	internal static TextLabel Label() {

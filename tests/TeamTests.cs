@@ -54,6 +54,15 @@ public abstract class TeamTest : GameTest {
 	public override void Dispose() {
 		base.Dispose();
 		Server.Dispose();
+		Unhook();
+	}
+
+	// the start's game scene hook off, for the tests that still build their own scene (the player's GameScene is hidden
+	// by the match tests' GameScene builder until it goes)
+	internal static void Unhook() {
+		MethodInfo hook = typeof(Program).Assembly.GetType("GameScene").GetMethod("OnSceneLoaded");
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= (UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>)
+			System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>), hook);
 	}
 }
 
