@@ -45,7 +45,8 @@ public static class BootScene {
 		Add<DialogService>(root);
 		Add<DialogManager>(root);
 		Add<GameServerController>(root);
-		Add<DialogScreen>(root);
+		// the PlayerPrefs keys of the player's data: mission progress (LocalizationKeyProvider), team setups (SessionManager2)
+		Add<DialogScreen>(root).Set("syncedKeys", new[] { "LocalizationKeyProvider", "SessionManager2" });
 		Add<MatchResultReporter>(root);
 
 		// repositories and caches
@@ -55,21 +56,23 @@ public static class BootScene {
 		Add<AIStorageManager>(root);
 		Add<BotClassRepository>(root).Set("config", Assets.Load<BotClassesConfig>());
 		Add<BotModelManager>(root).Set("config", Assets.Load<BotModelsConfig>());
-		Add<TutorialMissionManager>(root).Set("config", Assets.Load<TutorialMissionsConfig>());
+		TutorialMissionsConfig tutorials = Assets.Load<TutorialMissionsConfig>();
+		tutorials.Objects.Find(mission => mission.ID == 101).TutorialConfig = Assets.Load<MissionTutorialConfig>(); // FirstSteps
+		Add<TutorialMissionManager>(root).Set("config", tutorials);
 		Add<SandboxMissionManager>(root).Set("config", Assets.Load<SandboxMissionsConfig>());
 		Add<MultiplayerMissionManager>(root).Set("config", Assets.Load<MultiplayerMissionsConfig>());
 		Add<ConditionGate>(root);
-		// a campaign a game mode, on the same chapters
-		CampaignMissionsConfig campaignConfig = Assets.Load<CampaignMissionsConfig>();
+		// a campaign a game mode, on the levels of its mode (none yet for community maps and battle royale)
 		var modes = new[] { Match.GameMode.Collection, Match.GameMode.Elimination, Match.GameMode.Domination, Match.GameMode.CommunityMaps, Match.GameMode.BattleRoyale_1Bot };
+		var configs = new[] { Assets.Load<CampaignMissionsConfig>(), Assets.Load<CampaignMissionsConfig>("EliminationCampaignMissionsConfig"),
+			Assets.Load<CampaignMissionsConfig>("DominationCampaignMissionsConfig"), ScriptableObject.CreateInstance<CampaignMissionsConfig>(), ScriptableObject.CreateInstance<CampaignMissionsConfig>() };
 		var campaigns = new CampaignManager[modes.Length];
 		for (int i = 0; i < modes.Length; i++)
-			campaigns[i] = Add<CampaignManager>(root).Set("config", campaignConfig).Set("matchMode", modes[i]);
+			campaigns[i] = Add<CampaignManager>(root).Set("config", configs[i]).Set("matchMode", modes[i]);
 		Add<MissionStorageHub>(root).Set("storageManagers", campaigns);
-		Add<PlayerDescriptor>(root);
-		foreach (Component cache in new Component[] { Add<LeagueMatchCache>(root), Add<AllScopeMatchCache>(root), Add<PlayerRole>(root), Add<PlayerMatchCache>(root) })
+		foreach (Component cache in new Component[] { Add<PlayerDescriptor>(root), Add<LeagueMatchCache>(root), Add<AllScopeMatchCache>(root), Add<PlayerRole>(root), Add<PlayerMatchCache>(root), Add<GhostMatchCache>(root), Add<MatchSelectionManager>(root) })
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
-		Add<MatchSelectionManager>(root);
+		MatchSelectionManager.Instance.Set("selectedTournamentIDPlayerPrefKey", "STI");
 		Add<SaveItemRegistry>(root);
 
 		// the loader, with its UI and loading panel

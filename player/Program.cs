@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using Gladiabots;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -8,6 +11,7 @@ public static class Program {
 	public static int Main(string[] args) {
 		Application.CommandLineArgs = new[] { "Gladiabots" }.Concat(args).ToArray();
 		using (GameServerStub server = GameServerStub.Start(0)) {
+			Stock(server.State);
 			Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 			Debug.Log("Game server stand-in at " + server.Url);
 			BootScene.Create();
@@ -19,5 +23,12 @@ public static class Program {
 			Console.WriteLine("Scene asked for: " + SceneManager.RequestedScenes.Last());
 			return 0;
 		}
+	}
+
+	// The server holds the game's shared config and its multiplayer missions, by match mode
+	public static void Stock(GameServerState state) {
+		state.SharedConfig = (JObject)JObject.Parse(File.ReadAllText(Path.Combine(Assets.DataPath, "DefaultSharedConfig.json")))["Config"];
+		foreach (IGrouping<int, MultiplayerMission> mode in Assets.Load<MultiplayerMissionsConfig>().Objects.GroupBy(mission => (int)mission.GetVictorySide()))
+			state.MissionsByMode[mode.Key] = mode.Select(mission => mission.ID).ToList();
 	}
 }

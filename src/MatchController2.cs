@@ -391,7 +391,7 @@ public class MatchController2 : BaseMatchController {
         return this.CurrentSetup.GetSpawnList();
     }
     private void ScheduleMissionOutro(bool won, bool perfect, int winnerSlot, Match match, float delay = 1f, bool resultReported = false) {
-        this.delayedCoroutine = CoroutineRunner.GetInstance().RunDelayed(delegate {
+        this.delayedCoroutine = CoroutineRunner.GetInstance().InvokeAfterRealtime(delegate {
             this.OnMatchReset();
             if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.MissionOutro)) {
                 this.gameScreen.ShowMissionOutro(won, perfect, winnerSlot, match, delay, resultReported);

@@ -480,7 +480,7 @@ public class TutorialManager : MonoBehaviour
         IOBEGNJECCM = 110,
         KHMIIJGGGCG = 111,
         LNJKCLBFNPB = 112,
-        LPNNPCAIPFB = 113,
+        LPNNPCAIPFB = AIEditor,
         MKIMBLMBLFE = 114,
         NAHOMICIGJJ = 115,
         NHPLJPFNFEP = 116,

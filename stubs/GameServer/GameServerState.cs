@@ -27,11 +27,12 @@ public class GameServerState {
 
 	class Match {
 		public int Id, Type, Mode, MissionId, EngineVersion;
+		public int RatingChange; // player 1's, of a ranked match (player 2's is its opposite)
 		public readonly Player[] Players = new Player[2];
 		public readonly JToken[] Teams = new JToken[2];
 		public readonly int[] Reported = new int[2];
 		public readonly int[] Scores = new int[2];
-		public int Winner; // 0 until a result is set, then the winning slot (1 or 2), or 3 for a draw
+		public int Winner; // 0 until a result is set, then the winner as the game sent it: the winning slot (1 or 2), or -1 for a draw
 		public long Created, Started;
 		public bool Deleted, Recorded;
 	}
@@ -275,15 +276,15 @@ public class GameServerState {
 		int winner = Int(form, "winnerPlayerSlot");
 		match.Reported[slot] = winner;
 		if (match.Winner == 0) {
-			match.Winner = winner == 1 || winner == 2 ? winner : 3;
+			match.Winner = winner;
 			match.Scores[0] = IntOr(form, "player1Score", 0);
 			match.Scores[1] = IntOr(form, "player2Score", 0);
 			match.Players[0].Points += match.Scores[0];
 			match.Players[1].Points += match.Scores[1];
 			if (match.Type == 1) Rate(match);
-			if (match.Winner != 3) match.Players[match.Winner - 1].Wins++;
+			if (match.Winner == 1 || match.Winner == 2) match.Players[match.Winner - 1].Wins++;
 		}
-		return new JObject { { "P1SD", Rating(match.Players[0], match.Mode) } };
+		return new JObject { { "P1SD", match.RatingChange } };
 	}
 
 	// Elo, for the match's mode
@@ -291,7 +292,7 @@ public class GameServerState {
 		int r1 = Rating(match.Players[0], match.Mode), r2 = Rating(match.Players[1], match.Mode);
 		double expected = 1.0 / (1.0 + Math.Pow(10.0, (r2 - r1) / 400.0));
 		double result = match.Winner == 1 ? 1.0 : match.Winner == 2 ? 0.0 : 0.5;
-		int change = (int)Math.Round(32.0 * (result - expected));
+		int change = match.RatingChange = (int)Math.Round(32.0 * (result - expected));
 		match.Players[0].Ratings[match.Mode] = r1 + change;
 		match.Players[1].Ratings[match.Mode] = r2 - change;
 		Move(match.Players[0]);
@@ -310,7 +311,7 @@ public class GameServerState {
 	}
 
 	JToken DeleteMatch(Player player, Match match) {
-		if (Slot(match, player) != 0) throw new ServiceError("AC");
+		if (Slot(match, player) < 0) throw new ServiceError("AC"); // its creator, or the invitee declining
 		if (match.Players[1] != null && match.Teams[1] != null) throw new ServiceError("DM"); // the opponent has played
 		match.Deleted = true;
 		return "";
@@ -392,7 +393,7 @@ public class GameServerState {
 	}
 
 	Player NewPlayer() {
-		var player = new Player { Id = nextPlayerId++, UnlockPoints = InitialUnlockPoints, League = DefaultLeague, BestLeague = DefaultLeague };
+		var player = new Player { Id = nextPlayerId++, UnlockPoints = SharedConfig == null ? InitialUnlockPoints : (int)SharedConfig["InitUnlockPoints"], League = DefaultLeague, BestLeague = DefaultLeague };
 		players.Add(player);
 		return player;
 	}

@@ -119,9 +119,9 @@ namespace UnityEngine {
 				}
 				if (!more) { stack.Pop(); continue; }
 				object y = top.Current;
+				if (y is WaitForSecondsRealtime r) r.until = Time.realtimeSinceStartup + r.seconds;
 				if (y is IEnumerator nested) { stack.Push(nested); continue; }
 				if (y is WaitForSeconds w) w.until = Time.time + w.seconds;
-				if (y is WaitForSecondsRealtime r) r.until = Time.realtimeSinceStartup + r.seconds;
 				waiting = y;
 				if (y is AsyncOperation op && op.isDone) { waiting = null; }
 				return;

@@ -17,6 +17,10 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	protected virtual void SaveItems() {
 	}
 
+	// Keeps a change not saved yet (a PlayerPrefs store keeps it at once, as PlayerPrefs does)
+	protected virtual void KeepItems() {
+	}
+
 	public void Load() {
 		loadedObjects = LoadItems() ?? new List<T>();
 		for (int i = 0; i < loadedObjects.Count; i++) {
@@ -171,6 +175,8 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 		}
 		if (save) {
 			Save();
+		} else if (enabled) {
+			KeepItems();
 		}
 	}
 
@@ -188,6 +194,8 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 		item.StorageManager = null;
 		if (save) {
 			Save();
+		} else if (enabled) {
+			KeepItems();
 		}
 		return true;
 	}

@@ -20,8 +20,12 @@ public abstract class KeyedStore<T> : Initializer<T> where T : StorableObject {
 		return items ?? new List<T>();
 	}
 
-	protected override void SaveItems() {
+	protected override void KeepItems() {
 		PlayerPrefs.SetString(GetStorageKey(), Serialize(loadedObjects, null));
+	}
+
+	protected override void SaveItems() {
+		KeepItems();
 		PlayerPrefs.Save();
 	}
 
