@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using Gladiabots;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -12,6 +15,7 @@ public static class Program
 		Application.CommandLineArgs = new[] { "Gladiabots" }.Concat(args).ToArray();
 		using (GameServerStub server = GameServerStub.Start(0))
 		{
+			Stock(server.State);
 			Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 			Debug.Log("Game server stand-in at " + server.Url);
 			if (!Start())
@@ -37,5 +41,13 @@ public static class Program
 	{
 		MainMenuScreen2 home = ServiceLocator.Instance == null ? null : UnityEngine.Object.FindObjectOfType<MainMenuScreen2>();
 		return SceneManager.GetActiveScene().name == "Game" && home != null && home.isActiveAndEnabled && !LoadingPanel.GetInstance().IsShown();
+	}
+
+	// The server holds the game's shared config and its multiplayer missions, by match mode
+	public static void Stock(GameServerState state)
+	{
+		state.SharedConfig = (JObject)JObject.Parse(File.ReadAllText(Path.Combine(Assets.DataPath, "DefaultSharedConfig.json")))["Config"];
+		foreach (IGrouping<int, MultiplayerMission> mode in Assets.Load<MultiplayerMissionsConfig>().Objects.GroupBy(mission => (int)mission.GetVictorySide()))
+			state.MissionsByMode[mode.Key] = mode.Select(mission => mission.ID).ToList();
 	}
 }
