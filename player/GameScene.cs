@@ -216,16 +216,104 @@ public static class GameScene
 		Add<AIEditorScreen>();
 	}
 
-	// the match: its controller, the game screen, the camera, the map selector and generator
+	// the match: its controller, the game screen with its intro and outro, the camera, the maps
 	static void Match()
 	{
-		Add<CameraDirector>();
+		Add<CameraDirector>().Set("micMinDist", 10f).Set("micMaxDist", 60f);
 		Add<MapGenerator>();
-		Add<MapSelector>();
+		MapSelector maps = Add<MapSelector>();
+		maps.Set("arenas", new[]
+		{
+			Arena(maps, "GeneratedArena", 50000, 50000),
+			Arena(maps, "DuelArena", 20000, 12000, MatchController2.GameMode2.Sandbox, MatchController2.GameMode2.Campaign),
+			Arena(maps, "CrossroadsArena", 24000, 16000, MatchController2.GameMode2.Campaign),
+			Arena(maps, "HillArena", 16000, 10000, MatchController2.GameMode2.Sandbox, MatchController2.GameMode2.Tutorial),
+		});
 		Add<MapConfigLoader>().Set("config", Assets.Load<MapsConfig>());
 		MatchController2 match = Add<MatchController2>();
-		Add<AiEditorScreen>();
-		match.Set("entityViewerPrefabs", new EntityViewerBase[] { Prefab<BotViewer>("BotViewer") });
+		AiEditorScreen screen = Add<AiEditorScreen>();
+		match.Set("gameScreen", screen).Set("entityViewerPrefabs", new EntityViewerBase[] { Prefab<BotViewer>("BotViewer") });
+
+		AIViewer debugger = New<AIViewer>(screen.transform, "AIDebugger");
+		NodeViewer node = Prefab<NodeViewer>("DebuggerNode").Set("outputPfb", Prefab<NodeLinkHandle>("DebuggerLink").gameObject);
+		debugger.Set("nodeViewerPfb", node.gameObject);
+		match.Set("gameScreenAIDebugger", debugger).Set("gameScreenAIDebuggerContainer", New<ActivatableBehaviour>(debugger.transform, "Container"));
+		screen.Set("aiDebuggers", new[] { debugger });
+
+		screen.Set("aiEditorButton", GameButton(screen, "AIEditorButton", screen.OnAIEditorButtonClick))
+			.Set("restartButton", GameButton(screen, "RestartButton", screen.OnRestartButtonClick))
+			.Set("resumeButton", GameButton(screen, "PlayButton", screen.OnPlayButtonClick))
+			.Set("pauseButton", GameButton(screen, "PauseButton", screen.OnPauseButtonClick))
+			.Set("slowMotionButton", GameButton(screen, "SlowMotionButton", screen.OnSlowMotionButtonClick))
+			.Set("tickByTickButton", GameButton(screen, "TickByTickButton", screen.OnTickByTickButtonClick))
+			.Set("fastForwardButton", GameButton(screen, "FastForwardButton", screen.OnFastForwardButtonClick))
+			.Set("shiftBackwardButton", GameButton(screen, "RewindButton", screen.OnShiftBackwardButtonClick))
+			.Set("teamSetupButton", GameButton(screen, "TeamSetupButton", screen.OnTeamSetupButtonClick).GetComponent<RectTransform>())
+			.Set("leftTeamSetupButton", GameButton(screen, "LeftTeamSetupButton", screen.OnLeftTeamSetupButtonClick).GetComponent<RectTransform>())
+			.Set("rightTeamSetupButton", GameButton(screen, "RightTeamSetupButton", screen.OnRightTeamSetupButtonClick).GetComponent<RectTransform>())
+			.Set("readyButton", GameButton(screen, "ReadyButton", screen.OnReadyButtonClick).GetComponent<RectTransform>())
+			.Set("playbackGroup", New<RectTransform>(screen.transform, "PlaybackGroup"))
+			.Set("timerRectTfm", New<RectTransform>(screen.transform, "Timer"));
+
+		// the intro shows both teams, the outro the winner's
+		MatchIntroPanel intro = New<MatchIntroPanel>(screen.transform, "Intro");
+		GameObject slot = Prefab<SceneBotController>("MatchBotSlot").gameObject;
+		intro.Set("leftPlayerTeamSetupScene", TeamView(intro, "LeftTeam", slot)).Set("rightPlayerTeamSetupScene", TeamView(intro, "RightTeam", slot));
+		intro.gameObject.AddComponent<Button>().onClick.AddListener(intro.OnClick);
+		MatchResultScreen outro = New<MatchResultScreen>(screen.transform, "Outro");
+		outro.Set("teamSetupScene", TeamView(outro, "WinnerTeam", slot)).Set("tipCount", 1);
+		foreach (string label in new[] { "titleLabel", "resultLabel", "tipLabel" })
+			outro.Set(label, Label(outro, label, "Game"));
+		outro.Set("nextLevelButton", ResultButton(outro, "NextLevelButton", outro.OnNextLevelButtonClick))
+			.Set("retryButton", ResultButton(outro, "RetryButton", outro.OnRetryButtonClick))
+			.Set("replayButton", ResultButton(outro, "ReplayButton", outro.OnReplayButtonClick))
+			.Set("rewatchButton", ResultButton(outro, "RewatchButton", outro.OnReplayButtonClick))
+			.Set("playAgainMultiplayerButton", ResultButton(outro, "PlayAgainButton", outro.OnPlayAgainMultiplayerButtonClick))
+			.Set("watchNextReplayButton", ResultButton(outro, "WatchNextReplayButton", outro.OnWatchNextReplayButtonClick))
+			.Set("trySoloButton", ResultButton(outro, "TrySoloButton", outro.OnTrySoloModeButtonClick))
+			.Set("tryMultiplayerButton", ResultButton(outro, "TryMultiplayerButton", outro.OnTryMultiplayerModeButtonClick))
+			.Set("continueTutorialButton", ResultButton(outro, "ContinueTutorialButton", outro.OnContinueTrainingButtonClick))
+			.Set("campaignLeaderboardButton", ResultButton(outro, "CampaignLeaderboardButton", outro.OnCampaignLeaderboardButtonClick))
+			.Set("closeButton", ResultButton(outro, "CloseButton", outro.OnCloseButtonClick));
+		screen.Set("intro", intro).Set("outro", outro);
+		foreach (MonoBehaviour part in screen.GetComponentsInChildren<MonoBehaviour>(true).Where(p => p != screen)) Wire(part, 2);
+	}
+
+	static ResourceBank Arena(MapSelector maps, string name, long width, long depth, params MatchController2.GameMode2[] modes)
+	{
+		ResourceBank arena = New<ResourceBank>(maps.transform, name);
+		arena.ResourceEntries = modes;
+		arena.InitialCurrency = width;
+		arena.MaxCurrency = depth;
+		return arena;
+	}
+
+	static ActionButton GameButton(Component screen, string name, UnityEngine.Events.UnityAction onClick)
+	{
+		ActionButton button = New<ActionButton>(screen.transform, name);
+		button.GetComponent<Button>().onClick.AddListener(onClick);
+		return button;
+	}
+
+	static ActionButton ResultButton(Component screen, string name, UnityEngine.Events.UnityAction onClick)
+	{
+		ActionButton button = GameButton(screen, name, onClick);
+		button.gameObject.AddComponent<ColorCategorySetter>();
+		return button;
+	}
+
+	static TextLabel Label(Component owner, string name, string category)
+	{
+		return New<TextLabel>(owner.transform, name).Set("category", category);
+	}
+
+	// a team view of the match screens: its bots in rows on their slots
+	static BotSlotController TeamView(Component owner, string name, GameObject slot)
+	{
+		return New<BotSlotController>(owner.transform, name)
+			.Set("botSlotPrefab", slot)
+			.Set("targetRatio", 1.5f).Set("botSlotRadius", 1f).Set("teamViewMaxBotCount", 5)
+			.Set("botSlotColumnPadding", new Vector3(2f, 0f, 0f)).Set("botSlotRowPadding", new Vector3(0f, 0f, -2f));
 	}
 
 	static void Multiplayer()
@@ -237,8 +325,37 @@ public static class GameScene
 		Add<LevelProgressPanel>();
 	}
 
+	// the tutorial: its highlighter over the shared panel, and the game screen's own buttons it locks and points at
 	static void Tutorial()
 	{
-		Add<TutorialManager>();
+		TutorialManager tutorial = Add<TutorialManager>();
+		Transform panel = Add<SettingsManager>().transform;
+		RectPanelBase uiHighlighter = New<RectPanelBase>(panel, "UIHighlighter");
+		ActivatableBehaviour message = New<ActivatableBehaviour>(uiHighlighter.transform, "Message");
+		tutorial.Set("uiHighlighterSync", uiHighlighter)
+			.Set("worldHighlighterSync", New<TransformPanelBase>(panel, "WorldHighlighter"))
+			.Set("highlighterMessageGroup", message)
+			.Set("highlighterLabel", New<TextLabel>(message.transform, "Label"))
+			.Set("highlighterNextButton", GameButton(message, "NextButton", tutorial.OnNextButtonClick));
+		AiEditorScreen screen = Add<AiEditorScreen>();
+		tutorial.Set("gameScreenAIEditorButton", Rect(screen, "aiEditorButton"))
+			.Set("gameScreenAIDebuggers", screen.GetComponentsInChildren<AIViewer>(true).Select(d => d.GetComponent<RectTransform>()).ToArray())
+			.Set("gameScreenReadyButton", Rect(screen, "readyButton"))
+			.Set("gameScreenTeamSetupButton", Rect(screen, "teamSetupButton"))
+			.Set("gameScreenFastForwardButton", Rect(screen, "fastForwardButton"))
+			.Set("gameScreenRestartButton", Rect(screen, "restartButton"))
+			.Set("gameScreenRewindButton", Rect(screen, "shiftBackwardButton"))
+			.Set("gameScreenPlayButton", Rect(screen, "resumeButton"))
+			.Set("gameScreenPauseButton", Rect(screen, "pauseButton"))
+			.Set("gameScreenSlowMotionButton", Rect(screen, "slowMotionButton"))
+			.Set("gameScreenPlaybackUI", Rect(screen, "playbackGroup"))
+			.Set("gameScreenTimer", Rect(screen, "timerRectTfm"));
+		foreach (MonoBehaviour part in panel.GetComponentsInChildren<MonoBehaviour>(true).Where(p => !(p is SettingsManager))) Wire(part, 2);
+	}
+
+	static RectTransform Rect(Component owner, string field)
+	{
+		FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		return ((Component)f.GetValue(owner)).GetComponent<RectTransform>();
 	}
 }
