@@ -311,15 +311,6 @@ public class TutorialTests : GameTest {
 			}
 	}
 
-	// The match controller of the game scene, with its AI debuggers' container
-	internal static MatchController2 Match() {
-		var go = new GameObject("MatchController");
-		go.SetActive(false);
-		MatchController2 match = Wire(go.AddComponent<MatchController2>());
-		go.SetActive(true);
-		return match;
-	}
-
 	static bool Interactable(TutorialManager tutorial, string button) {
 		var element = (RectTransform)typeof(TutorialManager).GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
 		return element.GetComponent<UnityEngine.UI.Button>().interactable;
@@ -327,25 +318,15 @@ public class TutorialTests : GameTest {
 
 	[Fact]
 	public void TheFirstTutorialWalksItsStepsAndUnlocksTheAIEditorWhenTheEnemyIsDown() {
-		Create<UrlBuilder>();
-		Create<DemoController>();
-		Create<DemoTextProvider>();
-		Create<AnalyticsService>();
-		Create<AudioManager>();
-		Create<ServiceLocator>();
-		new GameObject("SettingsManager", typeof(RectTransform)).AddComponent<SettingsManager>(); // the UI root, the shared highlighter panel
-		Create<LanguageManager>().Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json")).Set("supportedLanguages", new List<string> { "en", "fr" });
-		Create<TutorialMissionManager>().Set("config", Assets.Load<Gladiabots.TutorialMissionsConfig>()).Load();
-		var gameScreen = new GameObject("GameScreen");
-		gameScreen.SetActive(false);
-		gameScreen.AddComponent<AiEditorScreen>();
-		MatchController2 match = Match();
-		TutorialManager tutorial = Wire(Create<TutorialManager>());
-		PlayerLoop.RunFrame();
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		StartGame();
+		MatchController2 match = MatchController2.Instance;
+		TutorialManager tutorial = TutorialManager.Instance;
 
 		// the first tutorial mission, as its match start leaves it
 		TutorialMission mission = TutorialMissionManager.Instance.GetFirst();
-		mission.TutorialConfig = Assets.Load<Gladiabots.MissionTutorialConfig>();
+		mission.TutorialConfig = Assets.Load<Gladiabots.MissionTutorialConfig>(); // until BootScene gives it
 		typeof(MatchController2).GetProperty("GameMode").SetValue(match, MatchController2.GameMode2.Tutorial);
 		typeof(MatchController2).GetProperty("CurrentSetup").SetValue(match, new ObjectResultView(mission));
 		var label = (TextLabel)typeof(TutorialManager).GetField("highlighterLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
