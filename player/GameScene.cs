@@ -331,9 +331,10 @@ public static class GameScene
 		TutorialManager tutorial = Add<TutorialManager>();
 		Transform panel = Add<SettingsManager>().transform;
 		RectPanelBase uiHighlighter = New<RectPanelBase>(panel, "UIHighlighter");
+		TransformPanelBase worldHighlighter = New<TransformPanelBase>(panel, "WorldHighlighter");
 		ActivatableBehaviour message = New<ActivatableBehaviour>(uiHighlighter.transform, "Message");
 		tutorial.Set("uiHighlighterSync", uiHighlighter)
-			.Set("worldHighlighterSync", New<TransformPanelBase>(panel, "WorldHighlighter"))
+			.Set("worldHighlighterSync", worldHighlighter)
 			.Set("highlighterMessageGroup", message)
 			.Set("highlighterLabel", New<TextLabel>(message.transform, "Label"))
 			.Set("highlighterNextButton", GameButton(message, "NextButton", tutorial.OnNextButtonClick));
@@ -350,7 +351,7 @@ public static class GameScene
 			.Set("gameScreenSlowMotionButton", Rect(screen, "slowMotionButton"))
 			.Set("gameScreenPlaybackUI", Rect(screen, "playbackGroup"))
 			.Set("gameScreenTimer", Rect(screen, "timerRectTfm"));
-		foreach (MonoBehaviour part in panel.GetComponentsInChildren<MonoBehaviour>(true).Where(p => !(p is SettingsManager))) Wire(part, 2);
+		foreach (MonoBehaviour part in uiHighlighter.GetComponentsInChildren<MonoBehaviour>(true).Append(worldHighlighter)) Wire(part, 2);
 	}
 
 	static RectTransform Rect(Component owner, string field)
