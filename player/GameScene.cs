@@ -466,7 +466,7 @@ public static class GameScene
 		MatchResultScreen outro = New<MatchResultScreen>(screen.transform, "Outro");
 		outro.Set("teamSetupScene", TeamView(outro, "WinnerTeam", slot)).Set("tipCount", 1);
 		foreach (string label in new[] { "titleLabel", "resultLabel", "tipLabel" })
-			outro.Set(label, Label(outro, label, "Game"));
+			outro.Set(label, Label(outro, label, "MatchResult"));
 		outro.Set("nextLevelButton", ResultButton(outro, "NextLevelButton", outro.OnNextLevelButtonClick))
 			.Set("retryButton", ResultButton(outro, "RetryButton", outro.OnRetryButtonClick))
 			.Set("replayButton", ResultButton(outro, "ReplayButton", outro.OnReplayButtonClick))
