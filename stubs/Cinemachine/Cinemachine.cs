@@ -7,17 +7,13 @@ using UnityEngine;
 namespace Cinemachine {
 
 	public interface ICinemachineCamera {
-		int Priority { get; set; }
 		Transform LookAt { get; set; }
-		Transform Follow { get; set; }
 	}
 
 	public class CinemachineVirtualCameraBase : MonoBehaviour, ICinemachineCamera {
-		public int m_Priority = 10;
-		public Transform m_LookAt, m_Follow;
-		public int Priority { get { return m_Priority; } set { m_Priority = value; } }
+		public Transform m_LookAt;
+		public int Priority { get; set; } = 10;
 		public Transform LookAt { get { return m_LookAt; } set { m_LookAt = value; } }
-		public Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
 	}
 
 	public class CinemachineVirtualCamera : CinemachineVirtualCameraBase { }
@@ -28,7 +24,6 @@ namespace Cinemachine {
 				return FindObjectsOfType<CinemachineVirtualCameraBase>().OrderByDescending(c => c.Priority).FirstOrDefault();
 			}
 		}
-		public Camera OutputCamera { get { return GetComponent<Camera>(); } }
 	}
 
 	public class CinemachineTargetGroup : MonoBehaviour {
@@ -39,7 +34,6 @@ namespace Cinemachine {
 			public float radius;
 		}
 		public Target[] m_Targets = new Target[0];
-		public bool IsEmpty { get { return m_Targets.All(t => t.target == null || t.weight <= 0f); } }
 		public void AddMember(Transform t, float weight, float radius) {
 			m_Targets = m_Targets.Concat(new[] { new Target { target = t, weight = weight, radius = radius } }).ToArray();
 		}

@@ -17,19 +17,11 @@ public static class InAppBrowser {
 	}
 
 	public static string OpenedURL { get; private set; }
-	public static DisplayOptions OpenedOptions { get; private set; }
-
-	public static void OpenURL(string URL) { OpenURL(URL, new DisplayOptions()); }
 
 	public static void OpenURL(string URL, DisplayOptions displayOptions) {
 		OpenedURL = URL;
-		OpenedOptions = displayOptions;
 		Debug.LogFormat("[InAppBrowser] open {0}", URL);
 	}
-
-	public static void CloseBrowser() { OpenedURL = null; OpenedOptions = null; }
-
-	public static bool IsInAppBrowserOpened() { return OpenedURL != null; }
 
 	public static void ExecuteJS(string JSCommand) {
 		if (OpenedURL != null) Debug.LogFormat("[InAppBrowser] run script on {0}: {1}", OpenedURL, JSCommand);

@@ -26,8 +26,6 @@ namespace Opencoding.Console {
 			if (Instance == this) Instance = null;
 		}
 
-		public IList<string> Lines { get { return lines; } }
-
 		// Writes the kept log to the stream, then calls back (the real console may do it on a later frame)
 		public void ExportLog(Stream stream, bool includeSystemInfo, Action onComplete) {
 			var text = new StringBuilder();

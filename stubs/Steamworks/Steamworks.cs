@@ -44,8 +44,4 @@ namespace Steamworks {
 	public static class SteamApps {
 		public static bool BIsDlcInstalled(AppId_t appID) { SteamAPI.TestIfAvailableClient(); return false; }
 	}
-
-	public static class SteamUtils {
-		public static AppId_t GetAppID() { SteamAPI.TestIfAvailableClient(); return new AppId_t(0); }
-	}
 }

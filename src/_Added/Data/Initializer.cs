@@ -193,7 +193,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	}
 
 	public bool SelectObject(T item, bool save = true, bool notify = true) { return Remove(item, save, notify); }
-	public bool BKIJEAECHFI(T item, bool save = true, bool notify = true) { return Remove(item, save, notify); }
 
 	public bool Remove(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false) {
 		return Remove(FindByName(objectName, warnIfMissing), save, notify);

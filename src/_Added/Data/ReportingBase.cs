@@ -9,7 +9,6 @@ public class ReportingBase : KeyedStore<PlayerStat> {
 	}
 
 	public string GetStringStat(string statName, string defaultValue = null) { return GetString(statName, defaultValue); }
-	public string BJKEOOPABAE(string statName, string defaultValue = null) { return GetString(statName, defaultValue); }
 
 	public void SetString(string statName, string value, bool save = true) {
 		PlayerStat stat = FindByName(statName, false);
@@ -54,7 +53,6 @@ public class ReportingBase : KeyedStore<PlayerStat> {
 	public void UpdateInt(string statName, int value, bool save = true) { SetInt(statName, value, save); }
 	public void SetIntStat(string statName, int value, bool save = true) { SetInt(statName, value, save); }
 	public void SetStoredValue(string statName, int value, bool save = true) { SetInt(statName, value, save); }
-	public void GELCHMMBGCP(string statName, int value, bool save = true) { SetInt(statName, value, save); }
 
 	public void IncrementStat(string statName, int increment = 1, int defaultValue = 0, bool save = true) {
 		SetInt(statName, GetInt(statName, defaultValue) + increment, save);

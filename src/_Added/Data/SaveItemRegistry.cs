@@ -8,8 +8,6 @@ public class SaveItemRegistry : KeyedStore<SaveItem> {
 		Instance = this;
 	}
 
-	public static SaveItemRegistry GetInstance() { return Instance; }
-	public static SaveItemRegistry GetInstanceAlt() { return Instance; }
 	public static SaveItemRegistry GetInstanceB() { return Instance; }
 
 	// Takes the server's list: updates the known tournaments (keeping whether they were seen), adds the new ones

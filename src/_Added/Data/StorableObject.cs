@@ -74,7 +74,6 @@ namespace ColorPalette {
 		}
 
 		public void SetName(string newName, bool save = true) { Rename(newName, save); }
-		public void CHJBACAMNLJ(string newName, bool save = true) { Rename(newName, save); }
 
 		// The object changed: writes its repository (as SaveWithNodes)
 		public void NotifyChanged(bool forceSave = false, bool notify = true) {

@@ -20,7 +20,6 @@ public class AnalyticsService : MonoBehaviour {
 	}
 
 	public void CBOCFLELGEG(string eventName, IDictionary<string, object> parameters) { LogEvent(eventName, parameters); }
-	public void SendEvent(string eventName, IDictionary<string, object> parameters) { LogEvent(eventName, parameters); }
 	public void TrackEvent(string eventName, IDictionary<string, object> parameters) { LogEvent(eventName, parameters); }
 	public void MatchStatsEvent(string eventName, IDictionary<string, object> parameters) { LogEvent(eventName, parameters); }
 }

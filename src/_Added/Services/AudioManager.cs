@@ -1,16 +1,12 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // Music, sounds and their parameters, by event name, and the groups' (Master, BGM, SFX, UI) mute and volume,
-// kept as settings. Nothing is heard: the music playing, the last sound and the parameter values are kept.
+// kept as settings. Nothing is heard: only the music playing is kept (and logged when it changes).
 public class AudioManager : MonoBehaviour {
 
 	private const string MasterGroup = "Master";
-	private const string SoundGroup = "SFX";
 
 	public static AudioManager Instance { get; private set; }
-
-	private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
 	public AudioManager() {
 		Instance = this;
@@ -20,8 +16,6 @@ public class AudioManager : MonoBehaviour {
 	public static AudioManager CBLGMEKHPBF() { return Instance; }
 
 	public string CurrentMusic { get; private set; }
-	public string LastSound { get; private set; }
-	public bool OverlayActive { get; private set; }
 
 	public void PlayMusic(string name) {
 		if (string.IsNullOrEmpty(name) || name == CurrentMusic) return;
@@ -33,10 +27,7 @@ public class AudioManager : MonoBehaviour {
 	public void PlayBGMSafe(string name) { PlayMusic(name); }
 	public void GHLIODIIFID(string name) { PlayMusic(name); }
 
-	public void PlaySound(string name) {
-		if (string.IsNullOrEmpty(name) || IsGroupMuted(SoundGroup) || IsGroupMuted(MasterGroup)) return;
-		LastSound = name;
-	}
+	public void PlaySound(string name) { }
 
 	public void PlaySoundOneShot(string name) { PlaySound(name); }
 	public void PlaySfx(string name) { PlaySound(name); }
@@ -44,20 +35,13 @@ public class AudioManager : MonoBehaviour {
 	public void IGKBFDLDCKM(string name) { PlaySound(name); }
 
 	// A parameter of a music or sound event (e.g. the music's pause or fast-forward layer)
-	public void SetParameter(string eventName, string parameterName, float value) {
-		parameters[eventName + "/" + parameterName] = value;
-	}
+	public void SetParameter(string eventName, string parameterName, float value) { }
 
 	public void FKNHOIFEHBH(string eventName, string parameterName, float value) { SetParameter(eventName, parameterName, value); }
 	public void APOMGPKMFGM(string eventName, string parameterName, float value) { SetParameter(eventName, parameterName, value); }
 
-	public float GetParameter(string eventName, string parameterName) {
-		float value;
-		return parameters.TryGetValue(eventName + "/" + parameterName, out value) ? value : 0f;
-	}
-
 	// The tutorial's overlay lowers the music
-	public void SetOverlayActive(bool active) { OverlayActive = active; }
+	public void SetOverlayActive(bool active) { }
 
 	public void SetGroupState(string group, bool muted, float volume) {
 		PlayerPrefs.SetInt("Audio" + group + "Muted", muted ? 1 : 0);

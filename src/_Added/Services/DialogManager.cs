@@ -45,8 +45,6 @@ public class DialogManager : MonoBehaviour {
 
 	public InputDialog Current { get; private set; }
 
-	public bool IsActive() { return Current != null; }
-
 	public InputDialog ShowInput(string section, string key, string parameter, string[] parameters, string defaultText, int minLength, int maxLength, Action<string> onSubmit, Action onCancel = null, List<string> usedValues = null, string usedValueError = null, string forbiddenCharacters = null, string forbiddenCharactersError = null, string pattern = null, string patternError = null, InputField.LineType lineType = InputField.LineType.SingleLine, float width = -1f, float height = -1f, InputField.ContentType contentType = InputField.ContentType.Standard, string title = null, string message = null, string placeholder = null) {
 		var args = new List<string>();
 		if (parameter != null) args.Add(parameter);

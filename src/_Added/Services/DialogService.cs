@@ -13,18 +13,9 @@ public class DialogService : MonoBehaviour {
 	}
 
 	public class Dialog {
-		public string Section;
 		public string Key;
 		public string[] Parameters;
-		public string Title;
 		public string Message;
-		public string ConfirmText;
-		public string CancelText;
-		public string HelpUrl;
-		public DialogStyle Style;
-		public TextAnchor Alignment;
-		public bool Closable;
-		public bool Large;
 		public Action OnConfirm;
 		public Action OnCancel;
 		public bool IsOpen;
@@ -52,11 +43,9 @@ public class DialogService : MonoBehaviour {
 		if (parameter != null) args.Add(parameter);
 		if (parameters != null) args.AddRange(parameters);
 		var dialog = new Dialog {
-			Section = section, Key = key, Parameters = args.ToArray(),
-			Title = title ?? Localize(section, key + "_Title", args.ToArray()),
+			Key = key, Parameters = args.ToArray(),
 			Message = message ?? Localize(section, key + "_Message", args.ToArray()),
-			ConfirmText = confirmText, CancelText = cancelText, HelpUrl = helpUrl, Style = style, Alignment = alignment,
-			Closable = closable, Large = large, OnConfirm = onConfirm, OnCancel = onCancel, IsOpen = true
+			OnConfirm = onConfirm, OnCancel = onCancel, IsOpen = true
 		};
 		queue.Add(dialog);
 		Last = dialog;

@@ -4,8 +4,6 @@ using UnityEngine;
 // The Steam platform: the Steam client API, the player's Steam name and ID, and the DLCs the player owns.
 public class MultiplayerService : MonoBehaviour {
 
-	private const uint SteamworksSandboxAppId = 480;
-
 	public static MultiplayerService Instance { get; private set; }
 
 	private bool initialized;
@@ -31,18 +29,15 @@ public class MultiplayerService : MonoBehaviour {
 	public bool ECMPDCGIAEJ() { return IsInitialized(); }
 	public bool IsAvailable() { return IsInitialized(); }
 	public bool IsConnected() { return IsInitialized(); }
-	public bool IsRunning() { return IsInitialized(); }
 	public bool HasOptOut() { return IsInitialized(); }
 	public bool IsSteamBuild() { return IsInitialized(); }
 
-	public bool IsSandbox() { return initialized && SteamUtils.GetAppID().m_AppId == SteamworksSandboxAppId; }
 
 	public string GetPlayerName() { return initialized ? SteamFriends.GetPersonaName() : null; }
 	public string FOPHCPHHBPC() { return GetPlayerName(); }
 	public string GetUserName() { return GetPlayerName(); }
 	public string GetEndpoint() { return GetPlayerName(); }
 	public string GetGUID() { return GetPlayerName(); }
-	public string GetMatchMode() { return GetPlayerName(); }
 
 	public string GetPlayerId() { return initialized ? SteamUser.GetSteamID().ToString() : null; }
 	public string AOIFAAEFNHA() { return GetPlayerId(); }

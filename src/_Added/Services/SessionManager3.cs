@@ -47,7 +47,6 @@ public class SessionManager3 : MonoBehaviour {
 	}
 
 	public bool IsActive() { return IsSteamPlatform(); }
-	public bool IsSessionActive() { return IsSteamPlatform(); }
 	public bool GLCPKDNBFBH() { return IsSteamPlatform(); }
 
 	// Unity Cloud Build puts its manifest in the build's resources

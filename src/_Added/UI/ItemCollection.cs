@@ -125,19 +125,6 @@ public class ItemCollection<T> : ActivatableBehaviour {
 		}
 	}
 
-	// Takes the element of that index out of the list
-	protected void RemoveAt(int index) {
-		Destroy(views[index].gameObject);
-		views.RemoveAt(index);
-		values.RemoveAt(index);
-		if (selectedIndex == index) {
-			selectedIndex = -1;
-		} else if (selectedIndex > index) {
-			selectedIndex--;
-		}
-		Rebind();
-	}
-
 	protected int IndexOf(T value, IEqualityComparer<T> comparer) {
 		if (comparer == null) {
 			comparer = EqualityComparer<T>.Default;

@@ -74,10 +74,6 @@ public class LoadingPanel : PanelBase {
 		Open(category, key, immediate, showContent, onCancel);
 	}
 
-	public void ShowLoading(string category, string key, bool immediate, bool showContent, Action onCancel) {
-		Open(category, key, immediate, showContent, onCancel);
-	}
-
 	public void IBHJMEIFJNB(string category, string key, bool immediate, bool showContent, Action onCancel) {
 		Open(category, key, immediate, showContent, onCancel);
 	}

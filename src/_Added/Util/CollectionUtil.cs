@@ -18,7 +18,6 @@ public static class CollectionUtil {
 	// Index checks
 	public static bool IsInIndex<T>(ICollection<T> collection, int index) { return collection != null && index >= 0 && index < collection.Count; }
 	public static bool ContainsIndex<T>(ICollection<T> collection, int index) { return IsInIndex(collection, index); }
-	public static bool ContainsKey<T>(ICollection<T> collection, int index) { return IsInIndex(collection, index); }
 	public static bool HasIndex<T>(ICollection<T> collection, int index) { return IsInIndex(collection, index); }
 	public static bool DGNGFDGAMJP<T>(ICollection<T> collection, int index) { return IsInIndex(collection, index); }
 	public static bool DGNGFDGAMJP(ICollection collection, int index) { return collection != null && index >= 0 && index < collection.Count; }
@@ -50,10 +49,8 @@ public static class CollectionUtil {
 		return list == null ? defaultValue : GetOrDefault(list, list.Count - 1, defaultValue);
 	}
 	public static T GetLastOrDefault<T>(IList<T> list, T defaultValue = default(T)) { return LastOrDefault(list, defaultValue); }
-	public static T GetItemOrDefault<T>(IList<T> list, T defaultValue = default(T)) { return LastOrDefault(list, defaultValue); }
 	public static T MJNHHBLPMCN<T>(IList<T> list, T defaultValue = default(T)) { return LastOrDefault(list, defaultValue); }
 	// Same fallback as the other copies of the resolution code: the last (largest) entry
-	public static T FirstNotIn<T>(IList<T> list, T defaultValue = default(T)) { return LastOrDefault(list, defaultValue); }
 	public static T Last<T>(IList<T> list) { return list[list.Count - 1]; }
 
 	// Random element; random is the caller's deterministic source or null for the shared one

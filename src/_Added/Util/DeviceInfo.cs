@@ -48,7 +48,6 @@ public static class DeviceInfo {
 	}
 
 	public static int ToInt32(string text) { return ParseInt(text); }
-	public static int GODGBOECNMO(string text) { return ParseInt(text); }
 
 	public static List<string> GetQualityLevels() {
 		return new List<string>(QualitySettings.names);

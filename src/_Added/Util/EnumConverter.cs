@@ -6,7 +6,6 @@ public static class EnumConverter {
 
 	public static int ToInt<T>(T value) where T : IConvertible { return value.ToInt32(CultureInfo.InvariantCulture); }
 	public static int IntValue<T>(T value) where T : IConvertible { return ToInt(value); }
-	public static int CastToInt<T>(T value) where T : IConvertible { return ToInt(value); }
 	// The name of the value (text keys are made of it)
 	public static string Convert<T>(T value) where T : IConvertible { return value.ToString(); }
 	public static int CLFMDPBJGDC<T>(T value) where T : IConvertible { return ToInt(value); }

@@ -3,5 +3,4 @@ using System;
 public static class EnumUtility {
 
 	public static T[] GetValues<T>() where T : struct, Enum { return (T[])Enum.GetValues(typeof(T)); }
-	public static T[] LKJBILFELFD<T>() where T : struct, Enum { return GetValues<T>(); }
 }

@@ -11,26 +11,11 @@ public static class HitRoller {
 		return random.NextInt64(0L, pool) < chance;
 	}
 
-	// A value in [min, max) fixed by the seed
-	public static long Roll(long seed, long min, long max) {
-		if (max <= min) {
-			return min;
-		}
-		return new Random(unchecked((int)seed)).NextInt64(min, max);
-	}
-
 	// min and max inclusive
 	public static int Range(Random random, int min, int max) {
 		if (max <= min) {
 			return min;
 		}
 		return (int)random.NextInt64(min, (long)max + 1L);
-	}
-
-	public static long Range(Random random, long min, long max) {
-		if (max <= min) {
-			return min;
-		}
-		return max == long.MaxValue ? random.NextInt64(min, max) : random.NextInt64(min, max + 1L);
 	}
 }

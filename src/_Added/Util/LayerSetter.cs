@@ -27,6 +27,5 @@ public static class LayerSetter {
 	}
 
 	public static void Apply(GameObject gameObject) { DestroyObject(gameObject); }
-	public static void Release(GameObject gameObject) { DestroyObject(gameObject); }
 	public static void DFIFIHNFLPA(GameObject gameObject) { DestroyObject(gameObject); }
 }
