@@ -10,50 +10,32 @@ using Newtonsoft.Json;
 namespace UnityEngine {
 
 	public class UnityException : Exception {
-		public UnityException() { }
 		public UnityException(string message) : base(message) { }
 	}
 
 	public static class Time {
-		static float time_, unscaled;
+		static float time_;
 		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.3333333f;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get { return time_; } }
-		public static float unscaledTime { get { return unscaled; } }
-		public static float timeSinceLevelLoad { get { return time_; } }
-		public static float fixedTime { get { return time_; } }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
-		public static double realtimeSinceStartupAsDouble { get { return clock.Elapsed.TotalSeconds; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float frame) {
 			unscaledDeltaTime = frame;
 			deltaTime = frame * timeScale;
-			unscaled += frame;
 			time_ += deltaTime;
 			frameCount++;
 		}
-		internal static void ResetClock() { time_ = 0; unscaled = 0; frameCount = 0; timeScale = 1f; }
+		internal static void ResetClock() { time_ = 0; frameCount = 0; timeScale = 1f; }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
-	public interface ILogger { void Log(LogType logType, object message); bool logEnabled { get; set; } }
-
 	public static class Debug {
-		public static bool isDebugBuild { get { return true; } }
 		public static event Action<string, string, LogType> Logged;
-		public static ILogger unityLogger { get; } = new Logger();
-
-		class Logger : ILogger {
-			public bool logEnabled { get; set; } = true;
-			public void Log(LogType logType, object message) { Write(logType, message); }
-		}
 
 		static void Write(LogType type, object message) {
 			string text = message == null ? "Null" : message.ToString();
@@ -63,29 +45,12 @@ namespace UnityEngine {
 			Application.RaiseLog(text, trace, type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-		public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void LogAssertion(object message) { Write(LogType.Assert, message); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-		public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Write(LogType.Assert, string.Format(format, args)); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 
 	// Kept in <persistentDataPath>/PlayerPrefs.json, written on each change
@@ -109,9 +74,7 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) { Set(key, (long)value); }
 		public static void SetFloat(string key, float value) { Set(key, (double)value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is double d ? (float)d : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
@@ -135,23 +98,14 @@ namespace UnityEngine {
 	public static class Application {
 		public static string version = "1.0.0";
 		public static string productName = "Gladiabots";
-		public static string companyName = "GFX47";
-		public static string identifier = "com.gfx47.gladiabots";
-		public static string unityVersion = "2019.4.40f1";
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor { get { return false; } }
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isFocused { get { return true; } }
-		public static bool runInBackground;
 		public static int targetFrameRate = -1;
 		public static string persistentDataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
 			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Gladiabots");
 		public static string dataPath = AppContext.BaseDirectory;
-		public static string streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static string temporaryCachePath = Path.GetTempPath();
 		// the player's command line; the host sets it
 		public static string[] CommandLineArgs = Environment.GetCommandLineArgs();
 		public static string lastOpenedUrl;
@@ -167,26 +121,16 @@ namespace UnityEngine {
 		public static void Quit(int exitCode) { quitCount++; Debug.Log("Application.Quit(" + exitCode + ")"); quitting?.Invoke(); }
 	}
 
-	public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
-
 	public static class Screen {
 		public static int width = 1920;
 		public static int height = 1080;
-		public static float dpi = 96f;
 		public static bool fullScreen = true;
-		public static FullScreenMode fullScreenMode = FullScreenMode.FullScreenWindow;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static Resolution[] resolutions = {
 			new Resolution { width = 1280, height = 720, refreshRate = 60 },
 			new Resolution { width = 1920, height = 1080, refreshRate = 60 },
 		};
-		public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
-		public static void SetResolution(int w, int h, FullScreenMode mode) { SetResolution(w, h, mode != FullScreenMode.Windowed); fullScreenMode = mode; }
 	}
 
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -194,24 +138,16 @@ namespace UnityEngine {
 	public static class SystemInfo {
 		public static string deviceModel { get { return "Stand-in PC"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
-		public static string deviceUniqueIdentifier { get { return "standin-" + Environment.MachineName; } }
 		public static DeviceType deviceType { get { return DeviceType.Desktop; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return 16384; } }
-		public static int graphicsMemorySize { get { return 2048; } }
-		public static string graphicsDeviceName { get { return "Null device"; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
 	}
 
 	// The player keeps the chosen quality level in its prefs, as Unity's standalone player does
 	public static class QualitySettings {
 		const string LevelKey = "UnityGraphicsQuality";
 		public static string[] names = { "Low", "Medium", "High" };
-		public static int vSyncCount;
-		public static int antiAliasing;
 		public static int GetQualityLevel() { return PlayerPrefs.GetInt(LevelKey, names.Length - 1); }
 		public static void SetQualityLevel(int index) { PlayerPrefs.SetInt(LevelKey, Mathf.Clamp(index, 0, names.Length - 1)); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 	}
 
 	public enum KeyCode {
@@ -226,8 +162,6 @@ namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch {
 		public int fingerId;
-		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -239,25 +173,16 @@ namespace UnityEngine {
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static Vector3 mousePosition;
 		public static Vector2 mouseScrollDelta;
-		public static bool multiTouchEnabled = true;
 		public static bool GetKey(KeyCode key) { return Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return Up.Contains(key); }
-		public static bool GetKey(string key) { return false; }
-		public static bool GetKeyDown(string key) { return false; }
 		public static bool GetMouseButton(int button) { return Held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return Down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return Up.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
-		public static float GetAxis(string name) { return 0f; }
-		public static float GetAxisRaw(string name) { return 0f; }
-		public static bool anyKey { get { return Held.Count > 0; } }
 		public static bool anyKeyDown { get { return Down.Count > 0; } }
 		public static int touchCount { get { return Touches.Count; } }
 		public static Touch GetTouch(int index) { return Touches[index]; }
 		public static bool touchSupported { get { return false; } }
-		public static bool mousePresent { get { return true; } }
 	}
 
 	// Layer names: Unity's built-in ones, then the project's own layers in the order they are first asked for
@@ -281,50 +206,21 @@ namespace UnityEngine {
 	// Assets that a scene would reference are registered by the host under their path
 	public static class Resources {
 		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
-		public static T Load<T>(string path) where T : Object { return Assets.TryGetValue(path, out Object o) ? o as T : null; }
 		public static Object Load(string path) { return Assets.TryGetValue(path, out Object o) ? o : null; }
-		public static T[] LoadAll<T>(string path) where T : Object { return Assets.Where(p => p.Key.StartsWith(path)).Select(p => p.Value).OfType<T>().ToArray(); }
 		// every loaded component of the type, active or not
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return GameObject.All().SelectMany(g => g.Components()).OfType<T>().ToArray(); }
-		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-	}
-
-	public static class JsonUtility {
-		public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj); }
-		public static string ToJson(object obj, bool prettyPrint) { return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None); }
-		public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json); }
-		public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target); }
 	}
 
 	// Inspector and serialization attributes
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class SerializeReference : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	public class PropertyAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class MinAttribute : PropertyAttribute { public MinAttribute(float min) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName; public string menuName; public int order; }
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } public ContextMenu(string itemName, bool isValidateFunction) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class ContextMenuItemAttribute : Attribute { public ContextMenuItemAttribute(string name, string function) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines, int maxLines) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { }
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBaseAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DefaultExecutionOrder : Attribute { public DefaultExecutionOrder(int order) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class HelpURLAttribute : Attribute { public HelpURLAttribute(string url) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute {
-		public Type m_Type0, m_Type1;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-	}
 }
 
 namespace UnityEngine.Serialization {

@@ -11,9 +11,6 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		readonly List<Coroutine> coroutines = new List<Coroutine>();
 		readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
-		public bool useGUILayout = true;
-
-		public static void print(object message) { Debug.Log(message); }
 
 		internal void CallMessage(string name, object arg) {
 			for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
@@ -41,15 +38,7 @@ namespace UnityEngine {
 			c.Step();
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName) {
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.Stop(); coroutines.Remove(routine); } }
-		public void StopCoroutine(IEnumerator routine) {
-			foreach (Coroutine c in coroutines.Where(c => c.Root == routine).ToList()) StopCoroutine(c);
-		}
-		public void StopCoroutine(string methodName) { }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) StopCoroutine(c); }
 
 		public void Invoke(string methodName, float time) {
@@ -61,13 +50,6 @@ namespace UnityEngine {
 				CallMessage(methodName, null);
 			});
 		}
-		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			Invoke(methodName, time);
-			PlayerLoop.Later(time, () => { if (!destroyed && invokes.Count == 0) InvokeRepeating(methodName, repeatRate, repeatRate); });
-		}
-		public bool IsInvoking(string methodName) { return invokes.Any(p => p.Key == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(p => p.Key == methodName); }
 
 		internal void TickCoroutines() {
@@ -85,10 +67,9 @@ namespace UnityEngine {
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		readonly MonoBehaviour owner;
 		object waiting;
-		internal IEnumerator Root { get; }
 		internal bool Done { get; private set; }
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Root = routine; stack.Push(routine); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 		internal void Stop() { Done = true; stack.Clear(); }
 
 		bool Waiting() {
@@ -141,29 +122,19 @@ namespace UnityEngine {
 		public WaitForSecondsRealtime(float time) { seconds = time; }
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator {
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public sealed class WaitWhile : CustomYieldInstruction {
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
 
 	public class AsyncOperation : YieldInstruction {
 		bool done;
-		float progress_;
 		public bool allowSceneActivation = true;
-		public int priority;
 		public virtual bool isDone { get { return done; } }
-		public virtual float progress { get { return done ? 1f : progress_; } }
 		public event Action<AsyncOperation> completed;
-		internal void Complete() { done = true; progress_ = 1f; completed?.Invoke(this); }
+		internal void Complete() { done = true; completed?.Invoke(this); }
 	}
 
 	// The host's part: runs the frames that Unity's player would run

@@ -8,16 +8,13 @@ using System.Reflection;
 
 namespace UnityEngine {
 
-	public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
 
 	public class Object {
 		private string name_;
 		internal bool destroyed;
-		public HideFlags hideFlags;
 
 		public virtual string name { get { return name_ ?? ""; } set { name_ = value; } }
 
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return base.Equals(other); }
@@ -95,9 +92,6 @@ namespace UnityEngine {
 		public static T[] FindObjectsOfType<T>() where T : Object {
 			return GameObject.All().Where(g => g.activeInHierarchy).SelectMany(g => g.Components()).OfType<T>()
 				.Where(c => !(c is Behaviour b) || b.enabled).ToArray();
-		}
-		public static Object FindObjectOfType(Type type) {
-			return GameObject.All().Where(g => g.activeInHierarchy).SelectMany(g => g.Components()).FirstOrDefault(type.IsInstanceOfType);
 		}
 	}
 
@@ -178,7 +172,6 @@ namespace UnityEngine {
 		internal bool awoken;
 		public string tag = "Untagged";
 		public int layer;
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -208,7 +201,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy { get { return !destroyed && activeSelfFlag && (transform_.parent == null || transform_.parent.gameObject.activeInHierarchy); } }
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value) {
 			if (value == activeSelfFlag) return;
@@ -237,9 +229,6 @@ namespace UnityEngine {
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.Attach(this);
 			components.Add(c);
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type needed in new[] { r.m_Type0, r.m_Type1 })
-					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
 			return c;
 		}
 
@@ -283,28 +272,22 @@ namespace UnityEngine {
 		}
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren<Component>(false).FirstOrDefault(type.IsInstanceOfType); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) {
 			var result = new List<T>();
 			Collect(this, includeInactive, result);
 			return result.ToArray();
 		}
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 		static void Collect<T>(GameObject go, bool includeInactive, List<T> result) {
 			if (!includeInactive && !go.activeInHierarchy) return;
 			result.AddRange(go.components.OfType<T>());
 			foreach (Transform child in go.transform_.Children()) Collect(child.gameObject, includeInactive, result);
 		}
 		public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
-		public T GetComponentInParent<T>(bool includeInactive) { return GetComponentsInParent<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 		public T[] GetComponentsInParent<T>(bool includeInactive) {
 			var result = new List<T>();
@@ -313,25 +296,15 @@ namespace UnityEngine {
 			return result.ToArray();
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) {
 			foreach (Component c in Components())
 				if (c is MonoBehaviour mb) mb.CallMessage(methodName, value);
 		}
-		public void BroadcastMessage(string methodName) {
-			foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>()) mb.CallMessage(methodName, null);
-		}
 
 		public static GameObject Find(string name) { return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-		public static GameObject FindWithTag(string tag) { return all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return all.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer)); }
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object {
@@ -341,27 +314,15 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return gameObject_; } }
 		public Transform transform { get { return gameObject_ == null ? null : gameObject_.transform; } }
 		public override string name { get { return gameObject_ == null ? base.name : gameObject_.name; } set { if (gameObject_ == null) base.name = value; else gameObject_.name = value; } }
-		public string tag { get { return gameObject_.tag; } set { gameObject_.tag = value; } }
 
-		public Component GetComponent(Type type) { return gameObject_.GetComponent(type); }
 		public T GetComponent<T>() { return gameObject_.GetComponent<T>(); }
-		public bool TryGetComponent<T>(out T component) { return gameObject_.TryGetComponent(out component); }
 		public T[] GetComponents<T>() { return gameObject_.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { gameObject_.GetComponents(results); }
 		public T GetComponentInChildren<T>() { return gameObject_.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject_.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject_.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject_.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { gameObject_.GetComponentsInChildren(includeInactive, results); }
-		public T GetComponentInParent<T>() { return gameObject_.GetComponentInParent<T>(); }
-		public T GetComponentInParent<T>(bool includeInactive) { return gameObject_.GetComponentInParent<T>(includeInactive); }
 		public T[] GetComponentsInParent<T>() { return gameObject_.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObject_.GetComponentsInParent<T>(includeInactive); }
-		public bool CompareTag(string tag) { return gameObject_.CompareTag(tag); }
-		public void SendMessage(string methodName) { gameObject_.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject_.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject_.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { gameObject_.BroadcastMessage(methodName); }
 	}
 
 	public class Behaviour : Component {
@@ -395,12 +356,6 @@ namespace UnityEngine {
 			var so = (T)Activator.CreateInstance(typeof(T), true);
 			(so as object as ScriptableObject).Message("Awake");
 			(so as object as ScriptableObject).Message("OnEnable");
-			return so;
-		}
-		public static ScriptableObject CreateInstance(Type type) {
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
-			so.Message("Awake");
-			so.Message("OnEnable");
 			return so;
 		}
 		internal void Message(string name) {

@@ -8,9 +8,6 @@ namespace UnityEngine.SceneManagement {
 	public struct Scene {
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return name != null; } }
-		public bool IsValid() { return name != null; }
-		public string path { get { return "Assets/Scenes/" + name + ".unity"; } }
 	}
 }
 
@@ -25,22 +22,17 @@ namespace UnityEngine.SceneManagement {
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityAction<Scene> sceneUnloaded;
 		public static event UnityAction<Scene, Scene> activeSceneChanged;
-		public static int sceneCount { get { return 1; } }
-		public static int sceneCountInBuildSettings { get { return 2; } }
 
 		public static Scene GetActiveScene() { return active; }
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex == 0 ? "Boot" : "Game"); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { RequestedScenes.Add(sceneName); Load(sceneName, mode); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex == 0 ? "Boot" : "Game"); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) {
 			RequestedScenes.Add(sceneName);
 			var op = new AsyncOperation();
 			pending.Add(new KeyValuePair<string, AsyncOperation>(sceneName, op));
 			return op;
 		}
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { var op = new AsyncOperation(); op.Complete(); return op; }
 
 		// the next frame finishes the loads asked for, once their activation is allowed
 		internal static void FinishLoads() {
