@@ -3,9 +3,19 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
+using Gladiabots.Simulation.Tiles;
+using Gladiabots.Simulation;
 using UnityEngine.Networking;
+using Gladiabots.Comm;
+using Gladiabots.Arbitrations;
+using Gladiabots.Multiplayer;
+using Gladiabots.UserInterface;
+using Gladiabots.Marketplace;
+using Gladiabots.Trophies;
+using Gladiabots.GameDataGeneration;
 using Newtonsoft.Json.Serialization;
 using GARVINOR;
+using TMPro;
 
 public abstract class SequencedObjectsBase<T> : ConfigLoaderBase<T>, IMissionSequence
     where T : Mission, new()

@@ -1,6 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GARVINOR;
+using Gladiabots.Simulation;
+using Gladiabots.Simulation.Tiles;
+using Gladiabots.Trophies.Exceptions;
+using Gladiabots.Arbitrations;
+using Gladiabots.Multiplayer;
+using Gladiabots.Marketplace;
 
 public class MultiplayerMissionManager : SequencedObjectsBase<MultiplayerMission>
 {

@@ -1,6 +1,12 @@
 using UnityEngine;
+using Gladiabots.UserInterface;
+using Gladiabots.Simulation;
+using Gladiabots.Arbitrations;
+using Gladiabots.Comm;
+using Gladiabots.Arbitrations.API;
 using Newtonsoft.Json;
 using GARVINOR;
+using Gladiabots.Trophies;
 
 [System.Serializable]
 public class MultiplayerMission : Mission

@@ -1,6 +1,16 @@
 using UnityEngine;
+using Gladiabots.Simulation;
+using Gladiabots.Arbitrations;
+using Gladiabots.Simulation.Tiles;
+using Gladiabots.Comm;
+using Gladiabots.Quests;
+using Gladiabots.Quests.API;
+using Gladiabots.Arbitrations.API;
+using Gladiabots.UserInterface;
 using Newtonsoft.Json;
 using GARVINOR;
+using Gladiabots.PinSDK;
+using Gladiabots.Tournaments;
 
 [System.Serializable]
 public class SandboxMission : Mission

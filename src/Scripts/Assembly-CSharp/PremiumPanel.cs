@@ -1,3 +1,4 @@
+using KKILOGNPGNC.AJIIKPNMBGP;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

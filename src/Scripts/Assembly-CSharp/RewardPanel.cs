@@ -1,3 +1,4 @@
+using KKILOGNPGNC.AJIIKPNMBGP;
 using UnityEngine;
 
 public class RewardPanel : PanelBase
