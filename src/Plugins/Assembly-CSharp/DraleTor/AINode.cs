@@ -1117,7 +1117,7 @@ public class AINode : IDisposable, IAIReference {
 					conditionTargetText = this.ConditionNode.BuildTargetDescription();
 				}
 			}
-			var conditionName = this.Condition2.ToString();
+			var conditionName = EnumConverter.CLFMDPBJGDC<ConditionKind>(this.Condition2).ToString();
 			return ((LocalizationService)LanguageManager.Instance).JJIHGIOAJMK(
 				"AI/AINodeCondition", 
 				InvertCondition ? string.Format("{0}_Invert", conditionName) : conditionName, 
