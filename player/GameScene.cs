@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Gladiabots;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -190,9 +192,30 @@ public static class GameScene
 		Add<AudioAndGameSettingsScreen>();
 	}
 
+	// the solo menu: its chapter and mission lists' element prefabs, each a button calling the element's OnClick
 	static void SoloMenu()
 	{
-		Add<GameModeMenu>();
+		ChapterRewardView campaignChapter = Prefab<ChapterRewardView>("CampaignChapter");
+		campaignChapter.gameObject.AddComponent<ChapterTooltipProvider>();
+		StubMenuItem tutorialChapter = Prefab<StubMenuItem>("TutorialChapter");
+		StubMenuEntry sandboxChapter = Prefab<StubMenuEntry>("SandboxChapter");
+		CampaignLevelButton campaignMission = Prefab<CampaignLevelButton>("CampaignMission");
+		ItemActionButton tutorialMission = Prefab<ItemActionButton>("TutorialMission");
+		LockableModeButton sandboxMission = Prefab<LockableModeButton>("SandboxMission");
+		Add<GameModeMenu>()
+			.Set("campaignChapterUIListElementPfb", Clicked(campaignChapter, campaignChapter.OnClick))
+			.Set("tutorialChapterUIListElementPfb", Clicked(tutorialChapter, tutorialChapter.OnClick))
+			.Set("sandboxChapterUIListElementPfb", Clicked(sandboxChapter, sandboxChapter.OnClick))
+			.Set("campaignMissionUIListElementPfb", Clicked(campaignMission, campaignMission.OnClick))
+			.Set("tutorialMissionUIListElementPfb", Clicked(tutorialMission, tutorialMission.OnClick))
+			.Set("sandboxMissionUIListElementPfb", Clicked(sandboxMission, sandboxMission.OnClick));
+	}
+
+	// a list element prefab whose button calls the element's click handler
+	static GameObject Clicked(Component item, UnityAction onClick)
+	{
+		UnityEventTools.AddPersistentListener(item.gameObject.AddComponent<Button>().onClick, onClick);
+		return item.gameObject;
 	}
 
 	static void TeamSetup()

@@ -604,29 +604,16 @@ public class MainMenuTests : GameTest {
 // starting their missions
 public class SoloMenuTests : GameTest {
 
-	// A list element prefab of the menu: the element view with its parts, clicked through its button
-	static GameObject Element<T>() where T : Component {
-		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		go.AddComponent<UnityEngine.UI.Button>();
-		TutorialTests.Wire(go.AddComponent<T>());
-		return go;
+	// The started game, its solo menu, past the basic training disclaimer
+	internal static GameModeMenu Scene() {
+		StartGame();
+		ServerTest.BotSlots(); // until TeamSetup gives it
+		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true);
+		return ServiceLocator.Instance.Get<GameModeMenu>();
 	}
 
-	// The game scene, its solo menu given the list element prefabs it holds
-	internal static GameModeMenu Scene() {
-		GameScene.Create();
-		GameObject chapter = Element<ChapterRewardView>();
-		chapter.AddComponent<ChapterTooltipProvider>();
-		GameModeMenu menu = ServiceLocator.Instance.Get<GameModeMenu>()
-			.Set("campaignChapterUIListElementPfb", chapter)
-			.Set("tutorialChapterUIListElementPfb", Element<StubMenuItem>())
-			.Set("sandboxChapterUIListElementPfb", Element<StubMenuEntry>())
-			.Set("campaignMissionUIListElementPfb", Element<CampaignLevelButton>())
-			.Set("tutorialMissionUIListElementPfb", Element<ItemActionButton>())
-			.Set("sandboxMissionUIListElementPfb", Element<LockableModeButton>());
-		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // past the basic training disclaimer
-		return menu;
+	static void Click(Component element) {
+		element.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
 	static List<ChapterRewardView> Chapters(GameModeMenu menu) {
@@ -647,6 +634,8 @@ public class SoloMenuTests : GameTest {
 
 	[Fact]
 	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission() {
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		GameModeMenu menu = Scene();
 		menu.RefreshScreen(); // the main menu's solo button
 		Assert.Equal(new[] { "FirstSteps", "FirstHarvest" }, Names(Missions<ItemActionButton>(menu)));
@@ -671,14 +660,14 @@ public class SoloMenuTests : GameTest {
 		Assert.Equal(SharedConfigManager.Instance.GetCampaignChapterPoints(1).ToString(), levels[1].Get<TextLabel>("rewardLabel").GetText());
 
 		// a level's button starts its mission
-		levels[0].OnClick();
+		Click(levels[0]);
 		Assert.Equal(MatchController2.GameMode2.Campaign, MatchController2.Instance.GameMode);
 		Assert.Equal(levels[0].GetData().ID, MatchController2.Instance.GetCurrentMission().ID);
 
 		// the sandbox: its new tag goes after the first visit; its missions are open on Steam
 		menu.OnSandboxButtonClick();
 		Assert.False(Visible(menu.Get<RectTransform>("sandboxNewTag")));
-		((StubMenuEntry)menu.Get<IntListItem>("chapterUIList").Items[1]).OnClick();
+		Click(menu.Get<IntListItem>("chapterUIList").Items[1]);
 		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
 		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
 		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));

@@ -60,6 +60,15 @@ public abstract class ServerTest : GameTest {
 		PlayerLoop.RunFrame();
 	}
 
+	// The bot slot prefab of the team views (team setup, match intro and result), as the old builders gave it: until TeamSetup and Match give it
+	internal static void BotSlots() {
+		var slot = new GameObject("BotSlot");
+		slot.SetActive(false);
+		typeof(Program).Assembly.GetType("GameScene").GetMethod("Wire").MakeGenericMethod(typeof(SceneBotController)).Invoke(null, new object[] { slot.AddComponent<SceneBotController>(), 1 });
+		foreach (BotSlotController slots in Resources.FindObjectsOfTypeAll<BotSlotController>())
+			slots.Set("botSlotPrefab", slot).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5);
+	}
+
 	// Whether the behaviour still runs a coroutine (a request waiting for its answer)
 	protected static bool Busy(MonoBehaviour behaviour) {
 		var running = (System.Collections.IList)typeof(MonoBehaviour).GetField("coroutines", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(behaviour);

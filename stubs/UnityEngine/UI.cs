@@ -11,9 +11,21 @@ namespace UnityEngine.Events {
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
+	// A call set in the editor (scene or prefab file): kept by Instantiate, its target remapped to the clone's
+	[Serializable]
+	public class PersistentCall {
+		[SerializeField] internal Object target;
+		[SerializeField] internal string methodName;
+	}
+
 	public abstract class UnityEventBase {
+		[SerializeField] internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
 		public abstract void RemoveAllListeners();
-		public int GetPersistentEventCount() { return 0; }
+		public int GetPersistentEventCount() { return persistentCalls.Count; }
+		protected void InvokePersistent() {
+			foreach (PersistentCall call in persistentCalls.ToList())
+				if (call.target != null) call.target.GetType().GetMethod(call.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public, null, Type.EmptyTypes, null)?.Invoke(call.target, null);
+		}
 	}
 
 	[Serializable]
@@ -22,7 +34,7 @@ namespace UnityEngine.Events {
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public override void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke() { foreach (UnityAction l in listeners.ToList()) l(); }
+		public void Invoke() { InvokePersistent(); foreach (UnityAction l in listeners.ToList()) l(); }
 	}
 
 	[Serializable]
@@ -41,6 +53,15 @@ namespace UnityEngine.Events {
 		public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
 		public override void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> l in listeners.ToList()) l(arg0, arg1); }
+	}
+}
+
+namespace UnityEditor.Events {
+	// The editor's wiring of a persistent call, as a scene or prefab file holds it
+	public static class UnityEventTools {
+		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) {
+			unityEvent.persistentCalls.Add(new UnityEngine.Events.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+		}
 	}
 }
 
