@@ -532,13 +532,6 @@ public class SettingsTests : GameTest {
 // Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
 public class MainMenuTests : GameTest {
 
-	// A screen of the game scene, its UI parts made as its prefab holds them
-	internal static T Screen<T>() where T : Component {
-		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		return TutorialTests.Wire(go.AddComponent<T>());
-	}
-
 	static bool Visible(MainMenuScreen menu, string tag) {
 		return UiVisibility.IsActiveSelf(menu.Get<RectTransform>(tag), VisibilityMode.Animated);
 	}
@@ -548,14 +541,12 @@ public class MainMenuTests : GameTest {
 		using GameServerStub server = GameServerStub.Start(0);
 		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		GameModeMenu solo = SoloMenuTests.Scene();
-		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true);
-		// the match caches' values in the scene (the boot scene gives them none)
-		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
+		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true); // until TeamSetup gives it
+		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, MatchSelectionManager.Instance }) // until BootScene gives it
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
-		MultiplayerScreen multiplayer = Screen<MultiplayerScreen>();
-		OptionsMenu extras = Screen<OptionsMenu>();
-		Screen<AIEditorScreen>();
-		MainMenuScreen2 home = Screen<MainMenuScreen2>();
+		MultiplayerScreen multiplayer = ServiceLocator.Instance.Get<MultiplayerScreen>();
+		OptionsMenu extras = ServiceLocator.Instance.Get<OptionsMenu>();
+		MainMenuScreen2 home = ServiceLocator.Instance.Get<MainMenuScreen2>();
 		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 0, true); // a new player
 		teams.Deactivate(); // on the main menu, the other screens hidden
@@ -607,7 +598,7 @@ public class SoloMenuTests : GameTest {
 	// The started game, its solo menu, past the basic training disclaimer
 	internal static GameModeMenu Scene() {
 		StartGame();
-		ServerTest.BotSlots(); // until TeamSetup gives it
+		ServerTest.BotSlots(); // until TeamSetup and Match give it
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true);
 		return ServiceLocator.Instance.Get<GameModeMenu>();
 	}
@@ -687,10 +678,10 @@ public class DemoTests : GameTest {
 	[Fact]
 	public void TheDemoResetsTheProgressAfterTheIdleTimeThenAClickStartsTheFirstTutorial() {
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		SoloMenuTests.Scene();
-		MainMenuTests.Screen<AIEditorScreen>();
-		MainMenuTests.Screen<BgmVolumeSetting>();
-		DemoController demo = Create<DemoController>().Set("commandArgName", "Demo").Set("shortTimeout", 0.2f).Set("longTimeout", 10f);
+		DemoController demo = DemoController.Instance;
 		Assert.True(demo.IsEnabled());
 
 		// a visitor played the first tutorial mission and a campaign level
@@ -700,7 +691,8 @@ public class DemoTests : GameTest {
 		LocalizationKeyProvider.Instance.SetInt(level.BuildMissionVictoryKey(), 1);
 		Assert.True(tutorial.HasVictoryEntries());
 
-		// left idle, the demo starts over
+		// left idle for longer than its timeout, the demo starts over
+		demo.Set("m_LastUserInputRealTime", Time.realtimeSinceStartup - 61f);
 		Assert.True(PlayerLoop.RunUntil(() => !tutorial.HasVictoryEntries(), 5000));
 		Assert.False(level.HasVictoryEntries());
 
@@ -743,9 +735,8 @@ public class DaemonTests : GameTest {
 		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
 		Debug.Logged += Logged;
-		GameScene.Create();
-		MainMenuTests.Screen<MainMenuScreen2>().gameObject.SetActive(true);
-		Create<DaemonMatchWatcher>().Set("commandArgName", "Daemon").Set("requestCooldown", 0.1f);
+		StartGame();
+		ServerTest.BotSlots(); // until TeamSetup and Match give it
 		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
 
 		// two other players play a match

@@ -38,7 +38,7 @@ namespace UnityEngine {
 			time_ += deltaTime;
 			frameCount++;
 		}
-		internal static void ResetClock() { time_ = 0; unscaled = 0; frameCount = 0; timeScale = 1f; }
+		internal static void ResetClock() { time_ = 0; unscaled = 0; frameCount = 0; timeScale = 1f; clock.Restart(); }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
