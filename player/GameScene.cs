@@ -187,9 +187,28 @@ public static class GameScene
 		Add<ConsoleCommands>();
 	}
 
+	// the settings screen, its quality and language lists with their option prefabs
 	static void Settings()
 	{
-		Add<AudioAndGameSettingsScreen>();
+		AudioAndGameSettingsScreen settings = Add<AudioAndGameSettingsScreen>();
+		List<StringOption>(settings, "qualityList", Option<QualityOptionItem>("QualityOption"));
+		List<OptionButtonItem>(settings, "languageList", Option<LanguageOptionView>("LanguageOption"));
+	}
+
+	// a list of the screen, given its element prefab
+	static T List<T>(Component screen, string field, GameObject elementPrefab) where T : Component
+	{
+		T list = New<T>(screen.transform, field).Set("elementPrefab", elementPrefab);
+		screen.Set(field, Wire(list, 1));
+		return list;
+	}
+
+	// an option prefab: a button, its label and the toggle showing the selected option
+	static GameObject Option<T>(string name) where T : Component
+	{
+		T option = Prefab<T>(name);
+		option.gameObject.AddComponent<Button>();
+		return option.gameObject;
 	}
 
 	// the solo menu: its chapter and mission lists' element prefabs, each a button calling the element's OnClick

@@ -374,61 +374,11 @@ public class TutorialTests : GameTest {
 // Job 6: the settings screen (audio, toggles, quality, UI scale, language, account and data buttons)
 public class SettingsTests : GameTest {
 
-	// A list element prefab: a button with the element view, a label and a toggle
-	static GameObject Element<T>(string label) where T : Component {
-		var go = new GameObject(typeof(T).Name);
-		go.AddComponent<UnityEngine.UI.Button>();
-		var check = new GameObject("Toggle");
-		check.transform.SetParent(go.transform, false);
-		check.AddComponent<UnityEngine.UI.Toggle>();
-		ModeToggle toggle = check.AddComponent<ModeToggle>();
-		TextLabel text = UnlockTests.Label();
-		text.transform.SetParent(go.transform, false);
-		go.AddComponent<T>().Set(label, text).Set("advancedToggle", toggle);
-		go.SetActive(false);
-		return go;
-	}
-
-	// What the settings need beside the boot scene's services
-	static void SettingsServices() {
-		Create<ServiceLocator>();
-		Create<FeatureConfigManager>();
-		Create<SessionManager2>();
-		Create<ServiceLocator2>();
-		Create<AccessibilityService>();
-		Create<FeatureUnlockManager>();
-		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
-		new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
-	}
-
-	static AudioAndGameSettingsScreen Screen() {
-		var screen = new GameObject("Settings");
-		screen.SetActive(false);
-		return TutorialTests.Wire(screen.AddComponent<AudioAndGameSettingsScreen>())
-			.Set("qualityList", new GameObject("Qualities").AddComponent<StringOption>().Set("elementPrefab", Element<QualityOptionItem>("qualityNameLabel")))
-			.Set("languageList", new GameObject("Languages").AddComponent<OptionButtonItem>().Set("elementPrefab", Element<LanguageOptionView>("languageLabel")))
-			.Set("connectedButtons", new[] { new GameObject("ChangeAccount").AddComponent<ActionButton>() })
-			.Set("notConnectedButtons", new[] { new GameObject("LoginOrRegister").AddComponent<ActionButton>() });
-	}
-
+	// The started game's settings screen, a frame after the main menu shows (the scene's Start messages run)
 	static AudioAndGameSettingsScreen Scene() {
-		Create<UrlBuilder>();
-		Create<DemoController>();
-		Create<DemoTextProvider>();
-		Create<PageCache>();
-		Create<LocalizationKeyProvider>();
-		Create<DeviceReporter>();
-		Create<AudioManager>();
-		Create<MatchResultReporter>();
-		Create<GameServerController>();
-		Create<DialogService>();
-		Create<LanguageManager>().Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json"))
-			.Set("supportedLanguages", new List<string> { "en", "fr" }).Set("languageLocalNames", new[] { "English", "Français" });
-		SettingsServices();
-		AudioAndGameSettingsScreen settings = Screen();
-		LanguageManager.Instance.ApplyMatchLanguage();
+		StartGame();
 		PlayerLoop.RunFrame();
-		return settings;
+		return ServiceLocator.Instance.Get<AudioAndGameSettingsScreen>();
 	}
 
 	static T Field<T>(AudioAndGameSettingsScreen screen, string name) {
@@ -441,6 +391,8 @@ public class SettingsTests : GameTest {
 
 	[Fact]
 	public void SettingsChangedOnTheScreenAreKeptAcrossARestart() {
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		AudioAndGameSettingsScreen screen = Scene();
 		screen.Show();
 		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn);
@@ -487,11 +439,7 @@ public class SettingsTests : GameTest {
 	public void TheAccountAndDataButtonsAct() {
 		using (GameServerStub server = GameServerStub.Start(0)) {
 			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
-			BootScene.Create().enabled = false; // the boot scene's services, staying (no game scene asked)
-			SettingsServices();
-			TutorialTests.Wire(Create<MatchStatusPanel>());
-			AudioAndGameSettingsScreen screen = Screen();
-			PlayerLoop.RunFrame();
+			AudioAndGameSettingsScreen screen = Scene();
 			screen.Show();
 			ActionButton register = Field<ActionButton[]>(screen, "notConnectedButtons")[0], change = Field<ActionButton[]>(screen, "connectedButtons")[0];
 			Assert.True(register.IsShown());
