@@ -191,12 +191,12 @@ public static class GameScene
 	static void Settings()
 	{
 		AudioAndGameSettingsScreen settings = Add<AudioAndGameSettingsScreen>();
-		List<StringOption>(settings, "qualityList", Option<QualityOptionItem>("QualityOption"));
-		List<OptionButtonItem>(settings, "languageList", Option<LanguageOptionView>("LanguageOption"));
+		ListOf<StringOption>(settings, "qualityList", Option<QualityOptionItem>("QualityOption"));
+		ListOf<OptionButtonItem>(settings, "languageList", Option<LanguageOptionView>("LanguageOption"));
 	}
 
 	// a list of the screen, given its element prefab
-	static T List<T>(Component screen, string field, GameObject elementPrefab) where T : Component
+	static T ListOf<T>(Component screen, string field, GameObject elementPrefab) where T : Component
 	{
 		T list = New<T>(screen.transform, field).Set("elementPrefab", elementPrefab);
 		screen.Set(field, Wire(list, 1));
@@ -270,13 +270,32 @@ public static class GameScene
 		match.Set("entityViewerPrefabs", new EntityViewerBase[] { Prefab<BotViewer>("BotViewer") });
 	}
 
+	// the multiplayer hub with its lists' element prefabs (a match row's buttons call its handlers), its popups and panels
 	static void Multiplayer()
 	{
-		Add<MultiplayerScreen>();
+		MultiplayerMatchUIListElement match = Prefab<MultiplayerMatchUIListElement>("MatchRow");
+		Clicked(match, "replayButton", match.OnReplayButtonClick);
+		Clicked(match, "deployButton", match.OnDeployButtonClick);
+		Clicked(match, "tournamentButton", match.OnTournamentButtonClick);
+		Clicked(match, "deleteButton", match.OnDeleteButtonClick);
+		Clicked(match, "privateInvitationButton", match.OnPrivateInvitationButtonClick);
+		Clicked(match, "sandboxButton", match.OnSandboxButtonClick);
+		MultiplayerScreen screen = Add<MultiplayerScreen>();
+		ListOf<SelectableItemList>(screen, "matchList", match.gameObject);
+		ListOf<LeagueEntryCollection>(screen, "leaderboardPlayerList", Prefab<LeaderboardPlayerRow>("LeaderboardRow").gameObject);
+		ListOf<ChapterRowView>(screen, "tournamentList", Prefab<PlayerRowView>("TournamentRow").gameObject);
 		Add<MatchSetupPopup>();
 		Add<RewardPanel>();
 		Add<SurveyDialog>();
 		Add<LevelProgressPanel>();
+	}
+
+	// a button of the prefab whose click calls the handler
+	static void Clicked(Component owner, string field, UnityAction onClick)
+	{
+		ActionButton button = New<ActionButton>(owner.transform, field);
+		UnityEventTools.AddPersistentListener(button.GetComponent<Button>().onClick, onClick);
+		owner.Set(field, button);
 	}
 
 	static void Tutorial()

@@ -54,7 +54,7 @@ public class SharedConfigServerTests : ServerTest {
 
 	[Fact]
 	public void AServerAnswerWithANewerConfigReplacesTheStoredOne() {
-		Boot();
+		StartGame();
 		int version = SharedConfigManager.Instance.GetSharedConfigVersion();
 		Server.State.SharedConfig["Version"] = version + 1;
 		Server.State.SharedConfig["LevelUpUnlockPointsRewardStart"] = 77;

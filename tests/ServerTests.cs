@@ -29,35 +29,12 @@ public abstract class ServerTest : GameTest {
 	protected static DialogService Dialogs { get { return DialogService.Instance; } }
 	protected static DialogManager Inputs { get { return DialogManager.Instance; } }
 
-	// The booted game, then the game scene's objects that the server jobs reach
-	protected static void Boot() {
-		BootScene.Create();
-		Assert.True(PlayerLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Game", 20000));
-
-		foreach (Type type in new[] { typeof(FeatureConfigManager), typeof(SettingsManager), typeof(MatchStatusPanel), typeof(MatchController2), typeof(MainMenuScreen2), typeof(TeamSetupScreen),
-			typeof(FeatureUnlockManager), typeof(AccessibilityService), typeof(CoroutineRunner), typeof(RewardPanel), typeof(SessionManager2), typeof(SurveyDialog), typeof(GhostMatchCache), typeof(TutorialManager),
-			typeof(MultiplayerScreen), typeof(MatchSetupPopup) })
-			Make(type, null, type.Name, 2);
-		// the skins' textures and materials, the team scene's layout and its bot slot prefab
-		var original = new Material((Shader)null) { name = "BotOriginal" };
-		CustomizationItemsConfig skins = Assets.Load<CustomizationItemsConfig>();
-		skins.OriginalMaterial = original;
-		foreach (SkinPattern.SkinTexture texture in skins.SkinTextures) texture.Texture = new Texture2D(64, 64);
-		new GameObject("SkinCustomizer").AddComponent<SkinCustomizer>().Set("config", skins).Set("botSkinMaterial", original);
-		GladiabotsGameConfig gameConfig = SharedConfigManager.Instance.GameConfig;
-		gameConfig.LocomotionModulePrefabs = new[] { Model<CharacterAnimationDriver>("Wheels", original), Model<CharacterAnimationDriver>("Legs", original),
-			Model<CharacterAnimationDriver>("Tracks", original), Model<CharacterAnimationDriver>("Hover", original) };
-		gameConfig.WeaponModulePrefabs = new[] { Model<WeaponFeedback>("AssaultRifle", original), Model<WeaponFeedback>("Shotgun", original),
-			Model<WeaponFeedback>("MachineGun", original), Model<WeaponFeedback>("SniperRifle", original) };
-		GameObject slot = Make(typeof(SceneBotController), null, "BotSlot", 1).gameObject;
-		slot.SetActive(false);
-		ServiceLocator.Instance.Get<TeamSetupScreen>().GetComponentInChildren<BotSlotController>(true)
-			.Set("botSlotPrefab", slot).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5);
-		// the match caches' prefs keys, validity and size that the boot scene does not give
-		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, GhostMatchCache.Instance, MatchSelectionManager.Instance })
+	// The match caches' prefs keys, validity and size, the tournament key (until BootScene gives it), the bot slots
+	protected static void Caches() {
+		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, MatchSelectionManager.Instance })
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
 		MatchSelectionManager.Instance.Set("selectedTournamentIDPlayerPrefKey", "STI");
-		PlayerLoop.RunFrame();
+		BotSlots(); // until TeamSetup and Match give it
 	}
 
 	// The bot slot prefab of the team views (team setup, match intro and result), as the old builders gave it: until TeamSetup and Match give it
@@ -77,46 +54,6 @@ public abstract class ServerTest : GameTest {
 
 	// Waits for every request sent to be answered
 	protected static void Idle() { Wait(() => !Busy(GameServerController.Instance)); }
-
-	// A bot module's model (placeholder art)
-	static GameObject Model<T>(string name, Material original) where T : BotAnimator {
-		var model = new GameObject(name);
-		var mesh = new GameObject("Mesh");
-		mesh.transform.SetParent(model.transform, false);
-		mesh.AddComponent<MeshRenderer>().sharedMaterials = new[] { original };
-		model.AddComponent<T>().Set("modelAnimator", model.AddComponent<Animator>()).Set("meshRndsController", model.AddComponent<MeshColorController>())
-			.Set("proceduralAnimations", new ProceduralAnimation[0]);
-		return model;
-	}
-
-	// A scene object: its serialized widget fields (a component, or an array of them) linked to new ones, as the
-	// scene would, to the given depth; it wakes once linked
-	protected static Component Make(Type type, Transform parent, string name, int depth) {
-		var go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent, false);
-		Component component = type == typeof(Transform) || type == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.AddComponent(type);
-		for (Type t = type; depth > 0 && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(component) != null) continue;
-				if (f.FieldType.IsAbstract || f.FieldType.IsArray && f.FieldType.GetElementType().IsAbstract) continue;
-				if (f.FieldType == typeof(GameObject)) {
-					f.SetValue(component, Make(typeof(Transform), go.transform, f.Name, 0).gameObject);
-					continue;
-				}
-				if (typeof(Component).IsAssignableFrom(f.FieldType))
-					f.SetValue(component, Make(f.FieldType, go.transform, f.Name, depth - 1));
-				else if (f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType())) {
-					Array items = Array.CreateInstance(f.FieldType.GetElementType(), 1);
-					items.SetValue(Make(f.FieldType.GetElementType(), go.transform, f.Name, depth - 1), 0);
-					f.SetValue(component, items);
-				}
-			}
-		go.SetActive(true);
-		return component;
-	}
-
-	protected static T Make<T>(int depth = 2) where T : Component { return (T)Make(typeof(T), null, typeof(T).Name, depth); }
 
 	// Registers the player through the account dialogs
 	protected static void Register(string name) {
@@ -156,7 +93,8 @@ public class AccountTests : ServerTest {
 	[Fact]
 	public void RegisterSetEmailThenLogInOnAnotherDeviceWithTheSecurityCode() {
 		Server.State.InitialUnlockPoints = 150;
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		GameServerController server = GameServerController.Instance;
 		server.ShowPlayerAccountRequiredDisclaimer();
 		WaitDialog("PlayerAccountRequiredDisclaimer");
@@ -187,7 +125,8 @@ public class ServerAnswerTests : ServerTest {
 
 	[Fact]
 	public void EachErrorCodeShowsItsDialog() {
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		// an account is needed: the disclaimer opens the account flow
 		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
 		WaitDialog("PlayerAccountRequiredDisclaimer");
@@ -221,7 +160,8 @@ public class ServerAnswerTests : ServerTest {
 
 	[Fact]
 	public void AnnouncementsAndSurveysShowOnceAndTheAnswerReachesTheServer() {
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 1, L: 'NewSeason', A: 'OpenURL', U: 'https://example.com/season' }"));
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 2, L: 'FavoriteMode', W: [ 'Collection', 'Elimination', 'Domination' ] }"));
 		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
@@ -246,8 +186,9 @@ public class PlayerDataSyncTests : ServerTest {
 
 	[Fact]
 	public void LoggingInOnAnotherDeviceShowsTheConflictAndKeepingTheServersDataAppliesIt() {
-		Boot();
-		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" });
+		StartGame();
+		Caches(); // until BootScene gives it
+		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" }); // until BootScene gives it
 		Register("Alice");
 		PlayerPrefs.SetString("SyncedValue", "from the first device");
 		Assert.True(DialogScreen.Instance.TryShowPanel(false, false, true));
@@ -258,8 +199,9 @@ public class PlayerDataSyncTests : ServerTest {
 		PlayerLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetString("SyncedValue", "from the second device");
-		Boot();
-		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" });
+		StartGame();
+		Caches(); // until BootScene gives it
+		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" }); // until BootScene gives it
 		GameServerController.Instance.ChangeAccount();
 		Inputs.Submit("Alice");
 		WaitInput("SecurityCodeInput");
@@ -275,9 +217,9 @@ public class BugReportTests : ServerTest {
 
 	[Fact]
 	public void TheReportSendsTheMessageWithTheLogOrShowsTheErrorWhenTheServerIsGone() {
-		Boot();
-		Make<AudioAndGameSettingsScreen>();
-		ConsoleCommands commands = Make<ConsoleCommands>();
+		StartGame();
+		Caches(); // until BootScene gives it
+		ConsoleCommands commands = ServiceLocator.Instance.Get<ConsoleCommands>();
 		commands.OnBugReportButtonClick();
 		Assert.False(Inputs.Submit("too short"));
 		Debug.Log("a line of the log");
@@ -298,9 +240,10 @@ public class CampaignResultTests : ServerTest {
 
 	[Fact]
 	public void AWonLevelReportsItsScoreAndTheNextStandingLevelsThePlayerUp() {
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		Register("Alice");
-		LevelProgressPanel panel = Make<LevelProgressPanel>();
+		LevelProgressPanel panel = ServiceLocator.Instance.Get<LevelProgressPanel>();
 		Assert.Equal(1, MatchResultReporter.Instance.GetLeagueLevel());
 
 		CampaignLevel level = MissionStorageHub.Instance.StorageManagers[0].GetAll()[1]; // chapter 1, level 2
@@ -321,22 +264,23 @@ public class MultiplayerMatchTests : ServerTest {
 
 	[Fact]
 	public void ARankedMatchIsCreatedJoinedCommittedAndItsResultReported() {
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 
 		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Ranked, Match.GameMode.Collection, null, -1, true, true, false);
 		Idle();
+		WaitDialog("BasicTrainingDisclaimer"); // the hub, refreshed: the player skips the basic training
+		Dialogs.Cancel();
 		var mine = new List<MultiplayerMatch>();
 		PlayerDescriptor.Instance.FillMatchList(ref mine);
 		MultiplayerMatch match = Assert.Single(mine);
 		Assert.True(match.ID > 0);
 
-		// Bob takes the open seat and commits his team, Alice commits hers: the match is ready
+		// Alice's game played the match it created and committed her team; Bob takes the open seat and commits his: the match is ready
 		Other("bob", "JoinMatch", "matchID", match.ID.ToString());
 		Other("bob", "CommitMatch", "matchID", match.ID.ToString(), "playerConfig", "{}");
-		MatchResultReporter.Instance.CommitMultiplayerMatch(match, new Match.TeamSetup2 { Slots = new Match.TeamSlot[0], Bots = new AiBehaviorTree[0] });
-		Idle();
 		Assert.True((bool)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["P1P"]);
 
 		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash");
@@ -370,7 +314,8 @@ public class PrivateMatchTests : ServerTest {
 
 	[Fact]
 	public void APrivateMatchIsSetUpInThePopupAfterTheTeamAndItsListElementDeletesIt() {
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 
@@ -395,14 +340,17 @@ public class PrivateMatchTests : ServerTest {
 		ServiceLocator.Instance.Get<MultiplayerScreen>().RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
 		Idle();
 		PlayerLoop.Reset();
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		match = Assert.Single(matches);
 		Assert.Equal("Bob", match.Team2Name);
 
-		MultiplayerMatchUIListElement element = Make<MultiplayerMatchUIListElement>();
-		element.SetElementData(match, 0);
-		element.OnDeleteButtonClick();
+		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
+		screen.RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
+		Idle();
+		var element = (MultiplayerMatchUIListElement)MultiplayerHubTests.Field<SelectableItemList>(screen, "matchList").GetItemAt(0);
+		MultiplayerHubTests.Field<ActionButton>(element, "deleteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Idle();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		Assert.Empty(matches);
@@ -413,13 +361,13 @@ public class MultiplayerHubTests : ServerTest {
 
 	[Fact]
 	public void TheTournamentsAreListedAndThePlayerRegistersToTheSelectedOne() {
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		Register("Alice");
 		LocalizationKeyProvider.Instance.SetInt("MDA", 1, true); // the multiplayer disclaimer accepted before
 		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 5, N: 'Spring Cup', S: 1, R: true }"));
 		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
 		var tournaments = Field<ChapterRowView>(screen, "tournamentList");
-		Prefab<PlayerRowView>(tournaments);
 		screen.OnTournamentsButtonClick();
 		WaitDialog("BasicTrainingDisclaimer");
 		Dialogs.Cancel();
@@ -436,19 +384,14 @@ public class MultiplayerHubTests : ServerTest {
 		Assert.Contains("Alice/5", Server.State.TournamentRegistrations);
 	}
 
-	static T Field<T>(object target, string name) {
+	internal static T Field<T>(object target, string name) {
 		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-	}
-
-	static void Prefab<TRow>(Component list) where TRow : Component {
-		GameObject row = Make(typeof(TRow), null, typeof(TRow).Name, 2).gameObject;
-		row.SetActive(false);
-		list.Set("elementPrefab", row);
 	}
 
 	[Fact]
 	public void TheHubListsTheMatchesOfTheScopeAndModeAndTheLeaderboard() {
-		Boot();
+		StartGame();
+		Caches(); // until BootScene gives it
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 		string engine = SharedConfigManager.Instance.GameConfig.ResolutionEngineVersion.ToString();
@@ -456,8 +399,6 @@ public class MultiplayerHubTests : ServerTest {
 		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
 		var matchList = Field<SelectableItemList>(screen, "matchList");
 		var leaderboard = Field<LeagueEntryCollection>(screen, "leaderboardPlayerList");
-		Prefab<MultiplayerMatchUIListElement>(matchList);
-		Prefab<LeaderboardPlayerRow>(leaderboard);
 
 		// the first visit warns that the basic training is not done, the next asks to accept the asynchronous play
 		screen.SelectMatchType(MultiplayerMatch.MatchType.Ranked);
