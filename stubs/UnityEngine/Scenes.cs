@@ -63,6 +63,6 @@ namespace UnityEngine.SceneManagement {
 			activeSceneChanged?.Invoke(old, active);
 		}
 
-		internal static void ResetScenes() { pending.Clear(); RequestedScenes.Clear(); active = new Scene { name = "Boot", buildIndex = 0 }; }
+		internal static void ResetScenes() { sceneLoaded = null; pending.Clear(); RequestedScenes.Clear(); active = new Scene { name = "Boot", buildIndex = 0 }; }
 	}
 }
