@@ -179,12 +179,30 @@ public static class GameScene
 	// the header, the home screen, the extras and the footer
 	static void Menus()
 	{
-		Add<MainMenuScreen>();
-		Add<MainMenuScreen2>();
+		MainMenuScreen menu = Add<MainMenuScreen>();
+		MenuButton(menu, "TeamSetupButton", menu.OnTeamSetupButtonClick);
+		MenuButton(menu, "SoloButton", menu.OnSoloButtonClick);
+		MenuButton(menu, "MultiplayerButton", menu.OnMultiplayerButtonClick);
+		MenuButton(menu, "AIEditorButton", menu.OnAIEditorButtonClick);
+		MenuButton(menu, "ExtrasButton", menu.OnExtrasButtonClick);
+		MainMenuScreen2 home = Add<MainMenuScreen2>();
+		home.Set("tutorialButton", MenuButton(home, "TutorialButton", home.OnTutorialButtonClick))
+			.Set("campaignButton", MenuButton(home, "CampaignButton", home.OnCampaignButtonClick))
+			.Set("multiplayerButton", MenuButton(home, "MultiplayerButton", home.OnMultiplayerButtonClick));
+		MenuButton(home, "QuitButton", home.OnQuitButtonClick);
 		Add<OptionsMenu>();
 		Add<MatchStatusPanel>();
 		Add<BgmVolumeSetting>();
-		Add<ConsoleCommands>();
+		ConsoleCommands commands = Add<ConsoleCommands>();
+		MenuButton(commands, "BugReportButton", commands.OnBugReportButtonClick);
+	}
+
+	// a button of the screen whose click calls the handler, as the scene file wires it
+	static RectTransform MenuButton(Component screen, string name, UnityAction onClick)
+	{
+		Button button = New<Button>(screen.transform, name);
+		UnityEventTools.AddPersistentListener(button.onClick, onClick);
+		return button.GetComponent<RectTransform>();
 	}
 
 	// the settings screen, its quality and language lists with their option prefabs

@@ -480,6 +480,10 @@ public class SettingsTests : GameTest {
 // Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
 public class MainMenuTests : GameTest {
 
+	static void Click(Component screen, string button) {
+		screen.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+	}
+
 	static bool Visible(MainMenuScreen menu, string tag) {
 		return UiVisibility.IsActiveSelf(menu.Get<RectTransform>(tag), VisibilityMode.Animated);
 	}
@@ -502,22 +506,22 @@ public class MainMenuTests : GameTest {
 		menu.RefreshMenu();
 		Assert.True(Visible(menu, "teamSetupNewTag") && Visible(menu, "soloNewTag") && Visible(menu, "multiplayerNewTag") && Visible(menu, "extrasNewTag"));
 
-		menu.OnTeamSetupButtonClick();
+		Click(menu, "TeamSetupButton");
 		Assert.True(teams.IsShown());
 		Assert.False(Visible(menu, "teamSetupNewTag"));
-		menu.OnSoloButtonClick();
+		Click(menu, "SoloButton");
 		Assert.True(solo.IsShown());
 		Assert.True(Visible(menu, "soloNewTag")); // the tutorial is still to play
-		menu.OnExtrasButtonClick();
+		Click(menu, "ExtrasButton");
 		Assert.True(extras.IsShown());
 		Assert.False(Visible(menu, "extrasNewTag"));
 
 		// the AI editor and multiplayer come after the basic training: a disclaimer, once; multiplayer's own, then its screen
-		menu.OnAIEditorButtonClick();
+		Click(menu, "AIEditorButton");
 		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
 		DialogService.Instance.Cancel();
 		Assert.False(ServiceLocator.Instance.Get<AIEditorScreen>().IsShown());
-		menu.OnMultiplayerButtonClick();
+		Click(menu, "MultiplayerButton");
 		Assert.Equal("AsynchronousMultiplayerDisclaimer", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
 		Assert.True(multiplayer.IsShown());
@@ -530,7 +534,7 @@ public class MainMenuTests : GameTest {
 
 		// quit asks first (and quits once the player's data is saved)
 		int quits = Application.quitCount;
-		home.OnQuitButtonClick();
+		Click(home, "QuitButton");
 		Assert.Equal("QuitGameDisclaimer", DialogService.Instance.Current.Key);
 		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 5000));
 		Assert.Equal(quits, Application.quitCount);
