@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Gladiabots;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -178,22 +180,80 @@ public static class GameScene
 	// the header, the home screen, the extras and the footer
 	static void Menus()
 	{
-		Add<MainMenuScreen>();
-		Add<MainMenuScreen2>();
+		MainMenuScreen menu = Add<MainMenuScreen>();
+		MenuButton(menu, "TeamSetupButton", menu.OnTeamSetupButtonClick);
+		MenuButton(menu, "SoloButton", menu.OnSoloButtonClick);
+		MenuButton(menu, "MultiplayerButton", menu.OnMultiplayerButtonClick);
+		MenuButton(menu, "AIEditorButton", menu.OnAIEditorButtonClick);
+		MenuButton(menu, "ExtrasButton", menu.OnExtrasButtonClick);
+		MainMenuScreen2 home = Add<MainMenuScreen2>();
+		home.Set("tutorialButton", MenuButton(home, "TutorialButton", home.OnTutorialButtonClick))
+			.Set("campaignButton", MenuButton(home, "CampaignButton", home.OnCampaignButtonClick))
+			.Set("multiplayerButton", MenuButton(home, "MultiplayerButton", home.OnMultiplayerButtonClick));
+		MenuButton(home, "QuitButton", home.OnQuitButtonClick);
 		Add<OptionsMenu>();
 		Add<MatchStatusPanel>();
 		Add<BgmVolumeSetting>();
-		Add<ConsoleCommands>();
+		ConsoleCommands commands = Add<ConsoleCommands>();
+		MenuButton(commands, "BugReportButton", commands.OnBugReportButtonClick);
 	}
 
+	// a button of the screen whose click calls the handler, as the scene file wires it
+	static RectTransform MenuButton(Component screen, string name, UnityAction onClick)
+	{
+		Button button = New<Button>(screen.transform, name);
+		UnityEventTools.AddPersistentListener(button.onClick, onClick);
+		return button.GetComponent<RectTransform>();
+	}
+
+	// the settings screen, its quality and language lists with their option prefabs
 	static void Settings()
 	{
-		Add<AudioAndGameSettingsScreen>();
+		AudioAndGameSettingsScreen settings = Add<AudioAndGameSettingsScreen>();
+		ListOf<StringOption>(settings, "qualityList", Option<QualityOptionItem>("QualityOption"));
+		ListOf<OptionButtonItem>(settings, "languageList", Option<LanguageOptionView>("LanguageOption"));
 	}
 
+	// a list of the screen, given its element prefab
+	static T ListOf<T>(Component screen, string field, GameObject elementPrefab) where T : Component
+	{
+		T list = New<T>(screen.transform, field).Set("elementPrefab", elementPrefab);
+		screen.Set(field, Wire(list, 1));
+		return list;
+	}
+
+	// an option prefab: a button, its label and the toggle showing the selected option
+	static GameObject Option<T>(string name) where T : Component
+	{
+		T option = Prefab<T>(name);
+		option.gameObject.AddComponent<Button>();
+		return option.gameObject;
+	}
+
+	// the solo menu: its chapter and mission lists' element prefabs, each a button calling the element's OnClick
 	static void SoloMenu()
 	{
-		Add<GameModeMenu>();
+		ChapterRewardView campaignChapter = Prefab<ChapterRewardView>("CampaignChapter");
+		campaignChapter.gameObject.AddComponent<ChapterTooltipProvider>();
+		StubMenuItem tutorialChapter = Prefab<StubMenuItem>("TutorialChapter");
+		StubMenuEntry sandboxChapter = Prefab<StubMenuEntry>("SandboxChapter");
+		CampaignLevelButton campaignMission = Prefab<CampaignLevelButton>("CampaignMission");
+		ItemActionButton tutorialMission = Prefab<ItemActionButton>("TutorialMission");
+		LockableModeButton sandboxMission = Prefab<LockableModeButton>("SandboxMission");
+		Add<GameModeMenu>()
+			.Set("campaignChapterUIListElementPfb", Clicked(campaignChapter, campaignChapter.OnClick))
+			.Set("tutorialChapterUIListElementPfb", Clicked(tutorialChapter, tutorialChapter.OnClick))
+			.Set("sandboxChapterUIListElementPfb", Clicked(sandboxChapter, sandboxChapter.OnClick))
+			.Set("campaignMissionUIListElementPfb", Clicked(campaignMission, campaignMission.OnClick))
+			.Set("tutorialMissionUIListElementPfb", Clicked(tutorialMission, tutorialMission.OnClick))
+			.Set("sandboxMissionUIListElementPfb", Clicked(sandboxMission, sandboxMission.OnClick));
+	}
+
+	// a list element prefab whose button calls the element's click handler
+	static GameObject Clicked(Component item, UnityAction onClick)
+	{
+		UnityEventTools.AddPersistentListener(item.gameObject.AddComponent<Button>().onClick, onClick);
+		return item.gameObject;
 	}
 
 	// the team setup screen, its class and AI panels, the bot slots of its 3D scene
@@ -519,13 +579,32 @@ public static class GameScene
 			.Set("botSlotColumnPadding", new Vector3(2f, 0f, 0f)).Set("botSlotRowPadding", new Vector3(0f, 0f, -2f));
 	}
 
+	// the multiplayer hub with its lists' element prefabs (a match row's buttons call its handlers), its popups and panels
 	static void Multiplayer()
 	{
-		Add<MultiplayerScreen>();
+		MultiplayerMatchUIListElement match = Prefab<MultiplayerMatchUIListElement>("MatchRow");
+		Clicked(match, "replayButton", match.OnReplayButtonClick);
+		Clicked(match, "deployButton", match.OnDeployButtonClick);
+		Clicked(match, "tournamentButton", match.OnTournamentButtonClick);
+		Clicked(match, "deleteButton", match.OnDeleteButtonClick);
+		Clicked(match, "privateInvitationButton", match.OnPrivateInvitationButtonClick);
+		Clicked(match, "sandboxButton", match.OnSandboxButtonClick);
+		MultiplayerScreen screen = Add<MultiplayerScreen>();
+		ListOf<SelectableItemList>(screen, "matchList", match.gameObject);
+		ListOf<LeagueEntryCollection>(screen, "leaderboardPlayerList", Prefab<LeaderboardPlayerRow>("LeaderboardRow").gameObject);
+		ListOf<ChapterRowView>(screen, "tournamentList", Prefab<PlayerRowView>("TournamentRow").gameObject);
 		Add<MatchSetupPopup>();
 		Add<RewardPanel>();
 		Add<SurveyDialog>();
 		Add<LevelProgressPanel>();
+	}
+
+	// a button of the prefab whose click calls the handler
+	static void Clicked(Component owner, string field, UnityAction onClick)
+	{
+		ActionButton button = New<ActionButton>(owner.transform, field);
+		UnityEventTools.AddPersistentListener(button.GetComponent<Button>().onClick, onClick);
+		owner.Set(field, button);
 	}
 
 	// the tutorial: its highlighter over the shared panel, and the game screen's own buttons it locks and points at

@@ -54,7 +54,7 @@ public class SharedConfigServerTests : ServerTest {
 
 	[Fact]
 	public void AServerAnswerWithANewerConfigReplacesTheStoredOne() {
-		Boot();
+		StartGame();
 		int version = SharedConfigManager.Instance.GetSharedConfigVersion();
 		Server.State.SharedConfig["Version"] = version + 1;
 		Server.State.SharedConfig["LevelUpUnlockPointsRewardStart"] = 77;
@@ -323,61 +323,11 @@ public class TutorialTests : GameTest {
 // Job 6: the settings screen (audio, toggles, quality, UI scale, language, account and data buttons)
 public class SettingsTests : GameTest {
 
-	// A list element prefab: a button with the element view, a label and a toggle
-	static GameObject Element<T>(string label) where T : Component {
-		var go = new GameObject(typeof(T).Name);
-		go.AddComponent<UnityEngine.UI.Button>();
-		var check = new GameObject("Toggle");
-		check.transform.SetParent(go.transform, false);
-		check.AddComponent<UnityEngine.UI.Toggle>();
-		ModeToggle toggle = check.AddComponent<ModeToggle>();
-		TextLabel text = UnlockTests.Label();
-		text.transform.SetParent(go.transform, false);
-		go.AddComponent<T>().Set(label, text).Set("advancedToggle", toggle);
-		go.SetActive(false);
-		return go;
-	}
-
-	// What the settings need beside the boot scene's services
-	static void SettingsServices() {
-		Create<ServiceLocator>();
-		Create<FeatureConfigManager>();
-		Create<SessionManager2>();
-		Create<ServiceLocator2>();
-		Create<AccessibilityService>();
-		Create<FeatureUnlockManager>();
-		new GameObject("UI", typeof(RectTransform)).AddComponent<SettingsManager>();
-		new GameObject("Canvas").AddComponent<UnityEngine.UI.CanvasScaler>();
-	}
-
-	static AudioAndGameSettingsScreen Screen() {
-		var screen = new GameObject("Settings");
-		screen.SetActive(false);
-		return TutorialTests.Wire(screen.AddComponent<AudioAndGameSettingsScreen>())
-			.Set("qualityList", new GameObject("Qualities").AddComponent<StringOption>().Set("elementPrefab", Element<QualityOptionItem>("qualityNameLabel")))
-			.Set("languageList", new GameObject("Languages").AddComponent<OptionButtonItem>().Set("elementPrefab", Element<LanguageOptionView>("languageLabel")))
-			.Set("connectedButtons", new[] { new GameObject("ChangeAccount").AddComponent<ActionButton>() })
-			.Set("notConnectedButtons", new[] { new GameObject("LoginOrRegister").AddComponent<ActionButton>() });
-	}
-
+	// The started game's settings screen, a frame after the main menu shows (the scene's Start messages run)
 	static AudioAndGameSettingsScreen Scene() {
-		Create<UrlBuilder>();
-		Create<DemoController>();
-		Create<DemoTextProvider>();
-		Create<PageCache>();
-		Create<LocalizationKeyProvider>();
-		Create<DeviceReporter>();
-		Create<AudioManager>();
-		Create<MatchResultReporter>();
-		Create<GameServerController>();
-		Create<DialogService>();
-		Create<LanguageManager>().Set("textsPath", System.IO.Path.Combine(Assets.DataPath, "texts.json"))
-			.Set("supportedLanguages", new List<string> { "en", "fr" }).Set("languageLocalNames", new[] { "English", "Français" });
-		SettingsServices();
-		AudioAndGameSettingsScreen settings = Screen();
-		LanguageManager.Instance.ApplyMatchLanguage();
+		StartGame();
 		PlayerLoop.RunFrame();
-		return settings;
+		return ServiceLocator.Instance.Get<AudioAndGameSettingsScreen>();
 	}
 
 	static T Field<T>(AudioAndGameSettingsScreen screen, string name) {
@@ -390,6 +340,8 @@ public class SettingsTests : GameTest {
 
 	[Fact]
 	public void SettingsChangedOnTheScreenAreKeptAcrossARestart() {
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		AudioAndGameSettingsScreen screen = Scene();
 		screen.Show();
 		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn);
@@ -436,11 +388,7 @@ public class SettingsTests : GameTest {
 	public void TheAccountAndDataButtonsAct() {
 		using (GameServerStub server = GameServerStub.Start(0)) {
 			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
-			BootScene.Create().enabled = false; // the boot scene's services, staying (no game scene asked)
-			SettingsServices();
-			TutorialTests.Wire(Create<MatchStatusPanel>());
-			AudioAndGameSettingsScreen screen = Screen();
-			PlayerLoop.RunFrame();
+			AudioAndGameSettingsScreen screen = Scene();
 			screen.Show();
 			ActionButton register = Field<ActionButton[]>(screen, "notConnectedButtons")[0], change = Field<ActionButton[]>(screen, "connectedButtons")[0];
 			Assert.True(register.IsShown());
@@ -481,11 +429,8 @@ public class SettingsTests : GameTest {
 // Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
 public class MainMenuTests : GameTest {
 
-	// A screen of the game scene, its UI parts made as its prefab holds them
-	internal static T Screen<T>() where T : Component {
-		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		return TutorialTests.Wire(go.AddComponent<T>());
+	static void Click(Component screen, string button) {
+		screen.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
 	static bool Visible(MainMenuScreen menu, string tag) {
@@ -497,14 +442,12 @@ public class MainMenuTests : GameTest {
 		using GameServerStub server = GameServerStub.Start(0);
 		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		GameModeMenu solo = SoloMenuTests.Scene();
-		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true);
-		// the match caches' values in the scene (the boot scene gives them none)
-		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, LeagueMatchCache.Instance, AllScopeMatchCache.Instance, PlayerRole.Current, PlayerMatchCache.Instance, MatchSelectionManager.Instance })
+		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true); // until TeamSetup gives it
+		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, MatchSelectionManager.Instance }) // until BootScene gives it
 			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
-		MultiplayerScreen multiplayer = Screen<MultiplayerScreen>();
-		OptionsMenu extras = Screen<OptionsMenu>();
-		Screen<AIEditorScreen>();
-		MainMenuScreen2 home = Screen<MainMenuScreen2>();
+		MultiplayerScreen multiplayer = ServiceLocator.Instance.Get<MultiplayerScreen>();
+		OptionsMenu extras = ServiceLocator.Instance.Get<OptionsMenu>();
+		MainMenuScreen2 home = ServiceLocator.Instance.Get<MainMenuScreen2>();
 		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 0, true); // a new player
 		teams.Deactivate(); // on the main menu, the other screens hidden
@@ -512,22 +455,22 @@ public class MainMenuTests : GameTest {
 		menu.RefreshMenu();
 		Assert.True(Visible(menu, "teamSetupNewTag") && Visible(menu, "soloNewTag") && Visible(menu, "multiplayerNewTag") && Visible(menu, "extrasNewTag"));
 
-		menu.OnTeamSetupButtonClick();
+		Click(menu, "TeamSetupButton");
 		Assert.True(teams.IsShown());
 		Assert.False(Visible(menu, "teamSetupNewTag"));
-		menu.OnSoloButtonClick();
+		Click(menu, "SoloButton");
 		Assert.True(solo.IsShown());
 		Assert.True(Visible(menu, "soloNewTag")); // the tutorial is still to play
-		menu.OnExtrasButtonClick();
+		Click(menu, "ExtrasButton");
 		Assert.True(extras.IsShown());
 		Assert.False(Visible(menu, "extrasNewTag"));
 
 		// the AI editor and multiplayer come after the basic training: a disclaimer, once; multiplayer's own, then its screen
-		menu.OnAIEditorButtonClick();
+		Click(menu, "AIEditorButton");
 		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
 		DialogService.Instance.Cancel();
 		Assert.False(ServiceLocator.Instance.Get<AIEditorScreen>().IsShown());
-		menu.OnMultiplayerButtonClick();
+		Click(menu, "MultiplayerButton");
 		Assert.Equal("AsynchronousMultiplayerDisclaimer", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
 		Assert.True(multiplayer.IsShown());
@@ -540,7 +483,7 @@ public class MainMenuTests : GameTest {
 
 		// quit asks first (and quits once the player's data is saved)
 		int quits = Application.quitCount;
-		home.OnQuitButtonClick();
+		Click(home, "QuitButton");
 		Assert.Equal("QuitGameDisclaimer", DialogService.Instance.Current.Key);
 		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 5000));
 		Assert.Equal(quits, Application.quitCount);
@@ -553,29 +496,16 @@ public class MainMenuTests : GameTest {
 // starting their missions
 public class SoloMenuTests : GameTest {
 
-	// A list element prefab of the menu: the element view with its parts, clicked through its button
-	static GameObject Element<T>() where T : Component {
-		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		go.AddComponent<UnityEngine.UI.Button>();
-		TutorialTests.Wire(go.AddComponent<T>());
-		return go;
+	// The started game, its solo menu, past the basic training disclaimer
+	internal static GameModeMenu Scene() {
+		StartGame();
+		ServerTest.BotSlots(); // until TeamSetup and Match give it
+		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true);
+		return ServiceLocator.Instance.Get<GameModeMenu>();
 	}
 
-	// The game scene, its solo menu given the list element prefabs it holds
-	internal static GameModeMenu Scene() {
-		GameScene.Create();
-		GameObject chapter = Element<ChapterRewardView>();
-		chapter.AddComponent<ChapterTooltipProvider>();
-		GameModeMenu menu = ServiceLocator.Instance.Get<GameModeMenu>()
-			.Set("campaignChapterUIListElementPfb", chapter)
-			.Set("tutorialChapterUIListElementPfb", Element<StubMenuItem>())
-			.Set("sandboxChapterUIListElementPfb", Element<StubMenuEntry>())
-			.Set("campaignMissionUIListElementPfb", Element<CampaignLevelButton>())
-			.Set("tutorialMissionUIListElementPfb", Element<ItemActionButton>())
-			.Set("sandboxMissionUIListElementPfb", Element<LockableModeButton>());
-		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // past the basic training disclaimer
-		return menu;
+	static void Click(Component element) {
+		element.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
 	static List<ChapterRewardView> Chapters(GameModeMenu menu) {
@@ -596,6 +526,8 @@ public class SoloMenuTests : GameTest {
 
 	[Fact]
 	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission() {
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		GameModeMenu menu = Scene();
 		menu.RefreshScreen(); // the main menu's solo button
 		Assert.Equal(new[] { "FirstSteps", "FirstHarvest" }, Names(Missions<ItemActionButton>(menu)));
@@ -620,14 +552,14 @@ public class SoloMenuTests : GameTest {
 		Assert.Equal(SharedConfigManager.Instance.GetCampaignChapterPoints(1).ToString(), levels[1].Get<TextLabel>("rewardLabel").GetText());
 
 		// a level's button starts its mission
-		levels[0].OnClick();
+		Click(levels[0]);
 		Assert.Equal(MatchController2.GameMode2.Campaign, MatchController2.Instance.GameMode);
 		Assert.Equal(levels[0].GetData().ID, MatchController2.Instance.GetCurrentMission().ID);
 
 		// the sandbox: its new tag goes after the first visit; its missions are open on Steam
 		menu.OnSandboxButtonClick();
 		Assert.False(Visible(menu.Get<RectTransform>("sandboxNewTag")));
-		((StubMenuEntry)menu.Get<IntListItem>("chapterUIList").Items[1]).OnClick();
+		Click(menu.Get<IntListItem>("chapterUIList").Items[1]);
 		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
 		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
 		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
@@ -647,10 +579,10 @@ public class DemoTests : GameTest {
 	[Fact]
 	public void TheDemoResetsTheProgressAfterTheIdleTimeThenAClickStartsTheFirstTutorial() {
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
+		using GameServerStub server = GameServerStub.Start(0);
+		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		SoloMenuTests.Scene();
-		MainMenuTests.Screen<AIEditorScreen>();
-		MainMenuTests.Screen<BgmVolumeSetting>();
-		DemoController demo = Create<DemoController>().Set("commandArgName", "Demo").Set("shortTimeout", 0.2f).Set("longTimeout", 10f);
+		DemoController demo = DemoController.Instance;
 		Assert.True(demo.IsEnabled());
 
 		// a visitor played the first tutorial mission and a campaign level
@@ -660,7 +592,8 @@ public class DemoTests : GameTest {
 		LocalizationKeyProvider.Instance.SetInt(level.BuildMissionVictoryKey(), 1);
 		Assert.True(tutorial.HasVictoryEntries());
 
-		// left idle, the demo starts over
+		// left idle for longer than its timeout, the demo starts over
+		demo.Set("m_LastUserInputRealTime", Time.realtimeSinceStartup - 61f);
 		Assert.True(PlayerLoop.RunUntil(() => !tutorial.HasVictoryEntries(), 5000));
 		Assert.False(level.HasVictoryEntries());
 
@@ -703,9 +636,8 @@ public class DaemonTests : GameTest {
 		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
 		Debug.Logged += Logged;
-		GameScene.Create();
-		MainMenuTests.Screen<MainMenuScreen2>().gameObject.SetActive(true);
-		Create<DaemonMatchWatcher>().Set("commandArgName", "Daemon").Set("requestCooldown", 0.1f);
+		StartGame();
+		ServerTest.BotSlots(); // until TeamSetup and Match give it
 		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
 
 		// two other players play a match

@@ -10,13 +10,26 @@ namespace UnityEngine.Events {
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	public abstract class UnityEventBase { }
+	// A call set in the editor (scene or prefab file): kept by Instantiate, its target remapped to the clone's
+	[Serializable]
+	public class PersistentCall {
+		[SerializeField] internal Object target;
+		[SerializeField] internal string methodName;
+	}
+
+	public abstract class UnityEventBase {
+		[SerializeField] internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
+		protected void InvokePersistent() {
+			foreach (PersistentCall call in persistentCalls.ToList())
+				if (call.target != null) call.target.GetType().GetMethod(call.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public, null, Type.EmptyTypes, null)?.Invoke(call.target, null);
+		}
+	}
 
 	[Serializable]
 	public class UnityEvent : UnityEventBase {
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void Invoke() { foreach (UnityAction l in listeners.ToList()) l(); }
+		public void Invoke() { InvokePersistent(); foreach (UnityAction l in listeners.ToList()) l(); }
 	}
 
 	[Serializable]
@@ -24,6 +37,15 @@ namespace UnityEngine.Events {
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToList()) l(arg0); }
+	}
+}
+
+namespace UnityEditor.Events {
+	// The editor's wiring of a persistent call, as a scene or prefab file holds it
+	public static class UnityEventTools {
+		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) {
+			unityEvent.persistentCalls.Add(new UnityEngine.Events.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+		}
 	}
 }
 
