@@ -39,7 +39,7 @@ public static class BootScene {
 		Add<DemoTextProvider>(root);
 		Add<DemoController>(root).Set("commandArgName", "Demo").Set("shortTimeout", 60f).Set("longTimeout", 300f);
 		Add<DaemonMatchWatcher>(root).Set("commandArgName", "Daemon");
-		Add<MultiplayerService>(root);
+		Add<DlcPackCatalog>(root);
 		Add<AnalyticsService>(root);
 		Add<AudioManager>(root);
 		Add<DialogService>(root);

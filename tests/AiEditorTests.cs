@@ -20,8 +20,7 @@ public abstract class AiEditorTest : GameTest {
 
 	protected AiEditorTest() {
 		Debug.Logged += OnLogged;
-		Server = GameServerStub.Start(0);
-		Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", Server.Url);
+		Server = StartServer();
 		Start();
 	}
 
@@ -110,9 +109,6 @@ public abstract class AiEditorTest : GameTest {
 
 	public override void Dispose() {
 		Debug.Logged -= OnLogged;
-		// until every test starts the game: the start's scene hook off for tests building their own scene (MatchTests' GameScene hides it)
-		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= (UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>)
-			Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>), typeof(Program).Assembly.GetType("GameScene").GetMethod("OnSceneLoaded"));
 		base.Dispose();
 		Server.Dispose();
 	}

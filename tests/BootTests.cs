@@ -28,8 +28,7 @@ public class BootSequenceTests : GameTest {
 
 	[Fact]
 	public void TheBootLoadsEveryRepositoryThenAsksForTheGameScene() {
-		using (GameServerStub server = GameServerStub.Start(0)) {
-			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using (GameServerStub server = StartServer()) {
 			BootScene.Create();
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
 

@@ -92,8 +92,7 @@ public class SaveMigrationTests : GameTest {
 		Create<AIStorageManager>().Add(ai);
 		PlayerLoop.Reset();
 
-		using (GameServerStub server = GameServerStub.Start(0)) {
-			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using (GameServerStub server = StartServer()) {
 			GameLoader loader = BootScene.Create();
 			// this version disabled the action the old AI uses
 			AINode.ActionConfig[] actions = SharedConfigManager.Instance.GameConfig.ActionConfigs;
@@ -122,12 +121,11 @@ public class SaveMigrationTests : GameTest {
 
 // Job 22: feature gates, the unlock and purchase panels (purchases only log), DLC packs (Steam stand-in: none)
 public class UnlockTests : GameTest {
-	readonly GameServerStub server = GameServerStub.Start(0);
+	readonly GameServerStub server = StartServer();
 	readonly List<string> events = new List<string>();
 
 	public UnlockTests() {
 		Application.logMessageReceived += Logged;
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 	}
 
 	void Logged(string text, string trace, LogType type) {
@@ -139,7 +137,6 @@ public class UnlockTests : GameTest {
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		base.Dispose();
 		server.Dispose();
-		TeamTest.Unhook();
 	}
 
 	internal static TextLabel Label() {
@@ -212,8 +209,7 @@ public class UnlockTests : GameTest {
 		Assert.True(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.SandboxMode));
 		Assert.False(UnlockPointsPanel.Instance.Show(IapService.UnlockSource.ScreenFooter));
 		Assert.StartsWith("https://store.steampowered.com/dlc/871930/", Application.lastOpenedUrl);
-		DlcPackCatalog dlcs = Create<DlcPackCatalog>(); // until BootScene gives it (its platform service)
-		dlcs.Initialize();
+		DlcPackCatalog dlcs = DlcPackCatalog.Instance;
 		var owned = new List<string> { "old" };
 		dlcs.FillDlcAppIdsFromDefault(ref owned);
 		Assert.Empty(owned);
@@ -224,61 +220,6 @@ public class UnlockTests : GameTest {
 // Job 23: a tutorial mission's steps, highlights, feature and action locks
 public class TutorialTests : GameTest {
 
-	// Sets the scene's UI elements a component refers to: each empty serialized field of a plain UI type
-	// gets an element of its own (buttons get a button)
-	internal static T Wire<T>(T component) where T : Component {
-		Wire(component, 3);
-		return component;
-	}
-
-	static bool IsSingleton(System.Type type) {
-		for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
-				if (f.FieldType == t) return true;
-		return false;
-	}
-
-	// The scene's object for a serialized field: a service the scene holds already, else a UI part of its own
-	static void Wire(Component component, int depth) {
-		for (System.Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-			foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)) {
-				System.Type type = field.FieldType;
-				if (field.GetValue(component) != null || !field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) continue;
-				// Unity's serializer leaves no text, array or list null
-				if (type == typeof(string)) field.SetValue(component, "");
-				else if (type.IsArray) field.SetValue(component, System.Array.CreateInstance(type.GetElementType(), 0));
-				else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, System.Activator.CreateInstance(type));
-				if (type == typeof(GameObject)) {
-					var child = new GameObject(field.Name);
-					child.transform.SetParent(component.transform, false);
-					field.SetValue(component, child);
-				}
-				if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) continue;
-				if (IsSingleton(type)) {
-					Component existing = System.Array.Find(Resources.FindObjectsOfTypeAll<Component>(), type.IsInstanceOfType);
-					if (existing != null) field.SetValue(component, existing);
-					continue;
-				}
-				// a part on the object itself (a view's button or toggle)
-				Component own = System.Array.Find(component.GetComponents<Component>(), c => c != component && type.IsInstanceOfType(c));
-				if (own != null && !(own is Transform)) {
-					field.SetValue(component, own);
-					continue;
-				}
-				var go = new GameObject(field.Name);
-				go.transform.SetParent(component.transform, false);
-				if (type == typeof(TextLabel)) go.AddComponent<UnityEngine.UI.Text>();
-				if (type == typeof(ActionButton) || type == typeof(RectTransform) && field.Name.EndsWith("Button")) {
-					go.AddComponent<UnityEngine.UI.Button>();
-					go.AddComponent<ActionButton>();
-				}
-				if (type == typeof(ModeToggle)) go.AddComponent<UnityEngine.UI.Toggle>();
-				Component part = type == typeof(Transform) ? go.transform : type == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.GetComponent(type) ?? go.AddComponent(type);
-				field.SetValue(component, part);
-				if (depth > 0 && part is MonoBehaviour) Wire(part, depth - 1);
-			}
-	}
-
 	static bool Interactable(TutorialManager tutorial, string button) {
 		var element = (RectTransform)typeof(TutorialManager).GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
 		return element.GetComponent<UnityEngine.UI.Button>().interactable;
@@ -286,15 +227,13 @@ public class TutorialTests : GameTest {
 
 	[Fact]
 	public void TheFirstTutorialWalksItsStepsAndUnlocksTheAIEditorWhenTheEnemyIsDown() {
-		using GameServerStub server = GameServerStub.Start(0);
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using GameServerStub server = StartServer();
 		StartGame();
 		MatchController2 match = MatchController2.Instance;
 		TutorialManager tutorial = TutorialManager.Instance;
 
 		// the first tutorial mission, as its match start leaves it
 		TutorialMission mission = TutorialMissionManager.Instance.GetFirst();
-		mission.TutorialConfig = Assets.Load<Gladiabots.MissionTutorialConfig>(); // until BootScene gives it
 		typeof(MatchController2).GetProperty("GameMode").SetValue(match, MatchController2.GameMode2.Tutorial);
 		typeof(MatchController2).GetProperty("CurrentSetup").SetValue(match, new ObjectResultView(mission));
 		var label = (TextLabel)typeof(TutorialManager).GetField("highlighterLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
@@ -340,8 +279,7 @@ public class SettingsTests : GameTest {
 
 	[Fact]
 	public void SettingsChangedOnTheScreenAreKeptAcrossARestart() {
-		using GameServerStub server = GameServerStub.Start(0);
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using GameServerStub server = StartServer();
 		AudioAndGameSettingsScreen screen = Scene();
 		screen.Show();
 		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn);
@@ -386,8 +324,7 @@ public class SettingsTests : GameTest {
 
 	[Fact]
 	public void TheAccountAndDataButtonsAct() {
-		using (GameServerStub server = GameServerStub.Start(0)) {
-			System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using (GameServerStub server = StartServer()) {
 			AudioAndGameSettingsScreen screen = Scene();
 			screen.Show();
 			ActionButton register = Field<ActionButton[]>(screen, "notConnectedButtons")[0], change = Field<ActionButton[]>(screen, "connectedButtons")[0];
@@ -439,12 +376,9 @@ public class MainMenuTests : GameTest {
 
 	[Fact]
 	public void TheMenuButtonsOpenTheirScreensAndTheNewTagsGoOnceSeen() {
-		using GameServerStub server = GameServerStub.Start(0);
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using GameServerStub server = StartServer();
 		GameModeMenu solo = SoloMenuTests.Scene();
-		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>().Set("needTeamSetupScene", true); // until TeamSetup gives it
-		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, MatchSelectionManager.Instance }) // until BootScene gives it
-			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
+		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>();
 		MultiplayerScreen multiplayer = ServiceLocator.Instance.Get<MultiplayerScreen>();
 		OptionsMenu extras = ServiceLocator.Instance.Get<OptionsMenu>();
 		MainMenuScreen2 home = ServiceLocator.Instance.Get<MainMenuScreen2>();
@@ -499,7 +433,6 @@ public class SoloMenuTests : GameTest {
 	// The started game, its solo menu, past the basic training disclaimer
 	internal static GameModeMenu Scene() {
 		StartGame();
-		ServerTest.BotSlots(); // until TeamSetup and Match give it
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true);
 		return ServiceLocator.Instance.Get<GameModeMenu>();
 	}
@@ -526,8 +459,7 @@ public class SoloMenuTests : GameTest {
 
 	[Fact]
 	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission() {
-		using GameServerStub server = GameServerStub.Start(0);
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using GameServerStub server = StartServer();
 		GameModeMenu menu = Scene();
 		menu.RefreshScreen(); // the main menu's solo button
 		Assert.Equal(new[] { "FirstSteps", "FirstHarvest" }, Names(Missions<ItemActionButton>(menu)));
@@ -559,7 +491,7 @@ public class SoloMenuTests : GameTest {
 		// the sandbox: its new tag goes after the first visit; its missions are open on Steam
 		menu.OnSandboxButtonClick();
 		Assert.False(Visible(menu.Get<RectTransform>("sandboxNewTag")));
-		Click(menu.Get<IntListItem>("chapterUIList").Items[1]);
+		Click(menu.Get<IntListItem>("chapterUIList").Items[0]);
 		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
 		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
 		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
@@ -579,8 +511,7 @@ public class DemoTests : GameTest {
 	[Fact]
 	public void TheDemoResetsTheProgressAfterTheIdleTimeThenAClickStartsTheFirstTutorial() {
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
-		using GameServerStub server = GameServerStub.Start(0);
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
+		using GameServerStub server = StartServer();
 		SoloMenuTests.Scene();
 		DemoController demo = DemoController.Instance;
 		Assert.True(demo.IsEnabled());
@@ -611,7 +542,7 @@ public class DemoTests : GameTest {
 // Job 25, recording mode: the daemon asks the server for the next recordable match and replays it
 public class DaemonTests : GameTest {
 	readonly string[] args = Application.CommandLineArgs;
-	readonly GameServerStub server = GameServerStub.Start(0);
+	readonly GameServerStub server = StartServer();
 	readonly List<string> log = new List<string>();
 
 	void Logged(string text, string trace, LogType type) { log.Add(text); }
@@ -633,11 +564,9 @@ public class DaemonTests : GameTest {
 
 	[Fact]
 	public void TheDaemonReplaysTheNextRecordableMatch() {
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", server.Url);
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
 		Debug.Logged += Logged;
 		StartGame();
-		ServerTest.BotSlots(); // until TeamSetup and Match give it
 		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
 
 		// two other players play a match

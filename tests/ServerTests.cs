@@ -11,14 +11,13 @@ public abstract class ServerTest : GameTest {
 	protected readonly GameServerStub Server;
 
 	protected ServerTest() {
-		Server = GameServerStub.Start(0);
+		Server = StartServer();
 		Server.State.SharedConfig = Newtonsoft.Json.Linq.JObject.Parse(@"{ Version: 2, InitUnlockPoints: 0, FreeAccountUnlockPointsRewardMultiplier: 1,
 			DefaultXPLevel: 1, XPLevelFirstThreshold: 100, XPLevelThresholdIncrement: 50, XPLevelMaxThreshold: 300,
 			LevelUpUnlockPointsRewardStart: 10, LevelUpUnlockPointsRewardInc: 5, DefaultLeague: 1, InitEloRating: 1000,
 			LeaguePromotionUnlockPointsRewardStart: 20, LeaguePromotionUnlockPointsRewardInc: 10,
 			LeagueConfigs: [ { League: 1, PromotionScore: 3010, DemotionScore: 0 }, { League: 2, PromotionScore: 3100, DemotionScore: 2990 } ],
 			CampaignChaterUnlockPointsRewardStart: 10, CampaignChaterUnlockPointsRewardInc: 10, CustomizationItemCategories: [], UnlockPointsIAPProducts: [] }");
-		Environment.SetEnvironmentVariable(DialogSystem.ServerUrlVariable, Server.Url);
 	}
 
 	public override void Dispose() {
@@ -28,23 +27,6 @@ public abstract class ServerTest : GameTest {
 
 	protected static DialogService Dialogs { get { return DialogService.Instance; } }
 	protected static DialogManager Inputs { get { return DialogManager.Instance; } }
-
-	// The match caches' prefs keys, validity and size, the tournament key (until BootScene gives it), the bot slots
-	protected static void Caches() {
-		foreach (Component cache in new Component[] { PlayerDescriptor.Instance, MatchSelectionManager.Instance })
-			cache.Set("lastMatchListUpdateTimePlayerPrefKey", "MLU_" + cache.GetType().Name).Set("matchListValidityTimeOut", 60f).Set("maxMatchCount", 50);
-		MatchSelectionManager.Instance.Set("selectedTournamentIDPlayerPrefKey", "STI");
-		BotSlots(); // until TeamSetup and Match give it
-	}
-
-	// The bot slot prefab of the team views (team setup, match intro and result), as the old builders gave it: until TeamSetup and Match give it
-	internal static void BotSlots() {
-		var slot = new GameObject("BotSlot");
-		slot.SetActive(false);
-		typeof(Program).Assembly.GetType("GameScene").GetMethod("Wire").MakeGenericMethod(typeof(SceneBotController)).Invoke(null, new object[] { slot.AddComponent<SceneBotController>(), 1 });
-		foreach (BotSlotController slots in Resources.FindObjectsOfTypeAll<BotSlotController>())
-			slots.Set("botSlotPrefab", slot).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5);
-	}
 
 	// Whether the behaviour still runs a coroutine (a request waiting for its answer)
 	protected static bool Busy(MonoBehaviour behaviour) {
@@ -92,9 +74,8 @@ public class AccountTests : ServerTest {
 
 	[Fact]
 	public void RegisterSetEmailThenLogInOnAnotherDeviceWithTheSecurityCode() {
-		Server.State.InitialUnlockPoints = 150;
+		Server.State.SharedConfig["InitUnlockPoints"] = 150;
 		StartGame();
-		Caches(); // until BootScene gives it
 		GameServerController server = GameServerController.Instance;
 		server.ShowPlayerAccountRequiredDisclaimer();
 		WaitDialog("PlayerAccountRequiredDisclaimer");
@@ -126,7 +107,6 @@ public class ServerAnswerTests : ServerTest {
 	[Fact]
 	public void EachErrorCodeShowsItsDialog() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		// an account is needed: the disclaimer opens the account flow
 		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
 		WaitDialog("PlayerAccountRequiredDisclaimer");
@@ -161,7 +141,6 @@ public class ServerAnswerTests : ServerTest {
 	[Fact]
 	public void AnnouncementsAndSurveysShowOnceAndTheAnswerReachesTheServer() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 1, L: 'NewSeason', A: 'OpenURL', U: 'https://example.com/season' }"));
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 2, L: 'FavoriteMode', W: [ 'Collection', 'Elimination', 'Domination' ] }"));
 		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
@@ -187,10 +166,8 @@ public class PlayerDataSyncTests : ServerTest {
 	[Fact]
 	public void LoggingInOnAnotherDeviceShowsTheConflictAndKeepingTheServersDataAppliesIt() {
 		StartGame();
-		Caches(); // until BootScene gives it
-		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" }); // until BootScene gives it
 		Register("Alice");
-		PlayerPrefs.SetString("SyncedValue", "from the first device");
+		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // the player's progress, kept under a synced key
 		Assert.True(DialogScreen.Instance.TryShowPanel(false, false, true));
 		Wait(() => !DialogScreen.Instance.IsSaving());
 		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
@@ -198,17 +175,14 @@ public class PlayerDataSyncTests : ServerTest {
 		// the second device logs in: its push is refused, the server's data is shown against its own
 		PlayerLoop.Reset();
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetString("SyncedValue", "from the second device");
 		StartGame();
-		Caches(); // until BootScene gives it
-		DialogScreen.Instance.Set("syncedKeys", new[] { "SyncedValue" }); // until BootScene gives it
 		GameServerController.Instance.ChangeAccount();
 		Inputs.Submit("Alice");
 		WaitInput("SecurityCodeInput");
 		Inputs.Submit(Server.State.SecurityCodeOf("Alice"));
 		DialogService.Dialog conflict = WaitDialog("DataSyncConflictError");
 		Dialogs.Confirm();
-		Assert.Equal("from the first device", PlayerPrefs.GetString("SyncedValue"));
+		Assert.Contains("TDWC", PlayerPrefs.GetString("LocalizationKeyProvider"));
 		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
 	}
 }
@@ -218,7 +192,6 @@ public class BugReportTests : ServerTest {
 	[Fact]
 	public void TheReportSendsTheMessageWithTheLogOrShowsTheErrorWhenTheServerIsGone() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		ConsoleCommands commands = ServiceLocator.Instance.Get<ConsoleCommands>();
 		commands.OnBugReportButtonClick();
 		Assert.False(Inputs.Submit("too short"));
@@ -241,7 +214,6 @@ public class CampaignResultTests : ServerTest {
 	[Fact]
 	public void AWonLevelReportsItsScoreAndTheNextStandingLevelsThePlayerUp() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		Register("Alice");
 		LevelProgressPanel panel = ServiceLocator.Instance.Get<LevelProgressPanel>();
 		Assert.Equal(1, MatchResultReporter.Instance.GetLeagueLevel());
@@ -265,7 +237,6 @@ public class MultiplayerMatchTests : ServerTest {
 	[Fact]
 	public void ARankedMatchIsCreatedJoinedCommittedAndItsResultReported() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 
@@ -315,7 +286,6 @@ public class PrivateMatchTests : ServerTest {
 	[Fact]
 	public void APrivateMatchIsSetUpInThePopupAfterTheTeamAndItsListElementDeletesIt() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 
@@ -341,7 +311,6 @@ public class PrivateMatchTests : ServerTest {
 		Idle();
 		PlayerLoop.Reset();
 		StartGame();
-		Caches(); // until BootScene gives it
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		match = Assert.Single(matches);
 		Assert.Equal("Bob", match.Team2Name);
@@ -362,7 +331,6 @@ public class MultiplayerHubTests : ServerTest {
 	[Fact]
 	public void TheTournamentsAreListedAndThePlayerRegistersToTheSelectedOne() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		Register("Alice");
 		LocalizationKeyProvider.Instance.SetInt("MDA", 1, true); // the multiplayer disclaimer accepted before
 		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 5, N: 'Spring Cup', S: 1, R: true }"));
@@ -391,7 +359,6 @@ public class MultiplayerHubTests : ServerTest {
 	[Fact]
 	public void TheHubListsTheMatchesOfTheScopeAndModeAndTheLeaderboard() {
 		StartGame();
-		Caches(); // until BootScene gives it
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 		string engine = SharedConfigManager.Instance.GameConfig.ResolutionEngineVersion.ToString();

@@ -7,7 +7,7 @@ using Xunit;
 
 // The game as the start runs it, with its server stand-in; the team setup screen's parts reached through its fields
 public abstract class TeamTest : GameTest {
-	protected readonly GameServerStub Server = GameServerStub.Start(0);
+	protected readonly GameServerStub Server = StartServer();
 	protected readonly TeamSetupScreen Screen;
 	protected readonly BotSlotController Slots;
 	protected readonly BotClassSelectPanel ClassPanel;
@@ -25,10 +25,7 @@ public abstract class TeamTest : GameTest {
 	}
 
 	protected TeamTest() {
-		System.Environment.SetEnvironmentVariable("GLADIABOTS_SERVER_URL", Server.Url);
 		StartGame();
-		// a new player starts with the points of the shared config, on the server as in the game
-		Server.State.InitialUnlockPoints = SharedConfigManager.Instance.GetSharedConfig().InitUnlockPoints; // until the stand-in gives it
 		Screen = ServiceLocator.Instance.Get<TeamSetupScreen>();
 		Slots = Field<BotSlotController>(Screen, "teamSetupScene");
 		ClassPanel = Field<BotClassSelectPanel>(Screen, "botClassListPanel");
@@ -54,15 +51,6 @@ public abstract class TeamTest : GameTest {
 	public override void Dispose() {
 		base.Dispose();
 		Server.Dispose();
-		Unhook();
-	}
-
-	// the start's game scene hook off, for the tests that still build their own scene (the player's GameScene is hidden
-	// by the match tests' GameScene builder until it goes)
-	internal static void Unhook() {
-		MethodInfo hook = typeof(Program).Assembly.GetType("GameScene").GetMethod("OnSceneLoaded");
-		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= (UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>)
-			System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>), hook);
 	}
 }
 
