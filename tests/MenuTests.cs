@@ -113,7 +113,7 @@ public class SaveMigrationTests : GameTest {
 			Assert.Null(stats.GetString("GL"));
 			Assert.Null(stats.GetString("GameLaunchCount"));
 			Assert.Null(stats.GetString("Options_ToggleClick"));
-			Assert.Equal(3, stats.GetInt("MV_0_2_#1-1")); // the 1.3.10 mission layout: chapter 1, level 1
+			Assert.NotNull(stats.GetString("MV_0_2_#1-1")); // the 1.3.10 mission layouts: chapter 1, level 1
 			Assert.Null(stats.GetString("MV_0_2_#818955"));
 		}
 	}

@@ -403,7 +403,7 @@ public partial class GameLoader : MonoBehaviour
 					int losses = LocalizationKeyProvider.Instance.GetInt(oldLossKey, -1);
 
 					LocalizationKeyProvider.Instance.Remove(oldLossKey, true, true, false);
-					if (losses >= 0) LocalizationKeyProvider.Instance.SetInt(newLossKey, losses, true);
+					LocalizationKeyProvider.Instance.SetInt(newLossKey, losses, true);
 
 					string oldVictoryKey = string.Format("MV_{0}_{1}_#{2}", campaignMode, leagueId, missionId);
 					string newVictoryKey = string.Format("MV_{0}_{1}_#{2}", campaignMode, leagueId, position);
@@ -411,7 +411,7 @@ public partial class GameLoader : MonoBehaviour
 					int victories = LocalizationKeyProvider.Instance.GetInt(oldVictoryKey, -1);
 
 					LocalizationKeyProvider.Instance.Remove(oldVictoryKey, true, true, false);
-					if (victories >= 0) LocalizationKeyProvider.Instance.SetInt(newVictoryKey, victories, true);
+					LocalizationKeyProvider.Instance.SetInt(newVictoryKey, victories, true);
 
 					string oldDrawKey = string.Format("MD_{0}_{1}_#{2}", campaignMode, leagueId, missionId);
 					string newDrawKey = string.Format("MD_{0}_{1}_#{2}", campaignMode, leagueId, position);
@@ -419,7 +419,7 @@ public partial class GameLoader : MonoBehaviour
 					int draws = LocalizationKeyProvider.Instance.GetInt(oldDrawKey, -1);
 
 					LocalizationKeyProvider.Instance.Remove(oldDrawKey, true, true, false);
-					if (draws >= 0) LocalizationKeyProvider.Instance.SetInt(newDrawKey, draws, true);
+					LocalizationKeyProvider.Instance.SetInt(newDrawKey, draws, true);
 				}
 			}
 		}
