@@ -6,40 +6,34 @@ using Xunit;
 public class SharedConfigTests : GameTest {
 
 	static SharedConfigManager.SharedGameConfig Config(int version, int rewardStart, int rewardInc) {
-		return new SharedConfigManager.SharedGameConfig {
-			Version = version, DefaultLeague = 1,
-			LevelUpUnlockPointsRewardStart = rewardStart, LevelUpUnlockPointsRewardInc = rewardInc,
-			LeaguePromotionUnlockPointsRewardStart = 2 * rewardStart, LeaguePromotionUnlockPointsRewardInc = 2 * rewardInc,
-			CampaignChaterUnlockPointsRewardStart = 3 * rewardStart, CampaignChaterUnlockPointsRewardInc = 3 * rewardInc,
-		};
-	}
-
-	// What the scene holds for the shared config: the prefs store, platform, account cache, views refresher
-	static SharedConfigManager Scene() {
-		Create<UrlBuilder>();
-		Create<DemoController>();
-		Create<DemoTextProvider>();
-		Create<PageCache>();
-		Create<ServiceLocator2>();
-		Create<SettingsManager>();
-		var defaults = ScriptableObject.CreateInstance<DefaultSharedConfig>();
-		defaults.Config = Config(3, 10, 5);
-		return Create<SharedConfigManager>().Set("defaultSharedConfig", defaults);
+		// the game's config, with another version and other rewards
+		var config = Newtonsoft.Json.JsonConvert.DeserializeObject<SharedConfigManager.SharedGameConfig>(Newtonsoft.Json.JsonConvert.SerializeObject(SharedConfigManager.Instance.GetSharedConfig()));
+		config.Version = version;
+		config.LevelUpUnlockPointsRewardStart = rewardStart;
+		config.LevelUpUnlockPointsRewardInc = rewardInc;
+		config.LeaguePromotionUnlockPointsRewardStart = 2 * rewardStart;
+		config.LeaguePromotionUnlockPointsRewardInc = 2 * rewardInc;
+		config.CampaignChaterUnlockPointsRewardStart = 3 * rewardStart;
+		config.CampaignChaterUnlockPointsRewardInc = 3 * rewardInc;
+		return config;
 	}
 
 	[Fact]
 	public void ServerConfigReplacesTheStoredOneOnlyWhenNewerAndGivesTheRewards() {
-		SharedConfigManager manager = Scene();
-		Assert.Equal(3, manager.GetSharedConfigVersion()); // nothing stored: the default
+		using GameServerStub server = StartServer();
+		StartGame();
+		SharedConfigManager manager = SharedConfigManager.Instance;
+		Assert.Equal(1, manager.GetSharedConfigVersion()); // nothing stored: the default the game ships
 		Assert.Equal(10, manager.GetLevelUpUnlockPoints(2));
 
-		manager.UpdateSharedConfigIfNewer(Config(2, 99, 99)); // older than the default: ignored
+		manager.UpdateSharedConfigIfNewer(Config(0, 99, 99)); // older than the default: ignored
 		Assert.Equal(10, manager.GetLevelUpUnlockPoints(2));
 		manager.UpdateSharedConfigIfNewer(Config(4, 20, 10));
 
 		// a restart reads the server's config back from PlayerPrefs "SGCS"
 		PlayerLoop.Reset();
-		manager = Scene();
+		StartGame();
+		manager = SharedConfigManager.Instance;
 		Assert.Equal(4, manager.GetSharedConfigVersion());
 		Assert.Equal(40, manager.GetLevelUpUnlockPoints(4));    // 20 + (3-1)*10
 		Assert.Equal(60, manager.GetLeagueRewardPoints(3));     // 40 + (2-1)*20
@@ -137,12 +131,6 @@ public class UnlockTests : GameTest {
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		base.Dispose();
 		server.Dispose();
-	}
-
-	internal static TextLabel Label() {
-		var go = new GameObject("Label");
-		go.AddComponent<UnityEngine.UI.Text>();
-		return go.AddComponent<TextLabel>();
 	}
 
 	static T Field<T>(object owner, string name) {
