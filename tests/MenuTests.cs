@@ -107,6 +107,13 @@ public class SaveMigrationTests : GameTest {
 			Assert.Equal(new List<int> { ai.NodeList[1].NodeId }, ai.NodeList[0].SubNodeIds); // links rebuilt
 			Assert.Equal(AiBehaviorTree.LatestMigrationVersion, ai.MigrationVersion);
 
+			// a restart finds the migrations done: what they removed stays removed
+			PlayerLoop.Reset();
+			loader = BootScene.Create();
+			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
+			stats = LocalizationKeyProvider.Instance;
+			Assert.Null(stats.GetString("SRK"));
+
 			// the other copy of the migrations
 			Migrate(loader, "RunMigrations");
 			Assert.Equal("7", DeviceReporter.Instance.GetString("GL")); // renamed "GL", then moved to the device stats
