@@ -249,6 +249,9 @@ public class TutorialTests : GameTest {
 		Assert.StartsWith("Welcome to the arena!", label.GetText());
 		Assert.False(Interactable(tutorial, "gameScreenAIEditorButton"));
 		Assert.False(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
+		AiEditorScreen screen = ServiceLocator.Instance.Get<AiEditorScreen>();
+		screen.Show(false, false, false); // the game screen's own AI editor button is locked too
+		Assert.False(screen.Get<ActionButton>("aiEditorButton").GetComponent<UnityEngine.UI.Button>().interactable);
 		Assert.True(tutorial.IsActionAvailable(AINode.ActionKind.GJNJOJBINJA));
 		Assert.False(tutorial.IsActionAvailable(AINode.ActionKind.DDHFLHPNPME));
 
