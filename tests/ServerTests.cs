@@ -385,6 +385,9 @@ public class MultiplayerHubTests : ServerTest {
 		Assert.Equal(0, matchList.GetItemCount());
 		screen.OnCollectionModeTabClick();
 		Assert.Equal(1, matchList.GetItemCount());
+		screen.OnGhostMatchesTabClick(); // the ghost matches' list has its cache
+		Idle();
+		Assert.Equal(MultiplayerMatch.MatchScope.Ghost, screen.SelectedMatchScope);
 
 		screen.OnGlobalLeaderboardTabClick();
 		Idle();
