@@ -168,6 +168,7 @@ public class PlayerDataSyncTests : ServerTest {
 		StartGame();
 		Register("Alice");
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // the player's progress, kept under a synced key
+		SessionManager2.Instance.SetString("TSGMS", "Sandbox"); // and a team setup choice
 		Assert.True(DialogScreen.Instance.TryShowPanel(false, false, true));
 		Wait(() => !DialogScreen.Instance.IsSaving());
 		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
@@ -183,6 +184,7 @@ public class PlayerDataSyncTests : ServerTest {
 		DialogService.Dialog conflict = WaitDialog("DataSyncConflictError");
 		Dialogs.Confirm();
 		Assert.Contains("TDWC", PlayerPrefs.GetString("LocalizationKeyProvider"));
+		Assert.Equal("Sandbox", SessionManager2.Instance.GetString("TSGMS"));
 		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
 	}
 }
