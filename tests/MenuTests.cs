@@ -505,6 +505,10 @@ public class SoloMenuTests : GameTest {
 		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
 		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
 		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
+
+		// the elimination campaign lists levels of its own
+		menu.OnEliminationCampaignButtonClick();
+		Assert.Equal(new[] { 205, 206 }, Missions<CampaignLevelButton>(menu).ConvertAll(level => level.GetData().ID));
 	}
 }
 
