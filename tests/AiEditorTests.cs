@@ -137,6 +137,7 @@ public class AiManagementTests : AiEditorTest {
 		// duplicated as "Mk II", then "Mk III"
 		ListItem(rusher).OnDuplicateButtonClick();
 		Assert.Equal("Rusher Mk II", DialogManager.Instance.Current.Text);
+		Assert.Equal("Duplicate AI", DialogManager.Instance.Current.Title);
 		Assert.True(DialogManager.Instance.Submit(DialogManager.Instance.Current.Text));
 		PlayerLoop.RunFrames(3);
 		AiBehaviorTree copy = Storage.FindByName("Rusher Mk II");
@@ -147,6 +148,7 @@ public class AiManagementTests : AiEditorTest {
 
 		// renamed: a used name is refused
 		ListItem(copy).OnRenameButtonClick();
+		Assert.Equal("Rename AI", DialogManager.Instance.Current.Title);
 		Assert.False(DialogManager.Instance.Submit("Rusher"));
 		Assert.True(DialogManager.Instance.Submit("Tank"));
 		PlayerLoop.RunFrames(3);
@@ -495,6 +497,7 @@ public class NodeEditorTests : AiEditorTest {
 		Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.GJNJOJBINJA));
 		AIEditorPanel.Instance.OnApplyButtonClick();
 		Assert.Equal("CommonMistake/AttackActionNoRangeFromMe", DialogService.Instance.Current.Key);
+		Assert.StartsWith("This attack has no range filter", DialogService.Instance.Current.Message);
 		Assert.True(AIEditorPanel.Instance.IsShown());
 		Assert.Equal(5, ai.NodeList.Count);
 		DialogService.Instance.Confirm();

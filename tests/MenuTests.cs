@@ -367,6 +367,7 @@ public class SettingsTests : GameTest {
 			screen.OnResetPlayerAIsButtonClick();
 			Assert.Equal(count - 1, ais.Count());
 			Assert.Equal("ResetPlayerAIsWarning", DialogService.Instance.Current.Key);
+			Assert.StartsWith("Restore the game's default AIs?", DialogService.Instance.Current.Message);
 			DialogService.Instance.Confirm();
 			Assert.Equal(count, ais.Count());
 		}

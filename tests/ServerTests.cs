@@ -380,6 +380,7 @@ public class MultiplayerHubTests : ServerTest {
 		Assert.Equal(0, matchList.GetItemCount());
 
 		screen.OnAllMatchesTabClick();
+		Assert.Equal("Refreshing the match list...", Dialogs.Last.Message);
 		Idle();
 		Assert.Equal(MultiplayerMatch.MatchScope.All, screen.SelectedMatchScope);
 		Assert.Equal(1, matchList.GetItemCount());
