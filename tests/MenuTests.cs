@@ -594,12 +594,13 @@ public class DaemonTests : GameTest {
 		Other("bob", "JoinMatch", "matchID", id);
 		Other("ann", "CommitMatch", "matchID", id, "playerConfig", team);
 		Other("bob", "CommitMatch", "matchID", id, "playerConfig", team);
-		Other("ann", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "1", "player1Score", "3", "player2Score", "1");
+		Other("ann", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "-1", "player1Score", "2", "player2Score", "2"); // a draw
 
 		// the daemon replays it
 		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.IsMatchLoaded, 5000));
 		Assert.Equal(MatchController2.GameMode2.MultiplayerMatch_Replay, MatchController2.Instance.GameMode);
 		Assert.Equal(int.Parse(id), ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).ID);
+		Assert.Equal(-1, ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).WinningTeam); // the draw, as the server keeps it
 		Assert.DoesNotContain(log, line => line.StartsWith("System."));
 	}
 }

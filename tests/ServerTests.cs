@@ -256,8 +256,10 @@ public class MultiplayerMatchTests : ServerTest {
 		Other("bob", "CommitMatch", "matchID", match.ID.ToString(), "playerConfig", "{}");
 		Assert.True((bool)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["P1P"]);
 
-		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash");
+		int change = 0;
+		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash", result => change = result.Player1Seed);
 		Idle();
+		Assert.Equal(16, change); // Alice's rating change: a win against an even rating
 		Assert.Equal(1, (int)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["WPS"]);
 
 		// the win's rating moves Alice up a league: the next standing tells it
@@ -291,7 +293,6 @@ public class PrivateMatchTests : ServerTest {
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 
-		Server.State.MissionsByMode[(int)Match.GameMode.Collection] = new List<int> { 401 };
 		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.Collection);
 		MatchSetupPopup popup = MatchSetupPopup.Instance;
 		UnityEngine.UI.InputField opponent = popup.GetComponentInChildren<UnityEngine.UI.InputField>(true);
@@ -304,7 +305,7 @@ public class PrivateMatchTests : ServerTest {
 		var matches = new List<MultiplayerMatch>();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		MultiplayerMatch match = Assert.Single(matches);
-		Assert.Equal(401, match.MissionId); // the server's pick of the mode's missions
+		Assert.Equal(401, match.MissionId); // the server's pick of the mode's missions (the collection one)
 		var bobs = (Newtonsoft.Json.Linq.JArray)Other("bob", "GetMatchList", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchScope", "1")["D"]["M"];
 		Assert.Equal("Alice", (string)Assert.Single(bobs)["P1"]);
 
