@@ -326,6 +326,16 @@ public class PrivateMatchTests : ServerTest {
 		Idle();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		Assert.Empty(matches);
+
+		// Bob's invitation: Alice declines it from its row
+		Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "opponentPlayerName", "Alice");
+		screen.RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
+		Idle();
+		element = (MultiplayerMatchUIListElement)MultiplayerHubTests.Field<SelectableItemList>(screen, "matchList").GetItemAt(0);
+		MultiplayerHubTests.Field<ActionButton>(element, "deleteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Idle();
+		PlayerMatchCache.Instance.FillMatchList(ref matches);
+		Assert.Empty(matches);
 	}
 }
 
