@@ -101,6 +101,13 @@ public class SaveMigrationTests : GameTest {
 			Assert.Equal(new List<int> { ai.NodeList[1].NodeId }, ai.NodeList[0].SubNodeIds); // links rebuilt
 			Assert.Equal(AiBehaviorTree.LatestMigrationVersion, ai.MigrationVersion);
 
+			// a restart finds the migrations done: what they removed stays removed
+			PlayerLoop.Reset();
+			loader = BootScene.Create();
+			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
+			stats = LocalizationKeyProvider.Instance;
+			Assert.Null(stats.GetString("SRK"));
+
 			// the other copy of the migrations
 			Migrate(loader, "RunMigrations");
 			Assert.Equal("7", DeviceReporter.Instance.GetString("GL")); // renamed "GL", then moved to the device stats
@@ -230,6 +237,9 @@ public class TutorialTests : GameTest {
 		Assert.StartsWith("Welcome to the arena!", label.GetText());
 		Assert.False(Interactable(tutorial, "gameScreenAIEditorButton"));
 		Assert.False(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
+		AiEditorScreen screen = ServiceLocator.Instance.Get<AiEditorScreen>();
+		screen.Show(false, false, false); // the game screen's own AI editor button is locked too
+		Assert.False(screen.Get<ActionButton>("aiEditorButton").GetComponent<UnityEngine.UI.Button>().interactable);
 		Assert.True(tutorial.IsActionAvailable(AINode.ActionKind.GJNJOJBINJA));
 		Assert.False(tutorial.IsActionAvailable(AINode.ActionKind.DDHFLHPNPME));
 
@@ -345,6 +355,7 @@ public class SettingsTests : GameTest {
 			screen.OnResetPlayerAIsButtonClick();
 			Assert.Equal(count - 1, ais.Count());
 			Assert.Equal("ResetPlayerAIsWarning", DialogService.Instance.Current.Key);
+			Assert.StartsWith("Restore the game's default AIs?", DialogService.Instance.Current.Message);
 			DialogService.Instance.Confirm();
 			Assert.Equal(count, ais.Count());
 		}
@@ -483,6 +494,10 @@ public class SoloMenuTests : GameTest {
 		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
 		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
 		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
+
+		// the elimination campaign lists levels of its own
+		menu.OnEliminationCampaignButtonClick();
+		Assert.Equal(new[] { 205, 206 }, Missions<CampaignLevelButton>(menu).ConvertAll(level => level.GetData().ID));
 	}
 }
 
@@ -567,12 +582,13 @@ public class DaemonTests : GameTest {
 		Other("bob", "JoinMatch", "matchID", id);
 		Other("ann", "CommitMatch", "matchID", id, "playerConfig", team);
 		Other("bob", "CommitMatch", "matchID", id, "playerConfig", team);
-		Other("ann", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "1", "player1Score", "3", "player2Score", "1");
+		Other("ann", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "-1", "player1Score", "2", "player2Score", "2"); // a draw
 
 		// the daemon replays it
 		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.IsMatchLoaded, 5000));
 		Assert.Equal(MatchController2.GameMode2.MultiplayerMatch_Replay, MatchController2.Instance.GameMode);
 		Assert.Equal(int.Parse(id), ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).ID);
+		Assert.Equal(-1, ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).WinningTeam); // the draw, as the server keeps it
 		Assert.DoesNotContain(log, line => line.StartsWith("System."));
 	}
 }

@@ -168,6 +168,7 @@ public class PlayerDataSyncTests : ServerTest {
 		StartGame();
 		Register("Alice");
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // the player's progress, kept under a synced key
+		SessionManager2.Instance.SetString("TSGMS", "Sandbox"); // and a team setup choice
 		Assert.True(DialogScreen.Instance.TryShowPanel(false, false, true));
 		Wait(() => !DialogScreen.Instance.IsSaving());
 		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
@@ -183,6 +184,7 @@ public class PlayerDataSyncTests : ServerTest {
 		DialogService.Dialog conflict = WaitDialog("DataSyncConflictError");
 		Dialogs.Confirm();
 		Assert.Contains("TDWC", PlayerPrefs.GetString("LocalizationKeyProvider"));
+		Assert.Equal("Sandbox", SessionManager2.Instance.GetString("TSGMS"));
 		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
 	}
 }
@@ -254,8 +256,10 @@ public class MultiplayerMatchTests : ServerTest {
 		Other("bob", "CommitMatch", "matchID", match.ID.ToString(), "playerConfig", "{}");
 		Assert.True((bool)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["P1P"]);
 
-		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash");
+		int change = 0;
+		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash", result => change = result.Player1Seed);
 		Idle();
+		Assert.Equal(16, change); // Alice's rating change: a win against an even rating
 		Assert.Equal(1, (int)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["WPS"]);
 
 		// the win's rating moves Alice up a league: the next standing tells it
@@ -289,7 +293,6 @@ public class PrivateMatchTests : ServerTest {
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 
-		Server.State.MissionsByMode[(int)Match.GameMode.Collection] = new List<int> { 401 };
 		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.Collection);
 		MatchSetupPopup popup = MatchSetupPopup.Instance;
 		UnityEngine.UI.InputField opponent = popup.GetComponentInChildren<UnityEngine.UI.InputField>(true);
@@ -302,7 +305,7 @@ public class PrivateMatchTests : ServerTest {
 		var matches = new List<MultiplayerMatch>();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		MultiplayerMatch match = Assert.Single(matches);
-		Assert.Equal(401, match.MissionId); // the server's pick of the mode's missions
+		Assert.Equal(401, match.MissionId); // the server's pick of the mode's missions (the collection one)
 		var bobs = (Newtonsoft.Json.Linq.JArray)Other("bob", "GetMatchList", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchScope", "1")["D"]["M"];
 		Assert.Equal("Alice", (string)Assert.Single(bobs)["P1"]);
 
@@ -319,6 +322,16 @@ public class PrivateMatchTests : ServerTest {
 		screen.RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
 		Idle();
 		var element = (MultiplayerMatchUIListElement)MultiplayerHubTests.Field<SelectableItemList>(screen, "matchList").GetItemAt(0);
+		MultiplayerHubTests.Field<ActionButton>(element, "deleteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Idle();
+		PlayerMatchCache.Instance.FillMatchList(ref matches);
+		Assert.Empty(matches);
+
+		// Bob's invitation: Alice declines it from its row
+		Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "opponentPlayerName", "Alice");
+		screen.RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
+		Idle();
+		element = (MultiplayerMatchUIListElement)MultiplayerHubTests.Field<SelectableItemList>(screen, "matchList").GetItemAt(0);
 		MultiplayerHubTests.Field<ActionButton>(element, "deleteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Idle();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
@@ -378,6 +391,7 @@ public class MultiplayerHubTests : ServerTest {
 		Assert.Equal(0, matchList.GetItemCount());
 
 		screen.OnAllMatchesTabClick();
+		Assert.Equal("Refreshing the match list...", Dialogs.Last.Message);
 		Idle();
 		Assert.Equal(MultiplayerMatch.MatchScope.All, screen.SelectedMatchScope);
 		Assert.Equal(1, matchList.GetItemCount());
@@ -385,6 +399,9 @@ public class MultiplayerHubTests : ServerTest {
 		Assert.Equal(0, matchList.GetItemCount());
 		screen.OnCollectionModeTabClick();
 		Assert.Equal(1, matchList.GetItemCount());
+		screen.OnGhostMatchesTabClick(); // the ghost matches' list has its cache
+		Idle();
+		Assert.Equal(MultiplayerMatch.MatchScope.Ghost, screen.SelectedMatchScope);
 
 		screen.OnGlobalLeaderboardTabClick();
 		Idle();
