@@ -4,17 +4,19 @@ using Gladiabots;
 using Opencoding.Console;
 using UnityEngine;
 
-// The boot scene, built in code as Unity would load it: the GameLoader with its serialized fields, and the
-// services, repositories and caches the boot drives, each given its config asset from data/
-public static class BootScene {
+// The boot scene, built in code as Unity would load it: the GameLoader with its serialized fields
+public static class BootScene
+{
 
-	static T Add<T>(GameObject parent) where T : Component {
+	static T Add<T>(GameObject parent) where T : Component
+	{
 		var go = new GameObject(typeof(T).Name);
 		go.transform.SetParent(parent.transform, false);
 		return go.AddComponent<T>();
 	}
 
-	public static GameLoader Create() {
+	public static GameLoader Create()
+	{
 		// inactive while its fields are set: Awake runs once the scene is whole, as Unity loads a scene
 		var root = new GameObject("Boot");
 		root.SetActive(false);

@@ -9,8 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The game scene, built in code as Unity would load it once the boot asks for it: its services, screens and panels
-// with their serialized fields, the prefabs they spawn (under an inactive holder), configs from data/; art is blank
+// The game scene, built in code as Unity would load it once the boot asks for it: its services
 public static class GameScene
 {
 	static GameObject root;
@@ -60,8 +59,7 @@ public static class GameScene
 		return false;
 	}
 
-	// The scene's object for each serialized field left empty: a service or screen the scene holds, a part on the
-	// object itself, else a UI part of its own (strings, arrays and lists never null, as Unity's serializer leaves them)
+	// The scene's object for each serialized field left empty: a service or screen the scene holds
 	public static T Wire<T>(T component, int depth = 3) where T : Component
 	{
 		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
@@ -382,7 +380,7 @@ public static class GameScene
 			FeatureUnlockManager.FeatureId.DominationCampaign, FeatureUnlockManager.FeatureId.EliminationCampaign, FeatureUnlockManager.FeatureId.AdvancedSkins,
 			FeatureUnlockManager.FeatureId.ExclusiveSkins };
 		Add<FeatureUnlockManager>().Set("proProductID", "pro").Set("featureConfigs", features.Select(f => new FeatureUnlockManager.FeatureConfig
-			{ Feature = f, ProductID = f.ToString().ToLowerInvariant(), Icon = Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f)) }).ToArray());
+		{ Feature = f, ProductID = f.ToString().ToLowerInvariant(), Icon = Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f)) }).ToArray());
 		Add<FeatureUnlockIapPanel>();
 		UnlockPointsPanel points = Add<UnlockPointsPanel>();
 		ShopItemView offer = Prefab<ShopItemView>("ShopItem");

@@ -6,8 +6,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// The start: does the Unity player's part, with the game's server stand-in on a free port: loads the boot scene,
-// then the game scene when the boot asks for it, and runs frames until the main menu shows
+// The start: does the Unity player's part, with the game's server stand-in on a free port: loads the boot scene
 public static class Program
 {
 	public static int Main(string[] args)

@@ -8,9 +8,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The editor's tests: each starts the game (its server on a free port) and works in the game scene's AI editor,
-// and fails on an exception logged by a message or a coroutine
-public abstract class AiEditorTest : GameTest {
+// The editor's tests: each starts the game (its server on a free port) and works in the game scene's AI editor
+public abstract class AiEditorTest : GameTest
+{
 	protected readonly GameServerStub Server;
 	protected AIEditorScreen Screen;
 	protected SelectionPanel Viewer;
@@ -18,14 +18,16 @@ public abstract class AiEditorTest : GameTest {
 	FolderNodeList folderList;
 	readonly List<string> exceptions = new List<string>();
 
-	protected AiEditorTest() {
+	protected AiEditorTest()
+	{
 		Debug.Logged += OnLogged;
 		Server = StartServer();
 		Start();
 	}
 
 	// The game started; the editor as the game scene holds it
-	protected void Start() {
+	protected void Start()
+	{
 		StartGame();
 		Storage = AIStorageManager.Instance;
 		Screen = ServiceLocator.Instance.Get<AIEditorScreen>();
@@ -33,15 +35,18 @@ public abstract class AiEditorTest : GameTest {
 		folderList = (FolderNodeList)Field(Field(Screen, "aiFolderListPanel"), "aiFolderList");
 	}
 
-	static object Field(object target, string name) {
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
+	static object Field(object target, string name)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
 			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
 			if (f != null) return f.GetValue(target);
 		}
 		throw new MissingFieldException(target.GetType().Name, name);
 	}
 
-	void OnLogged(string text, string trace, LogType type) {
+	void OnLogged(string text, string trace, LogType type)
+	{
 		if (type == LogType.Exception) exceptions.Add(text);
 	}
 
@@ -49,45 +54,54 @@ public abstract class AiEditorTest : GameTest {
 	public const string StockAI = "Stock/Collector";
 
 	// Their names, in the order of the AI store (sorted)
-	public static List<string> StockAIs() {
+	public static List<string> StockAIs()
+	{
 		return Assets.Load<AIsConfig>().Objects.Select(ai => ai.Name).OrderBy(n => n, StringComparer.Ordinal).ToList();
 	}
 
 	// The options a panel shows
-	public static List<TOption> Options<TOption>(Component panel) where TOption : Component {
+	public static List<TOption> Options<TOption>(Component panel) where TOption : Component
+	{
 		return panel.GetComponentsInChildren<TOption>(true).ToList();
 	}
 
 	// The toggle of a view (its selection toggle by default), as the player clicks it
-	public static Toggle Toggle(Component view, string field = "advancedToggle") {
+	public static Toggle Toggle(Component view, string field = "advancedToggle")
+	{
 		return ((Component)Field(view, field)).GetComponent<Toggle>();
 	}
 
 	// A click on a button of the view
-	public static void Click(Component button) {
+	public static void Click(Component button)
+	{
 		button.GetComponent<Button>().onClick.Invoke();
 	}
 
 	// A click on a button of the editor screen
-	protected void Press(string button) {
+	protected void Press(string button)
+	{
 		Click((Component)Field(Screen, button));
 	}
 
 	// The AI list: its AIs, in their folders
-	public AINodeListItem ListItem(AiBehaviorTree ai) {
+	public AINodeListItem ListItem(AiBehaviorTree ai)
+	{
 		return folderList.GetComponentsInChildren<AINodeListItem>(true).First(i => i.GetData() == ai);
 	}
 
-	public List<string> FolderKeys() {
+	public List<string> FolderKeys()
+	{
 		return folderList.GetComponentsInChildren<AIFolderItem>(false).Select(i => i.GetKey()).ToList();
 	}
 
-	public AIFolderItem FolderItem(string folder) {
+	public AIFolderItem FolderItem(string folder)
+	{
 		return folderList.GetComponentsInChildren<AIFolderItem>(true).First(i => i.GetKey() == folder);
 	}
 
 	// Drags the free output of a node onto the graph's background (the node editor opens for a new node), or onto a node
-	protected void DragLink(NodeViewer parent, NodeViewer target = null) {
+	protected void DragLink(NodeViewer parent, NodeViewer target = null)
+	{
 		NodeLinkHandle output = parent.Outputs.Last();
 		var drag = new PointerEventData(null) { pointerDrag = output.gameObject, position = new Vector2(960f, 300f) };
 		output.OnBeginDrag(drag);
@@ -97,27 +111,32 @@ public abstract class AiEditorTest : GameTest {
 	}
 
 	// A new node from the node editor: dropped from the parent, its type picked
-	protected NodeViewer AddNode(NodeViewer parent, Action pickType) {
+	protected NodeViewer AddNode(NodeViewer parent, Action pickType)
+	{
 		DragLink(parent);
 		pickType();
 		return Viewer.NodeViewers.Last();
 	}
 
-	protected void AssertNoException() {
+	protected void AssertNoException()
+	{
 		Assert.Empty(exceptions);
 	}
 
-	public override void Dispose() {
+	public override void Dispose()
+	{
 		Debug.Logged -= OnLogged;
 		base.Dispose();
 		Server.Dispose();
 	}
 }
 
-public class AiManagementTests : AiEditorTest {
+public class AiManagementTests : AiEditorTest
+{
 
 	[Fact]
-	public void CreateOpenDuplicateRenameResetAndDeleteAIs() {
+	public void CreateOpenDuplicateRenameResetAndDeleteAIs()
+	{
 		// opened from the main menu, the basic training disclaimer seen
 		LocalizationKeyProvider.Instance.SetInt("TDWC", 1);
 		ServiceLocator.Instance.Get<MainMenuScreen>().OnAIEditorButtonClick();
@@ -179,7 +198,8 @@ public class AiManagementTests : AiEditorTest {
 	}
 
 	[Fact]
-	public void FoldersAreAddedRenamedDuplicatedAndDeleted() {
+	public void FoldersAreAddedRenamedDuplicatedAndDeleted()
+	{
 		Screen.OpenEditorForNewAI(null);
 		Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Squad/Scout");
@@ -226,7 +246,8 @@ public class AiManagementTests : AiEditorTest {
 	}
 
 	[Fact]
-	public void NamesAreCheckedAndTheLastAICannotBeDeleted() {
+	public void NamesAreCheckedAndTheLastAICannotBeDeleted()
+	{
 		Screen.OpenEditorForNewAI(null);
 
 		// too short, forbidden characters, already used: the dialog refuses them
@@ -244,7 +265,8 @@ public class AiManagementTests : AiEditorTest {
 
 		// the last AI stays
 		PlayerLoop.RunFrames(3);
-		while (Storage.Count() > 1) {
+		while (Storage.Count() > 1)
+		{
 			ListItem(Storage.GetLastObject()).OnDeleteButtonClick();
 			DialogService.Instance.Confirm();
 			PlayerLoop.RunFrames(3);
@@ -257,7 +279,8 @@ public class AiManagementTests : AiEditorTest {
 	}
 
 	[Fact]
-	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce() {
+	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce()
+	{
 		Assert.Equal(StockAIs(), Storage.GetAll().Select(ai => ai.Name));
 		Screen.OpenEditorForNewAI(null);
 		Screen.OnAddAIButtonClick();
@@ -273,14 +296,16 @@ public class AiManagementTests : AiEditorTest {
 	}
 
 	// A call to the game's server as another client would make it
-	string Call(string session, string service, params string[] form) {
+	string Call(string session, string service, params string[] form)
+	{
 		var values = new Dictionary<string, string> { { "s", session } };
 		for (int i = 0; i < form.Length; i += 2) values[form[i]] = form[i + 1];
 		return Server.State.Handle(service, values);
 	}
 
 	[Fact]
-	public void AIsAreImportedFromAMatch() {
+	public void AIsAreImportedFromAMatch()
+	{
 		// a match of the player's on the server, with two AIs of theirs, one calling the other
 		string session = PageCache.Instance.GetSessionId();
 		Call(session, "Register", "playerName", "Tester");
@@ -304,18 +329,22 @@ public class AiManagementTests : AiEditorTest {
 	}
 }
 
-public class NodeEditorTests : AiEditorTest {
+public class NodeEditorTests : AiEditorTest
+{
 
-	static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T> {
+	static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T>
+	{
 		return Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
 	}
 
-	static AIFilterItemView Filter(TargetSelection.FilterKind filter) {
+	static AIFilterItemView Filter(TargetSelection.FilterKind filter)
+	{
 		return Options<AIFilterItemView>(FilterPanel.Instance).First(o => o.GetData().FilterKind == filter);
 	}
 
 	[Fact]
-	public void AnActionNodeIsBuiltFromItsOptions() {
+	public void AnActionNodeIsBuiltFromItsOptions()
+	{
 		Screen.OpenEditorForNewAI(null);
 		PlayerLoop.RunFrames(3);
 		Screen.OpenAIEditorFromButton();
@@ -365,7 +394,8 @@ public class NodeEditorTests : AiEditorTest {
 	}
 
 	[Fact]
-	public void AConditionNodeIsBuiltThenEdited() {
+	public void AConditionNodeIsBuiltThenEdited()
+	{
 		Screen.OpenEditorForNewAI(null);
 		PlayerLoop.RunFrames(3);
 		Screen.OpenAIEditorFromButton();
@@ -411,7 +441,8 @@ public class NodeEditorTests : AiEditorTest {
 		AssertNoException();
 	}
 
-	static AINode Action(AINode.ActionKind action, TargetSelection.TargetKind target, params TargetSelection.FilterKind[] filters) {
+	static AINode Action(AINode.ActionKind action, TargetSelection.TargetKind target, params TargetSelection.FilterKind[] filters)
+	{
 		var node = new AINode(AINode.NodeType.Paused, ColorPalette.Vector2I.zero) { Action2 = action };
 		node.TargetNode.TargetType2 = target;
 		node.TargetNode.Filters2 = filters.Select(f => new TargetFilter { FilterKind = f }).ToList();
@@ -419,7 +450,8 @@ public class NodeEditorTests : AiEditorTest {
 	}
 
 	[Fact]
-	public void NodesOfferOnlyTheAllowedOptions() {
+	public void NodesOfferOnlyTheAllowedOptions()
+	{
 		List<TargetSelection.TargetKind> kinds = null;
 		List<TargetSelection.SelectorKind> selectors = null;
 		List<TargetSelection.FilterKind> filters = null;
@@ -469,7 +501,8 @@ public class NodeEditorTests : AiEditorTest {
 	}
 
 	[Fact]
-	public void NodesAreValidatedAndDescribed() {
+	public void NodesAreValidatedAndDescribed()
+	{
 		var none = new List<AINode.ValidationError>();
 		Assert.Equal(AINode.ValidationError.AttackActionNoRangeFromMe, Action(AINode.ActionKind.GJNJOJBINJA, TargetSelection.TargetKind.Enemy).GetValidationError(none));
 		AINode ranged = Action(AINode.ActionKind.GJNJOJBINJA, TargetSelection.TargetKind.Enemy, TargetSelection.FilterKind.Melee, TargetSelection.FilterKind.Ranged);
@@ -508,10 +541,12 @@ public class NodeEditorTests : AiEditorTest {
 	}
 }
 
-public class GraphEditingTests : AiEditorTest {
+public class GraphEditingTests : AiEditorTest
+{
 
 	// Drags a node by the pointer's offset
-	static void Move(NodeViewer node, Vector2 offset) {
+	static void Move(NodeViewer node, Vector2 offset)
+	{
 		var input = (BasePointerInputModule)typeof(NodeViewer).GetField("dragController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(node);
 		var drag = new PointerEventData(null) { position = new Vector2(500f, 500f) };
 		input.OnBeginDrag(drag);
@@ -520,12 +555,14 @@ public class GraphEditingTests : AiEditorTest {
 		input.OnEndDrag(drag);
 	}
 
-	static List<int> Ids(AiBehaviorTree ai) {
+	static List<int> Ids(AiBehaviorTree ai)
+	{
 		return ai.NodeList.Select(n => n.NodeId).ToList();
 	}
 
 	[Fact]
-	public void NodesAreAddedLinkedMovedCopiedDeletedUndoneAndSaved() {
+	public void NodesAreAddedLinkedMovedCopiedDeletedUndoneAndSaved()
+	{
 		Screen.OpenEditorForNewAI(null);
 		Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Graph");
@@ -537,7 +574,8 @@ public class GraphEditingTests : AiEditorTest {
 		// two connectors under the root, an action under the first, linked to the second by a drag
 		NodeViewer left = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
 		NodeViewer right = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
-		NodeViewer action = AddNode(left, () => {
+		NodeViewer action = AddNode(left, () =>
+		{
 			AIEditorNodeSelector.Instance.OnActionButtonClick();
 			Click(Options<ActionSlotView>(ActionCategoryController.Instance).Single(o => o.GetData() == AINode.ActionKind.LPCNGJAOMEN));
 			AIEditorPanel.Instance.OnApplyButtonClick();
@@ -563,7 +601,8 @@ public class GraphEditingTests : AiEditorTest {
 		RectTransform scaler = Viewer.ScalerRect;
 		scaler.localPosition = new Vector3(5000f, 5000f, 0f);
 		Press("fitToScreenButton");
-		foreach (AINode n in ai.NodeList) {
+		foreach (AINode n in ai.NodeList)
+		{
 			Vector3 shown = scaler.localPosition + Vector3.Scale(n.Position.ToVector3(), scaler.localScale);
 			Assert.InRange(shown.x, -800f, 800f);
 			Assert.InRange(shown.y, -450f, 450f);
@@ -615,7 +654,8 @@ public class GraphEditingTests : AiEditorTest {
 	}
 
 	[Fact]
-	public void ASubAINodeOpensItsAIAndReturns() {
+	public void ASubAINodeOpensItsAIAndReturns()
+	{
 		Screen.OpenEditorForNewAI(null);
 		Screen.OnAddAIButtonClick();
 		DialogManager.Instance.Submit("Main");
@@ -625,7 +665,8 @@ public class GraphEditingTests : AiEditorTest {
 		AiBehaviorTree stock = Storage.FindByName(StockAI);
 
 		// the sub-AI picked among the other AIs
-		NodeViewer subAI = AddNode(Viewer.GetRootNodeViewer(), () => {
+		NodeViewer subAI = AddNode(Viewer.GetRootNodeViewer(), () =>
+		{
 			AIEditorNodeSelector.Instance.OnSubAIButtonClick();
 			Assert.True(FolderPickerDialog.Instance.IsShown());
 			List<ItemRowView> ais = Options<ItemRowView>(FolderPickerDialog.Instance);

@@ -1,10 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-public class BootTests : GameTest {
+public class BootTests : GameTest
+{
 
 	[Fact]
-	public void ReportDisplayInfoRecordsTheDisplayAndKeepsTheFirstLaunchVersion() {
+	public void ReportDisplayInfoRecordsTheDisplayAndKeepsTheFirstLaunchVersion()
+	{
 		Application.version = "1.0.0";
 		DeviceReporter reporter = Create<DeviceReporter>();
 		reporter.Load();
@@ -24,11 +26,14 @@ public class BootTests : GameTest {
 	}
 }
 
-public class BootSequenceTests : GameTest {
+public class BootSequenceTests : GameTest
+{
 
 	[Fact]
-	public void TheBootLoadsEveryRepositoryThenAsksForTheGameScene() {
-		using (GameServerStub server = StartServer()) {
+	public void TheBootLoadsEveryRepositoryThenAsksForTheGameScene()
+	{
+		using (GameServerStub server = StartServer())
+		{
 			BootScene.Create();
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
 

@@ -3,9 +3,11 @@ using UnityEngine;
 using Xunit;
 
 // Job 3: the shared game config (server answer, PlayerPrefs "SGCS", default) and the reward maths
-public class SharedConfigTests : GameTest {
+public class SharedConfigTests : GameTest
+{
 
-	static SharedConfigManager.SharedGameConfig Config(int version, int rewardStart, int rewardInc) {
+	static SharedConfigManager.SharedGameConfig Config(int version, int rewardStart, int rewardInc)
+	{
 		// the game's config, with another version and other rewards
 		var config = Newtonsoft.Json.JsonConvert.DeserializeObject<SharedConfigManager.SharedGameConfig>(Newtonsoft.Json.JsonConvert.SerializeObject(SharedConfigManager.Instance.GetSharedConfig()));
 		config.Version = version;
@@ -19,7 +21,8 @@ public class SharedConfigTests : GameTest {
 	}
 
 	[Fact]
-	public void ServerConfigReplacesTheStoredOneOnlyWhenNewerAndGivesTheRewards() {
+	public void ServerConfigReplacesTheStoredOneOnlyWhenNewerAndGivesTheRewards()
+	{
 		using GameServerStub server = StartServer();
 		StartGame();
 		SharedConfigManager manager = SharedConfigManager.Instance;
@@ -44,10 +47,12 @@ public class SharedConfigTests : GameTest {
 }
 
 // Job 3, through a server answer: a newer shared config replaces the stored one
-public class SharedConfigServerTests : ServerTest {
+public class SharedConfigServerTests : ServerTest
+{
 
 	[Fact]
-	public void AServerAnswerWithANewerConfigReplacesTheStoredOne() {
+	public void AServerAnswerWithANewerConfigReplacesTheStoredOne()
+	{
 		StartGame();
 		int version = SharedConfigManager.Instance.GetSharedConfigVersion();
 		Server.State.SharedConfig["Version"] = version + 1;
@@ -61,14 +66,17 @@ public class SharedConfigServerTests : ServerTest {
 }
 
 // Job 2: save migrations turn old saved stats and AIs into the current form
-public class SaveMigrationTests : GameTest {
+public class SaveMigrationTests : GameTest
+{
 
-	static void Migrate(GameLoader loader, string method) {
+	static void Migrate(GameLoader loader, string method)
+	{
 		typeof(GameLoader).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(loader, null);
 	}
 
 	[Fact]
-	public void TheBootTurnsAnOldSaveIntoTheCurrentForm() {
+	public void TheBootTurnsAnOldSaveIntoTheCurrentForm()
+	{
 		// an old save: Alpha stat names, a campaign result under the mission's ID, an AI with broken links
 		Create<UrlBuilder>();
 		LocalizationKeyProvider stats = Create<LocalizationKeyProvider>();
@@ -86,7 +94,8 @@ public class SaveMigrationTests : GameTest {
 		Create<AIStorageManager>().Add(ai);
 		PlayerLoop.Reset();
 
-		using (GameServerStub server = StartServer()) {
+		using (GameServerStub server = StartServer())
+		{
 			GameLoader loader = BootScene.Create();
 			// this version disabled the action the old AI uses
 			AINode.ActionConfig[] actions = SharedConfigManager.Instance.GameConfig.ActionConfigs;
@@ -121,31 +130,37 @@ public class SaveMigrationTests : GameTest {
 }
 
 // Job 22: feature gates, the unlock and purchase panels (purchases only log), DLC packs (Steam stand-in: none)
-public class UnlockTests : GameTest {
+public class UnlockTests : GameTest
+{
 	readonly GameServerStub server = StartServer();
 	readonly List<string> events = new List<string>();
 
-	public UnlockTests() {
+	public UnlockTests()
+	{
 		Application.logMessageReceived += Logged;
 	}
 
-	void Logged(string text, string trace, LogType type) {
+	void Logged(string text, string trace, LogType type)
+	{
 		if (text.StartsWith("[Analytics] ")) events.Add(text.Substring(12, text.IndexOf(' ', 12) - 12));
 	}
 
-	public override void Dispose() {
+	public override void Dispose()
+	{
 		Application.logMessageReceived -= Logged;
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		base.Dispose();
 		server.Dispose();
 	}
 
-	static T Field<T>(object owner, string name) {
+	static T Field<T>(object owner, string name)
+	{
 		return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
 	}
 
 	[Fact]
-	public void ALockedFeatureOpensTheUnlockPanelAndItsPurchaseButtonUnlocksNothing() {
+	public void ALockedFeatureOpensTheUnlockPanelAndItsPurchaseButtonUnlocksNothing()
+	{
 		Application.platform = RuntimePlatform.Android; // the platform whose features are sold
 		StartGame(); // the boot counts the first launch
 		FeatureUnlockManager unlocks = FeatureUnlockManager.Instance;
@@ -171,7 +186,8 @@ public class UnlockTests : GameTest {
 	}
 
 	[Fact]
-	public void PointsPurchasesOnlyLogTheServerGrantsFeaturesAndSteamHasNoDlc() {
+	public void PointsPurchasesOnlyLogTheServerGrantsFeaturesAndSteamHasNoDlc()
+	{
 		Application.platform = RuntimePlatform.Android;
 		StartGame();
 		PointsPurchaseView view = Object.FindObjectOfType<PointsPurchaseView>(); // the footer's
@@ -213,15 +229,18 @@ public class UnlockTests : GameTest {
 }
 
 // Job 23: a tutorial mission's steps, highlights, feature and action locks
-public class TutorialTests : GameTest {
+public class TutorialTests : GameTest
+{
 
-	static bool Interactable(TutorialManager tutorial, string button) {
+	static bool Interactable(TutorialManager tutorial, string button)
+	{
 		var element = (RectTransform)typeof(TutorialManager).GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
 		return element.GetComponent<UnityEngine.UI.Button>().interactable;
 	}
 
 	[Fact]
-	public void TheFirstTutorialWalksItsStepsAndUnlocksTheAIEditorWhenTheEnemyIsDown() {
+	public void TheFirstTutorialWalksItsStepsAndUnlocksTheAIEditorWhenTheEnemyIsDown()
+	{
 		using GameServerStub server = StartServer();
 		StartGame();
 		MatchController2 match = MatchController2.Instance;
@@ -258,25 +277,30 @@ public class TutorialTests : GameTest {
 }
 
 // Job 6: the settings screen (audio, toggles, quality, UI scale, language, account and data buttons)
-public class SettingsTests : GameTest {
+public class SettingsTests : GameTest
+{
 
 	// The started game's settings screen, a frame after the main menu shows (the scene's Start messages run)
-	static AudioAndGameSettingsScreen Scene() {
+	static AudioAndGameSettingsScreen Scene()
+	{
 		StartGame();
 		PlayerLoop.RunFrame();
 		return ServiceLocator.Instance.Get<AudioAndGameSettingsScreen>();
 	}
 
-	static T Field<T>(AudioAndGameSettingsScreen screen, string name) {
+	static T Field<T>(AudioAndGameSettingsScreen screen, string name)
+	{
 		return (T)typeof(AudioAndGameSettingsScreen).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen);
 	}
 
-	static void Click<T>(ListViewBase<T> list, int index) {
+	static void Click<T>(ListViewBase<T> list, int index)
+	{
 		list.GetItemAt(index).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
 	[Fact]
-	public void SettingsChangedOnTheScreenAreKeptAcrossARestart() {
+	public void SettingsChangedOnTheScreenAreKeptAcrossARestart()
+	{
 		using GameServerStub server = StartServer();
 		AudioAndGameSettingsScreen screen = Scene();
 		screen.Show();
@@ -321,8 +345,10 @@ public class SettingsTests : GameTest {
 	}
 
 	[Fact]
-	public void TheAccountAndDataButtonsAct() {
-		using (GameServerStub server = StartServer()) {
+	public void TheAccountAndDataButtonsAct()
+	{
+		using (GameServerStub server = StartServer())
+		{
 			AudioAndGameSettingsScreen screen = Scene();
 			screen.Show();
 			ActionButton register = Field<ActionButton[]>(screen, "notConnectedButtons")[0], change = Field<ActionButton[]>(screen, "connectedButtons")[0];
@@ -363,18 +389,22 @@ public class SettingsTests : GameTest {
 }
 
 // Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
-public class MainMenuTests : GameTest {
+public class MainMenuTests : GameTest
+{
 
-	static void Click(Component screen, string button) {
+	static void Click(Component screen, string button)
+	{
 		screen.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
-	static bool Visible(MainMenuScreen menu, string tag) {
+	static bool Visible(MainMenuScreen menu, string tag)
+	{
 		return UiVisibility.IsActiveSelf(menu.Get<RectTransform>(tag), VisibilityMode.Animated);
 	}
 
 	[Fact]
-	public void TheMenuButtonsOpenTheirScreensAndTheNewTagsGoOnceSeen() {
+	public void TheMenuButtonsOpenTheirScreensAndTheNewTagsGoOnceSeen()
+	{
 		using GameServerStub server = StartServer();
 		GameModeMenu solo = SoloMenuTests.Scene();
 		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>();
@@ -425,39 +455,46 @@ public class MainMenuTests : GameTest {
 	}
 }
 
-// Job 5: the solo menu (tutorial, campaign chapters and levels, sandbox), its locks and new tags, and its levels
-// starting their missions
-public class SoloMenuTests : GameTest {
+// Job 5: the solo menu (tutorial, campaign chapters and levels, sandbox), its locks and new tags, and its levels starting their missions
+public class SoloMenuTests : GameTest
+{
 
 	// The started game, its solo menu, past the basic training disclaimer
-	internal static GameModeMenu Scene() {
+	internal static GameModeMenu Scene()
+	{
 		StartGame();
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true);
 		return ServiceLocator.Instance.Get<GameModeMenu>();
 	}
 
-	static void Click(Component element) {
+	static void Click(Component element)
+	{
 		element.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
-	static List<ChapterRewardView> Chapters(GameModeMenu menu) {
+	static List<ChapterRewardView> Chapters(GameModeMenu menu)
+	{
 		return menu.Get<IntListItem>("chapterUIList").Items.ConvertAll(i => i as ChapterRewardView);
 	}
 
-	static List<T> Missions<T>(GameModeMenu menu) where T : Component {
+	static List<T> Missions<T>(GameModeMenu menu) where T : Component
+	{
 		return menu.Get<MissionListItem>("missionUIList").Items.ConvertAll(i => i as T);
 	}
 
-	static bool Visible(RectTransform element) {
+	static bool Visible(RectTransform element)
+	{
 		return UiVisibility.IsVisible(element, VisibilityMode.Animated);
 	}
 
-	static List<string> Names<T>(List<T> views) where T : ListItemBase<Mission> {
+	static List<string> Names<T>(List<T> views) where T : ListItemBase<Mission>
+	{
 		return views.ConvertAll(v => v.GetData().Name);
 	}
 
 	[Fact]
-	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission() {
+	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission()
+	{
 		using GameServerStub server = StartServer();
 		GameModeMenu menu = Scene();
 		menu.RefreshScreen(); // the main menu's solo button
@@ -502,17 +539,20 @@ public class SoloMenuTests : GameTest {
 }
 
 // Job 25: the demo (kiosk) and recording (daemon) modes, switched on by a command-line argument
-public class DemoTests : GameTest {
+public class DemoTests : GameTest
+{
 	readonly string[] args = Application.CommandLineArgs;
 
-	public override void Dispose() {
+	public override void Dispose()
+	{
 		Application.CommandLineArgs = args;
 		Input.Down.Clear();
 		base.Dispose();
 	}
 
 	[Fact]
-	public void TheDemoResetsTheProgressAfterTheIdleTimeThenAClickStartsTheFirstTutorial() {
+	public void TheDemoResetsTheProgressAfterTheIdleTimeThenAClickStartsTheFirstTutorial()
+	{
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
 		using GameServerStub server = StartServer();
 		SoloMenuTests.Scene();
@@ -543,14 +583,16 @@ public class DemoTests : GameTest {
 }
 
 // Job 25, recording mode: the daemon asks the server for the next recordable match and replays it
-public class DaemonTests : GameTest {
+public class DaemonTests : GameTest
+{
 	readonly string[] args = Application.CommandLineArgs;
 	readonly GameServerStub server = StartServer();
 	readonly List<string> log = new List<string>();
 
 	void Logged(string text, string trace, LogType type) { log.Add(text); }
 
-	public override void Dispose() {
+	public override void Dispose()
+	{
 		Debug.Logged -= Logged;
 		Application.CommandLineArgs = args;
 		base.Dispose();
@@ -558,7 +600,8 @@ public class DaemonTests : GameTest {
 	}
 
 	// Another player's game: a request to the server in its own session
-	Newtonsoft.Json.Linq.JToken Other(string session, string service, params string[] fields) {
+	Newtonsoft.Json.Linq.JToken Other(string session, string service, params string[] fields)
+	{
 		var form = new Dictionary<string, string> { { "s", session } };
 		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
 		using (var http = new System.Net.Http.HttpClient())
@@ -566,7 +609,8 @@ public class DaemonTests : GameTest {
 	}
 
 	[Fact]
-	public void TheDaemonReplaysTheNextRecordableMatch() {
+	public void TheDaemonReplaysTheNextRecordableMatch()
+	{
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
 		Debug.Logged += Logged;
 		StartGame();
@@ -574,8 +618,11 @@ public class DaemonTests : GameTest {
 
 		// two other players play a match
 		AiBehaviorTree fighter = AIStorageManager.Instance.FindByName("Stock/Fighter");
-		string team = Newtonsoft.Json.JsonConvert.SerializeObject(new Match.TeamSetup2 {
-			Slots = new[] { new Match.TeamSlot { BotId = fighter.ID, WeaponName = "Assault" } }, Bots = new[] { fighter } });
+		string team = Newtonsoft.Json.JsonConvert.SerializeObject(new Match.TeamSetup2
+		{
+			Slots = new[] { new Match.TeamSlot { BotId = fighter.ID, WeaponName = "Assault" } },
+			Bots = new[] { fighter }
+		});
 		Other("ann", "Register", "playerName", "Ann");
 		Other("bob", "Register", "playerName", "Bob");
 		string id = (string)Other("ann", "CreateMatch", "matchType", "0", "matchMode", "3", "missionID", "402")["MI"];

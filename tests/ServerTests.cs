@@ -7,10 +7,12 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The server jobs: the game's server stand-in on a free port, the boot scene, and what the game scene holds
-public abstract class ServerTest : GameTest {
+public abstract class ServerTest : GameTest
+{
 	protected readonly GameServerStub Server;
 
-	protected ServerTest() {
+	protected ServerTest()
+	{
 		Server = StartServer();
 		Server.State.SharedConfig = Newtonsoft.Json.Linq.JObject.Parse(@"{ Version: 2, InitUnlockPoints: 0, FreeAccountUnlockPointsRewardMultiplier: 1,
 			DefaultXPLevel: 1, XPLevelFirstThreshold: 100, XPLevelThresholdIncrement: 50, XPLevelMaxThreshold: 300,
@@ -20,7 +22,8 @@ public abstract class ServerTest : GameTest {
 			CampaignChaterUnlockPointsRewardStart: 10, CampaignChaterUnlockPointsRewardInc: 10, CustomizationItemCategories: [], UnlockPointsIAPProducts: [] }");
 	}
 
-	public override void Dispose() {
+	public override void Dispose()
+	{
 		base.Dispose();
 		Server.Dispose();
 	}
@@ -29,7 +32,8 @@ public abstract class ServerTest : GameTest {
 	protected static DialogManager Inputs { get { return DialogManager.Instance; } }
 
 	// Whether the behaviour still runs a coroutine (a request waiting for its answer)
-	protected static bool Busy(MonoBehaviour behaviour) {
+	protected static bool Busy(MonoBehaviour behaviour)
+	{
 		var running = (System.Collections.IList)typeof(MonoBehaviour).GetField("coroutines", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(behaviour);
 		return running.Count > 0;
 	}
@@ -38,7 +42,8 @@ public abstract class ServerTest : GameTest {
 	protected static void Idle() { Wait(() => !Busy(GameServerController.Instance)); }
 
 	// Registers the player through the account dialogs
-	protected static void Register(string name) {
+	protected static void Register(string name)
+	{
 		GameServerController.Instance.ShowPlayerAccountRequiredDisclaimer();
 		Dialogs.Confirm();
 		Inputs.Submit(name);
@@ -47,7 +52,8 @@ public abstract class ServerTest : GameTest {
 	}
 
 	// Another player's game: a request to the server in its own session
-	protected Newtonsoft.Json.Linq.JObject Other(string session, string service, params string[] fields) {
+	protected Newtonsoft.Json.Linq.JObject Other(string session, string service, params string[] fields)
+	{
 		var form = new Dictionary<string, string> { { "s", session } };
 		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
 		using (var http = new System.Net.Http.HttpClient())
@@ -57,23 +63,27 @@ public abstract class ServerTest : GameTest {
 	protected static bool Wait(Func<bool> condition) { return PlayerLoop.RunUntil(condition, 5000); }
 
 	// Waits for the dialog (section/key) to show
-	protected static DialogService.Dialog WaitDialog(string key) {
+	protected static DialogService.Dialog WaitDialog(string key)
+	{
 		Wait(() => Dialogs.Current != null && Dialogs.Current.Key == key);
 		Assert.Equal(key, Dialogs.Current == null ? null : Dialogs.Current.Key);
 		return Dialogs.Current;
 	}
 
-	protected static DialogManager.InputDialog WaitInput(string key) {
+	protected static DialogManager.InputDialog WaitInput(string key)
+	{
 		Wait(() => Inputs.Current != null && Inputs.Current.Key == key);
 		Assert.Equal(key, Inputs.Current == null ? null : Inputs.Current.Key);
 		return Inputs.Current;
 	}
 }
 
-public class AccountTests : ServerTest {
+public class AccountTests : ServerTest
+{
 
 	[Fact]
-	public void RegisterSetEmailThenLogInOnAnotherDeviceWithTheSecurityCode() {
+	public void RegisterSetEmailThenLogInOnAnotherDeviceWithTheSecurityCode()
+	{
 		Server.State.SharedConfig["InitUnlockPoints"] = 150;
 		StartGame();
 		GameServerController server = GameServerController.Instance;
@@ -102,10 +112,12 @@ public class AccountTests : ServerTest {
 	}
 }
 
-public class ServerAnswerTests : ServerTest {
+public class ServerAnswerTests : ServerTest
+{
 
 	[Fact]
-	public void EachErrorCodeShowsItsDialog() {
+	public void EachErrorCodeShowsItsDialog()
+	{
 		StartGame();
 		// an account is needed: the disclaimer opens the account flow
 		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
@@ -139,7 +151,8 @@ public class ServerAnswerTests : ServerTest {
 	}
 
 	[Fact]
-	public void AnnouncementsAndSurveysShowOnceAndTheAnswerReachesTheServer() {
+	public void AnnouncementsAndSurveysShowOnceAndTheAnswerReachesTheServer()
+	{
 		StartGame();
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 1, L: 'NewSeason', A: 'OpenURL', U: 'https://example.com/season' }"));
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 2, L: 'FavoriteMode', W: [ 'Collection', 'Elimination', 'Domination' ] }"));
@@ -161,10 +174,12 @@ public class ServerAnswerTests : ServerTest {
 	}
 }
 
-public class PlayerDataSyncTests : ServerTest {
+public class PlayerDataSyncTests : ServerTest
+{
 
 	[Fact]
-	public void LoggingInOnAnotherDeviceShowsTheConflictAndKeepingTheServersDataAppliesIt() {
+	public void LoggingInOnAnotherDeviceShowsTheConflictAndKeepingTheServersDataAppliesIt()
+	{
 		StartGame();
 		Register("Alice");
 		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // the player's progress, kept under a synced key
@@ -189,10 +204,12 @@ public class PlayerDataSyncTests : ServerTest {
 	}
 }
 
-public class BugReportTests : ServerTest {
+public class BugReportTests : ServerTest
+{
 
 	[Fact]
-	public void TheReportSendsTheMessageWithTheLogOrShowsTheErrorWhenTheServerIsGone() {
+	public void TheReportSendsTheMessageWithTheLogOrShowsTheErrorWhenTheServerIsGone()
+	{
 		StartGame();
 		ConsoleCommands commands = ServiceLocator.Instance.Get<ConsoleCommands>();
 		commands.OnBugReportButtonClick();
@@ -211,10 +228,12 @@ public class BugReportTests : ServerTest {
 	}
 }
 
-public class CampaignResultTests : ServerTest {
+public class CampaignResultTests : ServerTest
+{
 
 	[Fact]
-	public void AWonLevelReportsItsScoreAndTheNextStandingLevelsThePlayerUp() {
+	public void AWonLevelReportsItsScoreAndTheNextStandingLevelsThePlayerUp()
+	{
 		StartGame();
 		Register("Alice");
 		LevelProgressPanel panel = ServiceLocator.Instance.Get<LevelProgressPanel>();
@@ -234,10 +253,12 @@ public class CampaignResultTests : ServerTest {
 	}
 }
 
-public class MultiplayerMatchTests : ServerTest {
+public class MultiplayerMatchTests : ServerTest
+{
 
 	[Fact]
-	public void ARankedMatchIsCreatedJoinedCommittedAndItsResultReported() {
+	public void ARankedMatchIsCreatedJoinedCommittedAndItsResultReported()
+	{
 		StartGame();
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
@@ -285,10 +306,12 @@ public class MultiplayerMatchTests : ServerTest {
 	}
 }
 
-public class PrivateMatchTests : ServerTest {
+public class PrivateMatchTests : ServerTest
+{
 
 	[Fact]
-	public void APrivateMatchIsSetUpInThePopupAfterTheTeamAndItsListElementDeletesIt() {
+	public void APrivateMatchIsSetUpInThePopupAfterTheTeamAndItsListElementDeletesIt()
+	{
 		StartGame();
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
@@ -339,10 +362,12 @@ public class PrivateMatchTests : ServerTest {
 	}
 }
 
-public class MultiplayerHubTests : ServerTest {
+public class MultiplayerHubTests : ServerTest
+{
 
 	[Fact]
-	public void TheTournamentsAreListedAndThePlayerRegistersToTheSelectedOne() {
+	public void TheTournamentsAreListedAndThePlayerRegistersToTheSelectedOne()
+	{
 		StartGame();
 		Register("Alice");
 		LocalizationKeyProvider.Instance.SetInt("MDA", 1, true); // the multiplayer disclaimer accepted before
@@ -365,12 +390,14 @@ public class MultiplayerHubTests : ServerTest {
 		Assert.Contains("Alice/5", Server.State.TournamentRegistrations);
 	}
 
-	internal static T Field<T>(object target, string name) {
+	internal static T Field<T>(object target, string name)
+	{
 		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 	}
 
 	[Fact]
-	public void TheHubListsTheMatchesOfTheScopeAndModeAndTheLeaderboard() {
+	public void TheHubListsTheMatchesOfTheScopeAndModeAndTheLeaderboard()
+	{
 		StartGame();
 		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");

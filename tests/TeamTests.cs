@@ -6,7 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // The game as the start runs it, with its server stand-in; the team setup screen's parts reached through its fields
-public abstract class TeamTest : GameTest {
+public abstract class TeamTest : GameTest
+{
 	protected readonly GameServerStub Server = StartServer();
 	protected readonly TeamSetupScreen Screen;
 	protected readonly BotSlotController Slots;
@@ -20,11 +21,13 @@ public abstract class TeamTest : GameTest {
 	protected readonly CustomizationItemsConfig Skins;
 	protected readonly AiBehaviorTree RushAI, CampAI;
 
-	protected static T Field<T>(object owner, string name) {
+	protected static T Field<T>(object owner, string name)
+	{
 		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 	}
 
-	protected TeamTest() {
+	protected TeamTest()
+	{
 		StartGame();
 		Screen = ServiceLocator.Instance.Get<TeamSetupScreen>();
 		Slots = Field<BotSlotController>(Screen, "teamSetupScene");
@@ -48,31 +51,38 @@ public abstract class TeamTest : GameTest {
 		AIStorageManager.Instance.Add(CampAI, false);
 	}
 
-	public override void Dispose() {
+	public override void Dispose()
+	{
 		base.Dispose();
 		Server.Dispose();
 	}
 }
 
-public class TeamSetupTests : TeamTest {
+public class TeamSetupTests : TeamTest
+{
 
-	static BotClass Class(string name) {
+	static BotClass Class(string name)
+	{
 		return BotClassRepository.Instance.Find(name);
 	}
 
 	// the locomotion model a bot slot of the 3D scene shows
-	string Model(int slot) {
+	string Model(int slot)
+	{
 		return Slots.GetBotSlot(slot).GetComponentInChildren<CharacterAnimationDriver>().name.Replace("(Clone)", "");
 	}
 
 	// the AI name a bot slot of the 3D scene shows
-	string AILabel(int slot) {
+	string AILabel(int slot)
+	{
 		return Slots.GetBotSlot(slot).GetComponentInChildren<Text>(true).text;
 	}
 
 	// the element of an AI in a folder of the AI panel
-	AIListItem AIItem(string folder, AiBehaviorTree ai) {
-		for (int i = 0; i < Folders.GetItemCount(); i++) {
+	AIListItem AIItem(string folder, AiBehaviorTree ai)
+	{
+		for (int i = 0; i < Folders.GetItemCount(); i++)
+		{
 			var folderItem = (AIFolderItem)Folders.GetItemAt(i);
 			if (folderItem.GetKey() != folder) continue;
 			ListViewBase<AiBehaviorTree> ais = folderItem.GetItemSource();
@@ -83,7 +93,8 @@ public class TeamSetupTests : TeamTest {
 	}
 
 	[Fact]
-	public void TeamSetupAppliesClassAIAndPresetAndChecksTheComposition() {
+	public void TeamSetupAppliesClassAIAndPresetAndChecksTheComposition()
+	{
 		bool ready = false, back = false;
 		Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => ready = true, () => back = true);
 		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing
@@ -145,9 +156,11 @@ public class TeamSetupTests : TeamTest {
 	}
 }
 
-public class SkinTests : TeamTest {
+public class SkinTests : TeamTest
+{
 
-	SkinPattern.SkinColor Color(string name) {
+	SkinPattern.SkinColor Color(string name)
+	{
 		foreach (SkinPattern.ColorGroup group in Skins.SkinBaseColors)
 			foreach (SkinPattern.SkinColor color in group.Colors)
 				if (color.Variant == name) return color;
@@ -155,8 +168,10 @@ public class SkinTests : TeamTest {
 	}
 
 	// the price the colour list shows for a colour, null when it shows none (unlocked)
-	string PriceShown(string color) {
-		for (int i = 0; i < ColorList.GetItemCount(); i++) {
+	string PriceShown(string color)
+	{
+		for (int i = 0; i < ColorList.GetItemCount(); i++)
+		{
 			ListItemBase<SkinPattern.SkinColor> item = ColorList.GetItemAt(i);
 			if (item.GetItem().Variant != color) continue;
 			TextLabel price = item.transform.Find("Price").GetComponent<TextLabel>();
@@ -165,22 +180,26 @@ public class SkinTests : TeamTest {
 		return "no item";
 	}
 
-	SkinPattern.PatternInfo Pattern(string name) {
+	SkinPattern.PatternInfo Pattern(string name)
+	{
 		return System.Array.Find(Skins.SkinColorPatterns, p => p.Variant == name);
 	}
 
 	// the skin saved for a bot of the shown team
-	static CharacterSkin Saved(int slot) {
+	static CharacterSkin Saved(int slot)
+	{
 		return MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1).Slots[slot].Loadout;
 	}
 
 	// the material of the bot shown on a slot of the 3D scene
-	Material Shown(int slot) {
+	Material Shown(int slot)
+	{
 		return Slots.GetBotSlot(slot).GetComponentInChildren<MeshRenderer>().sharedMaterials[0];
 	}
 
 	[Fact]
-	public void SkinChangesArePreviewedSavedCopiedAppliedToTheTeamAndUnlockedWithPoints() {
+	public void SkinChangesArePreviewedSavedCopiedAppliedToTheTeamAndUnlockedWithPoints()
+	{
 		SkinCustomizationScreen skins = SkinPanel;
 		Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => { }, () => { });
 		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing

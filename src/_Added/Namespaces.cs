@@ -1,5 +1,4 @@
-// Namespaces that first-commit files name in a `using` and whose types the build does not need: declared
-// empty so that those usings compile.
+// Namespaces that first-commit files name in a `using` and whose types the build does not need: declared empty so that those usings compile.
 namespace Gladiabots.Arbitrations.API { }
 namespace Gladiabots.Comm { }
 namespace Gladiabots.GameDataGeneration { }

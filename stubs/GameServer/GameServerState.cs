@@ -1,15 +1,14 @@
-// Stand-in for the game's server: its data, kept in memory (players and their sessions, synced player data,
-// matches, results, ratings, leagues, experience, campaign results, tournaments, announcements), and the answer to each service the game calls. Parameter names and answer
-// fields are the ones the game sends and reads (GameServerController, MatchResultReporter, MultiplayerMatch).
-// There is no purchase service: unlock points only change by the server's own rules, premium is never set.
+// Stand-in for the game's server: its data, kept in memory (players, sessions, matches, results, leaderboards).
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public class GameServerState {
+public class GameServerState
+{
 
-	class Player {
+	class Player
+	{
 		public int Id;
 		public string Name; // null until the player registers (an anonymous session)
 		public string Email;
@@ -25,7 +24,8 @@ public class GameServerState {
 		public readonly List<string> Unlocks = new List<string>(); // customization items, "<category>[-<bot class>]_<name>"
 	}
 
-	class Match {
+	class Match
+	{
 		public int Id, Type, Mode, MissionId, EngineVersion;
 		public int RatingChange; // player 1's, of a ranked match (player 2's is its opposite)
 		public readonly Player[] Players = new Player[2];
@@ -37,7 +37,8 @@ public class GameServerState {
 		public bool Deleted, Recorded;
 	}
 
-	class ServiceError : Exception {
+	class ServiceError : Exception
+	{
 		public readonly string Code;
 		public ServiceError(string code) : base(code) { Code = code; }
 	}
@@ -47,7 +48,7 @@ public class GameServerState {
 	public int DefaultLeague = 1;
 	public int[] RatedModes = { 2, 3, 6 }; // Match.GameMode Collection, Elimination, Domination
 	public JObject SharedConfig; // the game's shared config ("Version" and its values), sent to a game whose version ("gcv") is older
-	// Unlock points price of a customization item, by its category and tier (1 to 3)
+								 // Unlock points price of a customization item, by its category and tier (1 to 3)
 	public readonly Dictionary<string, int[]> TierPrices = new Dictionary<string, int[]> {
 		{ "SkinColorPattern", new[] { 100, 250, 500 } }, { "SkinColor", new[] { 100, 250, 500 } }, { "SkinTexture", new[] { 100, 250, 500 } }
 	};
@@ -67,15 +68,20 @@ public class GameServerState {
 	readonly Random random = new Random();
 	int nextPlayerId = 1, nextMatchId = 1;
 
-	public string Handle(string service, Dictionary<string, string> form) {
-		lock (gate) {
+	public string Handle(string service, Dictionary<string, string> form)
+	{
+		lock (gate)
+		{
 			string session = Param(form, "s") ?? Param(form, "d") ?? "";
 			if (!sessions.ContainsKey(session)) sessions[session] = NewPlayer();
 			JToken data;
-			try {
+			try
+			{
 				if (Maintenance) throw new ServiceError("MT");
 				data = Run(service, form, session);
-			} catch (ServiceError e) {
+			}
+			catch (ServiceError e)
+			{
 				Console.WriteLine("{0}: error {1}", service, e.Code);
 				return new JObject { { "E", e.Code } }.ToString(Formatting.None);
 			}
@@ -87,9 +93,11 @@ public class GameServerState {
 		}
 	}
 
-	JToken Run(string service, Dictionary<string, string> form, string session) {
+	JToken Run(string service, Dictionary<string, string> form, string session)
+	{
 		Player player = sessions[session];
-		switch (service) {
+		switch (service)
+		{
 			case "Register": return Register(session, Param(form, "playerName"));
 			case "Login":
 				Player named = FindByName(Param(form, "playerName"));
@@ -122,7 +130,8 @@ public class GameServerState {
 			case "DeleteMatch": return DeleteMatch(Account(player), FindMatch(form));
 			case "GetLeaderboardPlayers": return Leaderboard(player, IntOr(form, "matchMode", 1), IntOr(form, "maxPlayerCount", 100));
 			case "GetNextRecordableMatch":
-				foreach (Match m in matches) {
+				foreach (Match m in matches)
+				{
 					if (m.Deleted || m.Recorded || m.Winner == 0) continue;
 					m.Recorded = true;
 					return MatchDetails(m.Players[0], m);
@@ -132,7 +141,8 @@ public class GameServerState {
 				string key = string.Format("{0}/{1}/{2}", Int(form, "matchMode"), Int(form, "chapter"), Int(form, "level"));
 				int score = Int(form, "playerScore"), best;
 				player.CampaignScores.TryGetValue(key, out best);
-				if (score > best) {
+				if (score > best)
+				{
 					player.CampaignScores[key] = score;
 					player.Points += score - best;
 				}
@@ -159,7 +169,8 @@ public class GameServerState {
 	public string SecurityCodeOf(string name) { lock (gate) { Player p = FindByName(name); return p == null ? null : p.SecurityCode; } }
 	public string EmailOf(string name) { lock (gate) { Player p = FindByName(name); return p == null ? null : p.Email; } }
 
-	JToken Register(string session, string name) {
+	JToken Register(string session, string name)
+	{
 		name = (name ?? "").Trim();
 		if (name.Length < 3 || name.Length > 16) throw new ServiceError("IPN");
 		if (FindByName(name) != null) throw new ServiceError("DPN");
@@ -171,10 +182,12 @@ public class GameServerState {
 	}
 
 	// items: "<category>[-<bot class>]_<name>/<tier>" separated by spaces, paid together with unlock points
-	JToken UnlockItems(Player player, string items) {
+	JToken UnlockItems(Player player, string items)
+	{
 		var keys = new List<string>();
 		int price = 0;
-		foreach (string item in (items ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
+		foreach (string item in (items ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+		{
 			int slash = item.LastIndexOf('/'), tier;
 			if (slash < 0 || !int.TryParse(item.Substring(slash + 1), out tier)) throw new ServiceError("IP");
 			string key = item.Substring(0, slash);
@@ -191,7 +204,8 @@ public class GameServerState {
 		return "";
 	}
 
-	JToken SetEmail(Player player, string email) {
+	JToken SetEmail(Player player, string email)
+	{
 		email = (email ?? "").Trim();
 		foreach (Player other in players)
 			if (other != player && other.Email != null && string.Equals(other.Email, email, StringComparison.OrdinalIgnoreCase))
@@ -201,13 +215,17 @@ public class GameServerState {
 	}
 
 	// A push made over a newer one from elsewhere is refused (UD) unless forced
-	JToken SetPlayerData(Player player, Dictionary<string, string> form) {
+	JToken SetPlayerData(Player player, Dictionary<string, string> form)
+	{
 		int version = player.Data == null ? 0 : (int)player.Data["Version"];
 		if (IntOr(form, "pv", 0) < version && Param(form, "f") != "1") throw new ServiceError("UD");
 		JObject data;
-		try {
+		try
+		{
 			data = JObject.Parse(Param(form, "pd") ?? "{}");
-		} catch (JsonReaderException) {
+		}
+		catch (JsonReaderException)
+		{
 			throw new ServiceError("IP");
 		}
 		player.Data = new JObject {
@@ -217,16 +235,21 @@ public class GameServerState {
 		return version + 1;
 	}
 
-	JToken CreateMatch(Player player, Dictionary<string, string> form) {
+	JToken CreateMatch(Player player, Dictionary<string, string> form)
+	{
 		int type = Int(form, "matchType"), mode = Int(form, "matchMode"), engine = IntOr(form, "resolutionEngineVersion", 0);
 		string opponentName = Param(form, "opponentPlayerName");
 		Player opponent = null;
-		if (opponentName != null) {
+		if (opponentName != null)
+		{
 			opponent = FindByName(opponentName);
 			if (opponent == null || opponent == player) throw new ServiceError("IPN");
-		} else if (type == 0 || type == 1) {
+		}
+		else if (type == 0 || type == 1)
+		{
 			// ranked and unranked: take the seat of an open match of another player first
-			foreach (Match open in matches) {
+			foreach (Match open in matches)
+			{
 				if (open.Deleted || open.Type != type || open.Mode != mode || open.EngineVersion != engine) continue;
 				if (open.Players[1] != null || open.Players[0] == player) continue;
 				open.Players[1] = player;
@@ -244,9 +267,11 @@ public class GameServerState {
 		return new JObject { { "NM", opponent != null }, { "MI", match.Id } };
 	}
 
-	JToken JoinMatch(Player player, Match match) {
+	JToken JoinMatch(Player player, Match match)
+	{
 		int slot = Slot(match, player);
-		if (slot < 0) {
+		if (slot < 0)
+		{
 			if (match.Players[1] != null) throw new ServiceError("FM");
 			match.Players[1] = player;
 			slot = 1;
@@ -254,14 +279,18 @@ public class GameServerState {
 		return new JObject { { "M", match.MissionId }, { "S", slot + 1 } };
 	}
 
-	JToken CommitMatch(Player player, Match match, string playerConfig) {
+	JToken CommitMatch(Player player, Match match, string playerConfig)
+	{
 		int slot = Slot(match, player);
 		if (slot < 0) throw new ServiceError("AC");
 		if (match.Teams[slot] != null) throw new ServiceError("ACM");
 		if (match.Winner != 0) throw new ServiceError("CN");
-		try {
+		try
+		{
 			match.Teams[slot] = JToken.Parse(playerConfig ?? "");
-		} catch (JsonReaderException) {
+		}
+		catch (JsonReaderException)
+		{
 			throw new ServiceError("IP");
 		}
 		bool ready = match.Teams[0] != null && match.Teams[1] != null;
@@ -269,13 +298,15 @@ public class GameServerState {
 		return new JObject { { "R", ready } };
 	}
 
-	JToken SetMatchWinner(Player player, Match match, Dictionary<string, string> form) {
+	JToken SetMatchWinner(Player player, Match match, Dictionary<string, string> form)
+	{
 		int slot = Slot(match, player);
 		if (slot < 0) throw new ServiceError("AC");
 		if (match.Teams[0] == null || match.Teams[1] == null) throw new ServiceError("UCM");
 		int winner = Int(form, "winnerPlayerSlot");
 		match.Reported[slot] = winner;
-		if (match.Winner == 0) {
+		if (match.Winner == 0)
+		{
 			match.Winner = winner;
 			match.Scores[0] = IntOr(form, "player1Score", 0);
 			match.Scores[1] = IntOr(form, "player2Score", 0);
@@ -288,7 +319,8 @@ public class GameServerState {
 	}
 
 	// Elo, for the match's mode
-	void Rate(Match match) {
+	void Rate(Match match)
+	{
 		int r1 = Rating(match.Players[0], match.Mode), r2 = Rating(match.Players[1], match.Mode);
 		double expected = 1.0 / (1.0 + Math.Pow(10.0, (r2 - r1) / 400.0));
 		double result = match.Winner == 1 ? 1.0 : match.Winner == 2 ? 0.0 : 0.5;
@@ -300,7 +332,8 @@ public class GameServerState {
 	}
 
 	// Promotion and demotion by the rating over all modes, at the scores of the shared config's leagues
-	void Move(Player player) {
+	void Move(Player player)
+	{
 		JArray leagues = SharedConfig == null ? null : SharedConfig["LeagueConfigs"] as JArray;
 		if (leagues == null || player.League < 1 || player.League > leagues.Count) return;
 		int rating = Rating(player, 1);
@@ -310,16 +343,19 @@ public class GameServerState {
 		player.BestLeague = Math.Max(player.BestLeague, player.League);
 	}
 
-	JToken DeleteMatch(Player player, Match match) {
+	JToken DeleteMatch(Player player, Match match)
+	{
 		if (Slot(match, player) < 0) throw new ServiceError("AC"); // its creator, or the invitee declining
 		if (match.Players[1] != null && match.Teams[1] != null) throw new ServiceError("DM"); // the opponent has played
 		match.Deleted = true;
 		return "";
 	}
 
-	JToken MatchList(Player player, int type, int scope) {
+	JToken MatchList(Player player, int type, int scope)
+	{
 		var list = new JArray();
-		foreach (Match m in matches) {
+		foreach (Match m in matches)
+		{
 			if (m.Deleted || m.Type != type) continue;
 			int slot = Slot(m, player);
 			if (scope == 1 && slot < 0) continue; // MatchScope.Player: the player's own matches
@@ -338,7 +374,8 @@ public class GameServerState {
 		return answer;
 	}
 
-	JToken MatchDetails(Player player, Match m) {
+	JToken MatchDetails(Player player, Match m)
+	{
 		int slot = Slot(m, player);
 		return new JObject {
 			{ "ID", m.Id }, { "TP", m.Type }, { "MI", m.MissionId }, { "R", m.EngineVersion },
@@ -350,7 +387,8 @@ public class GameServerState {
 		};
 	}
 
-	JToken Leaderboard(Player player, int mode, int max) {
+	JToken Leaderboard(Player player, int mode, int max)
+	{
 		List<Player> ranked = Ranked(mode);
 		var rows = new JArray();
 		for (int i = 0; i < ranked.Count && i < max; i++)
@@ -361,12 +399,14 @@ public class GameServerState {
 	}
 
 	// The player's own standing, sent with the match list and the leaderboard: rating, league, best league, rank, points
-	JObject Standing(Player player) {
+	JObject Standing(Player player)
+	{
 		int rank = Ranked(1).IndexOf(player) + 1;
 		return new JObject { { "S", Rating(player, 1) }, { "L", player.League }, { "ML", player.BestLeague }, { "TS", rank }, { "PP", player.Points } };
 	}
 
-	List<Player> Ranked(int mode) {
+	List<Player> Ranked(int mode)
+	{
 		var ranked = new List<Player>();
 		foreach (Player p in players) if (p.Name != null) ranked.Add(p);
 		ranked.Sort((a, b) => Rating(b, mode).CompareTo(Rating(a, mode)));
@@ -374,8 +414,10 @@ public class GameServerState {
 	}
 
 	// Match.GameMode.All (1) is the sum over the rated modes
-	int Rating(Player player, int mode) {
-		if (mode == 1) {
+	int Rating(Player player, int mode)
+	{
+		if (mode == 1)
+		{
 			int sum = 0;
 			foreach (int rated in RatedModes) sum += Rating(player, rated);
 			return sum;
@@ -384,7 +426,8 @@ public class GameServerState {
 		return player.Ratings.TryGetValue(mode, out rating) ? rating : InitialRating;
 	}
 
-	JObject Envelope(Player player, JToken data) {
+	JObject Envelope(Player player, JToken data)
+	{
 		return new JObject {
 			{ "PN", player.Name }, { "PI", player.Name != null ? player.Id.ToString() : "" },
 			{ "PG", 0 }, { "PR", false }, { "DC", false }, { "UP", player.UnlockPoints },
@@ -392,29 +435,34 @@ public class GameServerState {
 		};
 	}
 
-	Player NewPlayer() {
+	Player NewPlayer()
+	{
 		var player = new Player { Id = nextPlayerId++, UnlockPoints = SharedConfig == null ? InitialUnlockPoints : (int)SharedConfig["InitUnlockPoints"], League = DefaultLeague, BestLeague = DefaultLeague };
 		players.Add(player);
 		return player;
 	}
 
-	string NewSecurityCode() {
+	string NewSecurityCode()
+	{
 		const string chars = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
 		var code = new char[6];
 		for (int i = 0; i < code.Length; i++) code[i] = chars[random.Next(chars.Length)];
 		return new string(code);
 	}
 
-	Player FindByName(string name) {
+	Player FindByName(string name)
+	{
 		if (name == null) return null;
 		foreach (Player p in players)
 			if (p.Name != null && string.Equals(p.Name, name.Trim(), StringComparison.OrdinalIgnoreCase)) return p;
 		return null;
 	}
 
-	Match FindMatch(Dictionary<string, string> form, string unknown = "UM") {
+	Match FindMatch(Dictionary<string, string> form, string unknown = "UM")
+	{
 		int id = Int(form, "matchID");
-		foreach (Match m in matches) {
+		foreach (Match m in matches)
+		{
 			if (m.Id != id) continue;
 			if (m.Deleted) throw new ServiceError("DM");
 			return m;
@@ -422,7 +470,8 @@ public class GameServerState {
 		throw new ServiceError(unknown);
 	}
 
-	static Player Account(Player player) {
+	static Player Account(Player player)
+	{
 		if (player.Name == null) throw new ServiceError("PN");
 		return player;
 	}
@@ -431,18 +480,21 @@ public class GameServerState {
 	static string Name(Player player) { return player == null ? null : player.Name; }
 	static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
-	static string Param(Dictionary<string, string> form, string key) {
+	static string Param(Dictionary<string, string> form, string key)
+	{
 		string value;
 		return form.TryGetValue(key, out value) && value.Length > 0 ? value : null;
 	}
 
-	static int Int(Dictionary<string, string> form, string key) {
+	static int Int(Dictionary<string, string> form, string key)
+	{
 		int value;
 		if (!int.TryParse(Param(form, key), out value)) throw new ServiceError("IP");
 		return value;
 	}
 
-	static int IntOr(Dictionary<string, string> form, string key, int fallback) {
+	static int IntOr(Dictionary<string, string> form, string key, int fallback)
+	{
 		int value;
 		return int.TryParse(Param(form, key), out value) ? value : fallback;
 	}

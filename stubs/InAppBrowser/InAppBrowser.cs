@@ -1,10 +1,11 @@
-// Stand-in for the In-App Browser plugin (a web view over the game, iOS and Android only): nothing is
-// drawn; it keeps the page it was asked to open, and logs the scripts it is asked to run.
+// Stand-in for the In-App Browser plugin (a web view over the game, iOS and Android only)
 using UnityEngine;
 
-public static class InAppBrowser {
+public static class InAppBrowser
+{
 
-	public class DisplayOptions {
+	public class DisplayOptions
+	{
 		public string pageTitle;
 		public string backButtonText;
 		public string barBackgroundColor;
@@ -18,12 +19,14 @@ public static class InAppBrowser {
 
 	public static string OpenedURL { get; private set; }
 
-	public static void OpenURL(string URL, DisplayOptions displayOptions) {
+	public static void OpenURL(string URL, DisplayOptions displayOptions)
+	{
 		OpenedURL = URL;
 		Debug.LogFormat("[InAppBrowser] open {0}", URL);
 	}
 
-	public static void ExecuteJS(string JSCommand) {
+	public static void ExecuteJS(string JSCommand)
+	{
 		if (OpenedURL != null) Debug.LogFormat("[InAppBrowser] run script on {0}: {1}", OpenedURL, JSCommand);
 	}
 }

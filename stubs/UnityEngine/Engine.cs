@@ -1,19 +1,20 @@
-// Stand-in for the Unity engine's static services: Time, Debug (to standard output), PlayerPrefs
-// (kept in a JSON file), Application, Screen, SystemInfo, Input, QualitySettings, Resources, the
-// inspector attributes and the enums the scripts use.
+// Stand-in for the Unity engine's static services: Time, Debug (to standard output)
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 
-	public class UnityException : Exception {
+	public class UnityException : Exception
+	{
 		public UnityException(string message) : base(message) { }
 	}
 
-	public static class Time {
+	public static class Time
+	{
 		static float time_;
 		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		public static float timeScale = 1f;
@@ -23,7 +24,8 @@ namespace UnityEngine {
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 		public static int frameCount { get; private set; }
 
-		internal static void Advance(float frame) {
+		internal static void Advance(float frame)
+		{
 			unscaledDeltaTime = frame;
 			deltaTime = frame * timeScale;
 			time_ += deltaTime;
@@ -34,10 +36,12 @@ namespace UnityEngine {
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
-	public static class Debug {
+	public static class Debug
+	{
 		public static event Action<string, string, LogType> Logged;
 
-		static void Write(LogType type, object message) {
+		static void Write(LogType type, object message)
+		{
 			string text = message == null ? "Null" : message.ToString();
 			string trace = type == LogType.Exception || type == LogType.Error ? Environment.StackTrace : "";
 			Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
@@ -54,14 +58,18 @@ namespace UnityEngine {
 	}
 
 	// Kept in <persistentDataPath>/PlayerPrefs.json, written on each change
-	public static class PlayerPrefs {
+	public static class PlayerPrefs
+	{
 		static Dictionary<string, object> values;
 		static string loadedFrom;
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
-		static Dictionary<string, object> Values {
-			get {
-				if (values == null || loadedFrom != FilePath) {
+		static Dictionary<string, object> Values
+		{
+			get
+			{
+				if (values == null || loadedFrom != FilePath)
+				{
 					loadedFrom = FilePath;
 					values = File.Exists(loadedFrom)
 						? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(loadedFrom)) ?? new Dictionary<string, object>()
@@ -81,13 +89,15 @@ namespace UnityEngine {
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
-		public static void Save() {
+		public static void Save()
+		{
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented));
 		}
 	}
 
-	public enum RuntimePlatform {
+	public enum RuntimePlatform
+	{
 		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
 		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20,
 		PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32, WSAPlayerX = 18
@@ -95,7 +105,8 @@ namespace UnityEngine {
 	public enum SystemLanguage { English = 10, French = 14, German = 15, Spanish = 34, Italian = 21, Portuguese = 28, Russian = 30, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Polish = 27, Unknown = 43 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	public static class Application {
+	public static class Application
+	{
 		public static string version = "1.0.0";
 		public static string productName = "Gladiabots";
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
@@ -121,7 +132,8 @@ namespace UnityEngine {
 		public static void Quit(int exitCode) { quitCount++; Debug.Log("Application.Quit(" + exitCode + ")"); quitting?.Invoke(); }
 	}
 
-	public static class Screen {
+	public static class Screen
+	{
 		public static int width = 1920;
 		public static int height = 1080;
 		public static bool fullScreen = true;
@@ -135,7 +147,8 @@ namespace UnityEngine {
 
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
-	public static class SystemInfo {
+	public static class SystemInfo
+	{
 		public static string deviceModel { get { return "Stand-in PC"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static DeviceType deviceType { get { return DeviceType.Desktop; } }
@@ -143,14 +156,16 @@ namespace UnityEngine {
 	}
 
 	// The player keeps the chosen quality level in its prefs, as Unity's standalone player does
-	public static class QualitySettings {
+	public static class QualitySettings
+	{
 		const string LevelKey = "UnityGraphicsQuality";
 		public static string[] names = { "Low", "Medium", "High" };
 		public static int GetQualityLevel() { return PlayerPrefs.GetInt(LevelKey, names.Length - 1); }
 		public static void SetQualityLevel(int index) { PlayerPrefs.SetInt(LevelKey, Mathf.Clamp(index, 0, names.Length - 1)); }
 	}
 
-	public enum KeyCode {
+	public enum KeyCode
+	{
 		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
@@ -160,13 +175,15 @@ namespace UnityEngine {
 		Mouse0 = 323, Mouse1, Mouse2
 	}
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch {
+	public struct Touch
+	{
 		public int fingerId;
 		public TouchPhase phase;
 	}
 
 	// No key is pressed unless a caller sets it
-	public static class Input {
+	public static class Input
+	{
 		public static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
 		public static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
 		public static readonly HashSet<KeyCode> Up = new HashSet<KeyCode>();
@@ -186,9 +203,11 @@ namespace UnityEngine {
 	}
 
 	// Layer names: Unity's built-in ones, then the project's own layers in the order they are first asked for
-	public struct LayerMask {
+	public struct LayerMask
+	{
 		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		public static int NameToLayer(string layerName) {
+		public static int NameToLayer(string layerName)
+		{
 			if (string.IsNullOrEmpty(layerName)) return -1;
 			int index = names.IndexOf(layerName);
 			if (index >= 0) return index;
@@ -199,12 +218,14 @@ namespace UnityEngine {
 	}
 
 	public enum GraphicsTier { Tier1, Tier2, Tier3 }
-	public static class Graphics {
+	public static class Graphics
+	{
 		public static GraphicsTier activeTier = GraphicsTier.Tier3;
 	}
 
 	// Assets that a scene would reference are registered by the host under their path
-	public static class Resources {
+	public static class Resources
+	{
 		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 		public static Object Load(string path) { return Assets.TryGetValue(path, out Object o) ? o : null; }
 		// every loaded component of the type, active or not
@@ -223,9 +244,11 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBaseAttribute : Attribute { }
 }
 
-namespace UnityEngine.Serialization {
+namespace UnityEngine.Serialization
+{
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute {
+	public class FormerlySerializedAsAttribute : Attribute
+	{
 		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
 		public string oldName { get; }
 	}

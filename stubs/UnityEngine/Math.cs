@@ -1,12 +1,13 @@
 // Stand-in for the Unity engine's math types: vectors, quaternions, colours, rects, Mathf and Random.
-// JSON writes them as their fields, as the Unity converters of Newtonsoft.Json do.
 using System;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-	public struct Vector2 : IEquatable<Vector2> {
+	public struct Vector2 : IEquatable<Vector2>
+	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
@@ -16,7 +17,8 @@ namespace UnityEngine {
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static float Angle(Vector2 from, Vector2 to) {
+		public static float Angle(Vector2 from, Vector2 to)
+		{
 			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			return d < 1e-15f ? 0f : (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg);
 		}
@@ -38,7 +40,8 @@ namespace UnityEngine {
 
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-	public struct Vector3 : IEquatable<Vector3> {
+	public struct Vector3 : IEquatable<Vector3>
+	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
@@ -52,7 +55,8 @@ namespace UnityEngine {
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-		public static float Angle(Vector3 from, Vector3 to) {
+		public static float Angle(Vector3 from, Vector3 to)
+		{
 			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			return d < 1e-15f ? 0f : (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg);
 		}
@@ -74,26 +78,30 @@ namespace UnityEngine {
 
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-	public struct Vector4 {
+	public struct Vector4
+	{
 		public float x, y, z, w;
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-	public struct Quaternion {
+	public struct Quaternion
+	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		public static Quaternion operator *(Quaternion a, Quaternion b) {
+		public static Quaternion operator *(Quaternion a, Quaternion b)
+		{
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 		}
-		public static Vector3 operator *(Quaternion q, Vector3 v) {
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
@@ -106,7 +114,8 @@ namespace UnityEngine {
 		public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return n == 0 ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
 		public Quaternion normalized { get { float m = (float)Math.Sqrt(Dot(this, this)); return m == 0 ? identity : new Quaternion(x / m, y / m, z / m, w / m); } }
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis) {
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
 			Vector3 n = axis.normalized;
 			double h = angle * Mathf.Deg2Rad * 0.5;
 			float s = (float)Math.Sin(h);
@@ -115,8 +124,10 @@ namespace UnityEngine {
 		// Unity's order: Z, then X, then Y
 		public static Quaternion Euler(float ex, float ey, float ez) { return AngleAxis(ey, Vector3.up) * AngleAxis(ex, Vector3.right) * AngleAxis(ez, Vector3.forward); }
 		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-		public Vector3 eulerAngles {
-			get {
+		public Vector3 eulerAngles
+		{
+			get
+			{
 				double sinx = 2.0 * (w * x - y * z);
 				double ex = Math.Abs(sinx) >= 1 ? Math.PI / 2 * Math.Sign(sinx) : Math.Asin(sinx);
 				double ey = Math.Atan2(2.0 * (w * y + x * z), 1 - 2.0 * (x * x + y * y));
@@ -126,10 +137,12 @@ namespace UnityEngine {
 			set { this = Euler(value); }
 		}
 		static float Wrap(double rad) { float d = (float)(rad * Mathf.Rad2Deg) % 360f; return d < 0 ? d + 360f : d; }
-		public static Quaternion FromToRotation(Vector3 from, Vector3 to) {
+		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
+		{
 			Vector3 a = from.normalized, b = to.normalized;
 			float d = Vector3.Dot(a, b);
-			if (d < -0.999999f) {
+			if (d < -0.999999f)
+			{
 				Vector3 axis = Vector3.Cross(Vector3.right, a);
 				if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(Vector3.up, a);
 				return AngleAxis(180f, axis);
@@ -138,7 +151,8 @@ namespace UnityEngine {
 			return new Quaternion(c.x, c.y, c.z, 1 + d).normalized;
 		}
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up) {
+		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+		{
 			Quaternion q1 = FromToRotation(Vector3.forward, forward);
 			Vector3 right = Vector3.Cross(up, forward);
 			if (right.sqrMagnitude < 1e-6f) return q1;
@@ -151,7 +165,8 @@ namespace UnityEngine {
 
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-	public struct Color : IEquatable<Color> {
+	public struct Color : IEquatable<Color>
+	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
@@ -166,7 +181,8 @@ namespace UnityEngine {
 
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-	public struct Color32 {
+	public struct Color32
+	{
 		public byte r, g, b, a;
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
@@ -175,7 +191,8 @@ namespace UnityEngine {
 
 	[Serializable]
 	[Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
-	public struct Rect {
+	public struct Rect
+	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
@@ -192,13 +209,15 @@ namespace UnityEngine {
 		public override int GetHashCode() { return HashCode.Combine(x, y, width, height); }
 	}
 
-	public struct Resolution {
+	public struct Resolution
+	{
 		public int width, height;
 		public int refreshRate;
 		public override string ToString() { return string.Format("{0} x {1} @ {2}Hz", width, height, refreshRate); }
 	}
 
-	public static class Mathf {
+	public static class Mathf
+	{
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
@@ -224,7 +243,8 @@ namespace UnityEngine {
 		public static float MoveTowards(float c, float t, float d) { return Math.Abs(t - c) <= d ? t : c + Sign(t - c) * d; }
 	}
 
-	public static class Random {
+	public static class Random
+	{
 		static System.Random rng = new System.Random(0);
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static float value { get { return (float)rng.NextDouble(); } }

@@ -1,27 +1,34 @@
-// Stand-in for the Unity engine's MonoBehaviour, its messages and coroutines, and the player loop that
-// runs frames (the host's part: the start and the tests call PlayerLoop.RunFrame / RunFrames / RunUntil).
+// Stand-in for the Unity engine's MonoBehaviour, its messages and coroutines
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 
-	public class MonoBehaviour : Behaviour {
+	public class MonoBehaviour : Behaviour
+	{
 		readonly List<Coroutine> coroutines = new List<Coroutine>();
 		readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
-		internal void CallMessage(string name, object arg) {
-			for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+		internal void CallMessage(string name, object arg)
+		{
+			for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
 					if (m.Name != name || m.IsAbstract || m.ContainsGenericParameters) continue;
 					ParameterInfo[] ps = m.GetParameters();
 					if (ps.Length > 1 || (ps.Length == 1 && arg == null && ps[0].ParameterType.IsValueType)) continue;
 					object result;
-					try {
+					try
+					{
 						result = m.Invoke(this, ps.Length == 0 ? null : new[] { arg });
-					} catch (TargetInvocationException e) {
+					}
+					catch (TargetInvocationException e)
+					{
 						Debug.LogException(e.InnerException);
 						return;
 					}
@@ -31,7 +38,8 @@ namespace UnityEngine {
 			}
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine) {
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			var c = new Coroutine(this, routine);
 			coroutines.Add(c);
@@ -41,9 +49,11 @@ namespace UnityEngine {
 		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.Stop(); coroutines.Remove(routine); } }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) StopCoroutine(c); }
 
-		public void Invoke(string methodName, float time) {
+		public void Invoke(string methodName, float time)
+		{
 			invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
-			PlayerLoop.Later(time, () => {
+			PlayerLoop.Later(time, () =>
+			{
 				int i = invokes.FindIndex(p => p.Key == methodName);
 				if (i < 0 || destroyed) return;
 				invokes.RemoveAt(i);
@@ -52,8 +62,10 @@ namespace UnityEngine {
 		}
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(p => p.Key == methodName); }
 
-		internal void TickCoroutines() {
-			foreach (Coroutine c in coroutines.ToList()) {
+		internal void TickCoroutines()
+		{
+			foreach (Coroutine c in coroutines.ToList())
+			{
 				if (!isActiveAndEnabled && !c.Done) continue;
 				c.Step();
 				if (c.Done) coroutines.Remove(c);
@@ -63,7 +75,8 @@ namespace UnityEngine {
 
 	public class YieldInstruction { }
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine : YieldInstruction
+	{
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		readonly MonoBehaviour owner;
 		object waiting;
@@ -72,8 +85,10 @@ namespace UnityEngine {
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 		internal void Stop() { Done = true; stack.Clear(); }
 
-		bool Waiting() {
-			switch (waiting) {
+		bool Waiting()
+		{
+			switch (waiting)
+			{
 				case null: return false;
 				case WaitForSeconds w: return Time.time < w.until;
 				case WaitForSecondsRealtime w: return Time.realtimeSinceStartup < w.until;
@@ -85,15 +100,20 @@ namespace UnityEngine {
 		}
 
 		// Runs the routine until its next yield that is not yet over
-		internal void Step() {
+		internal void Step()
+		{
 			if (Done || Waiting()) return;
 			waiting = null;
-			while (stack.Count > 0) {
+			while (stack.Count > 0)
+			{
 				IEnumerator top = stack.Peek();
 				bool more;
-				try {
+				try
+				{
 					more = top.MoveNext();
-				} catch (Exception e) {
+				}
+				catch (Exception e)
+				{
 					Debug.LogException(e);
 					Stop();
 					return;
@@ -111,25 +131,29 @@ namespace UnityEngine {
 		}
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds : YieldInstruction
+	{
 		internal readonly float seconds;
 		internal float until;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction {
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
 		internal readonly float seconds;
 		internal float until;
 		public WaitForSecondsRealtime(float time) { seconds = time; }
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
 	}
-	public abstract class CustomYieldInstruction : IEnumerator {
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
 
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation : YieldInstruction
+	{
 		bool done;
 		public bool allowSceneActivation = true;
 		public virtual bool isDone { get { return done; } }
@@ -138,7 +162,8 @@ namespace UnityEngine {
 	}
 
 	// The host's part: runs the frames that Unity's player would run
-	public static class PlayerLoop {
+	public static class PlayerLoop
+	{
 		static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
 		public static float FrameTime = 1f / 60f;
@@ -147,7 +172,8 @@ namespace UnityEngine {
 		internal static void Unregister(Behaviour b) { behaviours.Remove(b); }
 		internal static void Later(float delay, Action action) { timers.Add(new KeyValuePair<float, Action>(Time.time + delay, action)); }
 
-		public static void RunFrame() {
+		public static void RunFrame()
+		{
 			Time.Advance(FrameTime);
 			foreach (Behaviour b in behaviours.ToList())
 				if (b.isActiveAndEnabled && !b.destroyed) b.DoStartOnce();
@@ -161,9 +187,11 @@ namespace UnityEngine {
 			SceneManagement.SceneManager.FinishLoads();
 		}
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) RunFrame(); }
-		public static bool RunUntil(Func<bool> condition, int maxFrames) {
+		public static bool RunUntil(Func<bool> condition, int maxFrames)
+		{
 			// a millisecond a frame, more while web requests are out, so that answers given in real time can arrive
-			for (int i = 0; i < maxFrames; i++) {
+			for (int i = 0; i < maxFrames; i++)
+			{
 				if (condition()) return true;
 				RunFrame();
 				System.Threading.Thread.Sleep(Networking.UnityWebRequest.InFlight > 0 ? 5 : 1);
@@ -172,7 +200,8 @@ namespace UnityEngine {
 		}
 
 		// Ends every object and timer and starts the clock again (a fresh player)
-		public static void Reset() {
+		public static void Reset()
+		{
 			foreach (GameObject g in GameObject.All()) if (g.transform.parent == null) g.DestroyNow();
 			behaviours.Clear();
 			timers.Clear();

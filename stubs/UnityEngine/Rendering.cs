@@ -1,15 +1,17 @@
-// Stand-in for the Unity engine's drawing, animation and sound components: they keep the state the
-// scripts set (materials, colours, animator parameters) and draw nothing.
+// Stand-in for the Unity engine's drawing, animation and sound components
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 
-	public class Shader : Object {
+	public class Shader : Object
+	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
-	public class Material : Object {
+	public class Material : Object
+	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public Shader shader;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -28,28 +30,33 @@ namespace UnityEngine {
 		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST_O"] = v; }
 	}
 
-	public class MaterialPropertyBlock {
+	public class MaterialPropertyBlock
+	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public void SetFloat(string n, float f) { props[n] = f; }
 	}
 
-	public class Texture : Object {
+	public class Texture : Object
+	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 	}
 
-	public class Texture2D : Texture {
+	public class Texture2D : Texture
+	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
-	public class Sprite : Object {
+	public class Sprite : Object
+	{
 		public Texture2D texture;
 		public Rect rect;
 		public Vector2 pivot;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
 	}
 
-	public class Mesh : Object {
+	public class Mesh : Object
+	{
 		public Vector3[] vertices = new Vector3[0];
 		public Color[] colors = new Color[0];
 		public int vertexCount { get { return vertices.Length; } }
@@ -57,7 +64,8 @@ namespace UnityEngine {
 
 	public class Font : Object { }
 
-	public class Renderer : Component {
+	public class Renderer : Component
+	{
 		[SerializeField] Material[] materials_ = { new Material((Shader)null) };
 		public bool enabled = true;
 		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
@@ -71,38 +79,45 @@ namespace UnityEngine {
 	}
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
-	public class SpriteRenderer : Renderer {
+	public class SpriteRenderer : Renderer
+	{
 		public Sprite sprite;
 		public Color color = Color.white;
 	}
-	public class LineRenderer : Renderer {
+	public class LineRenderer : Renderer
+	{
 		Vector3[] points = new Vector3[2];
 		public Color startColor = Color.white, endColor = Color.white;
 		public void SetPosition(int index, Vector3 p) { points[index] = p; }
 	}
 
-	public class Camera : Behaviour {
+	public class Camera : Behaviour
+	{
 		public static Camera main { get { return FindObjectOfType<Camera>(); } }
 		public float orthographicSize = 5f;
 		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 l = transform.InverseTransformPoint(p); return new Vector3(Screen.width / 2f + l.x, Screen.height / 2f + l.y, l.z); }
 	}
 
-	public class Light : Behaviour {
+	public class Light : Behaviour
+	{
 		public Color color = Color.white;
 	}
 
-	public class Collider : Component {
+	public class Collider : Component
+	{
 		public bool enabled = true;
 	}
 	public class BoxCollider : Collider { }
 
-	public class ParticleSystem : Component {
+	public class ParticleSystem : Component
+	{
 	}
 
 	public class RuntimeAnimatorController : Object { }
 
 	// Keeps the parameters and the state the scripts set; plays nothing
-	public class Animator : Behaviour {
+	public class Animator : Behaviour
+	{
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public bool isInitialized { get { return true; } }
@@ -121,7 +136,8 @@ namespace UnityEngine {
 
 	public class AudioListener : Behaviour { public static float volume = 1f; }
 
-	public class Canvas : Behaviour {
+	public class Canvas : Behaviour
+	{
 		public float scaleFactor = 1f;
 		public int sortingOrder;
 		public bool overrideSorting;
@@ -130,31 +146,37 @@ namespace UnityEngine {
 	}
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
-	public class CanvasGroup : Behaviour {
+	public class CanvasGroup : Behaviour
+	{
 		public float alpha = 1f;
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
 		public bool ignoreParentGroups;
 	}
 
-	public static class RectTransformUtility {
+	public static class RectTransformUtility
+	{
 		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return RectangleContainsScreenPoint(rect, screenPoint, null); }
-		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) {
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+		{
 			Vector3[] c = new Vector3[4];
 			rect.GetWorldCorners(c);
 			return screenPoint.x >= c[0].x && screenPoint.x <= c[2].x && screenPoint.y >= c[0].y && screenPoint.y <= c[2].y;
 		}
-		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint) {
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
 			localPoint = rect.InverseTransformPoint(screenPoint);
 			return true;
 		}
-		public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint) {
+		public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+		{
 			worldPoint = screenPoint;
 			return true;
 		}
 	}
 }
 
-namespace UnityEngine.Rendering {
+namespace UnityEngine.Rendering
+{
 	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }

@@ -1,20 +1,23 @@
 // Stand-in for the Unity engine's scene manager: keeps the name of the loaded scene, fires its events.
-// Scenes are not written: loading one clears the objects that are not kept across loads.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
-namespace UnityEngine.SceneManagement {
-	public struct Scene {
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
 	}
 }
 
-namespace UnityEngine.SceneManagement {
+namespace UnityEngine.SceneManagement
+{
 	public enum LoadSceneMode { Single, Additive }
 
-	public static class SceneManager {
+	public static class SceneManager
+	{
 		static Scene active = new Scene { name = "Boot", buildIndex = 0 };
 		static readonly List<KeyValuePair<string, AsyncOperation>> pending = new List<KeyValuePair<string, AsyncOperation>>();
 		// every scene asked for, in order: the host reads it
@@ -27,7 +30,8 @@ namespace UnityEngine.SceneManagement {
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { RequestedScenes.Add(sceneName); Load(sceneName, mode); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) {
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		{
 			RequestedScenes.Add(sceneName);
 			var op = new AsyncOperation();
 			pending.Add(new KeyValuePair<string, AsyncOperation>(sceneName, op));
@@ -35,8 +39,10 @@ namespace UnityEngine.SceneManagement {
 		}
 
 		// the next frame finishes the loads asked for, once their activation is allowed
-		internal static void FinishLoads() {
-			foreach (var p in pending.ToArray()) {
+		internal static void FinishLoads()
+		{
+			foreach (var p in pending.ToArray())
+			{
 				if (!p.Value.allowSceneActivation) continue;
 				pending.Remove(p);
 				Load(p.Key, LoadSceneMode.Single);
@@ -44,9 +50,11 @@ namespace UnityEngine.SceneManagement {
 			}
 		}
 
-		static void Load(string sceneName, LoadSceneMode mode) {
+		static void Load(string sceneName, LoadSceneMode mode)
+		{
 			Scene old = active;
-			if (mode == LoadSceneMode.Single) {
+			if (mode == LoadSceneMode.Single)
+			{
 				GameObject.Clear();
 				sceneUnloaded?.Invoke(old);
 			}

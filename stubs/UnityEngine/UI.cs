@@ -1,65 +1,77 @@
-// Stand-in for Unity's UI package (UnityEngine.UI), its events (UnityEngine.Events) and event system
-// (UnityEngine.EventSystems): the widgets keep their state and fire their events; nothing is drawn.
+// Stand-in for Unity's UI package (UnityEngine.UI)
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine.Events {
+namespace UnityEngine.Events
+{
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	// A call set in the editor (scene or prefab file): kept by Instantiate, its target remapped to the clone's
 	[Serializable]
-	public class PersistentCall {
+	public class PersistentCall
+	{
 		[SerializeField] internal Object target;
 		[SerializeField] internal string methodName;
 	}
 
-	public abstract class UnityEventBase {
+	public abstract class UnityEventBase
+	{
 		[SerializeField] internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
-		protected void InvokePersistent() {
+		protected void InvokePersistent()
+		{
 			foreach (PersistentCall call in persistentCalls.ToList())
 				if (call.target != null) call.target.GetType().GetMethod(call.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public, null, Type.EmptyTypes, null)?.Invoke(call.target, null);
 		}
 	}
 
 	[Serializable]
-	public class UnityEvent : UnityEventBase {
+	public class UnityEvent : UnityEventBase
+	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void Invoke() { InvokePersistent(); foreach (UnityAction l in listeners.ToList()) l(); }
 	}
 
 	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase {
+	public class UnityEvent<T0> : UnityEventBase
+	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToList()) l(arg0); }
 	}
 }
 
-namespace UnityEditor.Events {
+namespace UnityEditor.Events
+{
 	// The editor's wiring of a persistent call, as a scene or prefab file holds it
-	public static class UnityEventTools {
-		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) {
+	public static class UnityEventTools
+	{
+		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+		{
 			unityEvent.persistentCalls.Add(new UnityEngine.Events.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
 		}
 	}
 }
 
-namespace UnityEngine.EventSystems {
+namespace UnityEngine.EventSystems
+{
 
-	public class UIBehaviour : MonoBehaviour {
+	public class UIBehaviour : MonoBehaviour
+	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 
-	public class BaseEventData {
+	public class BaseEventData
+	{
 		public BaseEventData(EventSystem eventSystem) { }
 	}
 
-	public class PointerEventData : BaseEventData {
+	public class PointerEventData : BaseEventData
+	{
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public GameObject pointerEnter { get; set; }
@@ -81,7 +93,8 @@ namespace UnityEngine.EventSystems {
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
-	public class EventSystem : UIBehaviour {
+	public class EventSystem : UIBehaviour
+	{
 		public static EventSystem current { get; set; }
 		GameObject selected;
 		public GameObject currentSelectedGameObject { get { return selected; } }
@@ -92,9 +105,11 @@ namespace UnityEngine.EventSystems {
 	}
 }
 
-namespace UnityEngine.UI {
+namespace UnityEngine.UI
+{
 
-	public abstract class Graphic : UIBehaviour {
+	public abstract class Graphic : UIBehaviour
+	{
 		public Color color = Color.white;
 		public bool raycastTarget = true;
 		public Material material;
@@ -105,7 +120,8 @@ namespace UnityEngine.UI {
 	public enum HorizontalWrapMode { Wrap, Overflow }
 	public enum VerticalWrapMode { Truncate, Overflow }
 
-	public class Text : MaskableGraphic {
+	public class Text : MaskableGraphic
+	{
 		string text_ = "";
 		public virtual string text { get { return text_; } set { text_ = value ?? ""; } }
 		public Font font;
@@ -122,7 +138,8 @@ namespace UnityEngine.UI {
 		public float preferredHeight { get { return (text_.Count(c => c == '\n') + 1) * fontSize * 1.2f; } }
 	}
 
-	public class Image : MaskableGraphic {
+	public class Image : MaskableGraphic
+	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		public Sprite sprite;
@@ -135,25 +152,29 @@ namespace UnityEngine.UI {
 		public bool preserveAspect;
 	}
 
-	public class RawImage : MaskableGraphic {
+	public class RawImage : MaskableGraphic
+	{
 		public Texture texture;
 		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 
 	[Serializable]
-	public struct ColorBlock {
+	public struct ColorBlock
+	{
 		public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
 		public float colorMultiplier, fadeDuration;
 		public static ColorBlock defaultColorBlock { get { return new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.gray, selectedColor = Color.white, disabledColor = Color.gray, colorMultiplier = 1f, fadeDuration = 0.1f }; } }
 	}
 	[Serializable]
-	public struct Navigation {
+	public struct Navigation
+	{
 		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
 		public Mode mode;
 		public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
 	}
 
-	public class Selectable : UIBehaviour {
+	public class Selectable : UIBehaviour
+	{
 		public enum Transition { None, ColorTint, SpriteSwap, Animation }
 		bool interactable_ = true;
 		public Graphic targetGraphic;
@@ -161,22 +182,26 @@ namespace UnityEngine.UI {
 		public ColorBlock colors = ColorBlock.defaultColorBlock;
 		public Navigation navigation = Navigation.defaultNavigation;
 		public bool interactable { get { return interactable_; } set { interactable_ = value; } }
-		public virtual bool IsInteractable() {
+		public virtual bool IsInteractable()
+		{
 			if (!interactable_) return false;
 			foreach (CanvasGroup g in GetComponentsInParent<CanvasGroup>()) { if (!g.interactable) return false; if (g.ignoreParentGroups) break; }
 			return true;
 		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler {
+	public class Button : Selectable, IPointerClickHandler
+	{
 		[Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-		public virtual void OnPointerClick(PointerEventData eventData) {
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
 			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) onClick.Invoke();
 		}
 	}
 
-	public class Toggle : Selectable, IPointerClickHandler {
+	public class Toggle : Selectable, IPointerClickHandler
+	{
 		public enum ToggleTransition { None, Fade }
 		[Serializable] public class ToggleEvent : Events.UnityEvent<bool> { }
 		bool isOn_;
@@ -184,13 +209,15 @@ namespace UnityEngine.UI {
 		public Graphic graphic;
 		public ToggleTransition toggleTransition = ToggleTransition.Fade;
 		public ToggleEvent onValueChanged = new ToggleEvent();
-		public ToggleGroup group {
+		public ToggleGroup group
+		{
 			get { return group_; }
 			set { group_?.UnregisterToggle(this); group_ = value; group_?.RegisterToggle(this); if (group_ != null && isOn_) group_.NotifyToggleOn(this); }
 		}
 		public bool isOn { get { return isOn_; } set { Set(value, true); } }
 		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
-		void Set(bool value, bool notify) {
+		void Set(bool value, bool notify)
+		{
 			if (isOn_ == value) return;
 			if (!value && group_ != null && !group_.allowSwitchOff && group_.AnyTogglesOn() && group_.ActiveToggles().All(t => t == this)) return;
 			isOn_ = value;
@@ -201,14 +228,17 @@ namespace UnityEngine.UI {
 		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn; }
 	}
 
-	public class ToggleGroup : UIBehaviour {
+	public class ToggleGroup : UIBehaviour
+	{
 		readonly List<Toggle> toggles = new List<Toggle>();
 		public bool allowSwitchOff;
 		internal void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
 		internal void UnregisterToggle(Toggle t) { toggles.Remove(t); }
 		public void NotifyToggleOn(Toggle toggle) { NotifyToggleOn(toggle, true); }
-		public void NotifyToggleOn(Toggle toggle, bool sendCallback) {
-			foreach (Toggle t in toggles.Where(t => t != toggle && t.isOn).ToList()) {
+		public void NotifyToggleOn(Toggle toggle, bool sendCallback)
+		{
+			foreach (Toggle t in toggles.Where(t => t != toggle && t.isOn).ToList())
+			{
 				if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
 			}
 		}
@@ -216,7 +246,8 @@ namespace UnityEngine.UI {
 		public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(t => t.isOn).ToList(); }
 	}
 
-	public class InputField : Selectable {
+	public class InputField : Selectable
+	{
 		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
 		public enum InputType { Standard, AutoCorrect, Password }
@@ -237,7 +268,8 @@ namespace UnityEngine.UI {
 		public OnValidateInput onValidateInput;
 		public string text { get { return text_; } set { SetText(value, true); } }
 		public void SetTextWithoutNotify(string value) { SetText(value, false); }
-		void SetText(string value, bool notify) {
+		void SetText(string value, bool notify)
+		{
 			value = value ?? "";
 			if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
 			if (value == text_) return;
@@ -249,7 +281,8 @@ namespace UnityEngine.UI {
 		public void MoveTextEnd(bool shift) { caretPosition = text_.Length; }
 	}
 
-	public class Scrollbar : Selectable {
+	public class Scrollbar : Selectable
+	{
 		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 		[Serializable] public class ScrollEvent : Events.UnityEvent<float> { }
 		float value_;
@@ -261,7 +294,8 @@ namespace UnityEngine.UI {
 		public float value { get { return value_; } set { float v = Mathf.Clamp01(value); if (v == value_) return; value_ = v; onValueChanged.Invoke(v); } }
 	}
 
-	public class ScrollRect : UIBehaviour {
+	public class ScrollRect : UIBehaviour
+	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
 		[Serializable] public class ScrollRectEvent : Events.UnityEvent<Vector2> { }
 		Vector2 normalized = new Vector2(0f, 1f);
@@ -278,17 +312,20 @@ namespace UnityEngine.UI {
 		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
-	public class GridLayoutGroup : UIBehaviour {
+	public class GridLayoutGroup : UIBehaviour
+	{
 		public int constraintCount = 2;
 	}
 	public class CanvasScaler : UIBehaviour { public float scaleFactor = 1f; public Vector2 referenceResolution = new Vector2(800, 600); public float matchWidthOrHeight; }
-	public static class LayoutRebuilder {
+	public static class LayoutRebuilder
+	{
 		public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
 		public static void MarkLayoutForRebuild(RectTransform rect) { }
 	}
 }
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // Base of the access rules put on scene objects. A rule passes unless a subclass checks it otherwise.
-public abstract class AccessRuleBase : MonoBehaviour {
+public abstract class AccessRuleBase : MonoBehaviour
+{
 	// demo mode
 	protected virtual bool MatchesInstanceStateA() { return true; }
 	protected virtual bool MatchesInstanceStateB() { return true; }

@@ -4,9 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The fields and IEnumerator members of the hand-written boot iterator that no fragment holds
-public partial class GameLoader : MonoBehaviour {
+public partial class GameLoader : MonoBehaviour
+{
 
-	private sealed partial class StartupSequence2 : IEnumerator, IDisposable, IEnumerator<object> {
+	private sealed partial class StartupSequence2 : IEnumerator, IDisposable, IEnumerator<object>
+	{
 		public GameLoader owner;
 		private int state;
 		private object current;
@@ -20,15 +22,18 @@ public partial class GameLoader : MonoBehaviour {
 
 		public object Current { get { return current; } }
 
-		public bool MoveNext() {
+		public bool MoveNext()
+		{
 			return MoveNext6();
 		}
 
-		public void Reset() {
+		public void Reset()
+		{
 			Reset2();
 		}
 
-		public void Dispose() {
+		public void Dispose()
+		{
 			disposed = true;
 			state = -1;
 		}

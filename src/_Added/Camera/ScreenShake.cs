@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // Shakes the transform it sits on (the camera support) around its rest position
-public class ScreenShake : MonoBehaviour {
+public class ScreenShake : MonoBehaviour
+{
 	[SerializeField]
 	private float duration = 0.3f;
 
@@ -11,14 +12,17 @@ public class ScreenShake : MonoBehaviour {
 	private float timeLeft;
 	private Vector3 offset;
 
-	public void JKKEPAHLOGL() {
+	public void JKKEPAHLOGL()
+	{
 		timeLeft = duration;
 	}
 
-	void LateUpdate() {
+	void LateUpdate()
+	{
 		transform.localPosition -= offset;
 		offset = Vector3.zero;
-		if (timeLeft <= 0f) {
+		if (timeLeft <= 0f)
+		{
 			return;
 		}
 		timeLeft -= Time.deltaTime;
@@ -27,7 +31,8 @@ public class ScreenShake : MonoBehaviour {
 		transform.localPosition += offset;
 	}
 
-	void OnDisable() {
+	void OnDisable()
+	{
 		transform.localPosition -= offset;
 		offset = Vector3.zero;
 		timeLeft = 0f;

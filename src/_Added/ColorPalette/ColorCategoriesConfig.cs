@@ -1,8 +1,11 @@
-namespace ColorPalette {
+namespace ColorPalette
+{
 
 	// The colour categories a UI element can take (each palette maps them to colours)
-	public class ColorCategoriesConfig {
-		public enum ColorCategory {
+	public class ColorCategoriesConfig
+	{
+		public enum ColorCategory
+		{
 			Default,
 			Alternate,
 			Common,

@@ -3,9 +3,11 @@ using UnityEngine;
 using static AINode;
 using static TargetSelection;
 
-namespace Gladiabots {
+namespace Gladiabots
+{
 	// The other names the callers use for the config lookups
-	public partial class GladiabotsGameConfig {
+	public partial class GladiabotsGameConfig
+	{
 		public ActionConfig CPFEODFOMBH(ActionKind action) { return GetActionConfig(action); }
 		public ActionConfig FindActionConfig(ActionKind action) { return GetActionConfig(action); }
 		public ActionConfig GetActionInfo(ActionKind action) { return GetActionConfig(action); }

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 // Hooks that the subclasses override under their several generated names; the base does nothing more by default
-public abstract partial class MatchListCache<T> : KeyedStore<T>, BotGroup where T : MultiplayerMatch, new() {
+public abstract partial class MatchListCache<T> : KeyedStore<T>, BotGroup where T : MultiplayerMatch, new()
+{
 	public virtual MultiplayerMatch.MatchScope GetArchiveScope() { return GetMatchScope(); }
 	public virtual MultiplayerMatch.MatchScope GetBackfillScope() { return GetMatchScope(); }
 	public virtual MultiplayerMatch.MatchScope GetEntryScope() { return GetMatchScope(); }

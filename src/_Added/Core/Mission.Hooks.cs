@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 // Hooks that the subclasses override under their several generated names; the base does nothing more by default
-public partial class Mission : StorableObject, IComparable<Mission> {
+public partial class Mission : StorableObject, IComparable<Mission>
+{
 	public virtual void AppendAccountNotice(TextLabel label) { }
 	public virtual void AppendAccountPrompt(TextLabel label) { }
 	public virtual void AppendBotConfigDetails(TextLabel label) { }

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 // Hooks that the subclasses override under their several generated names; the base does nothing more by default
-public abstract partial class MultiplayerMatch : Match, IComparable<MultiplayerMatch> {
+public abstract partial class MultiplayerMatch : Match, IComparable<MultiplayerMatch>
+{
 	public virtual MatchType GetBrawlMode() { return GetMatchType(); }
 	public virtual MatchType GetCasualMode() { return GetMatchType(); }
 	public virtual MatchType GetClosedMode() { return GetMatchType(); }

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 // Hooks that the subclasses override under their several generated names; the base does nothing more by default
-public abstract partial class ScoredBehaviorBase : Match {
+public abstract partial class ScoredBehaviorBase : Match
+{
 	public virtual AiBehaviorTree ReadDirectBlde(int teamIndex, int botId, bool useFallback = true) { return FindBot(teamIndex, botId, useFallback); }
 	public virtual AiBehaviorTree ReadDirectCmc(int teamIndex, int botId, bool useFallback = true) { return FindBot(teamIndex, botId, useFallback); }
 	public virtual AiBehaviorTree ReadDirectRoot(int teamIndex, int botId, bool useFallback = true) { return FindBot(teamIndex, botId, useFallback); }

@@ -4,18 +4,22 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-// Writes and reads AI nodes through their [JsonProperty] members only (their other public members are
-// editor state that must not be saved).
-public class AiNodeConverter : JsonConverter {
-	public override bool CanConvert(Type objectType) {
+// Writes and reads AI nodes through their [JsonProperty] members only (their other public members are editor state that must not be saved).
+public class AiNodeConverter : JsonConverter
+{
+	public override bool CanConvert(Type objectType)
+	{
 		return typeof(AINode).IsAssignableFrom(objectType);
 	}
 
-	public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) {
+	public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+	{
 		writer.WriteStartObject();
-		foreach (KeyValuePair<string, MemberInfo> member in GetJsonMembers(value.GetType())) {
+		foreach (KeyValuePair<string, MemberInfo> member in GetJsonMembers(value.GetType()))
+		{
 			PropertyInfo property = member.Value as PropertyInfo;
-			if (property != null && !property.CanRead) {
+			if (property != null && !property.CanRead)
+			{
 				continue;
 			}
 			writer.WritePropertyName(member.Key);
@@ -24,23 +28,31 @@ public class AiNodeConverter : JsonConverter {
 		writer.WriteEndObject();
 	}
 
-	public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {
-		if (reader.TokenType == JsonToken.Null) {
+	public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+	{
+		if (reader.TokenType == JsonToken.Null)
+		{
 			return null;
 		}
 		JObject json = JObject.Load(reader);
 		object result = existingValue ?? Activator.CreateInstance(objectType);
-		foreach (KeyValuePair<string, MemberInfo> member in GetJsonMembers(objectType)) {
+		foreach (KeyValuePair<string, MemberInfo> member in GetJsonMembers(objectType))
+		{
 			JToken token;
-			if (!json.TryGetValue(member.Key, out token)) {
+			if (!json.TryGetValue(member.Key, out token))
+			{
 				continue;
 			}
 			PropertyInfo property = member.Value as PropertyInfo;
-			if (property != null) {
-				if (property.CanWrite) {
+			if (property != null)
+			{
+				if (property.CanWrite)
+				{
 					property.SetValue(result, token.ToObject(property.PropertyType, serializer));
 				}
-			} else {
+			}
+			else
+			{
 				FieldInfo field = (FieldInfo)member.Value;
 				field.SetValue(result, token.ToObject(field.FieldType, serializer));
 			}
@@ -48,15 +60,19 @@ public class AiNodeConverter : JsonConverter {
 		return result;
 	}
 
-	private static List<KeyValuePair<string, MemberInfo>> GetJsonMembers(Type type) {
+	private static List<KeyValuePair<string, MemberInfo>> GetJsonMembers(Type type)
+	{
 		List<KeyValuePair<string, MemberInfo>> members = new List<KeyValuePair<string, MemberInfo>>();
 		BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		foreach (MemberInfo member in type.GetMembers(flags)) {
-			if (member.MemberType != MemberTypes.Field && member.MemberType != MemberTypes.Property) {
+		foreach (MemberInfo member in type.GetMembers(flags))
+		{
+			if (member.MemberType != MemberTypes.Field && member.MemberType != MemberTypes.Property)
+			{
 				continue;
 			}
 			JsonPropertyAttribute attribute = member.GetCustomAttribute<JsonPropertyAttribute>(true);
-			if (attribute != null) {
+			if (attribute != null)
+			{
 				members.Add(new KeyValuePair<string, MemberInfo>(attribute.PropertyName ?? member.Name, member));
 			}
 		}

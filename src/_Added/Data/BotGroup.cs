@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
 // A cached list of multiplayer matches of one scope (MatchListCache<T>), seen without its match type.
-public interface BotGroup {
+public interface BotGroup
+{
 	void FillMatchList(ref List<MultiplayerMatch> matches);
 	void SyncMatches(MatchResultReporter.BotRecord[] records);
 	bool IsMatchListFresh();

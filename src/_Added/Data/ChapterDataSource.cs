@@ -1,7 +1,8 @@
 using System.Collections;
 
 // The untyped view of a repository (Initializer<T>): what a StorableObject knows of the repository it is kept in.
-public interface ChapterDataSource {
+public interface ChapterDataSource
+{
 	StorableObject GetObject(int id, bool warnIfMissing = true);
 	StorableObject GetObject(string name, bool warnIfMissing = true);
 	StorableObject GetElementByIndex(int index, bool warnIfMissing = true);

@@ -1,14 +1,18 @@
 using System.Collections.Generic;
 
 // A read-only repository filled from a config container (ScriptableObject asset).
-// Subclasses hand the container through one of the getters below; each getter falls back to the next one.
-public abstract class ConfigLoaderBase<T> : Initializer<T> where T : StorableObject {
-	protected override List<T> LoadItems() {
+public abstract class ConfigLoaderBase<T> : Initializer<T> where T : StorableObject
+{
+	protected override List<T> LoadItems()
+	{
 		ColorPalette.StorableObjectsContainer<T> container = GetContainer();
 		List<T> items = new List<T>();
-		if (container == null) {
+		if (container == null)
+		{
 			UnityEngine.Debug.LogWarningFormat("{0} > no config container!", name);
-		} else if (container.Objects != null) {
+		}
+		else if (container.Objects != null)
+		{
 			items.AddRange(container.Objects);
 		}
 		return items;

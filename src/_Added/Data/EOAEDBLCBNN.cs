@@ -1,3 +1,4 @@
 // Options passed with a text to TextLabel.MAIEGDGEFMK (callers pass the default).
-public struct EOAEDBLCBNN {
+public struct EOAEDBLCBNN
+{
 }

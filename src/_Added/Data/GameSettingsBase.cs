@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
 
-// The player's account as the server last gave it (name, ID, guild, icon, colour) and this install's
-// session ID, kept in PlayerPrefs.
-public class GameSettingsBase : MonoBehaviour {
+// The player's account as the server last gave it (name, ID, guild, icon, colour) and this install's session ID, kept in PlayerPrefs.
+public class GameSettingsBase : MonoBehaviour
+{
 	private const string PlayerNameKey = "PN";
 	private const string PlayerIdKey = "PI";
 	private const string GuildKey = "PG";
@@ -11,7 +11,8 @@ public class GameSettingsBase : MonoBehaviour {
 	private const string PlayerColorKey = "PCI";
 	private const string SessionIdKey = "SID";
 
-	public string GetPlayerName(string defaultValue = null) {
+	public string GetPlayerName(string defaultValue = null)
+	{
 		return PlayerPrefs.GetString(PlayerNameKey, defaultValue);
 	}
 
@@ -21,48 +22,61 @@ public class GameSettingsBase : MonoBehaviour {
 	public string AEGFLPKBEBK(string defaultValue = null) { return GetPlayerName(defaultValue); }
 	public string LogNative(string defaultValue = null) { return GetPlayerName(defaultValue); }
 
-	public void SetPlayerName(string playerName) {
+	public void SetPlayerName(string playerName)
+	{
 		PlayerPrefs.SetString(PlayerNameKey, playerName);
 	}
 
-	public string GetPlayerId() {
+	public string GetPlayerId()
+	{
 		return PlayerPrefs.GetString(PlayerIdKey, null);
 	}
 
-	public void SetPlayerId(string playerId) {
-		if (string.IsNullOrEmpty(playerId)) {
+	public void SetPlayerId(string playerId)
+	{
+		if (string.IsNullOrEmpty(playerId))
+		{
 			PlayerPrefs.DeleteKey(PlayerIdKey);
-		} else {
+		}
+		else
+		{
 			PlayerPrefs.SetString(PlayerIdKey, playerId);
 		}
 	}
 
-	public bool IsLoggedIn() {
+	public bool IsLoggedIn()
+	{
 		return !string.IsNullOrEmpty(GetPlayerId());
 	}
 
 	public bool IsConnected() { return IsLoggedIn(); }
 
-	public int GetGuild() {
+	public int GetGuild()
+	{
 		return PlayerPrefs.GetInt(GuildKey, 0);
 	}
 
-	public void SetGuild(int guild) {
+	public void SetGuild(int guild)
+	{
 		PlayerPrefs.SetInt(GuildKey, guild);
 	}
 
-	public string GetPlayerIconId() {
+	public string GetPlayerIconId()
+	{
 		return PlayerPrefs.GetString(PlayerIconKey, null);
 	}
 
-	public int GetPlayerColorIndex() {
+	public int GetPlayerColorIndex()
+	{
 		return PlayerPrefs.GetInt(PlayerColorKey, 0);
 	}
 
 	// Made once per install, then sent with every server request.
-	public string GetSessionId() {
+	public string GetSessionId()
+	{
 		string sessionId = PlayerPrefs.GetString(SessionIdKey, null);
-		if (string.IsNullOrEmpty(sessionId)) {
+		if (string.IsNullOrEmpty(sessionId))
+		{
 			sessionId = Guid.NewGuid().ToString("N");
 			PlayerPrefs.SetString(SessionIdKey, sessionId);
 		}

@@ -1,3 +1,4 @@
 // A repository kept in memory only (e.g. the tutorial's AIs).
-public class IInstanceHolder<T> : Initializer<T> where T : StorableObject {
+public class IInstanceHolder<T> : Initializer<T> where T : StorableObject
+{
 }

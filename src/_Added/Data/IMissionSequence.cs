@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
 // An ordered set of missions split into chapters (modes): SequencedObjectsBase<T>.
-public interface IMissionSequence {
+public interface IMissionSequence
+{
 	int GetHighestMode();
 	void GetMissionsForMode(int mode, ref List<Mission> missions);
 	Mission GetNextObject(Mission mission);

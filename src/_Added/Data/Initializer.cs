@@ -4,26 +4,31 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // A repository of storable objects: the loaded list, lookups by ID, name and index, add/remove and save.
-// Subclasses say where the objects come from (LoadItems) and where they are written (SaveItems).
-public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T : StorableObject {
+public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T : StorableObject
+{
 	protected List<T> loadedObjects = new List<T>();
 
 	private bool loaded;
 
-	protected virtual List<T> LoadItems() {
+	protected virtual List<T> LoadItems()
+	{
 		return new List<T>(loadedObjects);
 	}
 
-	protected virtual void SaveItems() {
+	protected virtual void SaveItems()
+	{
 	}
 
 	// Keeps a change not saved yet (a PlayerPrefs store keeps it at once, as PlayerPrefs does)
-	protected virtual void KeepItems() {
+	protected virtual void KeepItems()
+	{
 	}
 
-	public void Load() {
+	public void Load()
+	{
 		loadedObjects = LoadItems() ?? new List<T>();
-		for (int i = 0; i < loadedObjects.Count; i++) {
+		for (int i = 0; i < loadedObjects.Count; i++)
+		{
 			loadedObjects[i].StorageManager = this;
 		}
 		loaded = true;
@@ -34,8 +39,10 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public void LoadRecords() { Load(); }
 	public void UnloadAllAssetBundles() { Load(); }
 
-	public void EnsureLoaded() {
-		if (!loaded) {
+	public void EnsureLoaded()
+	{
+		if (!loaded)
+		{
 			Load();
 		}
 	}
@@ -43,20 +50,24 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public void EnsureFullyLoaded() { EnsureLoaded(); }
 
 	// Writes the objects (a disabled repository keeps its changes in memory only).
-	public void Save() {
+	public void Save()
+	{
 		EnsureLoaded();
-		if (enabled) {
+		if (enabled)
+		{
 			SaveItems();
 		}
 	}
 
-	public void SetEnabled(bool value) {
+	public void SetEnabled(bool value)
+	{
 		enabled = value;
 	}
 
 	public void SetVisible(bool value) { SetEnabled(value); }
 
-	public List<T> GetAll() {
+	public List<T> GetAll()
+	{
 		EnsureLoaded();
 		return loadedObjects;
 	}
@@ -70,7 +81,8 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public List<T> ENKICIGHLDL() { return GetAll(); }
 	public List<T> GetDefinitions() { return GetAll(); }
 
-	public int Count() {
+	public int Count()
+	{
 		return GetAll().Count;
 	}
 
@@ -78,31 +90,38 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public int GetItemCount() { return Count(); }
 	public int LOHJKHGLJFK() { return Count(); }
 
-	public T GetFirst() {
+	public T GetFirst()
+	{
 		List<T> all = GetAll();
 		return all.Count > 0 ? all[0] : null;
 	}
 
 	public T BGOBDIALFOJ() { return GetFirst(); }
 
-	public T GetLastObject() {
+	public T GetLastObject()
+	{
 		List<T> all = GetAll();
 		return all.Count > 0 ? all[all.Count - 1] : null;
 	}
 
-	public T GetRandomDef() {
+	public T GetRandomDef()
+	{
 		List<T> all = GetAll();
 		return all.Count > 0 ? all[UnityEngine.Random.Range(0, all.Count)] : null;
 	}
 
-	public T FindById(int id, bool warnIfMissing = true) {
+	public T FindById(int id, bool warnIfMissing = true)
+	{
 		List<T> all = GetAll();
-		for (int i = 0; i < all.Count; i++) {
-			if (all[i].ID == id) {
+		for (int i = 0; i < all.Count; i++)
+		{
+			if (all[i].ID == id)
+			{
 				return all[i];
 			}
 		}
-		if (warnIfMissing) {
+		if (warnIfMissing)
+		{
 			Debug.LogWarningFormat("{0} > no object #{1}", name, id);
 		}
 		return null;
@@ -115,14 +134,18 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public T KEFFKFLHBKB(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
 	public T KEFFKFLHBKB(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
 
-	public T FindByName(string objectName, bool warnIfMissing = true) {
+	public T FindByName(string objectName, bool warnIfMissing = true)
+	{
 		List<T> all = GetAll();
-		for (int i = 0; i < all.Count; i++) {
-			if (all[i].Name == objectName) {
+		for (int i = 0; i < all.Count; i++)
+		{
+			if (all[i].Name == objectName)
+			{
 				return all[i];
 			}
 		}
-		if (warnIfMissing) {
+		if (warnIfMissing)
+		{
 			Debug.LogWarningFormat("{0} > no object named {1}", name, objectName);
 		}
 		return null;
@@ -135,47 +158,62 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public T FindItem(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
 
 	// The object at a position of the list.
-	public T GetByOrdinal(int index, bool warnIfMissing = true) {
+	public T GetByOrdinal(int index, bool warnIfMissing = true)
+	{
 		List<T> all = GetAll();
-		if (index >= 0 && index < all.Count) {
+		if (index >= 0 && index < all.Count)
+		{
 			return all[index];
 		}
-		if (warnIfMissing) {
+		if (warnIfMissing)
+		{
 			Debug.LogWarningFormat("{0} > no object at #{1}", name, index);
 		}
 		return null;
 	}
 
-	private int NextId() {
+	private int NextId()
+	{
 		int max = 0;
 		List<T> all = GetAll();
-		for (int i = 0; i < all.Count; i++) {
+		for (int i = 0; i < all.Count; i++)
+		{
 			max = Math.Max(max, all[i].ID);
 		}
 		return max + 1;
 	}
 
 	// Adds item (a new ID if it has none or its ID is taken), at index or at the end.
-	public void Add(T item, bool save = true, bool sort = true, bool notify = true, int index = -1) {
+	public void Add(T item, bool save = true, bool sort = true, bool notify = true, int index = -1)
+	{
 		List<T> all = GetAll();
 		T same = FindById(item.ID, false);
-		if (item.ID <= 0 || (same != null && same != item)) {
+		if (item.ID <= 0 || (same != null && same != item))
+		{
 			item.ID = NextId();
 		}
-		if (!all.Contains(item)) {
-			if (index >= 0 && index <= all.Count) {
+		if (!all.Contains(item))
+		{
+			if (index >= 0 && index <= all.Count)
+			{
 				all.Insert(index, item);
-			} else {
+			}
+			else
+			{
 				all.Add(item);
 			}
 		}
 		item.StorageManager = this;
-		if (sort) {
+		if (sort)
+		{
 			SortList(false);
 		}
-		if (save) {
+		if (save)
+		{
 			Save();
-		} else if (enabled) {
+		}
+		else if (enabled)
+		{
 			KeepItems();
 		}
 	}
@@ -186,15 +224,20 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public void AddObject(T item, bool save = true, bool sort = true, bool notify = true, int index = -1) { Add(item, save, sort, notify, index); }
 	public void FGJLKBELDPI(T item, bool save = true, bool sort = true, bool notify = true, int index = -1) { Add(item, save, sort, notify, index); }
 
-	public bool Remove(T item, bool save = true, bool notify = true) {
-		if (item == null || !GetAll().Remove(item)) {
+	public bool Remove(T item, bool save = true, bool notify = true)
+	{
+		if (item == null || !GetAll().Remove(item))
+		{
 			return false;
 		}
 		item.DeleteNodeConfigs();
 		item.StorageManager = null;
-		if (save) {
+		if (save)
+		{
 			Save();
-		} else if (enabled) {
+		}
+		else if (enabled)
+		{
 			KeepItems();
 		}
 		return true;
@@ -202,7 +245,8 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 
 	public bool SelectObject(T item, bool save = true, bool notify = true) { return Remove(item, save, notify); }
 
-	public bool Remove(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false) {
+	public bool Remove(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false)
+	{
 		return Remove(FindByName(objectName, warnIfMissing), save, notify);
 	}
 
@@ -210,12 +254,15 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public bool Commit(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false) { return Remove(objectName, save, notify, warnIfMissing); }
 	public bool Refresh(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false) { return Remove(objectName, save, notify, warnIfMissing); }
 
-	public void Clear(bool save = true) {
+	public void Clear(bool save = true)
+	{
 		List<T> all = GetAll();
-		for (int i = all.Count - 1; i >= 0; i--) {
+		for (int i = all.Count - 1; i >= 0; i--)
+		{
 			Remove(all[i], false, false);
 		}
-		if (save) {
+		if (save)
+		{
 			Save();
 		}
 	}
@@ -223,14 +270,19 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public void ClearRecords(bool save = true) { Clear(save); }
 
 	// Sorts by the objects' own order when they have one, else by ID.
-	public void SortList(bool save = true) {
+	public void SortList(bool save = true)
+	{
 		List<T> all = GetAll();
-		if (typeof(IComparable<T>).IsAssignableFrom(typeof(T)) || typeof(IComparable).IsAssignableFrom(typeof(T))) {
+		if (typeof(IComparable<T>).IsAssignableFrom(typeof(T)) || typeof(IComparable).IsAssignableFrom(typeof(T)))
+		{
 			all.Sort();
-		} else {
+		}
+		else
+		{
 			all.Sort((a, b) => a.ID.CompareTo(b.ID));
 		}
-		if (save) {
+		if (save)
+		{
 			Save();
 		}
 	}

@@ -3,33 +3,43 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 // JSON text of config values, and config values from JSON text or files.
-public static class JsonConfigSerializer {
-	public static string CIHEHDGHNPC<T>(T value, JsonSerializerSettings settings = null) {
+public static class JsonConfigSerializer
+{
+	public static string CIHEHDGHNPC<T>(T value, JsonSerializerSettings settings = null)
+	{
 		return JsonConvert.SerializeObject(value, settings);
 	}
 
-	public static bool MFHIHOCBANN<T>(string json, ref T value, JsonSerializerSettings settings = null) {
-		if (string.IsNullOrEmpty(json)) {
+	public static bool MFHIHOCBANN<T>(string json, ref T value, JsonSerializerSettings settings = null)
+	{
+		if (string.IsNullOrEmpty(json))
+		{
 			return false;
 		}
-		try {
+		try
+		{
 			value = JsonConvert.DeserializeObject<T>(json, settings);
 			return true;
-		} catch (JsonException e) {
+		}
+		catch (JsonException e)
+		{
 			Debug.LogWarningFormat("JsonConfigSerializer > {0}", e.Message);
 			return false;
 		}
 	}
 
-	// Reads fileName (or fileName.json), as given or under the application's data folder; JSON text given
-	// instead of a name (the save migrations hand over their mission layouts so) is read as it is.
-	public static bool LoadFromFile<T>(string fileName, ref T value, JsonSerializerSettings settings = null) {
-		if (fileName.TrimStart().StartsWith("{")) {
+	// Reads fileName (or fileName.json), as given or under the application's data folder
+	public static bool LoadFromFile<T>(string fileName, ref T value, JsonSerializerSettings settings = null)
+	{
+		if (fileName.TrimStart().StartsWith("{"))
+		{
 			return MFHIHOCBANN(fileName, ref value, settings);
 		}
 		string[] candidates = { fileName, fileName + ".json", Path.Combine(Application.dataPath, fileName), Path.Combine(Application.dataPath, fileName + ".json") };
-		for (int i = 0; i < candidates.Length; i++) {
-			if (File.Exists(candidates[i])) {
+		for (int i = 0; i < candidates.Length; i++)
+		{
+			if (File.Exists(candidates[i]))
+			{
 				return MFHIHOCBANN(File.ReadAllText(candidates[i]), ref value, settings);
 			}
 		}

@@ -4,10 +4,9 @@ using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
 
-// The game's texts: language -> category -> key -> text, read from the JSON file at textsPath
-// ({"en": {"Common": {"Ok": "OK"}}}). Lookups use the current language, then the default one;
-// a missing text reads as its key. Enum values are looked up by their name.
-public class LocalizationService : MonoBehaviour {
+// The game's texts: language -> category -> key -> text, read from the JSON file at textsPath ({"en": {"Common": {"Ok": "OK"}}}).
+public class LocalizationService : MonoBehaviour
+{
 	private static LocalizationService instance;
 
 	[SerializeField]
@@ -22,21 +21,26 @@ public class LocalizationService : MonoBehaviour {
 
 	private event Action languageChanged;
 
-	public LocalizationService() {
+	public LocalizationService()
+	{
 		instance = this;
 	}
 
-	public static LocalizationService GetInstance() {
+	public static LocalizationService GetInstance()
+	{
 		return instance;
 	}
 
-	public static LocalizationService CBLGMEKHPBF() {
+	public static LocalizationService CBLGMEKHPBF()
+	{
 		return instance;
 	}
 
-	public void UpdateLocalizationData() {
+	public void UpdateLocalizationData()
+	{
 		texts = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
-		if (string.IsNullOrEmpty(textsPath) || !File.Exists(textsPath)) {
+		if (string.IsNullOrEmpty(textsPath) || !File.Exists(textsPath))
+		{
 			Debug.LogWarningFormat("{0} > no texts file at {1}", name, textsPath);
 			return;
 		}
@@ -44,37 +48,46 @@ public class LocalizationService : MonoBehaviour {
 			?? new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
 	}
 
-	protected List<string> GetLoadedLanguages() {
+	protected List<string> GetLoadedLanguages()
+	{
 		EnsureTexts();
 		return new List<string>(texts.Keys);
 	}
 
-	private void EnsureTexts() {
-		if (texts == null) {
+	private void EnsureTexts()
+	{
+		if (texts == null)
+		{
 			UpdateLocalizationData();
 		}
 	}
 
-	public string GetLanguageCode() {
+	public string GetLanguageCode()
+	{
 		return string.IsNullOrEmpty(currentLanguage) ? defaultLanguage : currentLanguage;
 	}
 
-	protected void ChangeLanguage(string language) {
+	protected void ChangeLanguage(string language)
+	{
 		currentLanguage = language;
-		if (languageChanged != null) {
+		if (languageChanged != null)
+		{
 			languageChanged();
 		}
 	}
 
-	public void AddLanguageChangedListener(Action listener) {
+	public void AddLanguageChangedListener(Action listener)
+	{
 		languageChanged += listener;
 	}
 
-	public void RemoveLanguageChangedListener(Action listener) {
+	public void RemoveLanguageChangedListener(Action listener)
+	{
 		languageChanged -= listener;
 	}
 
-	private bool TryGetRawText(string language, string category, string key, out string text) {
+	private bool TryGetRawText(string language, string category, string key, out string text)
+	{
 		Dictionary<string, Dictionary<string, string>> categories;
 		Dictionary<string, string> keys;
 		text = null;
@@ -82,31 +95,40 @@ public class LocalizationService : MonoBehaviour {
 			&& categories.TryGetValue(category ?? "", out keys) && keys.TryGetValue(key, out text);
 	}
 
-	private static string Format(string text, object[] args) {
-		if (args == null || args.Length == 0) {
+	private static string Format(string text, object[] args)
+	{
+		if (args == null || args.Length == 0)
+		{
 			return text;
 		}
-		try {
+		try
+		{
 			return string.Format(text, args);
-		} catch (FormatException) {
+		}
+		catch (FormatException)
+		{
 			return text;
 		}
 	}
 
 	// The text of category/key in the current (else the default) language, formatted with args.
-	public bool TryTranslate(string category, string key, ref string text, params object[] args) {
+	public bool TryTranslate(string category, string key, ref string text, params object[] args)
+	{
 		EnsureTexts();
 		string raw;
-		if (!TryGetRawText(GetLanguageCode(), category, key, out raw) && !TryGetRawText(defaultLanguage, category, key, out raw)) {
+		if (!TryGetRawText(GetLanguageCode(), category, key, out raw) && !TryGetRawText(defaultLanguage, category, key, out raw))
+		{
 			return false;
 		}
 		text = Format(raw, args);
 		return true;
 	}
 
-	public string Translate(string category, string key, params object[] args) {
+	public string Translate(string category, string key, params object[] args)
+	{
 		string text = null;
-		if (!TryTranslate(category, key, ref text, args)) {
+		if (!TryTranslate(category, key, ref text, args))
+		{
 			Debug.LogWarningFormat("{0} > no text for {1}/{2} ({3})", name, category, key, GetLanguageCode());
 			text = key;
 		}
@@ -121,19 +143,22 @@ public class LocalizationService : MonoBehaviour {
 	public string GetTranslation(string category, string key, params object[] args) { return Translate(category, key, args); }
 	public string JJIHGIOAJMK(string category, string key, params object[] args) { return Translate(category, key, args); }
 
-	public bool TryTranslate<E>(string category, E value, ref string text, params object[] args) {
+	public bool TryTranslate<E>(string category, E value, ref string text, params object[] args)
+	{
 		return TryTranslate(category, Convert.ToString(value), ref text, args);
 	}
 
 	public bool TryGetEnumText<E>(string category, E value, ref string text, params object[] args) { return TryTranslate(category, value, ref text, args); }
 	public bool TryGetLocalizedEnum<E>(string category, E value, ref string text, params object[] args) { return TryTranslate(category, value, ref text, args); }
 
-	public bool DHOLNPAGDLL<E>(string category, E value, out string text, params object[] args) {
+	public bool DHOLNPAGDLL<E>(string category, E value, out string text, params object[] args)
+	{
 		text = null;
 		return TryTranslate(category, value, ref text, args);
 	}
 
-	public string Translate<E>(string category, E value, params object[] args) {
+	public string Translate<E>(string category, E value, params object[] args)
+	{
 		return Translate(category, Convert.ToString(value), args);
 	}
 

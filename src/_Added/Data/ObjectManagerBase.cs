@@ -3,17 +3,20 @@ using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
 
-// A repository kept in a JSON file of the persistent data folder (fileName; the type's name when left empty),
-// written with SerializerSettings (subclasses add their converters in RegisterConverters).
-public abstract class ObjectManagerBase<T> : Initializer<T> where T : StorableObject {
+// A repository kept in a JSON file of the persistent data folder (fileName; the type's name when left empty)
+public abstract class ObjectManagerBase<T> : Initializer<T> where T : StorableObject
+{
 	[SerializeField]
 	protected string fileName;
 
 	private JsonSerializerSettings serializerSettings;
 
-	protected JsonSerializerSettings SerializerSettings {
-		get {
-			if (serializerSettings == null) {
+	protected JsonSerializerSettings SerializerSettings
+	{
+		get
+		{
+			if (serializerSettings == null)
+			{
 				serializerSettings = new JsonSerializerSettings();
 				RegisterConverters();
 			}
@@ -21,42 +24,53 @@ public abstract class ObjectManagerBase<T> : Initializer<T> where T : StorableOb
 		}
 	}
 
-	protected virtual void RegisterConverters() {
+	protected virtual void RegisterConverters()
+	{
 		serializerSettings.NullValueHandling = NullValueHandling.Ignore;
 	}
 
-	protected virtual void Start() {
+	protected virtual void Start()
+	{
 		CheckSettingsOnStart();
 	}
 
-	protected virtual void CheckSettingsOnStart() {
+	protected virtual void CheckSettingsOnStart()
+	{
 		EnsureLoaded();
 	}
 
-	protected string GetFilePath() {
+	protected string GetFilePath()
+	{
 		return Path.Combine(Application.persistentDataPath, (string.IsNullOrEmpty(fileName) ? GetType().Name : fileName) + ".json");
 	}
 
-	protected override List<T> LoadItems() {
+	protected override List<T> LoadItems()
+	{
 		List<T> items = null;
 		string path = GetFilePath();
-		if (File.Exists(path) && !Deserialize(File.ReadAllText(path), ref items)) {
+		if (File.Exists(path) && !Deserialize(File.ReadAllText(path), ref items))
+		{
 			Debug.LogErrorFormat("{0} > unreadable {1}", name, path);
 		}
 		return items ?? new List<T>();
 	}
 
-	protected override void SaveItems() {
+	protected override void SaveItems()
+	{
 		string path = GetFilePath();
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		File.WriteAllText(path, JsonConvert.SerializeObject(loadedObjects, SerializerSettings));
 	}
 
-	public bool Deserialize<T2>(string json, ref T2 value) {
-		try {
+	public bool Deserialize<T2>(string json, ref T2 value)
+	{
+		try
+		{
 			value = JsonConvert.DeserializeObject<T2>(json, SerializerSettings);
 			return true;
-		} catch (JsonException e) {
+		}
+		catch (JsonException e)
+		{
 			Debug.LogWarningFormat("{0} > {1}", name, e.Message);
 			return false;
 		}

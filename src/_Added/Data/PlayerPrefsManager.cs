@@ -1,20 +1,23 @@
 using System.Globalization;
 using UnityEngine;
 
-// Values kept straight in PlayerPrefs. Every key goes through BuildDemoPath, which subclasses change
-// (e.g. to keep the demo's values apart).
-public class PlayerPrefsManager : MonoBehaviour {
+// Values kept straight in PlayerPrefs.
+public class PlayerPrefsManager : MonoBehaviour
+{
 	private static PlayerPrefsManager instance;
 
-	public PlayerPrefsManager() {
+	public PlayerPrefsManager()
+	{
 		instance = this;
 	}
 
-	public static PlayerPrefsManager CBLGMEKHPBF() {
+	public static PlayerPrefsManager CBLGMEKHPBF()
+	{
 		return instance;
 	}
 
-	protected virtual string BuildDemoPath(string key, bool shared = false) {
+	protected virtual string BuildDemoPath(string key, bool shared = false)
+	{
 		return key;
 	}
 
@@ -23,7 +26,8 @@ public class PlayerPrefsManager : MonoBehaviour {
 	protected virtual string BuildAccountPath(string key, bool shared = false) { return BuildDemoPath(key, shared); }
 
 	// The text kept under key, or defaultValue.
-	public virtual string BuildBaseUrl(string key, string defaultValue = null, bool shared = false) {
+	public virtual string BuildBaseUrl(string key, string defaultValue = null, bool shared = false)
+	{
 		return PlayerPrefs.GetString(BuildDemoPath(key, shared), defaultValue);
 	}
 
@@ -31,7 +35,8 @@ public class PlayerPrefsManager : MonoBehaviour {
 	public virtual string BuildUrl(string key, string defaultValue = null, bool shared = false) { return BuildBaseUrl(key, defaultValue, shared); }
 	public string BJKEOOPABAE(string key, string defaultValue = null, bool shared = false) { return BuildBaseUrl(key, defaultValue, shared); }
 
-	public virtual void WriteValue(string key, string value) {
+	public virtual void WriteValue(string key, string value)
+	{
 		PlayerPrefs.SetString(BuildDemoPath(key, false), value);
 		PlayerPrefs.Save();
 	}
@@ -43,28 +48,33 @@ public class PlayerPrefsManager : MonoBehaviour {
 	public void ADJIGIMPPBO(string key, string value) { WriteValue(key, value); }
 
 	// Deletes the value kept under key.
-	public virtual void OpenPath(string key, bool shared = false) {
+	public virtual void OpenPath(string key, bool shared = false)
+	{
 		PlayerPrefs.DeleteKey(BuildDemoPath(key, shared));
 	}
 
 	public virtual void LoadPath(string key, bool shared = false) { OpenPath(key, shared); }
 	public virtual void OpenPathOnce(string key, bool shared = false) { OpenPath(key, shared); }
 
-	public int GetInt(string key, int defaultValue = 0) {
+	public int GetInt(string key, int defaultValue = 0)
+	{
 		return PlayerPrefs.GetInt(BuildDemoPath(key, false), defaultValue);
 	}
 
-	public void SetInt(string key, int value) {
+	public void SetInt(string key, int value)
+	{
 		PlayerPrefs.SetInt(BuildDemoPath(key, false), value);
 		PlayerPrefs.Save();
 	}
 
-	public long GetLong(string key, long defaultValue = 0) {
+	public long GetLong(string key, long defaultValue = 0)
+	{
 		long value;
 		return long.TryParse(BuildBaseUrl(key, null, false), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
-	public void SetLong(string key, long value) {
+	public void SetLong(string key, long value)
+	{
 		WriteValue(key, value.ToString(CultureInfo.InvariantCulture));
 	}
 }

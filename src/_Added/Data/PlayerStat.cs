@@ -1,11 +1,14 @@
-namespace ColorPalette {
+namespace ColorPalette
+{
 	// A named player statistic kept by ReportingBase; the value is kept as text.
-	// Reached unqualified through the global alias in GlobalUsings.cs.
-	public class PlayerStat : StorableKeyValue {
-		public PlayerStat() {
+	public class PlayerStat : StorableKeyValue
+	{
+		public PlayerStat()
+		{
 		}
 
-		public PlayerStat(string name, string value) : base(name, value) {
+		public PlayerStat(string name, string value) : base(name, value)
+		{
 		}
 	}
 }

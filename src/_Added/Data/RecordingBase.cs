@@ -1,5 +1,6 @@
 using UnityEngine;
 
 // Base of the video recording helpers (RecordingScripts), a scene component.
-public class RecordingBase : MonoBehaviour {
+public class RecordingBase : MonoBehaviour
+{
 }

@@ -2,22 +2,29 @@ using System.Globalization;
 using UnityEngine;
 
 // The player's statistics: named values kept as text (PlayerStat), saved in PlayerPrefs by KeyedStore.
-public class ReportingBase : KeyedStore<PlayerStat> {
-	public string GetString(string statName, string defaultValue = null) {
+public class ReportingBase : KeyedStore<PlayerStat>
+{
+	public string GetString(string statName, string defaultValue = null)
+	{
 		PlayerStat stat = FindByName(statName, false);
 		return stat != null ? stat.ValueStr : defaultValue;
 	}
 
 	public string GetStringStat(string statName, string defaultValue = null) { return GetString(statName, defaultValue); }
 
-	public void SetString(string statName, string value, bool save = true) {
+	public void SetString(string statName, string value, bool save = true)
+	{
 		PlayerStat stat = FindByName(statName, false);
-		if (stat == null) {
+		if (stat == null)
+		{
 			Add(new PlayerStat(statName, value), false, false, false, -1);
-		} else {
+		}
+		else
+		{
 			stat.ValueStr = value;
 		}
-		if (save) {
+		if (save)
+		{
 			Save();
 		}
 	}
@@ -26,16 +33,19 @@ public class ReportingBase : KeyedStore<PlayerStat> {
 	public void SetStat(string statName, string value, bool save = true) { SetString(statName, value, save); }
 	public void ADJIGIMPPBO(string statName, string value, bool save = true) { SetString(statName, value, save); }
 
-	public long GetLong(string statName, long defaultValue = 0) {
+	public long GetLong(string statName, long defaultValue = 0)
+	{
 		long value;
 		return long.TryParse(GetString(statName, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
-	public void SetLong(string statName, long value, bool save = true) {
+	public void SetLong(string statName, long value, bool save = true)
+	{
 		SetString(statName, value.ToString(CultureInfo.InvariantCulture), save);
 	}
 
-	public int GetInt(string statName, int defaultValue = 0) {
+	public int GetInt(string statName, int defaultValue = 0)
+	{
 		return (int)GetLong(statName, defaultValue);
 	}
 
@@ -44,7 +54,8 @@ public class ReportingBase : KeyedStore<PlayerStat> {
 	public int GetMatchCompleted(string statName, int defaultValue = 0) { return GetInt(statName, defaultValue); }
 	public int PHMNGKHEPAG(string statName, int defaultValue = 0) { return GetInt(statName, defaultValue); }
 
-	public void SetInt(string statName, int value, bool save = true) {
+	public void SetInt(string statName, int value, bool save = true)
+	{
 		SetLong(statName, value, save);
 	}
 
@@ -54,31 +65,36 @@ public class ReportingBase : KeyedStore<PlayerStat> {
 	public void SetIntStat(string statName, int value, bool save = true) { SetInt(statName, value, save); }
 	public void SetStoredValue(string statName, int value, bool save = true) { SetInt(statName, value, save); }
 
-	public void IncrementStat(string statName, int increment = 1, int defaultValue = 0, bool save = true) {
+	public void IncrementStat(string statName, int increment = 1, int defaultValue = 0, bool save = true)
+	{
 		SetInt(statName, GetInt(statName, defaultValue) + increment, save);
 	}
 
 	public void IncrementStat(string statName, int increment, bool save) { IncrementStat(statName, increment, 0, save); }
 	public void GHKFJCJEMBL(string statName, int increment = 1, int defaultValue = 0, bool save = true) { IncrementStat(statName, increment, defaultValue, save); }
 
-	public void AddToCounter(string statName, long amount, bool save = true) {
+	public void AddToCounter(string statName, long amount, bool save = true)
+	{
 		SetLong(statName, GetLong(statName, 0) + amount, save);
 	}
 
 	public void AddToScore(string statName, int amount, bool save = true) { AddToCounter(statName, amount, save); }
 
 	// Keeps the highest value reached.
-	public void SetStatMax(string statName, int value, bool save = true) {
-		if (FindByName(statName, false) == null || value > GetInt(statName, 0)) {
+	public void SetStatMax(string statName, int value, bool save = true)
+	{
+		if (FindByName(statName, false) == null || value > GetInt(statName, 0))
+		{
 			SetInt(statName, value, save);
 		}
 	}
 
 	// True once the stat has reached max; else counts one more and answers false
-	// (so that what it guards runs max times, e.g. once for a migration or a first-launch message).
-	public bool CheckAndIncrementStat(string statName, int max = 1, bool save = true) {
+	public bool CheckAndIncrementStat(string statName, int max = 1, bool save = true)
+	{
 		int count = GetInt(statName, 0);
-		if (count >= max) {
+		if (count >= max)
+		{
 			return true;
 		}
 		SetInt(statName, count + 1, save);
@@ -93,7 +109,8 @@ public class ReportingBase : KeyedStore<PlayerStat> {
 	public bool DOFHMPAGIGH(string statName, int max = 1, bool save = true) { return CheckAndIncrementStat(statName, max, save); }
 
 	// Writes every stat now (no Steam in this build: the stats live in PlayerPrefs only).
-	public void SyncSteamStats() {
+	public void SyncSteamStats()
+	{
 		Save();
 		Debug.LogFormat("{0} > {1} stats saved", name, Count());
 	}

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-// A tournament the server lists (kept by SaveItemRegistry): its state, whether it takes registrations,
-// and whether the player has seen it.
-public class SaveItem : StorableObject {
-	public enum ObjectState {
+// A tournament the server lists (kept by SaveItemRegistry): its state, whether it takes registrations, and whether the player has seen it.
+public class SaveItem : StorableObject
+{
+	public enum ObjectState
+	{
 		Active,
 		Deleted
 	}
@@ -23,14 +24,17 @@ public class SaveItem : StorableObject {
 	public bool IsValid;
 
 	// Not seen yet by the player.
-	public bool IsUnlockable() {
+	public bool IsUnlockable()
+	{
 		return !IsValid;
 	}
 
-	public override void CopyFromStored(StorableObject source, bool copyIdentity = false) {
+	public override void CopyFromStored(StorableObject source, bool copyIdentity = false)
+	{
 		base.CopyFromStored(source, copyIdentity);
 		SaveItem other = source as SaveItem;
-		if (other != null) {
+		if (other != null)
+		{
 			State = other.State;
 			IsReady = other.IsReady;
 			IsValid = other.IsValid;

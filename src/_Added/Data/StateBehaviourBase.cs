@@ -1,5 +1,6 @@
 using UnityEngine;
 
 // Base of the behaviours attached to animation states (IdleStateBehaviour).
-public class StateBehaviourBase : MonoBehaviour {
+public class StateBehaviourBase : MonoBehaviour
+{
 }

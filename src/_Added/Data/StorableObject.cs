@@ -1,11 +1,12 @@
 using System;
 using Newtonsoft.Json;
 
-namespace ColorPalette {
+namespace ColorPalette
+{
 	// An object kept in a repository (Initializer<T>): unique ID, name, copy and JSON.
-	// Reached unqualified through the global alias in GlobalUsings.cs.
 	[Serializable]
-	public class StorableObject {
+	public class StorableObject
+	{
 		[JsonProperty("I")]
 		public int ID;
 		[JsonProperty("N")]
@@ -14,17 +15,20 @@ namespace ColorPalette {
 		[JsonIgnore]
 		public ChapterDataSource StorageManager { get; internal set; }
 
-		public StorableObject() {
+		public StorableObject()
+		{
 		}
 
-		public StorableObject(string name) {
+		public StorableObject(string name)
+		{
 			Name = name;
 		}
 
 		// Copies the fields of source; the ID and the name only when copyIdentity is set.
-		// Subclasses extend the copy through any of the names below; all lead here.
-		public virtual void CopyFromStored(StorableObject source, bool copyIdentity = false) {
-			if (copyIdentity) {
+		public virtual void CopyFromStored(StorableObject source, bool copyIdentity = false)
+		{
+			if (copyIdentity)
+			{
 				ID = source.ID;
 				Name = source.Name;
 			}
@@ -48,7 +52,8 @@ namespace ColorPalette {
 		public virtual void CopyFromTutorialD(StorableObject source, bool copyIdentity = false) { CopyFrom(source, copyIdentity); }
 
 		// A copy with the same ID and name, added to the given repository.
-		public T Clone<T>(Initializer<T> storage, bool save = true, bool notify = true) where T : StorableObject, new() {
+		public T Clone<T>(Initializer<T> storage, bool save = true, bool notify = true) where T : StorableObject, new()
+		{
 			T copy = new T();
 			copy.CopyFrom(this, true);
 			storage.Add(copy, save, true, notify, -1);
@@ -56,19 +61,23 @@ namespace ColorPalette {
 		}
 
 		// A copy under a new name (and a new ID) in this object's repository.
-		public StorableObject Duplicate(string newName, bool save = true) {
+		public StorableObject Duplicate(string newName, bool save = true)
+		{
 			StorableObject copy = (StorableObject)Activator.CreateInstance(GetType());
 			copy.CopyFrom(this, false);
 			copy.Name = newName;
-			if (StorageManager != null) {
+			if (StorageManager != null)
+			{
 				StorageManager.AddObject(copy, save);
 			}
 			return copy;
 		}
 
-		public void Rename(string newName, bool save = true) {
+		public void Rename(string newName, bool save = true)
+		{
 			Name = newName;
-			if (save) {
+			if (save)
+			{
 				SaveWithNodes(false, true);
 			}
 		}
@@ -76,30 +85,39 @@ namespace ColorPalette {
 		public void SetName(string newName, bool save = true) { Rename(newName, save); }
 
 		// The object changed: writes its repository (as SaveWithNodes)
-		public void NotifyChanged(bool forceSave = false, bool notify = true) {
+		public void NotifyChanged(bool forceSave = false, bool notify = true)
+		{
 			SaveWithNodes(forceSave, notify);
 		}
 
 		// Writes the repository this object belongs to.
-		public virtual void SaveWithNodes(bool forceSave = false, bool notify = true) {
-			if (StorageManager != null) {
+		public virtual void SaveWithNodes(bool forceSave = false, bool notify = true)
+		{
+			if (StorageManager != null)
+			{
 				StorageManager.SaveObject(this, forceSave);
 			}
 		}
 
-		public void Delete(bool save = true, bool notify = true) {
-			if (StorageManager != null) {
+		public void Delete(bool save = true, bool notify = true)
+		{
+			if (StorageManager != null)
+			{
 				StorageManager.RemoveObject(this, save, notify);
-			} else {
+			}
+			else
+			{
 				DeleteNodeConfigs();
 			}
 		}
 
 		// Called when the object leaves its repository: subclasses drop what they keep beside it.
-		public virtual void DeleteNodeConfigs() {
+		public virtual void DeleteNodeConfigs()
+		{
 		}
 
-		public override string ToString() {
+		public override string ToString()
+		{
 			return string.Format("{0} #{1} {2}", GetType().Name, ID, Name);
 		}
 	}

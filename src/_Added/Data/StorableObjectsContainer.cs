@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace ColorPalette {
+namespace ColorPalette
+{
 	// Config asset holding the objects a ConfigLoaderBase repository loads.
-	// GARVINOR.StorableObjectsContainer<T> is the same container under the other namespace's name.
-	public class StorableObjectsContainer<T> : ScriptableObject where T : StorableObject {
+	public class StorableObjectsContainer<T> : ScriptableObject where T : StorableObject
+	{
 		public List<T> Objects = new List<T>();
 	}
 }

@@ -3,5 +3,6 @@ using UnityEngine;
 
 // Marks a string field as the path of a sound effect (the inspector offers the sound bank's paths)
 [AttributeUsage(AttributeTargets.Field)]
-public class SfxPathAttribute : PropertyAttribute {
+public class SfxPathAttribute : PropertyAttribute
+{
 }

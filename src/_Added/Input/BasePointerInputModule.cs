@@ -2,78 +2,94 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-// Turns the pointer drags on its element into drag started / dragged / ended callbacks; the drag
-// moves by the pointer's offset from where it started, in the element's parent units. Subclasses
-// gate the drags through the virtual checks (which button, how many touches, when it may act).
-public class BasePointerInputModule : ActivatableBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
+// Turns the pointer drags on its element into drag started / dragged / ended callbacks
+public class BasePointerInputModule : ActivatableBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
 	private Action dragStarted;
 	private Action<Vector2> dragged;
 	private Action dragEnded;
 	private bool dragging;
 	private Vector2 dragStart;
 
-	public void OnDragStarted(Action handler) {
+	public void OnDragStarted(Action handler)
+	{
 		dragStarted += handler;
 	}
 
-	public void OnDrag(Action<Vector2> handler) {
+	public void OnDrag(Action<Vector2> handler)
+	{
 		dragged += handler;
 	}
 
-	public void OnDragEnded(Action handler) {
+	public void OnDragEnded(Action handler)
+	{
 		dragEnded += handler;
 	}
 
-	public void OnBeginDrag(PointerEventData eventData) {
+	public void OnBeginDrag(PointerEventData eventData)
+	{
 		if (IsBlockedByFlagMatch() || !CanStartInteraction() || !IsActiveAndNotLocked()
-				|| RejectPrimaryClickWhenHeld(eventData) || !IsTouchCountAllowed()) {
+				|| RejectPrimaryClickWhenHeld(eventData) || !IsTouchCountAllowed())
+		{
 			return;
 		}
 		dragging = true;
 		dragStart = eventData.position;
-		if (dragStarted != null) {
+		if (dragStarted != null)
+		{
 			dragStarted();
 		}
 	}
 
-	public void OnDrag(PointerEventData eventData) {
-		if (!dragging) {
+	public void OnDrag(PointerEventData eventData)
+	{
+		if (!dragging)
+		{
 			return;
 		}
-		if (!CanContinueInteraction() || IsInactiveOrNotLocked()) {
+		if (!CanContinueInteraction() || IsInactiveOrNotLocked())
+		{
 			EndDrag();
 			return;
 		}
 		Vector2 delta = eventData.position - dragStart;
 		Transform parent = transform.parent;
 		float scale = parent == null ? 1f : parent.lossyScale.x;
-		if (scale > 0f) {
+		if (scale > 0f)
+		{
 			delta /= scale;
 		}
-		if (dragged != null) {
+		if (dragged != null)
+		{
 			dragged(delta);
 		}
 	}
 
-	public void OnEndDrag(PointerEventData eventData) {
+	public void OnEndDrag(PointerEventData eventData)
+	{
 		EndDrag();
 	}
 
-	void OnDisable() {
+	void OnDisable()
+	{
 		EndDrag();
 	}
 
-	void EndDrag() {
-		if (!dragging) {
+	void EndDrag()
+	{
+		if (!dragging)
+		{
 			return;
 		}
 		dragging = false;
-		if (dragEnded != null) {
+		if (dragEnded != null)
+		{
 			dragEnded();
 		}
 	}
 
-	bool IsTouchCountAllowed() {
+	bool IsTouchCountAllowed()
+	{
 		int touches = Input.touchCount;
 		return touches == 0 || (touches >= HeldSlotCount() && touches <= ReadyMaxCount());
 	}
@@ -98,7 +114,8 @@ public class BasePointerInputModule : ActivatableBehaviour, IBeginDragHandler, I
 	protected virtual bool IsRequiredFlagMatched() { return !CanActivateNow(); }
 
 	// Does the input blocker let the input through
-	protected virtual bool IsNotInputGated() {
+	protected virtual bool IsNotInputGated()
+	{
 		InputBlocker blocker = InputBlocker.GetInstance();
 		return blocker == null || !blocker.IsBlocked();
 	}

@@ -1,12 +1,13 @@
 using System;
 using UnityEngine;
 
-// The game's named colours, each with a colour-blind variant that is used when the colour-blind colours
-// setting is on.
-public class AccessibilityService : MonoBehaviour {
+// The game's named colours, each with a colour-blind variant that is used when the colour-blind colours setting is on.
+public class AccessibilityService : MonoBehaviour
+{
 
 	[Serializable]
-	public struct NamedColor {
+	public struct NamedColor
+	{
 		public string Name;
 		public Color Color;
 		public Color ColorBlindColor;
@@ -19,7 +20,8 @@ public class AccessibilityService : MonoBehaviour {
 	[SerializeField]
 	private NamedColor[] colors = new NamedColor[0];
 
-	public AccessibilityService() {
+	public AccessibilityService()
+	{
 		Instance = this;
 	}
 
@@ -34,10 +36,11 @@ public class AccessibilityService : MonoBehaviour {
 	public bool IsColorBlindMode() { return IsColorBlindColorsEnabled(); }
 	public bool IsColorBlindModeEnabled() { return IsColorBlindColorsEnabled(); }
 
-	// Sets color to the named colour (its colour-blind variant when allowed and the setting is on); false, and
-	// color unchanged, when there is no such colour
-	public bool TryGetColor(string name, ref Color color, bool allowColorBlind) {
-		for (int i = 0; i < colors.Length; i++) {
+	// Sets color to the named colour (its colour-blind variant when allowed and the setting is on); false, and color unchanged, when there is no such colour
+	public bool TryGetColor(string name, ref Color color, bool allowColorBlind)
+	{
+		for (int i = 0; i < colors.Length; i++)
+		{
 			if (colors[i].Name != name) continue;
 			color = allowColorBlind && IsColorBlindColorsEnabled() ? colors[i].ColorBlindColor : colors[i].Color;
 			return true;

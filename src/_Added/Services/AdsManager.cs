@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 
 // Rewarded video ads, through Unity Ads.
-public class AdsManager : MonoBehaviour {
+public class AdsManager : MonoBehaviour
+{
 
 	public static AdsManager Instance { get; private set; }
 
@@ -19,14 +20,16 @@ public class AdsManager : MonoBehaviour {
 	[SerializeField]
 	private bool testMode;
 
-	public AdsManager() {
+	public AdsManager()
+	{
 		Instance = this;
 	}
 
 	public static AdsManager GetInstance() { return Instance; }
 	public static AdsManager CBLGMEKHPBF() { return Instance; }
 
-	private void Start() {
+	private void Start()
+	{
 		if (Advertisement.isSupported && !Advertisement.isInitialized) Advertisement.Initialize(gameId, testMode);
 	}
 
@@ -34,20 +37,25 @@ public class AdsManager : MonoBehaviour {
 	public bool LEGBPDDLFNI() { return Advertisement.isInitialized && Advertisement.IsReady(rewardedPlacementId); }
 
 	// Shows a rewarded ad: onCompleted once watched to the end, else onCancelled (skipped, failed, none ready)
-	public void HOLPEDNHJFM(Action onCompleted, Action onCancelled) {
-		if (!LEGBPDDLFNI()) {
+	public void HOLPEDNHJFM(Action onCompleted, Action onCancelled)
+	{
+		if (!LEGBPDDLFNI())
+		{
 			if (onCancelled != null) onCancelled();
 			return;
 		}
-		Advertisement.Show(rewardedPlacementId, new ShowOptions {
-			resultCallback = result => {
+		Advertisement.Show(rewardedPlacementId, new ShowOptions
+		{
+			resultCallback = result =>
+			{
 				Action callback = result == ShowResult.Finished ? onCompleted : onCancelled;
 				if (callback != null) callback();
 			}
 		});
 	}
 
-	public void ShowTestAd() {
+	public void ShowTestAd()
+	{
 		Advertisement.Show(testPlacementId, new ShowOptions { resultCallback = result => Debug.LogFormat("Test ad: {0}", result) });
 	}
 }

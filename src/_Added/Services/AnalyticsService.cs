@@ -3,18 +3,21 @@ using UnityEngine;
 using UnityEngine.Analytics;
 
 // Sends the game's events to Unity Analytics.
-public class AnalyticsService : MonoBehaviour {
+public class AnalyticsService : MonoBehaviour
+{
 
 	public static AnalyticsService Instance { get; private set; }
 
-	public AnalyticsService() {
+	public AnalyticsService()
+	{
 		Instance = this;
 	}
 
 	public static AnalyticsService GetInstance() { return Instance; }
 	public static AnalyticsService CBLGMEKHPBF() { return Instance; }
 
-	public void LogEvent(string eventName, IDictionary<string, object> parameters) {
+	public void LogEvent(string eventName, IDictionary<string, object> parameters)
+	{
 		AnalyticsResult result = Analytics.CustomEvent(eventName, parameters);
 		if (result != AnalyticsResult.Ok) Debug.LogWarningFormat("Analytics event {0} not sent: {1}", eventName, result);
 	}

@@ -1,14 +1,15 @@
 using UnityEngine;
 
-// Music, sounds and their parameters, by event name, and the groups' (Master, BGM, SFX, UI) mute and volume,
-// kept as settings. Nothing is heard: only the music playing is kept (and logged when it changes).
-public class AudioManager : MonoBehaviour {
+// Music, sounds and their parameters, by event name, and the groups' (Master, BGM, SFX, UI) mute and volume, kept as settings.
+public class AudioManager : MonoBehaviour
+{
 
 	private const string MasterGroup = "Master";
 
 	public static AudioManager Instance { get; private set; }
 
-	public AudioManager() {
+	public AudioManager()
+	{
 		Instance = this;
 	}
 
@@ -17,7 +18,8 @@ public class AudioManager : MonoBehaviour {
 
 	public string CurrentMusic { get; private set; }
 
-	public void PlayMusic(string name) {
+	public void PlayMusic(string name)
+	{
 		if (string.IsNullOrEmpty(name) || name == CurrentMusic) return;
 		CurrentMusic = name;
 		Debug.LogFormat("[Audio] music {0}", name);
@@ -43,7 +45,8 @@ public class AudioManager : MonoBehaviour {
 	// The tutorial's overlay lowers the music
 	public void SetOverlayActive(bool active) { }
 
-	public void SetGroupState(string group, bool muted, float volume) {
+	public void SetGroupState(string group, bool muted, float volume)
+	{
 		PlayerPrefs.SetInt("Audio" + group + "Muted", muted ? 1 : 0);
 		PlayerPrefs.SetFloat("Audio" + group + "Volume", Mathf.Clamp01(volume));
 		if (group == MasterGroup) AudioListener.volume = muted ? 0f : Mathf.Clamp01(volume);
@@ -57,7 +60,8 @@ public class AudioManager : MonoBehaviour {
 	public float GetGroupVolume(string group) { return PlayerPrefs.GetFloat("Audio" + group + "Volume", 1f); }
 	public float GetChannelVolume(string group) { return GetGroupVolume(group); }
 
-	private void Awake() {
+	private void Awake()
+	{
 		AudioListener.volume = IsGroupMuted(MasterGroup) ? 0f : GetGroupVolume(MasterGroup);
 	}
 }

@@ -2,17 +2,19 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Message and confirmation dialogs. There is no art: the dialogs asked for wait in a queue, the first one is
-// the one shown, and Confirm / Cancel answer it as its buttons would.
-public class DialogService : MonoBehaviour {
+// Message and confirmation dialogs.
+public class DialogService : MonoBehaviour
+{
 
-	public enum DialogStyle {
+	public enum DialogStyle
+	{
 		Default, Confirmation, Error, Loading, Alert, Alternate, AreaColumn, Assert, BLUE, CFNBCHFJMDN, Critical,
 		Exception, GREEN, GREY, High, Info, Locked, Log, Low, Message, NoButton, None, Notice, ORANGE, Ok, PURPLE,
 		Progress, Question, RED, Right, Standard, Success, WHITE, Warning, YELLOW, Yes, YesNo, Yes_No = YesNo
 	}
 
-	public class Dialog {
+	public class Dialog
+	{
 		public string Key;
 		public string[] Parameters;
 		public string Message;
@@ -25,7 +27,8 @@ public class DialogService : MonoBehaviour {
 
 	private readonly List<Dialog> queue = new List<Dialog>();
 
-	public DialogService() {
+	public DialogService()
+	{
 		Instance = this;
 	}
 
@@ -38,14 +41,19 @@ public class DialogService : MonoBehaviour {
 
 	public bool IsActive() { return queue.Count > 0; }
 
-	public Dialog Show(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null) {
+	public Dialog Show(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null)
+	{
 		var args = new List<string>();
 		if (parameter != null) args.Add(parameter);
 		if (parameters != null) args.AddRange(parameters);
-		var dialog = new Dialog {
-			Key = key, Parameters = args.ToArray(),
+		var dialog = new Dialog
+		{
+			Key = key,
+			Parameters = args.ToArray(),
 			Message = message ?? Localize(section, key + "_Message", args.ToArray()),
-			OnConfirm = onConfirm, OnCancel = onCancel, IsOpen = true
+			OnConfirm = onConfirm,
+			OnCancel = onCancel,
+			IsOpen = true
 		};
 		queue.Add(dialog);
 		Last = dialog;
@@ -53,28 +61,34 @@ public class DialogService : MonoBehaviour {
 		return dialog;
 	}
 
-	public Dialog ShowDialog(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null) {
+	public Dialog ShowDialog(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null)
+	{
 		return Show(section, key, parameter, parameters, onConfirm, onCancel, closable, helpUrl, alignment, large, style, title, message, confirmText, cancelText);
 	}
 
-	public Dialog ShowMessage(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null) {
+	public Dialog ShowMessage(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null)
+	{
 		return Show(section, key, parameter, parameters, onConfirm, onCancel, closable, helpUrl, alignment, large, style, title, message, confirmText, cancelText);
 	}
 
-	public Dialog Message(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null) {
+	public Dialog Message(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null)
+	{
 		return Show(section, key, parameter, parameters, onConfirm, onCancel, closable, helpUrl, alignment, large, style, title, message, confirmText, cancelText);
 	}
 
-	public Dialog Open(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null) {
+	public Dialog Open(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null)
+	{
 		return Show(section, key, parameter, parameters, onConfirm, onCancel, closable, helpUrl, alignment, large, style, title, message, confirmText, cancelText);
 	}
 
-	public Dialog IBHJMEIFJNB(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null) {
+	public Dialog IBHJMEIFJNB(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null)
+	{
 		return Show(section, key, parameter, parameters, onConfirm, onCancel, closable, helpUrl, alignment, large, style, title, message, confirmText, cancelText);
 	}
 
 	// The confirm (OK) button of the dialog shown
-	public void Confirm() {
+	public void Confirm()
+	{
 		Dialog dialog = Current;
 		if (dialog == null) return;
 		Close(dialog);
@@ -82,25 +96,29 @@ public class DialogService : MonoBehaviour {
 	}
 
 	// The cancel (close) button of the dialog shown
-	public void Cancel() {
+	public void Cancel()
+	{
 		Dialog dialog = Current;
 		if (dialog == null) return;
 		Close(dialog);
 		if (dialog.OnCancel != null) dialog.OnCancel();
 	}
 
-	public void Close(Dialog dialog) {
+	public void Close(Dialog dialog)
+	{
 		dialog.IsOpen = false;
 		queue.Remove(dialog);
 	}
 
 	// Closes every dialog, answering none
-	public void AAMAHDOIALD() {
+	public void AAMAHDOIALD()
+	{
 		foreach (Dialog dialog in queue) dialog.IsOpen = false;
 		queue.Clear();
 	}
 
-	private static string Localize(string section, string key, string[] args) {
+	private static string Localize(string section, string key, string[] args)
+	{
 		LocalizationService localization = LocalizationService.GetInstance();
 		return localization != null ? localization.GetText(section, key, args) : key;
 	}

@@ -6,12 +6,12 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 
-// Talks to the game's web service: a request is a form POST of its parameters to <server URL><service>;
-// the answer is a JSON object, or {"E": "<error code>"} when the server refuses it. Also opens web pages,
-// in the in-game browser where there is one.
-public class DialogSystem : MonoBehaviour {
+// Talks to the game's web service: a request is a form POST of its parameters to <server URL><service>
+public class DialogSystem : MonoBehaviour
+{
 
-	public enum ResponseCode {
+	public enum ResponseCode
+	{
 		Success,
 		ServerError,
 		RequestTimeout,
@@ -39,7 +39,8 @@ public class DialogSystem : MonoBehaviour {
 	[SerializeField]
 	private float requestTimeout = 30f;
 
-	public DialogSystem() {
+	public DialogSystem()
+	{
 		Instance = this;
 	}
 
@@ -49,13 +50,15 @@ public class DialogSystem : MonoBehaviour {
 	public static DialogSystem GetShared() { return Instance; }
 
 	// The environment variable, else the setting
-	protected virtual string GetServerUrl() {
+	protected virtual string GetServerUrl()
+	{
 		string url = Environment.GetEnvironmentVariable(ServerUrlVariable);
 		if (string.IsNullOrEmpty(url)) url = serverURL;
 		return url.EndsWith("/") ? url : url + "/";
 	}
 
-	public virtual void SendRequest<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true) {
+	public virtual void SendRequest<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true)
+	{
 		var form = new WWWForm();
 		if (parameters != null)
 			foreach (KeyValuePair<string, object> parameter in parameters)
@@ -68,34 +71,42 @@ public class DialogSystem : MonoBehaviour {
 		StartCoroutine(Send(service, request, loading, onSuccess, errorHandler, showErrorDialog));
 	}
 
-	public void SendCommand<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true) {
+	public void SendCommand<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true)
+	{
 		SendRequest(service, parameters, onSuccess, errorHandler, loadingTitle, loadingMessage, showErrorDialog, timeout, showLoading);
 	}
 
-	public void SendHubEvent<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true) {
+	public void SendHubEvent<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true)
+	{
 		SendRequest(service, parameters, onSuccess, errorHandler, loadingTitle, loadingMessage, showErrorDialog, timeout, showLoading);
 	}
 
-	public void MakePlayerRequest<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true) {
+	public void MakePlayerRequest<T>(string service, Dictionary<string, object> parameters = null, Action<T> onSuccess = null, Func<ResponseCode, string, bool, bool> errorHandler = null, string loadingTitle = null, string loadingMessage = null, bool showErrorDialog = true, float timeout = -1f, bool showLoading = true)
+	{
 		SendRequest(service, parameters, onSuccess, errorHandler, loadingTitle, loadingMessage, showErrorDialog, timeout, showLoading);
 	}
 
 	// Cancelling the loading dialog cancels the request
-	private IEnumerator Send<T>(string service, UnityWebRequest request, DialogService.Dialog loading, Action<T> onSuccess, Func<ResponseCode, string, bool, bool> errorHandler, bool showErrorDialog) {
+	private IEnumerator Send<T>(string service, UnityWebRequest request, DialogService.Dialog loading, Action<T> onSuccess, Func<ResponseCode, string, bool, bool> errorHandler, bool showErrorDialog)
+	{
 		UnityWebRequestAsyncOperation operation = request.SendWebRequest();
 		while (!operation.isDone && (loading == null || loading.IsOpen)) yield return null;
 		ResponseCode code = ResponseCode.Cancelled;
 		string errorCode = null;
 		T answer = default(T);
-		if (operation.isDone) {
+		if (operation.isDone)
+		{
 			if (loading != null) DialogService.GetInstance().Close(loading);
 			code = Read(request, out errorCode, out answer);
-		} else {
+		}
+		else
+		{
 			request.Abort();
 		}
 		request.Dispose();
 		UnityEngine.Debug.LogFormat("Server {0}: {1} {2}", service, code == ResponseCode.ServerError ? "ServerError" : code.ToString(), errorCode);
-		if (code == ResponseCode.Success) {
+		if (code == ResponseCode.Success)
+		{
 			if (onSuccess != null) onSuccess(answer);
 			yield break;
 		}
@@ -104,23 +115,28 @@ public class DialogSystem : MonoBehaviour {
 			DialogService.GetInstance().Show("Common", "UnknownRequestError", null, null, null, null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error);
 	}
 
-	private static ResponseCode Read<T>(UnityWebRequest request, out string errorCode, out T answer) {
+	private static ResponseCode Read<T>(UnityWebRequest request, out string errorCode, out T answer)
+	{
 		errorCode = null;
 		answer = default(T);
 		if (request.result == UnityWebRequest.Result.ConnectionError)
 			return request.error == "Request timeout" ? ResponseCode.RequestTimeout : ResponseCode.ConnectionError;
 		if (request.result == UnityWebRequest.Result.ProtocolError)
 			return request.responseCode >= 500 ? ResponseCode.ServerError : ResponseCode.ClientError;
-		try {
+		try
+		{
 			JObject json = JObject.Parse(request.downloadHandler.text);
 			JToken error;
-			if (json.TryGetValue("E", out error)) {
+			if (json.TryGetValue("E", out error))
+			{
 				errorCode = (string)error;
 				return ResponseCode.ServerError;
 			}
 			answer = json.ToObject<T>();
 			return ResponseCode.Success;
-		} catch (JsonException) {
+		}
+		catch (JsonException)
+		{
 			return ResponseCode.ClientError;
 		}
 	}
@@ -134,13 +150,17 @@ public class DialogSystem : MonoBehaviour {
 	public void SetInGameBrowserEnabled(bool enabled) { PlayerPrefs.SetInt(InGameBrowserKey, enabled ? 1 : 0); }
 
 	// Opens the page in the in-game browser when asked and there is one, else in the system's browser
-	public void OpenUrl(string url, string title = null, bool inGame = true) {
+	public void OpenUrl(string url, string title = null, bool inGame = true)
+	{
 		if (string.IsNullOrEmpty(url)) return;
-		if (inGame && IsInGameBrowserEnabled() && WebBrowserBridge.IsSupported()) {
+		if (inGame && IsInGameBrowserEnabled() && WebBrowserBridge.IsSupported())
+		{
 			WebBrowserBridge.BrowserSettings settings = GetBrowserSettings();
 			if (title != null) settings.Title = title;
 			WebBrowserBridge.Open(url, settings);
-		} else {
+		}
+		else
+		{
 			Application.OpenURL(url);
 		}
 	}

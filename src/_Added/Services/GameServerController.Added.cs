@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 // GameServerController's members that its callers use and its first file lacks
-public partial class GameServerController {
+public partial class GameServerController
+{
 
 	public static GameServerController FetchInstance() { return Instance; }
 	public static GameServerController GetInstance3() { return Instance; }

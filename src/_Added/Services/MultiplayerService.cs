@@ -2,13 +2,15 @@ using Steamworks;
 using UnityEngine;
 
 // The Steam platform: the Steam client API, the player's Steam name and ID, and the DLCs the player owns.
-public class MultiplayerService : MonoBehaviour {
+public class MultiplayerService : MonoBehaviour
+{
 
 	public static MultiplayerService Instance { get; private set; }
 
 	private bool initialized;
 
-	public MultiplayerService() {
+	public MultiplayerService()
+	{
 		Instance = this;
 	}
 
@@ -16,7 +18,8 @@ public class MultiplayerService : MonoBehaviour {
 	public static MultiplayerService Get() { return Instance; }
 	public static MultiplayerService CBLGMEKHPBF() { return Instance; }
 
-	public void Initialize() {
+	public void Initialize()
+	{
 		if (initialized) return;
 		initialized = SteamAPI.Init();
 		Debug.Log(initialized ? "Steam initialized" : "Steam is not available");
@@ -51,7 +54,8 @@ public class MultiplayerService : MonoBehaviour {
 
 	public virtual bool IsDlcEnabled() { return IsInitialized(); }
 
-	public virtual bool IsCreditPackUnlocked() {
+	public virtual bool IsCreditPackUnlocked()
+	{
 		int[] packs = SharedConfigManager.Instance.AppConfig.CreditPackDLCAppIDs;
 		for (int i = 0; i < packs.Length; i++)
 			if (IsDlcOwned(packs[i])) return true;
@@ -73,11 +77,13 @@ public class MultiplayerService : MonoBehaviour {
 	public virtual string GetPackPrice() { return GetPackKind(); }
 	public virtual string GetPackBundleId() { return GetPackKind(); }
 
-	private void Update() {
+	private void Update()
+	{
 		if (initialized) SteamAPI.RunCallbacks();
 	}
 
-	private void OnDestroy() {
+	private void OnDestroy()
+	{
 		if (initialized) SteamAPI.Shutdown();
 		initialized = false;
 	}

@@ -2,16 +2,17 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Finds the game's screens by type, and opens them: the screen opened last is the current one, and going
-// back closes it and shows the one before.
-public class ServiceLocator : MonoBehaviour {
+// Finds the game's screens by type, and opens them: the screen opened last is the current one, and going back closes it and shows the one before.
+public class ServiceLocator : MonoBehaviour
+{
 
 	public static ServiceLocator Instance { get; private set; }
 
 	private readonly Dictionary<Type, Component> found = new Dictionary<Type, Component>();
 	private readonly List<Component> history = new List<Component>();
 
-	public ServiceLocator() {
+	public ServiceLocator()
+	{
 		Instance = this;
 	}
 
@@ -20,12 +21,15 @@ public class ServiceLocator : MonoBehaviour {
 	public static ServiceLocator GetShared() { return Instance; }
 	public static ServiceLocator CBLGMEKHPBF() { return Instance; }
 
-	public T Get<T>() where T : Component {
+	public T Get<T>() where T : Component
+	{
 		Component component;
-		if (!found.TryGetValue(typeof(T), out component) || component == null) {
+		if (!found.TryGetValue(typeof(T), out component) || component == null)
+		{
 			T[] all = Resources.FindObjectsOfTypeAll<T>();
 			component = all.Length > 0 ? all[0] : null;
-			if (component == null) {
+			if (component == null)
+			{
 				Debug.LogWarningFormat("ServiceLocator: no {0} in the scene", typeof(T).Name);
 				return null;
 			}
@@ -42,12 +46,14 @@ public class ServiceLocator : MonoBehaviour {
 	public T FLMBCEGJPBP<T>() where T : Component { return Get<T>(); }
 
 	// Looks the screen up again (after a scene load)
-	public T Register<T>() where T : Component {
+	public T Register<T>() where T : Component
+	{
 		found.Remove(typeof(T));
 		return Get<T>();
 	}
 
-	public T Open<T>() where T : Component {
+	public T Open<T>() where T : Component
+	{
 		T screen = Get<T>();
 		if (screen == null) return null;
 		Component current = GetCurrentScreen();
@@ -62,7 +68,8 @@ public class ServiceLocator : MonoBehaviour {
 	public T ShowPanel<T>() where T : Component { return Open<T>(); }
 
 	// Back: closes the current screen and shows the previous one
-	public void KOACNODIPJB() {
+	public void KOACNODIPJB()
+	{
 		Component current = GetCurrentScreen();
 		if (current == null) return;
 		history.Remove(current);
@@ -71,21 +78,29 @@ public class ServiceLocator : MonoBehaviour {
 		if (previous != null) SetShown(previous, true);
 	}
 
-	public Component GetCurrentScreen() {
-		for (int i = history.Count - 1; i >= 0; i--) {
+	public Component GetCurrentScreen()
+	{
+		for (int i = history.Count - 1; i >= 0; i--)
+		{
 			if (history[i] != null) return history[i];
 			history.RemoveAt(i);
 		}
 		return null;
 	}
 
-	private static void SetShown(Component screen, bool shown) {
+	private static void SetShown(Component screen, bool shown)
+	{
 		ActivatableBehaviour activatable = screen as ActivatableBehaviour;
-		if (activatable == null) {
+		if (activatable == null)
+		{
 			screen.gameObject.SetActive(shown);
-		} else if (shown) {
+		}
+		else if (shown)
+		{
 			activatable.Show();
-		} else {
+		}
+		else
+		{
 			activatable.Hide();
 		}
 	}

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Finds the game's panels and views by type, shown or not (the lookup of ServiceLocator, under the names its callers use)
-public class ServiceLocator2 : ServiceLocator {
+public class ServiceLocator2 : ServiceLocator
+{
 
 	public static new ServiceLocator2 Instance { get; private set; }
 
-	public ServiceLocator2() {
+	public ServiceLocator2()
+	{
 		Instance = this;
 	}
 
@@ -21,7 +23,8 @@ public class ServiceLocator2 : ServiceLocator {
 	public T ELMGDIJHJMM<T>() where T : Component { return Get<T>(); }
 
 	// Fills the list with every instance of the type
-	public void IPPPDCGBEEA<T>(ref List<T> results) where T : Component {
+	public void IPPPDCGBEEA<T>(ref List<T> results) where T : Component
+	{
 		if (results == null) results = new List<T>();
 		results.Clear();
 		results.AddRange(Resources.FindObjectsOfTypeAll<T>());

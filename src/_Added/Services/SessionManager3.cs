@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
 
-// The platform the game runs on: mobile or desktop (and Steam), a Unity Cloud Build or not, the user's and
-// the device's names.
-public class SessionManager3 : MonoBehaviour {
+// The platform the game runs on: mobile or desktop (and Steam), a Unity Cloud Build or not, the user's and the device's names.
+public class SessionManager3 : MonoBehaviour
+{
 
 	public static SessionManager3 Instance { get; private set; }
 
@@ -11,14 +11,16 @@ public class SessionManager3 : MonoBehaviour {
 	[SerializeField]
 	private bool simulateMobile;
 
-	public SessionManager3() {
+	public SessionManager3()
+	{
 		Instance = this;
 	}
 
 	public static SessionManager3 GetInstance() { return Instance; }
 	public static SessionManager3 CBLGMEKHPBF() { return Instance; }
 
-	public bool IsMobilePlatform(bool includeSimulated) {
+	public bool IsMobilePlatform(bool includeSimulated)
+	{
 		return Application.isMobilePlatform || (includeSimulated && simulateMobile);
 	}
 
@@ -32,8 +34,10 @@ public class SessionManager3 : MonoBehaviour {
 	public bool IsEnabled(bool includeSimulated) { return !IsMobilePlatform(includeSimulated); }
 
 	// Steam is the desktop store
-	public bool IsSteamPlatform() {
-		switch (Application.platform) {
+	public bool IsSteamPlatform()
+	{
+		switch (Application.platform)
+		{
 			case RuntimePlatform.WindowsPlayer:
 			case RuntimePlatform.WindowsEditor:
 			case RuntimePlatform.OSXPlayer:
@@ -55,7 +59,8 @@ public class SessionManager3 : MonoBehaviour {
 	// The in-app store (unlock points purchases) is the mobile stores'
 	public bool IsStoreAvailable(bool includeSimulated) { return IsMobilePlatform(includeSimulated); }
 
-	public bool IsDlcInstalled(bool onSteamOnly) {
+	public bool IsDlcInstalled(bool onSteamOnly)
+	{
 		if (onSteamOnly && !IsSteamPlatform()) return false;
 		MultiplayerService steam = MultiplayerService.GetInstance();
 		return steam != null && steam.IsDlcOwned(SharedConfigManager.Instance.AppConfig.MainDLCAppID);
@@ -64,7 +69,8 @@ public class SessionManager3 : MonoBehaviour {
 	public string GetSystemDescription() { return SystemInfo.operatingSystem; }
 
 	// The user's name: the Steam name when Steam runs, else the system's
-	public virtual string GetDemoName() {
+	public virtual string GetDemoName()
+	{
 		MultiplayerService steam = MultiplayerService.GetInstance();
 		string name = steam != null ? steam.GetPlayerName() : null;
 		return string.IsNullOrEmpty(name) ? Environment.UserName : name;

@@ -1,9 +1,11 @@
 using UnityEngine;
 
 // The in-game web browser (the In-App Browser plugin, on mobiles).
-public static class WebBrowserBridge {
+public static class WebBrowserBridge
+{
 
-	public class BrowserSettings {
+	public class BrowserSettings
+	{
 		public string Title;
 		public string BackButtonText;
 		public string BackgroundColor;
@@ -17,8 +19,10 @@ public static class WebBrowserBridge {
 
 	public static bool IsSupported() { return Application.isMobilePlatform; }
 
-	public static void Open(string url, BrowserSettings settings) {
-		InAppBrowser.OpenURL(url, new InAppBrowser.DisplayOptions {
+	public static void Open(string url, BrowserSettings settings)
+	{
+		InAppBrowser.OpenURL(url, new InAppBrowser.DisplayOptions
+		{
 			pageTitle = settings.Title,
 			backButtonText = settings.BackButtonText,
 			barBackgroundColor = settings.BackgroundColor,

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The match loop. The simulation runs in turns of a fixed simulated time; each turn calls the hooks of
-// every registered entity. Play speed is Time.timeScale (0 = paused). Each entity kind has a view prefab
-// (by Entity.SortOrder); the views are bound to their entity, refreshed each frame and told when it goes.
-public class BaseMatchController : MonoBehaviour {
+// The match loop.
+public class BaseMatchController : MonoBehaviour
+{
 	private const int AllTeams = -1;
 	private const int MaxTurnsPerFrame = 20;
 	private const int CatchUpTurnsPerFrame = 200;
@@ -32,49 +31,63 @@ public class BaseMatchController : MonoBehaviour {
 	private long fastForwardTarget = -1;
 	private Action onFastForwardDone;
 
-	protected virtual void Awake() {
-		if (entitiesContainer == null) {
+	protected virtual void Awake()
+	{
+		if (entitiesContainer == null)
+		{
 			entitiesContainer = new GameObject("Entities").transform;
 			entitiesContainer.SetParent(transform, false);
 		}
 	}
 
-	protected virtual void Update() {
-		if (fastForwardTarget >= 0) {
+	protected virtual void Update()
+	{
+		if (fastForwardTarget >= 0)
+		{
 			CatchUp();
 			return;
 		}
 		int turns = 0;
-		if (isSimulating) {
+		if (isSimulating)
+		{
 			pendingMilis += Time.unscaledDeltaTime * 1000f * GetTurnDuration();
-			while (pendingMilis >= simulationStepMilis && turns < MaxTurnsPerFrame) {
+			while (pendingMilis >= simulationStepMilis && turns < MaxTurnsPerFrame)
+			{
 				PlayTurn();
 				pendingMilis -= simulationStepMilis;
 				turns++;
 			}
-			if (turns >= MaxTurnsPerFrame) {
+			if (turns >= MaxTurnsPerFrame)
+			{
 				pendingMilis = 0f;
 			}
 		}
 		SyncViewers();
-		if (turns > 0 && ShouldRefreshCounters()) {
+		if (turns > 0 && ShouldRefreshCounters())
+		{
 			RefreshPlayerCounters();
-		} else {
+		}
+		else
+		{
 			RefreshViewers();
 		}
 	}
 
 	// Simulated speed factor: the play speed
-	protected virtual float GetTurnDuration() {
+	protected virtual float GetTurnDuration()
+	{
 		return Time.timeScale;
 	}
 
-	private void PlayTurn() {
+	private void PlayTurn()
+	{
 		turn++;
-		for (int i = 0; i < entities.Count; i++) {
+		for (int i = 0; i < entities.Count; i++)
+		{
 			// events of entities that no view plays would pile up
 			CombatUnit unit = entities[i] as CombatUnit;
-			if (unit != null && !viewersById.ContainsKey(unit.GetId())) {
+			if (unit != null && !viewersById.ContainsKey(unit.GetId()))
+			{
 				unit.ClearOrders();
 			}
 		}
@@ -87,28 +100,35 @@ public class BaseMatchController : MonoBehaviour {
 		RunPhase(e => { e.UpdateCapture(); e.CheckRespawn(); e.Tick(); });
 	}
 
-	private void RunPhase(Action<Entity> hook) {
+	private void RunPhase(Action<Entity> hook)
+	{
 		turnEntities.Clear();
 		turnEntities.AddRange(entities);
-		for (int i = 0; i < turnEntities.Count; i++) {
+		for (int i = 0; i < turnEntities.Count; i++)
+		{
 			Entity entity = turnEntities[i];
-			if (IsRegistered(entity)) {
+			if (IsRegistered(entity))
+			{
 				hook(entity);
 			}
 		}
 	}
 
 	// Between the bots' moves and their application (MatchController2 pushes overlapping bots apart)
-	protected virtual void ApplyRepulsion() {
+	protected virtual void ApplyRepulsion()
+	{
 	}
 
-	private void CatchUp() {
+	private void CatchUp()
+	{
 		int turns = 0;
-		while (GetCurrentTime() < fastForwardTarget && turns < CatchUpTurnsPerFrame) {
+		while (GetCurrentTime() < fastForwardTarget && turns < CatchUpTurnsPerFrame)
+		{
 			PlayTurn();
 			turns++;
 		}
-		if (GetCurrentTime() < fastForwardTarget) {
+		if (GetCurrentTime() < fastForwardTarget)
+		{
 			return;
 		}
 		// still headless: the views take the reached state and drop the events of the skipped turns
@@ -118,19 +138,22 @@ public class BaseMatchController : MonoBehaviour {
 		pendingMilis = 0f;
 		Action onReached = onFastForwardDone;
 		onFastForwardDone = null;
-		if (onReached != null) {
+		if (onReached != null)
+		{
 			onReached();
 		}
 	}
 
 	// Runs the match up to a simulated time as fast as possible, then calls onReached
-	public void FastForwardTo(long targetTime, Action onReached) {
+	public void FastForwardTo(long targetTime, Action onReached)
+	{
 		fastForwardTarget = Math.Max(0L, targetTime);
 		onFastForwardDone = onReached;
 		isSimulating = true;
 	}
 
-	public void RestartClock() {
+	public void RestartClock()
+	{
 		pendingMilis = 0f;
 	}
 
@@ -151,11 +174,13 @@ public class BaseMatchController : MonoBehaviour {
 	public long OECCDPHPAIE() { return GetCurrentTime(); }
 
 	// How far the next turn is, 0..1, for the views to move between turns
-	public float GetTurnProgress() {
+	public float GetTurnProgress()
+	{
 		return Mathf.Clamp01(pendingMilis / simulationStepMilis);
 	}
 
-	public void ResetTurn() {
+	public void ResetTurn()
+	{
 		turn = 0;
 		pendingMilis = 0f;
 		isSimulating = false;
@@ -166,7 +191,8 @@ public class BaseMatchController : MonoBehaviour {
 	public void MJOFJFMMCGL() { StartSimulation(); }
 	public void FDIAMEMAGGG() { StartSimulation(); }
 
-	private void StartSimulation() {
+	private void StartSimulation()
+	{
 		isSimulating = true;
 		pendingMilis = 0f;
 	}
@@ -176,29 +202,35 @@ public class BaseMatchController : MonoBehaviour {
 	public bool IsAiDebuggerOpen() { return isSimulating; }
 
 	// Stops a running match; false when none runs
-	public virtual bool CloseAiDebugger() {
-		if (!isSimulating) {
+	public virtual bool CloseAiDebugger()
+	{
+		if (!isSimulating)
+		{
 			return false;
 		}
 		StopMatch(false);
 		return true;
 	}
 
-	public void StopMatch(bool clearEntities) {
+	public void StopMatch(bool clearEntities)
+	{
 		isSimulating = false;
 		fastForwardTarget = -1;
 		onFastForwardDone = null;
 		pendingMilis = 0f;
-		if (clearEntities) {
+		if (clearEntities)
+		{
 			ClearEntities(true);
 		}
 	}
 
-	public void FinishMatch() {
+	public void FinishMatch()
+	{
 		StopMatch(false);
 	}
 
-	public bool IsGameOver() {
+	public bool IsGameOver()
+	{
 		MatchController2 game = this as MatchController2;
 		return game != null && game.IsMatchOver;
 	}
@@ -210,42 +242,53 @@ public class BaseMatchController : MonoBehaviour {
 	public bool CGEAPOCNOKC() { return IsSlowMotion(); }
 
 	// Pause
-	public virtual void OnMatchReset() {
+	public virtual void OnMatchReset()
+	{
 		Time.timeScale = 0f;
 	}
 
 	// Play at normal speed
-	public virtual void OnMatchEnd() {
+	public virtual void OnMatchEnd()
+	{
 		Time.timeScale = 1f;
 	}
 
-	public virtual void OnFastForward(float timeScale) {
+	public virtual void OnFastForward(float timeScale)
+	{
 		Time.timeScale = timeScale;
 	}
 
-	public virtual void OnSlowMotion(float timeScale) {
+	public virtual void OnSlowMotion(float timeScale)
+	{
 		Time.timeScale = timeScale;
 	}
 
-	public virtual void OnMatchPaused(float timeScale) {
+	public virtual void OnMatchPaused(float timeScale)
+	{
 		Time.timeScale = timeScale;
 	}
 
 	// The match has left its deployment phase: the views show their running state
-	public virtual void OnMatchUnloaded() {
-		for (int i = 0; i < entityViewers.Count; i++) {
+	public virtual void OnMatchUnloaded()
+	{
+		for (int i = 0; i < entityViewers.Count; i++)
+		{
 			entityViewers[i].RefreshUI();
 		}
 	}
 
-	public virtual bool IsPlayerActive(int playerSlot) {
+	public virtual bool IsPlayerActive(int playerSlot)
+	{
 		return playerSlot > 0;
 	}
 
-	public int PlayerCount {
-		get {
+	public int PlayerCount
+	{
+		get
+		{
 			int count = 0;
-			for (int i = 0; i < entities.Count; i++) {
+			for (int i = 0; i < entities.Count; i++)
+			{
 				count = Math.Max(count, entities[i].GetTeam());
 			}
 			return count;
@@ -253,41 +296,51 @@ public class BaseMatchController : MonoBehaviour {
 	}
 
 	// Deterministic random numbers of a team
-	public System.Random GetTeamRandom(int team) {
+	public System.Random GetTeamRandom(int team)
+	{
 		System.Random random;
-		if (!teamRandoms.TryGetValue(team, out random)) {
+		if (!teamRandoms.TryGetValue(team, out random))
+		{
 			random = new System.Random(team);
 			teamRandoms[team] = random;
 		}
 		return random;
 	}
 
-	public System.Random GetSlotSeed(int slot) {
+	public System.Random GetSlotSeed(int slot)
+	{
 		return GetTeamRandom(slot);
 	}
 
-	public void AddSlotScore(int playerSlot, int counterId, int amount) {
+	public void AddSlotScore(int playerSlot, int counterId, int amount)
+	{
 		((MatchController2)this).IncrementSlotVariable(playerSlot, counterId, amount);
 	}
 
-	public void RequestSandboxMission(SandboxMission mission, bool showIntro, int mapSeed) {
+	public void RequestSandboxMission(SandboxMission mission, bool showIntro, int mapSeed)
+	{
 		((MatchController2)this).PlaySandboxMissionFromMap(mission, showIntro, mapSeed);
 	}
 
 	// Entities
-	public void RegisterEntity(Entity entity) {
-		if (entity.GetId() <= 0) {
+	public void RegisterEntity(Entity entity)
+	{
+		if (entity.GetId() <= 0)
+		{
 			entity.SetId(nextEntityId++);
 		}
-		if (entitiesById.ContainsKey(entity.GetId())) {
+		if (entitiesById.ContainsKey(entity.GetId()))
+		{
 			return;
 		}
 		entitiesById[entity.GetId()] = entity;
 		entities.Add(entity);
 	}
 
-	public void UnregisterEntity(Entity entity) {
-		if (!IsRegistered(entity)) {
+	public void UnregisterEntity(Entity entity)
+	{
+		if (!IsRegistered(entity))
+		{
 			return;
 		}
 		entitiesById.Remove(entity.GetId());
@@ -296,9 +349,11 @@ public class BaseMatchController : MonoBehaviour {
 	}
 
 	// The entity left the match: its view plays its last events and goes
-	public virtual void OnUnitRemoved(Entity unit) {
+	public virtual void OnUnitRemoved(Entity unit)
+	{
 		EntityViewerBase viewer;
-		if (!viewersById.TryGetValue(unit.GetId(), out viewer)) {
+		if (!viewersById.TryGetValue(unit.GetId(), out viewer))
+		{
 			return;
 		}
 		viewersById.Remove(unit.GetId());
@@ -307,22 +362,29 @@ public class BaseMatchController : MonoBehaviour {
 		viewer.ReleaseBot();
 	}
 
-	private bool IsRegistered(Entity entity) {
+	private bool IsRegistered(Entity entity)
+	{
 		Entity registered;
 		return entitiesById.TryGetValue(entity.GetId(), out registered) && registered == entity;
 	}
 
-	public void ClearEntities(bool dispose) {
-		for (int i = entityViewers.Count - 1; i >= 0; i--) {
+	public void ClearEntities(bool dispose)
+	{
+		for (int i = entityViewers.Count - 1; i >= 0; i--)
+		{
 			entityViewers[i].ReleaseBot();
 		}
 		entityViewers.Clear();
 		viewersById.Clear();
 		List<Entity> cleared = new List<Entity>(entities);
-		for (int i = 0; i < cleared.Count; i++) {
-			if (dispose) {
+		for (int i = 0; i < cleared.Count; i++)
+		{
+			if (dispose)
+			{
 				cleared[i].Dispose();
-			} else {
+			}
+			else
+			{
 				UnregisterEntity(cleared[i]);
 			}
 		}
@@ -333,18 +395,21 @@ public class BaseMatchController : MonoBehaviour {
 	}
 
 	// The match is set up: the entities get their views
-	public void PrepareEntities() {
+	public void PrepareEntities()
+	{
 		SyncViewers();
 		RefreshViewers();
 	}
 
-	public Entity FindEntity(int id) {
+	public Entity FindEntity(int id)
+	{
 		Entity entity;
 		entitiesById.TryGetValue(id, out entity);
 		return entity;
 	}
 
-	public List<Entity> GetAliveUnits() {
+	public List<Entity> GetAliveUnits()
+	{
 		return entities;
 	}
 
@@ -365,51 +430,68 @@ public class BaseMatchController : MonoBehaviour {
 	public int CountEnemiesOf<T>(int team) where T : Entity { return Count<T>(team, true); }
 
 	// The entities of type T of a team (AllTeams: of any), or of the teams at war with it
-	private void Collect<T>(int team, bool enemies, ref List<Entity> list, bool clear) where T : Entity {
-		if (list == null) {
+	private void Collect<T>(int team, bool enemies, ref List<Entity> list, bool clear) where T : Entity
+	{
+		if (list == null)
+		{
 			list = new List<Entity>();
-		} else if (clear) {
+		}
+		else if (clear)
+		{
 			list.Clear();
 		}
-		for (int i = 0; i < entities.Count; i++) {
-			if (Matches<T>(entities[i], team, enemies)) {
+		for (int i = 0; i < entities.Count; i++)
+		{
+			if (Matches<T>(entities[i], team, enemies))
+			{
 				list.Add(entities[i]);
 			}
 		}
 	}
 
-	private int Count<T>(int team, bool enemies) where T : Entity {
+	private int Count<T>(int team, bool enemies) where T : Entity
+	{
 		int count = 0;
-		for (int i = 0; i < entities.Count; i++) {
-			if (Matches<T>(entities[i], team, enemies)) {
+		for (int i = 0; i < entities.Count; i++)
+		{
+			if (Matches<T>(entities[i], team, enemies))
+			{
 				count++;
 			}
 		}
 		return count;
 	}
 
-	private static bool Matches<T>(Entity entity, int team, bool enemies) where T : Entity {
-		if (!(entity is T)) {
+	private static bool Matches<T>(Entity entity, int team, bool enemies) where T : Entity
+	{
+		if (!(entity is T))
+		{
 			return false;
 		}
-		if (enemies) {
+		if (enemies)
+		{
 			return entity.GetTeam() > 0 && entity.GetTeam() != team;
 		}
 		return team == AllTeams || entity.GetTeam() == team;
 	}
 
 	// Views
-	private void SyncViewers() {
-		if (entityViewerPrefabs == null) {
+	private void SyncViewers()
+	{
+		if (entityViewerPrefabs == null)
+		{
 			return;
 		}
-		for (int i = 0; i < entities.Count; i++) {
+		for (int i = 0; i < entities.Count; i++)
+		{
 			Entity entity = entities[i];
-			if (viewersById.ContainsKey(entity.GetId())) {
+			if (viewersById.ContainsKey(entity.GetId()))
+			{
 				continue;
 			}
 			int kind = entity.SortOrder;
-			if (kind < 0 || kind >= entityViewerPrefabs.Length || entityViewerPrefabs[kind] == null) {
+			if (kind < 0 || kind >= entityViewerPrefabs.Length || entityViewerPrefabs[kind] == null)
+			{
 				continue;
 			}
 			EntityViewerBase viewer = Instantiate(entityViewerPrefabs[kind], entitiesContainer);
@@ -420,22 +502,27 @@ public class BaseMatchController : MonoBehaviour {
 		}
 	}
 
-	private void RefreshViewers() {
-		for (int i = 0; i < entityViewers.Count; i++) {
+	private void RefreshViewers()
+	{
+		for (int i = 0; i < entityViewers.Count; i++)
+		{
 			entityViewers[i].LayoutTagsFinal();
 		}
 	}
 
 	// The views show what depends on the selection and the counters
-	protected virtual void RefreshPlayerCounters() {
+	protected virtual void RefreshPlayerCounters()
+	{
 		RefreshViewers();
 	}
 
-	public bool ShouldRefreshCounters() {
+	public bool ShouldRefreshCounters()
+	{
 		return !IsHeadless() && entityViewers.Count > 0;
 	}
 
-	public EntityViewerBase FindViewer(int id) {
+	public EntityViewerBase FindViewer(int id)
+	{
 		EntityViewerBase viewer;
 		viewersById.TryGetValue(id, out viewer);
 		return viewer;
@@ -446,11 +533,15 @@ public class BaseMatchController : MonoBehaviour {
 	public EntityViewerBase BECOPDCMOPE(int id) { return FindViewer(id); }
 
 	// A short-lived effect in the match's space
-	public GameObject SpawnObject(GameObject prefab, Vector3 position, Quaternion rotation) {
+	public GameObject SpawnObject(GameObject prefab, Vector3 position, Quaternion rotation)
+	{
 		GameObject effect;
-		if (prefab != null) {
+		if (prefab != null)
+		{
 			effect = Instantiate(prefab, position, rotation, entitiesContainer);
-		} else {
+		}
+		else
+		{
 			effect = new GameObject("Effect");
 			effect.transform.SetParent(entitiesContainer, false);
 			effect.transform.SetPositionAndRotation(position, rotation);
@@ -459,19 +550,23 @@ public class BaseMatchController : MonoBehaviour {
 		return effect;
 	}
 
-	public GameObject SpawnEffect(GameObject prefab, Vector3 position, Quaternion rotation) {
+	public GameObject SpawnEffect(GameObject prefab, Vector3 position, Quaternion rotation)
+	{
 		return SpawnObject(prefab, position, rotation);
 	}
 
-	public Vector3 WorldToLocal(Vector3 position) {
+	public Vector3 WorldToLocal(Vector3 position)
+	{
 		return entitiesContainer.InverseTransformPoint(position);
 	}
 
-	public void SetGameViewActive(bool active) {
+	public void SetGameViewActive(bool active)
+	{
 		entitiesContainer.gameObject.SetActive(active);
 	}
 
-	public void NFJDCJCDNPJ(bool active) {
+	public void NFJDCJCDNPJ(bool active)
+	{
 		SetGameViewActive(active);
 	}
 }

@@ -1,5 +1,6 @@
 // Events the simulation leaves on a CombatUnit (AddOrder) for its view to play
-public enum BotActionType {
+public enum BotActionType
+{
 	Shoot = 0,
 	ShieldHit = 1,
 	ShieldBroken = 2,

@@ -1,10 +1,9 @@
 using System.Text;
 using ColorPalette;
 
-// A thing of the match simulation (bot, bullet, base, resource, item, spawn point...). Its position and
-// times are fixed-point (milli-units, milliseconds). Initialize registers it with the match, which calls its
-// per-turn hooks; Dispose or MarkDirty take it out.
-public abstract class Entity {
+// A thing of the match simulation (bot, bullet, base, resource, item, spawn point...).
+public abstract class Entity
+{
 	public Vector3L Position;
 
 	private int id;
@@ -16,7 +15,8 @@ public abstract class Entity {
 	private bool disposed;
 	private bool dead;
 
-	protected Entity() {
+	protected Entity()
+	{
 	}
 
 	// Kind name and kind index of each entity type: a type overrides one of each chain
@@ -35,9 +35,11 @@ public abstract class Entity {
 	public string GetKindName() { return TypeName; }
 	public string GetTypeName() { return TypeName; }
 
-	public virtual void Initialize(int team, Vector3L position, Vector3L direction) {
+	public virtual void Initialize(int team, Vector3L position, Vector3L direction)
+	{
 		MatchController2 match = MatchController2.Instance;
-		if (match != null) {
+		if (match != null)
+		{
 			// an entity initialized again (pooled bullet) comes back as a new one
 			match.UnregisterEntity(this);
 		}
@@ -50,7 +52,8 @@ public abstract class Entity {
 		disposed = false;
 		dead = false;
 		id = 0;
-		if (match != null) {
+		if (match != null)
+		{
 			match.RegisterEntity(this);
 		}
 	}
@@ -63,7 +66,8 @@ public abstract class Entity {
 	public virtual void StartScoringPhase(int team, Vector3L position, Vector3L direction) { Initialize(team, position, direction); }
 
 	// Called by the match when it registers the entity
-	public void SetId(int id) {
+	public void SetId(int id)
+	{
 		this.id = id;
 	}
 
@@ -82,14 +86,16 @@ public abstract class Entity {
 	public int GetSkinIndex() { return team; }
 	public int NJCKJBNNECN() { return team; }
 
-	public void SetTeamId(int team) {
+	public void SetTeamId(int team)
+	{
 		this.team = team;
 	}
 
 	public Vector3L GetForward() { return forward; }
 	public Vector3L GetDirection() { return forward; }
 
-	public void FaceDirection(Vector3L direction) {
+	public void FaceDirection(Vector3L direction)
+	{
 		forward = direction;
 	}
 
@@ -104,15 +110,18 @@ public abstract class Entity {
 	public bool IsReleased() { return disposed; }
 	public bool IsDead() { return dead || disposed; }
 
-	public void OnDestroyed() {
+	public void OnDestroyed()
+	{
 		dead = true;
 	}
 
-	public bool IsLocalPlayer() {
+	public bool IsLocalPlayer()
+	{
 		return MatchController2.Instance != null && team == MatchController2.Instance.GetLocalPlayerSlot();
 	}
 
-	public bool IsControllable() {
+	public bool IsControllable()
+	{
 		return MatchController2.Instance != null && MatchController2.Instance.IsPlayerActive(team);
 	}
 
@@ -120,38 +129,48 @@ public abstract class Entity {
 	public bool BFEDBECBKAB() { return IsControllable(); }
 
 	// Bot data reached through an entity reference: its tags and its AI
-	public bool KNDCEDHGCNC(int group, Entity entity) {
+	public bool KNDCEDHGCNC(int group, Entity entity)
+	{
 		Bot bot = this as Bot;
 		return bot != null && bot.IsInActionTargets(group, entity);
 	}
 
-	public AiBehaviorTree BDDDBGKKEFA {
-		get {
+	public AiBehaviorTree BDDDBGKKEFA
+	{
+		get
+		{
 			Bot bot = this as Bot;
 			return bot == null ? null : bot.ActiveTree;
 		}
 	}
 
 	// Takes the entity out of the match for a while (a carried resource, a picked item)
-	public void MarkDirty() {
-		if (MatchController2.Instance != null) {
+	public void MarkDirty()
+	{
+		if (MatchController2.Instance != null)
+		{
 			MatchController2.Instance.UnregisterEntity(this);
 		}
 	}
 
 	// Puts an entity taken out by MarkDirty back, at its new position
-	public void OnPositionChanged() {
+	public void OnPositionChanged()
+	{
 		previousPosition = Position;
-		if (!disposed && MatchController2.Instance != null) {
+		if (!disposed && MatchController2.Instance != null)
+		{
 			MatchController2.Instance.RegisterEntity(this);
 		}
 	}
 
-	public void Dispose() {
-		if (disposed) {
+	public void Dispose()
+	{
+		if (disposed)
+		{
 			return;
 		}
-		if (MatchController2.Instance != null) {
+		if (MatchController2.Instance != null)
+		{
 			MatchController2.Instance.UnregisterEntity(this);
 		}
 		Cleanup(true);
@@ -170,15 +189,17 @@ public abstract class Entity {
 	protected virtual void ReleaseState(bool disposing) { ReleaseResources(disposing); }
 	protected virtual void ReleaseAll(bool disposing) { ReleaseResources(disposing); }
 
-	protected virtual void ReleaseResources(bool disposing) {
-		if (disposing) {
+	protected virtual void ReleaseResources(bool disposing)
+	{
+		if (disposing)
+		{
 			disposed = true;
 		}
 	}
 
-	// Per-turn hooks, called by the match loop in this order: PreTurn, OnLateUpdate, UpdateMovement,
-	// UpdateState, ResolveCandidates, ResolveTargets, UpdateCapture, CheckRespawn, Tick
-	public virtual void PreTurn() {
+	// Per-turn hooks, called by the match loop in this order: PreTurn, OnLateUpdate, UpdateMovement
+	public virtual void PreTurn()
+	{
 		previousPosition = Position;
 	}
 
@@ -205,7 +226,8 @@ public abstract class Entity {
 	public virtual void TickWithSpawn() { Tick(); }
 
 	// A line of the entity's state (match logs)
-	public virtual void AppendState(StringBuilder builder) {
+	public virtual void AppendState(StringBuilder builder)
+	{
 		builder.AppendFormat("{0}{1}_tm{2}_ps{3}", TypeName, id, team, Position);
 	}
 

@@ -1,6 +1,6 @@
-// Kinds of map markers and match entities. The value is an entity type's index (Entity.SortOrder) and
-// the name its kind name (Entity.GetKindName).
-public enum EntityKind {
+// Kinds of map markers and match entities.
+public enum EntityKind
+{
 	Bot = 0,
 	Base = 1,
 	Resource = 2,

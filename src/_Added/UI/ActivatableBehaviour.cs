@@ -1,43 +1,53 @@
 using System;
 using UnityEngine;
 
-// Base of the UI behaviours that can be shown and hidden: a view is visible while its game object is active
-// (and, when it has a canvas group, while that group is opaque and takes input).
-public partial class ActivatableBehaviour : MonoBehaviour {
+// Base of the UI behaviours that can be shown and hidden
+public partial class ActivatableBehaviour : MonoBehaviour
+{
 	RectTransform rectTransform;
 	CanvasGroup canvasGroup;
 
-	protected virtual void Awake() {
+	protected virtual void Awake()
+	{
 		IFCGHMHDBIL();
 	}
 
-	protected virtual void OnEnable() {
+	protected virtual void OnEnable()
+	{
 	}
 
-	protected virtual void Start() {
+	protected virtual void Start()
+	{
 	}
 
-	protected virtual void Update() {
+	protected virtual void Update()
+	{
 	}
 
 	// Caches the components the behaviour works with; subclasses add theirs
-	public virtual void IFCGHMHDBIL() {
+	public virtual void IFCGHMHDBIL()
+	{
 		InitializeCanvasGroup();
 		CacheComponents();
 	}
 
-	public virtual void InitializeCanvasGroup() {
-		if (canvasGroup == null) {
+	public virtual void InitializeCanvasGroup()
+	{
+		if (canvasGroup == null)
+		{
 			canvasGroup = GetComponent<CanvasGroup>();
 		}
 	}
 
-	protected virtual CanvasGroup GetCanvasGroup() {
+	protected virtual CanvasGroup GetCanvasGroup()
+	{
 		return canvasGroup;
 	}
 
-	public RectTransform GetRectTransform() {
-		if (rectTransform == null) {
+	public RectTransform GetRectTransform()
+	{
+		if (rectTransform == null)
+		{
 			rectTransform = transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
 		}
 		return rectTransform;
@@ -45,10 +55,12 @@ public partial class ActivatableBehaviour : MonoBehaviour {
 
 	public RectTransform EHEDDKHLIML() { return GetRectTransform(); }
 
-	public virtual void SetVisible(bool visible) {
+	public virtual void SetVisible(bool visible)
+	{
 		gameObject.SetActive(visible);
 		CanvasGroup group = GetCanvasGroup();
-		if (group != null) {
+		if (group != null)
+		{
 			group.alpha = visible ? 1f : 0f;
 			group.interactable = visible;
 			group.blocksRaycasts = visible;
@@ -66,7 +78,8 @@ public partial class ActivatableBehaviour : MonoBehaviour {
 	public void AAMAHDOIALD() { Hide(); }
 	public void HideSceneForTeam() { Hide(); }
 
-	public bool IsVisible() {
+	public bool IsVisible()
+	{
 		return gameObject.activeSelf;
 	}
 
@@ -74,13 +87,16 @@ public partial class ActivatableBehaviour : MonoBehaviour {
 	public bool CCIJKKFEEGC() { return IsVisible(); }
 
 	// Visible, and its parents too
-	public bool IsActive() {
+	public bool IsActive()
+	{
 		return isActiveAndEnabled;
 	}
 
 	// Takes the view away: back to the pool it was spawned from, else destroyed
-	public virtual void RemoveAndDestroySelf() {
-		if (FeatureGate.Instance == null || !FeatureGate.Instance.Despawn(gameObject)) {
+	public virtual void RemoveAndDestroySelf()
+	{
+		if (FeatureGate.Instance == null || !FeatureGate.Instance.Despawn(gameObject))
+		{
 			Destroy(gameObject);
 		}
 	}
@@ -130,8 +146,10 @@ public partial class ActivatableBehaviour : MonoBehaviour {
 	protected virtual void ApplyFeedbackOnSelect(bool instant, Action onComplete) { Complete(onComplete); }
 	protected virtual void ApplyFeedbackOnFocus(bool instant, Action onComplete) { Complete(onComplete); }
 
-	static void Complete(Action onComplete) {
-		if (onComplete != null) {
+	static void Complete(Action onComplete)
+	{
+		if (onComplete != null)
+		{
 			onComplete();
 		}
 	}

@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A list element that shows a category (or a folder) and holds the list of its elements (a ListViewBase among
-// its children): it selects and collects in that list, and expands or collapses it.
-public class BaseFolderItem<C, E> : LeaderboardRowBase<C> {
+// A list element that shows a category (or a folder) and holds the list of its elements
+public class BaseFolderItem<C, E> : LeaderboardRowBase<C>
+{
 	ListViewBase<E> subList;
 
-	protected override void Awake() {
+	protected override void Awake()
+	{
 		base.Awake();
 		CacheAiListAll();
 		AssignConditionListIncludingInactiveOnAwake();
@@ -17,8 +18,10 @@ public class BaseFolderItem<C, E> : LeaderboardRowBase<C> {
 		ResolveTypeListOnInit();
 	}
 
-	protected ListViewBase<E> FindSubList() {
-		if (subList == null) {
+	protected ListViewBase<E> FindSubList()
+	{
+		if (subList == null)
+		{
 			subList = GetComponentInChildren<ListViewBase<E>>(true);
 		}
 		return subList;
@@ -28,8 +31,10 @@ public class BaseFolderItem<C, E> : LeaderboardRowBase<C> {
 	public C GetValue() { return GetData(); }
 
 	// Shows or hides the category's list
-	public void HOJJJJKDFFH(bool expanded) {
-		if (FindSubList() != null) {
+	public void HOJJJJKDFFH(bool expanded)
+	{
+		if (FindSubList() != null)
+		{
 			FindSubList().SetVisible(expanded);
 		}
 	}
@@ -40,8 +45,10 @@ public class BaseFolderItem<C, E> : LeaderboardRowBase<C> {
 	public void SetHelpState(bool expanded) { HOJJJJKDFFH(expanded); }
 
 	// Selects the value in the category's list (nothing when the list lacks it); expands the category if asked and found
-	public void SelectItem(E value, IEqualityComparer<E> comparer = null, bool expand = false) {
-		if (FindSubList() != null && FindSubList().SelectItem(value, comparer) && expand) {
+	public void SelectItem(E value, IEqualityComparer<E> comparer = null, bool expand = false)
+	{
+		if (FindSubList() != null && FindSubList().SelectItem(value, comparer) && expand)
+		{
 			Expand();
 		}
 	}
@@ -51,28 +58,36 @@ public class BaseFolderItem<C, E> : LeaderboardRowBase<C> {
 	public void HandleAction(E value, IEqualityComparer<E> comparer = null, bool expand = false) { SelectItem(value, comparer, expand); }
 
 	// Shows the category's list again with its values
-	public void RefreshItems() {
-		if (FindSubList() != null) {
+	public void RefreshItems()
+	{
+		if (FindSubList() != null)
+		{
 			FindSubList().Rebind();
 		}
 	}
 
 	// The category's own toggle (on while some of its elements are selected)
-	protected void SetFilterCategoryToggle(bool isOn) {
-		if (advancedToggle != null) {
+	protected void SetFilterCategoryToggle(bool isOn)
+	{
+		if (advancedToggle != null)
+		{
 			advancedToggle.SetIsOn(isOn);
 		}
 	}
 
 	// The values of the selected elements of the category's list
-	public void CollectSelectedFilters(ref List<E> selected) {
-		if (selected == null) {
+	public void CollectSelectedFilters(ref List<E> selected)
+	{
+		if (selected == null)
+		{
 			selected = new List<E>();
 		}
 		selected.Clear();
 		ListViewBase<E> list = FindSubList();
-		for (int i = 0; list != null && i < list.GetItemCount(); i++) {
-			if (list.GetItemAt(i).IsSelected) {
+		for (int i = 0; list != null && i < list.GetItemCount(); i++)
+		{
+			if (list.GetItemAt(i).IsSelected)
+			{
 				selected.Add(list.GetItemAt(i).GetData());
 			}
 		}

@@ -2,9 +2,9 @@ using ColorPalette;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Colors graphics from the accessibility palette: the color named "<palette><category>", e.g.
-// "ButtonDefault", "SpecialButtonHighlighted", "VictoryDefault"
-public class ColorCategorySetter : MonoBehaviour {
+// Colors graphics from the accessibility palette: the color named "<palette><category>"
+public class ColorCategorySetter : MonoBehaviour
+{
 	[SerializeField]
 	private string palette;
 
@@ -14,45 +14,56 @@ public class ColorCategorySetter : MonoBehaviour {
 	[SerializeField]
 	private Graphic[] graphics;
 
-	void OnEnable() {
+	void OnEnable()
+	{
 		Apply();
 	}
 
-	public void SetCategory(string palette) {
+	public void SetCategory(string palette)
+	{
 		this.palette = palette;
 		Apply();
 	}
 
-	public void SetPalette(string palette) {
+	public void SetPalette(string palette)
+	{
 		SetCategory(palette);
 	}
 
-	public void SetType(string palette) {
+	public void SetType(string palette)
+	{
 		SetCategory(palette);
 	}
 
-	public void SetCategory(ColorCategoriesConfig.ColorCategory category) {
+	public void SetCategory(ColorCategoriesConfig.ColorCategory category)
+	{
 		this.category = category;
 		Apply();
 	}
 
-	public void SetColorCategory(ColorCategoriesConfig.ColorCategory category) {
+	public void SetColorCategory(ColorCategoriesConfig.ColorCategory category)
+	{
 		SetCategory(category);
 	}
 
-	void Apply() {
-		if (graphics == null || graphics.Length == 0) {
+	void Apply()
+	{
+		if (graphics == null || graphics.Length == 0)
+		{
 			graphics = GetComponents<Graphic>();
 		}
 		AccessibilityService colors = AccessibilityService.GetInstance();
-		if (colors == null || graphics.Length == 0 || graphics[0] == null) {
+		if (colors == null || graphics.Length == 0 || graphics[0] == null)
+		{
 			return;
 		}
 		// a palette without that color leaves the graphics as they are
 		Color color = graphics[0].color;
 		colors.TryGetColor(palette + category, ref color, true);
-		for (int i = 0; i < graphics.Length; i++) {
-			if (graphics[i] != null) {
+		for (int i = 0; i < graphics.Length; i++)
+		{
+			if (graphics[i] != null)
+			{
 				graphics[i].color = color;
 			}
 		}

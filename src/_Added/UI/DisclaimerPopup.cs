@@ -1,12 +1,15 @@
 // The pop-up of a disclaimer (e.g. the demo's); opened and closed as a panel
-public class DisclaimerPopup : PanelBase {
+public class DisclaimerPopup : PanelBase
+{
 	static DisclaimerPopup instance;
 
-	public DisclaimerPopup() {
+	public DisclaimerPopup()
+	{
 		instance = this;
 	}
 
-	public static DisclaimerPopup CBLGMEKHPBF() {
+	public static DisclaimerPopup CBLGMEKHPBF()
+	{
 		return instance;
 	}
 }

@@ -1,9 +1,8 @@
 using UnityEngine;
 
-// Base of the game camera controller. With the mouse, a drag moves the camera support over the map (kept inside
-// the drag bounds) and the wheel moves the camera along its view between a min and a max height. The camera can
-// shake. Subclasses take the camera over ("focus") and say through the hooks when they may.
-public class FocusBehaviourBase : MonoBehaviour {
+// Base of the game camera controller.
+public class FocusBehaviourBase : MonoBehaviour
+{
 	[SerializeField]
 	protected Transform HDAKNHNNCKE;
 	[SerializeField]
@@ -31,8 +30,10 @@ public class FocusBehaviourBase : MonoBehaviour {
 	float shakeUntil;
 	Vector3 shakeOffset;
 
-	public Camera GetCamera() {
-		if (HDAKNHNNCKE == null) {
+	public Camera GetCamera()
+	{
+		if (HDAKNHNNCKE == null)
+		{
 			return GetComponentInChildren<Camera>();
 		}
 		return HDAKNHNNCKE.GetComponent<Camera>() ?? HDAKNHNNCKE.GetComponentInChildren<Camera>();
@@ -41,44 +42,54 @@ public class FocusBehaviourBase : MonoBehaviour {
 	public Camera DHCMNNFJMHL() { return GetCamera(); }
 
 	// A drag is going on, or ended this frame (so that the release is not taken for a click)
-	public bool IsDragging() {
+	public bool IsDragging()
+	{
 		return dragging;
 	}
 
 	public bool OEKBCACKPNN() { return IsDragging(); }
 
 	// The camera moves under the player's hand (drag or zoom)
-	public bool IsTransitioning() {
+	public bool IsTransitioning()
+	{
 		return dragging || zooming;
 	}
 
-	public void PlayCpuScoreShake() {
+	public void PlayCpuScoreShake()
+	{
 		shakeUntil = Time.time + shakeDuration;
 	}
 
-	protected virtual void LateUpdate() {
-		if (HDAKNHNNCKE != null) {
+	protected virtual void LateUpdate()
+	{
+		if (HDAKNHNNCKE != null)
+		{
 			HDAKNHNNCKE.position -= shakeOffset;
 		}
 		Drag();
 		Zoom();
 		shakeOffset = Time.time < shakeUntil ? Random.insideUnitSphere * shakeAmplitude : Vector3.zero;
-		if (HDAKNHNNCKE != null) {
+		if (HDAKNHNNCKE != null)
+		{
 			HDAKNHNNCKE.position += shakeOffset;
 		}
 	}
 
-	void Drag() {
-		if (Input.GetMouseButtonDown(0) && camSupportTfm != null) {
+	void Drag()
+	{
+		if (Input.GetMouseButtonDown(0) && camSupportTfm != null)
+		{
 			pressed = true;
 			dragging = false;
 			pressMousePosition = Input.mousePosition;
 			pressSupportPosition = camSupportTfm.position;
 		}
-		if (pressed && Input.GetMouseButton(0)) {
+		if (pressed && Input.GetMouseButton(0))
+		{
 			Vector3 delta = Input.mousePosition - pressMousePosition;
 			dragging |= delta.magnitude >= dragThreshold;
-			if (dragging) {
+			if (dragging)
+			{
 				// One screen height of drag is the camera's height on the ground
 				float unitsPerPixel = (HDAKNHNNCKE != null ? HDAKNHNNCKE.position.y : maxCamDist) / Mathf.Max(1, Screen.height);
 				Vector3 position = pressSupportPosition - new Vector3(delta.x, 0f, delta.y) * unitsPerPixel;
@@ -86,18 +97,24 @@ public class FocusBehaviourBase : MonoBehaviour {
 				position.z = Mathf.Clamp(position.z, dragSupportBounds.yMin, dragSupportBounds.yMax);
 				camSupportTfm.position = position;
 			}
-		} else if (Input.GetMouseButtonUp(0)) {
+		}
+		else if (Input.GetMouseButtonUp(0))
+		{
 			pressed = false;
-		} else {
+		}
+		else
+		{
 			pressed = false;
 			dragging = false;
 		}
 	}
 
-	void Zoom() {
+	void Zoom()
+	{
 		float scroll = Input.mouseScrollDelta.y;
 		zooming = scroll != 0f && HDAKNHNNCKE != null && HDAKNHNNCKE.forward.y != 0f;
-		if (!zooming) {
+		if (!zooming)
+		{
 			return;
 		}
 		float height = HDAKNHNNCKE.position.y;
@@ -105,7 +122,8 @@ public class FocusBehaviourBase : MonoBehaviour {
 		HDAKNHNNCKE.position += HDAKNHNNCKE.forward * ((targetHeight - height) / HDAKNHNNCKE.forward.y);
 	}
 
-	protected virtual void OnDisable() {
+	protected virtual void OnDisable()
+	{
 		ReleaseFocusOnDisable();
 	}
 
@@ -118,7 +136,8 @@ public class FocusBehaviourBase : MonoBehaviour {
 	protected virtual void LateUpdateRebuild() { }
 
 	// Drops the drag going on
-	protected virtual void OnResetFocus() {
+	protected virtual void OnResetFocus()
+	{
 		pressed = false;
 		dragging = false;
 	}

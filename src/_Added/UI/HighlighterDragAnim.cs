@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // The tutorial's hand that shows a drag: it moves from a start element to an end element, then again
-public class HighlighterDragAnim : ActivatableBehaviour {
+public class HighlighterDragAnim : ActivatableBehaviour
+{
 	[SerializeField]
 	private float duration = 1.5f;
 
@@ -12,19 +13,23 @@ public class HighlighterDragAnim : ActivatableBehaviour {
 	private RectTransform end;
 	private float time;
 
-	public void SetStart(RectTransform start) {
+	public void SetStart(RectTransform start)
+	{
 		this.start = start;
 		time = 0f;
 	}
 
-	public void SetEnd(RectTransform end) {
+	public void SetEnd(RectTransform end)
+	{
 		this.end = end;
 		time = 0f;
 	}
 
-	protected override void Update() {
+	protected override void Update()
+	{
 		base.Update();
-		if (start == null || end == null) {
+		if (start == null || end == null)
+		{
 			return;
 		}
 		time = (time + Time.unscaledDeltaTime) % (duration + pause);

@@ -2,25 +2,31 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // A view around a UI selectable (button, toggle) that can be made interactable or not
-public class InteractableButton : ActivatableBehaviour {
+public class InteractableButton : ActivatableBehaviour
+{
 	[SerializeField]
 	private Selectable selectable;
 
-	protected Selectable GetSelectable() {
-		if (selectable == null) {
+	protected Selectable GetSelectable()
+	{
+		if (selectable == null)
+		{
 			selectable = GetComponent<Selectable>();
 		}
 		return selectable;
 	}
 
-	public virtual void SetInteractable(bool interactable) {
+	public virtual void SetInteractable(bool interactable)
+	{
 		Selectable target = GetSelectable();
-		if (target != null) {
+		if (target != null)
+		{
 			target.interactable = interactable;
 		}
 	}
 
-	public void FFADCHGGGKD(bool interactable) {
+	public void FFADCHGGGKD(bool interactable)
+	{
 		SetInteractable(interactable);
 	}
 }

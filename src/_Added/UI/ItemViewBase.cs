@@ -1,5 +1,6 @@
 // A list element of the item views (AI, skin and option lists): hooks of their families
-public class ItemViewBase<T> : ListItemBase<T> {
+public class ItemViewBase<T> : ListItemBase<T>
+{
 	public virtual void ApplyBorderTint(T data, int index) { Store(data, index); }
 	public virtual void ApplyDisabledOff(T data, int index) { Store(data, index); }
 	public virtual void ApplyDisabledOn(T data, int index) { Store(data, index); }

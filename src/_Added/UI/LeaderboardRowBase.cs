@@ -1,6 +1,6 @@
-// A list element of the row lists (leaderboards, missions, chapters, matches, shop): its value under the names
-// the rows give it, and hooks of their families
-public class LeaderboardRowBase<T> : ListItemBase<T> {
+// A list element of the row lists (leaderboards, missions, chapters, matches, shop)
+public class LeaderboardRowBase<T> : ListItemBase<T>
+{
 
 	public T GetEntry() { return GetData(); }
 	public T GetMission() { return GetData(); }

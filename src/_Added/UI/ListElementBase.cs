@@ -1,24 +1,30 @@
 // A tooltip trigger whose text is set from code (the buttons of the list elements)
-public class ListElementBase : LocalizedTooltipBase {
+public class ListElementBase : LocalizedTooltipBase
+{
 	string text;
 
-	public void SetText(string text) {
+	public void SetText(string text)
+	{
 		this.text = text;
 	}
 
-	public virtual string GetTooltipText() {
+	public virtual string GetTooltipText()
+	{
 		return text;
 	}
 
-	public virtual string GetDetailedTooltipText() {
+	public virtual string GetDetailedTooltipText()
+	{
 		return null;
 	}
 
-	public override string GetDisplayText() {
+	public override string GetDisplayText()
+	{
 		return GetTooltipText();
 	}
 
-	public override string GetDetailText() {
+	public override string GetDetailText()
+	{
 		return GetDetailedTooltipText();
 	}
 }

@@ -1,12 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Base of the list elements: the view of one value of a list (ItemCollection), made by the list from its element
-// prefab. A click on the element's button selects it in its list and runs the element's click hooks. An element
-// with a toggle (advancedToggle) shows its selection there; one without a button is clicked through that toggle.
-// The element families of the game each override one of the bind hooks and one of the click hooks below: the
-// list runs every one of them, and those an element does not override only keep the value.
-public class ListItemBase<T> : ActivatableBehaviour {
+// Base of the list elements: the view of one value of a list (ItemCollection), made by the list from its element prefab.
+public class ListItemBase<T> : ActivatableBehaviour
+{
 	[SerializeField]
 	protected ModeToggle advancedToggle;
 
@@ -16,26 +13,33 @@ public class ListItemBase<T> : ActivatableBehaviour {
 
 	bool selected;
 
-	public bool IsSelected {
+	public bool IsSelected
+	{
 		get { return GetSelectionToggle() != null ? GetSelectionToggle().isOn : selected; }
 		private set { selected = value; if (advancedToggle != null) advancedToggle.SetIsOnWithoutNotify(value); }
 	}
 
-	internal Toggle GetSelectionToggle() {
+	internal Toggle GetSelectionToggle()
+	{
 		return advancedToggle != null ? advancedToggle.GetComponent<Toggle>() : null;
 	}
 
-	protected override void Awake() {
+	protected override void Awake()
+	{
 		base.Awake();
 		Button button = GetComponent<Button>();
-		if (button != null) {
+		if (button != null)
+		{
 			button.onClick.AddListener(Click);
-		} else if (GetSelectionToggle() != null) {
+		}
+		else if (GetSelectionToggle() != null)
+		{
 			GetSelectionToggle().onValueChanged.AddListener(isOn => Click());
 		}
 	}
 
-	internal void SetElement(ItemCollection<T> list, T data, int index) {
+	internal void SetElement(ItemCollection<T> list, T data, int index)
+	{
 		this.list = list;
 		IsSelected = false;
 		Store(data, index);
@@ -57,18 +61,22 @@ public class ListItemBase<T> : ActivatableBehaviour {
 		SetFolderData(data, index);
 	}
 
-	protected void Store(T data, int index) {
+	protected void Store(T data, int index)
+	{
 		this.data = data;
 		this.index = index;
 	}
 
-	internal void SetSelected(bool selected) {
+	internal void SetSelected(bool selected)
+	{
 		IsSelected = selected;
 		UpdateActionButtons(selected);
 	}
 
-	void Click() {
-		if (list != null) {
+	void Click()
+	{
+		if (list != null)
+		{
 			list.OnElementClicked(this);
 		}
 		OnClick();
@@ -84,21 +92,25 @@ public class ListItemBase<T> : ActivatableBehaviour {
 		ApplyQualityOnClose();
 	}
 
-	public T GetData() {
+	public T GetData()
+	{
 		return data;
 	}
 
 	public T GetItem() { return data; }
 	public T GFLOCCEIKKH() { return data; }
 
-	public int GetIndex() {
+	public int GetIndex()
+	{
 		return index;
 	}
 
 	// Gives the element a new value (the list keeps it too)
-	public void UpdateData(T data) {
+	public void UpdateData(T data)
+	{
 		this.data = data;
-		if (list != null) {
+		if (list != null)
+		{
 			list.ReplaceValue(index, data);
 		}
 	}

@@ -2,10 +2,9 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-// Base of the tooltip triggers: while the pointer is over the object, or once opened by a press, the tooltip view
-// shows the trigger's text. Subclasses give their text through the text hooks (the first hook that gives text
-// wins); without any, the text is the localized text of the trigger's category and key.
-public class LocalizedTooltipBase : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler {
+// Base of the tooltip triggers: while the pointer is over the object, or once opened by a press, the tooltip view shows the trigger's text.
+public class LocalizedTooltipBase : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
+{
 	[SerializeField]
 	protected string category;
 	[SerializeField]
@@ -17,7 +16,8 @@ public class LocalizedTooltipBase : MonoBehaviour, IPointerEnterHandler, IPointe
 
 	bool opened;
 
-	public virtual void Awake() {
+	public virtual void Awake()
+	{
 		ResetReferences();
 		InitializeViewer();
 		SyncChapterElementOnAwake();
@@ -29,45 +29,58 @@ public class LocalizedTooltipBase : MonoBehaviour, IPointerEnterHandler, IPointe
 
 	protected virtual void LateUpdate() { }
 
-	public virtual void OnDisable() {
+	public virtual void OnDisable()
+	{
 		HideTooltip();
 	}
 
-	public virtual void OnDestroy() {
+	public virtual void OnDestroy()
+	{
 		HideTooltip();
 	}
 
-	public void OnPointerEnter(PointerEventData eventData) {
+	public void OnPointerEnter(PointerEventData eventData)
+	{
 		HandlePointerEnter(eventData);
 	}
 
-	public void OnPointerExit(PointerEventData eventData) {
+	public void OnPointerExit(PointerEventData eventData)
+	{
 		HandlePointerExit(eventData);
 	}
 
-	public virtual void OnPointerDown(PointerEventData eventData) {
+	public virtual void OnPointerDown(PointerEventData eventData)
+	{
 		TryActivateFromPointer(eventData);
 	}
 
-	public virtual void OnPointerUp(PointerEventData eventData) {
+	public virtual void OnPointerUp(PointerEventData eventData)
+	{
 		HandlePointerRelease(eventData);
 	}
 
-	public virtual void HandlePointerEnter(PointerEventData eventData) {
+	public virtual void HandlePointerEnter(PointerEventData eventData)
+	{
 		ShowTooltip();
 	}
 
-	public virtual void HandlePointerExit(PointerEventData eventData) {
-		if (!opened) {
+	public virtual void HandlePointerExit(PointerEventData eventData)
+	{
+		if (!opened)
+		{
 			HideTooltip();
 		}
 	}
 
 	// A press opens the tooltip, a second press closes it
-	public virtual void TryActivateFromPointer(PointerEventData eventData) {
-		if (opened) {
+	public virtual void TryActivateFromPointer(PointerEventData eventData)
+	{
+		if (opened)
+		{
 			HideTooltip();
-		} else {
+		}
+		else
+		{
 			OpenTooltip();
 		}
 	}
@@ -76,34 +89,42 @@ public class LocalizedTooltipBase : MonoBehaviour, IPointerEnterHandler, IPointe
 	public virtual void HandlePointerDrag(PointerEventData eventData) { }
 	public virtual void HandlePointerMove(PointerEventData eventData) { }
 
-	protected void ShowTooltip() {
+	protected void ShowTooltip()
+	{
 		string text = CollectText();
-		if (string.IsNullOrEmpty(text)) {
+		if (string.IsNullOrEmpty(text))
+		{
 			HideTooltip();
 			return;
 		}
-		if (tooltipLabel != null) {
+		if (tooltipLabel != null)
+		{
 			tooltipLabel.SetText(text);
 		}
-		if (tooltip != null) {
+		if (tooltip != null)
+		{
 			tooltip.SetActive(true);
 		}
 	}
 
 	// Shows the tooltip until it is closed
-	protected void OpenTooltip() {
+	protected void OpenTooltip()
+	{
 		ShowTooltip();
 		opened = tooltip != null && tooltip.activeSelf;
 	}
 
-	protected void HideTooltip() {
+	protected void HideTooltip()
+	{
 		opened = false;
-		if (tooltip != null) {
+		if (tooltip != null)
+		{
 			tooltip.SetActive(false);
 		}
 	}
 
-	string CollectText() {
+	string CollectText()
+	{
 		Func<string>[] hooks = {
 			GetDisplayText, GetAlternateText, GetPrimaryText, GetSecondaryText, GetHoverText, GetFocusText,
 			GetWarningText, GetErrorText, GetSummaryText, GetDetailText, GetIconText, GetEmptyLabel,
@@ -115,9 +136,11 @@ public class LocalizedTooltipBase : MonoBehaviour, IPointerEnterHandler, IPointe
 			GetUnrankedPreviewLabel, GetDescription, GetSubtitle, GetFooter, GetBadgeText, GetHint,
 			GetStatusText, GetExtraInfo, GetIconName, GetColorKey
 		};
-		for (int i = 0; i < hooks.Length; i++) {
+		for (int i = 0; i < hooks.Length; i++)
+		{
 			string text = hooks[i]();
-			if (!string.IsNullOrEmpty(text)) {
+			if (!string.IsNullOrEmpty(text))
+			{
 				return text;
 			}
 		}

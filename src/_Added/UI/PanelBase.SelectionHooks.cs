@@ -1,6 +1,6 @@
 // The hooks of PanelBase that the selection panels (SelectablePanel<T> subclasses) override and that name
-// game types (apart so that the rest builds without them)
-public partial class PanelBase {
+public partial class PanelBase
+{
 	public virtual void OnAIEntryAdded(AiBehaviorTree ai) { }
 	public virtual void OnAIEntryRemoved(AiBehaviorTree ai) { }
 	public virtual void OnAIEntryUpdated(AiBehaviorTree ai) { }

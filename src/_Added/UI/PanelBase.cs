@@ -1,64 +1,81 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Base of the panels and pop-ups: opened and closed with hooks around it; the callbacks a panel was opened with
-// are dropped when it closes.
-public partial class PanelBase : ActivatableBehaviour {
+// Base of the panels and pop-ups: opened and closed with hooks around it; the callbacks a panel was opened with are dropped when it closes.
+public partial class PanelBase : ActivatableBehaviour
+{
 
-	protected override void Awake() {
+	protected override void Awake()
+	{
 		base.Awake();
 		OnAwake();
 		InitializeOnAwake();
 	}
 
-	protected override void OnEnable() {
+	protected override void OnEnable()
+	{
 		base.OnEnable();
 		InitializeOnEnable();
 	}
 
-	protected override void Start() {
+	protected override void Start()
+	{
 		base.Start();
 		InitializeOnStart();
 	}
 
-	protected virtual void OnDisable() {
+	protected virtual void OnDisable()
+	{
 		OnDeactivate();
 	}
 
-	protected virtual void OnDestroy() {
+	protected virtual void OnDestroy()
+	{
 		ReleaseCallbacks();
 	}
 
 	// Opens the panel, or plays its opening again when it is open already
-	public virtual void Open() {
-		if (IsShown()) {
+	public virtual void Open()
+	{
+		if (IsShown())
+		{
 			OnReplayStarted();
-		} else {
+		}
+		else
+		{
 			Show();
 		}
 	}
 
-	public virtual void Close() {
+	public virtual void Close()
+	{
 		Hide();
 	}
 
 	// Lays the panel out again after its content changed
-	public virtual void Refresh() {
+	public virtual void Refresh()
+	{
 		LayoutRebuilder.ForceRebuildLayoutImmediate(GetRectTransform());
 	}
 
-	public override void SetVisible(bool visible) {
+	public override void SetVisible(bool visible)
+	{
 		bool wasShown = IsShown();
-		if (visible && !wasShown) {
+		if (visible && !wasShown)
+		{
 			OnShow();
 		}
 		base.SetVisible(visible);
-		if (visible == wasShown) {
+		if (visible == wasShown)
+		{
 			return;
 		}
-		if (visible) {
+		if (visible)
+		{
 			OnShown();
-		} else {
+		}
+		else
+		{
 			OnHide();
 			DisposeCallbacks();
 		}

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-// Keeps a panel (a highlighter) over a UI element: same place plus an offset, same size plus an extra size; hidden
-// while it has no element to follow.
-public class RectPanelBase : MonoBehaviour {
+// Keeps a panel (a highlighter) over a UI element: same place plus an offset, same size plus an extra size; hidden while it has no element to follow.
+public class RectPanelBase : MonoBehaviour
+{
 	[SerializeField]
 	protected RectTransform syncedRectTfm;
 
@@ -10,33 +10,41 @@ public class RectPanelBase : MonoBehaviour {
 	Vector3 offset;
 	Vector2 additionalSize;
 
-	protected virtual void Awake() {
-		if (syncedRectTfm == null) {
+	protected virtual void Awake()
+	{
+		if (syncedRectTfm == null)
+		{
 			syncedRectTfm = transform as RectTransform;
 		}
 	}
 
-	public void SetTarget(RectTransform target, Vector3 offset = default(Vector3), Vector2 additionalSize = default(Vector2)) {
+	public void SetTarget(RectTransform target, Vector3 offset = default(Vector3), Vector2 additionalSize = default(Vector2))
+	{
 		SyncWith(target, offset, additionalSize);
 	}
 
-	public void SyncWith(RectTransform target, Vector3 offset = default(Vector3), Vector2 additionalSize = default(Vector2)) {
+	public void SyncWith(RectTransform target, Vector3 offset = default(Vector3), Vector2 additionalSize = default(Vector2))
+	{
 		this.target = target;
 		this.offset = offset;
 		this.additionalSize = additionalSize;
 		Sync();
 	}
 
-	protected virtual void LateUpdate() {
+	protected virtual void LateUpdate()
+	{
 		Sync();
 	}
 
-	void Sync() {
-		if (syncedRectTfm == null) {
+	void Sync()
+	{
+		if (syncedRectTfm == null)
+		{
 			return;
 		}
 		syncedRectTfm.gameObject.SetActive(target != null);
-		if (target == null) {
+		if (target == null)
+		{
 			return;
 		}
 		syncedRectTfm.position = target.position + offset;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-// Base of the full screens of the menus: showing one lays it out around the header and footer, sets up the team
-// setup scene and starts the screen's music (a BGM and a BGM parameter); subclasses hook in around each step.
-public class SceneBase : ActivatableBehaviour {
+// Base of the full screens of the menus: showing one lays it out around the header and footer
+public class SceneBase : ActivatableBehaviour
+{
 	[SerializeField]
 	protected string screenTitle;
 	[SerializeField]
@@ -16,15 +16,19 @@ public class SceneBase : ActivatableBehaviour {
 
 	float bgmParamValue = float.NaN;
 
-	public override void SetVisible(bool visible) {
-		if (visible == IsShown()) {
-			if (visible) {
+	public override void SetVisible(bool visible)
+	{
+		if (visible == IsShown())
+		{
+			if (visible)
+			{
 				OnBeforeShow(); // shown again (e.g. with another setup): the screen lays itself out again
 			}
 			base.SetVisible(visible);
 			return;
 		}
-		if (visible) {
+		if (visible)
+		{
 			OnBeforeShow();
 			base.SetVisible(true);
 			RefreshFooterLayout();
@@ -33,7 +37,9 @@ public class SceneBase : ActivatableBehaviour {
 			RestoreBgmStateOnLoad();
 			PlayBgm();
 			OnShow();
-		} else {
+		}
+		else
+		{
 			OnScreenPreHide();
 			OnScreenHiding();
 			base.SetVisible(false);
@@ -45,31 +51,38 @@ public class SceneBase : ActivatableBehaviour {
 	}
 
 	// Shows the screen and refreshes what it displays
-	public virtual void RefreshScreen() {
+	public virtual void RefreshScreen()
+	{
 		Show();
 		OnRefresh();
 	}
 
 	// Refreshes what the screen displays
-	public void Refresh() {
+	public void Refresh()
+	{
 		OnRefresh();
 	}
 
 	// Shows the screen, refreshing what it displays when asked
-	public void Activate(bool refresh) {
+	public void Activate(bool refresh)
+	{
 		Show();
-		if (refresh) {
+		if (refresh)
+		{
 			OnRefresh();
 		}
 	}
 
-	public void Deactivate() {
+	public void Deactivate()
+	{
 		SetVisible(false);
 	}
 
-	void PlayBgm() {
+	void PlayBgm()
+	{
 		string bgm = GetIntroBgmName();
-		if (string.IsNullOrEmpty(bgm)) {
+		if (string.IsNullOrEmpty(bgm))
+		{
 			return;
 		}
 		AudioManager.GetInstance().PlayBgm(bgm);
@@ -78,18 +91,22 @@ public class SceneBase : ActivatableBehaviour {
 	}
 
 	// Sets the parameter of the screen's BGM
-	protected void PLPHPMPGHPK(float value) {
+	protected void PLPHPMPGHPK(float value)
+	{
 		bgmParamValue = value;
 		string bgm = GetCurrentBgmName();
 		string param = GetPendingBgmParamName();
-		if (!string.IsNullOrEmpty(bgm) && !string.IsNullOrEmpty(param)) {
+		if (!string.IsNullOrEmpty(bgm) && !string.IsNullOrEmpty(param))
+		{
 			AudioManager.GetInstance().FKNHOIFEHBH(bgm, param, value);
 		}
 	}
 
 	// Sets the BGM parameter if the screen is shown and the value is new; tells whether it did
-	protected bool AAJHDPEOEMA(float value) {
-		if (!IsShown() || value == bgmParamValue) {
+	protected bool AAJHDPEOEMA(float value)
+	{
+		if (!IsShown() || value == bgmParamValue)
+		{
 			return false;
 		}
 		PLPHPMPGHPK(value);

@@ -4,9 +4,8 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 // Base of the player-data sync: the player's data (the PlayerPrefs strings under the synced keys) is pushed to the
-// game server with the version it was last synced at, and pulled back from it. The server refuses a push made
-// over data pushed from elsewhere (UserDataError): the sync then fetches that data and shows the conflict.
-public class ScreenBase : MonoBehaviour {
+public class ScreenBase : MonoBehaviour
+{
 	public const string SetPlayerDataService = "SetPlayerData";
 	public const string GetPlayerDataService = "GetPlayerData";
 	public const string PlayerDataVersionParam = "pv";
@@ -17,7 +16,8 @@ public class ScreenBase : MonoBehaviour {
 	const string DebugExchangesKey = "PlayerDataDebugExchanges";
 
 	// What the server holds: the data and where and when it was pushed from
-	public class RemotePlayerData {
+	public class RemotePlayerData
+	{
 		public int Version;
 		public string Device;
 		public string Platform;
@@ -41,7 +41,8 @@ public class ScreenBase : MonoBehaviour {
 	// The remote side of a conflict: "device@platform@time@game version"
 	protected string OFFCPODGFOP;
 
-	public ScreenBase() {
+	public ScreenBase()
+	{
 		current = this;
 	}
 
@@ -50,7 +51,8 @@ public class ScreenBase : MonoBehaviour {
 	public static ScreenBase GetCurrentInstance() { return current; }
 	public static ScreenBase GetSharedInstance() { return current; }
 
-	public void Initialize() {
+	public void Initialize()
+	{
 		localVersion = PlayerPrefs.GetInt(VersionKey, 0);
 		debugExchanges = PlayerPrefs.GetInt(DebugExchangesKey, 0) == 1;
 	}
@@ -59,40 +61,47 @@ public class ScreenBase : MonoBehaviour {
 	public void NFBJLMLIEDF() { Initialize(); }
 	public void LoadChatWarningFlag() { Initialize(); }
 
-	public int GetLocalVersion() {
+	public int GetLocalVersion()
+	{
 		return localVersion;
 	}
 
-	public bool IsSaving() {
+	public bool IsSaving()
+	{
 		return saving;
 	}
 
-	public void SetDebugExchanges(bool value) {
+	public void SetDebugExchanges(bool value)
+	{
 		debugExchanges = value;
 		PlayerPrefs.SetInt(DebugExchangesKey, value ? 1 : 0);
 	}
 
 	// When the data was last pushed or pulled (unix seconds, 0 if never)
-	protected long DICPPHAPNED() {
+	protected long DICPPHAPNED()
+	{
 		long time;
 		return long.TryParse(PlayerPrefs.GetString(SyncTimeKey, "0"), out time) ? time : 0L;
 	}
 
-	public void PushPlayerData(bool allow) {
-		if (allow) {
+	public void PushPlayerData(bool allow)
+	{
+		if (allow)
+		{
 			TryShowPanel();
 		}
 	}
 
-	// Pushes the player's data; tells whether a push started. Without force, unchanged data is not pushed (unless
-	// checkRemote asks to check it against the server) and the server refuses to overwrite newer data. Without
-	// immediate, pushes closer than minPushInterval are skipped.
-	public virtual bool TryShowPanel(bool force = false, bool showLoading = false, bool immediate = false, bool checkRemote = false, bool showErrors = false) {
-		if (saving || (!immediate && Time.realtimeSinceStartup - lastPushTime < minPushInterval)) {
+	// Pushes the player's data; tells whether a push started.
+	public virtual bool TryShowPanel(bool force = false, bool showLoading = false, bool immediate = false, bool checkRemote = false, bool showErrors = false)
+	{
+		if (saving || (!immediate && Time.realtimeSinceStartup - lastPushTime < minPushInterval))
+		{
 			return false;
 		}
 		string json = JsonConvert.SerializeObject(CollectPlayerData());
-		if (!force && !checkRemote && json == PlayerPrefs.GetString(SyncedDataKey, null)) {
+		if (!force && !checkRemote && json == PlayerPrefs.GetString(SyncedDataKey, null))
+		{
 			return false;
 		}
 		saving = true;
@@ -103,14 +112,17 @@ public class ScreenBase : MonoBehaviour {
 			{ PlayerDataVersionParam, localVersion.ToString() },
 			{ ForceParam, force ? "1" : "0" }
 		};
-		GameServerController.Instance.SendRequest<int>(SetPlayerDataService, parameters, delegate(int version) {
+		GameServerController.Instance.SendRequest<int>(SetPlayerDataService, parameters, delegate (int version)
+		{
 			saving = false;
 			MarkSynced(version, json);
 			ClearDisplayState();
-		}, delegate(DialogSystem.ResponseCode code, string error, bool showDialog) {
+		}, delegate (DialogSystem.ResponseCode code, string error, bool showDialog)
+		{
 			saving = false;
 			ClearDisplayState();
-			if (error != GameServerController.UserDataError) {
+			if (error != GameServerController.UserDataError)
+			{
 				return false;
 			}
 			FetchConflict();
@@ -120,17 +132,22 @@ public class ScreenBase : MonoBehaviour {
 	}
 
 	// Pulls the player's data from the server and applies it; immediate is a request of the player (shown loading)
-	public virtual void DismissScreen(bool immediate = false, Action onComplete = null) {
-		GameServerController.Instance.SendRequest<RemotePlayerData>(GetPlayerDataService, null, delegate(RemotePlayerData remote) {
+	public virtual void DismissScreen(bool immediate = false, Action onComplete = null)
+	{
+		GameServerController.Instance.SendRequest<RemotePlayerData>(GetPlayerDataService, null, delegate (RemotePlayerData remote)
+		{
 			ApplyRemote(remote);
-			if (onComplete != null) {
+			if (onComplete != null)
+			{
 				onComplete();
 			}
 		}, null, null, null, immediate, -1f, immediate);
 	}
 
-	void FetchConflict() {
-		GameServerController.Instance.SendRequest<RemotePlayerData>(GetPlayerDataService, null, delegate(RemotePlayerData remote) {
+	void FetchConflict()
+	{
+		GameServerController.Instance.SendRequest<RemotePlayerData>(GetPlayerDataService, null, delegate (RemotePlayerData remote)
+		{
 			conflictData = remote;
 			OFFCPODGFOP = string.Join("@", remote.Device, remote.Platform, remote.Time.ToString(), remote.GameVersion);
 			ShowSyncConflictDialog();
@@ -138,19 +155,23 @@ public class ScreenBase : MonoBehaviour {
 	}
 
 	// Conflict answers: keep the server's data, or push this device's over it
-	protected void LNOCHNEKOIL() {
-		if (conflictData != null) {
+	protected void LNOCHNEKOIL()
+	{
+		if (conflictData != null)
+		{
 			ApplyRemote(conflictData);
 			conflictData = null;
 		}
 	}
 
-	protected void LANJHBONOAO() {
+	protected void LANJHBONOAO()
+	{
 		conflictData = null;
 		TryShowPanel(true, true, true, false, true);
 	}
 
-	void ApplyRemote(RemotePlayerData remote) {
+	void ApplyRemote(RemotePlayerData remote)
+	{
 		Dictionary<string, string> data = remote.Data ?? new Dictionary<string, string>();
 		string json = JsonConvert.SerializeObject(data);
 		Log("pull", json);
@@ -158,17 +179,21 @@ public class ScreenBase : MonoBehaviour {
 		MarkSynced(remote.Version, json);
 	}
 
-	Dictionary<string, string> CollectPlayerData() {
+	Dictionary<string, string> CollectPlayerData()
+	{
 		Dictionary<string, string> data = new Dictionary<string, string>();
-		for (int i = 0; i < syncedKeys.Length; i++) {
-			if (PlayerPrefs.HasKey(syncedKeys[i])) {
+		for (int i = 0; i < syncedKeys.Length; i++)
+		{
+			if (PlayerPrefs.HasKey(syncedKeys[i]))
+			{
 				data[syncedKeys[i]] = PlayerPrefs.GetString(syncedKeys[i]);
 			}
 		}
 		return data;
 	}
 
-	void MarkSynced(int version, string json) {
+	void MarkSynced(int version, string json)
+	{
 		localVersion = version;
 		PlayerPrefs.SetInt(VersionKey, version);
 		PlayerPrefs.SetString(SyncedDataKey, json);
@@ -176,21 +201,26 @@ public class ScreenBase : MonoBehaviour {
 		PlayerPrefs.Save();
 	}
 
-	void Log(string exchange, string json) {
-		if (debugExchanges) {
+	void Log(string exchange, string json)
+	{
+		if (debugExchanges)
+		{
 			Debug.LogFormat("PlayerData {0} v{1}: {2}", exchange, localVersion, json);
 		}
 	}
 
 	// Writes pulled data into the local store; subclasses refresh what depends on it
-	protected virtual void ApplyBaseConfig(Dictionary<string, string> config) {
-		foreach (KeyValuePair<string, string> pair in config) {
+	protected virtual void ApplyBaseConfig(Dictionary<string, string> config)
+	{
+		foreach (KeyValuePair<string, string> pair in config)
+		{
 			PlayerPrefs.SetString(pair.Key, pair.Value);
 		}
 		PlayerPrefs.Save();
 	}
 
-	protected virtual void ShowSyncConflictDialog() {
+	protected virtual void ShowSyncConflictDialog()
+	{
 		Debug.LogWarningFormat("Player data conflict: the server holds data pushed from {0}", OFFCPODGFOP);
 	}
 

@@ -2,11 +2,9 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// A label that shows either a raw text or the translation of a key of a localization category,
-// formatted with parameters; it sets the text of its UnityEngine.UI.Text and translates again when
-// the language changes. Setters that take a "refresh" flag update the text at once when it is set,
-// else at the end of the frame (so that parameters set next are taken in).
-public class TextLabel : ActivatableBehaviour {
+// A label that shows either a raw text or the translation of a key of a localization category
+public class TextLabel : ActivatableBehaviour
+{
 	[SerializeField]
 	private Text text;
 
@@ -27,301 +25,381 @@ public class TextLabel : ActivatableBehaviour {
 	private bool dirty;
 	private bool listening;
 
-	protected override void Awake() {
+	protected override void Awake()
+	{
 		base.Awake();
 		ListenToLanguage();
 	}
 
-	protected override void OnEnable() {
+	protected override void OnEnable()
+	{
 		base.OnEnable();
 		ListenToLanguage();
-		if (dirty || !string.IsNullOrEmpty(key)) {
+		if (dirty || !string.IsNullOrEmpty(key))
+		{
 			Refresh();
 		}
 	}
 
-	void LateUpdate() {
-		if (dirty) {
+	void LateUpdate()
+	{
+		if (dirty)
+		{
 			Refresh();
 		}
 	}
 
-	void OnDestroy() {
+	void OnDestroy()
+	{
 		LocalizationService localization = LocalizationService.GetInstance();
-		if (listening && localization != null) {
+		if (listening && localization != null)
+		{
 			localization.RemoveLanguageChangedListener(OnLanguageChanged);
 		}
 	}
 
 	// The localization service may come up after the label
-	void ListenToLanguage() {
+	void ListenToLanguage()
+	{
 		LocalizationService localization = LocalizationService.GetInstance();
-		if (!listening && localization != null) {
+		if (!listening && localization != null)
+		{
 			localization.AddLanguageChangedListener(OnLanguageChanged);
 			listening = true;
 		}
 	}
 
-	void OnLanguageChanged() {
-		if (!string.IsNullOrEmpty(key)) {
+	void OnLanguageChanged()
+	{
+		if (!string.IsNullOrEmpty(key))
+		{
 			Refresh();
 		}
 	}
 
-	Text GetTextComponent() {
-		if (text == null) {
+	Text GetTextComponent()
+	{
+		if (text == null)
+		{
 			text = GetComponent<Text>();
 		}
-		if (text == null) {
+		if (text == null)
+		{
 			text = GetComponentInChildren<Text>(true);
 		}
 		return text;
 	}
 
-	void Refresh() {
+	void Refresh()
+	{
 		dirty = false;
 		Text target = GetTextComponent();
-		if (target == null) {
+		if (target == null)
+		{
 			return;
 		}
-		if (!string.IsNullOrEmpty(key)) {
+		if (!string.IsNullOrEmpty(key))
+		{
 			target.text = Translate();
-		} else if (rawText != null) {
+		}
+		else if (rawText != null)
+		{
 			target.text = Format(rawText, parameters);
 		}
 	}
 
-	string Translate() {
+	string Translate()
+	{
 		string[] args = parameters ?? new string[0];
 		LocalizationService localization = LocalizationService.GetInstance();
-		if (localization == null) {
+		if (localization == null)
+		{
 			return Format(key, args);
 		}
 		return localization.GetText(category, key, args);
 	}
 
 	// A text whose placeholders do not match its arguments stays as it is
-	static string Format(string format, object[] args) {
-		if (args == null || args.Length == 0) {
+	static string Format(string format, object[] args)
+	{
+		if (args == null || args.Length == 0)
+		{
 			return format;
 		}
-		try {
+		try
+		{
 			return string.Format(format, args);
-		} catch (FormatException) {
+		}
+		catch (FormatException)
+		{
 			return format;
 		}
 	}
 
-	void Apply(bool refresh) {
-		if (refresh) {
+	void Apply(bool refresh)
+	{
+		if (refresh)
+		{
 			Refresh();
-		} else {
+		}
+		else
+		{
 			dirty = true;
 		}
 	}
 
 	// Raw text
 
-	public void SetText(string value) {
+	public void SetText(string value)
+	{
 		key = null;
 		parameters = null;
 		rawText = value ?? string.Empty;
 		Refresh();
 	}
 
-	public void SetText(string format, params object[] args) {
+	public void SetText(string format, params object[] args)
+	{
 		SetText(Format(format, args));
 	}
 
-	public void SetRawText(string value) {
+	public void SetRawText(string value)
+	{
 		SetText(value);
 	}
 
-	public void SetLabelText(string value) {
+	public void SetLabelText(string value)
+	{
 		SetText(value);
 	}
 
-	public void HEKOMMJMPNF(string value) {
+	public void HEKOMMJMPNF(string value)
+	{
 		SetText(value);
 	}
 
-	public string GetText() {
+	public string GetText()
+	{
 		Text target = GetTextComponent();
 		return target == null ? rawText : target.text;
 	}
 
 	// Key of the current category
 
-	public void SetCategory(string category) {
+	public void SetCategory(string category)
+	{
 		this.category = category;
 	}
 
-	public void SetTable(string category) {
+	public void SetTable(string category)
+	{
 		SetCategory(category);
 	}
 
-	public void SetKeyPrefix(string category) {
+	public void SetKeyPrefix(string category)
+	{
 		SetCategory(category);
 	}
 
-	public void SetCustomTextKey(string category) {
+	public void SetCustomTextKey(string category)
+	{
 		SetCategory(category);
 	}
 
-	public void SetKey(string key, bool refresh) {
+	public void SetKey(string key, bool refresh)
+	{
 		this.key = key;
 		parameters = null;
 		Apply(refresh);
 	}
 
-	public void SetText(string key, bool refresh) {
+	public void SetText(string key, bool refresh)
+	{
 		SetKey(key, refresh);
 	}
 
-	public void SetLabel(string key, bool refresh) {
+	public void SetLabel(string key, bool refresh)
+	{
 		SetKey(key, refresh);
 	}
 
-	public void SetupKey(string key, bool refresh) {
+	public void SetupKey(string key, bool refresh)
+	{
 		SetKey(key, refresh);
 	}
 
-	public void SetLocalizedKey(string key, bool refresh) {
+	public void SetLocalizedKey(string key, bool refresh)
+	{
 		SetKey(key, refresh);
 	}
 
-	public void SetLocalizedText(string key, bool refresh) {
+	public void SetLocalizedText(string key, bool refresh)
+	{
 		SetKey(key, refresh);
 	}
 
-	public void SetTextAndFormatAsKey(string key, bool refresh) {
+	public void SetTextAndFormatAsKey(string key, bool refresh)
+	{
 		SetKey(key, refresh);
 	}
 
 	// The options are the callers' default: the key is set as with SetKey
-	public void MAIEGDGEFMK(string key, bool refresh, EOAEDBLCBNN options = default(EOAEDBLCBNN)) {
+	public void MAIEGDGEFMK(string key, bool refresh, EOAEDBLCBNN options = default(EOAEDBLCBNN))
+	{
 		SetKey(key, refresh);
 	}
 
 	// An enum value is translated by its name
 
-	public void SetEnumKey(Enum value, bool refresh) {
+	public void SetEnumKey(Enum value, bool refresh)
+	{
 		SetKey(value.ToString(), refresh);
 	}
 
-	public void SetText(Enum value, bool refresh) {
+	public void SetText(Enum value, bool refresh)
+	{
 		SetEnumKey(value, refresh);
 	}
 
-	public void SetEnumText(Enum value, bool refresh = true) {
+	public void SetEnumText(Enum value, bool refresh = true)
+	{
 		SetEnumKey(value, refresh);
 	}
 
-	public void SetLocalizedEnum(Enum value, bool refresh) {
+	public void SetLocalizedEnum(Enum value, bool refresh)
+	{
 		SetEnumKey(value, refresh);
 	}
 
-	public void SetCustomTextVars(Enum value, bool refresh) {
+	public void SetCustomTextVars(Enum value, bool refresh)
+	{
 		SetEnumKey(value, refresh);
 	}
 
-	public void ECMPLFFJCHG(IConvertible value, bool refresh) {
+	public void ECMPLFFJCHG(IConvertible value, bool refresh)
+	{
 		SetKey(value.ToString(), refresh);
 	}
 
 	// Parameters of the text
 
-	public void SetParameters(params string[] parameters) {
+	public void SetParameters(params string[] parameters)
+	{
 		this.parameters = parameters;
 		Refresh();
 	}
 
-	public void SetArguments(string[] parameters) {
+	public void SetArguments(string[] parameters)
+	{
 		SetParameters(parameters);
 	}
 
-	public void SetFormatArgs(string[] parameters) {
+	public void SetFormatArgs(string[] parameters)
+	{
 		SetParameters(parameters);
 	}
 
-	public void CGGKFAFBLFJ(string[] parameters) {
+	public void CGGKFAFBLFJ(string[] parameters)
+	{
 		SetParameters(parameters);
 	}
 
-	// A value (e.g. a volume or a progress, 0 to 1) shown with the label's value format, alone or as
-	// the parameter of its key
-	public void SetValue(float value) {
+	// A value shown as its text
+	public void SetValue(float value)
+	{
 		string formatted = string.Format(valueFormat, value);
-		if (string.IsNullOrEmpty(key)) {
+		if (string.IsNullOrEmpty(key))
+		{
 			SetText(formatted);
-		} else {
+		}
+		else
+		{
 			SetParameters(formatted);
 		}
 	}
 
-	public void SetupDerivedFormat(float value) {
+	public void SetupDerivedFormat(float value)
+	{
 		SetValue(value);
 	}
 
 	// Look
 
-	public void SetColor(Color color, bool keepAlpha) {
+	public void SetColor(Color color, bool keepAlpha)
+	{
 		Text target = GetTextComponent();
-		if (target == null) {
+		if (target == null)
+		{
 			return;
 		}
-		if (keepAlpha) {
+		if (keepAlpha)
+		{
 			color.a = target.color.a;
 		}
 		target.color = color;
 	}
 
-	public void JMIOLBNENFN(Color color, bool keepAlpha) {
+	public void JMIOLBNENFN(Color color, bool keepAlpha)
+	{
 		SetColor(color, keepAlpha);
 	}
 
-	public void SetupCustomColor(Color color, bool keepAlpha) {
+	public void SetupCustomColor(Color color, bool keepAlpha)
+	{
 		SetColor(color, keepAlpha);
 	}
 
-	public Color GetColor() {
+	public Color GetColor()
+	{
 		Text target = GetTextComponent();
 		return target == null ? Color.white : target.color;
 	}
 
-	public void SetFont(Font font) {
+	public void SetFont(Font font)
+	{
 		Text target = GetTextComponent();
-		if (target != null && font != null) {
+		if (target != null && font != null)
+		{
 			target.font = font;
 		}
 	}
 
-	public void SetFontSize(int size) {
+	public void SetFontSize(int size)
+	{
 		Text target = GetTextComponent();
-		if (target != null) {
+		if (target != null)
+		{
 			target.fontSize = size;
 		}
 	}
 
-	public void SetFontStyle(FontStyle style) {
+	public void SetFontStyle(FontStyle style)
+	{
 		Text target = GetTextComponent();
-		if (target != null) {
+		if (target != null)
+		{
 			target.fontStyle = style;
 		}
 	}
 
-	public void SetAlignment(TextAnchor alignment) {
+	public void SetAlignment(TextAnchor alignment)
+	{
 		Text target = GetTextComponent();
-		if (target != null) {
+		if (target != null)
+		{
 			target.alignment = alignment;
 		}
 	}
 
 	// Shows or hides the box the label sits in (the label itself when it has none)
-	public void SetContainerActive(bool active) {
-		if (container == null) {
+	public void SetContainerActive(bool active)
+	{
+		if (container == null)
+		{
 			SetVisible(active);
-		} else {
+		}
+		else
+		{
 			UiVisibility.SetVisible(container, active, false, VisibilityMode.GameObject);
 		}
 	}

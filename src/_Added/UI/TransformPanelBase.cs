@@ -1,9 +1,8 @@
 using UnityEngine;
 
-// Keeps a panel (a highlighter) over an object of the 3D world: at the object's screen position (the object's
-// position plus a world offset, seen by the main camera, plus a screen offset), of a given size; hidden while it has
-// no object to follow.
-public class TransformPanelBase : MonoBehaviour {
+// Keeps a panel (a highlighter) over an object of the 3D world
+public class TransformPanelBase : MonoBehaviour
+{
 	[SerializeField]
 	protected RectTransform syncedRectTfm;
 
@@ -12,17 +11,21 @@ public class TransformPanelBase : MonoBehaviour {
 	Vector3 offset;
 	Vector2 size;
 
-	protected virtual void Awake() {
-		if (syncedRectTfm == null) {
+	protected virtual void Awake()
+	{
+		if (syncedRectTfm == null)
+		{
 			syncedRectTfm = transform as RectTransform;
 		}
 	}
 
-	public void SetTarget(Transform target, Vector3 worldOffset = default(Vector3), Vector3 offset = default(Vector3), Vector2 size = default(Vector2)) {
+	public void SetTarget(Transform target, Vector3 worldOffset = default(Vector3), Vector3 offset = default(Vector3), Vector2 size = default(Vector2))
+	{
 		SyncWith(target, worldOffset, offset, size);
 	}
 
-	public void SyncWith(Transform target, Vector3 worldOffset = default(Vector3), Vector3 offset = default(Vector3), Vector2 size = default(Vector2)) {
+	public void SyncWith(Transform target, Vector3 worldOffset = default(Vector3), Vector3 offset = default(Vector3), Vector2 size = default(Vector2))
+	{
 		this.target = target;
 		this.worldOffset = worldOffset;
 		this.offset = offset;
@@ -30,17 +33,21 @@ public class TransformPanelBase : MonoBehaviour {
 		Sync();
 	}
 
-	protected virtual void LateUpdate() {
+	protected virtual void LateUpdate()
+	{
 		Sync();
 	}
 
-	void Sync() {
-		if (syncedRectTfm == null) {
+	void Sync()
+	{
+		if (syncedRectTfm == null)
+		{
 			return;
 		}
 		Camera cam = Camera.main;
 		syncedRectTfm.gameObject.SetActive(target != null && cam != null);
-		if (target == null || cam == null) {
+		if (target == null || cam == null)
+		{
 			return;
 		}
 		Vector3 screenPosition = cam.WorldToScreenPoint(target.position + worldOffset);

@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-// An input field that checks its text as it is typed: length, values that are taken, characters that
-// are not allowed; the error of an invalid text shows under the field
-public class ValidatedInputField : MonoBehaviour {
-	public enum InputState {
+// An input field that checks its text as it is typed: length, values that are taken
+public class ValidatedInputField : MonoBehaviour
+{
+	public enum InputState
+	{
 		Valid,
 		Invalid
 	}
@@ -27,12 +28,15 @@ public class ValidatedInputField : MonoBehaviour {
 	private string tooLongError;
 	private InputState state = InputState.Invalid;
 
-	void Awake() {
+	void Awake()
+	{
 		GetInputField().onValueChanged.AddListener(OnValueChanged);
 	}
 
-	InputField GetInputField() {
-		if (inputField == null) {
+	InputField GetInputField()
+	{
+		if (inputField == null)
+		{
 			inputField = GetComponentInChildren<InputField>(true);
 		}
 		return inputField;
@@ -41,7 +45,8 @@ public class ValidatedInputField : MonoBehaviour {
 	// A length of 0 or less is no limit; a null error shows no message (the text is still invalid)
 	public void Setup(string placeholder, string text, int minLength, int maxLength, List<string> forbiddenValues,
 			string forbiddenValueError, string forbiddenCharacters, string forbiddenCharactersError, string tooShortError,
-			string tooLongError, InputField.LineType lineType, bool select, InputField.ContentType contentType) {
+			string tooLongError, InputField.LineType lineType, bool select, InputField.ContentType contentType)
+	{
 		this.minLength = minLength;
 		this.maxLength = maxLength;
 		this.forbiddenValues = forbiddenValues;
@@ -55,58 +60,73 @@ public class ValidatedInputField : MonoBehaviour {
 		field.contentType = contentType;
 		field.characterLimit = 0;
 		Text placeholderText = field.placeholder as Text;
-		if (placeholderText != null && placeholder != null) {
+		if (placeholderText != null && placeholder != null)
+		{
 			placeholderText.text = placeholder;
 		}
 		field.SetTextWithoutNotify(text);
-		if (select) {
+		if (select)
+		{
 			field.ActivateInputField();
 			field.MoveTextEnd(false);
 		}
 		Validate();
 	}
 
-	public InputState GetState() {
+	public InputState GetState()
+	{
 		return state;
 	}
 
-	public string GetText() {
+	public string GetText()
+	{
 		return GetInputField().text;
 	}
 
-	void OnValueChanged(string value) {
+	void OnValueChanged(string value)
+	{
 		Validate();
 	}
 
-	void Validate() {
+	void Validate()
+	{
 		bool invalid;
 		string error = FindError(GetText().Trim(), out invalid);
 		state = invalid ? InputState.Invalid : InputState.Valid;
-		if (errorLabel == null) {
+		if (errorLabel == null)
+		{
 			return;
 		}
 		errorLabel.SetVisible(error != null);
-		if (error != null) {
+		if (error != null)
+		{
 			errorLabel.SetText(error);
 		}
 	}
 
-	string FindError(string value, out bool invalid) {
+	string FindError(string value, out bool invalid)
+	{
 		invalid = true;
-		if (minLength > 0 && value.Length < minLength) {
+		if (minLength > 0 && value.Length < minLength)
+		{
 			return tooShortError;
 		}
-		if (maxLength > 0 && value.Length > maxLength) {
+		if (maxLength > 0 && value.Length > maxLength)
+		{
 			return tooLongError;
 		}
-		for (int i = 0; forbiddenValues != null && i < forbiddenValues.Count; i++) {
-			if (string.Equals(value, forbiddenValues[i], StringComparison.OrdinalIgnoreCase)) {
+		for (int i = 0; forbiddenValues != null && i < forbiddenValues.Count; i++)
+		{
+			if (string.Equals(value, forbiddenValues[i], StringComparison.OrdinalIgnoreCase))
+			{
 				return forbiddenValueError;
 			}
 		}
-		for (int i = 0; forbiddenCharacters != null && i < forbiddenCharacters.Length; i++) {
+		for (int i = 0; forbiddenCharacters != null && i < forbiddenCharacters.Length; i++)
+		{
 			int length = char.IsSurrogatePair(forbiddenCharacters, i) ? 2 : 1;
-			if (value.Contains(forbiddenCharacters.Substring(i, length))) {
+			if (value.Contains(forbiddenCharacters.Substring(i, length)))
+			{
 				return forbiddenCharactersError;
 			}
 			i += length - 1;

@@ -1,5 +1,6 @@
 // How UiVisibility shows and hides a UI element
-public enum VisibilityMode {
+public enum VisibilityMode
+{
 	// canvas group: alpha, interaction and raycasts switched at once
 	Immediate = 0,
 	// canvas group, and the element's animator gets the "Visible" parameter to play its transition

@@ -1,9 +1,11 @@
 using UnityEngine;
 
-public static class AnimatorUtil {
+public static class AnimatorUtil
+{
 
 	// The animator can take parameters: present, active and initialized
-	public static bool IsValid(Animator animator) {
+	public static bool IsValid(Animator animator)
+	{
 		return animator != null && animator.isActiveAndEnabled && animator.isInitialized;
 	}
 

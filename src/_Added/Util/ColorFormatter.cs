@@ -1,9 +1,11 @@
 using UnityEngine;
 
 // A colour as its "RRGGBB" hex code (also the colour's name in saved skins)
-public static class ColorFormatter {
+public static class ColorFormatter
+{
 
-	public static string ToHex(Color32 color) {
+	public static string ToHex(Color32 color)
+	{
 		return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 	}
 

@@ -2,7 +2,8 @@ using System;
 using System.Globalization;
 
 // Enum (or other convertible) values as int, int text or name.
-public static class EnumConverter {
+public static class EnumConverter
+{
 
 	public static int ToInt<T>(T value) where T : IConvertible { return value.ToInt32(CultureInfo.InvariantCulture); }
 	public static int IntValue<T>(T value) where T : IConvertible { return ToInt(value); }

@@ -1,6 +1,7 @@
 using System;
 
-public static class EnumUtility {
+public static class EnumUtility
+{
 
 	public static T[] GetValues<T>() where T : struct, Enum { return (T[])Enum.GetValues(typeof(T)); }
 }

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Spawns prefab instances (the game object pool); the boot waits until it is ready.
-public class FeatureGate : MonoBehaviour {
-	public enum SpawnMode {
+public class FeatureGate : MonoBehaviour
+{
+	public enum SpawnMode
+	{
 		Default,
 		Pooled,
 		NEFAEPOAFOD,
@@ -15,13 +17,16 @@ public class FeatureGate : MonoBehaviour {
 	readonly Dictionary<GameObject, List<GameObject>> pools = new Dictionary<GameObject, List<GameObject>>();
 	bool ready;
 
-	public FeatureGate() {
+	public FeatureGate()
+	{
 		Instance = this;
 	}
 
 	// Created on first use when the scene holds none
-	public static FeatureGate GetInstance() {
-		if (Instance == null) {
+	public static FeatureGate GetInstance()
+	{
+		if (Instance == null)
+		{
 			new GameObject("FeatureGate").AddComponent<FeatureGate>();
 		}
 		return Instance;
@@ -29,7 +34,8 @@ public class FeatureGate : MonoBehaviour {
 
 	public static FeatureGate CBLGMEKHPBF() { return GetInstance(); }
 
-	void Start() {
+	void Start()
+	{
 		ready = true;
 	}
 
@@ -38,17 +44,20 @@ public class FeatureGate : MonoBehaviour {
 	public bool LAEHMCPLCMA() { return IsReady(); }
 	public bool PlatformAcceptsResolution() { return IsReady(); }
 
-	// A copy of prefab under parent at the given world position and rotation; Pooled mode reuses
-	// a copy of the same prefab that was deactivated
-	public GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, bool worldPositionStays, SpawnMode mode) {
+	// A copy of prefab under parent at the given world position and rotation; Pooled mode reuses a copy of the same prefab that was deactivated
+	public GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, bool worldPositionStays, SpawnMode mode)
+	{
 		GameObject instance = mode == SpawnMode.Pooled ? TakeFromPool(prefab) : null;
-		if (instance == null) {
+		if (instance == null)
+		{
 			instance = Instantiate(prefab, parent, worldPositionStays);
-			if (mode == SpawnMode.Pooled) {
+			if (mode == SpawnMode.Pooled)
+			{
 				pools[prefab].Add(instance);
 			}
 		}
-		else {
+		else
+		{
 			instance.transform.SetParent(parent, worldPositionStays);
 			instance.SetActive(true);
 		}
@@ -56,18 +65,23 @@ public class FeatureGate : MonoBehaviour {
 		return instance;
 	}
 
-	public GameObject SafeInstantiate(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, bool worldPositionStays, SpawnMode mode) {
+	public GameObject SafeInstantiate(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, bool worldPositionStays, SpawnMode mode)
+	{
 		return Spawn(prefab, position, rotation, parent, worldPositionStays, mode);
 	}
 
-	public GameObject PBJLKKKIDGD(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, bool worldPositionStays, SpawnMode mode) {
+	public GameObject PBJLKKKIDGD(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, bool worldPositionStays, SpawnMode mode)
+	{
 		return Spawn(prefab, position, rotation, parent, worldPositionStays, mode);
 	}
 
 	// Puts a pooled copy back in its pool (deactivated, for a next Spawn); tells whether it was one
-	public bool Despawn(GameObject instance) {
-		foreach (List<GameObject> pool in pools.Values) {
-			if (pool.Contains(instance)) {
+	public bool Despawn(GameObject instance)
+	{
+		foreach (List<GameObject> pool in pools.Values)
+		{
+			if (pool.Contains(instance))
+			{
 				instance.SetActive(false);
 				return true;
 			}
@@ -75,15 +89,19 @@ public class FeatureGate : MonoBehaviour {
 		return false;
 	}
 
-	GameObject TakeFromPool(GameObject prefab) {
+	GameObject TakeFromPool(GameObject prefab)
+	{
 		List<GameObject> pool;
-		if (!pools.TryGetValue(prefab, out pool)) {
+		if (!pools.TryGetValue(prefab, out pool))
+		{
 			pool = new List<GameObject>();
 			pools[prefab] = pool;
 		}
 		pool.RemoveAll(o => o == null);
-		for (int i = 0; i < pool.Count; i++) {
-			if (!pool[i].activeSelf) {
+		for (int i = 0; i < pool.Count; i++)
+		{
+			if (!pool[i].activeSelf)
+			{
 				return pool[i];
 			}
 		}

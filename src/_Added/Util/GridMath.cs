@@ -1,7 +1,8 @@
 using ColorPalette;
 using UnityEngine;
 
-public static class GridMath {
+public static class GridMath
+{
 
 	public static Vector3 SetX(Vector3 v, float x) { return new Vector3(x, v.y, v.z); }
 	public static Vector3 SetY(Vector3 v, float y) { return new Vector3(v.x, y, v.z); }

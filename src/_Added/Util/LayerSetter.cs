@@ -1,18 +1,23 @@
 using UnityEngine;
 
 // Layer changes over a whole hierarchy, and the release of a finished object.
-public static class LayerSetter {
+public static class LayerSetter
+{
 
-	public static void SetLayer(GameObject gameObject, string layerName) {
+	public static void SetLayer(GameObject gameObject, string layerName)
+	{
 		SetLayer(gameObject, LayerMask.NameToLayer(layerName));
 	}
 
-	public static void SetLayer(GameObject gameObject, int layer) {
-		if (gameObject == null || layer < 0) {
+	public static void SetLayer(GameObject gameObject, int layer)
+	{
+		if (gameObject == null || layer < 0)
+		{
 			return;
 		}
 		gameObject.layer = layer;
-		foreach (Transform child in gameObject.transform) {
+		foreach (Transform child in gameObject.transform)
+		{
 			SetLayer(child.gameObject, layer);
 		}
 	}
@@ -20,8 +25,10 @@ public static class LayerSetter {
 	public static void BOOMJEMPDFC(GameObject gameObject, string layerName) { SetLayer(gameObject, layerName); }
 
 	// Destroys an object whose work is done (e.g. the boot loader once the game scene is loaded)
-	public static void DestroyObject(GameObject gameObject) {
-		if (gameObject != null) {
+	public static void DestroyObject(GameObject gameObject)
+	{
+		if (gameObject != null)
+		{
 			Object.Destroy(gameObject);
 		}
 	}

@@ -1,9 +1,12 @@
 using UnityEngine;
 
-public static class LightColorHelper {
+public static class LightColorHelper
+{
 
-	public static void JMIOLBNENFN(Light light, Color color) {
-		if (light != null) {
+	public static void JMIOLBNENFN(Light light, Color color)
+	{
+		if (light != null)
+		{
 			light.color = color;
 		}
 	}

@@ -1,19 +1,24 @@
 using System.Collections.Generic;
 
 // Reuses list and dictionary buffers: create when missing, clear, refill; and builds argument arrays.
-public static class ListUtility {
+public static class ListUtility
+{
 
 	// Creates the list when missing (filled from source); true when it already existed
-	static bool Ensure<T>(ref List<T> list, IEnumerable<T> source) {
-		if (list != null) {
+	static bool Ensure<T>(ref List<T> list, IEnumerable<T> source)
+	{
+		if (list != null)
+		{
 			return true;
 		}
 		list = source != null ? new List<T>(source) : new List<T>();
 		return false;
 	}
 
-	static bool Ensure<K, V>(ref Dictionary<K, V> dictionary, IDictionary<K, V> source) {
-		if (dictionary != null) {
+	static bool Ensure<K, V>(ref Dictionary<K, V> dictionary, IDictionary<K, V> source)
+	{
+		if (dictionary != null)
+		{
 			return true;
 		}
 		dictionary = source != null ? new Dictionary<K, V>(source) : new Dictionary<K, V>();
@@ -21,33 +26,44 @@ public static class ListUtility {
 	}
 
 	// Creates or clears the list, then copies source into it
-	public static void Reset<T>(ref List<T> list, IEnumerable<T> source = null) {
-		if (list == null) {
+	public static void Reset<T>(ref List<T> list, IEnumerable<T> source = null)
+	{
+		if (list == null)
+		{
 			list = new List<T>();
 		}
-		else if (!ReferenceEquals(list, source)) {
+		else if (!ReferenceEquals(list, source))
+		{
 			list.Clear();
 		}
-		else {
+		else
+		{
 			return;
 		}
-		if (source != null) {
+		if (source != null)
+		{
 			list.AddRange(source);
 		}
 	}
 
-	public static void Reset<K, V>(ref Dictionary<K, V> dictionary, IDictionary<K, V> source = null) {
-		if (dictionary == null) {
+	public static void Reset<K, V>(ref Dictionary<K, V> dictionary, IDictionary<K, V> source = null)
+	{
+		if (dictionary == null)
+		{
 			dictionary = new Dictionary<K, V>();
 		}
-		else if (!ReferenceEquals(dictionary, source)) {
+		else if (!ReferenceEquals(dictionary, source))
+		{
 			dictionary.Clear();
 		}
-		else {
+		else
+		{
 			return;
 		}
-		if (source != null) {
-			foreach (KeyValuePair<K, V> pair in source) {
+		if (source != null)
+		{
+			foreach (KeyValuePair<K, V> pair in source)
+			{
 				dictionary[pair.Key] = pair.Value;
 			}
 		}

@@ -1,7 +1,8 @@
 using ColorPalette;
 using UnityEngine;
 
-public static class MathUtil {
+public static class MathUtil
+{
 
 	public static Vector2 WithX(Vector2 v, float x) { return new Vector2(x, v.y); }
 	public static Vector2 DGFHJHHPLGF(Vector2 v, float x) { return WithX(v, x); }

@@ -3,7 +3,8 @@ using System.Globalization;
 using System.Text;
 
 // Number texts and the integer maths the fixed-point simulation uses.
-public static class NumberFormatter {
+public static class NumberFormatter
+{
 
 	public static string Format(long value) { return value.ToString(CultureInfo.InvariantCulture); }
 	public static string FormatNumber(long value) { return Format(value); }
@@ -13,19 +14,24 @@ public static class NumberFormatter {
 	public static string FormatSigned(long value) { return value > 0L ? "+" + Format(value) : Format(value); }
 
 	// Elo change shown after a level: " (+12)", " (-12)", nothing when unchanged
-	public static string GetAbsoluteEloChangeString(int change) {
+	public static string GetAbsoluteEloChangeString(int change)
+	{
 		return change == 0 ? string.Empty : string.Format(" ({0})", FormatSigned(change));
 	}
 
-	public static string ToRoman(int value) {
-		if (value <= 0) {
+	public static string ToRoman(int value)
+	{
+		if (value <= 0)
+		{
 			return Format(value);
 		}
 		int[] values = { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };
 		string[] numerals = { "M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "IX", "V", "IV", "I" };
 		StringBuilder builder = new StringBuilder();
-		for (int i = 0; i < values.Length; i++) {
-			while (value >= values[i]) {
+		for (int i = 0; i < values.Length; i++)
+		{
+			while (value >= values[i])
+			{
 				builder.Append(numerals[i]);
 				value -= values[i];
 			}
@@ -43,13 +49,16 @@ public static class NumberFormatter {
 	public static int GENPPMNBAHO(int value, int bit, bool state) { return state ? value | (1 << bit) : value & ~(1 << bit); }
 
 	// Integer square root (floor), no floating point
-	public static long Sqrt(long value) {
-		if (value <= 0L) {
+	public static long Sqrt(long value)
+	{
+		if (value <= 0L)
+		{
 			return 0L;
 		}
 		long x = value;
 		long y = (x + 1L) / 2L;
-		while (y < x) {
+		while (y < x)
+		{
 			x = y;
 			y = (x + value / x) / 2L;
 		}

@@ -1,13 +1,17 @@
 using UnityEngine;
 
-public static class SpriteColorHelper {
+public static class SpriteColorHelper
+{
 
 	// keepAlpha keeps the sprite's own transparency
-	public static void JMIOLBNENFN(SpriteRenderer renderer, Color color, bool keepAlpha = false) {
-		if (renderer == null) {
+	public static void JMIOLBNENFN(SpriteRenderer renderer, Color color, bool keepAlpha = false)
+	{
+		if (renderer == null)
+		{
 			return;
 		}
-		if (keepAlpha) {
+		if (keepAlpha)
+		{
 			color.a = renderer.color.a;
 		}
 		renderer.color = color;

@@ -1,10 +1,12 @@
 using UnityEngine;
 
 // Base of the game's behaviours: the cached transform and its aliases, release of the object
-public class BotBehaviour : MonoBehaviour {
+public class BotBehaviour : MonoBehaviour
+{
 	private Transform cachedTransform;
 
-	protected virtual void Awake() {
+	protected virtual void Awake()
+	{
 		cachedTransform = transform;
 	}
 
@@ -20,8 +22,10 @@ public class BotBehaviour : MonoBehaviour {
 	protected virtual void AwakeRequiresChapter() { Awake(); }
 	protected virtual void AwakeRequiresCentralMarker() { Awake(); }
 
-	public Transform GetTransform() {
-		if (cachedTransform == null) {
+	public Transform GetTransform()
+	{
+		if (cachedTransform == null)
+		{
 			cachedTransform = transform;
 		}
 		return cachedTransform;
@@ -32,7 +36,8 @@ public class BotBehaviour : MonoBehaviour {
 	public Transform GetAnchor() { return GetTransform(); }
 
 	// Ends the object (a spawned model or view)
-	public void Release() {
+	public void Release()
+	{
 		Destroy(gameObject);
 	}
 

@@ -1,14 +1,18 @@
 using UnityEngine;
 
 // Gives the Canvas of its object the camera it must render with, once one is found
-public abstract class CameraSourceBase : MonoBehaviour {
+public abstract class CameraSourceBase : MonoBehaviour
+{
 	private Canvas canvas;
 
-	protected virtual void LateUpdate() {
-		if (canvas == null) {
+	protected virtual void LateUpdate()
+	{
+		if (canvas == null)
+		{
 			canvas = GetComponent<Canvas>();
 		}
-		if (canvas == null || canvas.worldCamera != null) {
+		if (canvas == null || canvas.worldCamera != null)
+		{
 			return;
 		}
 		Camera source = InstanceCamera();

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // The animated body of a bot model: its animator (BotAnimator) and the points the views need
-public class CharacterAnimationDriver : BotAnimator {
+public class CharacterAnimationDriver : BotAnimator
+{
 	[SerializeField]
 	private Transform body;
 	[SerializeField]
@@ -12,12 +13,14 @@ public class CharacterAnimationDriver : BotAnimator {
 	private Transform weaponSlot;
 
 	// Where shots land
-	public Transform Body {
+	public Transform Body
+	{
 		get { return body != null ? body : GetRootTransform(); }
 	}
 
 	// Where the weapon model is mounted
-	public Transform WeaponSlot {
+	public Transform WeaponSlot
+	{
 		get { return weaponSlot != null ? weaponSlot : GetRootTransform(); }
 	}
 

@@ -1,9 +1,8 @@
 using UnityEngine;
 
-// The view of one match entity. The match binds it (BindEntityHidden), refreshes it each frame
-// (LayoutTagsFinal: transform from the entity, then the subclasses' state and events) and tells it when
-// the entity goes (ProcessEntityQueue) before releasing it (ReleaseBot).
-public class EntityViewerBase : BotBehaviour {
+// The view of one match entity.
+public class EntityViewerBase : BotBehaviour
+{
 	[SerializeField]
 	protected Transform modelTfm;
 	[SerializeField]
@@ -15,25 +14,31 @@ public class EntityViewerBase : BotBehaviour {
 	public Entity GetNodeLink() { return entity; }
 	public Entity GetLinkedEntity() { return entity; }
 
-	public Bot KIKAEMMFNDB {
+	public Bot KIKAEMMFNDB
+	{
 		get { return entity as Bot; }
 	}
 
-	public Transform GetModelTransform() {
+	public Transform GetModelTransform()
+	{
 		return modelTfm != null ? modelTfm : GetRootTransform();
 	}
 
 	// What the cameras follow; null: the root
-	public Transform PHDGGFKPCON() {
+	public Transform PHDGGFKPCON()
+	{
 		return cameraTarget;
 	}
 
-	protected virtual void OnEnable() {
+	protected virtual void OnEnable()
+	{
 		CacheTargetImageOnEnable();
 	}
 
-	public virtual void CacheTargetImageOnEnable() {
-		if (modelTfm == null) {
+	public virtual void CacheTargetImageOnEnable()
+	{
+		if (modelTfm == null)
+		{
 			modelTfm = GetRootTransform();
 		}
 	}
@@ -45,7 +50,8 @@ public class EntityViewerBase : BotBehaviour {
 	public virtual void CacheIconRectsOnStart() { CacheTargetImageOnEnable(); }
 
 	// The subclasses build their model first, then refresh the view
-	public virtual void BindEntityHidden(Entity entity) {
+	public virtual void BindEntityHidden(Entity entity)
+	{
 		this.entity = entity;
 	}
 
@@ -54,22 +60,27 @@ public class EntityViewerBase : BotBehaviour {
 	public virtual void BindEntityWithHighlight(Entity entity) { BindEntityHidden(entity); }
 	public virtual void OnTargetAssigned(Entity entity) { BindEntityHidden(entity); }
 
-	public void RefreshView() {
-		if (entity != null) {
+	public void RefreshView()
+	{
+		if (entity != null)
+		{
 			UpdateTransformFromEntity();
 		}
 	}
 
 	// Where the entity is shown now: between its positions before and after the last turn
-	protected virtual Vector3 GetLivePosition() {
+	protected virtual Vector3 GetLivePosition()
+	{
 		float progress = MatchController2.Instance == null ? 1f : MatchController2.Instance.GetTurnProgress();
 		return Vector3.Lerp(entity.GetPreviousPosition().ToVector3(1000L), entity.Position.ToVector3(1000L), progress);
 	}
 
-	protected virtual void UpdateTransformFromEntity() {
+	protected virtual void UpdateTransformFromEntity()
+	{
 		GetRootTransform().localPosition = GetLivePosition();
 		ColorPalette.Vector3L forward = entity.GetForward();
-		if (modelTfm != null && forward.SqrMagnitude() > 0L) {
+		if (modelTfm != null && forward.SqrMagnitude() > 0L)
+		{
 			modelTfm.forward = forward.ToVector3(1000L);
 		}
 	}
@@ -78,7 +89,8 @@ public class EntityViewerBase : BotBehaviour {
 	protected virtual void UpdateMissionVictoryCount() { UpdateTransformFromEntity(); }
 
 	// Each frame
-	public virtual void LayoutTagsFinal() {
+	public virtual void LayoutTagsFinal()
+	{
 		RefreshView();
 	}
 
@@ -101,12 +113,14 @@ public class EntityViewerBase : BotBehaviour {
 	public virtual void RefreshUI() { RefreshUIAlt(); }
 	public virtual void RefreshUIAlt() { RefreshView(); }
 
-	protected virtual void HandleSimulatedEvent(BotActionMessage message) {
+	protected virtual void HandleSimulatedEvent(BotActionMessage message)
+	{
 		Debug.LogWarningFormat("{0}: event {1} not shown", GetType().Name, message.ActionType);
 	}
 
 	// The entity left the match
-	public virtual void ProcessEntityQueue() {
+	public virtual void ProcessEntityQueue()
+	{
 		entity = null;
 	}
 
@@ -116,17 +130,21 @@ public class EntityViewerBase : BotBehaviour {
 	public virtual void OnDeselectRelease() { ProcessEntityQueue(); }
 	public virtual void OnCancelAim() { ProcessEntityQueue(); }
 
-	public virtual void ReleaseBot() {
+	public virtual void ReleaseBot()
+	{
 		Release();
 	}
 
 	// Later entities draw over earlier ones
-	public void ApplySortingOrder() {
-		if (entity == null) {
+	public void ApplySortingOrder()
+	{
+		if (entity == null)
+		{
 			return;
 		}
 		Renderer[] renderers = GetComponentsInChildren<Renderer>(true);
-		for (int i = 0; i < renderers.Length; i++) {
+		for (int i = 0; i < renderers.Length; i++)
+		{
 			renderers[i].sortingOrder = entity.GetId();
 		}
 	}

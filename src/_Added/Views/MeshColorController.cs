@@ -2,24 +2,30 @@ using UnityEngine;
 using UnityEngine.Rendering;
 
 // The renderers of a model: material swaps (skin, team colors), shadows and shader values
-public class MeshColorController : MonoBehaviour {
+public class MeshColorController : MonoBehaviour
+{
 	[SerializeField]
 	private Renderer[] renderers;
 	private Material[][] originalMaterials;
 	private MaterialPropertyBlock block;
 
-	public void RefreshMeshes() {
+	public void RefreshMeshes()
+	{
 		renderers = GetComponentsInChildren<Renderer>(true);
 		originalMaterials = null;
 	}
 
-	private Renderer[] GetRenderers() {
-		if (renderers == null || renderers.Length == 0) {
+	private Renderer[] GetRenderers()
+	{
+		if (renderers == null || renderers.Length == 0)
+		{
 			RefreshMeshes();
 		}
-		if (originalMaterials == null) {
+		if (originalMaterials == null)
+		{
 			originalMaterials = new Material[renderers.Length][];
-			for (int i = 0; i < renderers.Length; i++) {
+			for (int i = 0; i < renderers.Length; i++)
+			{
 				originalMaterials[i] = renderers[i].sharedMaterials;
 			}
 		}
@@ -27,55 +33,73 @@ public class MeshColorController : MonoBehaviour {
 	}
 
 	// Every slot that first held the original material now shows the replacement
-	public void ReplaceMaterial(Material original, Material replacement) {
+	public void ReplaceMaterial(Material original, Material replacement)
+	{
 		Renderer[] all = GetRenderers();
-		for (int i = 0; i < all.Length; i++) {
+		for (int i = 0; i < all.Length; i++)
+		{
 			Material[] materials = all[i].sharedMaterials;
 			bool changed = false;
-			for (int j = 0; j < materials.Length && j < originalMaterials[i].Length; j++) {
-				if (originalMaterials[i][j] == original) {
+			for (int j = 0; j < materials.Length && j < originalMaterials[i].Length; j++)
+			{
+				if (originalMaterials[i][j] == original)
+				{
 					materials[j] = replacement;
 					changed = true;
 				}
 			}
-			if (changed) {
+			if (changed)
+			{
 				all[i].sharedMaterials = materials;
 			}
 		}
 	}
 
 	// Swaps each of the originals for the replacement of the same index (team materials)
-	public void BPFBCHFKHJP(Material[] originals, Material[] replacements) {
-		if (originals == null || replacements == null) {
+	public void BPFBCHFKHJP(Material[] originals, Material[] replacements)
+	{
+		if (originals == null || replacements == null)
+		{
 			return;
 		}
-		for (int i = 0; i < originals.Length && i < replacements.Length; i++) {
+		for (int i = 0; i < originals.Length && i < replacements.Length; i++)
+		{
 			ReplaceMaterial(originals[i], replacements[i]);
 		}
 	}
 
-	public void SetShadowCastingMode(ShadowCastingMode mode) {
+	public void SetShadowCastingMode(ShadowCastingMode mode)
+	{
 		Renderer[] all = GetRenderers();
-		for (int i = 0; i < all.Length; i++) {
+		for (int i = 0; i < all.Length; i++)
+		{
 			all[i].shadowCastingMode = mode;
 		}
 	}
 
 	// usePropertyBlock: per renderer, without touching the shared materials
-	public void SetFloat(string property, float value, bool usePropertyBlock) {
+	public void SetFloat(string property, float value, bool usePropertyBlock)
+	{
 		Renderer[] all = GetRenderers();
-		for (int i = 0; i < all.Length; i++) {
-			if (usePropertyBlock) {
-				if (block == null) {
+		for (int i = 0; i < all.Length; i++)
+		{
+			if (usePropertyBlock)
+			{
+				if (block == null)
+				{
 					block = new MaterialPropertyBlock();
 				}
 				all[i].GetPropertyBlock(block);
 				block.SetFloat(property, value);
 				all[i].SetPropertyBlock(block);
-			} else {
+			}
+			else
+			{
 				Material[] materials = all[i].sharedMaterials;
-				for (int j = 0; j < materials.Length; j++) {
-					if (materials[j] != null) {
+				for (int j = 0; j < materials.Length; j++)
+				{
+					if (materials[j] != null)
+					{
 						materials[j].SetFloat(property, value);
 					}
 				}

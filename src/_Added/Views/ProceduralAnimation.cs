@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // A part of a model that turns and bobs by itself while enabled (wheels, antennas...)
-public class ProceduralAnimation : MonoBehaviour {
+public class ProceduralAnimation : MonoBehaviour
+{
 	[SerializeField]
 	private Vector3 rotationSpeed;
 	[SerializeField]
@@ -10,13 +11,16 @@ public class ProceduralAnimation : MonoBehaviour {
 	private float bobFrequency = 1f;
 	private Vector3 restPosition;
 
-	private void Awake() {
+	private void Awake()
+	{
 		restPosition = transform.localPosition;
 	}
 
-	private void Update() {
+	private void Update()
+	{
 		transform.Rotate(rotationSpeed * Time.deltaTime);
-		if (bobHeight != 0f) {
+		if (bobHeight != 0f)
+		{
 			transform.localPosition = restPosition + Vector3.up * bobHeight * Mathf.Sin(Time.time * bobFrequency * 2f * Mathf.PI);
 		}
 	}

@@ -2,17 +2,20 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The animated weapon of a bot model: its animator (BotAnimator), muzzle points and team-colored UI
-public class WeaponFeedback : BotAnimator {
+public class WeaponFeedback : BotAnimator
+{
 	[SerializeField]
 	private Transform[] muzzleFlashSlots = new Transform[0];
 	[SerializeField]
 	private Image[] colorImages = new Image[0];
 
-	public Transform[] MuzzleFlashSlots {
+	public Transform[] MuzzleFlashSlots
+	{
 		get { return muzzleFlashSlots; }
 	}
 
-	public Image[] ColorImages {
+	public Image[] ColorImages
+	{
 		get { return colorImages; }
 	}
 
