@@ -9,7 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The game scene, built in code as Unity would load it once the boot asks for it: its services
+// The game scene, built in code as Unity would load it once the boot asks for it
 public static class GameScene
 {
 	static GameObject root;
@@ -199,9 +199,7 @@ public static class GameScene
 	// a button of the screen whose click calls the handler, as the scene file wires it
 	static RectTransform MenuButton(Component screen, string name, UnityAction onClick)
 	{
-		Button button = New<Button>(screen.transform, name);
-		UnityEventTools.AddPersistentListener(button.onClick, onClick);
-		return button.GetComponent<RectTransform>();
+		return Clicked(New<Button>(screen.transform, name), onClick).GetComponent<RectTransform>();
 	}
 
 	// the settings screen, its quality and language lists with their option prefabs
@@ -239,19 +237,19 @@ public static class GameScene
 		ItemActionButton tutorialMission = Prefab<ItemActionButton>("TutorialMission");
 		LockableModeButton sandboxMission = Prefab<LockableModeButton>("SandboxMission");
 		Add<GameModeMenu>()
-			.Set("campaignChapterUIListElementPfb", Clicked(campaignChapter, campaignChapter.OnClick))
-			.Set("tutorialChapterUIListElementPfb", Clicked(tutorialChapter, tutorialChapter.OnClick))
-			.Set("sandboxChapterUIListElementPfb", Clicked(sandboxChapter, sandboxChapter.OnClick))
-			.Set("campaignMissionUIListElementPfb", Clicked(campaignMission, campaignMission.OnClick))
-			.Set("tutorialMissionUIListElementPfb", Clicked(tutorialMission, tutorialMission.OnClick))
-			.Set("sandboxMissionUIListElementPfb", Clicked(sandboxMission, sandboxMission.OnClick));
+			.Set("campaignChapterUIListElementPfb", Clicked(campaignChapter, campaignChapter.OnClick).gameObject)
+			.Set("tutorialChapterUIListElementPfb", Clicked(tutorialChapter, tutorialChapter.OnClick).gameObject)
+			.Set("sandboxChapterUIListElementPfb", Clicked(sandboxChapter, sandboxChapter.OnClick).gameObject)
+			.Set("campaignMissionUIListElementPfb", Clicked(campaignMission, campaignMission.OnClick).gameObject)
+			.Set("tutorialMissionUIListElementPfb", Clicked(tutorialMission, tutorialMission.OnClick).gameObject)
+			.Set("sandboxMissionUIListElementPfb", Clicked(sandboxMission, sandboxMission.OnClick).gameObject);
 	}
 
-	// a list element prefab whose button calls the element's click handler
-	static GameObject Clicked(Component item, UnityAction onClick)
+	// a button (or a list element prefab, given one) whose click calls the handler, kept by Instantiate
+	static T Clicked<T>(T item, UnityAction onClick) where T : Component
 	{
-		UnityEventTools.AddPersistentListener(item.gameObject.AddComponent<Button>().onClick, onClick);
-		return item.gameObject;
+		UnityEventTools.AddPersistentListener((item.GetComponent<Button>() ?? item.gameObject.AddComponent<Button>()).onClick, onClick);
+		return item;
 	}
 
 	// the team setup screen, its class and AI panels, the bot slots of its 3D scene
@@ -268,17 +266,17 @@ public static class GameScene
 			.Set("selectedButtonLabel", New<TextLabel>(t, "SelectedClass").Set("category", "TeamSetup/BotClass"));
 		AISelectPanel ais = New<AISelectPanel>(t, "AIPanel")
 			.Set("aiFolderList", New<FolderNodeList>(t, "AIFolders").Set("elementPrefab", AIFolderPrefab()))
-			.Set("addAIButton", Click(New<ActionButton>(t, "AddAIButton"), screen.OnAddAIButtonClick));
+			.Set("addAIButton", GameButton(screen, "AddAIButton", screen.OnAddAIButtonClick));
 		ModeToggle[] setups = new[] { "0", "1", "2" }.Select(n => New<ModeToggle>(t, n)).ToArray();
 		foreach (ModeToggle setup in setups) setup.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) screen.OnSetupButtonClick(setup.name); });
 		Wire(classes);
 		Wire(ais);
 		screen.Set("teamSetupScene", slots).Set("needTeamSetupScene", true).Set("setupToggles", setups).Set("botClassListPanel", classes).Set("aiListPanel", ais)
 			.Set("teamCompositionErrorLabel", New<TextLabel>(t, "CompositionError").Set("category", "TeamSetup").Set("key", "InvalidTeamCompositionError_Message"))
-			.Set("readyButton", Click(New<ActionButton>(t, "ReadyButton"), screen.OnReadyButtonClick))
-			.Set("backButton", Click(New<ActionButton>(t, "BackButton"), screen.OnBackButtonClick))
-			.Set("previousBotButton", Click(New<ActionButton>(t, "PreviousBot"), screen.OnPreviousBotButtonClick))
-			.Set("nextBotButton", Click(New<ActionButton>(t, "NextBot"), screen.OnNextBotButtonClick))
+			.Set("readyButton", GameButton(screen, "ReadyButton", screen.OnReadyButtonClick))
+			.Set("backButton", GameButton(screen, "BackButton", screen.OnBackButtonClick))
+			.Set("previousBotButton", GameButton(screen, "PreviousBot", screen.OnPreviousBotButtonClick))
+			.Set("nextBotButton", GameButton(screen, "NextBot", screen.OnNextBotButtonClick))
 			.Set("collectionModeToggle", Click(New<ModeToggle>(t, "Collection"), screen.OnCollectionModeButtonClick))
 			.Set("dominationModeToggle", Click(New<ModeToggle>(t, "Domination"), screen.OnDominationModeButtonClick))
 			.Set("eliminationModeToggle", Click(New<ModeToggle>(t, "Elimination"), screen.OnEliminationModeButtonClick))
@@ -330,7 +328,7 @@ public static class GameScene
 		screen.Set("customizationPanel", skins.Set("colorSlotGroups", Slots(i => New<RectTransform>(t, "ColorSlot" + i)))
 			.Set("colorSlotColorImgs", Slots(i => New<Image>(t, "Color" + i)))
 			.Set("colorSlotColorAltImgs", Slots(i => New<Image>(t, "AltColor" + i)))
-			.Set("colorSlotColorAltButtons", Slots(i => Click(New<ActionButton>(t, "AltColorButton" + i), () => skins.OnColorSlotColorAltButtonClick(i - 1))))
+			.Set("colorSlotColorAltButtons", Slots(i => GameButton(skins, "AltColorButton" + i, () => skins.OnColorSlotColorAltButtonClick(i - 1))))
 			.Set("colorSlotTextureImgs", Slots(i => Tiled(New<TiledImage>(t, "Texture" + i))))
 			.Set("colorSlotsSkinColorListRelPos", new ColorPalette.RelativePosition[4])
 			.Set("colorSlotsSkinTextureListRelPos", new ColorPalette.RelativePosition[4])
@@ -342,9 +340,9 @@ public static class GameScene
 			.Set("skinTextureScalingSB", Slide(New<Scrollbar>(t, "Scaling"), skins.OnSkinTextureScalingScrollbarChanged))
 			.Set("skinTextureMoveSpeedXSB", Slide(New<Scrollbar>(t, "MoveSpeedX"), skins.OnSkinTextureMoveSpeedXScrollbarChanged))
 			.Set("skinTextureMoveSpeedYSB", Slide(New<Scrollbar>(t, "MoveSpeedY"), skins.OnSkinTextureMoveSpeedYScrollbarChanged))
-			.Set("unlockSkinButton", Click(New<ActionButton>(t, "UnlockSkin"), skins.OnUnlockSkinButtonClick))
-			.Set("unlockExclusiveSkinsButton", Click(New<ActionButton>(t, "UnlockExclusiveSkins"), skins.OnUnlockExclusiveSkinsButtonClick))
-			.Set("applyToTeamButton", Click(New<ActionButton>(t, "ApplyToTeam"), skins.OnApplyToTeamButtonClick)));
+			.Set("unlockSkinButton", GameButton(skins, "UnlockSkin", skins.OnUnlockSkinButtonClick))
+			.Set("unlockExclusiveSkinsButton", GameButton(skins, "UnlockExclusiveSkins", skins.OnUnlockExclusiveSkinsButtonClick))
+			.Set("applyToTeamButton", GameButton(skins, "ApplyToTeam", skins.OnApplyToTeamButtonClick)));
 		Wire(skins);
 	}
 
@@ -460,8 +458,7 @@ public static class GameScene
 	// a button of the editor screen calling its handler (held in the screen's field, if it has one)
 	static void EditorButton(AIEditorScreen screen, string field, UnityEngine.Events.UnityAction click)
 	{
-		ActionButton button = New<ActionButton>(screen.transform, field ?? click.Method.Name);
-		button.GetComponent<Button>().onClick.AddListener(click);
+		ActionButton button = GameButton(screen, field ?? click.Method.Name, click);
 		if (field != null) screen.Set(field, button);
 	}
 
@@ -551,9 +548,7 @@ public static class GameScene
 
 	static ActionButton GameButton(Component screen, string name, UnityEngine.Events.UnityAction onClick)
 	{
-		ActionButton button = New<ActionButton>(screen.transform, name);
-		button.GetComponent<Button>().onClick.AddListener(onClick);
-		return button;
+		return Click(New<ActionButton>(screen.transform, name), onClick);
 	}
 
 	static ActionButton ResultButton(Component screen, string name, UnityEngine.Events.UnityAction onClick)
@@ -581,12 +576,12 @@ public static class GameScene
 	static void Multiplayer()
 	{
 		MultiplayerMatchUIListElement match = Prefab<MultiplayerMatchUIListElement>("MatchRow");
-		Clicked(match, "replayButton", match.OnReplayButtonClick);
-		Clicked(match, "deployButton", match.OnDeployButtonClick);
-		Clicked(match, "tournamentButton", match.OnTournamentButtonClick);
-		Clicked(match, "deleteButton", match.OnDeleteButtonClick);
-		Clicked(match, "privateInvitationButton", match.OnPrivateInvitationButtonClick);
-		Clicked(match, "sandboxButton", match.OnSandboxButtonClick);
+		RowButton(match, "replayButton", match.OnReplayButtonClick);
+		RowButton(match, "deployButton", match.OnDeployButtonClick);
+		RowButton(match, "tournamentButton", match.OnTournamentButtonClick);
+		RowButton(match, "deleteButton", match.OnDeleteButtonClick);
+		RowButton(match, "privateInvitationButton", match.OnPrivateInvitationButtonClick);
+		RowButton(match, "sandboxButton", match.OnSandboxButtonClick);
 		MultiplayerScreen screen = Add<MultiplayerScreen>();
 		ListOf<SelectableItemList>(screen, "matchList", match.gameObject);
 		ListOf<LeagueEntryCollection>(screen, "leaderboardPlayerList", Prefab<LeaderboardPlayerRow>("LeaderboardRow").gameObject);
@@ -597,12 +592,10 @@ public static class GameScene
 		Add<LevelProgressPanel>();
 	}
 
-	// a button of the prefab whose click calls the handler
-	static void Clicked(Component owner, string field, UnityAction onClick)
+	// a button of the list element prefab, in its field
+	static void RowButton(Component owner, string field, UnityAction onClick)
 	{
-		ActionButton button = New<ActionButton>(owner.transform, field);
-		UnityEventTools.AddPersistentListener(button.GetComponent<Button>().onClick, onClick);
-		owner.Set(field, button);
+		owner.Set(field, Clicked(New<ActionButton>(owner.transform, field), onClick));
 	}
 
 	// the tutorial: its highlighter over the shared panel, and the game screen's own buttons it locks and points at

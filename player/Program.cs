@@ -38,7 +38,7 @@ public static class Program
 
 	public static bool MainMenuShown()
 	{
-		MainMenuScreen2 home = ServiceLocator.Instance == null ? null : UnityEngine.Object.FindObjectOfType<MainMenuScreen2>();
+		MainMenuScreen2 home = UnityEngine.Object.FindObjectOfType<MainMenuScreen2>();
 		return SceneManager.GetActiveScene().name == "Game" && home != null && home.isActiveAndEnabled && !LoadingPanel.GetInstance().IsShown();
 	}
 

@@ -342,14 +342,21 @@ public class NodeEditorTests : AiEditorTest
 		return Options<AIFilterItemView>(FilterPanel.Instance).First(o => o.GetData().FilterKind == filter);
 	}
 
-	[Fact]
-	public void AnActionNodeIsBuiltFromItsOptions()
+	// A new AI in the editor, a link dragged out of its root: the node to make
+	AiBehaviorTree NewNode()
 	{
 		Screen.OpenEditorForNewAI(null);
 		PlayerLoop.RunFrames(3);
 		Screen.OpenAIEditorFromButton();
 		AiBehaviorTree ai = Viewer.CurrentAI;
 		DragLink(Viewer.GetRootNodeViewer());
+		return ai;
+	}
+
+	[Fact]
+	public void AnActionNodeIsBuiltFromItsOptions()
+	{
+		AiBehaviorTree ai = NewNode();
 		Assert.True(AIEditorNodeSelector.Instance.IsShown());
 
 		AIEditorNodeSelector.Instance.OnActionButtonClick();
@@ -396,11 +403,7 @@ public class NodeEditorTests : AiEditorTest
 	[Fact]
 	public void AConditionNodeIsBuiltThenEdited()
 	{
-		Screen.OpenEditorForNewAI(null);
-		PlayerLoop.RunFrames(3);
-		Screen.OpenAIEditorFromButton();
-		AiBehaviorTree ai = Viewer.CurrentAI;
-		DragLink(Viewer.GetRootNodeViewer());
+		AiBehaviorTree ai = NewNode();
 		AIEditorNodeSelector.Instance.OnConditionButtonClick();
 
 		// the target: no typed values for a condition
@@ -521,11 +524,7 @@ public class NodeEditorTests : AiEditorTest
 		Assert.Equal(AINode.ValidationError.None, negated.GetValidationError(new List<AINode.ValidationError> { AINode.ValidationError.NegativeFiltersOrCombination }));
 
 		// in the editor: the mistake is shown once, then the node is applied
-		Screen.OpenEditorForNewAI(null);
-		PlayerLoop.RunFrames(3);
-		Screen.OpenAIEditorFromButton();
-		AiBehaviorTree ai = Viewer.CurrentAI;
-		DragLink(Viewer.GetRootNodeViewer());
+		AiBehaviorTree ai = NewNode();
 		AIEditorNodeSelector.Instance.OnActionButtonClick();
 		Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.GJNJOJBINJA));
 		AIEditorPanel.Instance.OnApplyButtonClick();
