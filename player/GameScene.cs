@@ -71,15 +71,35 @@ public static class GameScene
 				else if (type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()) && !type.GetElementType().IsAbstract && depth > 0)
 				{
 					Array items = Array.CreateInstance(type.GetElementType(), 1);
-					items.SetValue(Part(component, type.GetElementType(), field.Name, depth), 0);
+					items.SetValue(Hook(component, field.Name, Part(component, type.GetElementType(), field.Name, depth)), 0);
 					field.SetValue(component, items);
 				}
 				else if (type.IsArray) field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
 				else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, Activator.CreateInstance(type));
 				else if (type == typeof(GameObject)) field.SetValue(component, New<RectTransform>(component.transform, field.Name).gameObject);
-				else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) field.SetValue(component, Part(component, type, field.Name, depth));
+				else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) field.SetValue(component, Hook(component, field.Name, Part(component, type, field.Name, depth)));
 			}
 		return component;
+	}
+
+	// the field's widget calls its owner's handler of the same name (xButton: OnXButtonClick, xToggle: OnXToggleValueChanged...)
+	static Component Hook(Component owner, string field, Component part)
+	{
+		string name = "On" + field;
+		Selectable widget = part.GetComponent<Selectable>();
+		MethodInfo handler = owner.GetType().GetMethods().FirstOrDefault(m => new[] { name + "Click", name + "ValueChanged", name + "Changed" }.Contains(m.Name, StringComparer.OrdinalIgnoreCase));
+		if (widget != null && handler != null && part.gameObject != owner.gameObject) Persistent(widget, owner, handler);
+		return part;
+	}
+
+	// a call of the scene file: a button's click, a toggle's or a scrollbar's change hands its value on where the handler takes it
+	static void Persistent(Selectable widget, Component owner, MethodInfo handler)
+	{
+		bool takesValue = handler.GetParameters().Length == 1;
+		if (widget is Button button) UnityEventTools.AddPersistentListener(button.onClick, (UnityAction)handler.CreateDelegate(typeof(UnityAction), owner));
+		else if (widget is Toggle toggle && takesValue) UnityEventTools.AddPersistentListener(toggle.onValueChanged, (UnityAction<bool>)handler.CreateDelegate(typeof(UnityAction<bool>), owner));
+		else if (widget is Toggle option) UnityEventTools.AddVoidPersistentListener(option.onValueChanged, (UnityAction)handler.CreateDelegate(typeof(UnityAction), owner));
+		else if (widget is Scrollbar bar) UnityEventTools.AddPersistentListener(bar.onValueChanged, (UnityAction<float>)handler.CreateDelegate(typeof(UnityAction<float>), owner));
 	}
 
 	static Component Part(Component owner, Type type, string name, int depth)
@@ -121,13 +141,14 @@ public static class GameScene
 		foreach (MonoBehaviour b in prefabs.GetComponentsInChildren<MonoBehaviour>(true)) Wire(b, 2);
 		foreach (Component c in components.Skip(booted)) ScreenShown(c);
 		root.SetActive(true);
+		ServiceLocator.Instance.Open<MainMenuScreen2>();
 	}
 
-	// the full screens and panels start hidden; the main menu (its header, the home screen and the footer) shows
+	// the full screens and panels start hidden, but for the main menu's header and footer; the home screen is opened as a screen
 	static void ScreenShown(Component c)
 	{
 		if (c is SceneBase || c is AIEditorScreen || c is SkinCustomizationScreen || c is PanelBase)
-			c.gameObject.SetActive(c is MainMenuScreen2 || c is MainMenuScreen || c is MatchStatusPanel);
+			c.gameObject.SetActive(c is MainMenuScreen || c is MatchStatusPanel);
 	}
 
 	// services and stores of the scene
@@ -250,6 +271,23 @@ public static class GameScene
 	{
 		UnityEventTools.AddPersistentListener((item.GetComponent<Button>() ?? item.gameObject.AddComponent<Button>()).onClick, onClick);
 		return item;
+	}
+
+	// buttons of a screen or prefab that has no field for them, one a handler, named after it
+	static void Buttons(Component owner, params UnityAction[] handlers)
+	{
+		foreach (UnityAction handler in handlers) Clicked(New<ActionButton>(owner.transform, handler.Method.Name), handler);
+	}
+
+	// a button calling the handler with its own value (a slot's index, a setup's name, a scale)
+	static ActionButton Button<T>(Component owner, string name, UnityAction<T> handler, T argument)
+	{
+		ActionButton button = New<ActionButton>(owner.transform, name);
+		Button.ButtonClickedEvent click = button.GetComponent<Button>().onClick;
+		if (handler is UnityAction<int> index) UnityEventTools.AddIntPersistentListener(click, index, (int)(object)argument);
+		else if (handler is UnityAction<float> scale) UnityEventTools.AddFloatPersistentListener(click, scale, (float)(object)argument);
+		else UnityEventTools.AddStringPersistentListener(click, (UnityAction<string>)(object)handler, (string)(object)argument);
+		return button;
 	}
 
 	// the team setup screen, its class and AI panels, the bot slots of its 3D scene
@@ -506,12 +544,16 @@ public static class GameScene
 			.Set("tickByTickButton", GameButton(screen, "TickByTickButton", screen.OnTickByTickButtonClick))
 			.Set("fastForwardButton", GameButton(screen, "FastForwardButton", screen.OnFastForwardButtonClick))
 			.Set("shiftBackwardButton", GameButton(screen, "RewindButton", screen.OnShiftBackwardButtonClick))
+			.Set("shiftBackwardButtons", new[] { GameButton(screen, "Rewind1Button", screen.OnShiftBackward1ButtonClick),
+				GameButton(screen, "Rewind2Button", screen.OnShiftBackward2ButtonClick), GameButton(screen, "Rewind3Button", screen.OnShiftBackward3ButtonClick) })
 			.Set("teamSetupButton", GameButton(screen, "TeamSetupButton", screen.OnTeamSetupButtonClick).GetComponent<RectTransform>())
 			.Set("leftTeamSetupButton", GameButton(screen, "LeftTeamSetupButton", screen.OnLeftTeamSetupButtonClick).GetComponent<RectTransform>())
 			.Set("rightTeamSetupButton", GameButton(screen, "RightTeamSetupButton", screen.OnRightTeamSetupButtonClick).GetComponent<RectTransform>())
 			.Set("readyButton", GameButton(screen, "ReadyButton", screen.OnReadyButtonClick).GetComponent<RectTransform>())
 			.Set("playbackGroup", New<RectTransform>(screen.transform, "PlaybackGroup"))
 			.Set("timerRectTfm", New<RectTransform>(screen.transform, "Timer"));
+		GameButton(screen, "BackButton", screen.OnBackButtonClick);
+		GameButton(screen, "TeamSetupSlot0Button", screen.OnTeamSetupSlot0ButtonClick);
 
 		// the intro shows both teams, the outro the winner's
 		MatchIntroPanel intro = New<MatchIntroPanel>(screen.transform, "Intro");

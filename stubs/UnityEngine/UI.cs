@@ -16,15 +16,20 @@ namespace UnityEngine.Events
 	{
 		[SerializeField] internal Object target;
 		[SerializeField] internal string methodName;
+		[SerializeField] internal object argument; // the call's fixed argument, if it has one
+		[SerializeField] internal bool dynamic; // the event's own arguments are handed on
 	}
 
 	public abstract class UnityEventBase
 	{
 		[SerializeField] internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
-		protected void InvokePersistent()
+		protected void InvokePersistent(params object[] args)
 		{
 			foreach (PersistentCall call in persistentCalls.ToList())
-				if (call.target != null) call.target.GetType().GetMethod(call.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public, null, Type.EmptyTypes, null)?.Invoke(call.target, null);
+			{
+				object[] given = call.dynamic ? args : call.argument != null ? new[] { call.argument } : new object[0];
+				if (call.target != null) call.target.GetType().GetMethods().FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == given.Length)?.Invoke(call.target, given);
+			}
 		}
 	}
 
@@ -41,7 +46,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToList()) l(arg0); }
+		public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> l in listeners.ToList()) l(arg0); }
 	}
 }
 
@@ -52,7 +57,31 @@ namespace UnityEditor.Events
 	{
 		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
 		{
-			unityEvent.persistentCalls.Add(new UnityEngine.Events.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+			AddVoidPersistentListener(unityEvent, call);
+		}
+		public static void AddPersistentListener<T0>(UnityEngine.Events.UnityEvent<T0> unityEvent, UnityEngine.Events.UnityAction<T0> call)
+		{
+			Add(unityEvent, call, null, true);
+		}
+		public static void AddVoidPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction call)
+		{
+			Add(unityEvent, call, null, false);
+		}
+		public static void AddIntPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<int> call, int argument)
+		{
+			Add(unityEvent, call, argument, false);
+		}
+		public static void AddFloatPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<float> call, float argument)
+		{
+			Add(unityEvent, call, argument, false);
+		}
+		public static void AddStringPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<string> call, string argument)
+		{
+			Add(unityEvent, call, argument, false);
+		}
+		static void Add(UnityEngine.Events.UnityEventBase unityEvent, Delegate call, object argument, bool dynamic)
+		{
+			unityEvent.persistentCalls.Add(new UnityEngine.Events.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name, argument = argument, dynamic = dynamic });
 		}
 	}
 }
@@ -205,7 +234,7 @@ namespace UnityEngine.UI
 		public enum ToggleTransition { None, Fade }
 		[Serializable] public class ToggleEvent : Events.UnityEvent<bool> { }
 		bool isOn_;
-		ToggleGroup group_;
+		[SerializeField] ToggleGroup group_;
 		public Graphic graphic;
 		public ToggleTransition toggleTransition = ToggleTransition.Fade;
 		public ToggleEvent onValueChanged = new ToggleEvent();
@@ -215,6 +244,8 @@ namespace UnityEngine.UI
 			set { group_?.UnregisterToggle(this); group_ = value; group_?.RegisterToggle(this); if (group_ != null && isOn_) group_.NotifyToggleOn(this); }
 		}
 		public bool isOn { get { return isOn_; } set { Set(value, true); } }
+		void OnEnable() { group_?.RegisterToggle(this); }
+		void OnDisable() { group_?.UnregisterToggle(this); }
 		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 		void Set(bool value, bool notify)
 		{

@@ -58,10 +58,16 @@ public class ServiceLocator : MonoBehaviour
 		if (screen == null) return null;
 		Component current = GetCurrentScreen();
 		if (current != null && current != screen) SetShown(current, false);
-		history.Remove(screen);
-		history.Add(screen);
+		SetCurrentScreen(screen);
 		SetShown(screen, true);
 		return screen;
+	}
+
+	// The screen shown last is the current one
+	public void SetCurrentScreen(Component screen)
+	{
+		history.Remove(screen);
+		history.Add(screen);
 	}
 
 	public T MMFKHFNJMBE<T>() where T : Component { return Open<T>(); }

@@ -58,7 +58,7 @@ public class ModeToggle : InteractableButton
 
 	public void SetOn(bool isOn)
 	{
-		SetIsOn(isOn);
+		SetIsOnWithoutNotify(isOn);
 	}
 
 	// Shows the state without telling the listeners

@@ -29,6 +29,7 @@ public class SceneBase : ActivatableBehaviour
 		}
 		if (visible)
 		{
+			ServiceLocator.Instance?.SetCurrentScreen(this);
 			OnBeforeShow();
 			base.SetVisible(true);
 			RefreshFooterLayout();

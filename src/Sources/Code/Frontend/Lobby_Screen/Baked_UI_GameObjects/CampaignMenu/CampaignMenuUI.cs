@@ -523,6 +523,7 @@ public class GameModeMenu : HeaderFooterScene
 
 	private void RefreshMenus()
 	{
+		ServiceLocator.Get().Open<GameModeMenu>();
 		RefreshNewTags();
 	}
 }
