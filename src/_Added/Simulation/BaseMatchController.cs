@@ -48,7 +48,7 @@ public class BaseMatchController : MonoBehaviour
 			return;
 		}
 		int turns = 0;
-		if (isSimulating && !(this is MatchController2 game && game.CurrentSetup == null))
+		if (isSimulating)
 		{
 			pendingMilis += Time.unscaledDeltaTime * 1000f * GetTurnDuration();
 			while (pendingMilis >= simulationStepMilis && turns < MaxTurnsPerFrame)
