@@ -299,17 +299,22 @@ public static class GameScene
 		GameObject slotsContainer = New<RectTransform>(slots.transform, "BotSlots").gameObject;
 		Wire(slots.Set("botSlotsContainer", slotsContainer.transform).Set("sceneContainer", slotsContainer).Set("botSlotPrefab", BotSlotPrefab())
 			.Set("botSlotColumnPadding", new Vector3(2f, 0f, 0f)).Set("botSlotRowPadding", new Vector3(0f, 0f, 2f)).Set("targetRatio", 3f).Set("teamViewMaxBotCount", 5));
-		BotClassSelectPanel classes = New<BotClassSelectPanel>(t, "BotClassPanel")
-			.Set("botClassList", New<BotClassList>(t, "BotClassList").Set("elementPrefab", BotClassItemPrefab()))
-			.Set("selectedButtonLabel", New<TextLabel>(t, "SelectedClass").Set("category", "TeamSetup/BotClass"));
-		AISelectPanel ais = New<AISelectPanel>(t, "AIPanel")
-			.Set("aiFolderList", New<FolderNodeList>(t, "AIFolders").Set("elementPrefab", AIFolderPrefab()))
-			.Set("addAIButton", GameButton(screen, "AddAIButton", screen.OnAddAIButtonClick));
-		ModeToggle[] setups = new[] { "0", "1", "2" }.Select(n => New<ModeToggle>(t, n)).ToArray();
-		foreach (ModeToggle setup in setups) setup.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) screen.OnSetupButtonClick(setup.name); });
+		BotClassSelectPanel classes = New<BotClassSelectPanel>(t, "BotClassPanel");
+		classes.Set("botClassList", New<BotClassList>(classes.transform, "BotClassList").Set("elementPrefab", BotClassItemPrefab()))
+			.Set("selectedButtonLabel", New<TextLabel>(classes.transform, "SelectedClass").Set("category", "TeamSetup/BotClass"));
+		Buttons(classes, classes.OnSelectButtonClick, classes.OnApplyToTeamButtonClick);
+		AISelectPanel ais = New<AISelectPanel>(t, "AIPanel");
+		ais.Set("aiFolderList", New<FolderNodeList>(ais.transform, "AIFolders").Set("elementPrefab", AIFolderPrefab()))
+			.Set("addAIButton", GameButton(ais, "AddAIButton", screen.OnAddAIButtonClick));
+		Buttons(ais, ais.OnSelectButtonClick, ais.OnConfirmButtonClick, ais.OnHelpButtonClick, ais.OnCloseButtonClick, ais.OnCancelButtonClick, ais.OnBackButtonClick);
+		ToggleGroup setups = New<ToggleGroup>(t, "Setups");
+		ModeToggle[] setupToggles = new[] { "0", "1", "2" }.Select(n => Chosen(New<ModeToggle>(setups.transform, n), screen.OnSetupButtonClick, n)).ToArray();
+		foreach (ModeToggle setup in setupToggles) setup.GetComponent<Toggle>().group = setups;
+		Buttons(screen, screen.OnAIEditorButtonClick);
 		Wire(classes);
 		Wire(ais);
-		screen.Set("teamSetupScene", slots).Set("needTeamSetupScene", true).Set("setupToggles", setups).Set("botClassListPanel", classes).Set("aiListPanel", ais)
+		screen.Set("teamSetupScene", slots).Set("needTeamSetupScene", true).Set("setupTogglesContainer", setups.GetComponent<RectTransform>()).Set("setupToggles", setupToggles)
+			.Set("botClassListPanel", classes).Set("aiListPanel", ais)
 			.Set("teamCompositionErrorLabel", New<TextLabel>(t, "CompositionError").Set("category", "TeamSetup").Set("key", "InvalidTeamCompositionError_Message"))
 			.Set("readyButton", GameButton(screen, "ReadyButton", screen.OnReadyButtonClick))
 			.Set("backButton", GameButton(screen, "BackButton", screen.OnBackButtonClick))
@@ -345,34 +350,61 @@ public static class GameScene
 	{
 		MapSelectionItem item = Prefab<MapSelectionItem>("BotClassItem");
 		item.gameObject.AddComponent<Button>();
+		Buttons(item, item.OnApplyToTeamButtonClick, item.OnSelectClicked, item.OnSelectPressed, item.OnSelectTapped, item.OnSelectConfirmed, item.OnSelectRequested);
 		return item.Set("nameLabel", New<TextLabel>(item.transform, "Name").Set("category", "TeamSetup/BotClass")).gameObject;
 	}
 
-	// a folder of the AI list: its name and the list of its AIs, each a button
+	// a folder of the AI list: its name and the list of its AIs, each a button with its own buttons
 	static GameObject AIFolderPrefab()
 	{
 		AIListItem ai = Prefab<AIListItem>("AIItem");
 		ai.gameObject.AddComponent<Button>();
+		Buttons(ai, ai.OnApplyToTeamButtonClick, ai.OnAIEditorButtonClick, ai.OnViewProfileClick, ai.OnInfoButtonClick, ai.OnPurchaseClick, ai.OnViewProfileAltClick,
+			ai.OnPurchaseAltClick, ai.OnInfoAltClick, ai.OnProfileClick, ai.OnPurchaseTwoClick, ai.OnProfileTwoClick, ai.OnProfileThreeClick);
 		AIFolderItem folder = Prefab<AIFolderItem>("AIFolder");
 		return folder.Set("aiList", New<AINodeList>(folder.transform, "AIs").Set("elementPrefab", ai.gameObject)).gameObject;
 	}
 
-	// the skin panel, a part of the team setup screen: four colour slots, the pattern, colour and texture lists, the sliders
+	// a toggle of a group choosing a value: calls the handler with it when it turns on
+	static T Chosen<T>(T toggle, UnityAction<string> choose, string value) where T : Component
+	{
+		toggle.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) choose(value); });
+		return toggle;
+	}
+
+	// the skin panel, a part of the team setup screen: four colour slots with their buttons, the pattern, colour and texture lists, the sliders
 	static void Skins()
 	{
 		TeamSetupScreen screen = Add<TeamSetupScreen>();
 		SkinCustomizationScreen skins = New<SkinCustomizationScreen>(screen.transform, "SkinPanel");
 		Transform t = skins.transform;
-		screen.Set("customizationPanel", skins.Set("colorSlotGroups", Slots(i => New<RectTransform>(t, "ColorSlot" + i)))
-			.Set("colorSlotColorImgs", Slots(i => New<Image>(t, "Color" + i)))
-			.Set("colorSlotColorAltImgs", Slots(i => New<Image>(t, "AltColor" + i)))
-			.Set("colorSlotColorAltButtons", Slots(i => GameButton(skins, "AltColorButton" + i, () => skins.OnColorSlotColorAltButtonClick(i - 1))))
-			.Set("colorSlotTextureImgs", Slots(i => Tiled(New<TiledImage>(t, "Texture" + i))))
+		RectTransform[] groups = Slots(i => New<RectTransform>(t, "ColorSlot" + i));
+		for (int i = 1; i <= 4; i++)
+		{
+			Button(groups[i - 1], "ColorButton", skins.OnColorSlotColorButtonClick, i);
+			Button(groups[i - 1], "TextureButton", skins.OnColorSlotTextureButtonClick, i);
+			Button(groups[i - 1], "CopyButton", skins.OnCopySkinColorButtonClick, i);
+			Button(groups[i - 1], "PasteButton", skins.OnPasteSkinColorButtonClick, i);
+			Button(groups[i - 1], "RandomizeButton", skins.OnRandomizeSkinColorButtonClick, i);
+			Button(groups[i - 1], "RandomizeUnlockedButton", skins.OnRandomizeUnlockedSkinColorButtonClick, i);
+		}
+		ItemListView2 patterns = New<ItemListView2>(t, "PatternList").Set("elementPrefab", SkinItemPrefab<ThumbnailItemView>("PatternItem", "thumbnail", New<Image>));
+		ButtonListView colors = New<ButtonListView>(t, "ColorList").Set("elementPrefab", SkinItemPrefab<ButtonItemView>("ColorItem", "colorImg", New<Image>));
+		ItemSlotList textures = New<ItemSlotList>(t, "TextureList").Set("elementPrefab", SkinItemPrefab<HoverableListItem>("TextureItem", "img", (p, n) => Tiled(New<TiledImage>(p, n))));
+		Clicked(New<ActionButton>(patterns.transform, "Overlay"), skins.OnColorPatternListOverlayClick);
+		Clicked(New<ActionButton>(colors.transform, "Overlay"), skins.OnSkinColorListOverlayClick);
+		Clicked(New<ActionButton>(textures.transform, "Overlay"), skins.OnSkinTextureListOverlayClick);
+		Buttons(skins, skins.OnSelectButtonClick, skins.OnColorPatternButtonClick, skins.OnCopySkinButtonClick, skins.OnPasteSkinButtonClick, skins.OnCopyColorPatternButtonClick,
+			skins.OnPasteColorPatternButtonClick, skins.OnRandomizeSkinButtonClick, skins.OnRandomizeUnlockedSkinButtonClick, skins.OnRandomizeColorPatternButtonClick,
+			skins.OnRandomizeUnlockedColorPatternButtonClick, skins.OnUnlockAdvancedSkinsButtonClick);
+		screen.Set("customizationPanel", skins.Set("colorSlotGroups", groups)
+			.Set("colorSlotColorImgs", Slots(i => New<Image>(groups[i - 1], "Color")))
+			.Set("colorSlotColorAltImgs", Slots(i => New<Image>(groups[i - 1], "AltColor")))
+			.Set("colorSlotColorAltButtons", Slots(i => Button(groups[i - 1], "AltColorButton", skins.OnColorSlotColorAltButtonClick, i)))
+			.Set("colorSlotTextureImgs", Slots(i => Tiled(New<TiledImage>(groups[i - 1], "Texture"))))
 			.Set("colorSlotsSkinColorListRelPos", new ColorPalette.RelativePosition[4])
 			.Set("colorSlotsSkinTextureListRelPos", new ColorPalette.RelativePosition[4])
-			.Set("colorPatternList", New<ItemListView2>(t, "PatternList").Set("elementPrefab", SkinItemPrefab<ThumbnailItemView>("PatternItem", "thumbnail", New<Image>)))
-			.Set("skinColorList", New<ButtonListView>(t, "ColorList").Set("elementPrefab", SkinItemPrefab<ButtonItemView>("ColorItem", "colorImg", New<Image>)))
-			.Set("skinTextureList", New<ItemSlotList>(t, "TextureList").Set("elementPrefab", SkinItemPrefab<HoverableListItem>("TextureItem", "img", (p, n) => Tiled(New<TiledImage>(p, n)))))
+			.Set("colorPatternList", patterns).Set("skinColorList", colors).Set("skinTextureList", textures)
 			.Set("colorEmissionRange", new Vector2(0f, 2f)).Set("textureScalingRange", new Vector2(-1f, 1f)).Set("textureMoveSpeedRange", new Vector2(-1f, 1f))
 			.Set("skinColorEmissionSB", Slide(New<Scrollbar>(t, "Emission"), skins.OnSkinColorEmissionScrollbarChanged))
 			.Set("skinTextureScalingSB", Slide(New<Scrollbar>(t, "Scaling"), skins.OnSkinTextureScalingScrollbarChanged))
@@ -394,9 +426,10 @@ public static class GameScene
 		return image.Set("rawImage", image.gameObject.AddComponent<RawImage>()).Set("imgRT", image.GetComponent<RectTransform>()).Set("tilingFactor", 1f);
 	}
 
-	static Scrollbar Slide(Scrollbar bar, UnityEngine.Events.UnityAction<float> changed)
+	// a scrollbar handing its value to the handler, as the scene file's call does
+	static Scrollbar Slide(Scrollbar bar, UnityAction<float> changed)
 	{
-		bar.onValueChanged.AddListener(changed);
+		UnityEventTools.AddPersistentListener(bar.onValueChanged, changed);
 		return bar;
 	}
 

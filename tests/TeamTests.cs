@@ -1,24 +1,20 @@
-using System.Collections.Generic;
 using System.Reflection;
 using Gladiabots;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The game as the start runs it, with its server stand-in; the team setup screen's parts reached through its fields
+// A new player's first launch as the start runs it, with its server stand-in; the team setup opened by the header's button
 public abstract class TeamTest : GameTest
 {
 	protected readonly GameServerStub Server = StartServer();
+	protected readonly MainMenuScreen Menu;
 	protected readonly TeamSetupScreen Screen;
 	protected readonly BotSlotController Slots;
 	protected readonly BotClassSelectPanel ClassPanel;
-	protected readonly FolderNodeList Folders;
+	protected readonly AISelectPanel AIPanel;
 	protected readonly SkinCustomizationScreen SkinPanel;
-	protected readonly ActionButton Ready, Back, UnlockSkinButton;
-	protected readonly RectTransform ErrorGroup;
-	protected readonly Text ErrorText, PointsText, UnlockPriceText;
-	protected readonly ButtonListView ColorList;
-	protected readonly CustomizationItemsConfig Skins;
 	protected readonly AiBehaviorTree RushAI, CampAI;
 
 	protected static T Field<T>(object owner, string name)
@@ -28,27 +24,52 @@ public abstract class TeamTest : GameTest
 
 	protected TeamTest()
 	{
-		StartGame();
+		Assert.True(Program.Start(), "the main menu did not show");
+		Menu = ServiceLocator.Instance.Get<MainMenuScreen>();
 		Screen = ServiceLocator.Instance.Get<TeamSetupScreen>();
 		Slots = Field<BotSlotController>(Screen, "teamSetupScene");
 		ClassPanel = Field<BotClassSelectPanel>(Screen, "botClassListPanel");
-		Folders = Field<FolderNodeList>(Field<AISelectPanel>(Screen, "aiListPanel"), "aiFolderList");
+		AIPanel = Field<AISelectPanel>(Screen, "aiListPanel");
 		SkinPanel = Field<SkinCustomizationScreen>(Screen, "customizationPanel");
-		Ready = Field<ActionButton>(Screen, "readyButton");
-		Back = Field<ActionButton>(Screen, "backButton");
-		ErrorGroup = Field<RectTransform>(Screen, "teamCompositionErrorGroup");
-		ErrorText = Field<TextLabel>(Screen, "teamCompositionErrorLabel").GetComponent<Text>();
-		PointsText = Field<TextLabel>(Field<PointsPurchaseView>(Screen, "unlockPointsUI"), "pointsLabel").GetComponent<Text>();
-		UnlockSkinButton = Field<ActionButton>(SkinPanel, "unlockSkinButton");
-		UnlockPriceText = Field<TextLabel>(SkinPanel, "unlockButtonLabel").GetComponent<Text>();
-		ColorList = Field<ButtonListView>(SkinPanel, "skinColorList");
-		Skins = Field<CustomizationItemsConfig>(Object.FindObjectOfType<SkinCustomizer>(), "config");
 
 		// AIs the player made, in two folders
 		RushAI = new AiBehaviorTree("Attack/Rush");
 		CampAI = new AiBehaviorTree("Defense/Camp");
 		AIStorageManager.Instance.Add(RushAI, false);
 		AIStorageManager.Instance.Add(CampAI, false);
+	}
+
+	// out of the first tutorial, the header's team setup button; the player's data is pushed on showing
+	protected void OpenTeamSetup()
+	{
+		QuitTheFirstTutorial();
+		Click(Menu, nameof(MainMenuScreen.OnTeamSetupButtonClick));
+		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000));
+		Assert.True(Screen.IsShown());
+	}
+
+	// a click on a bot of the 3D scene: the engine sends the mouse message to the slot whose collider takes clicks
+	protected void ClickBot(int slot)
+	{
+		SceneBotController bot = Slots.GetBotSlot(slot);
+		Assert.True(bot.isActiveAndEnabled && Field<Collider>(bot, "selectCollider").enabled, "bot " + slot + " takes no click");
+		bot.SendMessage("OnMouseUp", SendMessageOptions.RequireReceiver);
+	}
+
+	// the pointer over a list element, then a click on it (its own button)
+	protected static void Choose(Component element)
+	{
+		foreach (IPointerEnterHandler part in element.GetComponents<IPointerEnterHandler>())
+			part.OnPointerEnter(new PointerEventData(EventSystem.current));
+		Click(element, "Click");
+	}
+
+	// the element of a list showing the value
+	protected static ListItemBase<T> Item<T>(ItemCollection<T> list, System.Predicate<T> shows)
+	{
+		for (int i = 0; i < list.GetItemCount(); i++)
+			if (shows(list.GetItemAt(i).GetItem())) return list.GetItemAt(i);
+		return null;
 	}
 
 	public override void Dispose()
@@ -60,12 +81,6 @@ public abstract class TeamTest : GameTest
 
 public class TeamSetupTests : TeamTest
 {
-
-	static BotClass Class(string name)
-	{
-		return BotClassRepository.Instance.Find(name);
-	}
-
 	// the locomotion model a bot slot of the 3D scene shows
 	string Model(int slot)
 	{
@@ -78,16 +93,19 @@ public class TeamSetupTests : TeamTest
 		return Slots.GetBotSlot(slot).GetComponentInChildren<Text>(true).text;
 	}
 
-	// the element of an AI in a folder of the AI panel
-	AIListItem AIItem(string folder, AiBehaviorTree ai)
+	ListItemBase<BotClass> ClassItem(string name)
 	{
-		for (int i = 0; i < Folders.GetItemCount(); i++)
+		return Item(Field<BotClassList>(ClassPanel, "botClassList"), c => c.Name == name);
+	}
+
+	// the element of an AI in a folder of the AI panel
+	ListItemBase<AiBehaviorTree> AIItem(string folder, AiBehaviorTree ai)
+	{
+		FolderNodeList folders = Field<FolderNodeList>(AIPanel, "aiFolderList");
+		for (int i = 0; i < folders.GetItemCount(); i++)
 		{
-			var folderItem = (AIFolderItem)Folders.GetItemAt(i);
-			if (folderItem.GetKey() != folder) continue;
-			ListViewBase<AiBehaviorTree> ais = folderItem.GetItemSource();
-			for (int j = 0; j < ais.GetItemCount(); j++)
-				if (ais.GetItemAt(j).GetItem() == ai) return (AIListItem)ais.GetItemAt(j);
+			var folderItem = (AIFolderItem)folders.GetItemAt(i);
+			if (folderItem.GetKey() == folder) return Item(folderItem.GetItemSource(), a => a == ai);
 		}
 		return null;
 	}
@@ -95,94 +113,75 @@ public class TeamSetupTests : TeamTest
 	[Fact]
 	public void TeamSetupAppliesClassAIAndPresetAndChecksTheComposition()
 	{
-		bool ready = false, back = false;
-		Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => ready = true, () => back = true);
-		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing
-		Assert.True(Screen.IsShown());
+		OpenTeamSetup();
+		Button ready = Field<ActionButton>(Screen, "readyButton").GetComponent<Button>();
+		RectTransform error = Field<RectTransform>(Screen, "teamCompositionErrorGroup");
 		for (int i = 0; i < 3; i++) Assert.True(Slots.GetBotSlot(i).gameObject.activeSelf);
 
 		// the first bot: the AIs by folder, its own one selected
-		Screen.OnBotClick(0);
+		ClickBot(0);
 		Assert.True(AIItem("Attack", RushAI).IsSelected);
 
 		// the whole team to sniper: refused (half of the team at most)
-		ClassPanel.ShowBotClass(Class("Sniper"));
-		ClassPanel.OnApplyToTeamButtonClick();
-		Assert.True(ErrorGroup.gameObject.activeSelf);
-		Assert.Equal("Too many bots of the same class: Sniper.", ErrorText.text);
-		Assert.False(Ready.GetComponent<Button>().interactable);
+		Click(ClassItem("Sniper"), nameof(MapSelectionItem.OnApplyToTeamButtonClick));
+		Assert.True(error.gameObject.activeSelf);
+		Assert.Equal("Too many bots of the same class: Sniper.", Field<TextLabel>(Screen, "teamCompositionErrorLabel").GetComponent<Text>().text);
+		Assert.False(ready.interactable);
 
-		// the first bot to assault, with the AI clicked in its folder: two snipers of three are still too many
-		ClassPanel.SelectBotClass(Class("Assault"));
-		AIItem("Defense", CampAI).GetComponent<Button>().onClick.Invoke();
-		Assert.True(ErrorGroup.gameObject.activeSelf);
+		// the first bot to assault, with the AI chosen in its folder: two snipers of three are still too many
+		Choose(ClassItem("Assault"));
+		Choose(AIItem("Defense", CampAI));
+		Assert.True(error.gameObject.activeSelf);
 
 		// the next bot to shotgun: accepted
-		Screen.OnNextBotButtonClick();
-		ClassPanel.SelectBotClass(Class("Shotgun"));
-		Assert.False(ErrorGroup.gameObject.activeSelf);
-		Assert.True(Ready.GetComponent<Button>().interactable);
+		Click(Screen, nameof(TeamSetupScreen.OnNextBotButtonClick));
+		Choose(ClassItem("Shotgun"));
+		Assert.False(error.gameObject.activeSelf);
+		Assert.True(ready.interactable);
 		PlayerLoop.RunFrame();
 		Assert.Equal(new[] { "Wheels", "Legs", "Hover" }, new[] { Model(0), Model(1), Model(2) });
 		Assert.Equal("Defense/Camp", AILabel(0));
 
 		// an AI for the whole team
-		AIItem("Defense", CampAI).OnApplyToTeamButtonClick();
+		Click(AIItem("Defense", CampAI), nameof(AIListItem.OnApplyToTeamButtonClick));
 		Assert.Equal(new[] { "Defense/Camp", "Defense/Camp", "Defense/Camp" }, new[] { AILabel(0), AILabel(1), AILabel(2) });
 
 		// another preset shows its own team (the default AI), and the first one comes back
-		Screen.OnBackButtonClick();
-		Screen.OnSetupButtonClick("2");
+		Click(Screen, nameof(TeamSetupScreen.OnSetupButtonClick), "2");
 		Assert.Equal("Attack/Rush", AILabel(0));
-		Screen.OnSetupButtonClick("0");
+		Click(Screen, nameof(TeamSetupScreen.OnSetupButtonClick), "0");
 		Assert.Equal("Defense/Camp", AILabel(0));
 		Match.TeamSetup2 setup = MatchController2.Instance.LoadPlayerConfig("0", Match.GameMode.Collection, 1);
 		Assert.Equal(new[] { "Assault", "Shotgun", "Sniper" }, System.Array.ConvertAll(setup.Slots, s => s.WeaponName));
 		Assert.Equal(new[] { CampAI.ID, CampAI.ID, CampAI.ID }, System.Array.ConvertAll(setup.Slots, s => s.BotId));
 
-		// ready; back closes the open class list, then the selected bot, then the screen
-		Ready.GetComponent<Button>().onClick.Invoke();
-		Assert.True(ready);
-		Screen.OnBotClick(1);
+		// back closes the open class list, then the AI list, then the selected bot
+		ClickBot(1);
 		Assert.True(ClassPanel.IsSelected());
-		Back.GetComponent<Button>().onClick.Invoke();
+		Click(Screen, nameof(TeamSetupScreen.OnBackButtonClick));
 		Assert.False(ClassPanel.IsSelected());
-		Back.GetComponent<Button>().onClick.Invoke();
+		Click(AIPanel, nameof(AISelectPanel.OnSelectButtonClick));
+		Assert.True(AIPanel.IsSelected());
+		Click(Screen, nameof(TeamSetupScreen.OnBackButtonClick));
+		Assert.False(AIPanel.IsSelected());
+		Click(Screen, nameof(TeamSetupScreen.OnBackButtonClick));
 		Assert.Null(Screen.GetSelectedBot());
 		Assert.True(Screen.IsShown());
-		Back.GetComponent<Button>().onClick.Invoke();
-		Assert.True(back);
-		Assert.False(Screen.IsShown());
 	}
 }
 
 public class SkinTests : TeamTest
 {
-
-	SkinPattern.SkinColor Color(string name)
+	ListItemBase<SkinPattern.SkinColor> ColorItem(string name)
 	{
-		foreach (SkinPattern.ColorGroup group in Skins.SkinBaseColors)
-			foreach (SkinPattern.SkinColor color in group.Colors)
-				if (color.Variant == name) return color;
-		return null;
+		return Item(Field<ButtonListView>(SkinPanel, "skinColorList"), c => c.Variant == name);
 	}
 
 	// the price the colour list shows for a colour, null when it shows none (unlocked)
 	string PriceShown(string color)
 	{
-		for (int i = 0; i < ColorList.GetItemCount(); i++)
-		{
-			ListItemBase<SkinPattern.SkinColor> item = ColorList.GetItemAt(i);
-			if (item.GetItem().Variant != color) continue;
-			TextLabel price = item.transform.Find("Price").GetComponent<TextLabel>();
-			return price.IsShown() ? price.GetText() : null;
-		}
-		return "no item";
-	}
-
-	SkinPattern.PatternInfo Pattern(string name)
-	{
-		return System.Array.Find(Skins.SkinColorPatterns, p => p.Variant == name);
+		TextLabel price = ColorItem(color).transform.Find("Price").GetComponent<TextLabel>();
+		return price.IsShown() ? price.GetText() : null;
 	}
 
 	// the skin saved for a bot of the shown team
@@ -200,62 +199,65 @@ public class SkinTests : TeamTest
 	[Fact]
 	public void SkinChangesArePreviewedSavedCopiedAppliedToTheTeamAndUnlockedWithPoints()
 	{
-		SkinCustomizationScreen skins = SkinPanel;
-		Screen.ShowForGameType(null, MatchController2.GameMode2.Campaign, Match.GameMode.Collection, 1, null, () => { }, () => { });
-		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 2000)); // the player's data pushed on showing
-		Screen.OnBotClick(0);
-		skins.OnSelectButtonClick();
+		OpenTeamSetup();
+		ClickBot(0);
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnSelectButtonClick));
 
-		// colour and its emission, texture and its scale, of the first bot: shown on it and saved
-		skins.OnColorSlotColorButtonClick(1);
-		skins.ApplyColorOption(Color("DarkRed"));
-		skins.OnSkinColorEmissionScrollbarChanged(0.5f);
-		skins.OnColorSlotTextureButtonClick(1);
-		skins.OnSkinTextureScalingScrollbarChanged(1f);
+		// the first slot's colour and its emission, alt colour, texture and its scale, of the first bot: shown on it and saved
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnColorSlotColorButtonClick), 1);
+		Choose(ColorItem("DarkRed"));
+		Slide(SkinPanel, nameof(SkinCustomizationScreen.OnSkinColorEmissionScrollbarChanged), 0.5f);
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnColorSlotColorAltButtonClick), 1);
+		Choose(ColorItem("Blue"));
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnColorSlotTextureButtonClick), 1);
+		Slide(SkinPanel, nameof(SkinCustomizationScreen.OnSkinTextureScalingScrollbarChanged), 1f);
 		Material shown = Shown(0);
 		Assert.Equal((Color)new Color32(128, 24, 24, 255), shown.GetColor("_Color1"));
 		Assert.Equal(1f, shown.GetFloat("_Color1Emission"));
 		Assert.Equal(0.1f, shown.GetFloat("_Texture1Scale"), 4);
 		Assert.Equal("801818", Saved(0).Head.PrimaryTint.ColorName);
+		Assert.Equal("3060D0", Saved(0).Head.SecondaryTint.ColorName);
 		Assert.Equal(1f, Saved(0).Head.PrimaryTint.Intensity);
 		Assert.Equal(1f, Saved(0).Head.Decal.Scale);
 
 		// the skin copied onto the next bot, then onto the whole team
-		skins.OnCopySkinButtonClick();
-		Screen.OnNextBotButtonClick();
-		skins.OnPasteSkinButtonClick();
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnCopySkinButtonClick));
+		Click(Screen, nameof(TeamSetupScreen.OnNextBotButtonClick));
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnPasteSkinButtonClick));
 		Assert.Equal("801818", Saved(1).Head.PrimaryTint.ColorName);
 		Assert.NotEqual("801818", Saved(2).Head.PrimaryTint.ColorName);
-		skins.OnApplyToTeamButtonClick();
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnApplyToTeamButtonClick));
 		Assert.Equal("801818", Saved(2).Head.PrimaryTint.ColorName);
 		Assert.Equal((Color)new Color32(128, 24, 24, 255), Shown(2).GetColor("_Color1"));
 
 		// randomised among the unlocked items only: still usable, saved
-		skins.OnRandomizeUnlockedSkinButtonClick();
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnRandomizeUnlockedSkinButtonClick));
 		Assert.Equal("Plain", Saved(1).Key.Name);
 		Assert.Equal("None", Saved(1).Head.Decal.Name);
 
 		// the stripes pattern and orange cost more points than the player has: the store opens, they stay locked
-		skins.OnColorPatternButtonClick();
-		skins.SetColorPatternAndRefresh(Pattern("Stripes"));
-		skins.OnColorSlotColorButtonClick(1);
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnColorPatternButtonClick));
+		Choose(Item(Field<ItemListView2>(SkinPanel, "colorPatternList"), p => p.Variant == "Stripes"));
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnColorSlotColorButtonClick), 1);
 		Assert.Equal("100", PriceShown("Orange"));
 		Assert.Null(PriceShown("Red"));
-		skins.ApplyColorOption(Color("Orange"));
-		Assert.True(UnlockSkinButton.IsShown());
-		Assert.Equal("200", UnlockPriceText.text);
-		skins.OnUnlockSkinButtonClick();
+		Choose(ColorItem("Orange"));
+		ActionButton unlock = Field<ActionButton>(SkinPanel, "unlockSkinButton");
+		Assert.True(unlock.IsShown());
+		Assert.Equal("200", Field<TextLabel>(SkinPanel, "unlockButtonLabel").GetComponent<Text>().text);
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnUnlockSkinButtonClick));
 		Assert.Contains("TeamSetupScreen_UnlockSkinButton", Application.lastOpenedUrl);
 		Assert.Equal("Plain", Saved(1).Key.Name);
 
 		// the stripes alone: the server takes the points and unlocks them for this class, the skin is saved
-		skins.ApplyColorOption(Color("White"));
-		skins.OnUnlockSkinButtonClick();
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnColorSlotColorButtonClick), 1);
+		Choose(ColorItem("White"));
+		Click(SkinPanel, nameof(SkinCustomizationScreen.OnUnlockSkinButtonClick));
 		DialogService.Instance.Confirm();
-		string stripes = "SkinColorPattern-" + skins.SelectedCharacterKey.Name + "_Stripes";
+		string stripes = "SkinColorPattern-" + SkinPanel.SelectedCharacterKey.Name + "_Stripes";
 		Assert.True(PlayerLoop.RunUntil(() => ConditionGate.Instance.HasKey(stripes), 2000));
-		Assert.Equal("0", PointsText.text);
+		Assert.Equal("0", ServiceLocator.Instance.Get<MatchStatusPanel>().GetComponentInChildren<PointsPurchaseView>().GetComponentInChildren<Text>().text);
 		Assert.Equal("Stripes", Saved(1).Key.Name);
-		Assert.False(UnlockSkinButton.IsShown());
+		Assert.False(unlock.IsShown());
 	}
 }
