@@ -168,6 +168,16 @@ public class TeamSetupTests : TeamTest
 		Assert.Null(Screen.GetSelectedBot());
 		Assert.True(Screen.IsShown());
 	}
+
+	[Fact]
+	public void ATeamSetupOpenedDuringTheFirstTutorialShowsItsBots()
+	{
+		// the first tutorial leaves each slot's class to a draw, with the bot models of its own config
+		Assert.True(PlayerLoop.RunUntil(() => TutorialManager.Instance.IsTutorialActive(), 2000));
+		Click(Menu, nameof(MainMenuScreen.OnTeamSetupButtonClick));
+		Assert.True(Screen.IsShown());
+		for (int i = 0; i < 3; i++) Assert.NotNull(Slots.GetBotSlot(i).GetComponentInChildren<CharacterAnimationDriver>());
+	}
 }
 
 public class SkinTests : TeamTest
