@@ -110,7 +110,7 @@ public static class GameScene
 		if (own != null) return own;
 		MethodInfo make = typeof(GameScene).GetMethod(nameof(New), BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(type);
 		Component part = (Component)make.Invoke(null, new object[] { owner.transform, name });
-		if (depth > 0 && part is MonoBehaviour) Wire(part, depth - 1);
+		if (depth > 0 && part is MonoBehaviour && !(part is UnityEngine.EventSystems.UIBehaviour)) Wire(part, depth - 1);
 		return part;
 	}
 
