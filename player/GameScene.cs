@@ -223,12 +223,53 @@ public static class GameScene
 		return Clicked(New<Button>(screen.transform, name), onClick).GetComponent<RectTransform>();
 	}
 
-	// the settings screen, its quality and language lists with their option prefabs
+	// the settings screen, opened from the extras: audio channels, toggles, UI scales, account, data and debug buttons, its quality and language lists
 	static void Settings()
 	{
 		AudioAndGameSettingsScreen settings = Add<AudioAndGameSettingsScreen>();
-		ListOf<StringOption>(settings, "qualityList", Option<QualityOptionItem>("QualityOption"));
+		MenuButton(Add<OptionsMenu>(), "SettingsButton", settings.Show);
+		Audio(settings, "Master", settings.OnAudioMasterSettingChanged);
+		Audio(settings, "BGM", settings.OnAudioBGMSettingChanged);
+		Audio(settings, "SFX", settings.OnAudioSFXSettingChanged);
+		Audio(settings, "UI", settings.OnAudioUISettingChanged);
+		settings.Set("mouseButtonShortcutsToggle", Toggled(settings, "MouseButtonShortcuts", settings.OnMouseButtonShortcutsValueChanged))
+			.Set("fastAIEditionToggle", Toggled(settings, "FastAIEdition", settings.OnFastAIEditionToggleValueChanged))
+			.Set("teamCompositionSaveSplitToggle", Toggled(settings, "TeamCompositionSaveSplit", settings.OnTeamCompositionSaveSplitToggleValueChanged))
+			.Set("inGameBrowserToggle", Toggled(settings, "InGameBrowser", settings.OnInGameBrowserToggleValueChanged))
+			.Set("fpsCounterToggle", Toggled(settings, "FPSCounter", settings.OnFPSCounterToggleValueChanged))
+			.Set("mpMatchResultRevealToggle", Toggled(settings, "MPMatchResultReveal", settings.OnMultiplayerMatchResultRevealToggleValueChanged))
+			.Set("colorBlindColorsToggle", Toggled(settings, "ColorBlindColors", settings.OnColorBlindColorsToggleValueChanged))
+			.Set("resetAIsButton", Clicked(New<Button>(settings.transform, "ResetAIsButton"), settings.OnResetPlayerAIsButtonClick))
+			.Set("notConnectedButtons", new[] { GameButton(settings, "LoginOrRegisterButton", settings.OnLoginOrRegisterButtonClick) })
+			.Set("connectedButtons", new[] { GameButton(settings, "ChangeAccountButton", settings.OnChangeAccountButtonClick),
+				GameButton(settings, "SetEmailButton", settings.OnSetEmailButtonClick), GameButton(settings, "GetSecurityCodeButton", settings.OnGetSecurityCodeButtonClick) });
+		Toggled(settings, "DebugExchanges", settings.OnDebugExchangesToggleValueChanged);
+		Toggled(settings, "DebugUI", settings.OnDebugUIToggleValueChanged);
+		Toggled(settings, "ColorBlindAdditionalIcons", settings.OnColorBlindAdditionalIconsToggleValueChanged);
+		Buttons(settings, settings.OnCloseButtonClick, settings.OnPushPlayerDataButtonClick, settings.OnPullPlayerDataButtonClick, settings.OnImportDefaultPlayerAIsButtonClick,
+			settings.OnUpdateLocalizationDataButtonClick, settings.OnSyncSteamStatsButtonClick, settings.OnResetMultiplayerMatchesStorageButtonClick, settings.OnTestAdsButtonClick);
+		foreach (float scale in new[] { 1f, 1.25f, 1.5f }) Button<float>(settings, "UIScale" + scale, settings.OnUIScalingButtonClick, scale);
+		QualityOptionItem quality = Option<QualityOptionItem>("QualityOption").GetComponent<QualityOptionItem>();
+		ListOf<StringOption>(settings, "qualityList", quality.Set("qualityNameLabel", Label(quality, "Name", "Settings/Quality")).gameObject);
 		ListOf<OptionButtonItem>(settings, "languageList", Option<LanguageOptionView>("LanguageOption"));
+	}
+
+	// an audio channel's toggle and volume scrollbar, both calling the channel's handler
+	static void Audio(AudioAndGameSettingsScreen settings, string channel, UnityAction changed)
+	{
+		Toggle toggle = New<Toggle>(settings.transform, channel + "Toggle");
+		Scrollbar volume = New<Scrollbar>(settings.transform, channel + "Volume");
+		UnityEventTools.AddVoidPersistentListener(toggle.onValueChanged, changed);
+		UnityEventTools.AddVoidPersistentListener(volume.onValueChanged, changed);
+		settings.Set("audio" + channel + "Toggle", toggle).Set("audio" + channel + "VolumeScrollbar", volume);
+	}
+
+	// a toggle of the screen handing its value on to the handler (Wire would give a toggle of its own a ToggleGroup: it could not turn off)
+	static Toggle Toggled(Component owner, string name, UnityAction<bool> changed)
+	{
+		Toggle toggle = New<Toggle>(owner.transform, name);
+		UnityEventTools.AddPersistentListener(toggle.onValueChanged, changed);
+		return toggle;
 	}
 
 	// a list of the screen, given its element prefab
