@@ -95,7 +95,7 @@ public class ScreenBase : MonoBehaviour
 	// Pushes the player's data; tells whether a push started.
 	public virtual bool TryShowPanel(bool force = false, bool showLoading = false, bool immediate = false, bool checkRemote = false, bool showErrors = false)
 	{
-		if (saving || (!immediate && Time.realtimeSinceStartup - lastPushTime < minPushInterval))
+		if (saving || (!immediate && !checkRemote && Time.realtimeSinceStartup - lastPushTime < minPushInterval))
 		{
 			return false;
 		}
