@@ -276,16 +276,26 @@ public class TutorialTests : GameTest
 	}
 }
 
-// Job 6: the settings screen (audio, toggles, quality, UI scale, language, account and data buttons)
+// Job 6: the settings screen (audio, toggles, quality, UI scale, language, AI reset), opened from the extras
 public class SettingsTests : GameTest
 {
 
 	// The started game's settings screen, a frame after the main menu shows (the scene's Start messages run)
-	static AudioAndGameSettingsScreen Scene()
+	static AudioAndGameSettingsScreen OpenSettings()
 	{
 		StartGame();
 		PlayerLoop.RunFrame();
-		return ServiceLocator.Instance.Get<AudioAndGameSettingsScreen>();
+		return ShowSettings();
+	}
+
+	// The settings screen opened as a player does: the header's extras button, then the extras' settings button
+	internal static AudioAndGameSettingsScreen ShowSettings()
+	{
+		Click(ServiceLocator.Instance.Get<MainMenuScreen>(), nameof(MainMenuScreen.OnExtrasButtonClick));
+		AudioAndGameSettingsScreen screen = ServiceLocator.Instance.Get<AudioAndGameSettingsScreen>();
+		Click(screen, nameof(screen.Show));
+		Assert.True(screen.IsShown());
+		return screen;
 	}
 
 	static T Field<T>(AudioAndGameSettingsScreen screen, string name)
@@ -293,43 +303,36 @@ public class SettingsTests : GameTest
 		return (T)typeof(AudioAndGameSettingsScreen).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen);
 	}
 
-	static void Click<T>(ListViewBase<T> list, int index)
-	{
-		list.GetItemAt(index).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-	}
-
 	[Fact]
 	public void SettingsChangedOnTheScreenAreKeptAcrossARestart()
 	{
 		using GameServerStub server = StartServer();
-		AudioAndGameSettingsScreen screen = Scene();
-		screen.Show();
+		AudioAndGameSettingsScreen screen = OpenSettings();
 		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn);
-		Assert.Equal(new[] { "Low", "Medium", "High" }, Field<StringOption>(screen, "qualityList").Items.ConvertAll(i => i.GetData()));
+		StringOption qualities = Field<StringOption>(screen, "qualityList");
+		Assert.Equal(new[] { "Low", "Medium", "High" }, qualities.Items.ConvertAll(i => i.GetData()));
 
-		Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn = false;
-		screen.OnAudioBGMSettingChanged();
-		Field<UnityEngine.UI.Scrollbar>(screen, "audioSFXVolumeScrollbar").value = 0.25f;
-		screen.OnAudioSFXSettingChanged();
+		Click(screen, nameof(screen.OnAudioBGMSettingChanged)); // the BGM toggle, off
 		Assert.False(Field<UnityEngine.UI.Scrollbar>(screen, "audioBGMVolumeScrollbar").interactable);
-		screen.OnFPSCounterToggleValueChanged(true);
-		screen.OnFastAIEditionToggleValueChanged(true);
-		screen.OnTeamCompositionSaveSplitToggleValueChanged(false);
-		screen.OnInGameBrowserToggleValueChanged(false);
-		screen.OnColorBlindColorsToggleValueChanged(true);
-		screen.OnMultiplayerMatchResultRevealToggleValueChanged(true);
-		Click(Field<StringOption>(screen, "qualityList"), 0);
-		screen.OnUIScalingButtonClick(1.25f);
+		Field<UnityEngine.UI.Scrollbar>(screen, "audioSFXVolumeScrollbar").value = 0.25f; // Slide would find the SFX toggle first: both call the handler
+		Click(screen, nameof(screen.OnFPSCounterToggleValueChanged));
+		Click(screen, nameof(screen.OnFastAIEditionToggleValueChanged));
+		Click(screen, nameof(screen.OnTeamCompositionSaveSplitToggleValueChanged));
+		Click(screen, nameof(screen.OnInGameBrowserToggleValueChanged));
+		Click(screen, nameof(screen.OnColorBlindColorsToggleValueChanged));
+		Click(screen, nameof(screen.OnMultiplayerMatchResultRevealToggleValueChanged));
+		Click(qualities.GetItemAt(0), "Click");
+		Click(screen, nameof(screen.OnUIScalingButtonClick), 1.25f);
 		Assert.Equal(1.25f, Object.FindObjectOfType<UnityEngine.UI.CanvasScaler>().scaleFactor);
 		OptionButtonItem languages = Field<OptionButtonItem>(screen, "languageList");
-		Click(languages, 1);
+		Click(languages.GetItemAt(1), "Click");
 		Assert.Equal("fr", LanguageManager.Instance.GetCurrentLanguage());
-		screen.OnCloseButtonClick();
+		Assert.Equal("Faible", qualities.GetItemAt(0).GetComponentInChildren<UnityEngine.UI.Text>().text);
+		Click(screen, nameof(screen.OnCloseButtonClick));
 		Assert.False(screen.IsShown());
 
 		PlayerLoop.Reset(); // restart
-		screen = Scene();
-		screen.Show();
+		screen = OpenSettings();
 		Assert.False(Field<UnityEngine.UI.Toggle>(screen, "audioBGMToggle").isOn);
 		Assert.Equal(0.25f, Field<UnityEngine.UI.Scrollbar>(screen, "audioSFXVolumeScrollbar").value);
 		Assert.True(Field<UnityEngine.UI.Toggle>(screen, "fpsCounterToggle").isOn);
@@ -345,46 +348,19 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
-	public void TheAccountAndDataButtonsAct()
+	public void ResettingThePlayersAIsAsksFirstThenRestoresTheEditorsOwn()
 	{
-		using (GameServerStub server = StartServer())
-		{
-			AudioAndGameSettingsScreen screen = Scene();
-			screen.Show();
-			ActionButton register = Field<ActionButton[]>(screen, "notConnectedButtons")[0], change = Field<ActionButton[]>(screen, "connectedButtons")[0];
-			Assert.True(register.IsShown());
-			Assert.False(change.IsShown());
-
-			// login or register: a new account
-			screen.OnLoginOrRegisterButtonClick();
-			Assert.Equal("PlayerAccountRequiredDisclaimer", DialogService.Instance.Current.Key);
-			DialogService.Instance.Confirm();
-			Assert.True(DialogManager.Instance.Submit("Tester"));
-			Assert.True(PlayerLoop.RunUntil(() => PageCache.Instance.IsConnected(), 5000));
-			Assert.Equal("EmailRequiredDisclaimer", DialogService.Instance.Current.Key);
-			DialogService.Instance.Cancel(); // no e-mail for now
-			screen.Hide();
-			screen.Show();
-			Assert.False(register.IsShown());
-			Assert.True(change.IsShown());
-
-			// the account's security code, from the server
-			screen.OnGetSecurityCodeButtonClick();
-			Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Last != null && DialogService.Instance.Last.Key == "SecurityCodeDisclaimer", 5000));
-			Assert.Matches("^[A-Z0-9]{5,10}$", DialogService.Instance.Last.Parameters[0]);
-			DialogService.Instance.Confirm();
-
-			// reset the player's AIs to the editor's, after a confirmation
-			AIStorageManager ais = AIStorageManager.Instance;
-			int count = ais.Count();
-			ais.Remove(ais.GetFirst());
-			screen.OnResetPlayerAIsButtonClick();
-			Assert.Equal(count - 1, ais.Count());
-			Assert.Equal("ResetPlayerAIsWarning", DialogService.Instance.Current.Key);
-			Assert.StartsWith("Restore the game's default AIs?", DialogService.Instance.Current.Message);
-			DialogService.Instance.Confirm();
-			Assert.Equal(count, ais.Count());
-		}
+		using GameServerStub server = StartServer();
+		AudioAndGameSettingsScreen screen = OpenSettings();
+		AIStorageManager ais = AIStorageManager.Instance;
+		int count = ais.Count();
+		ais.Remove(ais.GetFirst()); // a stock AI the player deleted in the AI editor
+		Click(screen, nameof(screen.OnResetPlayerAIsButtonClick));
+		Assert.Equal(count - 1, ais.Count());
+		Assert.Equal("ResetPlayerAIsWarning", DialogService.Instance.Current.Key);
+		Assert.StartsWith("Restore the game's default AIs?", DialogService.Instance.Current.Message);
+		DialogService.Instance.Confirm();
+		Assert.Equal(count, ais.Count());
 	}
 }
 

@@ -82,12 +82,12 @@ public class AccountTests : ServerTest
 {
 
 	[Fact]
-	public void RegisterSetEmailThenLogInOnAnotherDeviceWithTheSecurityCode()
+	public void RegisterSetEmailGetTheSecurityCodeThenChangeAccount()
 	{
 		Server.State.SharedConfig["InitUnlockPoints"] = 150;
 		StartGame();
-		GameServerController server = GameServerController.Instance;
-		server.ShowPlayerAccountRequiredDisclaimer();
+		AudioAndGameSettingsScreen settings = SettingsTests.ShowSettings();
+		Click(settings, nameof(settings.OnLoginOrRegisterButtonClick)); // shown while not connected
 		WaitDialog("PlayerAccountRequiredDisclaimer");
 		Dialogs.Confirm();
 		Assert.True(Inputs.Submit("Alice"));
@@ -95,20 +95,28 @@ public class AccountTests : ServerTest
 		Assert.Equal("Alice", PageCache.Instance.GetPlayerName());
 		Assert.Equal(150, PageCache.Instance.GetUnlockPoints());
 		Assert.Equal(2, SharedConfigManager.Instance.GetSharedConfigVersion()); // the server's newer config
-		Dialogs.Confirm();
+		Dialogs.Cancel(); // the e-mail later
+
+		// connected: the account's buttons show
+		Click(settings, nameof(settings.OnCloseButtonClick));
+		settings = SettingsTests.ShowSettings();
+		Click(settings, nameof(settings.OnSetEmailButtonClick));
+		WaitInput("EmailInput");
 		Assert.True(Inputs.Submit("alice@example.com"));
 		Idle();
 		Assert.Equal("alice@example.com", Server.State.EmailOf("Alice"));
+		Click(settings, nameof(settings.OnGetSecurityCodeButtonClick));
+		Assert.Equal(Server.State.SecurityCodeOf("Alice"), WaitDialog("SecurityCodeDisclaimer").Parameters[0]);
+		Dialogs.Confirm();
 
-		// another device: a new session, then change account, name, security code (e-mailed by the server)
-		PlayerPrefs.DeleteAll();
-		server.ChangeAccount();
-		Assert.True(Inputs.Submit("alice"));
+		// another player's account: its name, then its security code (e-mailed by the server)
+		Other("bob", "Register", "playerName", "Bob");
+		Click(settings, nameof(settings.OnChangeAccountButtonClick));
+		Assert.True(Inputs.Submit("bob"));
 		WaitInput("SecurityCodeInput");
-		Assert.True(Inputs.Submit(Server.State.SecurityCodeOf("Alice")));
-		Wait(() => PageCache.Instance.GetPlayerName() == "Alice");
-		Assert.Equal("Alice", PageCache.Instance.GetPlayerName());
-		Assert.False(string.IsNullOrEmpty(PageCache.Instance.GetPlayerId()));
+		Assert.True(Inputs.Submit(Server.State.SecurityCodeOf("Bob")));
+		Wait(() => PageCache.Instance.GetPlayerName() == "Bob");
+		Assert.Equal("Bob", PageCache.Instance.GetPlayerName());
 	}
 }
 
@@ -181,26 +189,40 @@ public class PlayerDataSyncTests : ServerTest
 	public void LoggingInOnAnotherDeviceShowsTheConflictAndKeepingTheServersDataAppliesIt()
 	{
 		StartGame();
-		Register("Alice");
-		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true); // the player's progress, kept under a synced key
-		SessionManager2.Instance.SetString("TSGMS", "Sandbox"); // and a team setup choice
-		Assert.True(DialogScreen.Instance.TryShowPanel(false, false, true));
+		Click(ServiceLocator.Instance.Get<MainMenuScreen>(), nameof(MainMenuScreen.OnAIEditorButtonClick));
+		WaitDialog("BasicTrainingDisclaimer"); // shown once: the player's progress, kept under a synced key
+		Dialogs.Cancel();
+		AudioAndGameSettingsScreen settings = SettingsTests.ShowSettings();
+		Click(settings, nameof(settings.OnLoginOrRegisterButtonClick));
+		Dialogs.Confirm();
+		Inputs.Submit("Alice");
+		WaitDialog("EmailRequiredDisclaimer");
+		Dialogs.Cancel();
+		Idle();
+		int version = DialogScreen.Instance.GetLocalVersion();
+		Click(settings, nameof(settings.OnPushPlayerDataButtonClick));
 		Wait(() => !DialogScreen.Instance.IsSaving());
-		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
+		Click(settings, nameof(settings.OnTeamCompositionSaveSplitToggleValueChanged)); // a setting of the player's session, synced too
+		Click(settings, nameof(settings.OnPushPlayerDataButtonClick));
+		Wait(() => !DialogScreen.Instance.IsSaving());
+		Assert.Equal(version + 2, DialogScreen.Instance.GetLocalVersion()); // pushed twice: ahead of a new device's own pushes
 
-		// the second device logs in: its push is refused, the server's data is shown against its own
+		// the second device logs in (the disclaimer's other choice): its push is refused, the server's data is shown against its own
 		PlayerLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		StartGame();
-		GameServerController.Instance.ChangeAccount();
+		Idle();
+		settings = SettingsTests.ShowSettings();
+		Click(settings, nameof(settings.OnLoginOrRegisterButtonClick));
+		Dialogs.Cancel();
 		Inputs.Submit("Alice");
 		WaitInput("SecurityCodeInput");
 		Inputs.Submit(Server.State.SecurityCodeOf("Alice"));
-		DialogService.Dialog conflict = WaitDialog("DataSyncConflictError");
+		WaitDialog("DataSyncConflictError");
 		Dialogs.Confirm();
 		Assert.Contains("TDWC", PlayerPrefs.GetString("LocalizationKeyProvider"));
-		Assert.Equal("Sandbox", SessionManager2.Instance.GetString("TSGMS"));
-		Assert.Equal(1, DialogScreen.Instance.GetLocalVersion());
+		Assert.Contains("TSGMS", PlayerPrefs.GetString("SessionManager2"));
+		Assert.Equal(version + 2, DialogScreen.Instance.GetLocalVersion());
 	}
 }
 
