@@ -440,10 +440,13 @@ public static class GameScene
 		AIEditorScreen screen = Add<AIEditorScreen>();
 		Transform ui = screen.transform;
 		NodeLinkHandle link = Prefab<NodeLinkHandle>("AINodeOutput");
+		link.Set("linkDeleteIconRT", MenuButton(link, "DeleteButton", link.OnDeleteButtonClick));
 		NodeViewer node = Prefab<NodeViewer>("AINodeViewer").Set("outputPfb", link.gameObject).Set("snapMaxDistance", 10);
+		node.Set("openSubAIButton", MenuButton(node, "OpenSubAIButton", node.OnOpenSubAIButtonClick));
 		SelectionPanel viewer = New<SelectionPanel>(ui, "AIViewer");
 		RectTransform scaler = New<RectTransform>(viewer.transform, "Scaler");
 		viewer.GetRectTransform().sizeDelta = new Vector2(1600f, 900f);
+		Buttons(viewer, viewer.OnZoomInButtonClick, viewer.OnZoomOutButtonClick);
 		Wire(viewer.Set("nodeViewerPfb", node.gameObject)
 			.Set("loadingPanel", Add<LoadingPanel>())
 			.Set("zoomSpeed", 1.2f)
@@ -451,17 +454,35 @@ public static class GameScene
 			.Set("maxZoomFactor", 1f)
 			.Set("snapSize", new ColorPalette.Vector2I(20, 20))
 			.Set("scaler", scaler)
-			.Set("nodesContainer", scaler));
+			.Set("nodesContainer", scaler)
+			.Set("undoButton", EditorButton(screen, "undoButton", screen.OnUndoButtonClick, viewer))
+			.Set("redoButton", EditorButton(screen, "redoButton", screen.OnRedoButtonClick, viewer))
+			.Set("selectionModeToggle", Toggled(New<ModeToggle>(viewer.transform, "SelectionMode"), screen.OnSelectionModeToggleValueChanged))
+			.Set("commentModeToggle", Toggled(New<ModeToggle>(viewer.transform, "CommentMode"), screen.OnCommentModeToggleValueChanged)));
 
 		AINodeListItem aiItem = Prefab<AINodeListItem>("AIListItem");
 		aiItem.gameObject.AddComponent<Button>();
 		AIFolderItem folder = Prefab<AIFolderItem>("AIFolderItem");
 		folder.Set("aiList", New<AINodeList>(folder.transform, "AIList").Set("elementPrefab", aiItem.gameObject));
+		Buttons(folder, folder.OnAddAIButtonClick, folder.OnRenameButtonClick, folder.OnDuplicateButtonClick, folder.OnDeleteButtonClick);
 		FolderNodeList folderList = Wire(New<FolderNodeList>(ui, "AIFolderList").Set("elementPrefab", folder.gameObject));
 		FolderBrowser folders = Wire(New<FolderBrowser>(ui, "AIFolderListPanel").Set("aiFolderList", folderList));
 
-		Add<AIEditorNodeSelector>(ui);
-		Add<AIEditorPanel>(ui);
+		AIEditorNodeSelector selector = Add<AIEditorNodeSelector>(ui);
+		selector.Set("actionToggle", Click(New<ModeToggle>(selector.transform, "Action"), selector.OnActionButtonClick))
+			.Set("conditionToggle", Click(New<ModeToggle>(selector.transform, "Condition"), selector.OnConditionButtonClick))
+			.Set("connectorToggle", Click(New<ModeToggle>(selector.transform, "Connector"), selector.OnNeutralButtonClick))
+			.Set("subAIToggle", Click(New<ModeToggle>(selector.transform, "SubAI"), selector.OnSubAIButtonClick));
+		Buttons(selector, selector.OnCloseButtonClick, selector.OnCancelButtonClick, selector.OnConfirmButtonClick, selector.OnDismissClick, selector.OnHideAIListClick,
+			selector.OnOpenActionListClick, selector.OnResourceButtonClick, selector.OnActionSelectorSelected, selector.OnFilterTabClick);
+		AIEditorPanel panel = Add<AIEditorPanel>(ui);
+		RowButton(panel, "targetFiltersSelectButton", panel.OnTargetFiltersButtonClick);
+		RowButton(panel, "selectConditionButton", panel.OnConditionButtonClick);
+		ModeToggle favorite = New<ModeToggle>(panel.transform, "FavoriteTarget");
+		UnityEventTools.AddVoidPersistentListener(favorite.GetComponent<Toggle>().onValueChanged, panel.OnFavoriteCurrentTargetToggleClick);
+		panel.Set("favoriteTargetToggle", favorite)
+			.Set("negativeConditionToggle", Toggled(Toggled(New<Toggle>(panel.transform, "NegativeCondition"), panel.OnNegativeConditionValueChanged), panel.OnNegativeToggleChanged));
+		Buttons(panel, panel.OnActionButtonClick, panel.OnSubAIButtonClick, panel.OnCancelButtonClick, panel.OnMultiplayerButtonClick, panel.OnMultiplayerMissionClick);
 		OptionPanel<ActionCategoryController, ActionSelectionPanel, ActionCategoryView, ActionList, ActionSlotView>(ui, "actionCategoryList", "actionList");
 		OptionPanel<SelectorCategoryManager, SelectorTargetPanel, CategorySelectorPanel, SelectorListView, SelectorItemView>(ui, "targetSelectorCategoryList", "selectorList");
 		OptionPanel<ConditionManager, ConditionGroupBinder, ConditionListHolder, ConditionListView, ConditionItemView>(ui, "conditionCategoryList", "conditionList");
@@ -469,6 +490,22 @@ public static class GameScene
 		OptionPanel<FilterPanel, FilterSelectionGroup, CategoryFilterPanel2, FilterItemList, AIFilterItemView>(ui, "filterCategoryList", "filterList", false);
 		OptionPanel<CategoryFilterPanel, SelectionSyncBehaviour, CategoryItemView, EmptyTargetFilterView, TargetFilterView>(ui, "targetCategoryList", "targetList");
 		OptionPanel<FolderPickerDialog, FolderNodeList, AIFolderItem, AINodeList, ItemRowView>(ui, "aiFolderList", "aiList");
+		FolderPickerDialog picker = Add<FolderPickerDialog>(ui);
+		Buttons(picker, picker.OnCancelButtonClick);
+		FilterPanel filters = Add<FilterPanel>(ui);
+		RectTransform sections = New<RectTransform>(filters.transform, "Sections");
+		filters.Set("filterSectionsRT", sections).Set("filterSectionToggles", new[]
+		{
+			Click(New<ModeToggle>(sections, "Status"), filters.OnStatusFilterSectionToggleClick),
+			Click(New<ModeToggle>(sections, "Position"), filters.OnPositionFilterSectionToggleClick),
+			Click(New<ModeToggle>(sections, "Actions"), filters.OnActionsFilterSectionToggleClick),
+		});
+		Buttons(filters, filters.OnApplyButtonClick, filters.OnCancelButtonClick);
+		CategoryFilterPanel2 filterCategory = prefabs.transform.Find("FilterPanelCategory").GetComponent<CategoryFilterPanel2>();
+		filterCategory.Set("filterCombinationToggle", Toggled(New<ModeToggle>(filterCategory.transform, "Combination"), filterCategory.OnCombinationToggleValueChanged));
+		AIFilterItemView filter = prefabs.transform.Find("FilterPanelOption").GetComponent<AIFilterItemView>();
+		foreach (UnityAction<bool> invert in new UnityAction<bool>[] { filter.OnAdvancedToggled, filter.OnAdvancedValueChanged, filter.OnAdvancedToggleOnly, filter.OnAdvancedToggleNoInvert })
+			Toggled(New<ModeToggle>(filter.transform, invert.Method.Name), invert);
 
 		screen.Set("aiViewer", viewer)
 			.Set("aiFolderListPanel", folders)
@@ -485,29 +522,38 @@ public static class GameScene
 		EditorButton(screen, "clearAIButton", screen.OnResetAIButtonClick);
 		EditorButton(screen, "fitToScreenButton", screen.OnFitToScreenButtonClick);
 		EditorButton(screen, "backButton", screen.OnBackButtonClick);
-		EditorButton(screen, "undoButton", screen.OnUndoButtonClick);
-		EditorButton(screen, "redoButton", screen.OnRedoButtonClick);
 		EditorButton(screen, null, screen.OnAddAIButtonClick);
 		EditorButton(screen, null, screen.OnImportAIsButtonClick);
 		EditorButton(screen, null, screen.OnEditButtonClick);
 		EditorButton(screen, null, screen.OnSnapNodesButtonClick);
+		EditorButton(screen, null, screen.OnEditSelectedNodeTargetButtonClick);
 	}
 
-	// a button of the editor screen calling its handler (held in the screen's field, if it has one)
-	static void EditorButton(AIEditorScreen screen, string field, UnityEngine.Events.UnityAction click)
+	// a button of the editor screen calling its handler (held in the screen's field, if it has one), in the screen or in a part of it
+	static ActionButton EditorButton(AIEditorScreen screen, string field, UnityEngine.Events.UnityAction click, Component parent = null)
 	{
-		ActionButton button = GameButton(screen, field ?? click.Method.Name, click);
+		ActionButton button = GameButton(parent ?? screen, field ?? click.Method.Name, click);
 		if (field != null) screen.Set(field, button);
+		return button;
 	}
 
-	// a panel listing categories, each a list of options (buttons, or only the toggle that shows their selection)
+	// a toggle handing its value on to the handler, as the scene file's call does
+	static T Toggled<T>(T widget, UnityAction<bool> changed) where T : Component
+	{
+		UnityEventTools.AddPersistentListener(widget.GetComponent<Toggle>().onValueChanged, changed);
+		return widget;
+	}
+
+	// a panel listing categories, each a list of options (buttons, or only the toggle that shows their selection) that its header toggle shows or hides
 	static void OptionPanel<TPanel, TList, TCategory, TOptionList, TOption>(Transform ui, string listField, string optionListField, bool button = true)
 		where TPanel : Component where TList : Component where TCategory : Component where TOptionList : Component where TOption : Component
 	{
 		TOption option = Prefab<TOption>(typeof(TPanel).Name + "Option");
 		if (button) option.gameObject.AddComponent<Button>();
 		TCategory category = Prefab<TCategory>(typeof(TPanel).Name + "Category");
-		category.Set(optionListField, New<TOptionList>(category.transform).Set("elementPrefab", option.gameObject));
+		UnityAction<bool> expand = (UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), category, "HOJJJJKDFFH");
+		category.Set(optionListField, New<TOptionList>(category.transform).Set("elementPrefab", option.gameObject))
+			.Set("advancedToggle", Toggled(New<ModeToggle>(category.transform, "Header"), expand));
 		TPanel panel = Add<TPanel>(ui);
 		panel.Set(listField, Wire(New<TList>(panel.transform).Set("elementPrefab", category.gameObject)));
 	}

@@ -65,22 +65,44 @@ public abstract class AiEditorTest : GameTest
 		return panel.GetComponentsInChildren<TOption>(true).ToList();
 	}
 
-	// The toggle of a view (its selection toggle by default), as the player clicks it
-	public static Toggle Toggle(Component view, string field = "advancedToggle")
+	// The editor opened from the main menu, the basic training disclaimer seen
+	protected void OpenEditor()
 	{
-		return ((Component)Field(view, field)).GetComponent<Toggle>();
+		LocalizationKeyProvider.Instance.SetInt("TDWC", 1);
+		Click(ServiceLocator.Instance.Get<MainMenuScreen>(), nameof(MainMenuScreen.OnAIEditorButtonClick));
+		PlayerLoop.RunFrames(3);
 	}
 
-	// A click on a button of the view
-	public static void Click(Component button)
+	// A new AI from its name, by the editor's add button
+	protected AiBehaviorTree AddAI(string name)
 	{
-		button.GetComponent<Button>().onClick.Invoke();
+		Click(Screen, nameof(AIEditorScreen.OnAddAIButtonClick));
+		Assert.True(DialogManager.Instance.Submit(name));
+		PlayerLoop.RunFrames(3);
+		return Storage.FindByName(name);
 	}
 
-	// A click on a button of the editor screen
-	protected void Press(string button)
+	// A click on a list element (its own button)
+	public static void Choose(Component item)
 	{
-		Click((Component)Field(Screen, button));
+		Click(item, "Click");
+	}
+
+	// The option of a panel, its category opened by a click on its header when closed
+	public static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T>
+	{
+		TOption option = Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
+		string expand = nameof(CategoryIconItem.HOJJJJKDFFH);
+		if (!option.gameObject.activeInHierarchy) Click(option.gameObject.GetComponentsInParent<MonoBehaviour>(true).First(c => c.GetType().GetMethod(expand) != null), expand);
+		return option;
+	}
+
+	// A click of the player on an option's own toggle (its selection), shown and unlocked
+	public static void Tick(Component option)
+	{
+		Toggle toggle = ((Component)Field(option, "advancedToggle")).GetComponent<Toggle>();
+		Assert.True(toggle.isActiveAndEnabled && toggle.IsInteractable(), "the option's toggle is hidden or locked");
+		toggle.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
 	}
 
 	// The AI list: its AIs, in their folders
@@ -137,36 +159,30 @@ public class AiManagementTests : AiEditorTest
 	[Fact]
 	public void CreateOpenDuplicateRenameResetAndDeleteAIs()
 	{
-		// opened from the main menu, the basic training disclaimer seen
-		LocalizationKeyProvider.Instance.SetInt("TDWC", 1);
-		ServiceLocator.Instance.Get<MainMenuScreen>().OnAIEditorButtonClick();
-		PlayerLoop.RunFrames(3);
+		OpenEditor();
 		AiBehaviorTree stock = Storage.FindByName(StockAI);
 		Assert.Same(stock, Viewer.CurrentAI);
 
 		// a new AI from its name: opened, listed in its folder
-		Screen.OnAddAIButtonClick();
-		Assert.True(DialogManager.Instance.Submit("Rusher"));
-		PlayerLoop.RunFrames(3);
-		AiBehaviorTree rusher = Storage.FindByName("Rusher");
+		AiBehaviorTree rusher = AddAI("Rusher");
 		Assert.Same(rusher, Screen.CurrentAI);
 		Assert.Same(rusher, Viewer.CurrentAI);
 		Assert.Single(Viewer.NodeViewers);
 
 		// duplicated as "Mk II", then "Mk III"
-		ListItem(rusher).OnDuplicateButtonClick();
+		Click(ListItem(rusher), nameof(AINodeListItem.OnDuplicateButtonClick));
 		Assert.Equal("Rusher Mk II", DialogManager.Instance.Current.Text);
 		Assert.Equal("Duplicate AI", DialogManager.Instance.Current.Title);
 		Assert.True(DialogManager.Instance.Submit(DialogManager.Instance.Current.Text));
 		PlayerLoop.RunFrames(3);
 		AiBehaviorTree copy = Storage.FindByName("Rusher Mk II");
 		Assert.Same(copy, Viewer.CurrentAI);
-		ListItem(copy).OnDuplicateButtonClick();
+		Click(ListItem(copy), nameof(AINodeListItem.OnDuplicateButtonClick));
 		Assert.Equal("Rusher Mk III", DialogManager.Instance.Current.Text);
 		DialogManager.Instance.Cancel();
 
 		// renamed: a used name is refused
-		ListItem(copy).OnRenameButtonClick();
+		Click(ListItem(copy), nameof(AINodeListItem.OnRenameButtonClick));
 		Assert.Equal("Rename AI", DialogManager.Instance.Current.Title);
 		Assert.False(DialogManager.Instance.Submit("Rusher"));
 		Assert.True(DialogManager.Instance.Submit("Tank"));
@@ -176,20 +192,22 @@ public class AiManagementTests : AiEditorTest
 
 		// reset: back to the root node alone
 		copy.AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
-		Press("clearAIButton");
+		Click(Screen, nameof(AIEditorScreen.OnResetAIButtonClick));
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Assert.Single(copy.NodeList);
 		Assert.Single(Viewer.NodeViewers);
 
 		// opened from the list
-		Click(ListItem(stock));
+		Choose(ListItem(stock));
 		PlayerLoop.RunFrames(3);
 		Assert.Same(stock, Viewer.CurrentAI);
 		Assert.Equal(5, Viewer.NodeViewers.Count);
 
 		// deleted after confirmation
-		ListItem(copy).OnDeleteButtonClick();
+		Choose(ListItem(copy));
+		PlayerLoop.RunFrames(3);
+		Click(ListItem(copy), nameof(AINodeListItem.OnDeleteButtonClick));
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Storage.FindByName("Tank", false));
@@ -200,23 +218,20 @@ public class AiManagementTests : AiEditorTest
 	[Fact]
 	public void FoldersAreAddedRenamedDuplicatedAndDeleted()
 	{
-		Screen.OpenEditorForNewAI(null);
-		Screen.OnAddAIButtonClick();
-		DialogManager.Instance.Submit("Squad/Scout");
-		PlayerLoop.RunFrames(3);
+		OpenEditor();
+		AiBehaviorTree scout = AddAI("Squad/Scout");
 
 		// an AI added in the folder, calling the first one as its sub-AI
-		FolderItem("Squad").OnAddAIButtonClick();
+		Click(FolderItem("Squad"), nameof(AIFolderItem.OnAddAIButtonClick));
 		Assert.Equal("Squad/", DialogManager.Instance.Current.Text);
 		DialogManager.Instance.Submit("Squad/Sniper");
 		PlayerLoop.RunFrames(3);
-		AiBehaviorTree scout = Storage.FindByName("Squad/Scout");
 		AiBehaviorTree sniper = Storage.FindByName("Squad/Sniper");
 		AINode subAI = new AINode(AINode.NodeType.Ready, new ColorPalette.Vector2I(0, -100)) { ExtraId = scout.ID };
 		sniper.AddNode(subAI);
 
 		// renamed: its AIs move
-		FolderItem("Squad").OnRenameButtonClick();
+		Click(FolderItem("Squad"), nameof(AIFolderItem.OnRenameButtonClick));
 		Assert.True(DialogManager.Instance.Submit("Team"));
 		PlayerLoop.RunFrames(3);
 		Assert.Equal("Team/Scout", scout.Name);
@@ -225,7 +240,7 @@ public class AiManagementTests : AiEditorTest
 		Assert.DoesNotContain("Squad", FolderKeys());
 
 		// duplicated: its AIs copied, their sub-AIs pointing at the copies
-		FolderItem("Team").OnDuplicateButtonClick();
+		Click(FolderItem("Team"), nameof(AIFolderItem.OnDuplicateButtonClick));
 		Assert.False(DialogManager.Instance.Submit("Team"));
 		Assert.True(DialogManager.Instance.Submit("Reserve"));
 		PlayerLoop.RunFrames(3);
@@ -235,7 +250,7 @@ public class AiManagementTests : AiEditorTest
 		Assert.Equal(scout.ID, subAI.ExtraId);
 
 		// deleted after confirmation, with its AIs
-		FolderItem("Reserve").OnDeleteButtonClick();
+		Click(FolderItem("Reserve"), nameof(AIFolderItem.OnDeleteButtonClick));
 		DialogService.Instance.Confirm();
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Storage.FindByName("Reserve/Scout", false));
@@ -248,10 +263,10 @@ public class AiManagementTests : AiEditorTest
 	[Fact]
 	public void NamesAreCheckedAndTheLastAICannotBeDeleted()
 	{
-		Screen.OpenEditorForNewAI(null);
+		OpenEditor();
 
 		// too short, forbidden characters, already used: the dialog refuses them
-		Screen.OnAddAIButtonClick();
+		Click(Screen, nameof(AIEditorScreen.OnAddAIButtonClick));
 		Assert.False(DialogManager.Instance.Submit(""));
 		Assert.False(DialogManager.Instance.Submit("Bad:Name"));
 		Assert.False(DialogManager.Instance.Submit(StockAI));
@@ -267,11 +282,15 @@ public class AiManagementTests : AiEditorTest
 		PlayerLoop.RunFrames(3);
 		while (Storage.Count() > 1)
 		{
-			ListItem(Storage.GetLastObject()).OnDeleteButtonClick();
+			Choose(ListItem(Storage.GetLastObject()));
+			PlayerLoop.RunFrames(3);
+			Click(ListItem(Storage.GetLastObject()), nameof(AINodeListItem.OnDeleteButtonClick));
 			DialogService.Instance.Confirm();
 			PlayerLoop.RunFrames(3);
 		}
-		ListItem(Storage.GetFirst()).OnDeleteButtonClick();
+		Choose(ListItem(Storage.GetFirst()));
+		PlayerLoop.RunFrames(3);
+		Click(ListItem(Storage.GetFirst()), nameof(AINodeListItem.OnDeleteButtonClick));
 		Assert.Equal("CannotDeleteLastAIWarning", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
 		Assert.Equal(1, Storage.Count());
@@ -282,11 +301,8 @@ public class AiManagementTests : AiEditorTest
 	public void ThePlayersAIsAreKeptAcrossARestartAndTheStockAIsImportedOnce()
 	{
 		Assert.Equal(StockAIs(), Storage.GetAll().Select(ai => ai.Name));
-		Screen.OpenEditorForNewAI(null);
-		Screen.OnAddAIButtonClick();
-		DialogManager.Instance.Submit("Rusher");
-		PlayerLoop.RunFrames(3);
-		Storage.FindByName("Rusher").AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
+		OpenEditor();
+		AddAI("Rusher").AddNode(new AINode(AINode.NodeType.Group, new ColorPalette.Vector2I(0, -100)));
 
 		PlayerLoop.Reset();
 		Start();
@@ -315,8 +331,8 @@ public class AiManagementTests : AiEditorTest
 			{'I':7,'N':'Sniper','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active','O':[2]},{'I':2,'PI':{'x':0,'y':-200},'T':'Ready','SI':9}]},
 			{'I':9,'N':'Scout','M':10,'ND':[{'I':1,'PI':{'x':0,'y':0},'T':'Active'}]}]}");
 
-		Screen.OpenEditorForNewAI(null);
-		Screen.OnImportAIsButtonClick();
+		OpenEditor();
+		Click(Screen, nameof(AIEditorScreen.OnImportAIsButtonClick));
 		Assert.False(DialogManager.Instance.Submit("first"));
 		Assert.True(DialogManager.Instance.Submit(matchId.ToString()));
 		string folder = "Match #" + matchId;
@@ -332,11 +348,6 @@ public class AiManagementTests : AiEditorTest
 public class NodeEditorTests : AiEditorTest
 {
 
-	static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T>
-	{
-		return Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
-	}
-
 	static AIFilterItemView Filter(TargetSelection.FilterKind filter)
 	{
 		return Options<AIFilterItemView>(FilterPanel.Instance).First(o => o.GetData().FilterKind == filter);
@@ -345,9 +356,8 @@ public class NodeEditorTests : AiEditorTest
 	// A new AI in the editor, a link dragged out of its root: the node to make
 	AiBehaviorTree NewNode()
 	{
-		Screen.OpenEditorForNewAI(null);
-		PlayerLoop.RunFrames(3);
-		Screen.OpenAIEditorFromButton();
+		OpenEditor();
+		Click(Screen, nameof(AIEditorScreen.OnEditButtonClick));
 		AiBehaviorTree ai = Viewer.CurrentAI;
 		DragLink(Viewer.GetRootNodeViewer());
 		return ai;
@@ -359,34 +369,40 @@ public class NodeEditorTests : AiEditorTest
 		AiBehaviorTree ai = NewNode();
 		Assert.True(AIEditorNodeSelector.Instance.IsShown());
 
-		AIEditorNodeSelector.Instance.OnActionButtonClick();
+		Click(AIEditorNodeSelector.Instance, nameof(AIEditorNodeSelector.OnActionButtonClick));
 		Assert.True(ActionCategoryController.Instance.IsShown());
 		// the action: the options follow the config
 		List<AINode.ActionKind> actions = Options<ActionSlotView>(ActionCategoryController.Instance).Select(o => o.GetData()).ToList();
 		Assert.Equal(SharedConfigManager.Instance.GameConfig.ActionConfigs.Length, actions.Count);
 		Assert.Equal(AINode.ActionKind.GJNJOJBINJA, actions[0]);
-		Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.MICGBJPECDM));
+		Choose(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.MICGBJPECDM));
 		// the target type: the moves' types, no player
 		Assert.True(TypeCategoryManager.Instance.IsShown());
 		List<TargetSelection.TargetKind> types = Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
 		Assert.Contains(TargetSelection.TargetKind.Ally, types);
 		Assert.DoesNotContain(TargetSelection.TargetKind.Player, types);
-		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
-		// the filters: two of a category, one inverted of another
+		Choose(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
 		Assert.True(FilterPanel.Instance.IsShown());
-		Toggle(Filter(TargetSelection.FilterKind.Melee)).isOn = true;
-		Toggle(Filter(TargetSelection.FilterKind.Ranged)).isOn = true;
-		Toggle(Filter(TargetSelection.FilterKind.Heal)).isOn = true;
-		Filter(TargetSelection.FilterKind.Heal).OnInvertToggleValueChanged(true);
-		FilterPanel.Instance.OnApplyButtonClick();
+		Click(FilterPanel.Instance, nameof(FilterPanel.OnApplyButtonClick));
+		// the bare target kept as a favourite, and it alone
+		int favorites = SelectionManager.Instance.GetAlList().Count;
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnFavoriteCurrentTargetToggleClick));
+		// the filters: two of a category, one inverted of another
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnTargetFiltersButtonClick));
+		Tick(Filter(TargetSelection.FilterKind.Melee));
+		Tick(Filter(TargetSelection.FilterKind.Ranged));
+		Tick(Filter(TargetSelection.FilterKind.Heal));
+		Click(Filter(TargetSelection.FilterKind.Heal), nameof(AIFilterItemView.OnInvertToggleValueChanged));
+		Click(FilterPanel.Instance, nameof(FilterPanel.OnApplyButtonClick));
+		Assert.Equal(favorites + 1, SelectionManager.Instance.GetAlList().Count);
 
 		// the selector: the move takes several targets
-		AIEditorPanel.Instance.OnActionSelectorButtonClick();
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnActionSelectorButtonClick));
 		Assert.Contains(TargetSelection.SelectorKind.Unlimited, Options<SelectorItemView>(SelectorCategoryManager.Instance).Select(o => o.GetData()));
-		Click(Option<SelectorItemView, TargetSelection.SelectorKind>(SelectorCategoryManager.Instance, TargetSelection.SelectorKind.Farthest));
+		Choose(Option<SelectorItemView, TargetSelection.SelectorKind>(SelectorCategoryManager.Instance, TargetSelection.SelectorKind.Farthest));
 
 		// applied: the node joins the AI under the root, and shows
-		AIEditorPanel.Instance.OnApplyButtonClick();
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnApplyButtonClick));
 		Assert.False(AIEditorPanel.Instance.IsShown());
 		AINode node = ai.NodeList.Last();
 		Assert.Equal(AINode.NodeType.Paused, node.Type2);
@@ -404,24 +420,24 @@ public class NodeEditorTests : AiEditorTest
 	public void AConditionNodeIsBuiltThenEdited()
 	{
 		AiBehaviorTree ai = NewNode();
-		AIEditorNodeSelector.Instance.OnConditionButtonClick();
+		Click(AIEditorNodeSelector.Instance, nameof(AIEditorNodeSelector.OnConditionButtonClick));
 
 		// the target: no typed values for a condition
 		List<TargetSelection.TargetKind> types = Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
 		Assert.Contains(TargetSelection.TargetKind.Player, types);
 		Assert.DoesNotContain(TargetSelection.TargetKind.Manual, types);
-		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Enemy));
+		Choose(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Enemy));
 
 		// the condition: a count, compared to a typed value, negated
-		AIEditorPanel.Instance.OnConditionButtonClick();
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnConditionButtonClick));
 		Assert.True(ConditionManager.Instance.IsShown());
-		Click(Option<ConditionItemView, AINode.ConditionKind>(ConditionManager.Instance, AINode.ConditionKind.BOCGNKDCDCC));
-		AIEditorPanel.Instance.OnConditionParamTargetTypeButtonClick();
-		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Manual));
+		Choose(Option<ConditionItemView, AINode.ConditionKind>(ConditionManager.Instance, AINode.ConditionKind.BOCGNKDCDCC));
+		Assert.True(TypeCategoryManager.Instance.IsShown());
+		Choose(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Manual));
 		Assert.False(DialogManager.Instance.Submit("two"));
 		Assert.True(DialogManager.Instance.Submit("2"));
-		AIEditorPanel.Instance.OnNegativeConditionValueChanged(true);
-		AIEditorPanel.Instance.OnApplyButtonClick();
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnNegativeConditionValueChanged));
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnApplyButtonClick));
 		AINode node = ai.NodeList.Last();
 		Assert.Equal(AINode.NodeType.Finished, node.Type2);
 		Assert.Equal(TargetSelection.TargetKind.Enemy, node.TargetNode.TargetType2);
@@ -433,11 +449,11 @@ public class NodeEditorTests : AiEditorTest
 		// edited from the graph: another target type
 		NodeViewer viewer = Viewer.GetNodeViewerById(node.NodeId);
 		viewer.Select();
-		Press("editNodeButton");
+		Click(Screen, nameof(AIEditorScreen.OnEditSelectedNodeButtonClick));
 		Assert.True(AIEditorPanel.Instance.IsShown());
-		AIEditorPanel.Instance.OnTargetTypeButtonClick();
-		Click(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
-		AIEditorPanel.Instance.OnApplyButtonClick();
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnTargetTypeButtonClick));
+		Choose(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnApplyButtonClick));
 		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
 		Assert.Equal("2", node.ConditionNode.CustomValue);
 		Assert.Equal("ally < 2", node.BuildDescription());
@@ -525,15 +541,15 @@ public class NodeEditorTests : AiEditorTest
 
 		// in the editor: the mistake is shown once, then the node is applied
 		AiBehaviorTree ai = NewNode();
-		AIEditorNodeSelector.Instance.OnActionButtonClick();
-		Click(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.GJNJOJBINJA));
-		AIEditorPanel.Instance.OnApplyButtonClick();
+		Click(AIEditorNodeSelector.Instance, nameof(AIEditorNodeSelector.OnActionButtonClick));
+		Choose(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.GJNJOJBINJA));
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnApplyButtonClick));
 		Assert.Equal("CommonMistake/AttackActionNoRangeFromMe", DialogService.Instance.Current.Key);
 		Assert.StartsWith("This attack has no range filter", DialogService.Instance.Current.Message);
 		Assert.True(AIEditorPanel.Instance.IsShown());
 		Assert.Equal(5, ai.NodeList.Count);
 		DialogService.Instance.Confirm();
-		AIEditorPanel.Instance.OnApplyButtonClick();
+		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnApplyButtonClick));
 		Assert.Equal(6, ai.NodeList.Count);
 		Assert.Equal(TargetSelection.TargetKind.Enemy, ai.NodeList.Last().TargetNode.TargetType2);
 		AssertNoException();
@@ -562,22 +578,19 @@ public class GraphEditingTests : AiEditorTest
 	[Fact]
 	public void NodesAreAddedLinkedMovedCopiedDeletedUndoneAndSaved()
 	{
-		Screen.OpenEditorForNewAI(null);
-		Screen.OnAddAIButtonClick();
-		DialogManager.Instance.Submit("Graph");
-		PlayerLoop.RunFrames(3);
-		Screen.OpenAIEditorFromButton();
-		AiBehaviorTree ai = Viewer.CurrentAI;
+		OpenEditor();
+		AiBehaviorTree ai = AddAI("Graph");
+		Click(Screen, nameof(AIEditorScreen.OnEditButtonClick));
 		NodeViewer root = Viewer.GetRootNodeViewer();
 
 		// two connectors under the root, an action under the first, linked to the second by a drag
-		NodeViewer left = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
-		NodeViewer right = AddNode(root, AIEditorNodeSelector.Instance.OnNeutralButtonClick);
+		NodeViewer left = AddNode(root, () => Click(AIEditorNodeSelector.Instance, nameof(AIEditorNodeSelector.OnNeutralButtonClick)));
+		NodeViewer right = AddNode(root, () => Click(AIEditorNodeSelector.Instance, nameof(AIEditorNodeSelector.OnNeutralButtonClick)));
 		NodeViewer action = AddNode(left, () =>
 		{
-			AIEditorNodeSelector.Instance.OnActionButtonClick();
-			Click(Options<ActionSlotView>(ActionCategoryController.Instance).Single(o => o.GetData() == AINode.ActionKind.LPCNGJAOMEN));
-			AIEditorPanel.Instance.OnApplyButtonClick();
+			Click(AIEditorNodeSelector.Instance, nameof(AIEditorNodeSelector.OnActionButtonClick));
+			Choose(Option<ActionSlotView, AINode.ActionKind>(ActionCategoryController.Instance, AINode.ActionKind.LPCNGJAOMEN));
+			Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnApplyButtonClick));
 		});
 		DragLink(right, action);
 		Assert.Equal(4, ai.NodeList.Count);
@@ -593,61 +606,73 @@ public class GraphEditingTests : AiEditorTest
 		Move(action, new Vector2(12f, -12f));
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 52, start.y - 52), action.NodeDataRef.Position);
 		action.Select();
-		Screen.OnSnapNodesButtonClick();
+		Click(Screen, nameof(AIEditorScreen.OnSnapNodesButtonClick));
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), action.NodeDataRef.Position);
 
-		// fitted to the view, after a pan away
+		// fitted to the view, after a pan away; zoomed in and out
 		RectTransform scaler = Viewer.ScalerRect;
 		scaler.localPosition = new Vector3(5000f, 5000f, 0f);
-		Press("fitToScreenButton");
+		Click(Screen, nameof(AIEditorScreen.OnFitToScreenButtonClick));
 		foreach (AINode n in ai.NodeList)
 		{
 			Vector3 shown = scaler.localPosition + Vector3.Scale(n.Position.ToVector3(), scaler.localScale);
 			Assert.InRange(shown.x, -800f, 800f);
 			Assert.InRange(shown.y, -450f, 450f);
 		}
+		float scale = scaler.localScale.x;
+		Click(Viewer, nameof(SelectionPanel.OnZoomInButtonClick));
+		Assert.Equal(scale * 1.2f, scaler.localScale.x, 3);
+		Click(Viewer, nameof(SelectionPanel.OnZoomOutButtonClick));
+		Assert.Equal(scale, scaler.localScale.x, 3);
 		Viewer.DeselectAllNodes();
 
 		// copied and pasted aside, unlinked; duplicated with its links
 		action.Select();
-		Press("copyNodeButton");
-		Press("pasteNodeButton");
+		Click(Screen, nameof(AIEditorScreen.OnCopySelectedNodeButtonClick));
+		Click(Screen, nameof(AIEditorScreen.OnPasteSelectedNodeButtonClick));
 		AINode pasted = ai.NodeList.Last();
 		Assert.Equal(AINode.ActionKind.LPCNGJAOMEN, pasted.Action2);
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 100, start.y - 100), pasted.Position);
 		Assert.Equal(0, ai.CountNodesReferencingId(pasted.NodeId));
 		Viewer.DeselectAllNodes();
 		action.Select();
-		Press("duplicateNodeAndLinksButton");
+		Click(Screen, nameof(AIEditorScreen.OnDuplicateSelectedNodeAndLinksButtonClick));
 		AINode duplicate = ai.NodeList.Last();
 		Assert.Equal(2, ai.CountNodesReferencingId(duplicate.NodeId));
 
 		// cut, then deleted: gone from the AI and the view
 		Viewer.DeselectAllNodes();
 		Viewer.GetNodeViewerById(duplicate.NodeId).Select();
-		Press("cutNodeButton");
+		Click(Screen, nameof(AIEditorScreen.OnCutSelectedNodeButtonClick));
 		Assert.Null(ai.FindNodeById(duplicate.NodeId));
 		Viewer.GetNodeViewerById(pasted.NodeId).Select();
-		Press("deleteNodeButton");
+		Click(Screen, nameof(AIEditorScreen.OnDeleteSelectedNodeButtonClick));
 		Assert.Null(ai.FindNodeById(pasted.NodeId));
 		Assert.Null(Viewer.GetNodeViewerById(pasted.NodeId, false));
 		Assert.Equal(4, Viewer.NodeViewers.Count);
 
 		// undone and redone
 		List<int> afterDelete = Ids(ai);
-		Press("undoButton");
+		PlayerLoop.RunFrames(1);
+		Click(Screen, nameof(AIEditorScreen.OnUndoButtonClick));
 		PlayerLoop.RunFrames(3);
 		Assert.Contains(pasted.NodeId, Ids(ai));
 		Assert.Equal(5, Viewer.NodeViewers.Count);
-		Press("redoButton");
+		Click(Screen, nameof(AIEditorScreen.OnRedoButtonClick));
 		PlayerLoop.RunFrames(3);
 		Assert.Equal(afterDelete, Ids(ai));
+
+		// a link deleted by its button
+		int rightId = right.NodeDataRef.NodeId;
+		Click(Viewer.GetNodeViewerById(rightId).Outputs.First(o => o.TargetNodeViewer != null), nameof(NodeLinkHandle.OnDeleteButtonClick));
+		Assert.Empty(ai.FindNodeById(rightId).SubNodeIds);
 
 		// saved: the AI comes back after a restart
 		PlayerLoop.Reset();
 		Start();
 		AiBehaviorTree saved = Storage.FindByName("Graph");
 		Assert.Equal(afterDelete, Ids(saved));
+		Assert.Empty(saved.FindNodeById(rightId).SubNodeIds);
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
 		AssertNoException();
 	}
@@ -655,33 +680,30 @@ public class GraphEditingTests : AiEditorTest
 	[Fact]
 	public void ASubAINodeOpensItsAIAndReturns()
 	{
-		Screen.OpenEditorForNewAI(null);
-		Screen.OnAddAIButtonClick();
-		DialogManager.Instance.Submit("Main");
-		PlayerLoop.RunFrames(3);
-		Screen.OpenAIEditorFromButton();
-		AiBehaviorTree main = Viewer.CurrentAI;
+		OpenEditor();
+		AiBehaviorTree main = AddAI("Main");
+		Click(Screen, nameof(AIEditorScreen.OnEditButtonClick));
 		AiBehaviorTree stock = Storage.FindByName(StockAI);
 
 		// the sub-AI picked among the other AIs
 		NodeViewer subAI = AddNode(Viewer.GetRootNodeViewer(), () =>
 		{
-			AIEditorNodeSelector.Instance.OnSubAIButtonClick();
+			Click(AIEditorNodeSelector.Instance, nameof(AIEditorNodeSelector.OnSubAIButtonClick));
 			Assert.True(FolderPickerDialog.Instance.IsShown());
 			List<ItemRowView> ais = Options<ItemRowView>(FolderPickerDialog.Instance);
 			Assert.DoesNotContain(ais, i => i.GetData() == main);
-			Click(ais.Single(i => i.GetData() == stock));
+			Choose(ais.Single(i => i.GetData() == stock));
 		});
 		Assert.Equal(AINode.NodeType.Ready, subAI.NodeDataRef.Type2);
 		Assert.Equal(stock.ID, subAI.NodeDataRef.ExtraId);
 		Assert.Equal("Collector", subAI.label.GetText());
 
 		// opened, then back to the calling AI
-		subAI.OnOpenSubAIButtonClick();
+		Click(subAI, nameof(NodeViewer.OnOpenSubAIButtonClick));
 		PlayerLoop.RunFrames(3);
 		Assert.Same(stock, Viewer.CurrentAI);
 		Assert.Equal(5, Viewer.NodeViewers.Count);
-		Viewer.OnBackToParentAIButtonClick();
+		Click(Viewer, nameof(SelectionPanel.OnBackToParentAIButtonClick));
 		PlayerLoop.RunFrames(3);
 		Assert.Same(main, Viewer.CurrentAI);
 		Assert.Equal(2, Viewer.NodeViewers.Count);

@@ -1320,7 +1320,7 @@ public class AIEditorPanel : PanelBase
                         favoriteTargetToggle.SetInteractable(favoriteToggleEnabled);
                         {
                             bool isFavorite = favoriteToggleEnabled && SelectionManager.Instance.Contains(node.TargetNode);
-                            favoriteTargetToggle.SetIsOn(isFavorite);
+                            favoriteTargetToggle.SetOn(isFavorite);
                         }
                     }
                 }

@@ -118,9 +118,12 @@ public class CameraDirector : FocusBehaviourBase
 			HDAKNHNNCKE.position = position;
 			screenShake.enabled = true;
 			MarkerLayout layout = MatchController2.Instance.GetCurrentMap();
-			float takeDistance = layout.Seed / 1000;
-			float takeDistance2 = layout.Checksum / 1000;
-			dragSupportBounds = new Rect(-takeDistance / 2, -takeDistance2 / 2, takeDistance, takeDistance2);
+			if (layout != null)
+			{
+				float takeDistance = layout.Seed / 1000;
+				float takeDistance2 = layout.Checksum / 1000;
+				dragSupportBounds = new Rect(-takeDistance / 2, -takeDistance2 / 2, takeDistance, takeDistance2);
+			}
 		}
 	}
 
