@@ -232,20 +232,20 @@ public static class GameScene
 		Audio(settings, "BGM", settings.OnAudioBGMSettingChanged);
 		Audio(settings, "SFX", settings.OnAudioSFXSettingChanged);
 		Audio(settings, "UI", settings.OnAudioUISettingChanged);
-		settings.Set("mouseButtonShortcutsToggle", Toggled(settings, "MouseButtonShortcuts", settings.OnMouseButtonShortcutsValueChanged))
-			.Set("fastAIEditionToggle", Toggled(settings, "FastAIEdition", settings.OnFastAIEditionToggleValueChanged))
-			.Set("teamCompositionSaveSplitToggle", Toggled(settings, "TeamCompositionSaveSplit", settings.OnTeamCompositionSaveSplitToggleValueChanged))
-			.Set("inGameBrowserToggle", Toggled(settings, "InGameBrowser", settings.OnInGameBrowserToggleValueChanged))
-			.Set("fpsCounterToggle", Toggled(settings, "FPSCounter", settings.OnFPSCounterToggleValueChanged))
-			.Set("mpMatchResultRevealToggle", Toggled(settings, "MPMatchResultReveal", settings.OnMultiplayerMatchResultRevealToggleValueChanged))
-			.Set("colorBlindColorsToggle", Toggled(settings, "ColorBlindColors", settings.OnColorBlindColorsToggleValueChanged))
+		settings.Set("mouseButtonShortcutsToggle", Toggled(New<Toggle>(settings.transform, "MouseButtonShortcuts"), settings.OnMouseButtonShortcutsValueChanged))
+			.Set("fastAIEditionToggle", Toggled(New<Toggle>(settings.transform, "FastAIEdition"), settings.OnFastAIEditionToggleValueChanged))
+			.Set("teamCompositionSaveSplitToggle", Toggled(New<Toggle>(settings.transform, "TeamCompositionSaveSplit"), settings.OnTeamCompositionSaveSplitToggleValueChanged))
+			.Set("inGameBrowserToggle", Toggled(New<Toggle>(settings.transform, "InGameBrowser"), settings.OnInGameBrowserToggleValueChanged))
+			.Set("fpsCounterToggle", Toggled(New<Toggle>(settings.transform, "FPSCounter"), settings.OnFPSCounterToggleValueChanged))
+			.Set("mpMatchResultRevealToggle", Toggled(New<Toggle>(settings.transform, "MPMatchResultReveal"), settings.OnMultiplayerMatchResultRevealToggleValueChanged))
+			.Set("colorBlindColorsToggle", Toggled(New<Toggle>(settings.transform, "ColorBlindColors"), settings.OnColorBlindColorsToggleValueChanged))
 			.Set("resetAIsButton", Clicked(New<Button>(settings.transform, "ResetAIsButton"), settings.OnResetPlayerAIsButtonClick))
 			.Set("notConnectedButtons", new[] { GameButton(settings, "LoginOrRegisterButton", settings.OnLoginOrRegisterButtonClick) })
 			.Set("connectedButtons", new[] { GameButton(settings, "ChangeAccountButton", settings.OnChangeAccountButtonClick),
 				GameButton(settings, "SetEmailButton", settings.OnSetEmailButtonClick), GameButton(settings, "GetSecurityCodeButton", settings.OnGetSecurityCodeButtonClick) });
-		Toggled(settings, "DebugExchanges", settings.OnDebugExchangesToggleValueChanged);
-		Toggled(settings, "DebugUI", settings.OnDebugUIToggleValueChanged);
-		Toggled(settings, "ColorBlindAdditionalIcons", settings.OnColorBlindAdditionalIconsToggleValueChanged);
+		Toggled(New<Toggle>(settings.transform, "DebugExchanges"), settings.OnDebugExchangesToggleValueChanged);
+		Toggled(New<Toggle>(settings.transform, "DebugUI"), settings.OnDebugUIToggleValueChanged);
+		Toggled(New<Toggle>(settings.transform, "ColorBlindAdditionalIcons"), settings.OnColorBlindAdditionalIconsToggleValueChanged);
 		Buttons(settings, settings.OnCloseButtonClick, settings.OnPushPlayerDataButtonClick, settings.OnPullPlayerDataButtonClick, settings.OnImportDefaultPlayerAIsButtonClick,
 			settings.OnUpdateLocalizationDataButtonClick, settings.OnSyncSteamStatsButtonClick, settings.OnResetMultiplayerMatchesStorageButtonClick, settings.OnTestAdsButtonClick);
 		foreach (float scale in new[] { 1f, 1.25f, 1.5f }) Button<float>(settings, "UIScale" + scale, settings.OnUIScalingButtonClick, scale);
@@ -262,14 +262,6 @@ public static class GameScene
 		UnityEventTools.AddVoidPersistentListener(toggle.onValueChanged, changed);
 		UnityEventTools.AddVoidPersistentListener(volume.onValueChanged, changed);
 		settings.Set("audio" + channel + "Toggle", toggle).Set("audio" + channel + "VolumeScrollbar", volume);
-	}
-
-	// a toggle of the screen handing its value on to the handler (Wire would give a toggle of its own a ToggleGroup: it could not turn off)
-	static Toggle Toggled(Component owner, string name, UnityAction<bool> changed)
-	{
-		Toggle toggle = New<Toggle>(owner.transform, name);
-		UnityEventTools.AddPersistentListener(toggle.onValueChanged, changed);
-		return toggle;
 	}
 
 	// a list of the screen, given its element prefab
