@@ -643,8 +643,8 @@ public static class GameScene
 		match.Set("gameScreen", screen).Set("entityViewerPrefabs", new EntityViewerBase[] { Prefab<BotViewer>("BotViewer") });
 
 		AIViewer debugger = New<AIViewer>(screen.transform, "AIDebugger");
-		NodeViewer node = Prefab<NodeViewer>("DebuggerNode").Set("outputPfb", Prefab<NodeLinkHandle>("DebuggerLink").gameObject);
-		debugger.Set("nodeViewerPfb", node.gameObject);
+		debugger.Set("nodeViewerPfb", prefabs.transform.Find("AINodeViewer").gameObject);
+		Buttons(debugger, debugger.OnZoomInButtonClick, debugger.OnZoomOutButtonClick);
 		match.Set("gameScreenAIDebugger", debugger).Set("gameScreenAIDebuggerContainer", New<ActivatableBehaviour>(debugger.transform, "Container"));
 		screen.Set("aiDebuggers", new[] { debugger });
 
