@@ -54,6 +54,7 @@ public class SharedConfigServerTests : ServerTest
 	public void AServerAnswerWithANewerConfigReplacesTheStoredOne()
 	{
 		StartGame();
+		Idle(); // the answers to the start's requests first
 		int version = SharedConfigManager.Instance.GetSharedConfigVersion();
 		Server.State.SharedConfig["Version"] = version + 1;
 		Server.State.SharedConfig["LevelUpUnlockPointsRewardStart"] = 77;
@@ -613,7 +614,7 @@ public class DaemonTests : GameTest
 	{
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
 		Debug.Logged += Logged;
-		StartGame();
+		Assert.True(Program.Start()); // a recording machine: nobody plays the first tutorial, the daemon takes over
 		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
 
 		// two other players play a match
@@ -632,8 +633,7 @@ public class DaemonTests : GameTest
 		Other("ann", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "-1", "player1Score", "2", "player2Score", "2"); // a draw
 
 		// the daemon replays it
-		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.IsMatchLoaded, 5000));
-		Assert.Equal(MatchController2.GameMode2.MultiplayerMatch_Replay, MatchController2.Instance.GameMode);
+		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.GameMode == MatchController2.GameMode2.MultiplayerMatch_Replay && MatchController2.Instance.IsMatchLoaded, 5000));
 		Assert.Equal(int.Parse(id), ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).ID);
 		Assert.Equal(-1, ((MultiplayerMatch)MatchController2.Instance.CurrentSetup).WinningTeam); // the draw, as the server keeps it
 		Assert.DoesNotContain(log, line => line.StartsWith("System."));
