@@ -205,6 +205,8 @@ public static class GameScene
 		MenuButton(menu, "MultiplayerButton", menu.OnMultiplayerButtonClick);
 		MenuButton(menu, "AIEditorButton", menu.OnAIEditorButtonClick);
 		MenuButton(menu, "ExtrasButton", menu.OnExtrasButtonClick);
+		MenuButton(menu, "TeamSetupReturnButton", menu.OnTeamSetupReturnClick);
+		MenuButton(menu, "TeamSetupExitButton", menu.OnTeamSetupExitClick);
 		MainMenuScreen2 home = Add<MainMenuScreen2>();
 		home.Set("tutorialButton", MenuButton(home, "TutorialButton", home.OnTutorialButtonClick))
 			.Set("campaignButton", MenuButton(home, "CampaignButton", home.OnCampaignButtonClick))
@@ -247,23 +249,66 @@ public static class GameScene
 		return option.gameObject;
 	}
 
-	// the solo menu: its chapter and mission lists' element prefabs, each a button calling the element's OnClick
+	// the solo menu: its tabs, its chapter and mission lists with their element prefabs
 	static void SoloMenu()
 	{
-		ChapterRewardView campaignChapter = Prefab<ChapterRewardView>("CampaignChapter");
+		GameModeMenu menu = Add<GameModeMenu>();
+		ToggleGroup tabs = New<ToggleGroup>(menu.transform, "Tabs");
+		menu.Set("tutorialToggle", Tab(tabs, "TutorialTab", menu.OnTutorialButtonClick))
+			.Set("collectionCampaignToggle", Tab(tabs, "CollectionTab", menu.OnCollectionCampaignButtonClick))
+			.Set("dominationCampaignToggle", Tab(tabs, "DominationTab", menu.OnDominationCampaignMatchModeButtonClick))
+			.Set("eliminationCampaignToggle", Tab(tabs, "EliminationTab", menu.OnEliminationCampaignButtonClick))
+			.Set("sandboxToggle", Tab(tabs, "SandboxTab", menu.OnSandboxButtonClick));
+		ToggleGroup chapters = ListOf<IntListItem>(menu, "chapterUIList", null).gameObject.AddComponent<ToggleGroup>();
+		ChapterRewardView campaignChapter = Chapter(Prefab<ChapterRewardView>("CampaignChapter"), chapters, "Campaign", "Chapter");
 		campaignChapter.gameObject.AddComponent<ChapterTooltipProvider>();
-		StubMenuItem tutorialChapter = Prefab<StubMenuItem>("TutorialChapter");
-		StubMenuEntry sandboxChapter = Prefab<StubMenuEntry>("SandboxChapter");
+		StubMenuItem tutorialChapter = Chapter(Prefab<StubMenuItem>("TutorialChapter"), chapters, "Tutorial/Chapter", null);
+		StubMenuEntry sandboxChapter = Chapter(Prefab<StubMenuEntry>("SandboxChapter"), chapters, "Sandbox/Chapter", null);
+		Buttons(tutorialChapter, tutorialChapter.OnLeaderboardButtonClick);
+		Buttons(sandboxChapter, sandboxChapter.OnLeaderboardButtonClick);
 		CampaignLevelButton campaignMission = Prefab<CampaignLevelButton>("CampaignMission");
 		ItemActionButton tutorialMission = Prefab<ItemActionButton>("TutorialMission");
 		LockableModeButton sandboxMission = Prefab<LockableModeButton>("SandboxMission");
-		Add<GameModeMenu>()
-			.Set("campaignChapterUIListElementPfb", Clicked(campaignChapter, campaignChapter.OnClick).gameObject)
-			.Set("tutorialChapterUIListElementPfb", Clicked(tutorialChapter, tutorialChapter.OnClick).gameObject)
-			.Set("sandboxChapterUIListElementPfb", Clicked(sandboxChapter, sandboxChapter.OnClick).gameObject)
-			.Set("campaignMissionUIListElementPfb", Clicked(campaignMission, campaignMission.OnClick).gameObject)
-			.Set("tutorialMissionUIListElementPfb", Clicked(tutorialMission, tutorialMission.OnClick).gameObject)
-			.Set("sandboxMissionUIListElementPfb", Clicked(sandboxMission, sandboxMission.OnClick).gameObject);
+		Buttons(sandboxMission, sandboxMission.OnSecondaryClick, sandboxMission.OnSpecialButtonClick, sandboxMission.OnMatchTypeClick, sandboxMission.OnEngineVersionClick,
+			sandboxMission.OnTutorialClick, sandboxMission.OnAmmClick, sandboxMission.OnWorldClick, sandboxMission.OnAiEditorToggleClick, sandboxMission.OnSecurityCodeClick,
+			sandboxMission.OnTeamSetupClick, sandboxMission.OnCapturedClick);
+		menu.Set("campaignChapterUIListElementPfb", campaignChapter.gameObject)
+			.Set("tutorialChapterUIListElementPfb", tutorialChapter.gameObject)
+			.Set("sandboxChapterUIListElementPfb", sandboxChapter.gameObject)
+			.Set("campaignMissionUIListElementPfb", Mission(campaignMission, campaignMission.OnClick))
+			.Set("tutorialMissionUIListElementPfb", Mission(tutorialMission, tutorialMission.OnClick))
+			.Set("sandboxMissionUIListElementPfb", Mission(sandboxMission, sandboxMission.OnClick));
+	}
+
+	// a tab of the screen: calls its handler when chosen, the others of its group turn off
+	static ModeToggle Tab(ToggleGroup group, string name, UnityAction click)
+	{
+		ModeToggle tab = Click(New<ModeToggle>(group.transform, name), click);
+		tab.GetComponent<Toggle>().group = group;
+		return tab;
+	}
+
+	// a chapter prefab: its label, and its toggle in the scene's chapter group that shows its selection and calls its OnClick
+	static T Chapter<T>(T chapter, ToggleGroup group, string category, string key) where T : ChapterListItem
+	{
+		ModeToggle toggle = New<ModeToggle>(chapter.transform, "Toggle");
+		toggle.GetComponent<Toggle>().group = group;
+		UnityEventTools.AddVoidPersistentListener(toggle.GetComponent<Toggle>().onValueChanged, chapter.OnClick);
+		return chapter.Set("toggle", toggle).Set("advancedToggle", toggle).Set("chapterLabel", Label(chapter, "ChapterLabel", category).Set("key", key));
+	}
+
+	// a mission prefab: its button starts the mission (locked missions make it not interactable)
+	static GameObject Mission(Component mission, UnityAction click)
+	{
+		return Clicked(mission, click).Set("advancedToggle", Selection(mission)).gameObject;
+	}
+
+	// the list element's selection, shown and not clicked: the element's own button takes the click
+	static ModeToggle Selection(Component item)
+	{
+		ModeToggle shown = New<ModeToggle>(item.transform, "Selected");
+		shown.GetComponent<Toggle>().interactable = false;
+		return shown;
 	}
 
 	// a button (or a list element prefab, given one) whose click calls the handler, kept by Instantiate
@@ -417,12 +462,18 @@ public static class GameScene
 			FeatureUnlockManager.FeatureId.ExclusiveSkins };
 		Add<FeatureUnlockManager>().Set("proProductID", "pro").Set("featureConfigs", features.Select(f => new FeatureUnlockManager.FeatureConfig
 		{ Feature = f, ProductID = f.ToString().ToLowerInvariant(), Icon = Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f)) }).ToArray());
-		Add<FeatureUnlockIapPanel>();
+		FeatureUnlockIapPanel featurePanel = Add<FeatureUnlockIapPanel>();
+		Buttons(featurePanel, featurePanel.OnUnlockFeatureButtonClick, featurePanel.OnUnlockProButtonClick, featurePanel.OnCancelButtonClick);
 		UnlockPointsPanel points = Add<UnlockPointsPanel>();
+		Buttons(points, points.OnCancelButtonClick);
 		ShopItemView offer = Prefab<ShopItemView>("ShopItem");
-		offer.gameObject.AddComponent<Button>();
-		points.Set("iapProductList", New<StringRegistry>(points.transform, "Products").Set("elementPrefab", offer.gameObject));
-		Add<PremiumPanel>();
+		Buttons(offer, offer.OnPurchaseButtonClick);
+		points.Set("iapProductList", New<StringRegistry>(points.transform, "Products").Set("elementPrefab", offer.Set("advancedToggle", Selection(offer)).gameObject));
+		PremiumPanel premium = Add<PremiumPanel>();
+		RectTransform ads = New<RectTransform>(premium.transform, "AdButtonContainer");
+		premium.Set("adButtonContainer", ads);
+		Buttons(ads, premium.OnFreemiumButtonClick);
+		Buttons(premium, premium.OnCancelButtonClick);
 		PointsView(Add<MatchStatusPanel>().transform, IapService.UnlockSource.ScreenFooter);
 	}
 

@@ -32,7 +32,7 @@ public class SceneBase : ActivatableBehaviour
 			ServiceLocator.Instance?.SetCurrentScreen(this);
 			OnBeforeShow();
 			base.SetVisible(true);
-			RefreshFooterLayout();
+			RefreshFooterLayoutOnInit();
 			// the screens set up the team setup scene for themselves and push the player's data here
 			ExitTeamSetupAndPushPlayerData();
 			RestoreBgmStateOnLoad();

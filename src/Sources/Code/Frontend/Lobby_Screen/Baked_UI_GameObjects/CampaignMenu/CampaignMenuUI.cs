@@ -523,7 +523,7 @@ public class GameModeMenu : HeaderFooterScene
 
 	private void RefreshMenus()
 	{
-		ServiceLocator.Get().Open<GameModeMenu>();
+		ServiceLocator.Get().Open<GameModeMenu>().Refresh();
 		RefreshNewTags();
 	}
 }
