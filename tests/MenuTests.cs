@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -159,31 +160,42 @@ public class UnlockTests : GameTest
 		return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
 	}
 
+	// The sandbox's first arena, clicked in the solo menu
+	static void PlayTheFirstArena()
+	{
+		GameModeMenu solo = ServiceLocator.Instance.Get<GameModeMenu>();
+		Click(solo, nameof(GameModeMenu.OnSandboxButtonClick));
+		Click(solo.Get<MissionListItem>("missionUIList").Items[0], nameof(LockableModeButton.OnClick));
+	}
+
 	[Fact]
-	public void ALockedFeatureOpensTheUnlockPanelAndItsPurchaseButtonUnlocksNothing()
+	public void ALockedFeatureOpensTheUnlockPanelAndItsButtonsUnlockNothing()
 	{
 		Application.platform = RuntimePlatform.Android; // the platform whose features are sold
-		StartGame(); // the boot counts the first launch
-		FeatureUnlockManager unlocks = FeatureUnlockManager.Instance;
-		int opened = 0;
-		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
-		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
-		Assert.Equal(2, opened); // previewed for the whole first launch, with its disclaimer
+		StartGame(); // a first launch: back from the first tutorial on the solo menu
+		PlayTheFirstArena();
+		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
+		DialogService.Instance.Cancel();
+		PlayTheFirstArena(); // the sandbox is previewed for the whole first launch, with its disclaimer
 		Assert.Equal("SandboxPreviewDisclaimer", DialogService.Instance.Last.Key);
+		Assert.Equal(MatchController2.GameMode2.Sandbox, MatchController2.Instance.GameMode);
 
-		DeviceReporter.Instance.ReportDisplayInfo(); // next launch: locked
-		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
-		Assert.Equal(2, opened);
+		PlayerLoop.Reset(); // the next launch: locked
+		StartGame();
+		Click(ServiceLocator.Instance.Get<MainMenuScreen>(), nameof(MainMenuScreen.OnSoloButtonClick));
 		FeatureUnlockIapPanel panel = FeatureUnlockIapPanel.Instance;
-		Assert.True(panel.IsShown());
-		Assert.Contains("FeatureUnlockIAPPanel_Show", events);
-
-		panel.OnUnlockFeatureButtonClick();
-		Assert.False(panel.IsShown());
+		foreach (string button in new[] { nameof(FeatureUnlockIapPanel.OnUnlockFeatureButtonClick), nameof(FeatureUnlockIapPanel.OnUnlockProButtonClick), nameof(FeatureUnlockIapPanel.OnCancelButtonClick) })
+		{
+			PlayTheFirstArena();
+			Assert.True(panel.IsShown());
+			Click(panel, button);
+			Assert.False(panel.IsShown());
+		}
+		Assert.Equal(3, events.FindAll(e => e == "FeatureUnlockIAPPanel_Show").Count);
 		Assert.Contains("FeatureUnlockIAPPanel_UnlockFeatureButtonClick", events);
-		Assert.False(unlocks.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.SandboxMode));
-		unlocks.ShowSandboxGate(IapService.UnlockSource.MainMenuScreen_SandboxModeButton, () => opened++);
-		Assert.Equal(2, opened);
+		Assert.Contains("FeatureUnlockIAPPanel_UnlockProButtonClick", events);
+		Assert.False(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.SandboxMode));
+		Assert.Null(MatchController2.Instance.CurrentSetup);
 	}
 
 	[Fact]
@@ -191,35 +203,43 @@ public class UnlockTests : GameTest
 	{
 		Application.platform = RuntimePlatform.Android;
 		StartGame();
-		PointsPurchaseView view = Object.FindObjectOfType<PointsPurchaseView>(); // the footer's
 		PlayerLoop.RunFrame();
+		PointsPurchaseView view = ServiceLocator.Instance.Get<MatchStatusPanel>().GetComponentInChildren<PointsPurchaseView>(); // the footer's
 		Assert.Equal("100", Field<TextLabel>(view, "pointsLabel").GetText());
 
-		view.OnPurchaseButtonClick(); // the store's offers
-		Assert.True(UnlockPointsPanel.Instance.IsShown());
-		var products = Field<StringRegistry>(UnlockPointsPanel.Instance, "iapProductList");
+		Click(view, nameof(PointsPurchaseView.OnPurchaseButtonClick)); // the store's offers
+		UnlockPointsPanel points = UnlockPointsPanel.Instance;
+		Assert.True(points.IsShown());
+		var products = Field<StringRegistry>(points, "iapProductList");
 		Assert.Equal(new[] { "points_100", "points_500" }, products.Items.ConvertAll(i => i.GetData()));
-		((ShopItemView)products.GetItemAt(1)).OnPurchaseButtonClick();
+		Click(products.GetItemAt(1), nameof(ShopItemView.OnPurchaseButtonClick));
 		Assert.Contains("UnlockPointsIAPPanel_IAPButtonClick", events);
 		Assert.Equal(100, PageCache.Instance.GetUnlockPoints());
+		Click(points, nameof(UnlockPointsPanel.OnCancelButtonClick));
+		Assert.False(points.IsShown());
 
 		// a feature the server lists as unlocked opens
 		Assert.False(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.PrivateMatches));
 		ConditionGate.Instance.AddRecord(new StorableRecord("PrivateMatches"));
 		Assert.True(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.PrivateMatches));
 
-		// premium: no ad is ever ready, so no ad button
+		// premium: no ad is ever ready, so the ad button shows only when asked to, and its ad is cancelled: nothing is granted
 		PremiumPanel premium = ServiceLocator.Instance.Get<PremiumPanel>();
+		bool granted = false, cancelled = false;
+		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, "Premium", true, false, false, "Watch", result => granted = true, () => cancelled = true);
+		Click(premium, nameof(PremiumPanel.OnFreemiumButtonClick));
+		Assert.False(premium.IsShown());
+		Assert.True(cancelled && !granted);
 		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, "Premium", true, false, true, "Watch", null);
-		Assert.True(premium.IsShown());
 		Assert.False(UiVisibility.IsVisible(Field<RectTransform>(premium, "adButtonContainer"), VisibilityMode.ENIINENMGNI));
-		premium.OnCancelButtonClick();
+		Click(premium, nameof(PremiumPanel.OnCancelButtonClick));
 		Assert.False(premium.IsShown());
 
 		// on Steam every feature is open; points are sold as DLCs in the Steam store, and Steam has none
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Assert.True(FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.SandboxMode));
-		Assert.False(UnlockPointsPanel.Instance.Show(IapService.UnlockSource.ScreenFooter));
+		Click(view, nameof(PointsPurchaseView.OnPurchaseButtonClick));
+		Assert.False(points.IsShown());
 		Assert.StartsWith("https://store.steampowered.com/dlc/871930/", Application.lastOpenedUrl);
 		DlcPackCatalog dlcs = DlcPackCatalog.Instance;
 		var owned = new List<string> { "old" };
@@ -229,49 +249,36 @@ public class UnlockTests : GameTest
 	}
 }
 
-// Job 23: a tutorial mission's steps, highlights, feature and action locks
+// Job 23: the first tutorial mission, as a new player's first launch plays it: its steps, highlights, feature and action locks
 public class TutorialTests : GameTest
 {
-
-	static bool Interactable(TutorialManager tutorial, string button)
-	{
-		var element = (RectTransform)typeof(TutorialManager).GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
-		return element.GetComponent<UnityEngine.UI.Button>().interactable;
-	}
 
 	[Fact]
 	public void TheFirstTutorialWalksItsStepsAndUnlocksTheAIEditorWhenTheEnemyIsDown()
 	{
 		using GameServerStub server = StartServer();
-		StartGame();
-		MatchController2 match = MatchController2.Instance;
+		Assert.True(Program.Start());
 		TutorialManager tutorial = TutorialManager.Instance;
-
-		// the first tutorial mission, as its match start leaves it
-		TutorialMission mission = TutorialMissionManager.Instance.GetFirst();
-		typeof(MatchController2).GetProperty("GameMode").SetValue(match, MatchController2.GameMode2.Tutorial);
-		typeof(MatchController2).GetProperty("CurrentSetup").SetValue(match, new ObjectResultView(mission));
-		var label = (TextLabel)typeof(TutorialManager).GetField("highlighterLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial);
-
-		tutorial.TriggerEvent(TutorialManager.TutorialEvent.TutorialMissionStart);
-		Assert.StartsWith("Welcome to the arena!", label.GetText());
-		Assert.False(Interactable(tutorial, "gameScreenAIEditorButton"));
-		Assert.False(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
 		AiEditorScreen screen = ServiceLocator.Instance.Get<AiEditorScreen>();
-		screen.Show(false, false, false); // the game screen's own AI editor button is locked too
-		Assert.False(screen.Get<ActionButton>("aiEditorButton").GetComponent<UnityEngine.UI.Button>().interactable);
+		UnityEngine.UI.Button editor = screen.Get<ActionButton>("aiEditorButton").GetComponent<UnityEngine.UI.Button>();
+		TextLabel label = tutorial.Get<TextLabel>("highlighterLabel");
+		Assert.True(screen.IsShown());
+		Assert.Equal(TutorialMissionManager.Instance.GetFirst().ID, MatchController2.Instance.GetCurrentMission().ID);
+		Assert.StartsWith("Welcome to the arena!", label.GetText());
+		Assert.False(editor.interactable); // the game screen's AI editor button is locked
 		Assert.True(tutorial.IsActionAvailable(AINode.ActionKind.GJNJOJBINJA));
 		Assert.False(tutorial.IsActionAvailable(AINode.ActionKind.DDHFLHPNPME));
 
-		tutorial.OnNextButtonClick();
+		Click(screen, nameof(AiEditorScreen.OnReadyButtonClick)); // the team the tutorial gives
+		Click(tutorial, nameof(TutorialManager.OnNextButtonClick));
 		Assert.Equal("Press Play to start the match.", label.GetText());
 		Assert.True(InputBlocker.GetInstance().IsBlocked()); // only the play button takes a click
-		tutorial.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_PlaybackButtonClick);
+		Click(screen, nameof(AiEditorScreen.OnPlayButtonClick));
 		Assert.True(PlayerLoop.RunUntil(() => label.GetText().StartsWith("Your bot moves"), 5000)); // after its start delay of 1 s
 
-		tutorial.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_EnemyBotDeath);
-		Assert.StartsWith("Enemy destroyed!", label.GetText());
-		Assert.True(Interactable(tutorial, "gameScreenAIEditorButton"));
+		Click(screen, nameof(AiEditorScreen.OnFastForwardButtonClick));
+		Assert.True(PlayerLoop.RunUntil(() => label.GetText().StartsWith("Enemy destroyed!"), 2000));
+		Assert.True(editor.interactable);
 		Assert.True(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.AIEditor));
 		Assert.False(tutorial.IsFeatureAvailable(TutorialManager.LockedFeature.BotClassSelection));
 	}
@@ -389,93 +396,102 @@ public class SettingsTests : GameTest
 	}
 }
 
-// Job 4: the main menu's buttons open the other screens; new tags follow the saved counters; quit asks first
+// Job 4: the main menu: the home screen a launch opens (a first launch plays the first tutorial), its and the header's buttons, new tags, quit with confirm
 public class MainMenuTests : GameTest
 {
 
-	static void Click(Component screen, string button)
-	{
-		screen.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-	}
-
-	static bool Visible(MainMenuScreen menu, string tag)
+	static bool Tagged(MainMenuScreen menu, string tag)
 	{
 		return UiVisibility.IsActiveSelf(menu.Get<RectTransform>(tag), VisibilityMode.Animated);
+	}
+
+	static bool Offered(MainMenuScreen2 home, string button)
+	{
+		return home.Get<RectTransform>(button).gameObject.activeSelf;
 	}
 
 	[Fact]
 	public void TheMenuButtonsOpenTheirScreensAndTheNewTagsGoOnceSeen()
 	{
 		using GameServerStub server = StartServer();
-		GameModeMenu solo = SoloMenuTests.Scene();
+		StartGame(); // a first launch: the first tutorial, quit by the player
+		PlayerLoop.RunFrame();
 		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>();
+		GameModeMenu solo = ServiceLocator.Instance.Get<GameModeMenu>();
 		MultiplayerScreen multiplayer = ServiceLocator.Instance.Get<MultiplayerScreen>();
 		OptionsMenu extras = ServiceLocator.Instance.Get<OptionsMenu>();
 		MainMenuScreen2 home = ServiceLocator.Instance.Get<MainMenuScreen2>();
 		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
-		LocalizationKeyProvider.Instance.StoreInt("TDWC", 0, true); // a new player
-		teams.Deactivate(); // on the main menu, the other screens hidden
-		solo.Deactivate();
-		menu.RefreshMenu();
-		Assert.True(Visible(menu, "teamSetupNewTag") && Visible(menu, "soloNewTag") && Visible(menu, "multiplayerNewTag") && Visible(menu, "extrasNewTag"));
+		Assert.True(Offered(home, "tutorialButton")); // the training first: no campaign or multiplayer yet
+		Assert.False(Offered(home, "campaignButton") || Offered(home, "multiplayerButton"));
+		Assert.Equal("TTTT", string.Concat(new[] { "teamSetupNewTag", "soloNewTag", "multiplayerNewTag", "extrasNewTag" }.Select(t => Tagged(menu, t) ? "T" : "F")));
 
-		Click(menu, "TeamSetupButton");
+		Click(menu, nameof(MainMenuScreen.OnTeamSetupButtonClick));
 		Assert.True(teams.IsShown());
-		Assert.False(Visible(menu, "teamSetupNewTag"));
-		Click(menu, "SoloButton");
+		Assert.False(Tagged(menu, "teamSetupNewTag"));
+		Click(menu, nameof(MainMenuScreen.OnSoloButtonClick));
 		Assert.True(solo.IsShown());
-		Assert.True(Visible(menu, "soloNewTag")); // the tutorial is still to play
-		Click(menu, "ExtrasButton");
+		Assert.True(Tagged(menu, "soloNewTag")); // the tutorial is still to play
+		Click(menu, nameof(MainMenuScreen.OnExtrasButtonClick));
 		Assert.True(extras.IsShown());
-		Assert.False(Visible(menu, "extrasNewTag"));
+		Assert.False(Tagged(menu, "extrasNewTag"));
 
 		// the AI editor and multiplayer come after the basic training: a disclaimer, once; multiplayer's own, then its screen
-		Click(menu, "AIEditorButton");
+		Click(menu, nameof(MainMenuScreen.OnAIEditorButtonClick));
 		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
 		DialogService.Instance.Cancel();
 		Assert.False(ServiceLocator.Instance.Get<AIEditorScreen>().IsShown());
-		Click(menu, "MultiplayerButton");
+		Click(menu, nameof(MainMenuScreen.OnMultiplayerButtonClick));
 		Assert.Equal("AsynchronousMultiplayerDisclaimer", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
 		Assert.True(multiplayer.IsShown());
-		menu.RefreshMenu(); // as the next button click does
-		Assert.False(Visible(menu, "multiplayerNewTag"));
 		// its match lists are for players with an account: this one has none, and makes none
 		Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Current?.Key == "PlayerAccountRequiredDisclaimer", 5000));
 		DialogService.Instance.Cancel();
 		DialogManager.Instance.Cancel();
 
+		// back to the team setup from the header (the multiplayer tag gone once seen), and the home's training button
+		Click(menu, nameof(MainMenuScreen.OnTeamSetupReturnClick));
+		Assert.True(teams.IsShown());
+		Assert.False(Tagged(menu, "multiplayerNewTag"));
+		teams.Hide();
+		Click(menu, nameof(MainMenuScreen.OnTeamSetupExitClick));
+		Assert.True(teams.IsShown());
+		Click(home, nameof(MainMenuScreen2.OnTutorialButtonClick));
+		Assert.True(solo.IsShown());
+		Assert.Equal(MatchController2.GameMode2.Tutorial, solo.GetMode());
+
 		// quit asks first (and quits once the player's data is saved)
 		int quits = Application.quitCount;
-		Click(home, "QuitButton");
+		Click(home, nameof(MainMenuScreen2.OnQuitButtonClick));
 		Assert.Equal("QuitGameDisclaimer", DialogService.Instance.Current.Key);
 		Assert.True(PlayerLoop.RunUntil(() => !DialogScreen.Instance.IsSaving(), 5000));
 		Assert.Equal(quits, Application.quitCount);
 		DialogService.Instance.Confirm();
 		Assert.Equal(quits + 1, Application.quitCount);
+
+		// the next launch, the training won: no tutorial, the home offers the campaign and multiplayer, and its campaign button opens the campaign
+		foreach (TutorialMission mission in TutorialMissionManager.Instance.GetAll()) LocalizationKeyProvider.Instance.SetInt(mission.BuildMissionVictoryKey(), 1);
+		PlayerLoop.Reset();
+		Assert.True(Program.Start());
+		home = ServiceLocator.Instance.Get<MainMenuScreen2>();
+		Assert.Null(MatchController2.Instance.CurrentSetup);
+		Assert.False(Offered(home, "tutorialButton"));
+		Assert.True(Offered(home, "campaignButton") && Offered(home, "multiplayerButton"));
+		Click(home, nameof(MainMenuScreen2.OnCampaignButtonClick));
+		solo = ServiceLocator.Instance.Get<GameModeMenu>();
+		Assert.True(solo.IsShown());
+		Assert.Equal(MatchController2.GameMode2.Campaign, solo.GetMode());
 	}
 }
 
-// Job 5: the solo menu (tutorial, campaign chapters and levels, sandbox), its locks and new tags, and its levels starting their missions
+// Job 5: the solo menu (tutorial, campaign chapters and levels, sandbox) through its tabs, chapters and levels: their names, locks, new tags, a level starting its mission
 public class SoloMenuTests : GameTest
 {
 
-	// The started game, its solo menu, past the basic training disclaimer
-	internal static GameModeMenu Scene()
+	static List<T> Chapters<T>(GameModeMenu menu) where T : Component
 	{
-		StartGame();
-		LocalizationKeyProvider.Instance.StoreInt("TDWC", 1, true);
-		return ServiceLocator.Instance.Get<GameModeMenu>();
-	}
-
-	static void Click(Component element)
-	{
-		element.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-	}
-
-	static List<ChapterRewardView> Chapters(GameModeMenu menu)
-	{
-		return menu.Get<IntListItem>("chapterUIList").Items.ConvertAll(i => i as ChapterRewardView);
+		return menu.Get<IntListItem>("chapterUIList").Items.ConvertAll(i => i as T);
 	}
 
 	static List<T> Missions<T>(GameModeMenu menu) where T : Component
@@ -493,49 +509,76 @@ public class SoloMenuTests : GameTest
 		return views.ConvertAll(v => v.GetData().Name);
 	}
 
+	static string Label(Component chapter)
+	{
+		return chapter.Get<TextLabel>("chapterLabel").GetText();
+	}
+
+	static bool Chosen(ChapterListItem chapter)
+	{
+		return chapter.Get<ModeToggle>("toggle").IsOn();
+	}
+
 	[Fact]
 	public void TheSoloMenuShowsItsMissionsWithTheirLocksAndALevelStartsItsMission()
 	{
 		using GameServerStub server = StartServer();
-		GameModeMenu menu = Scene();
-		menu.RefreshScreen(); // the main menu's solo button
+		StartGame(); // a new player, back from the first tutorial: the solo menu's tutorial
+		GameModeMenu menu = ServiceLocator.Instance.Get<GameModeMenu>();
+		Assert.True(menu.IsShown());
+		Assert.Equal("Basic training", Label(Chapters<StubMenuItem>(menu)[0]));
 		Assert.Equal(new[] { "FirstSteps", "FirstHarvest" }, Names(Missions<ItemActionButton>(menu)));
 		Assert.True(Visible(menu.Get<RectTransform>("tutorialNewTag")));
 		Assert.True(Visible(menu.Get<RectTransform>("sandboxNewTag")));
 
+		// the sandbox: its new tag goes after the first visit; its missions are open on Steam
+		Click(menu, nameof(GameModeMenu.OnSandboxButtonClick));
+		Assert.False(Visible(menu.Get<RectTransform>("sandboxNewTag")));
+		Assert.Equal("Arenas", Label(Chapters<StubMenuEntry>(menu)[0]));
+		List<LockableModeButton> arenas = Missions<LockableModeButton>(menu);
+		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(arenas));
+		Assert.False(Visible(arenas[0].Get<RectTransform>("lockedTag")));
+
+		// each campaign lists levels of its own
+		Click(menu, nameof(GameModeMenu.OnEliminationCampaignButtonClick));
+		Assert.Equal(new[] { 205, 206 }, Missions<CampaignLevelButton>(menu).ConvertAll(level => level.GetData().ID));
+		Click(menu, nameof(GameModeMenu.OnDominationCampaignMatchModeButtonClick));
+		Assert.Equal(new[] { 207, 208 }, Missions<CampaignLevelButton>(menu).ConvertAll(level => level.GetData().ID));
+
 		// the collection campaign: chapter 2 locked until chapter 1 is won, the final level after the others
-		menu.OnCollectionCampaignButtonClick();
-		List<ChapterRewardView> chapters = Chapters(menu);
-		Assert.Equal(2, chapters.Count);
-		Assert.True(chapters[0].Get<ModeToggle>("toggle").GetComponent<UnityEngine.UI.Toggle>().interactable);
+		Click(menu, nameof(GameModeMenu.OnCollectionCampaignButtonClick));
+		List<ChapterRewardView> chapters = Chapters<ChapterRewardView>(menu);
+		Assert.Equal(new[] { "Chapter 1", "Chapter 2" }, chapters.ConvertAll(Label));
+		Assert.True(Chosen(chapters[0]));
 		Assert.False(chapters[1].Get<ModeToggle>("toggle").GetComponent<UnityEngine.UI.Toggle>().interactable);
 		Assert.Equal("Opponents of this chapter are rated about 1000.", chapters[0].GetComponent<ChapterTooltipProvider>().GetChapterEloTooltip());
 		Assert.EndsWith("\nComplete the previous chapter to unlock this one.", chapters[1].GetComponent<ChapterTooltipProvider>().GetChapterEloTooltip());
 		List<CampaignLevelButton> levels = Missions<CampaignLevelButton>(menu);
 		Assert.Equal(new[] { "Chapter1-Level1", "Chapter1-Level2" }, Names(levels));
-		Assert.True(levels[0].Get<UnityEngine.UI.Selectable>("selectable").interactable);
 		Assert.True(Visible(levels[0].Get<RectTransform>("newTag")));
 		Assert.False(Visible(levels[0].Get<RectTransform>("lockedTag")));
 		Assert.False(levels[1].Get<UnityEngine.UI.Selectable>("selectable").interactable);
 		Assert.True(Visible(levels[1].Get<RectTransform>("rewardGroup"))); // the chapter's reward, on its final level
 		Assert.Equal(SharedConfigManager.Instance.GetCampaignChapterPoints(1).ToString(), levels[1].Get<TextLabel>("rewardLabel").GetText());
 
-		// a level's button starts its mission
-		Click(levels[0]);
+		// chapter 1 won, chapter 2 opens: choosing it leaves chapter 1 unselected and lists its levels
+		foreach (CampaignLevelButton level in levels) LocalizationKeyProvider.Instance.SetInt(level.GetData().BuildMissionVictoryKey(), 1);
+		Click(menu, nameof(GameModeMenu.OnSandboxButtonClick));
+		Click(menu, nameof(GameModeMenu.OnCollectionCampaignButtonClick));
+		chapters = Chapters<ChapterRewardView>(menu);
+		Click(chapters[1], nameof(ChapterListItem.OnClick));
+		Assert.True(Chosen(chapters[1]));
+		Assert.False(Chosen(chapters[0]));
+		levels = Missions<CampaignLevelButton>(menu);
+		Assert.Equal(new[] { 203, 204 }, levels.ConvertAll(level => level.GetData().ID));
+
+		// a level's button starts its mission, once the player was told to finish the basic training
+		Click(levels[0], nameof(CampaignLevelButton.OnClick));
+		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
+		DialogService.Instance.Cancel();
+		Click(levels[0], nameof(CampaignLevelButton.OnClick));
 		Assert.Equal(MatchController2.GameMode2.Campaign, MatchController2.Instance.GameMode);
-		Assert.Equal(levels[0].GetData().ID, MatchController2.Instance.GetCurrentMission().ID);
-
-		// the sandbox: its new tag goes after the first visit; its missions are open on Steam
-		menu.OnSandboxButtonClick();
-		Assert.False(Visible(menu.Get<RectTransform>("sandboxNewTag")));
-		Click(menu.Get<IntListItem>("chapterUIList").Items[0]);
-		List<LockableModeButton> missions = Missions<LockableModeButton>(menu);
-		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(missions));
-		Assert.False(Visible(missions[0].Get<RectTransform>("lockedTag")));
-
-		// the elimination campaign lists levels of its own
-		menu.OnEliminationCampaignButtonClick();
-		Assert.Equal(new[] { 205, 206 }, Missions<CampaignLevelButton>(menu).ConvertAll(level => level.GetData().ID));
+		Assert.Equal(203, MatchController2.Instance.GetCurrentMission().ID);
 	}
 }
 
@@ -556,7 +599,7 @@ public class DemoTests : GameTest
 	{
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
 		using GameServerStub server = StartServer();
-		SoloMenuTests.Scene();
+		StartGame();
 		DemoController demo = DemoController.Instance;
 		Assert.True(demo.IsEnabled());
 
