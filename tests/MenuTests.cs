@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -415,7 +414,7 @@ public class MainMenuTests : GameTest
 	{
 		using GameServerStub server = StartServer();
 		StartGame(); // a first launch: the first tutorial, quit by the player
-		PlayerLoop.RunFrame();
+		PlayerLoop.RunFrame(); // the header's Start shows its tags
 		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>();
 		GameModeMenu solo = ServiceLocator.Instance.Get<GameModeMenu>();
 		MultiplayerScreen multiplayer = ServiceLocator.Instance.Get<MultiplayerScreen>();
@@ -424,7 +423,7 @@ public class MainMenuTests : GameTest
 		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
 		Assert.True(Offered(home, "tutorialButton")); // the training first: no campaign or multiplayer yet
 		Assert.False(Offered(home, "campaignButton") || Offered(home, "multiplayerButton"));
-		Assert.Equal("TTTT", string.Concat(new[] { "teamSetupNewTag", "soloNewTag", "multiplayerNewTag", "extrasNewTag" }.Select(t => Tagged(menu, t) ? "T" : "F")));
+		Assert.True(Tagged(menu, "teamSetupNewTag") && Tagged(menu, "soloNewTag") && Tagged(menu, "multiplayerNewTag") && Tagged(menu, "extrasNewTag"));
 
 		Click(menu, nameof(MainMenuScreen.OnTeamSetupButtonClick));
 		Assert.True(teams.IsShown());
@@ -450,16 +449,15 @@ public class MainMenuTests : GameTest
 		DialogService.Instance.Cancel();
 		DialogManager.Instance.Cancel();
 
-		// back to the team setup from the header (the multiplayer tag gone once seen), and the home's training button
+		// back to the team setup from the header (the multiplayer tag gone once seen), the home's training, the team setup again
 		Click(menu, nameof(MainMenuScreen.OnTeamSetupReturnClick));
 		Assert.True(teams.IsShown());
 		Assert.False(Tagged(menu, "multiplayerNewTag"));
-		teams.Hide();
+		Click(home, nameof(MainMenuScreen2.OnTutorialButtonClick));
+		Assert.True(solo.IsShown() && !teams.IsShown());
+		Assert.Equal(MatchController2.GameMode2.Tutorial, solo.GetMode());
 		Click(menu, nameof(MainMenuScreen.OnTeamSetupExitClick));
 		Assert.True(teams.IsShown());
-		Click(home, nameof(MainMenuScreen2.OnTutorialButtonClick));
-		Assert.True(solo.IsShown());
-		Assert.Equal(MatchController2.GameMode2.Tutorial, solo.GetMode());
 
 		// quit asks first (and quits once the player's data is saved)
 		int quits = Application.quitCount;
