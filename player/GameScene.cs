@@ -463,6 +463,7 @@ public static class GameScene
 		Add<FeatureUnlockManager>().Set("proProductID", "pro").Set("featureConfigs", features.Select(f => new FeatureUnlockManager.FeatureConfig
 		{ Feature = f, ProductID = f.ToString().ToLowerInvariant(), Icon = Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f)) }).ToArray());
 		FeatureUnlockIapPanel featurePanel = Add<FeatureUnlockIapPanel>();
+		featurePanel.Set("featureTitleLabel", Label(featurePanel, "FeatureTitle", "Unlock")).Set("featureDescriptionLabel", Label(featurePanel, "FeatureDescription", "Unlock"));
 		Buttons(featurePanel, featurePanel.OnUnlockFeatureButtonClick, featurePanel.OnUnlockProButtonClick, featurePanel.OnCancelButtonClick);
 		UnlockPointsPanel points = Add<UnlockPointsPanel>();
 		Buttons(points, points.OnCancelButtonClick);

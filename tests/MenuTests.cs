@@ -187,6 +187,7 @@ public class UnlockTests : GameTest
 		{
 			PlayTheFirstArena();
 			Assert.True(panel.IsShown());
+			Assert.Equal("Sandbox mode", panel.Get<TextLabel>("featureTitleLabel").GetText());
 			Click(panel, button);
 			Assert.False(panel.IsShown());
 		}
@@ -225,11 +226,11 @@ public class UnlockTests : GameTest
 		// premium: no ad is ever ready, so the ad button shows only when asked to, and its ad is cancelled: nothing is granted
 		PremiumPanel premium = ServiceLocator.Instance.Get<PremiumPanel>();
 		bool granted = false, cancelled = false;
-		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, "Premium", true, false, false, "Watch", result => granted = true, () => cancelled = true);
+		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, null, true, false, false, null, result => granted = true, () => cancelled = true);
 		Click(premium, nameof(PremiumPanel.OnFreemiumButtonClick));
 		Assert.False(premium.IsShown());
 		Assert.True(cancelled && !granted);
-		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, "Premium", true, false, true, "Watch", null);
+		premium.ShowPremiumPanel(IapService.UnlockSource.PremiumButton, null, true, false, true, null, null);
 		Assert.False(UiVisibility.IsVisible(Field<RectTransform>(premium, "adButtonContainer"), VisibilityMode.ENIINENMGNI));
 		Click(premium, nameof(PremiumPanel.OnCancelButtonClick));
 		Assert.False(premium.IsShown());
