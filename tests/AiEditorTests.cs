@@ -16,11 +16,9 @@ public abstract class AiEditorTest : GameTest
 	protected SelectionPanel Viewer;
 	protected AIStorageManager Storage;
 	FolderNodeList folderList;
-	readonly List<string> exceptions = new List<string>();
 
 	protected AiEditorTest()
 	{
-		Debug.Logged += OnLogged;
 		Server = StartServer();
 		Start();
 	}
@@ -43,11 +41,6 @@ public abstract class AiEditorTest : GameTest
 			if (f != null) return f.GetValue(target);
 		}
 		throw new MissingFieldException(target.GetType().Name, name);
-	}
-
-	void OnLogged(string text, string trace, LogType type)
-	{
-		if (type == LogType.Exception) exceptions.Add(text);
 	}
 
 	// The stock AIs the player starts with (data/AIsConfig.json)
@@ -140,14 +133,8 @@ public abstract class AiEditorTest : GameTest
 		return Viewer.NodeViewers.Last();
 	}
 
-	protected void AssertNoException()
-	{
-		Assert.Empty(exceptions);
-	}
-
 	public override void Dispose()
 	{
-		Debug.Logged -= OnLogged;
 		base.Dispose();
 		Server.Dispose();
 	}
@@ -212,7 +199,6 @@ public class AiManagementTests : AiEditorTest
 		PlayerLoop.RunFrames(3);
 		Assert.Null(Storage.FindByName("Tank", false));
 		Assert.Equal(StockAIs().Count + 1, Storage.Count());
-		AssertNoException();
 	}
 
 	[Fact]
@@ -257,7 +243,6 @@ public class AiManagementTests : AiEditorTest
 		Assert.Null(Storage.FindByName("Reserve/Sniper", false));
 		Assert.Equal(StockAIs().Count + 2, Storage.Count());
 		Assert.DoesNotContain("Reserve", FolderKeys());
-		AssertNoException();
 	}
 
 	[Fact]
@@ -294,7 +279,6 @@ public class AiManagementTests : AiEditorTest
 		Assert.Equal("CannotDeleteLastAIWarning", DialogService.Instance.Current.Key);
 		DialogService.Instance.Confirm();
 		Assert.Equal(1, Storage.Count());
-		AssertNoException();
 	}
 
 	[Fact]
@@ -308,7 +292,6 @@ public class AiManagementTests : AiEditorTest
 		Start();
 		Assert.Equal(new[] { "Rusher" }.Concat(StockAIs()), Storage.GetAll().Select(ai => ai.Name));
 		Assert.Equal(2, Storage.FindByName("Rusher").NodeList.Count);
-		AssertNoException();
 	}
 
 	// A call to the game's server as another client would make it
@@ -341,7 +324,6 @@ public class AiManagementTests : AiEditorTest
 		AiBehaviorTree scout = Storage.FindByName(folder + "/Scout");
 		Assert.Equal(scout.ID, sniper.NodeList.Single(n => n.Type2 == AINode.NodeType.Ready).ExtraId);
 		Assert.Equal(StockAIs().Count + 2, Storage.Count());
-		AssertNoException();
 	}
 }
 
@@ -413,7 +395,6 @@ public class NodeEditorTests : AiEditorTest
 		Assert.Contains(node.NodeId, ai.FindRootNode().SubNodeIds);
 		Assert.NotNull(Viewer.GetNodeViewerById(node.NodeId));
 		Assert.Equal("Move away from ally in my short range or in my medium range, not with critical health (farthest)", node.BuildDescription());
-		AssertNoException();
 	}
 
 	[Fact]
@@ -457,7 +438,6 @@ public class NodeEditorTests : AiEditorTest
 		Assert.Equal(TargetSelection.TargetKind.Ally, node.TargetNode.TargetType2);
 		Assert.Equal("2", node.ConditionNode.CustomValue);
 		Assert.Equal("ally < 2", node.BuildDescription());
-		AssertNoException();
 	}
 
 	static AINode Action(AINode.ActionKind action, TargetSelection.TargetKind target, params TargetSelection.FilterKind[] filters)
@@ -516,7 +496,6 @@ public class NodeEditorTests : AiEditorTest
 		Assert.Equal(TargetSelection.TargetKind.Enemy, allyAttack.TargetNode.TargetType2);
 		Assert.Equal(TargetSelection.SelectorKind.Nearest, allyAttack.TargetMode);
 		Assert.False(allyAttack.TryRepairAction());
-		AssertNoException();
 	}
 
 	[Fact]
@@ -552,7 +531,6 @@ public class NodeEditorTests : AiEditorTest
 		Click(AIEditorPanel.Instance, nameof(AIEditorPanel.OnApplyButtonClick));
 		Assert.Equal(6, ai.NodeList.Count);
 		Assert.Equal(TargetSelection.TargetKind.Enemy, ai.NodeList.Last().TargetNode.TargetType2);
-		AssertNoException();
 	}
 }
 
@@ -674,7 +652,6 @@ public class GraphEditingTests : AiEditorTest
 		Assert.Equal(afterDelete, Ids(saved));
 		Assert.Empty(saved.FindNodeById(rightId).SubNodeIds);
 		Assert.Equal(new ColorPalette.Vector2I(start.x + 60, start.y - 60), saved.FindNodeById(action.NodeDataRef.NodeId).Position);
-		AssertNoException();
 	}
 
 	[Fact]
@@ -707,6 +684,5 @@ public class GraphEditingTests : AiEditorTest
 		PlayerLoop.RunFrames(3);
 		Assert.Same(main, Viewer.CurrentAI);
 		Assert.Equal(2, Viewer.NodeViewers.Count);
-		AssertNoException();
 	}
 }

@@ -574,19 +574,19 @@ public class DemoTests : GameTest
 	{
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Demo" };
 		using GameServerStub server = StartServer();
-		StartGame();
+		Assert.True(Program.Start());
 		DemoController demo = DemoController.Instance;
 		Assert.True(demo.IsEnabled());
 
-		// a visitor played the first tutorial mission and a campaign level
+		// a visitor played the first tutorial mission and a campaign level, then left the kiosk in the first tutorial again
 		TutorialMission tutorial = TutorialMissionManager.Instance.GetFirst();
 		CampaignLevel level = MissionStorageHub.Instance.StorageManagers[0].GetFirst();
 		LocalizationKeyProvider.Instance.SetInt(tutorial.BuildMissionVictoryKey(), 1);
 		LocalizationKeyProvider.Instance.SetInt(level.BuildMissionVictoryKey(), 1);
 		Assert.True(tutorial.HasVictoryEntries());
 
-		// left idle for longer than its timeout, the demo starts over
-		demo.Set("m_LastUserInputRealTime", Time.realtimeSinceStartup - 61f);
+		// left idle for longer than its timeout in a match, the demo starts over (its team setup shows the tutorial's bots)
+		demo.Set("m_LastUserInputRealTime", Time.realtimeSinceStartup - 301f);
 		Assert.True(PlayerLoop.RunUntil(() => !tutorial.HasVictoryEntries(), 5000));
 		Assert.False(level.HasVictoryEntries());
 
