@@ -250,7 +250,8 @@ namespace UnityEngine.UI
 		void Set(bool value, bool notify)
 		{
 			if (isOn_ == value) return;
-			if (!value && group_ != null && !group_.allowSwitchOff && group_.AnyTogglesOn() && group_.ActiveToggles().All(t => t == this)) return;
+			// the group's only toggle that is on stays on, and tells it again (a click on the selected tab calls its handler again)
+			if (!value && group_ != null && !group_.allowSwitchOff && group_.AnyTogglesOn() && group_.ActiveToggles().All(t => t == this)) { if (notify) onValueChanged.Invoke(true); return; }
 			isOn_ = value;
 			if (value && group_ != null) group_.NotifyToggleOn(this, notify);
 			if (graphic != null) graphic.color = new Color(graphic.color.r, graphic.color.g, graphic.color.b, value ? 1f : 0f);
