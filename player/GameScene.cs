@@ -614,7 +614,7 @@ public static class GameScene
 			.Set("botSlotColumnPadding", new Vector3(2f, 0f, 0f)).Set("botSlotRowPadding", new Vector3(0f, 0f, -2f));
 	}
 
-	// the multiplayer hub with its lists' element prefabs (a match row's buttons call its handlers), its popups and panels
+	// the multiplayer hub with its lists' element prefabs (a match row's buttons call its handlers), its tabs, its popups and panels
 	static void Multiplayer()
 	{
 		MultiplayerMatchUIListElement match = Prefab<MultiplayerMatchUIListElement>("MatchRow");
@@ -624,14 +624,51 @@ public static class GameScene
 		RowButton(match, "deleteButton", match.OnDeleteButtonClick);
 		RowButton(match, "privateInvitationButton", match.OnPrivateInvitationButtonClick);
 		RowButton(match, "sandboxButton", match.OnSandboxButtonClick);
+		PlayerRowView tournament = Prefab<PlayerRowView>("TournamentRow");
+		tournament.gameObject.AddComponent<Button>();
 		MultiplayerScreen screen = Add<MultiplayerScreen>();
+		Transform t = screen.transform;
 		ListOf<SelectableItemList>(screen, "matchList", match.gameObject);
 		ListOf<LeagueEntryCollection>(screen, "leaderboardPlayerList", Prefab<LeaderboardPlayerRow>("LeaderboardRow").gameObject);
-		ListOf<ChapterRowView>(screen, "tournamentList", Prefab<PlayerRowView>("TournamentRow").gameObject);
-		Add<MatchSetupPopup>();
+		ListOf<ChapterRowView>(screen, "tournamentList", tournament.gameObject);
+		ToggleGroup types = New<ToggleGroup>(t, "MatchTypes"), lists = New<ToggleGroup>(t, "MatchLists"), modes = New<ToggleGroup>(t, "MatchModes");
+		screen.Set("rankedMenuButton", Tab(types, "Ranked", screen.OnRankedButtonClick))
+			.Set("unrankedMenuButton", Tab(types, "Unranked", screen.OnUnrankedButtonClick))
+			.Set("tournamentsMenuButton", Tab(types, "Tournaments", screen.OnTournamentsButtonClick))
+			.Set("privateMenuButton", Tab(types, "Private", screen.OnPrivateButtonClick))
+			.Set("playerMatchesTab", Tab(lists, "PlayerMatches", screen.OnPlayerMatchesTabClick))
+			.Set("ghostMatchesTab", Tab(lists, "GhostMatches", screen.OnGhostMatchesTabClick))
+			.Set("leagueMatchesTab", Tab(lists, "LeagueMatches", screen.OnLeagueMatchesTabClick))
+			.Set("allMatchesTab", Tab(lists, "AllMatches", screen.OnAllMatchesTabClick))
+			.Set("leagueLeaderboardTab", Tab(lists, "LeagueLeaderboard", screen.OnLeagueLeaderboardTabClick))
+			.Set("globalLeaderboardTab", Tab(lists, "GlobalLeaderboard", screen.OnGlobalLeaderboardTabClick))
+			.Set("matchModesColumn", modes.GetComponent<RectTransform>())
+			.Set("allModesTab", Tab(modes, "AllModes", screen.OnAllModesTabClick))
+			.Set("collectionModeTab", Tab(modes, "Collection", screen.OnCollectionModeTabClick))
+			.Set("eliminationModeTab", Tab(modes, "Elimination", screen.OnEliminationModeTabClick))
+			.Set("dominationModeTab", Tab(modes, "Domination", screen.OnDominationModeTabClick))
+			.Set("communityMapsModeTab", Tab(modes, "CommunityMaps", screen.OnCommunityMapsModeTabClick));
+		Buttons(screen, screen.OnReplayButtonClick, screen.OnPlayerStatsButtonClick);
+
+		// the match setup: the opponent's name (the OK button follows its check), the random mission toggle, cancel
+		MatchSetupPopup popup = Add<MatchSetupPopup>();
+		RectTransform opponent = New<RectTransform>(popup.transform, "inputFieldGroup");
+		ValidatedInputField name = New<ValidatedInputField>(opponent, "OpponentName");
+		UnityEventTools.AddVoidPersistentListener(name.gameObject.AddComponent<InputField>().onValueChanged, popup.OnInputChanged);
+		popup.Set("inputFieldGroup", opponent).Set("inputField", name);
+		Click(New<ModeToggle>(popup.transform, "RandomMission"), popup.OnRandomMissionToggleClick);
+		Buttons(popup, popup.OnCancelButtonClick);
 		Add<RewardPanel>();
 		Add<SurveyDialog>();
 		Add<LevelProgressPanel>();
+	}
+
+	// a tab of the group: turned on, it calls its handler and turns the group's other tabs off
+	static ModeToggle Tab(ToggleGroup group, string name, UnityAction click)
+	{
+		ModeToggle tab = Click(New<ModeToggle>(group.transform, name), click);
+		tab.GetComponent<Toggle>().group = group;
+		return tab;
 	}
 
 	// a button of the list element prefab, in its field

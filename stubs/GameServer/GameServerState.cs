@@ -392,7 +392,7 @@ public class GameServerState
 		List<Player> ranked = Ranked(mode);
 		var rows = new JArray();
 		for (int i = 0; i < ranked.Count && i < max; i++)
-			rows.Add(new JObject { { "I", ranked[i].Id }, { "N", ranked[i].Name }, { "R", i + 1 }, { "S", Rating(ranked[i], mode) }, { "X", ranked[i].Wins } });
+			rows.Add(new JObject { { "I", ranked[i].Id }, { "N", ranked[i].Name }, { "R", i + 1 }, { "S", Rating(ranked[i], mode) }, { "X", ranked[i].Wins }, { "O", true } }); // O: a player's row, with its stats and invitation buttons
 		JObject answer = Standing(player);
 		answer["P"] = rows;
 		return answer;

@@ -73,8 +73,10 @@ public class ValidatedInputField : MonoBehaviour
 		Validate();
 	}
 
+	// the text's state now: the scene's calls on the field's change ask it before the field's own listener runs
 	public InputState GetState()
 	{
+		Validate();
 		return state;
 	}
 
