@@ -1235,6 +1235,7 @@ public class Bot : CombatUnit
     {
         ActiveTree = tree;
         ClearActionRecords();
+        CurrentAction = null;
     }
 
     public long GetTierBonus(MatchController2.OrdinalKind range)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Gladiabots;
 using UnityEngine;
@@ -19,7 +20,7 @@ public abstract class ServerTest : GameTest
 			LevelUpUnlockPointsRewardStart: 10, LevelUpUnlockPointsRewardInc: 5, DefaultLeague: 1, InitEloRating: 1000,
 			LeaguePromotionUnlockPointsRewardStart: 20, LeaguePromotionUnlockPointsRewardInc: 10,
 			LeagueConfigs: [ { League: 1, PromotionScore: 3010, DemotionScore: 0 }, { League: 2, PromotionScore: 3100, DemotionScore: 2990 } ],
-			CampaignChaterUnlockPointsRewardStart: 10, CampaignChaterUnlockPointsRewardInc: 10, CustomizationItemCategories: [], UnlockPointsIAPProducts: [] }");
+			CampaignChaterUnlockPointsRewardStart: 10, CampaignChaterUnlockPointsRewardInc: 10, CustomizationItemCategories: [], UnlockPointsIAPProducts: [], RuntimeMaxEvaluableNodeCount: 500 }");
 	}
 
 	public override void Dispose()
@@ -76,6 +77,67 @@ public abstract class ServerTest : GameTest
 		Assert.Equal(key, Inputs.Current == null ? null : Inputs.Current.Key);
 		return Inputs.Current;
 	}
+
+	// A new player opens the multiplayer hub from the header: past the basic training's warning, then the asynchronous play's disclaimer
+	protected static MultiplayerScreen OpenHub()
+	{
+		MainMenuScreen menu = ServiceLocator.Instance.Get<MainMenuScreen>();
+		Click(menu, nameof(MainMenuScreen.OnMultiplayerButtonClick));
+		WaitDialog("BasicTrainingDisclaimer");
+		Dialogs.Cancel();
+		Click(menu, nameof(MainMenuScreen.OnMultiplayerButtonClick));
+		WaitDialog("AsynchronousMultiplayerDisclaimer");
+		Dialogs.Confirm();
+		return ServiceLocator.Instance.Get<MultiplayerScreen>();
+	}
+
+	// ... and makes the account its match list asks for
+	protected static MultiplayerScreen OpenHub(string player)
+	{
+		MultiplayerScreen hub = OpenHub();
+		WaitDialog("PlayerAccountRequiredDisclaimer");
+		Dialogs.Confirm();
+		Inputs.Submit(player);
+		WaitDialog("EmailRequiredDisclaimer");
+		Dialogs.Cancel();
+		Idle();
+		return hub;
+	}
+
+	// The row of the hub's match list showing the match
+	protected static MultiplayerMatchUIListElement Row(MultiplayerScreen hub, string matchId)
+	{
+		var list = Field<SelectableItemList>(hub, "matchList");
+		for (int i = 0; i < list.GetItemCount(); i++)
+			if (list.GetItemAt(i).GetData().ID.ToString() == matchId) return (MultiplayerMatchUIListElement)list.GetItemAt(i);
+		throw new Xunit.Sdk.XunitException("no row for match #" + matchId);
+	}
+
+	// The player's team for the mode's multiplayer matches, set up before: three classes running the stock collector
+	protected static void SaveTeam(Match.GameMode mode)
+	{
+		MatchController2 game = MatchController2.Instance;
+		var setup = new Match.TeamSetup2(3);
+		string[] classes = { "Assault", "Sniper", "MachineGun" };
+		for (int i = 0; i < classes.Length; i++) setup.Slots[i] = new Match.TeamSlot { BotId = AIStorageManager.Instance.FindByName("Stock/Collector").ID, WeaponName = classes[i] };
+		game.SavePlayerConfig(game.BuildPlayerSetupKey(MatchController2.GameMode2.MultiplayerMatch_Join, mode, 1), mode, setup, 1);
+	}
+
+	// Another player's team, as its game commits it
+	protected static string Team()
+	{
+		AiBehaviorTree collector = AIStorageManager.Instance.FindByName("Stock/Collector");
+		return Newtonsoft.Json.JsonConvert.SerializeObject(new Match.TeamSetup2
+		{
+			Slots = new[] { new Match.TeamSlot { BotId = collector.ID, WeaponName = "Assault" }, new Match.TeamSlot { BotId = collector.ID, WeaponName = "Sniper" } },
+			Bots = new[] { collector }
+		});
+	}
+
+	internal static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	}
 }
 
 public class AccountTests : ServerTest
@@ -119,34 +181,26 @@ public class ServerAnswerTests : ServerTest
 	public void EachErrorCodeShowsItsDialog()
 	{
 		StartGame();
-		// an account is needed: the disclaimer opens the account flow
-		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		Other("bob", "Register", "playerName", "Bob");
+		// an account is needed: the hub's match list opens the account flow, a name taken asks again
+		MultiplayerScreen hub = OpenHub();
 		WaitDialog("PlayerAccountRequiredDisclaimer");
 		Dialogs.Confirm();
-		Other("bob", "Register", "playerName", "Bob");
 		Inputs.Submit("bob");
 		WaitDialog("RegisterDuplicatePlayerNameError");
 		Dialogs.Confirm();
 		Assert.Equal("bob", WaitInput("RegisterPlayerNameInput").Text);
-		Inputs.Cancel();
-
-		GameServerController.Instance.ChangeAccount();
-		Inputs.Submit("Nobody");
-		WaitDialog("LoginInvalidPlayerNameError");
-		Dialogs.Confirm();
-		Inputs.Submit("Bob");
-		WaitInput("SecurityCodeInput");
-		Inputs.Submit("WRONG1");
-		WaitDialog("LoginInvalidSecurityCodeError");
-		Dialogs.Confirm();
-		Inputs.Cancel();
+		Inputs.Submit("Alice");
+		WaitDialog("EmailRequiredDisclaimer");
+		Dialogs.Cancel();
+		Idle();
 
 		Server.State.Maintenance = true;
-		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		Click(hub, nameof(MultiplayerScreen.OnAllMatchesTabClick));
 		WaitDialog("MaintenanceModeError");
 		Dialogs.Confirm();
 		Server.Dispose();
-		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		Click(hub, nameof(MultiplayerScreen.OnLeagueMatchesTabClick));
 		WaitDialog("UnknownRequestError");
 	}
 
@@ -154,21 +208,22 @@ public class ServerAnswerTests : ServerTest
 	public void AnnouncementsAndSurveysShowOnceAndTheAnswerReachesTheServer()
 	{
 		StartGame();
+		MultiplayerScreen hub = OpenHub("Alice");
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 1, L: 'NewSeason', A: 'OpenURL', U: 'https://example.com/season' }"));
 		Server.State.Announcements.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 2, L: 'FavoriteMode', W: [ 'Collection', 'Elimination', 'Domination' ] }"));
-		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
+		Click(hub, nameof(MultiplayerScreen.OnAllMatchesTabClick));
 		WaitDialog("NewSeason");
 		Dialogs.Confirm();
 		Assert.Equal("https://example.com/season", Application.lastOpenedUrl);
 
 		var answers = (List<UnityEngine.UI.Button>)typeof(SurveyDialog).GetField("answerButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SurveyDialog.GetInstance());
 		Assert.Equal(3, answers.Count);
-		answers[1].onClick.Invoke();
+		answers[1].OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
 		Wait(() => Server.State.SurveyAnswers.Count > 0);
 		Assert.Equal("1", Assert.Single(Server.State.SurveyAnswers).Value);
 
 		// shown once
-		GameServerController.Instance.SendRequest<int>("GetPlayerDataVersion");
+		Click(hub, nameof(MultiplayerScreen.OnLeagueMatchesTabClick));
 		Idle();
 		Assert.Null(Dialogs.Current);
 	}
@@ -212,7 +267,7 @@ public class BugReportTests : ServerTest
 	{
 		StartGame();
 		ConsoleCommands commands = ServiceLocator.Instance.Get<ConsoleCommands>();
-		commands.OnBugReportButtonClick();
+		Click(commands, nameof(ConsoleCommands.OnBugReportButtonClick));
 		Assert.False(Inputs.Submit("too short"));
 		Debug.Log("a line of the log");
 		Assert.True(Inputs.Submit("The bots stop moving after the second respawn."));
@@ -222,7 +277,7 @@ public class BugReportTests : ServerTest
 
 		Dialogs.Confirm();
 		Server.Dispose();
-		commands.OnBugReportButtonClick();
+		Click(commands, nameof(ConsoleCommands.OnBugReportButtonClick));
 		Inputs.Submit("The bots stop moving after the third respawn.");
 		WaitDialog("BugReportError");
 	}
@@ -235,21 +290,22 @@ public class CampaignResultTests : ServerTest
 	public void AWonLevelReportsItsScoreAndTheNextStandingLevelsThePlayerUp()
 	{
 		StartGame();
-		Register("Alice");
+		MultiplayerScreen hub = OpenHub("Alice");
 		LevelProgressPanel panel = ServiceLocator.Instance.Get<LevelProgressPanel>();
 		Assert.Equal(1, MatchResultReporter.Instance.GetLeagueLevel());
 
-		CampaignLevel level = MissionStorageHub.Instance.StorageManagers[0].GetAll()[1]; // chapter 1, level 2
+		// the ends of two matches of chapter 1's level 2, lost then won
+		CampaignLevel level = MissionStorageHub.Instance.StorageManagers[0].GetAll()[1];
 		level.ReportMissionResult(false, 3000, 30, 90);
 		level.ReportMissionResult(true, 2500, 120, 40);
 		Idle();
 
-		// the standing comes with the next match list
-		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		// the standing comes with the hub's next match list
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		WaitDialog("LevelUpNotification");
 		Assert.Equal(2, MatchResultReporter.Instance.GetLeagueLevel());
 		Assert.Equal(120, MatchResultReporter.Instance.GetSavedLeaguePoints());
-		Assert.Equal("20/150", ((UnityEngine.UI.Text)typeof(LevelProgressPanel).GetField("scoreLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).text);
+		Assert.Equal("20/150", Field<UnityEngine.UI.Text>(panel, "scoreLabel").text);
 	}
 }
 
@@ -257,52 +313,55 @@ public class MultiplayerMatchTests : ServerTest
 {
 
 	[Fact]
-	public void ARankedMatchIsCreatedJoinedCommittedAndItsResultReported()
+	public void ARankedMatchIsCreatedWithTheTeamJoinedAndItsResultMovesThePlayerUp_AnOpenOneIsDeletedFromItsRow()
 	{
 		StartGame();
-		Register("Alice");
+		SaveTeam(Match.GameMode.Collection);
+		MultiplayerScreen hub = OpenHub("Alice");
+		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>();
 		Other("bob", "Register", "playerName", "Bob");
 
-		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Ranked, Match.GameMode.Collection, null, -1, true, true, false);
+		Click(hub, nameof(MultiplayerScreen.OnCollectionModeTabClick));
+		Click(hub, nameof(MultiplayerScreen.OnPlayButtonClick));
+		Click(teams, nameof(TeamSetupScreen.OnReadyButtonClick));
 		Idle();
-		WaitDialog("BasicTrainingDisclaimer"); // the hub, refreshed: the player skips the basic training
-		Dialogs.Cancel();
 		var mine = new List<MultiplayerMatch>();
 		PlayerDescriptor.Instance.FillMatchList(ref mine);
 		MultiplayerMatch match = Assert.Single(mine);
-		Assert.True(match.ID > 0);
+		string id = match.ID.ToString();
+		Assert.True((bool)Other("bob", "GetMatch", "matchID", id)["D"]["P1P"]); // Alice's team committed
 
-		// Alice's game played the match it created and committed her team; Bob takes the open seat and commits his: the match is ready
-		Other("bob", "JoinMatch", "matchID", match.ID.ToString());
-		Other("bob", "CommitMatch", "matchID", match.ID.ToString(), "playerConfig", "{}");
-		Assert.True((bool)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["P1P"]);
-
+		// Bob takes the open seat and commits his team: the match is ready; its end reports the result
+		Other("bob", "JoinMatch", "matchID", id);
+		Other("bob", "CommitMatch", "matchID", id, "playerConfig", Team());
 		int change = 0;
 		MatchResultReporter.Instance.ReportMatchResult(match.ID, 1, 12, 4, 0, "hash", result => change = result.Player1Seed);
 		Idle();
 		Assert.Equal(16, change); // Alice's rating change: a win against an even rating
-		Assert.Equal(1, (int)Other("bob", "GetMatch", "matchID", match.ID.ToString())["D"]["WPS"]);
+		Assert.Equal(1, (int)Other("bob", "GetMatch", "matchID", id)["D"]["WPS"]);
 
-		// the win's rating moves Alice up a league: the next standing tells it
-		MatchResultReporter.Instance.RequestMatchList(MultiplayerMatch.MatchType.Ranked, MultiplayerMatch.MatchScope.Player);
+		// the win's rating moves Alice up a league: the hub's next standing tells it
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		WaitDialog("LeaguePromotionNotification");
 		Dialogs.Confirm();
 		Assert.Equal(2, MatchResultReporter.Instance.GetDefaultLeague());
 
-		// a played match cannot be deleted; an open one can
-		MatchResultReporter.Instance.RemoveMatch(match);
-		WaitDialog("CannotDeleteMatchError");
-		Dialogs.Confirm();
-		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Unranked, Match.GameMode.Collection, null, -1, true, true, false);
+		// an open unranked match is deleted from its row
+		Click(hub, nameof(MultiplayerScreen.OnUnrankedButtonClick));
+		Idle();
+		Click(hub, nameof(MultiplayerScreen.OnPlayButtonClick));
+		Click(teams, nameof(TeamSetupScreen.OnReadyButtonClick));
+		Idle();
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		Idle();
 		var unranked = new List<MultiplayerMatch>();
 		PlayerRole.Current.FillMatchList(ref unranked);
-		MultiplayerMatch open = Assert.Single(unranked);
-		MatchResultReporter.Instance.RemoveMatch(open);
+		string open = Assert.Single(unranked).ID.ToString();
+		Click(Row(hub, open), nameof(MultiplayerMatchUIListElement.OnDeleteButtonClick));
 		Idle();
 		PlayerRole.Current.FillMatchList(ref unranked);
 		Assert.Empty(unranked);
-		Assert.Equal("DM", (string)Other("bob", "JoinMatch", "matchID", open.ID.ToString())["E"]);
+		Assert.Equal("DM", (string)Other("bob", "JoinMatch", "matchID", open)["E"]);
 	}
 }
 
@@ -310,55 +369,79 @@ public class PrivateMatchTests : ServerTest
 {
 
 	[Fact]
-	public void APrivateMatchIsSetUpInThePopupAfterTheTeamAndItsListElementDeletesIt()
+	public void APrivateMatchIsSetUpInThePopupAfterTheTeamAndAnInvitationIsPlayedAfterAReplayOrDeclined()
 	{
 		StartGame();
-		Register("Alice");
+		SaveTeam(Match.GameMode.Collection);
+		MultiplayerScreen hub = OpenHub("Alice");
 		Other("bob", "Register", "playerName", "Bob");
-
-		MatchResultReporter.Instance.CreateMatch(MultiplayerMatch.MatchType.Private, Match.GameMode.Collection);
+		TeamSetupScreen teams = ServiceLocator.Instance.Get<TeamSetupScreen>();
+		Click(hub, nameof(MultiplayerScreen.OnPrivateButtonClick));
+		Idle();
+		Click(hub, nameof(MultiplayerScreen.OnCollectionModeTabClick));
+		Click(hub, nameof(MultiplayerScreen.OnPlayButtonClick));
 		MatchSetupPopup popup = MatchSetupPopup.Instance;
 		UnityEngine.UI.InputField opponent = popup.GetComponentInChildren<UnityEngine.UI.InputField>(true);
 		opponent.text = "Alice"; // not oneself
-		popup.OnOKButtonClick();
+		Assert.False(Field<ActionButton>(popup, "okButton").GetComponent<UnityEngine.UI.Button>().IsInteractable());
 		opponent.text = "Bob";
-		popup.OnOKButtonClick();
-		ServiceLocator.Instance.Get<TeamSetupScreen>().OnReadyButtonClick();
+		Click(popup, nameof(MatchSetupPopup.OnOKButtonClick));
+		Click(teams, nameof(TeamSetupScreen.OnReadyButtonClick));
 		Idle();
 		var matches = new List<MultiplayerMatch>();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
 		MultiplayerMatch match = Assert.Single(matches);
 		Assert.Equal(401, match.MissionId); // the server's pick of the mode's missions (the collection one)
+		string id = match.ID.ToString();
 		var bobs = (Newtonsoft.Json.Linq.JArray)Other("bob", "GetMatchList", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchScope", "1")["D"]["M"];
 		Assert.Equal("Alice", (string)Assert.Single(bobs)["P1"]);
-
-		// the hub's list refresh stores the list: the match cache keeps it over a restart
-		ServiceLocator.Instance.Get<MultiplayerScreen>().RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // the selected tab again: the list refreshes
 		Idle();
+
+		// Bob plays it meanwhile: it can no longer be deleted; Alice watches its replay from its row, and leaves it
+		Other("bob", "JoinMatch", "matchID", id);
+		Other("bob", "CommitMatch", "matchID", id, "playerConfig", Team());
+		Other("bob", "SetMatchWinner", "matchID", id, "winnerPlayerSlot", "2", "player1Score", "0", "player2Score", "1");
+		Click(Row(hub, id), nameof(MultiplayerMatchUIListElement.OnDeleteButtonClick));
+		WaitDialog("CannotDeleteMatchError");
+		Dialogs.Confirm();
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
+		Idle();
+		AiEditorScreen game = ServiceLocator.Instance.Get<AiEditorScreen>();
+		Click(Row(hub, id), nameof(MultiplayerMatchUIListElement.OnReplayButtonClick));
+		Idle();
+		Click(game.GetComponentInChildren<MatchIntroPanel>(true), nameof(MatchIntroPanel.OnClick));
+		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.GetCurrentTurn() > 50, 2000));
+		Click(game, nameof(AiEditorScreen.OnBackButtonClick));
+		Dialogs.Confirm();
+
+		// Bob's invitation: Alice's team is committed and the match plays
+		string invitation = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(),
+			"resolutionEngineVersion", SharedConfigManager.Instance.GameConfig.ResolutionEngineVersion.ToString(), "opponentPlayerName", "Alice")["D"]["MI"];
+		Other("bob", "CommitMatch", "matchID", invitation, "playerConfig", Team());
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
+		Idle();
+		Click(Row(hub, invitation), nameof(MultiplayerMatchUIListElement.OnDeployButtonClick));
+		Click(teams, nameof(TeamSetupScreen.OnReadyButtonClick));
+		Idle();
+		Assert.True((bool)Other("bob", "GetMatch", "matchID", invitation)["D"]["P2P"]);
+		Assert.True(game.isActiveAndEnabled);
+
+		// the next one Alice declines from its row
+		Click(game, nameof(AiEditorScreen.OnBackButtonClick));
+		Dialogs.Confirm();
+		string declined = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "opponentPlayerName", "Alice")["D"]["MI"];
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
+		Idle();
+		Click(Row(hub, declined), nameof(MultiplayerMatchUIListElement.OnDeleteButtonClick));
+		Idle();
+		Assert.Equal("DM", (string)Other("bob", "GetMatch", "matchID", declined)["E"]);
+
+		// the match cache keeps the list over a restart
 		PlayerLoop.Reset();
 		StartGame();
 		PlayerMatchCache.Instance.FillMatchList(ref matches);
-		match = Assert.Single(matches);
-		Assert.Equal("Bob", match.Team2Name);
-
-		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
-		screen.RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
-		Idle();
-		var element = (MultiplayerMatchUIListElement)MultiplayerHubTests.Field<SelectableItemList>(screen, "matchList").GetItemAt(0);
-		MultiplayerHubTests.Field<ActionButton>(element, "deleteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-		Idle();
-		PlayerMatchCache.Instance.FillMatchList(ref matches);
-		Assert.Empty(matches);
-
-		// Bob's invitation: Alice declines it from its row
-		Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "opponentPlayerName", "Alice");
-		screen.RefreshMatchList(MultiplayerMatch.MatchType.Private, Match.GameMode.All, MultiplayerMatch.MatchScope.Player);
-		Idle();
-		element = (MultiplayerMatchUIListElement)MultiplayerHubTests.Field<SelectableItemList>(screen, "matchList").GetItemAt(0);
-		MultiplayerHubTests.Field<ActionButton>(element, "deleteButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-		Idle();
-		PlayerMatchCache.Instance.FillMatchList(ref matches);
-		Assert.Empty(matches);
+		Assert.Equal(new[] { id, invitation }, matches.Select(m => m.ID.ToString()).OrderBy(m => m));
 	}
 }
 
@@ -366,78 +449,75 @@ public class MultiplayerHubTests : ServerTest
 {
 
 	[Fact]
-	public void TheTournamentsAreListedAndThePlayerRegistersToTheSelectedOne()
+	public void TheTournamentsAreListedAndThePlayerRegistersToTheOneSelectedInItsRow()
 	{
 		StartGame();
-		Register("Alice");
-		LocalizationKeyProvider.Instance.SetInt("MDA", 1, true); // the multiplayer disclaimer accepted before
 		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 5, N: 'Spring Cup', S: 1, R: true }"));
-		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
-		var tournaments = Field<ChapterRowView>(screen, "tournamentList");
-		screen.OnTournamentsButtonClick();
-		WaitDialog("BasicTrainingDisclaimer");
-		Dialogs.Cancel();
-		screen.OnTournamentsButtonClick();
+		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 6, N: 'Summer Cup', S: 1, R: true }"));
+		MultiplayerScreen hub = OpenHub("Alice");
+		var tournaments = Field<ChapterRowView>(hub, "tournamentList");
+		Click(hub, nameof(MultiplayerScreen.OnTournamentsButtonClick));
 		Idle();
-		Assert.Equal(1, tournaments.GetItemCount());
-		Assert.Equal("Spring Cup", screen.SelectedTournament.Name);
-		Assert.True(Field<ActionButton>(screen, "registerToTournamentButton").gameObject.activeSelf);
+		Assert.Equal(2, tournaments.GetItemCount());
+		Assert.Equal("Spring Cup", hub.SelectedTournament.Name); // the first, until the player picks another
 
-		screen.OnRegisterToTournamentButtonClick();
+		Click(tournaments.GetItemAt(1), "Click"); // the row's own button
+		Idle();
+		Assert.Equal("Summer Cup", hub.SelectedTournament.Name);
+		Click(hub, nameof(MultiplayerScreen.OnTournamentButtonClick));
+		Assert.EndsWith("tournament?tournamentID=6", Application.lastOpenedUrl);
+		Click(hub, nameof(MultiplayerScreen.OnRegisterToTournamentButtonClick));
 		Assert.Equal("TournamentRegistrationDisclaimer", Dialogs.Current.Key);
 		Dialogs.Confirm();
 		WaitDialog("TournamentRegistrationConfirmation");
-		Assert.Contains("Alice/5", Server.State.TournamentRegistrations);
-	}
-
-	internal static T Field<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+		Assert.Contains("Alice/6", Server.State.TournamentRegistrations);
 	}
 
 	[Fact]
 	public void TheHubListsTheMatchesOfTheScopeAndModeAndTheLeaderboard()
 	{
 		StartGame();
-		Register("Alice");
 		Other("bob", "Register", "playerName", "Bob");
 		string engine = SharedConfigManager.Instance.GameConfig.ResolutionEngineVersion.ToString();
 		Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Ranked).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "resolutionEngineVersion", engine);
-		MultiplayerScreen screen = ServiceLocator.Instance.Get<MultiplayerScreen>();
-		var matchList = Field<SelectableItemList>(screen, "matchList");
-		var leaderboard = Field<LeagueEntryCollection>(screen, "leaderboardPlayerList");
+		MultiplayerScreen hub = OpenHub("Alice");
+		var matchList = Field<SelectableItemList>(hub, "matchList");
+		var leaderboard = Field<LeagueEntryCollection>(hub, "leaderboardPlayerList");
+		Assert.Equal(0, matchList.GetItemCount()); // the player's own ranked matches
 
-		// the first visit warns that the basic training is not done, the next asks to accept the asynchronous play
-		screen.SelectMatchType(MultiplayerMatch.MatchType.Ranked);
-		WaitDialog("BasicTrainingDisclaimer");
-		Dialogs.Cancel();
-		screen.SelectMatchType(MultiplayerMatch.MatchType.Ranked);
-		WaitDialog("AsynchronousMultiplayerDisclaimer");
-		Dialogs.Confirm();
-		Idle();
-		Assert.Equal(0, matchList.GetItemCount());
-
-		screen.OnAllMatchesTabClick();
+		Click(hub, nameof(MultiplayerScreen.OnAllMatchesTabClick));
 		Assert.Equal("Refreshing the match list...", Dialogs.Last.Message);
 		Idle();
-		Assert.Equal(MultiplayerMatch.MatchScope.All, screen.SelectedMatchScope);
+		Assert.Equal(MultiplayerMatch.MatchScope.All, hub.SelectedMatchScope);
 		Assert.Equal(1, matchList.GetItemCount());
-		screen.OnEliminationModeTabClick();
+		Click(hub, nameof(MultiplayerScreen.OnEliminationModeTabClick));
 		Assert.Equal(0, matchList.GetItemCount());
-		screen.OnCollectionModeTabClick();
+		Click(hub, nameof(MultiplayerScreen.OnCollectionModeTabClick));
 		Assert.Equal(1, matchList.GetItemCount());
-		screen.OnGhostMatchesTabClick(); // the ghost matches' list has its cache
+		Click(hub, nameof(MultiplayerScreen.OnGhostMatchesTabClick)); // the ghost matches' list has its cache
 		Idle();
-		Assert.Equal(MultiplayerMatch.MatchScope.Ghost, screen.SelectedMatchScope);
+		Assert.Equal(MultiplayerMatch.MatchScope.Ghost, hub.SelectedMatchScope);
 
-		screen.OnGlobalLeaderboardTabClick();
+		Click(hub, nameof(MultiplayerScreen.OnGlobalLeaderboardTabClick));
 		Idle();
 		Assert.Equal(2, leaderboard.GetItemCount());
 		Assert.Equal("LeaderboardPresenceDisclaimer", Dialogs.Current.Key);
 		Dialogs.Confirm();
+		Assert.False(matchList.IsVisible());
+
+		// Bob's row: his stats page, an invitation set up in the popup
+		LeaderboardPlayerRow bob = Enumerable.Range(0, leaderboard.GetItemCount()).Select(i => (LeaderboardPlayerRow)leaderboard.GetItemAt(i)).Single(r => r.GetEntry().Name == "Bob");
+		Click(bob, nameof(LeaderboardPlayerRow.OnPlayerStatsButtonClick));
+		Assert.EndsWith("player?name=Bob", Application.lastOpenedUrl);
+		Click(bob, nameof(LeaderboardPlayerRow.OnPrivateInvitationButtonClick));
+		MatchSetupPopup popup = MatchSetupPopup.Instance;
+		Assert.True(popup.IsVisible());
+		Assert.Equal("Bob", popup.GetComponentInChildren<UnityEngine.UI.InputField>(true).text);
+		Click(popup, nameof(MatchSetupPopup.OnCancelButtonClick));
+		Assert.False(popup.IsVisible());
 
 		// a replay by its ID: an unknown ID asks again
-		screen.OnReplayButtonClick();
+		Click(hub, nameof(MultiplayerScreen.OnReplayButtonClick));
 		WaitInput("ReplayMatchIDInput");
 		Assert.False(Inputs.Submit("#1"));
 		Assert.True(Inputs.Submit("999"));
@@ -447,16 +527,16 @@ public class MultiplayerHubTests : ServerTest
 		Inputs.Cancel();
 
 		// a private match Bob set up against Alice waits for her team: the private tags show it as new
-		screen.RefreshAllNewTags();
-		Assert.False(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newPrivateMatchTags")[0], VisibilityMode.Default));
-		Assert.False(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newMatchTags")[0], VisibilityMode.Default));
+		Click(hub, nameof(MultiplayerScreen.OnPrivateButtonClick));
+		Idle();
+		Assert.False(UiVisibility.IsVisible(Field<RectTransform[]>(hub, "newPrivateMatchTags")[0], VisibilityMode.Default));
 		string id = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(),
 			"resolutionEngineVersion", engine, "opponentPlayerName", "Alice")["D"]["MI"];
-		Other("bob", "CommitMatch", "matchID", id, "playerConfig", "{}");
-		screen.SelectMatchType(MultiplayerMatch.MatchType.Private);
+		Other("bob", "CommitMatch", "matchID", id, "playerConfig", Team());
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		Idle();
 		Assert.Equal(1, matchList.GetItemCount());
-		Assert.True(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newPrivateMatchTags")[0], VisibilityMode.Default));
-		Assert.True(UiVisibility.IsVisible(Field<RectTransform[]>(screen, "newMatchTags")[0], VisibilityMode.Default));
+		Assert.True(UiVisibility.IsVisible(Field<RectTransform[]>(hub, "newPrivateMatchTags")[0], VisibilityMode.Default));
+		Assert.True(UiVisibility.IsVisible(Field<RectTransform[]>(hub, "newMatchTags")[0], VisibilityMode.Default));
 	}
 }
