@@ -827,14 +827,6 @@ public static class GameScene
 		Add<LevelProgressPanel>();
 	}
 
-	// a tab of the group: turned on, it calls its handler and turns the group's other tabs off
-	static ModeToggle Tab(ToggleGroup group, string name, UnityAction click)
-	{
-		ModeToggle tab = Click(New<ModeToggle>(group.transform, name), click);
-		tab.GetComponent<Toggle>().group = group;
-		return tab;
-	}
-
 	// a button of the list element prefab, in its field
 	static void RowButton(Component owner, string field, UnityAction onClick)
 	{
