@@ -138,7 +138,13 @@ public static class GameScene
 		Tutorial();
 
 		foreach (Component c in components.Skip(booted).ToList()) Wire(c);
-		foreach (MonoBehaviour b in prefabs.GetComponentsInChildren<MonoBehaviour>(true)) Wire(b, 2);
+		foreach (MonoBehaviour b in prefabs.GetComponentsInChildren<MonoBehaviour>(true))
+		{
+			// a list element clicked on its own button only shows its selection on its toggle
+			FieldInfo selection = b.GetComponent<Button>() != null ? Field(b, "advancedToggle") : null;
+			if (selection != null && selection.GetValue(b) == null) selection.SetValue(b, Selection(b));
+			Wire(b, 2);
+		}
 		foreach (Component c in components.Skip(booted)) ScreenShown(c);
 		root.SetActive(true);
 		ServiceLocator.Instance.Open<MainMenuScreen2>();
@@ -308,9 +314,9 @@ public static class GameScene
 		menu.Set("campaignChapterUIListElementPfb", campaignChapter.gameObject)
 			.Set("tutorialChapterUIListElementPfb", tutorialChapter.gameObject)
 			.Set("sandboxChapterUIListElementPfb", sandboxChapter.gameObject)
-			.Set("campaignMissionUIListElementPfb", Mission(campaignMission, campaignMission.OnClick))
-			.Set("tutorialMissionUIListElementPfb", Mission(tutorialMission, tutorialMission.OnClick))
-			.Set("sandboxMissionUIListElementPfb", Mission(sandboxMission, sandboxMission.OnClick));
+			.Set("campaignMissionUIListElementPfb", Clicked(campaignMission, campaignMission.OnClick).gameObject)
+			.Set("tutorialMissionUIListElementPfb", Clicked(tutorialMission, tutorialMission.OnClick).gameObject)
+			.Set("sandboxMissionUIListElementPfb", Clicked(sandboxMission, sandboxMission.OnClick).gameObject);
 	}
 
 	// a tab of the screen: calls its handler when chosen, the others of its group turn off
@@ -328,12 +334,6 @@ public static class GameScene
 		toggle.GetComponent<Toggle>().group = group;
 		UnityEventTools.AddVoidPersistentListener(toggle.GetComponent<Toggle>().onValueChanged, chapter.OnClick);
 		return chapter.Set("toggle", toggle).Set("advancedToggle", toggle).Set("chapterLabel", Label(chapter, "ChapterLabel", category).Set("key", key));
-	}
-
-	// a mission prefab: its button starts the mission (locked missions make it not interactable)
-	static GameObject Mission(Component mission, UnityAction click)
-	{
-		return Clicked(mission, click).Set("advancedToggle", Selection(mission)).gameObject;
 	}
 
 	// the list element's selection, shown and not clicked: the element's own button takes the click
@@ -859,12 +859,47 @@ public static class GameScene
 			.Set("gameScreenSlowMotionButton", Rect(screen, "slowMotionButton"))
 			.Set("gameScreenPlaybackUI", Rect(screen, "playbackGroup"))
 			.Set("gameScreenTimer", Rect(screen, "timerRectTfm"));
+		// the AI editor's and the team setup's parts it points at
+		AIEditorScreen editor = Add<AIEditorScreen>();
+		AIEditorNodeSelector selector = Add<AIEditorNodeSelector>();
+		AIEditorPanel nodeEditor = Wire(Add<AIEditorPanel>());
+		Transform team = Add<TeamSetupScreen>().transform;
+		tutorial.Set("aiEditorAIViewer", editor.GraphView)
+			.Set("aiEditorBackButton", Rect(editor, "backButton"))
+			.Set("aiEditorEditNodeButton", Rect(editor, "editNodeButton"))
+			.Set("aiEditorAIListButton", Rect(editor, "aiListButton"))
+			.Set("aiEditorFitToScreenButton", Rect(editor, "fitToScreenButton"))
+			.Set("aiEditorUndoButton", Rect(editor, "undoButton"))
+			.Set("aiEditorParentAIButton", Rect(editor.GraphView, "backToParentAIButton"))
+			.Set("aiEditorActionNodeSelectButton", Rect(selector, "actionToggle"))
+			.Set("aiEditorConditionNodeSelectButton", Rect(selector, "conditionToggle"))
+			.Set("aiEditorConnectorNodeSelectButton", Rect(selector, "connectorToggle"))
+			.Set("aiEditorSubAINodeSelectButton", Rect(selector, "subAIToggle"))
+			.Set("aiEditorTargetTypeSelectButton", Rect(nodeEditor, "targetTypeButton"))
+			.Set("aiEditorTargetFiltersSelectButton", Rect(nodeEditor, "targetFiltersSelectButton"))
+			.Set("aiEditorFavoriteTargetButtons", Rect(nodeEditor, "favoriteTargetsButton"))
+			.Set("aiEditorActionSelectorSelectButton", Rect(nodeEditor, "actionSelectorButton"))
+			.Set("aiEditorConditionSelectButton", Rect(nodeEditor, "selectConditionButton"))
+			.Set("aiEditorNodeEditorApplyButton", Rect(nodeEditor, "applyButton"))
+			.Set("aiEditorPositionFilterSectionTab", Add<FilterPanel>().transform.Find("Sections/Position").GetComponent<RectTransform>())
+			.Set("teamSetupBotClassSelectButton", team.Find("BotClassPanel/OnSelectButtonClick").GetComponent<ActionButton>())
+			.Set("teamSetupItemSelectButton", team.Find("SkinPanel/OnSelectButtonClick").GetComponent<ActionButton>())
+			.Set("teamSetupAISelectButton", team.Find("AIPanel/OnSelectButtonClick").GetComponent<ActionButton>());
 		foreach (MonoBehaviour part in uiHighlighter.GetComponentsInChildren<MonoBehaviour>(true).Append(worldHighlighter)) Wire(part, 2);
 	}
 
 	static RectTransform Rect(Component owner, string field)
 	{
-		FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		return ((Component)f.GetValue(owner)).GetComponent<RectTransform>();
+		return ((Component)Field(owner, field).GetValue(owner)).GetComponent<RectTransform>();
+	}
+
+	static FieldInfo Field(Component owner, string field)
+	{
+		for (Type t = owner.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return f;
+		}
+		return null;
 	}
 }
