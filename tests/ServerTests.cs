@@ -42,16 +42,6 @@ public abstract class ServerTest : GameTest
 	// Waits for every request sent to be answered
 	protected static void Idle() { Wait(() => !Busy(GameServerController.Instance)); }
 
-	// Registers the player through the account dialogs
-	protected static void Register(string name)
-	{
-		GameServerController.Instance.ShowPlayerAccountRequiredDisclaimer();
-		Dialogs.Confirm();
-		Inputs.Submit(name);
-		WaitDialog("EmailRequiredDisclaimer");
-		Dialogs.Cancel();
-	}
-
 	// Another player's game: a request to the server in its own session
 	protected Newtonsoft.Json.Linq.JObject Other(string session, string service, params string[] fields)
 	{
