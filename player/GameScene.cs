@@ -111,8 +111,35 @@ public static class GameScene
 		MethodInfo make = typeof(GameScene).GetMethod(nameof(New), BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(type);
 		Component part = (Component)make.Invoke(null, new object[] { owner.transform, name });
 		if (depth > 0 && part is MonoBehaviour && !(part is UnityEngine.EventSystems.UIBehaviour)) Wire(part, depth - 1);
+		if (part is TextLabel) part.Set("category", labelCategories.TryGetValue(owner.GetType().Name + "." + name, out string category) ? category : "Common");
 		return part;
 	}
+
+	// the text category of a label made for an owner's field, where the game gives it keys; the others show raw texts ("Common")
+	static readonly Dictionary<string, string> labelCategories = new Dictionary<string, string>
+	{
+		{ "ActionSlotView.label", "AI/AINodeAction" },
+		{ "AIEditorPanel.actionLabel", "AI/AINodeAction" },
+		{ "ConditionItemView.label", "AI/AINodeCondition" },
+		{ "AIEditorPanel.conditionLabel", "AI/AINodeCondition" },
+		{ "MissionItemView.label", "AI/AINodeTargetType" },
+		{ "CategoryItemView.label", "AI/AINodeTargetType" },
+		{ "AIEditorPanel.targetTypeLabel", "AI/AINodeTargetType" },
+		{ "AIEditorPanel.conditionParamTargetTypeLabel", "AI/AINodeTargetType" },
+		{ "SelectorItemView.label", "AI/AINodeTargetSelector" },
+		{ "AIEditorPanel.actionSelectorLabel", "AI/AINodeTargetSelector" },
+		{ "AIFilterItemView.label", "AI/AINodeTargetFilter" },
+		{ "ActionCategoryView.label", "AI/AINodeActionCategory" },
+		{ "ConditionListHolder.label", "AI/AINodeConditionCategory" },
+		{ "CategoryIconItem.label", "AI/AINodeTargetTypeCategory" },
+		{ "CategorySelectorPanel.label", "AI/AINodeTargetSelectorCategory" },
+		{ "CategoryFilterPanel2.label", "AI/AINodeTargetFilterCategory" },
+		{ "MultiplayerMatchUIListElement.leftPlayerNameLabel", "Multiplayer" },
+		{ "MultiplayerMatchUIListElement.rightPlayerNameLabel", "Multiplayer" },
+		{ "MultiplayerScreen.playButtonLabel", "Multiplayer" },
+		{ "MatchResultScreen.leagueScoreRewardLabel", "MatchResult" },
+		{ "MatchResultScreen.xpRewardLabel", "MatchResult" },
+	};
 
 	public static void Create()
 	{
@@ -417,7 +444,7 @@ public static class GameScene
 	static GameObject BotSlotPrefab()
 	{
 		SceneBotController slot = Prefab<SceneBotController>("BotSlot");
-		slot.Set("rotator", New<CameraRotator>(slot.transform, "Rotator")).Set("aiLabel", New<TextLabel>(slot.transform, "AILabel"))
+		slot.Set("rotator", New<CameraRotator>(slot.transform, "Rotator")).Set("aiLabel", Label(slot, "AILabel", "Common"))
 			.Set("selectCollider", slot.gameObject.AddComponent<BoxCollider>()).Set("teamCamGroupRefTfm", slot.transform)
 			.Set("focusedLayer", "Focused").Set("unfocusedLayer", "Default");
 		return slot.gameObject;
@@ -516,7 +543,7 @@ public static class GameScene
 	{
 		T item = Prefab<T>(name);
 		item.gameObject.AddComponent<Button>();
-		return item.Set("priceLabel", New<TextLabel>(item.transform, "Price")).Set(pictureField, picture(item.transform, "Picture")).gameObject;
+		return item.Set("priceLabel", Label(item, "Price", "Common")).Set(pictureField, picture(item.transform, "Picture")).gameObject;
 	}
 
 	// the feature locks and their panels, the points store and its offers, the premium panel, the footer's points
@@ -549,7 +576,7 @@ public static class GameScene
 	{
 		PointsPurchaseView view = New<PointsPurchaseView>(parent, "UnlockPoints").Set("iapSource", source);
 		view.gameObject.AddComponent<Button>().onClick.AddListener(view.OnPurchaseButtonClick);
-		return view.Set("pointsLabel", New<TextLabel>(view.transform, "Points"));
+		return view.Set("pointsLabel", Label(view, "Points", "Common"));
 	}
 
 	// the AI editor: the graph view, the AI list in its folders, the node editor panels, the prefabs they spawn
@@ -844,7 +871,7 @@ public static class GameScene
 		tutorial.Set("uiHighlighterSync", uiHighlighter)
 			.Set("worldHighlighterSync", worldHighlighter)
 			.Set("highlighterMessageGroup", message)
-			.Set("highlighterLabel", New<TextLabel>(message.transform, "Label"))
+			.Set("highlighterLabel", Label(message, "Label", "Common"))
 			.Set("highlighterNextButton", GameButton(message, "NextButton", tutorial.OnNextButtonClick));
 		AiEditorScreen screen = Add<AiEditorScreen>();
 		tutorial.Set("gameScreenAIEditorButton", Rect(screen, "aiEditorButton"))

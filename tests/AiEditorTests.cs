@@ -363,6 +363,7 @@ public class NodeEditorTests : AiEditorTest
 		List<TargetSelection.TargetKind> types = Options<MissionItemView>(TypeCategoryManager.Instance).Select(o => o.GetData()).ToList();
 		Assert.Contains(TargetSelection.TargetKind.Ally, types);
 		Assert.DoesNotContain(TargetSelection.TargetKind.Player, types);
+		Assert.Equal("ally", Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally).Get<TextLabel>("label").GetText());
 		Choose(Option<MissionItemView, TargetSelection.TargetKind>(TypeCategoryManager.Instance, TargetSelection.TargetKind.Ally));
 		Assert.True(FilterPanel.Instance.IsShown());
 		Click(FilterPanel.Instance, nameof(FilterPanel.OnApplyButtonClick));

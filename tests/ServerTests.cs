@@ -419,6 +419,7 @@ public class PrivateMatchTests : ServerTest
 		Assert.Equal("Alice", (string)Assert.Single(bobs)["P1"]);
 		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // the selected tab again: the list refreshes
 		Idle();
+		Assert.Equal("Bob (?)", Field<TextLabel>(Row(hub, id), "rightPlayerNameLabel").GetText()); // the row names the opponent, his score unknown
 
 		// Bob plays it meanwhile: it can no longer be deleted; Alice watches its replay from its row, and leaves it
 		Other("bob", "JoinMatch", "matchID", id);
