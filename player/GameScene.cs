@@ -268,12 +268,7 @@ public static class GameScene
 		Audio(settings, "SFX", settings.OnAudioSFXSettingChanged);
 		Audio(settings, "UI", settings.OnAudioUISettingChanged);
 		settings.Set("mouseButtonShortcutsToggle", Toggled(New<Toggle>(settings.transform, "MouseButtonShortcuts"), settings.OnMouseButtonShortcutsValueChanged))
-			.Set("fastAIEditionToggle", Toggled(New<Toggle>(settings.transform, "FastAIEdition"), settings.OnFastAIEditionToggleValueChanged))
-			.Set("teamCompositionSaveSplitToggle", Toggled(New<Toggle>(settings.transform, "TeamCompositionSaveSplit"), settings.OnTeamCompositionSaveSplitToggleValueChanged))
-			.Set("inGameBrowserToggle", Toggled(New<Toggle>(settings.transform, "InGameBrowser"), settings.OnInGameBrowserToggleValueChanged))
-			.Set("fpsCounterToggle", Toggled(New<Toggle>(settings.transform, "FPSCounter"), settings.OnFPSCounterToggleValueChanged))
 			.Set("mpMatchResultRevealToggle", Toggled(New<Toggle>(settings.transform, "MPMatchResultReveal"), settings.OnMultiplayerMatchResultRevealToggleValueChanged))
-			.Set("colorBlindColorsToggle", Toggled(New<Toggle>(settings.transform, "ColorBlindColors"), settings.OnColorBlindColorsToggleValueChanged))
 			.Set("resetAIsButton", Clicked(New<Button>(settings.transform, "ResetAIsButton"), settings.OnResetPlayerAIsButtonClick))
 			.Set("notConnectedButtons", new[] { GameButton(settings, "LoginOrRegisterButton", settings.OnLoginOrRegisterButtonClick) })
 			.Set("connectedButtons", new[] { GameButton(settings, "ChangeAccountButton", settings.OnChangeAccountButtonClick),
