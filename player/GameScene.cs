@@ -174,7 +174,8 @@ public static class GameScene
 		}
 		foreach (Component c in components.Skip(booted)) ScreenShown(c);
 		root.SetActive(true);
-		ServiceLocator.Instance.Open<MainMenuScreen2>();
+		// the home screen opens once the scene's components have started
+		CoroutineRunner.Instance.RunDelayed(() => ServiceLocator.Instance.Open<MainMenuScreen2>(), 0f);
 	}
 
 	// the full screens and panels start hidden, but for the main menu's header and footer; the home screen is opened as a screen
@@ -736,6 +737,7 @@ public static class GameScene
 			.Set("leftTeamSetupButton", GameButton(screen, "LeftTeamSetupButton", screen.OnLeftTeamSetupButtonClick).GetComponent<RectTransform>())
 			.Set("rightTeamSetupButton", GameButton(screen, "RightTeamSetupButton", screen.OnRightTeamSetupButtonClick).GetComponent<RectTransform>())
 			.Set("readyButton", GameButton(screen, "ReadyButton", screen.OnReadyButtonClick).GetComponent<RectTransform>())
+			.Set("watchButton", GameButton(screen, "WatchButton", screen.OnReadyButtonClick).GetComponent<RectTransform>())
 			.Set("playbackGroup", New<RectTransform>(screen.transform, "PlaybackGroup"))
 			.Set("timerRectTfm", New<RectTransform>(screen.transform, "Timer"));
 		GameButton(screen, "BackButton", screen.OnBackButtonClick);

@@ -36,10 +36,11 @@ public static class Program
 		return PlayerLoop.RunUntil(MainMenuShown, 20000);
 	}
 
+	// a first launch: the home screen starts the first tutorial, which the game screen shows in its place
 	public static bool MainMenuShown()
 	{
-		MainMenuScreen2 home = UnityEngine.Object.FindObjectOfType<MainMenuScreen2>();
-		return SceneManager.GetActiveScene().name == "Game" && home != null && home.isActiveAndEnabled && !LoadingPanel.GetInstance().IsShown();
+		bool shown = UnityEngine.Object.FindObjectOfType<MainMenuScreen2>() != null || UnityEngine.Object.FindObjectOfType<AiEditorScreen>() != null && TutorialManager.Instance.IsTutorialActive();
+		return SceneManager.GetActiveScene().name == "Game" && shown && !LoadingPanel.GetInstance().IsShown();
 	}
 
 	// The server holds the game's shared config and its multiplayer missions, by match mode

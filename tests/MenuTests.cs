@@ -258,6 +258,7 @@ public class TutorialTests : GameTest
 	{
 		using GameServerStub server = StartServer();
 		Assert.True(Program.Start());
+		PlayerLoop.RunFrames(2); // the tutorial's text stays once the scene's components have started
 		TutorialManager tutorial = TutorialManager.Instance;
 		AiEditorScreen screen = ServiceLocator.Instance.Get<AiEditorScreen>();
 		UnityEngine.UI.Button editor = screen.Get<ActionButton>("aiEditorButton").GetComponent<UnityEngine.UI.Button>();
@@ -406,35 +407,21 @@ public class MainMenuTests : GameTest
 		Assert.True(teams.IsShown());
 		Assert.False(Tagged(menu, "teamSetupNewTag"));
 		Click(menu, nameof(MainMenuScreen.OnSoloButtonClick));
-		Assert.True(solo.IsShown());
+		Assert.True(solo.IsShown() && !teams.IsShown() && !home.IsShown()); // one screen at a time under the header
 		Assert.True(Tagged(menu, "soloNewTag")); // the tutorial is still to play
 		Click(menu, nameof(MainMenuScreen.OnExtrasButtonClick));
 		Assert.True(extras.IsShown());
 		Assert.False(Tagged(menu, "extrasNewTag"));
 
-		// the AI editor and multiplayer come after the basic training: a disclaimer, once; multiplayer's own, then its screen
+		// the AI editor comes after the basic training: a disclaimer, once; multiplayer's own disclaimer, declined, leads home
 		Click(menu, nameof(MainMenuScreen.OnAIEditorButtonClick));
 		Assert.Equal("BasicTrainingDisclaimer", DialogService.Instance.Current.Key);
 		DialogService.Instance.Cancel();
 		Assert.False(ServiceLocator.Instance.Get<AIEditorScreen>().IsShown());
 		Click(menu, nameof(MainMenuScreen.OnMultiplayerButtonClick));
 		Assert.Equal("AsynchronousMultiplayerDisclaimer", DialogService.Instance.Current.Key);
-		DialogService.Instance.Confirm();
-		Assert.True(multiplayer.IsShown());
-		// its match lists are for players with an account: this one has none, and makes none
-		Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Current?.Key == "PlayerAccountRequiredDisclaimer", 5000));
-		DialogService.Instance.Cancel();
-		DialogManager.Instance.Cancel();
-
-		// back to the team setup from the header (the multiplayer tag gone once seen), the home's training, the team setup again
-		Click(menu, nameof(MainMenuScreen.OnTeamSetupReturnClick));
-		Assert.True(teams.IsShown());
-		Assert.False(Tagged(menu, "multiplayerNewTag"));
-		Click(home, nameof(MainMenuScreen2.OnTutorialButtonClick));
-		Assert.True(solo.IsShown() && !teams.IsShown());
-		Assert.Equal(MatchController2.GameMode2.Tutorial, solo.GetMode());
-		Click(menu, nameof(MainMenuScreen.OnTeamSetupExitClick));
-		Assert.True(teams.IsShown());
+		DialogService.Instance.Cancel(); // declined: the home screen
+		Assert.True(home.IsShown() && !extras.IsShown());
 
 		// quit asks first (and quits once the player's data is saved)
 		int quits = Application.quitCount;
@@ -444,6 +431,25 @@ public class MainMenuTests : GameTest
 		Assert.Equal(quits, Application.quitCount);
 		DialogService.Instance.Confirm();
 		Assert.Equal(quits + 1, Application.quitCount);
+
+		// the home's training, the team setup from the header
+		Click(home, nameof(MainMenuScreen2.OnTutorialButtonClick));
+		Assert.True(solo.IsShown() && !home.IsShown());
+		Assert.Equal(MatchController2.GameMode2.Tutorial, solo.GetMode());
+		Click(menu, nameof(MainMenuScreen.OnTeamSetupExitClick));
+		Assert.True(teams.IsShown());
+
+		// multiplayer accepted: its match lists are for players with an account: this one has none, and makes none
+		Click(menu, nameof(MainMenuScreen.OnMultiplayerButtonClick));
+		DialogService.Instance.Confirm();
+		Assert.True(multiplayer.IsShown());
+		Assert.True(PlayerLoop.RunUntil(() => DialogService.Instance.Current?.Key == "PlayerAccountRequiredDisclaimer", 5000));
+		DialogService.Instance.Cancel();
+		DialogManager.Instance.Cancel();
+		// back to the team setup from the header (the multiplayer tag gone once seen)
+		Click(menu, nameof(MainMenuScreen.OnTeamSetupReturnClick));
+		Assert.True(teams.IsShown() && !multiplayer.IsShown());
+		Assert.False(Tagged(menu, "multiplayerNewTag"));
 
 		// the next launch, the training won: no tutorial, the home offers the campaign and multiplayer, and its campaign button opens the campaign
 		foreach (TutorialMission mission in TutorialMissionManager.Instance.GetAll()) LocalizationKeyProvider.Instance.SetInt(mission.BuildMissionVictoryKey(), 1);
@@ -554,6 +560,25 @@ public class SoloMenuTests : GameTest
 		Click(levels[0], nameof(CampaignLevelButton.OnClick));
 		Assert.Equal(MatchController2.GameMode2.Campaign, MatchController2.Instance.GameMode);
 		Assert.Equal(203, MatchController2.Instance.GetCurrentMission().ID);
+
+		// each arena played once, back to the solo menu between: the sandbox's chapter stays open
+		Quit();
+		Click(menu, nameof(GameModeMenu.OnSandboxButtonClick));
+		for (int i = 0; i < 3; i++)
+		{
+			Click(Missions<LockableModeButton>(menu)[i], nameof(LockableModeButton.OnClick));
+			Assert.Equal(MatchController2.GameMode2.Sandbox, MatchController2.Instance.GameMode);
+			Quit();
+		}
+		Click(Chapters<StubMenuEntry>(menu)[0], nameof(ChapterListItem.OnClick));
+		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(Missions<LockableModeButton>(menu)));
+	}
+
+	// the game screen's back button, the quit confirmed
+	static void Quit()
+	{
+		Click(ServiceLocator.Instance.Get<AiEditorScreen>(), nameof(AiEditorScreen.OnBackButtonClick));
+		if (DialogService.Instance.Current?.Key == "QuitMissionDisclaimer") DialogService.Instance.Confirm();
 	}
 }
 
@@ -632,7 +657,9 @@ public class DaemonTests : GameTest
 	{
 		Application.CommandLineArgs = new[] { "Gladiabots", "-Daemon" };
 		Debug.Logged += Logged;
-		Assert.True(Program.Start()); // a recording machine: nobody plays the first tutorial, the daemon takes over
+		Assert.True(Program.Start()); // a recording machine, launched before: no first tutorial, the daemon takes over from the home screen
+		PlayerLoop.Reset();
+		Assert.True(Program.Start());
 		Assert.True(PlayerLoop.RunUntil(() => log.Contains("No recordable match found."), 5000));
 
 		// two other players play a match

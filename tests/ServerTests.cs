@@ -432,18 +432,22 @@ public class PrivateMatchTests : ServerTest
 		string invitation = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(),
 			"resolutionEngineVersion", SharedConfigManager.Instance.GameConfig.ResolutionEngineVersion.ToString(), "opponentPlayerName", "Alice")["D"]["MI"];
 		Other("bob", "CommitMatch", "matchID", invitation, "playerConfig", Team());
-		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // the list, hidden during the replay, shown
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // and refreshed
 		Idle();
 		Click(Row(hub, invitation), nameof(MultiplayerMatchUIListElement.OnDeployButtonClick));
 		Click(teams, nameof(TeamSetupScreen.OnReadyButtonClick));
 		Idle();
 		Assert.True((bool)Other("bob", "GetMatch", "matchID", invitation)["D"]["P2P"]);
 		Assert.True(game.isActiveAndEnabled);
+		Click(game, nameof(AiEditorScreen.OnReadyButtonClick)); // its watch button
+		Click(game, nameof(AiEditorScreen.OnFastForwardButtonClick));
+		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.IsMatchOver, 5000));
 
 		// the next one Alice declines from its row
-		Click(game, nameof(AiEditorScreen.OnBackButtonClick));
-		Dialogs.Confirm();
+		Click(game, nameof(AiEditorScreen.OnBackButtonClick)); // the match over: no question
 		string declined = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "opponentPlayerName", "Alice")["D"]["MI"];
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		Idle();
 		Click(Row(hub, declined), nameof(MultiplayerMatchUIListElement.OnDeleteButtonClick));

@@ -7,10 +7,10 @@ public interface IMissionSequence
 	void GetMissionsForMode(int mode, ref List<Mission> missions);
 	Mission GetNextObject(Mission mission);
 	bool IsModeCompleted(int mode);
-	bool AnyAvailableForMode(int mode);
+	bool IsModeAvailable(int mode);
 	int CountCompletedForMode(int mode);
 
 	bool IsChapterComplete(int chapter) { return IsModeCompleted(chapter); }
-	bool IsChapterUnlocked(int chapter) { return AnyAvailableForMode(chapter); }
+	bool IsChapterUnlocked(int chapter) { return IsModeAvailable(chapter); }
 	bool IsChapterNew(int chapter) { return CountCompletedForMode(chapter) == 0; }
 }

@@ -29,6 +29,8 @@ public class SceneBase : ActivatableBehaviour
 		}
 		if (visible)
 		{
+			// one screen at a time: the one shown before goes
+			if (ServiceLocator.Instance?.GetCurrentScreen() is SceneBase shown && shown != this) shown.Hide();
 			ServiceLocator.Instance?.SetCurrentScreen(this);
 			OnBeforeShow();
 			base.SetVisible(true);
