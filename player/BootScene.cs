@@ -47,8 +47,8 @@ public static class BootScene
 		Add<DialogService>(root);
 		Add<DialogManager>(root);
 		Add<GameServerController>(root);
-		// the PlayerPrefs keys of the player's data: mission progress (LocalizationKeyProvider), team setups (SessionManager2)
-		Add<DialogScreen>(root).Set("syncedKeys", new[] { "LocalizationKeyProvider", "SessionManager2" });
+		// the stores of the player's data: mission progress (LocalizationKeyProvider), team setups (SessionManager2), AIs (AIStorageManager)
+		Add<DialogScreen>(root).Set("syncedKeys", new[] { "LocalizationKeyProvider", "SessionManager2", "AIStorageManager" });
 		Add<MatchResultReporter>(root);
 
 		// repositories and caches

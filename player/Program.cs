@@ -43,10 +43,11 @@ public static class Program
 		return SceneManager.GetActiveScene().name == "Game" && shown && !LoadingPanel.GetInstance().IsShown();
 	}
 
-	// The server holds the game's shared config and its multiplayer missions, by match mode
+	// The server holds the game's shared config, its running tournaments and its multiplayer missions, by match mode
 	public static void Stock(GameServerState state)
 	{
 		state.SharedConfig = (JObject)JObject.Parse(File.ReadAllText(Path.Combine(Assets.DataPath, "DefaultSharedConfig.json")))["Config"];
+		state.Tournaments.AddRange(JArray.Parse(File.ReadAllText(Path.Combine(Assets.DataPath, "Tournaments.json"))).Cast<JObject>());
 		foreach (IGrouping<int, MultiplayerMission> mode in Assets.Load<MultiplayerMissionsConfig>().Objects.GroupBy(mission => (int)mission.GetVictorySide()))
 			state.MissionsByMode[mode.Key] = mode.Select(mission => mission.ID).ToList();
 	}

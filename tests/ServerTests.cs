@@ -244,6 +244,9 @@ public class PlayerDataSyncTests : ServerTest
 		WaitDialog("EmailRequiredDisclaimer");
 		Dialogs.Cancel();
 		Idle();
+		CampaignLevel won = MissionStorageHub.Instance.StorageManagers[0].FindById(201);
+		LocalizationKeyProvider.Instance.SetInt(won.BuildMissionVictoryKey(), 1); // the player's progress and an AI of her own
+		AIStorageManager.Instance.Add(new AiBehaviorTree(AIStorageManager.Instance.FindByName("Stock/Collector")) { Name = "Alice's Collector" });
 		int version = DialogScreen.Instance.GetLocalVersion();
 		Click(settings, nameof(settings.OnPushPlayerDataButtonClick));
 		Wait(() => !DialogScreen.Instance.IsSaving());
@@ -254,7 +257,7 @@ public class PlayerDataSyncTests : ServerTest
 
 		// the second device logs in (the disclaimer's other choice): its push is refused, the server's data is shown against its own
 		PlayerLoop.Reset();
-		PlayerPrefs.DeleteAll();
+		Application.persistentDataPath = System.IO.Path.Combine(DataPath, "C"); // a device of its own
 		StartGame();
 		Idle();
 		settings = SettingsTests.ShowSettings();
@@ -263,11 +266,19 @@ public class PlayerDataSyncTests : ServerTest
 		Inputs.Submit("Alice");
 		WaitInput("SecurityCodeInput");
 		Inputs.Submit(Server.State.SecurityCodeOf("Alice"));
-		WaitDialog("DataSyncConflictError");
+		Assert.Matches(@"This device: \d+ AIs, 0 campaign levels won, last synchronized \d{4}-.+\nServer: pushed from .+ \(Linux\) on \d{4}-", WaitDialog("DataSyncConflictError").Message);
 		Dialogs.Confirm();
 		Assert.Contains("TDWC", PlayerPrefs.GetString("LocalizationKeyProvider"));
 		Assert.Contains("TSGMS", PlayerPrefs.GetString("SessionManager2"));
 		Assert.Equal(version + 2, DialogScreen.Instance.GetLocalVersion());
+		// without a restart: the solo menu shows her won level, the AI editor's store her AI
+		Click(ServiceLocator.Instance.Get<MainMenuScreen>(), nameof(MainMenuScreen.OnSoloButtonClick));
+		GameModeMenu solo = ServiceLocator.Instance.Get<GameModeMenu>();
+		Click(solo, nameof(GameModeMenu.OnCollectionCampaignButtonClick));
+		var level = (CampaignLevelButton)solo.Get<MissionListItem>("missionUIList").Items[0];
+		Assert.Equal(201, level.GetData().ID);
+		Assert.True(UiVisibility.IsVisible(level.Get<RectTransform>("completeTag"), VisibilityMode.Animated));
+		Assert.NotNull(AIStorageManager.Instance.FindByName("Alice's Collector", false));
 	}
 }
 
@@ -469,14 +480,26 @@ public class MultiplayerHubTests : ServerTest
 	public void TheTournamentsAreListedAndThePlayerRegistersToTheOneSelectedInItsRow()
 	{
 		StartGame();
-		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 5, N: 'Spring Cup', S: 1, R: true }"));
+		OpenHub("Alice");
+		// a registered player's next launch: a moment after the start, the multiplayer lists refresh, the tournaments' too
+		PlayerLoop.Reset();
+		StartGame();
+		float start = Time.time;
+		Wait(() => Time.time > start + 4f);
+		Idle();
+		WaitDialog("EmailRequiredDisclaimer"); // no e-mail yet: the reminder
+		Dialogs.Cancel();
 		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 6, N: 'Summer Cup', S: 1, R: true }"));
-		MultiplayerScreen hub = OpenHub("Alice");
+		Click(ServiceLocator.Instance.Get<MainMenuScreen>(), nameof(MainMenuScreen.OnMultiplayerButtonClick)); // its disclaimers were seen
+		MultiplayerScreen hub = ServiceLocator.Instance.Get<MultiplayerScreen>();
 		var tournaments = Field<ChapterRowView>(hub, "tournamentList");
 		Click(hub, nameof(MultiplayerScreen.OnTournamentsButtonClick));
 		Idle();
+		Assert.Equal(1, tournaments.GetItemCount()); // as listed at the start
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // the selected tab again: refreshed
+		Idle();
 		Assert.Equal(2, tournaments.GetItemCount());
-		Assert.Equal("Spring Cup", hub.SelectedTournament.Name); // the first, until the player picks another
+		Assert.Equal("Arena Cup", hub.SelectedTournament.Name); // the server's running one first, until the player picks another
 
 		Click(tournaments.GetItemAt(1), "Click"); // the row's own button
 		Idle();

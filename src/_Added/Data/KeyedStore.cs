@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 // A repository kept in PlayerPrefs, as one JSON list under storageKey (the type's name when left empty).
-public abstract class KeyedStore<T> : Initializer<T> where T : StorableObject
+public abstract class KeyedStore<T> : Initializer<T>, ISyncedStore where T : StorableObject
 {
 	[SerializeField]
 	protected string storageKey;
@@ -11,6 +11,19 @@ public abstract class KeyedStore<T> : Initializer<T> where T : StorableObject
 	protected string GetStorageKey()
 	{
 		return string.IsNullOrEmpty(storageKey) ? GetType().Name : storageKey;
+	}
+
+	public string GetSyncKey() { return GetStorageKey(); }
+
+	public string Export()
+	{
+		return PlayerPrefs.GetString(GetStorageKey(), null);
+	}
+
+	public void Import(string data)
+	{
+		PlayerPrefs.SetString(GetStorageKey(), data);
+		Load();
 	}
 
 	protected override List<T> LoadItems()

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 // A repository kept in a JSON file of the persistent data folder (fileName; the type's name when left empty)
-public abstract class ObjectManagerBase<T> : Initializer<T> where T : StorableObject
+public abstract class ObjectManagerBase<T> : Initializer<T>, ISyncedStore where T : StorableObject
 {
 	[SerializeField]
 	protected string fileName;
@@ -41,7 +41,21 @@ public abstract class ObjectManagerBase<T> : Initializer<T> where T : StorableOb
 
 	protected string GetFilePath()
 	{
-		return Path.Combine(Application.persistentDataPath, (string.IsNullOrEmpty(fileName) ? GetType().Name : fileName) + ".json");
+		return Path.Combine(Application.persistentDataPath, GetSyncKey() + ".json");
+	}
+
+	public string GetSyncKey() { return string.IsNullOrEmpty(fileName) ? GetType().Name : fileName; }
+
+	public string Export()
+	{
+		return File.Exists(GetFilePath()) ? File.ReadAllText(GetFilePath()) : null;
+	}
+
+	public void Import(string data)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(GetFilePath()));
+		File.WriteAllText(GetFilePath(), data);
+		Load();
 	}
 
 	protected override List<T> LoadItems()

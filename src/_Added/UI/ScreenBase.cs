@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
-// Base of the player-data sync: the player's data (the PlayerPrefs strings under the synced keys) is pushed to the
+// Base of the player-data sync: the player's data (the data of the stores the synced keys name) is pushed to the
 public class ScreenBase : MonoBehaviour
 {
 	public const string SetPlayerDataService = "SetPlayerData";
@@ -182,14 +183,22 @@ public class ScreenBase : MonoBehaviour
 	Dictionary<string, string> CollectPlayerData()
 	{
 		Dictionary<string, string> data = new Dictionary<string, string>();
-		for (int i = 0; i < syncedKeys.Length; i++)
+		foreach (ISyncedStore store in SyncedStores())
 		{
-			if (PlayerPrefs.HasKey(syncedKeys[i]))
+			string kept = store.Export();
+			if (kept != null)
 			{
-				data[syncedKeys[i]] = PlayerPrefs.GetString(syncedKeys[i]);
+				data[store.GetSyncKey()] = kept;
 			}
 		}
 		return data;
+	}
+
+	// The scene's stores of the synced keys, in their order
+	List<ISyncedStore> SyncedStores()
+	{
+		List<ISyncedStore> stores = FindObjectsOfType<MonoBehaviour>().OfType<ISyncedStore>().ToList();
+		return syncedKeys.Select(key => stores.Find(store => store.GetSyncKey() == key)).Where(store => store != null).ToList();
 	}
 
 	void MarkSynced(int version, string json)
@@ -209,12 +218,16 @@ public class ScreenBase : MonoBehaviour
 		}
 	}
 
-	// Writes pulled data into the local store; subclasses refresh what depends on it
+	// Gives pulled data to the stores, which take it in place of their own; subclasses refresh what depends on it
 	protected virtual void ApplyBaseConfig(Dictionary<string, string> config)
 	{
-		foreach (KeyValuePair<string, string> pair in config)
+		foreach (ISyncedStore store in SyncedStores())
 		{
-			PlayerPrefs.SetString(pair.Key, pair.Value);
+			string kept;
+			if (config.TryGetValue(store.GetSyncKey(), out kept))
+			{
+				store.Import(kept);
+			}
 		}
 		PlayerPrefs.Save();
 	}
