@@ -562,23 +562,16 @@ public class SoloMenuTests : GameTest
 		Assert.Equal(203, MatchController2.Instance.GetCurrentMission().ID);
 
 		// each arena played once, back to the solo menu between: the sandbox's chapter stays open
-		Quit();
+		QuitMission();
 		Click(menu, nameof(GameModeMenu.OnSandboxButtonClick));
 		for (int i = 0; i < 3; i++)
 		{
 			Click(Missions<LockableModeButton>(menu)[i], nameof(LockableModeButton.OnClick));
 			Assert.Equal(MatchController2.GameMode2.Sandbox, MatchController2.Instance.GameMode);
-			Quit();
+			QuitMission();
 		}
 		Click(Chapters<StubMenuEntry>(menu)[0], nameof(ChapterListItem.OnClick));
 		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(Missions<LockableModeButton>(menu)));
-	}
-
-	// the game screen's back button, the quit confirmed
-	static void Quit()
-	{
-		Click(ServiceLocator.Instance.Get<AiEditorScreen>(), nameof(AiEditorScreen.OnBackButtonClick));
-		if (DialogService.Instance.Current?.Key == "QuitMissionDisclaimer") DialogService.Instance.Confirm();
 	}
 }
 

@@ -56,16 +56,16 @@ public class ServiceLocator : MonoBehaviour
 	{
 		T screen = Get<T>();
 		if (screen == null) return null;
-		Component current = GetCurrentScreen();
-		if (current != null && current != screen) SetShown(current, false);
 		SetCurrentScreen(screen);
 		SetShown(screen, true);
 		return screen;
 	}
 
-	// The screen shown last is the current one
+	// The screen shown last is the current one: the one shown before it goes
 	public void SetCurrentScreen(Component screen)
 	{
+		Component current = GetCurrentScreen();
+		if (current != null && current != screen) SetShown(current, false);
 		history.Remove(screen);
 		history.Add(screen);
 	}

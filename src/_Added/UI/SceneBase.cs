@@ -29,9 +29,7 @@ public class SceneBase : ActivatableBehaviour
 		}
 		if (visible)
 		{
-			// one screen at a time: the one shown before goes
-			if (ServiceLocator.Instance?.GetCurrentScreen() is SceneBase shown && shown != this) shown.Hide();
-			ServiceLocator.Instance?.SetCurrentScreen(this);
+			ServiceLocator.Instance?.SetCurrentScreen(this); // one screen at a time: the one shown before goes
 			OnBeforeShow();
 			base.SetVisible(true);
 			RefreshFooterLayoutOnInit();
