@@ -438,13 +438,13 @@ public class PrivateMatchTests : ServerTest
 		Assert.True(PlayerLoop.RunUntil(() => MatchController2.Instance.GetCurrentTurn() > 50, 2000));
 		Click(game, nameof(AiEditorScreen.OnBackButtonClick));
 		Dialogs.Confirm();
+		Assert.True(hub.IsShown() && Field<SelectableItemList>(hub, "matchList").IsVisible()); // the hub back with its list
 
 		// Bob's invitation: Alice's team is committed and the match plays
 		string invitation = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(),
 			"resolutionEngineVersion", SharedConfigManager.Instance.GameConfig.ResolutionEngineVersion.ToString(), "opponentPlayerName", "Alice")["D"]["MI"];
 		Other("bob", "CommitMatch", "matchID", invitation, "playerConfig", Team());
-		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // the list, hidden during the replay, shown
-		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // and refreshed
+		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick)); // the selected tab again: refreshed
 		Idle();
 		Click(Row(hub, invitation), nameof(MultiplayerMatchUIListElement.OnDeployButtonClick));
 		Click(teams, nameof(TeamSetupScreen.OnReadyButtonClick));
@@ -458,7 +458,6 @@ public class PrivateMatchTests : ServerTest
 		// the next one Alice declines from its row
 		Click(game, nameof(AiEditorScreen.OnBackButtonClick)); // the match over: no question
 		string declined = (string)Other("bob", "CreateMatch", "matchType", ((int)MultiplayerMatch.MatchType.Private).ToString(), "matchMode", ((int)Match.GameMode.Collection).ToString(), "opponentPlayerName", "Alice")["D"]["MI"];
-		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		Click(hub, nameof(MultiplayerScreen.OnPlayerMatchesTabClick));
 		Idle();
 		Click(Row(hub, declined), nameof(MultiplayerMatchUIListElement.OnDeleteButtonClick));
@@ -481,7 +480,8 @@ public class MultiplayerHubTests : ServerTest
 	{
 		StartGame();
 		OpenHub("Alice");
-		// a registered player's next launch: a moment after the start, the multiplayer lists refresh, the tournaments' too
+		// a registered player's next launch, the training won: a moment after the start, the multiplayer lists refresh, the tournaments' too
+		foreach (TutorialMission mission in TutorialMissionManager.Instance.GetAll()) LocalizationKeyProvider.Instance.SetInt(mission.BuildMissionVictoryKey(), 1);
 		PlayerLoop.Reset();
 		StartGame();
 		float start = Time.time;
@@ -490,8 +490,9 @@ public class MultiplayerHubTests : ServerTest
 		WaitDialog("EmailRequiredDisclaimer"); // no e-mail yet: the reminder
 		Dialogs.Cancel();
 		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 6, N: 'Summer Cup', S: 1, R: true }"));
-		Click(ServiceLocator.Instance.Get<MainMenuScreen>(), nameof(MainMenuScreen.OnMultiplayerButtonClick)); // its disclaimers were seen
+		Click(ServiceLocator.Instance.Get<MainMenuScreen2>(), nameof(MainMenuScreen2.OnMultiplayerButtonClick)); // the home's, its disclaimers seen
 		MultiplayerScreen hub = ServiceLocator.Instance.Get<MultiplayerScreen>();
+		Assert.True(Field<SelectableItemList>(hub, "matchList").IsVisible() && !Field<LeagueEntryCollection>(hub, "leaderboardPlayerList").IsVisible()); // its match list, not the leaderboard
 		var tournaments = Field<ChapterRowView>(hub, "tournamentList");
 		Click(hub, nameof(MultiplayerScreen.OnTournamentsButtonClick));
 		Idle();

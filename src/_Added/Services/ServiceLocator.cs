@@ -70,8 +70,16 @@ public class ServiceLocator : MonoBehaviour
 		history.Add(screen);
 	}
 
-	public T MMFKHFNJMBE<T>() where T : Component { return Open<T>(); }
-	public T ShowPanel<T>() where T : Component { return Open<T>(); }
+	public T MMFKHFNJMBE<T>() where T : Component { return ShowPanel<T>(); }
+
+	// Shows the screen refreshed, as the header's buttons do
+	public T ShowPanel<T>() where T : Component
+	{
+		SceneBase scene = Get<T>() as SceneBase;
+		if (scene == null) return Open<T>();
+		scene.RefreshScreen();
+		return scene as T;
+	}
 
 	// Back: closes the current screen and shows the previous one
 	public void KOACNODIPJB()
