@@ -29,7 +29,7 @@ public abstract class KeyedStore<T> : Initializer<T>, ISyncedStore where T : Sto
 	protected override List<T> LoadItems()
 	{
 		List<T> items = null;
-		string json = PlayerPrefs.GetString(GetStorageKey(), null);
+		string json = Export();
 		if (!string.IsNullOrEmpty(json) && !TryDeserialize(json, ref items))
 		{
 			Debug.LogErrorFormat("{0} > unreadable {1}", name, GetStorageKey());

@@ -53,27 +53,30 @@ public abstract class ObjectManagerBase<T> : Initializer<T>, ISyncedStore where 
 
 	public void Import(string data)
 	{
-		Directory.CreateDirectory(Path.GetDirectoryName(GetFilePath()));
-		File.WriteAllText(GetFilePath(), data);
+		Write(data);
 		Load();
+	}
+
+	void Write(string json)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(GetFilePath()));
+		File.WriteAllText(GetFilePath(), json);
 	}
 
 	protected override List<T> LoadItems()
 	{
 		List<T> items = null;
-		string path = GetFilePath();
-		if (File.Exists(path) && !Deserialize(File.ReadAllText(path), ref items))
+		string json = Export();
+		if (json != null && !Deserialize(json, ref items))
 		{
-			Debug.LogErrorFormat("{0} > unreadable {1}", name, path);
+			Debug.LogErrorFormat("{0} > unreadable {1}", name, GetFilePath());
 		}
 		return items ?? new List<T>();
 	}
 
 	protected override void SaveItems()
 	{
-		string path = GetFilePath();
-		Directory.CreateDirectory(Path.GetDirectoryName(path));
-		File.WriteAllText(path, JsonConvert.SerializeObject(loadedObjects, SerializerSettings));
+		Write(JsonConvert.SerializeObject(loadedObjects, SerializerSettings));
 	}
 
 	public bool Deserialize<T2>(string json, ref T2 value)
