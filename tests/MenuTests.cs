@@ -452,7 +452,7 @@ public class MainMenuTests : GameTest
 		Assert.False(Tagged(menu, "multiplayerNewTag"));
 
 		// the next launch, the training won: no tutorial, the home offers the campaign and multiplayer, and its campaign button opens the campaign
-		foreach (TutorialMission mission in TutorialMissionManager.Instance.GetAll()) LocalizationKeyProvider.Instance.SetInt(mission.BuildMissionVictoryKey(), 1);
+		WinTheBasicTraining();
 		PlayerLoop.Reset();
 		Assert.True(Program.Start());
 		home = ServiceLocator.Instance.Get<MainMenuScreen2>();

@@ -481,7 +481,7 @@ public class MultiplayerHubTests : ServerTest
 		StartGame();
 		OpenHub("Alice");
 		// a registered player's next launch, the training won: a moment after the start, the multiplayer lists refresh, the tournaments' too
-		foreach (TutorialMission mission in TutorialMissionManager.Instance.GetAll()) LocalizationKeyProvider.Instance.SetInt(mission.BuildMissionVictoryKey(), 1);
+		WinTheBasicTraining();
 		PlayerLoop.Reset();
 		StartGame();
 		float start = Time.time;
