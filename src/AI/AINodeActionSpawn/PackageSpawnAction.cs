@@ -61,7 +61,7 @@ public class TeamSetupNode : CombatUnit {
         }
       }
 
-      if (candidateTeamIds.Count == 0 && firstAlive != null) {
+      if (candidateTeamIds.Count == 1 && firstAlive != null) {
         firstAlive.CarryResource(this);
       } else {
         candidates.Clear();
@@ -270,7 +270,7 @@ public class TeamSetupNode : CombatUnit {
         }
       }
 
-      if (candidateTeamIds.Count == 0 && firstAlive != null) {
+      if (candidateTeamIds.Count == 1 && firstAlive != null) {
         firstAlive.CarryResource(this);
       } else {
         candidates.Clear();
