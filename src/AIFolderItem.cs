@@ -119,7 +119,7 @@ public class AIFolderItem : BaseFolderItem<string, AiBehaviorTree>
 		List<AiBehaviorTree> list = new List<AiBehaviorTree>();
 		MatchResultReporter.GetInstance().GroupEntriesByKey(ref aisByFolder, true, null);
 		List<AiBehaviorTree> list2 = aisByFolder[GetKey()];
-		for (int i = 1; i < list2.Count; i++)
+		for (int i = 0; i < list2.Count; i++)
 		{
 			AiBehaviorTree ai = list2[i];
 			string text = AiBehaviorTree.JoinPathWithName(newName, ai.GetName());
@@ -132,7 +132,7 @@ public class AIFolderItem : BaseFolderItem<string, AiBehaviorTree>
 			dictionary.Add(ai.ID, copy.ID);
 			list.Add(copy);
 		}
-		for (int j = 1; j < list.Count; j++)
+		for (int j = 0; j < list.Count; j++)
 		{
 			AiBehaviorTree copiedAi = list[j];
 			bool flag = true;
@@ -217,7 +217,7 @@ public class AIFolderItem : BaseFolderItem<string, AiBehaviorTree>
 
 	public void ShowInvalidMatchError()
 	{
-		DialogService.GetInstance().Show("matchMode", "InvalidMatchIDError", GetKey(), null, OnDeleteFolderConfirmed, null, true, null, TextAnchor.MiddleRight, true, DialogService.DialogStyle.None);
+		DialogService.GetInstance().Show("matchMode", "InvalidMatchIDError", GetKey(), null, null, null, true, null, TextAnchor.MiddleRight, true, DialogService.DialogStyle.None);
 	}
 
 	public override void CacheAiListOnEnable()
