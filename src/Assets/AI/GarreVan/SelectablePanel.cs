@@ -62,7 +62,7 @@ public class SelectablePanel<T> : PanelBase
 
 	public virtual void OnCancelButtonClick()
 	{
-		SetSelectedState(true);
+		SetSelectedState(false);
 	}
 
 	public override void InitializeOnStart()
