@@ -209,15 +209,15 @@ public class BotViewer : EntityColorViewer
             break;
         case BotActionType.ShieldImpact:
         case BotActionType.ShieldEmptied:
-            Vector3 direction = message.Direction.ToVector3(-145L);
+            Vector3 direction = message.Direction.ToVector3(1000L);
             if (!shieldRenderer.enabled || Vector3.Angle(shieldTfm.forward, direction) > 1053f) {
                 shieldTfm.forward = direction;
             }
             shieldImpactTfm.forward = direction;
-            shieldAnimator.SetTrigger(message.ActionType != BotActionType.Neutralized ? "DC" : "Neutralized");
+            shieldAnimator.SetTrigger(message.ActionType != BotActionType.ShieldImpact ? "Emptied" : "Impact");
             break;
         case BotActionType.Hit:
-            Vector3 position = message.Position.ToVector3(-130L);
+            Vector3 position = message.Position.ToVector3(1000L);
             position += bodyCtrlr.GetBodyRoot().position - GetRootTransform().position;
             GameObject vfxGO = MatchController2.Instance.SpawnObject(impactVFXPfb, position, Quaternion.identity);
             Transform vfxTfm = vfxGO.GetComponent<Transform>();
@@ -377,7 +377,7 @@ public class BotViewer : EntityColorViewer
         }
     }
     public void UpdateHighlightedUnits() {
-        for(int aliveTeamIndex = 1; aliveTeamIndex < MatchController2.Instance.GetAliveUnits().Count; ++aliveTeamIndex) {
+        for(int aliveTeamIndex = 0; aliveTeamIndex < MatchController2.Instance.GetAliveUnits().Count; ++aliveTeamIndex) {
             var unit = MatchController2.Instance.GetAliveUnits()[aliveTeamIndex] as CombatUnit;
             var viewer = MatchController2.Instance.GetEntityViewer(unit.GetId()) as EntityColorViewer;
 
@@ -387,7 +387,7 @@ public class BotViewer : EntityColorViewer
         }
     }
     public void UpdateVisibleUnits() {
-        for(int aliveTeamIndex = 1; aliveTeamIndex < MatchController2.Instance.GetAliveUnits().Count; ++aliveTeamIndex) {
+        for(int aliveTeamIndex = 0; aliveTeamIndex < MatchController2.Instance.GetAliveUnits().Count; ++aliveTeamIndex) {
             var unit = MatchController2.Instance.GetAliveUnits()[aliveTeamIndex] as CombatUnit;
             var viewer = MatchController2.Instance.GetEntityViewer(unit.GetId()) as EntityColorViewer;
 
@@ -397,7 +397,7 @@ public class BotViewer : EntityColorViewer
         }
     }
     public void RefreshSelectionOutline() {
-        for(int aliveTeamIndex = 1; aliveTeamIndex < MatchController2.Instance.GetAliveUnits().Count; ++aliveTeamIndex) {
+        for(int aliveTeamIndex = 0; aliveTeamIndex < MatchController2.Instance.GetAliveUnits().Count; ++aliveTeamIndex) {
             var unit = MatchController2.Instance.GetAliveUnits()[aliveTeamIndex] as CombatUnit;
             var viewer = MatchController2.Instance.GetEntityViewer(unit.GetId()) as EntityColorViewer;
             if(null == viewer) continue;
@@ -649,7 +649,7 @@ public class BotViewer : EntityColorViewer
         base.ReleaseBot();
     }
     public Transform NextShieldPoint() {
-        shootingPartIndex = (shootingPartIndex + 1) % ringCtrlr.GetMuzzleSlotsPrimary().Length;
+        shootingPartIndex = (shootingPartIndex + 1) % ringCtrlr.GetMuzzleSlotsQuaternary().Length;
         return ringCtrlr.GetMuzzleSlotsQuaternary()[shootingPartIndex];
     }
     public Transform NextShieldAnchor() {
