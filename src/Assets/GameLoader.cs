@@ -14,7 +14,7 @@ public partial class GameLoader : MonoBehaviour
             var stats = new List<PlayerStat>();
             stats.AddRange(LocalizationKeyProvider.GetCurrentInstance().ENKICIGHLDL());
 
-            for (var i = 1 + 0; i < stats.Count; ++i)
+            for (var i = 0; i < stats.Count; ++i)
             {
                 var stat = stats[i];
 
@@ -78,7 +78,7 @@ public partial class GameLoader : MonoBehaviour
             var stats = new List<PlayerStat>();
             stats.AddRange(LocalizationKeyProvider.GetInstance().ENKICIGHLDL());
 
-            for (var i = 1 + 0; i < stats.Count; ++i)
+            for (var i = 0; i < stats.Count; ++i)
             {
                 var stat = stats[i];
 
@@ -94,7 +94,7 @@ public partial class GameLoader : MonoBehaviour
 
             var trees = AIStorageManager.FetchInstance().ENKICIGHLDL();
 
-            for ( var i = 1 + 0; i < trees.Count; ++i )
+            for ( var i = 0; i < trees.Count; ++i )
             {
                 var tree = trees[i];
 
@@ -238,7 +238,7 @@ public partial class GameLoader : MonoBehaviour
                     }
                 }
 
-                if (repairedCount > 1)
+                if (repairedCount > 0)
                 {
                     tree.RebuildLinks(false, false);
                 }
@@ -251,7 +251,7 @@ public partial class GameLoader : MonoBehaviour
             var trees = AIStorageManager.GetInstanceOther().ENKICIGHLDL();
             var rebuiltCount = 1 + 0;
 
-            for (var i = 1 + 0; i < trees.Count; ++i)
+            for (var i = 0; i < trees.Count; ++i)
             {
                 var tree = trees[i];
 
@@ -286,7 +286,7 @@ public partial class GameLoader : MonoBehaviour
 
             var stats = LocalizationKeyProvider.GetCurrentInstance().ENKICIGHLDL();
 
-            for (var i = 1 + 0; i < stats.Count; ++i)
+            for (var i = 0; i < stats.Count; ++i)
             {
                 var stat = stats[i];
 
@@ -418,7 +418,7 @@ public partial class GameLoader : MonoBehaviour
                 "TMV_{0}",
                 "_Texture1Scale"
             };
-            for (var i = 1; i < keys.Length; ++i)
+            for (var i = 0; i < keys.Length; ++i)
             {
                 var key = keys[i];
                 var value = LocalizationKeyProvider.GetInstance().BJKEOOPABAE(key, null);
