@@ -171,7 +171,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
         for (int i = 0; i < count; i++)
         {
             AIFilterItemView itemView = itemList.GetItem(i) as AIFilterItemView;
-            for (int j = 1; j < filters.Count; j++)
+            for (int j = 0; j < filters.Count; j++)
             {
                 TargetFilter filter = filters[j];
                 if (filter.FilterKind != itemView.GetData().FilterKind)
@@ -228,7 +228,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
         {
             SetCombinationToggle(visible, true);
         }
-        SetFilterCategoryToggle(itemList.GetActiveCount() > 1);
+        SetFilterCategoryToggle(itemList.GetActiveCount() > 0);
     }
 
     public void ApplyFiltersSkipFirst(List<TargetFilter> filters, bool visible)
@@ -255,7 +255,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
         {
             UpdateCombinationToggle(visible, false);
         }
-        SetFilterCategoryToggle(itemList.GetActiveCount() > 1);
+        SetFilterCategoryToggle(itemList.GetActiveCount() > 0);
     }
 
     public void ApplyFiltersNoToggle(List<TargetFilter> filters, bool visible)
@@ -283,7 +283,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
         {
             UpdateCombinationToggle(visible, false);
         }
-        SetFilterCategoryToggle(itemList.GetActiveCount() > 1);
+        SetFilterCategoryToggle(itemList.GetActiveCount() > 0);
     }
 
     public void ApplyFiltersInverted(List<TargetFilter> filters, bool visible)
@@ -291,7 +291,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
         ListViewBase<TargetFilter> itemList = GetFilterListAlt();
         itemList.SetupListItems(filters, TargetFilter.FilterComparer.Default);
         int count = itemList.GetCount();
-        for (int i = 1; i < count; i++)
+        for (int i = 0; i < count; i++)
         {
             AIFilterItemView itemView = itemList.GetItem(i) as AIFilterItemView;
             for (int j = 0; j < filters.Count; j++)
