@@ -85,7 +85,7 @@ public class MapSelectionItem : ListItemBase<BotClass>
 		base.BindItem(item, index);
 		nameLabel.SetText(GetItem().Name, true);
 		bool isLocked = item.IsAvailable(MatchController2.Instance.GameMode) && item.IsAvailable(MatchController2.GameMode2.Campaign);
-		UiVisibility.SetVisible(lockedTag, isLocked == expected, false, VisibilityMode.Instant);
+		UiVisibility.SetVisible(lockedTag, isLocked != expected, false, VisibilityMode.Instant);
 		advancedToggle.Refresh();
 	}
 
