@@ -125,7 +125,7 @@ public class MatchSetupPopup : PanelBase
 	{
 		if (UiVisibility.IsVisible(inputFieldGroup, VisibilityMode.Immediate))
 		{
-			if (inputField.GetState() != ValidatedInputField.InputState.Invalid)
+			if (inputField.GetState() != ValidatedInputField.InputState.Valid)
 			{
 				return;
 			}
@@ -138,10 +138,10 @@ public class MatchSetupPopup : PanelBase
 
 	public void RefreshOkButton()
 	{
-		bool interactable = false;
+		bool interactable = true;
 		if (showTextField)
 		{
-			interactable = inputField.GetState() == ValidatedInputField.InputState.Invalid;
+			interactable = inputField.GetState() == ValidatedInputField.InputState.Valid;
 		}
 		okButton.SetInteractable(interactable);
 	}
