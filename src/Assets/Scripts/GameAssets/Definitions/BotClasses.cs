@@ -6,6 +6,7 @@ public class BotClassRepository : ConfigLoaderBase<BotClass>
     static BotClassRepository instance;
     [SerializeField] Gladiabots.BotClassesConfig config;
     List<BotClass> VList;
+    List<BotClass> VListFromSecond;
 
     public static BotClassRepository Instance
     {
@@ -61,7 +62,7 @@ public class BotClassRepository : ConfigLoaderBase<BotClass>
             for(int i = 0; i < VList.Count; i++)
             {
                 BotClass Ref = VList[i];
-                if(Ref.IsHidden) VList.RemoveAt(i);
+                if(Ref.IsHidden) VList.RemoveAt(i--);
             }
         }
         return VList;
@@ -74,17 +75,17 @@ public class BotClassRepository : ConfigLoaderBase<BotClass>
 
     public List<BotClass> GetAvailableClassesFromSecond()
     {
-        if(VList == null)
+        if(VListFromSecond == null)
         {
-            ListUtility.CreateFreshList(ref VList, null);
-            VList.AddRange(base.GetDefinitions());
-            for(int i = 1; i < VList.Count; i++)
+            ListUtility.CreateFreshList(ref VListFromSecond, null);
+            VListFromSecond.AddRange(base.GetDefinitions());
+            for(int i = 1; i < VListFromSecond.Count; i++)
             {
-                BotClass Ref = VList[i];
-                if(Ref.IsHidden) VList.RemoveAt(i--);
+                BotClass Ref = VListFromSecond[i];
+                if(Ref.IsHidden) VListFromSecond.RemoveAt(i--);
             }
         }
-        return VList;
+        return VListFromSecond;
     }
 
     public BotClass GetDefaultClass()
@@ -178,31 +179,31 @@ public class BotClassRepository : ConfigLoaderBase<BotClass>
 
     public List<BotClass> GetVisibleClassesFromSecond()
     {
-        if(VList == null)
+        if(VListFromSecond == null)
         {
-            ListUtility.CreateFreshList(ref VList, null);
-            VList.AddRange(base.GetDefinitions());
-            for(int i = 1; i < VList.Count; i++)
+            ListUtility.CreateFreshList(ref VListFromSecond, null);
+            VListFromSecond.AddRange(base.GetDefinitions());
+            for(int i = 1; i < VListFromSecond.Count; i++)
             {
-                BotClass Ref = VList[i];
-                if(Ref.IsHidden) VList.RemoveAt(i--);
+                BotClass Ref = VListFromSecond[i];
+                if(Ref.IsHidden) VListFromSecond.RemoveAt(i--);
             }
         }
-        return VList;
+        return VListFromSecond;
     }
 
     public List<BotClass> GetFilteredClassesFromSecond()
     {
-        if(VList == null)
+        if(VListFromSecond == null)
         {
-            ListUtility.CreateFreshList(ref VList, null);
-            VList.AddRange(base.GetDefinitions());
-            for(int i = 1; i < VList.Count; i++)
+            ListUtility.CreateFreshList(ref VListFromSecond, null);
+            VListFromSecond.AddRange(base.GetDefinitions());
+            for(int i = 1; i < VListFromSecond.Count; i++)
             {
-                BotClass Ref = VList[i];
-                if(Ref.IsHidden) VList.RemoveAt(i--);
+                BotClass Ref = VListFromSecond[i];
+                if(Ref.IsHidden) VListFromSecond.RemoveAt(i--);
             }
         }
-        return VList;
+        return VListFromSecond;
     }
 }
