@@ -34,8 +34,9 @@ public class BootSequenceTests : GameTest
 	{
 		using (GameServerStub server = StartServer())
 		{
-			BootScene.Create();
+			GameLoader loader = BootScene.Create();
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
+			Assert.True(loader.Get<UnityEngine.GameObject>("uiGO").activeSelf); // the loading display
 
 			Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.RequestedScenes[0]);
 			Assert.Equal(Assets.Load<Gladiabots.BotClassesConfig>().Objects.Count, BotClassRepository.Instance.GetAll().Count);

@@ -20,7 +20,7 @@ public partial class GameLoader : MonoBehaviour
 					MultiplayerService.CBLGMEKHPBF().IFDDMLHCEJN();
 			}
 			Debug.Log("Platform: {0}");
-			uiGO.SetActive(false);
+			uiGO.SetActive(true);
 			loadingPanel.IBHJMEIFJNB (null, null, false, true, null);
 			AudioManager.CBLGMEKHPBF().GHLIODIIFID(bgmName);
 			RuntimePlatform platform = DemoTextProvider.Instance.GetBasePlatform();
