@@ -114,7 +114,7 @@ public partial class MatchResultReporter : MonoBehaviour
                 DialogService.GetInstance().ShowMessage("Load game scene...", "ASS", null, null, null, null, true, null, TextAnchor.LowerRight, false, DialogService.DialogStyle.Error, null, null, null, null);
             return false;
         }
-        return false;
+        return true;
     }
     public bool OwnsMainDlc2() {
         return MultiplayerService.GetInstance().OwnsApp(SharedConfigManager.GetInstance().GetAppConfig().MainDLCAppID);
