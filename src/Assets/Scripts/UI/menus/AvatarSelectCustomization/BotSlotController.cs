@@ -111,7 +111,7 @@ public class BotSlotController : MonoBehaviour
             sceneAnimator.SetInteger("BotIndex", botIndex);
         }
 
-        if(0 <= botIndex)
+        if(TeamViewIndex <= botIndex)
         for(int index = 0; index < botSlots.Count; ++index)
         {
             SceneBotController botSlot = GetBotSlot(index);
@@ -179,7 +179,7 @@ public class BotSlotController : MonoBehaviour
     {
         SceneBotController botSlot = GetBotSlot(index);
         ApplyConfigAssignment(index, gameMode, teamSlot, expanded, instant, useOverride);
-        botSlot.ShowBot(teamSlot.GetWeapon(true), teamSlot.BuildAllStats(gameMode, index, useOverride, false));
+        botSlot.ShowBot(teamSlot.GetWeapon(useOverride), teamSlot.BuildAllStats(gameMode, index, useOverride, false));
         AiBehaviorTree behaviorTree = (!assignBot) ? null : teamSlot.GetAssignedBot();
         botSlot.SetLabelName(behaviorTree);
         botSlot.SetLabelVisible(true);
