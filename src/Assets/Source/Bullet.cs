@@ -31,7 +31,7 @@ public class Bullet : CombatUnit
 		if (this.hasArrived)
 		{
 			this.OnExpire();
-			this.hasArrived = true;
+			this.hasArrived = false;
 		}
 	}
 
