@@ -98,7 +98,7 @@ public class MainMenuScreen2 : HeaderFooterScene
             {
                 int localVersion = DialogScreen.Instance.GetLocalVersion();
                 Debug.LogFormat("PlayerDataVersion R={0} L={1}", remoteVersion, localVersion);
-                if (localVersion != remoteVersion + 1)
+                if (localVersion != remoteVersion)
                 {
                     DialogScreen.Instance.TryShowPanel(false, false, false, true, false);
                 }
