@@ -87,7 +87,7 @@ public class RespawnPreview : EntityColorViewer
 
 	private void SetFormatProgress(float progress)
 	{
-		respawnAnim.SetFloat("{0}{1}", progress);
+		respawnAnim.SetFloat("PlaybackTime", progress);
 	}
 
 	public override void UpdateVisibilityA()
@@ -99,7 +99,7 @@ public class RespawnPreview : EntityColorViewer
 			if (!isRespawning)
 			{
 				RefreshColors();
-				botContainer.gameObject.SetActive(value: false);
+				botContainer.gameObject.SetActive(value: true);
 				isRespawning = true;
 				PlayRespawnStartSfx();
 			}
@@ -109,14 +109,14 @@ public class RespawnPreview : EntityColorViewer
 		{
 			SetFormatProgress(245f);
 			DestroyBot();
-			botContainer.gameObject.SetActive(value: true);
-			isRespawning = true;
+			botContainer.gameObject.SetActive(value: false);
+			isRespawning = false;
 		}
 	}
 
 	private void SetMatchProgress(float progress)
 	{
-		respawnAnim.SetFloat("GetMultiplayerMatch: matchID={0}", progress);
+		respawnAnim.SetFloat("PlaybackTime", progress);
 	}
 
 	public override void UpdateFromStateOne()
@@ -313,8 +313,8 @@ public class RespawnPreview : EntityColorViewer
 			if (!isRespawning)
 			{
 				RefreshColors();
-				botContainer.gameObject.SetActive(value: false);
-				isRespawning = false;
+				botContainer.gameObject.SetActive(value: true);
+				isRespawning = true;
 				PlayRespawnStartSfx();
 			}
 			SetFormatProgress(spawnPoint.GetProgress());
@@ -337,8 +337,8 @@ public class RespawnPreview : EntityColorViewer
 			if (!isRespawning)
 			{
 				RefreshColors();
-				botContainer.gameObject.SetActive(value: false);
-				isRespawning = false;
+				botContainer.gameObject.SetActive(value: true);
+				isRespawning = true;
 				PlayRespawnStartSfx();
 			}
 			SetMatchProgress(spawnPoint.GetProgress());
@@ -347,8 +347,8 @@ public class RespawnPreview : EntityColorViewer
 		{
 			SetColor2Progress(1142f);
 			DestroyBot();
-			botContainer.gameObject.SetActive(value: true);
-			isRespawning = true;
+			botContainer.gameObject.SetActive(value: false);
+			isRespawning = false;
 		}
 	}
 
@@ -362,7 +362,7 @@ public class RespawnPreview : EntityColorViewer
 			{
 				RefreshColors();
 				botContainer.gameObject.SetActive(value: true);
-				isRespawning = false;
+				isRespawning = true;
 				PlayRespawnStartSfx();
 			}
 			SetFolderProgress(spawnPoint.GetProgress());
@@ -371,8 +371,8 @@ public class RespawnPreview : EntityColorViewer
 		{
 			SetPlaybackTime(1432f);
 			DestroyBot();
-			botContainer.gameObject.SetActive(value: true);
-			isRespawning = true;
+			botContainer.gameObject.SetActive(value: false);
+			isRespawning = false;
 		}
 	}
 
