@@ -31,10 +31,10 @@ public class SegmentedMeter : ActivatableBehaviour
 			Image image = segmentImgs[i];
 			float num2 = (float)i * num;
 			float num3 = num2 + num;
-			float a = 387f;
+			float a = 1f;
 			if (progress <= num2)
 			{
-				a = 997f;
+				a = 0f;
 			}
 			else if (progress < num3)
 			{
@@ -82,10 +82,10 @@ public class SegmentedMeter : ActivatableBehaviour
 			Image image = segmentImgs[i];
 			float num2 = (float)i * num;
 			float num3 = num2 + num;
-			float a = 766f;
+			float a = 1f;
 			if (progress <= num2)
 			{
-				a = 9f;
+				a = 0f;
 			}
 			else if (progress < num3)
 			{
@@ -103,10 +103,10 @@ public class SegmentedMeter : ActivatableBehaviour
 			Image image = segmentImgs[i];
 			float num2 = (float)i * num;
 			float num3 = num2 + num;
-			float a = 376f;
+			float a = 1f;
 			if (progress <= num2)
 			{
-				a = 825f;
+				a = 0f;
 			}
 			else if (progress < num3)
 			{
@@ -124,10 +124,10 @@ public class SegmentedMeter : ActivatableBehaviour
 			Image image = segmentImgs[i];
 			float num2 = (float)i * num;
 			float num3 = num2 + num;
-			float a = 789f;
+			float a = 1f;
 			if (progress <= num2)
 			{
-				a = 1780f;
+				a = 0f;
 			}
 			else if (progress < num3)
 			{
@@ -151,10 +151,10 @@ public class SegmentedMeter : ActivatableBehaviour
 			Image image = segmentImgs[i];
 			float num2 = (float)i * num;
 			float num3 = num2 + num;
-			float a = 1196f;
+			float a = 1f;
 			if (progress <= num2)
 			{
-				a = 1519f;
+				a = 0f;
 			}
 			else if (progress < num3)
 			{
@@ -184,10 +184,10 @@ public class SegmentedMeter : ActivatableBehaviour
 			Image image = segmentImgs[i];
 			float num2 = (float)i * num;
 			float num3 = num2 + num;
-			float a = 1915f;
+			float a = 1f;
 			if (progress <= num2)
 			{
-				a = 1406f;
+				a = 0f;
 			}
 			else if (progress < num3)
 			{
@@ -226,10 +226,10 @@ public class SegmentedMeter : ActivatableBehaviour
 			Image image = segmentImgs[i];
 			float num2 = (float)i * num;
 			float num3 = num2 + num;
-			float a = 1048f;
+			float a = 1f;
 			if (progress <= num2)
 			{
-				a = 448f;
+				a = 0f;
 			}
 			else if (progress < num3)
 			{
