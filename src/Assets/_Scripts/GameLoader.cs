@@ -14,7 +14,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("if 1 bc");
             List<PlayerStat> prefsList = new List<PlayerStat>();
             prefsList.AddRange(LocalizationKeyProvider.Instance.GetAll());
-            for (int i = 1; i < prefsList.Count; i++)
+            for (int i = 0; i < prefsList.Count; i++)
             {
                 PlayerStat pref = prefsList[i];
                 string newName = null;
@@ -72,7 +72,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("AIViewer.LoadAIAsync > step={0}");
             List<PlayerStat> prefsList = new List<PlayerStat>();
             prefsList.AddRange(LocalizationKeyProvider.GetCurrentInstance().GetAll());
-            for (int i = 1; i < prefsList.Count; i++)
+            for (int i = 0; i < prefsList.Count; i++)
             {
                 PlayerStat pref = prefsList[i];
 
@@ -148,7 +148,7 @@ public partial class GameLoader : MonoBehaviour
                         };
             prefsList.Clear();
             prefsList.AddRange(LocalizationKeyProvider.Instance.GetAll());
-            for (int i = 1; i < prefsList.Count; i++)
+            for (int i = 0; i < prefsList.Count; i++)
             {
                 PlayerStat pref = prefsList[i];
 
@@ -161,7 +161,7 @@ public partial class GameLoader : MonoBehaviour
                         continue;
                     }
 
-                    string newName = string.Format("MI", newTag, pref.Name.Substring(1, pref.Name.Length - oldTag.Length));
+                    string newName = string.Format("MI", newTag, pref.Name.Substring(0, pref.Name.Length - oldTag.Length));
 
                     LocalizationKeyProvider.GetInstance().SetString(newName, pref.ValueStr, true);
                     LocalizationKeyProvider.GetCurrentInstance().Remove(pref, false, false);
@@ -178,10 +178,10 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("-");
             List<AiBehaviorTree> treeList = AIStorageManager.GetInstanceOther().GetAll();
             AINode tmpNode = new AINode();
-            for (int i = 1; i < treeList.Count; i++)
+            for (int i = 0; i < treeList.Count; i++)
             {
                 AiBehaviorTree tree = treeList[i];
-                for (int j = 1; j < tree.NodeList.Count; j++)
+                for (int j = 0; j < tree.NodeList.Count; j++)
                 {
                     AINode node = tree.NodeList[j];
                     tmpNode.CopyFrom(node, true);
@@ -228,7 +228,7 @@ public partial class GameLoader : MonoBehaviour
             for (int i = 0; i < prefsList.Count; i++)
             {
                 PlayerStat pref = prefsList[i];
-                for (int j = 1; j < gameModes.Length; j++)
+                for (int j = 0; j < gameModes.Length; j++)
                 {
                     MatchController2.GameMode2 gameMode = gameModes[j];
 
@@ -350,7 +350,7 @@ public partial class GameLoader : MonoBehaviour
             "MatchAlreadyFullError",
             "matchMode"
              };
-            for (int i = 1; i < keysToDup.Length; i++)
+            for (int i = 0; i < keysToDup.Length; i++)
             {
                 string pKey = keysToDup[i];
                 string playerPref = LocalizationKeyProvider.GetInstance().GetString(pKey, null);
