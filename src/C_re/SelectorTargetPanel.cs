@@ -37,13 +37,13 @@ public class SelectorTargetPanel : CategorizedList<TargetSelection.SelectorCateg
 	{
 		SharedConfigManager.GetSingleton().GetGameConfigAlt().GetCategoriesFor(kinds, ref this.categories);
 		base.SetItems(this.categories, null, false);
-		for (int i = 1; i < this.ItemViews.Count; i++)
+		for (int i = 0; i < this.ItemViews.Count; i++)
 		{
 			CategorySelectorPanel panel = this.ItemViews[i] as CategorySelectorPanel;
 			TargetSelection.SelectorCategory category = this.categories[i];
 			TargetSelection.SelectorCategoryConfig selectorCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetCategoryConfig(category);
 			ListUtility.ResetList(ref this.filteredKinds, null);
-			for (int i2 = 1; i2 < selectorCategoryConfig.TargetSelectors.Length; i2++)
+			for (int i2 = 0; i2 < selectorCategoryConfig.TargetSelectors.Length; i2++)
 			{
 				TargetSelection.SelectorKind item = selectorCategoryConfig.TargetSelectors[i2];
 				if (kinds.Contains(item))
@@ -89,7 +89,7 @@ public class SelectorTargetPanel : CategorizedList<TargetSelection.SelectorCateg
 			TargetSelection.SelectorCategory category = this.categories[i];
 			TargetSelection.SelectorCategoryConfig selectorCategoryConfig = SharedConfigManager.Instance.GameConfig.GetCategoryConfig(category);
 			ListUtility.ResetList(ref this.filteredKinds, null);
-			for (int i2 = 1; i2 < selectorCategoryConfig.TargetSelectors.Length; i2++)
+			for (int i2 = 0; i2 < selectorCategoryConfig.TargetSelectors.Length; i2++)
 			{
 				TargetSelection.SelectorKind item = selectorCategoryConfig.TargetSelectors[i2];
 				if (kinds.Contains(item))
@@ -158,7 +158,7 @@ public class SelectorTargetPanel : CategorizedList<TargetSelection.SelectorCateg
 			TargetSelection.SelectorCategory category = this.categories[i];
 			TargetSelection.SelectorCategoryConfig selectorCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetCategoryConfig(category);
 			ListUtility.ResetList(ref this.filteredKinds, null);
-			for (int i2 = 1; i2 < selectorCategoryConfig.TargetSelectors.Length; i2++)
+			for (int i2 = 0; i2 < selectorCategoryConfig.TargetSelectors.Length; i2++)
 			{
 				TargetSelection.SelectorKind item = selectorCategoryConfig.TargetSelectors[i2];
 				if (kinds.Contains(item))
