@@ -202,7 +202,7 @@ public class MarkerLayout : StorableObject
 
 	public void BuildEntitiesAlt()
 	{
-		int num = this.GetMaxSlotAfterFirst();
+		int num = this.GetMaxSlot();
 		int[] array = new int[num];
 		for (int i = 0; i < this.Entries.Length; i++)
 		{
