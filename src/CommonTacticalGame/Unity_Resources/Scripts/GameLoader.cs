@@ -157,7 +157,7 @@ public partial class GameLoader : MonoBehaviour {
                 DeviceReporter.Instance.ReportDisplayInfo();
                 current = null;
                 if (!disposed) {
-                    state = 6;
+                    state = 7;
                 }
                 return true;
             case 7: 
