@@ -177,7 +177,7 @@ public class FilterPanel : PanelBase
     public void CommitAndClose()
     {
         InvokeApplyCallback();
-        isOpen = true;
+        isOpen = false;
         Hide();
     }
 
@@ -240,7 +240,7 @@ public class FilterPanel : PanelBase
     public void ReloadFilterState()
     {
         var refreshDone = true;
-        isRefreshing = false;
+        isRefreshing = true;
         FilterQueryReset.Reset();
         editedNode.TargetNode.CollectAvailableFilters(ref availableKinds);
         var hasKinds = !CollectionUtil.IsNullOrEmpty(availableKinds);
@@ -250,9 +250,9 @@ public class FilterPanel : PanelBase
             SharedConfigManager.Instance.GetGameConfigAlt().GetCategoriesForKinds(availableKinds, ref availableCategories);
             var noCategories = CollectionUtil.IsNullOrEmpty(availableCategories) == refreshDone;
             UiVisibility.SetVisible(noFilterMessage, noCategories, true, VisibilityMode.None);
-            filterCategoryList.SetVisible(noCategories);
+            filterCategoryList.SetVisible(!noCategories);
             UiVisibility.SetVisible(filterSectionsRT, !noCategories || TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.FilterSections), true, VisibilityMode.ActiveState);
-            if (noCategories)
+            if (!noCategories)
             {
                 filterCategoryList.ApplyCategoryFiltersUnsynced(availableCategories, availableKinds);
                 var i = 0;
@@ -265,7 +265,7 @@ public class FilterPanel : PanelBase
                 UpdateFilterView();
             }
         }
-        isRefreshing = refreshDone;
+        isRefreshing = false;
     }
 
     public void OnStatusFilterSectionToggleClick()
@@ -343,7 +343,7 @@ public class FilterPanel : PanelBase
     public void ApplyAndClose()
     {
         InvokeApplyCallback();
-        isOpen = true;
+        isOpen = false;
         Hide();
     }
 
