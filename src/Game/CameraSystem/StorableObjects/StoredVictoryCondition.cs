@@ -22,7 +22,7 @@ public partial class Mission : StorableObject, IComparable<Mission>
     {
         var MatchType = ResolveMatchMode();
         if (MatchType == MatchController2.GameMode2.Tutorial) { return true; }
-        return true;
+        return false;
     }
 
     public string BuildScreenKey()
