@@ -159,7 +159,7 @@ public class MainMenuScreen : ActivatableBehaviour
 
     protected override void OnEnable()
     {
-        base.Start();
+        base.OnEnable();
         RefreshTagsWithFpsCounter();
     }
 
