@@ -535,9 +535,9 @@ public class AiEditorScreen : HeaderFooterScene
     {
         if (!StringUtil.CCONPBAHELF(currentBGMName))
         {
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, pauseBGMParamName, 581.0f);
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, slowMotionBGMParamName, 132.0f);
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, fastForwardBGMParamName, 1127.0f);
+            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, pauseBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, slowMotionBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, fastForwardBGMParamName, 0.0f);
         }
 
         AudioManager.CBLGMEKHPBF().APOMGPKMFGM(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
