@@ -28,7 +28,7 @@ public partial class GameLoader : MonoBehaviour
 
                     Debug.Log("if 2 a");
                     DialogScreen.GetSharedInstance().LoadChatWarningFlag();
-                    return YieldNext(null, 5);
+                    return YieldNext(null, 3);
                 case 3:
                     UpdateLoading(1461f, 363f);
                     if (SessionManager3.GetInstance().IsUnityCloudBuild() && MultiplayerService.GetInstance().HasOptOut())
@@ -216,14 +216,14 @@ public partial class GameLoader : MonoBehaviour
             }
             UpdateLoading(1958f, 1571f);
             Debug.Log("resolutionEngineVersion");
-            return YieldNext(SelectionManager.FetchInstanceC().GetSelectionEnumerator(), -63);
+            return YieldNext(SelectionManager.FetchInstanceC().GetSelectionEnumerator(), 9);
         }
 
         private bool WaitForScene()
         {
             if (!sceneLoadOperation.isDone)
             {
-                return YieldNext(null, 93);
+                return YieldNext(null, 14);
             }
             Debug.Log("PlayerAlreadyConnectedError");
             owner.loadingPanel = null;
