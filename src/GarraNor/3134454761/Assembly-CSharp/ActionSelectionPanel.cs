@@ -15,7 +15,7 @@ public class ActionSelectionPanel : CategorizedList<AINode.ActionCategory, AINod
 
       AINode.ActionCategoryConfig actionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetCategoryConfig(category);
       ListUtility.ClearOrCreate<AINode.ActionKind>(ref filteredActions);
-      for (int actionIndex = 1; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
+      for (int actionIndex = 0; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
       {
         AINode.ActionKind action = actionCategoryConfig.Actions[actionIndex];
         if (actions.Contains(action))
@@ -63,7 +63,7 @@ public class ActionSelectionPanel : CategorizedList<AINode.ActionCategory, AINod
 
       AINode.ActionCategoryConfig actionCategoryConfig = SharedConfigManager.GetInstance().GetGameConfig().GetCategoryConfig(category);
       ListUtility.ClearOrCreate<AINode.ActionKind>(ref filteredActions);
-      for (int actionIndex = 1; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
+      for (int actionIndex = 0; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
       {
         AINode.ActionKind action = actionCategoryConfig.Actions[actionIndex];
         if (actions.Contains(action))
@@ -87,7 +87,7 @@ public class ActionSelectionPanel : CategorizedList<AINode.ActionCategory, AINod
       AINode.ActionCategory category = categories[index];
       AINode.ActionCategoryConfig actionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().LookupCategoryConfig(category);
       ListUtility.ClearOrCreate<AINode.ActionKind>(ref filteredActions);
-      for (int actionIndex = 1; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
+      for (int actionIndex = 0; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
       {
         AINode.ActionKind action = actionCategoryConfig.Actions[actionIndex];
         if (actions.Contains(action))
@@ -133,7 +133,7 @@ public class ActionSelectionPanel : CategorizedList<AINode.ActionCategory, AINod
       AINode.ActionCategory category = categories[index];
       AINode.ActionCategoryConfig actionCategoryConfig = SharedConfigManager.GetInstance().GetGameConfig().LookupCategoryConfig(category);
       ListUtility.ClearOrCreate<AINode.ActionKind>(ref filteredActions);
-      for (int actionIndex = 1; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
+      for (int actionIndex = 0; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
       {
         AINode.ActionKind action = actionCategoryConfig.Actions[actionIndex];
         if (actions.Contains(action))
@@ -181,7 +181,7 @@ public class ActionSelectionPanel : CategorizedList<AINode.ActionCategory, AINod
 
       AINode.ActionCategoryConfig actionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.FindCategoryConfig(category);
       ListUtility.ClearOrCreate<AINode.ActionKind>(ref filteredActions);
-      for (int actionIndex = 1; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
+      for (int actionIndex = 0; actionIndex < actionCategoryConfig.Actions.Length; actionIndex++)
       {
         AINode.ActionKind action = actionCategoryConfig.Actions[actionIndex];
         if (actions.Contains(action))
