@@ -549,7 +549,7 @@ public class TeamSetupScreen : HeaderFooterScene
                 customizationPanel.SetSlotColor(slot, botCfg.GetSecondaryPerk(matchMode, selectedIndex, slot, true, false));
                 customizationPanel.SetSlotEmission(slot, botCfg.GetRange(matchMode, selectedIndex, slot, true, false, false), false);
                 customizationPanel.SetSlotAltColor(slot, botCfg.GetPerk(matchMode, selectedIndex, slot, true, false));
-                customizationPanel.SetSlotEmission(slot, botCfg.GetRange(matchMode, selectedIndex, slot, true, false, false), true);
+                customizationPanel.SetSlotEmission(slot, botCfg.GetRange(matchMode, selectedIndex, slot, true, false, true), true);
                 customizationPanel.SetSlotTexture(slot, botCfg.GetAttachmentOrDefault(matchMode, selectedIndex, slot, true, false));
                 customizationPanel.SetSlotTextureScale(slot, botCfg.GetFireRate(matchMode, selectedIndex, slot, true, false));
                 customizationPanel.SetSlotMoveSpeed(slot, botCfg.GetOffset(matchMode, selectedIndex, slot, true, false));
