@@ -287,7 +287,8 @@ public class Bot : CombatUnit
 
                 if (entry.Condition == node.Condition2 &&
                     entry.Negated == node.InvertCondition &&
-                    entry.Selector.Equals(node.TargetNode))
+                    entry.Selector.Equals(node.TargetNode) &&
+                    entry.Reference.Equals(node.ConditionNode))
                 {
                     found = true;
                     break;
@@ -302,6 +303,7 @@ public class Bot : CombatUnit
                     entry.Condition = node.Condition2;
                     entry.Negated = node.InvertCondition;
                     entry.Selector = node.TargetNode;
+                    entry.Reference = node.ConditionNode;
                 }
 
                 entry.Result = EvaluateCondition(node);
@@ -2864,6 +2866,7 @@ public class Bot : CombatUnit
         public AINode.ConditionKind Condition;
         public bool Negated;
         public TargetSelection Selector;
+        public TargetSelection Reference;
         public bool IsEvaluated;
         public bool Result;
     }
