@@ -55,7 +55,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.TournamentAction = new Action(CreateMatchContext.OpenLobbyWithTrackingError);
 							}
-							dialogService.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.TournamentAction, null, true, null, TextAnchor.LowerRight, true, DialogService.DialogStyle.Info, null, null, null, null);
+							dialogService.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithTrackingError), null, true, null, TextAnchor.LowerRight, true, DialogService.DialogStyle.Info, null, null, null, null);
 						}
 						return true;
 					}
@@ -70,7 +70,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.UiAction = new Action(CreateMatchContext.OpenLobbyWithDefeatNotice);
 							}
-							dialogService2.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.UiAction, null, false, null, TextAnchor.LowerLeft, true, DialogService.DialogStyle.Exception, null, null, null, null);
+							dialogService2.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithDefeatNotice), null, false, null, TextAnchor.LowerLeft, true, DialogService.DialogStyle.Exception, null, null, null, null);
 						}
 						return false;
 					}
@@ -167,7 +167,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.TournamentAction = new Action(CreateMatchContext.OpenLobbyWithExecutableNotice);
 							}
-							dialogService.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.TournamentAction, null, false, null, TextAnchor.LowerCenter, false, DialogService.DialogStyle.Info, null, null, null, null);
+							dialogService.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithExecutableNotice), null, false, null, TextAnchor.LowerCenter, false, DialogService.DialogStyle.Info, null, null, null, null);
 						}
 						return true;
 					}
@@ -182,7 +182,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.UiAction = new Action(CreateMatchContext.OpenLobbyWithMatchNotice);
 							}
-							dialogService2.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.UiAction, null, true, null, TextAnchor.MiddleLeft, false, DialogService.DialogStyle.Warning, null, null, null, null);
+							dialogService2.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithMatchNotice), null, true, null, TextAnchor.MiddleLeft, false, DialogService.DialogStyle.Warning, null, null, null, null);
 						}
 						return true;
 					}
@@ -227,7 +227,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.TournamentAction = new Action(CreateMatchContext.OpenLobbyWithInvalidNameNotice);
 							}
-							dialogService.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.TournamentAction, null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Exception, null, null, null, null);
+							dialogService.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithInvalidNameNotice), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Exception, null, null, null, null);
 						}
 						return true;
 					}
@@ -242,7 +242,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.UiAction = new Action(CreateMatchContext.OpenLobbyWithDefeatNotice);
 							}
-							dialogService2.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.UiAction, null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Exception, null, null, null, null);
+							dialogService2.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithDefeatNotice), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Exception, null, null, null, null);
 						}
 						return true;
 					}
@@ -320,7 +320,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.TournamentAction = new Action(CreateMatchContext.OpenLobbyWithInvalidNameNotice);
 							}
-							dialogService.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.TournamentAction, null, false, null, TextAnchor.LowerLeft, false, DialogService.DialogStyle.Exception, null, null, null, null);
+							dialogService.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithInvalidNameNotice), null, false, null, TextAnchor.LowerLeft, false, DialogService.DialogStyle.Exception, null, null, null, null);
 						}
 						return true;
 					}
@@ -335,7 +335,7 @@ public partial class MatchResultReporter : MonoBehaviour {
 							{
 								CreateMatchContext.UiAction = new Action(CreateMatchContext.OpenLobbyWithMatchNotice);
 							}
-							dialogService2.ShowDialog(text2, message, null, (string[])null, CreateMatchContext.UiAction, null, false, null, TextAnchor.UpperRight, false, DialogService.DialogStyle.Log, null, null, null, null);
+							dialogService2.ShowDialog(text2, message, null, (string[])null, new Action(CreateMatchContext.OpenLobbyWithMatchNotice), null, false, null, TextAnchor.UpperRight, false, DialogService.DialogStyle.Log, null, null, null, null);
 						}
 						return true;
 					}
