@@ -235,7 +235,7 @@ public class MatchController2 : BaseMatchController {
                 AINode parentNode = null;
                 if (selectedBot.ActionPath.Count > 1) {
                     parentNode = CollectionUtil.Last<IAIReference>(selectedBot.ActionPath) as AINode;
-                    parentTree = CollectionUtil.Last<IAIReference>(selectedBot.ActionPath) as AiBehaviorTree;
+                    parentTree = selectedBot.ActionPath[selectedBot.ActionPath.Count - 2] as AiBehaviorTree;
                     tree = tree.FindSubTree(parentNode.ExtraId, true);
                 }
                 this.activeAIViewer.LoadAIAsync(tree, true, true, parentTree, parentNode, false, new Action(delegate {
@@ -555,6 +555,10 @@ public class MatchController2 : BaseMatchController {
                 return VictoryCondition.Elimination;
             case Match.GameMode.Domination:
                 return VictoryCondition.Domination;
+            case Match.GameMode.BattleRoyale_1Bot:
+                return VictoryCondition.BattleRoyale_1Bot;
+            case Match.GameMode.BattleRoyale_4Bots:
+                return VictoryCondition.BattleRoyale_4Bots;
             default:
                 return VictoryCondition.Collection;
         }
