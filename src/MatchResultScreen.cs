@@ -207,6 +207,10 @@ public class MatchResultScreen : ActivatableBehaviour
 		base.Hide();
 		Show();
 		ShowMatchOutcome(victory, showChapterReward, winnerSide, currentMatch, gameMode, showProgress);
+		if (onShown != null)
+		{
+			onShown();
+		}
 	}
 
 	public void OnCampaignLeaderboardButtonClick()
