@@ -221,7 +221,8 @@ public class AIViewer : ActivatableBehaviour, IPointerClickHandler, IDropHandler
             if (refreshBackToParentButton)
             {
                 bool hasParentAI = (null != backToParentAIButton) && (navigationHistory.Count > 1);
-                backToParentAIButton.SetVisible(hasParentAI);
+                if (null != backToParentAIButton)
+                    backToParentAIButton.SetVisible(hasParentAI);
                 if (hasParentAI)
                     TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_ParentAIButtonShow, true);
             }
