@@ -40,7 +40,7 @@ public class PageCache : GameSettingsBase
 
 	public void SetVisualsEnabled(bool enabled)
 	{
-		bool current = this.IsPromoEnabled();
+		bool current = LocalizationKeyProvider.GetInstance().GetInt("GV", 0) == 1;
 		if (enabled == current)
 		{
 			return;
@@ -59,12 +59,12 @@ public class PageCache : GameSettingsBase
 
 	public void SetSelectionSuffix(bool value)
 	{
-		bool current = this.IsDisconnected();
+		bool current = LocalizationKeyProvider.GetInstance().GetInt("{0}_{1}", 0) == 1;
 		if (value == current)
 		{
 			return;
 		}
-		LocalizationKeyProvider.GetInstance().SetInt("{0}_{1}", (!value) ? 0 : 0, true);
+		LocalizationKeyProvider.GetInstance().SetInt("{0}_{1}", (!value) ? 0 : 1, true);
 	}
 
 	public bool IsProUnlockButtonDisabled()
@@ -146,7 +146,7 @@ public class PageCache : GameSettingsBase
 
 	public int GetSubtitleIndex()
 	{
-		return DeviceReporter.Instance.GetInt("Unable to get #", -1);
+		return DeviceReporter.Instance.GetInt("{0} > {1}.SetGameScreenSubtitle not defined!", -1);
 	}
 
 	public void SetUnlockPoints(int points)
