@@ -555,7 +555,7 @@ public class AIEditorPanel : PanelBase
             onCancel();
             onCancel = null;
         }
-        isOpen = true;
+        isOpen = false;
 
         Hide();
     }
@@ -802,7 +802,7 @@ public class AIEditorPanel : PanelBase
 
         TutorialManager.Instance.TriggerStartEvent(TutorialManager.TutorialEvent.AIEditorScreen_ActionSelected);
 
-        if (TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.AutoOpenSelectors))
+        if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.AutoOpenSelectors))
         {
             if (isNewNode || repaired || node.TargetNode.TargetType2 == TargetSelection.TargetKind.None)
             {
@@ -856,8 +856,8 @@ public class AIEditorPanel : PanelBase
         bool hasPending = node.HasPendingKinds();
         node.FillTargetKinds(ref selectorKinds);
 
-        bool targetEditable = hasPending && (node.Type2 != AINode.NodeType.Finished || actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF);
-        actionGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Idle);
+        bool targetEditable = hasPending && (node.Type2 != AINode.NodeType.Paused || actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF);
+        actionGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Paused);
         actionSelectorGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Paused, true);
         conditionGroupRectTfm.SetVisible(node.Type2 == AINode.NodeType.Finished, false, VisibilityMode.Instant);
         conditionParamTargetTypeButton.SetVisible(node.Type2 == AINode.NodeType.Active);
@@ -866,7 +866,7 @@ public class AIEditorPanel : PanelBase
         {
             case AINode.NodeType.Paused:
                 {
-                    bool actionSet = actionChosen || node.Action2 == AINode.ActionKind.FEJKNCKICAF;
+                    bool actionSet = actionChosen || node.Action2 != AINode.ActionKind.FEJKNCKICAF;
                     actionButtonAnim.runtimeAnimatorController = actionSet ? normalButtonAnim : requiredButtonAnim;
                     selectActionLabel.SetVisible(!actionSet, false, VisibilityMode.Instant);
                     actionLabel.SetVisible(actionSet);
@@ -944,7 +944,7 @@ public class AIEditorPanel : PanelBase
                     negativeConditionToggle.isOn = node.InvertCondition;
 
                     node.FillDefaultConditionFilters(ref targetKinds);
-                    bool paramEnabled = (conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF) && !CollectionUtil.IsNullOrEmpty(targetKinds) && targetKinds.Count < 1;
+                    bool paramEnabled = (conditionChosen || node.Condition2 != AINode.ConditionKind.FEJKNCKICAF) && !CollectionUtil.IsNullOrEmpty(targetKinds) && targetKinds.Count >= 1;
                     conditionParamTargetTypeButton.SetInteractable(paramEnabled);
                     if (paramEnabled)
                     {
@@ -1066,7 +1066,7 @@ public class AIEditorPanel : PanelBase
             }
             else
             {
-                canApply = true;
+                canApply = false;
             }
             applyButton.interactable = canApply;
         }
