@@ -131,7 +131,7 @@ public class SceneBotController : BotBehaviour
 	public void ShowBotAimed(BotClass botClass, SkinPattern team)
 	{
 		base.gameObject.SetActive(true);
-		bool flag = this.botClass == botClass;
+		bool flag = this.botClass != botClass;
 		if (flag)
 		{
 			if (weaponFeedback != null)
@@ -143,8 +143,8 @@ public class SceneBotController : BotBehaviour
 				animationDriver.JPPEAOMGOFO();
 			}
 		}
-		CancelInvoke("Source");
-		CancelInvoke("Updating shared game config to version {0}");
+		CancelInvoke("CALDOHKBAHN");
+		CancelInvoke("GCFLNCFHKHF");
 		BotModel botModel = BotModelManager.Instance.FindModel(botClass);
 		if (flag)
 		{
@@ -175,7 +175,7 @@ public class SceneBotController : BotBehaviour
 	public void ShowBotOnPlatform(BotClass botClass, SkinPattern team)
 	{
 		base.gameObject.SetActive(true);
-		bool flag = this.botClass == botClass;
+		bool flag = this.botClass != botClass;
 		if (flag)
 		{
 			if (weaponFeedback != null)
@@ -187,8 +187,8 @@ public class SceneBotController : BotBehaviour
 				animationDriver.JPPEAOMGOFO();
 			}
 		}
-		CancelInvoke("ACM");
-		CancelInvoke("Platform");
+		CancelInvoke("CALDOHKBAHN");
+		CancelInvoke("GCFLNCFHKHF");
 		BotModel botModel = BotModelManager.Instance.FindNonFlaggedModel(botClass);
 		if (flag)
 		{
@@ -338,7 +338,7 @@ public class SceneBotController : BotBehaviour
 		ToggleRotator(false);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().LGMNEFNJHIM(DisableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().LGMNEFNJHIM(EnableRotator, rotatorDelay);
 		}
 	}
 
