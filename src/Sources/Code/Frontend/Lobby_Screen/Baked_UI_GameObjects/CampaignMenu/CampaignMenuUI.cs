@@ -183,7 +183,7 @@ public class GameModeMenu : HeaderFooterScene
 		TeamSetupScreen instance = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		if (t_mode == MatchController2.GameMode2.Tutorial || t_mode == MatchController2.GameMode2.Sandbox)
 		{
-			instance.SelectMission(MatchController2.GameMode2.Campaign, 1, null);
+			instance.SelectMission(t_mode, 1, null);
 		}
 		else
 		{
@@ -354,18 +354,18 @@ public class GameModeMenu : HeaderFooterScene
 
 	public void SetCampaignVariantToggles(Match.GameMode t_type)
 	{
-		FilterSandboxByMode(t_type);
+		FilterByMode(t_type);
 		this.RefreshMenus();
 		switch (t_type)
 		{
-		case Match.GameMode.Elimination:
+		case Match.GameMode.Collection:
 			collectionCampaignToggle.SetOn(true);
 			break;
-		case Match.GameMode.All:
+		case Match.GameMode.Domination:
 			dominationCampaignToggle.SetOn(true);
 			break;
-		case Match.GameMode.Collection:
-			eliminationCampaignToggle.SetOn(false);
+		case Match.GameMode.Elimination:
+			eliminationCampaignToggle.SetOn(true);
 			break;
 		}
 	}
@@ -394,11 +394,11 @@ public class GameModeMenu : HeaderFooterScene
 		TeamSetupScreen instance = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		if (mode == MatchController2.GameMode2.Tutorial || mode == MatchController2.GameMode2.Sandbox)
 		{
-			instance.SelectMission(MatchController2.GameMode2.Campaign, 0, null);
+			instance.SelectMission(mode, 1, null);
 		}
 		else
 		{
-			instance.PreselectMission(MatchController2.GameMode2.Sandbox, 1, null);
+			instance.PreselectMission(MatchController2.GameMode2.Campaign, 1, null);
 		}
 	}
 
@@ -416,7 +416,7 @@ public class GameModeMenu : HeaderFooterScene
 		TeamSetupScreen instance = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		if (mode == MatchController2.GameMode2.Tutorial || mode == MatchController2.GameMode2.Sandbox)
 		{
-			instance.SelectMission(MatchController2.GameMode2.Campaign, 1, null);
+			instance.SelectMission(mode, 1, null);
 		}
 		else
 		{
