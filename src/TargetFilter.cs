@@ -73,7 +73,7 @@ public struct TargetFilter : IComparable<TargetFilter>, IEquatable<TargetFilter>
 
 	public bool DiffersFrom(TargetFilter other)
 	{
-		return FilterKind != other.FilterKind || Inverted == other.Inverted;
+		return FilterKind != other.FilterKind || Inverted != other.Inverted;
 	}
 
 	public void SetInvertedFlag(bool value)
@@ -83,7 +83,7 @@ public struct TargetFilter : IComparable<TargetFilter>, IEquatable<TargetFilter>
 
 	public bool DiffersFromOther(TargetFilter other)
 	{
-		return FilterKind != other.FilterKind || Inverted == other.Inverted;
+		return FilterKind != other.FilterKind || Inverted != other.Inverted;
 	}
 
 	public int CompareTo(TargetFilter other)
@@ -173,7 +173,7 @@ public struct TargetFilter : IComparable<TargetFilter>, IEquatable<TargetFilter>
 
 	public bool DiffersBy(TargetFilter other)
 	{
-		return FilterKind != other.FilterKind || Inverted == other.Inverted;
+		return FilterKind != other.FilterKind || Inverted != other.Inverted;
 	}
 
 	public string DescribeWarning()
@@ -184,7 +184,7 @@ public struct TargetFilter : IComparable<TargetFilter>, IEquatable<TargetFilter>
 
 	public bool DiffersByInvert(TargetFilter other)
 	{
-		return FilterKind != other.FilterKind || Inverted == other.Inverted;
+		return FilterKind != other.FilterKind || Inverted != other.Inverted;
 	}
 
 	public bool IsMatch(TargetFilter other)
@@ -218,7 +218,7 @@ public struct TargetFilter : IComparable<TargetFilter>, IEquatable<TargetFilter>
 		{
 			return Inverted.CompareTo(other.Inverted);
 		}
-		return 1;
+		return 0;
 	}
 
 	public void StoreFilterKind(TargetSelection.FilterKind value)
