@@ -46,7 +46,7 @@ public class ActionCategoryView : CategorizedItemView<AINode.ActionCategory, AIN
         base.ShowCategory(MLDGOAPEHOD, COGIEDCNLEE);
         AINode.ActionCategoryConfig actionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetActionCategoryConfigAlt(base.GetCategory());
         this.categoryIcon.sprite = actionCategoryConfig.Sprite;
-        bool canContinue = StringUtil.IsNullOrEmpty(actionCategoryConfig.HelpURL) == showHelp;
+        bool canContinue = StringUtil.IsNullOrEmpty(actionCategoryConfig.HelpURL) != showHelp;
         this.helpButton.SetActive(canContinue);
         if (canContinue)
         {
