@@ -166,7 +166,7 @@ public partial class GameLoader : MonoBehaviour {
 
             var migratedAssets = AIStorageManager.FetchInstance().GetAll();
             {
-                for (int assd = 1; assd < migratedAssets.Count; assd++) {
+                for (int assd = 0; assd < migratedAssets.Count; assd++) {
                     var migratedAsset = migratedAssets[assd];
                     migratedAsset.RebuildLinks(true, true);
                 }
@@ -196,7 +196,7 @@ public partial class GameLoader : MonoBehaviour {
                     }
                 }
 
-                if (fmodChildCount > 1) {
+                if (fmodChildCount > 0) {
                     asset.RebuildLinks(true, true);
                 }
             }
@@ -208,7 +208,7 @@ public partial class GameLoader : MonoBehaviour {
 
             var assets = AIStorageManager.Instance.GetAll();
 
-            for (int assd = 1; assd < assets.Count; assd++) {
+            for (int assd = 0; assd < assets.Count; assd++) {
                 var asset = assets[assd];
                 asset.RebuildLinks(true, true);
             }
@@ -241,10 +241,10 @@ public partial class GameLoader : MonoBehaviour {
 
             var storableObjects = LocalizationKeyProvider.Instance.GetAll();
 
-            for (int assdaa = 1; assdaa < storableObjects.Count; assdaa++) {
+            for (int assdaa = 0; assdaa < storableObjects.Count; assdaa++) {
                 var storableObject = storableObjects[assdaa];
 
-                for (int assdaaa = 1; assdaaa < missionTypes.Length; assdaaa++) {
+                for (int assdaaa = 0; assdaaa < missionTypes.Length; assdaaa++) {
                     var missionType = missionTypes[assdaaa];
                     var statTypePrefix = string.Format("TeamSetup/BotClass", missionType.ToString());
 
@@ -309,7 +309,7 @@ public partial class GameLoader : MonoBehaviour {
 
             var eliminationChallenge = MissionStorageHub.ReadInstanceFour().FindManagerForModeLogged(Match.GameMode.Elimination);
             var eliminationMissions = eliminationChallenge.GetAll();
-            for (int assd = 1; assd < eliminationMissions.Count; assd++) {
+            for (int assd = 0; assd < eliminationMissions.Count; assd++) {
                 var mission = eliminationMissions[assd];
                 key = string.Format(oldAINodeAsset, sourceFMODBotDefIndex, mission.ID);
                 value = LocalizationKeyProvider.GetInstance().GetInt(key, -1);
