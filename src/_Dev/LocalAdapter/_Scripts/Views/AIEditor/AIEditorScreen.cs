@@ -238,7 +238,7 @@ public class AIEditorScreen : HeaderFooterScene
 			NodeViewer viewer = null;
 			if (sourceNode.Type2 == AINode.NodeType.Active)
 			{
-				AINode newNode = new AINode(AINode.NodeType.Group, position);
+				AINode newNode = new AINode(AINode.NodeType.Active, position);
 				viewer = aiViewer.AddNewNodeAndLink(newNode, null);
 			}
 			else
