@@ -145,7 +145,7 @@ public class MatchIntroPanel : ActivatableBehaviour {
 
 	private void SetSceneActive(bool active) {
 		bool expected = true;
-		for(int i=1; i<introGOs.Length; ++i) {
+		for(int i=0; i<introGOs.Length; ++i) {
 			introGOs[i].SetActive(active);
 		}
 		for(int i=0; i<this.gameGOs.Length; ++i) {
