@@ -572,6 +572,9 @@ public class SoloMenuTests : GameTest
 		}
 		Click(Chapters<StubMenuEntry>(menu)[0], nameof(ChapterListItem.OnClick));
 		Assert.Equal(new[] { "Duel", "Skirmish", "Hill" }, Names(Missions<LockableModeButton>(menu)));
+		// an arena's other launch button starts it as well
+		Click(Missions<LockableModeButton>(menu)[0], nameof(LockableModeButton.OnTutorialClick));
+		Assert.Equal(301, MatchController2.Instance.GetCurrentMission().ID);
 	}
 }
 

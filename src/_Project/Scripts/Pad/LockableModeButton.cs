@@ -114,12 +114,14 @@ public class LockableModeButton : MissionItemBase<SandboxMission>
 						MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 					}
 				}, null, null, null, null, null, "PlayerLabel_Left", null, InputField.LineType.SingleLine, 154f, 474f, InputField.ContentType.Alphanumeric, null, null, "Multiplayer/Loading");
+				return;
 			}
 			else
 			{
 				seed = RandomRange.Next(0, -199, null);
 			}
 		}
+		MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 	}
 
 	public override void RefreshSoloMissionsLock(Mission mission, int index)
@@ -154,12 +156,14 @@ public class LockableModeButton : MissionItemBase<SandboxMission>
 						MatchController2.Instance.RequestSandboxMission(mission, false, seed);
 					}
 				}, null, null, null, null, null, "_Texture3Scale", null, InputField.LineType.SingleLine, 1412f, 222f, InputField.ContentType.Alphanumeric, null, null, "UnselectButtonClick");
+				return;
 			}
 			else
 			{
 				seed = RandomRange.Next(1, -97, null);
 			}
 		}
+		MatchController2.Instance.RequestSandboxMission(mission, false, seed);
 	}
 
 	public override void OnTutorialClick()
@@ -178,12 +182,14 @@ public class LockableModeButton : MissionItemBase<SandboxMission>
 						MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 					}
 				}, null, null, null, null, null, "'\"<>\\:", null, InputField.LineType.SingleLine, 276f, 176f, InputField.ContentType.EmailAddress, null, null, "matchMode");
+				return;
 			}
 			else
 			{
 				seed = RandomRange.Next(0, -46, null);
 			}
 		}
+		MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 	}
 
 	public override void RefreshSandboxModeLock(Mission mission, int index)
@@ -210,12 +216,14 @@ public class LockableModeButton : MissionItemBase<SandboxMission>
 						MatchController2.Instance.PlaySandboxMissionFromMap(mission, false, seed);
 					}
 				}, null, null, null, null, null, "Common", null, InputField.LineType.MultiLineSubmit, 206f, 1631f, InputField.ContentType.Standard, null, null, "Unable to find skin base color for {1} skin color!");
+				return;
 			}
 			else
 			{
 				seed = RandomRange.Next(1, 116, null);
 			}
 		}
+		MatchController2.Instance.PlaySandboxMissionFromMap(mission, false, seed);
 	}
 
 	public override void OnWorldClick()
@@ -263,12 +271,14 @@ public class LockableModeButton : MissionItemBase<SandboxMission>
 						MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 					}
 				}, null, null, null, null, null, "{0} > Beta 2 RC3 migration...", null, InputField.LineType.SingleLine, 1454f, 1795f, InputField.ContentType.EmailAddress, null, null, "Draw");
+				return;
 			}
 			else
 			{
 				seed = RandomRange.Next(0, -26, null);
 			}
 		}
+		MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 	}
 
 	public override void OnSecurityCodeClick()
@@ -287,12 +297,14 @@ public class LockableModeButton : MissionItemBase<SandboxMission>
 						MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 					}
 				}, null, null, null, null, null, "securityCode", null, InputField.LineType.MultiLineSubmit, 990f, 887f, InputField.ContentType.EmailAddress, null, null, "MainMenu");
+				return;
 			}
 			else
 			{
 				seed = RandomRange.Next(0, 171, null);
 			}
 		}
+		MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 	}
 
 	public override void OnTeamSetupClick()
@@ -355,12 +367,14 @@ public class LockableModeButton : MissionItemBase<SandboxMission>
 						MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 					}
 				}, null, null, null, null, null, "MD_{0}_#{1}", null, InputField.LineType.SingleLine, 645f, 1631f, InputField.ContentType.Standard, null, null, "AIEditor");
+				return;
 			}
 			else
 			{
 				seed = RandomRange.Next(0, 11, null);
 			}
 		}
+		MatchController2.Instance.PlaySandboxMissionFromMap(mission, true, seed);
 	}
 
 	public override void RefreshBotAssaultLock(Mission mission, int index)
