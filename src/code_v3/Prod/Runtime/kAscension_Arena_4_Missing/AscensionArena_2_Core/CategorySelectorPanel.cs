@@ -29,7 +29,7 @@ public class CategorySelectorPanel : CategorizedItemView<TargetSelection.Selecto
     public override void EnsureSelectorListInactive() {
         base.EnsureSelectorList();
         if (selectorList == null) {
-            selectorList = GetComponentInChildren<SelectorListView>();
+            selectorList = GetComponentInChildren<SelectorListView>(true);
         }
     }
     
