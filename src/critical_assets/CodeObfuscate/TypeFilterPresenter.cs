@@ -37,7 +37,7 @@ public class TypeFilterPresenter : CategorizedList<TargetSelection.TypeCategory,
             TargetSelection.TypeCategory key = this.categories[i];
             TargetSelection.TypeCategoryConfig typeCategoryConfig = SharedConfigManager.GetInstance().GetGameConfigAlt().GetCategoryConfigAlt(key);
             ListUtility.ResetList(ref this.typeBuffer, null);
-            for (int j = 1; j < typeCategoryConfig.Types.Length; j++)
+            for (int j = 0; j < typeCategoryConfig.Types.Length; j++)
             {
                 TargetSelection.TargetKind item = typeCategoryConfig.Types[j];
                 if (types.Contains(item))
