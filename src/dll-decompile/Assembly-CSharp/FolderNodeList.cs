@@ -9,7 +9,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void LoadNodesFromDictionary(Dictionary<string, List<AiBehaviorTree>> itemsByKey)
 	{
 		base.SetEntries(itemsByKey.Keys, null, false);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			string key = ((LeaderboardRowBase<string>)folderItem).GetKey();
@@ -21,7 +21,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void SetItemOnNodes(AiBehaviorTree item)
 	{
 		string folderName = item.GetFolderName(true);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			bool flag = ((LeaderboardRowBase<string>)folderItem).GetKey() == folderName;
@@ -40,7 +40,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void LoadNodesDeep(Dictionary<string, List<AiBehaviorTree>> itemsByKey)
 	{
 		base.SetEntries(itemsByKey.Keys, null, true);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			string key = ((LeaderboardRowBase<string>)folderItem).GetKey();
@@ -79,7 +79,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void ShowNodeItemUp(AiBehaviorTree item)
 	{
 		string folderName = item.GetFolderName(true);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			bool flag = ((LeaderboardRowBase<string>)folderItem).GetKey() == folderName;
@@ -163,7 +163,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void ShowNodeItemTop(AiBehaviorTree item)
 	{
 		string folderName = item.GetFolderName(true);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			bool flag = ((LeaderboardRowBase<string>)folderItem).GetKey() == folderName;
@@ -202,7 +202,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void LoadNodesOrdered(Dictionary<string, List<AiBehaviorTree>> itemsByKey)
 	{
 		base.SetEntries(itemsByKey.Keys, null, false);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			string key = ((LeaderboardRowBase<string>)folderItem).GetKey();
@@ -214,7 +214,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void SetNodeItemFocus(AiBehaviorTree item)
 	{
 		string folderName = item.GetFolderName(true);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			bool flag = ((LeaderboardRowBase<string>)folderItem).GetKey() == folderName;
@@ -241,7 +241,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void PopulateNodesSorted(Dictionary<string, List<AiBehaviorTree>> itemsByKey)
 	{
 		base.SetEntries(itemsByKey.Keys, null, false);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			string key = ((LeaderboardRowBase<string>)folderItem).GetKey();
@@ -253,7 +253,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void SetNodeItemLoose(AiBehaviorTree item)
 	{
 		string folderName = item.GetFolderName(false);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			bool flag = ((LeaderboardRowBase<string>)folderItem).GetKey() == folderName;
@@ -283,7 +283,7 @@ public class FolderNodeList : CategorizedListBase<string, AiBehaviorTree>
 	public void SetNodeItemExact(AiBehaviorTree item)
 	{
 		string folderName = item.GetFolderName(true);
-		for (int count = base.GetEntryCount(), i = 1; i < count; i++)
+		for (int count = base.GetEntryCount(), i = 0; i < count; i++)
 		{
 			AIFolderItem folderItem = base.GetEntryAt(i) as AIFolderItem;
 			bool flag = ((LeaderboardRowBase<string>)folderItem).GetKey() == folderName;
