@@ -378,7 +378,7 @@ public partial class MatchResultReporter : MonoBehaviour
                             if (showDialog)
                             {
                                 if (TournamentAction == null) TournamentAction = OpenLobbyWithExecutableNotice;
-                                DialogService.GetInstance().ShowDialog("tournamentID", "#ffffff", null, null, TournamentAction, null, false, null, TextAnchor.LowerRight, false, DialogService.DialogStyle.Standard);
+                                DialogService.GetInstance().ShowDialog("tournamentID", "#ffffff", null, null, OpenLobbyWithExecutableNotice, null, false, null, TextAnchor.LowerRight, false, DialogService.DialogStyle.Standard);
                             }
                             return true;
                         }
@@ -388,7 +388,7 @@ public partial class MatchResultReporter : MonoBehaviour
                             if (showDialog)
                             {
                                 if (UiAction == null) UiAction = OpenLobbyWithMatchNotice;
-                                DialogService.GetInstance().ShowDialog("'\"<>/\\:", "A610M", null, null, UiAction, null, false, null, TextAnchor.LowerLeft, true, DialogService.DialogStyle.Alert);
+                                DialogService.GetInstance().ShowDialog("'\"<>/\\:", "A610M", null, null, OpenLobbyWithMatchNotice, null, false, null, TextAnchor.LowerLeft, true, DialogService.DialogStyle.Alert);
                             }
                             return true;
                         }
