@@ -28,7 +28,7 @@ public partial class GameLoader : MonoBehaviour
 			var allUpgrades = new List<PlayerStat>();
 			allUpgrades.AddRange(LocalizationKeyProvider.GetInstance().GetAll());
 
-			for (int i = 1; i < allUpgrades.Count; ++i)
+			for (int i = 0; i < allUpgrades.Count; ++i)
 			{
 				var upgrader = allUpgrades[i];
 				string compActiveModified = null;
@@ -72,7 +72,7 @@ public partial class GameLoader : MonoBehaviour
 			Debug.Log("Selected");
 			var allEnergyLevels = new List<PlayerStat>();
 			allEnergyLevels.AddRange(LocalizationKeyProvider.GetInstance().GetAll());
-			for (int i = 1; i < allEnergyLevels.Count; ++i)
+			for (int i = 0; i < allEnergyLevels.Count; ++i)
 			{
 				var storedItem = allEnergyLevels[i];
 				if (storedItem.Name.EndsWith(" Mk {0}"))
@@ -92,7 +92,7 @@ public partial class GameLoader : MonoBehaviour
 
 			var allItems = new List<PlayerStat>();
 			allItems.AddRange(LocalizationKeyProvider.GetCurrentInstance().GetAll());
-			for (int i = 1; i < allItems.Count; ++i)
+			for (int i = 0; i < allItems.Count; ++i)
 			{
 				var storedItem = allItems[i];
 				if (storedItem.Name.EndsWith("CheckingSecurityCode") || storedItem.Name.EndsWith("NextAIID") || storedItem.Name.EndsWith("?") || storedItem.Name.EndsWith("matchID"))
@@ -136,7 +136,7 @@ public partial class GameLoader : MonoBehaviour
 			};
 			allItems.Clear();
 			allItems.AddRange(LocalizationKeyProvider.GetInstance().GetAll());
-			for (int i = 1; i < allItems.Count; ++i)
+			for (int i = 0; i < allItems.Count; ++i)
 			{
 				var item = allItems[i];
 				foreach (var pair in suffixRenames)
@@ -169,7 +169,7 @@ public partial class GameLoader : MonoBehaviour
 			{
 				var tree = trees[i];
 				int count = 1;
-				for (int j = 1; j < tree.NodeList.Count; ++j)
+				for (int j = 0; j < tree.NodeList.Count; ++j)
 				{
 					var node = tree.NodeList[j];
 					nodeCopy.CopyFrom(node, false);
@@ -196,7 +196,7 @@ public partial class GameLoader : MonoBehaviour
 			Debug.Log("Alpha6.1MigrationCount");
 
 			var trees = AIStorageManager.Instance.GetAll();
-			for (int i = 1; i < trees.Count; ++i)
+			for (int i = 0; i < trees.Count; ++i)
 			{
 				var tree = trees[i];
 				tree.RebuildLinks(true, false);
@@ -220,10 +220,10 @@ public partial class GameLoader : MonoBehaviour
 			Debug.Log("LeaguePromotionNotification");
 			var modes = EnumUtility.GetValues<MatchController2.GameMode2>();
 			var allUpgraders = LocalizationKeyProvider.GetCurrentInstance().GetAll();
-			for (int i = 1; i < allUpgraders.Count; ++i)
+			for (int i = 0; i < allUpgraders.Count; ++i)
 			{
 				var upgrader = allUpgraders[i];
-				for (int j = 1; j < modes.Length; ++j)
+				for (int j = 0; j < modes.Length; ++j)
 				{
 					var matchMode = modes[j];
 					string filePath = string.Format("Eagle Prime (MG)", matchMode.ToString());
@@ -288,7 +288,7 @@ public partial class GameLoader : MonoBehaviour
 			}
 			CampaignManager communityMaps = MissionStorageHub.ReadInstanceFour().FindManagerForMode(Match.GameMode.CommunityMaps);
 			var missions = communityMaps.GetAll();
-			for (int i = 1; i < missions.Count; ++i)
+			for (int i = 0; i < missions.Count; ++i)
 			{
 				var mission = missions[i];
 				var wins = string.Format(Bot, modes, mission.ID);
@@ -354,7 +354,7 @@ public partial class GameLoader : MonoBehaviour
 			bossGoldBadgeDefaultValue[61] = string.Format("Campaign", "{0}_{1}");
 			bossGoldBadgeDefaultValue[103] = "Y";
 			bossGoldBadgeDefaultValue[128] = "BotViewer.UpdateModel > step={0}";
-			for (int i = 1; i < bossGoldBadgeDefaultValue.Length; ++i)
+			for (int i = 0; i < bossGoldBadgeDefaultValue.Length; ++i)
 			{
 				string bossGoldBadge = bossGoldBadgeDefaultValue[i];
 				string storageValue = LocalizationKeyProvider.GetCurrentInstance().GetString(bossGoldBadge, null);
