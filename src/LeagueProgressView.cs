@@ -51,7 +51,7 @@ public class LeagueProgressView: ActivatableBehaviour {
 
         fillAmount = (float)(currentScore - minScoreCalculation) / (maxScoreCalculation - minScoreCalculation);
 
-        TextUtil.EEODCHHIGLI(progressBar, fillAmount);
+        TextUtil.SetFillAmount(progressBar, fillAmount);
 
         int maxLeague = MatchResultReporter.Instance.GetDefaultLeague2();
         int leaguePromotionRewardDiamondCount = currentLeague != maxLeague ? 0 : SharedConfigManager.Instance.GetLeagueRewardPoints(currentLeague + 1);
@@ -61,7 +61,7 @@ public class LeagueProgressView: ActivatableBehaviour {
 
         if (showLeaguePromotionReward) {
 
-            leaguePromotionRewardLabel.HEKOMMJMPNF(NumberFormatter.BCOLAEGAIEA(leaguePromotionRewardDiamondCount));
+            leaguePromotionRewardLabel.HEKOMMJMPNF(NumberFormatter.Format(leaguePromotionRewardDiamondCount));
 
         }
     }

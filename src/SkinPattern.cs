@@ -328,7 +328,7 @@ public struct SkinPattern
             for (int i = 0; i < SkinCustomizer.Instance.Config.SkinBaseColors.Length; i++)
             {
                 SkinPattern.ColorGroup group = SkinCustomizer.Instance.Config.SkinBaseColors[i];
-                if (CollectionUtil.AHIFKHHEFMI<SkinPattern.SkinColor>(group.Colors, this))
+                if (CollectionUtil.Contains<SkinPattern.SkinColor>(group.Colors, this))
                 {
                     return group;
                 }
@@ -395,9 +395,9 @@ public struct SkinPattern
         public override string ToString()
         {
             return string.Format("Col_{0}_{1}+AltCol_{2}_{3}+Tex_{4}_{5}_{6},{7}",
-                PrimaryColor == null ? "?" : ColorFormatter.DEBJNINLCLL(PrimaryColor.Color),
+                PrimaryColor == null ? "?" : ColorFormatter.ToHex(PrimaryColor.Color),
                 Hue,
-                SecondaryColor == null ? "?" : ColorFormatter.DEBJNINLCLL(SecondaryColor.Color),
+                SecondaryColor == null ? "?" : ColorFormatter.ToHex(SecondaryColor.Color),
                 Saturation,
                 SlotTexture == null ? "?" : SlotTexture.Variant,
                 Brightness,

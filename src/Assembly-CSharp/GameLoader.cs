@@ -109,7 +109,7 @@ public partial class GameLoader : MonoBehaviour
 
             Debug.Log("∞");
 
-            DeviceInfo.AFDEIHPANKP(DemoTextProvider.ObtainInstance().ELDNDFCMMGM(false) ? this.modileTargetFrameRate : this.defaultTargetFrameRate);
+            DeviceInfo.SetTargetFrameRate(DemoTextProvider.ObtainInstance().ELDNDFCMMGM(false) ? this.modileTargetFrameRate : this.defaultTargetFrameRate);
 
             // Handle the case where the screen resolution is too small
             if ((Screen.width <= 1228f || Screen.height <= 877f)
@@ -149,7 +149,7 @@ public partial class GameLoader : MonoBehaviour
 
             Debug.Log("?");
 
-            if (FeatureGate.CBLGMEKHPBF().LAEHMCPLCMA())
+            if (FeatureGate.CBLGMEKHPBF().IsReady())
             {
                 this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1039f, null);
                 progress += 895f;
@@ -223,7 +223,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("Alpha5MigrationCount");
             this.loadingPanel = null;
             this.enabled = false;
-            LayerSetter.DFIFIHNFLPA(this.gameObject);
+            LayerSetter.DestroyObject(this.gameObject);
         }
     }
 }

@@ -62,7 +62,7 @@ public partial class GameLoader : MonoBehaviour
                         newKey = string.Format("MatchTooltipDescription_Map", MatchController2.GameMode2.Campaign);
                     }
 
-                    if (!StringUtil.CCONPBAHELF(newKey))
+                    if (!StringUtil.IsNullOrEmpty(newKey))
                     {
                         LocalizationKeyProvider.GetCurrentInstance().ADJIGIMPPBO(newKey, stat.ValueStr, false);
                         LocalizationKeyProvider.GetCurrentInstance().BKIJEAECHFI(stat.Name, false, false, true);
@@ -422,7 +422,7 @@ public partial class GameLoader : MonoBehaviour
             {
                 var key = keys[i];
                 var value = LocalizationKeyProvider.GetInstance().BJKEOOPABAE(key, null);
-                if (StringUtil.CCONPBAHELF(value))
+                if (StringUtil.IsNullOrEmpty(value))
                 {
                     continue;
                 }

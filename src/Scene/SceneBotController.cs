@@ -239,7 +239,7 @@ public class SceneBotController : BotBehaviour
 		SetRotatorActive(true);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().LGMNEFNJHIM(EnableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(EnableRotator, rotatorDelay);
 		}
 	}
 
@@ -260,7 +260,7 @@ public class SceneBotController : BotBehaviour
 
 	public void ApplyFocusState(bool focused, bool selectable)
 	{
-		LayerSetter.BOOMJEMPDFC(base.gameObject, focused ? focusedLayer : unfocusedLayer);
+		LayerSetter.SetLayer(base.gameObject, focused ? focusedLayer : unfocusedLayer);
 		botCamContainer.SetActive(focused);
 		selectCollider.enabled = selectable;
 		SetLabelFromFocus(focused == true);
@@ -295,13 +295,13 @@ public class SceneBotController : BotBehaviour
 		ApplyRotatorState(true);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().LGMNEFNJHIM(DisableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(DisableRotator, rotatorDelay);
 		}
 	}
 
 	public void ApplyUnfocusedState(bool focused, bool selectable)
 	{
-		LayerSetter.BOOMJEMPDFC(base.gameObject, focused ? focusedLayer : unfocusedLayer);
+		LayerSetter.SetLayer(base.gameObject, focused ? focusedLayer : unfocusedLayer);
 		botCamContainer.SetActive(focused);
 		selectCollider.enabled = selectable;
 		SetLabelVisible(focused == true);
@@ -323,7 +323,7 @@ public class SceneBotController : BotBehaviour
 
 	public void ApplyIdleState(bool focused, bool selectable)
 	{
-		LayerSetter.BOOMJEMPDFC(base.gameObject, focused ? focusedLayer : unfocusedLayer);
+		LayerSetter.SetLayer(base.gameObject, focused ? focusedLayer : unfocusedLayer);
 		botCamContainer.SetActive(focused);
 		selectCollider.enabled = selectable;
 		SetLabelVisible(!focused);
@@ -338,7 +338,7 @@ public class SceneBotController : BotBehaviour
 		ToggleRotator(false);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().LGMNEFNJHIM(EnableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(EnableRotator, rotatorDelay);
 		}
 	}
 
@@ -354,7 +354,7 @@ public class SceneBotController : BotBehaviour
 
 	public void ApplyUnselectedState(bool focused, bool selectable)
 	{
-		LayerSetter.BOOMJEMPDFC(base.gameObject, focused ? focusedLayer : unfocusedLayer);
+		LayerSetter.SetLayer(base.gameObject, focused ? focusedLayer : unfocusedLayer);
 		botCamContainer.SetActive(focused);
 		selectCollider.enabled = selectable;
 		SetLabelVisibility(!focused);
@@ -379,7 +379,7 @@ public class SceneBotController : BotBehaviour
 		ApplyRotatorState(false);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().LGMNEFNJHIM(EnableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(EnableRotator, rotatorDelay);
 		}
 	}
 

@@ -8,40 +8,40 @@ public class DialogScreen : ScreenBase
         long num3 = DICPPHAPNED();
         if (num3 > 0L)
         {
-            System.DateTime universalTime = UnixTimeConverter.PDIHMFKJEDP(num3);
+            System.DateTime universalTime = UnixTimeConverter.Timestamp2Datetime(num3);
             System.DateTime dateTime = universalTime.ToLocalTime();
             text = dateTime.ToString(LocalizationService.CBLGMEKHPBF().JJIHGIOAJMK("Common", "DateTimeFormat"));
         }
-        string[] array = ((!StringUtil.CCONPBAHELF(OFFCPODGFOP)) ? OFFCPODGFOP.Split('@') : null);
+        string[] array = ((!StringUtil.IsNullOrEmpty(OFFCPODGFOP)) ? OFFCPODGFOP.Split('@') : null);
         int num4 = 0;
         string text2 = "?";
-        if (!CollectionUtil.CCONPBAHELF(array) && array.Length > num4)
+        if (!CollectionUtil.IsNullOrEmpty(array) && array.Length > num4)
         {
             text2 = array[num4];
         }
         num4++;
         string text3 = "?";
-        if (!CollectionUtil.CCONPBAHELF(array) && array.Length > num4)
+        if (!CollectionUtil.IsNullOrEmpty(array) && array.Length > num4)
         {
             string arg = array[num4];
             text3 = LocalizationService.CBLGMEKHPBF().JJIHGIOAJMK("Common/Platform", arg);
         }
         num4++;
         string text4 = "?";
-        if (!CollectionUtil.CCONPBAHELF(array) && array.Length > num4)
+        if (!CollectionUtil.IsNullOrEmpty(array) && array.Length > num4)
         {
             string s = array[num4];
             long result = 0L;
             if (long.TryParse(s, out result))
             {
-                System.DateTime universalTime2 = UnixTimeConverter.PDIHMFKJEDP(result);
+                System.DateTime universalTime2 = UnixTimeConverter.Timestamp2Datetime(result);
                 System.DateTime dateTime2 = universalTime2.ToLocalTime();
                 text4 = dateTime2.ToString(LocalizationService.CBLGMEKHPBF().JJIHGIOAJMK("Common", "DateTimeFormat"));
             }
         }
         num4++;
         string text5 = "?";
-        if (!CollectionUtil.CCONPBAHELF(array) && array.Length > num4)
+        if (!CollectionUtil.IsNullOrEmpty(array) && array.Length > num4)
         {
             text5 = array[num4];
         }

@@ -32,7 +32,7 @@ public class DlcPackCatalog : MultiplayerService
           this.ownedDlcAppIds.Add(fromAppID.ToString());
       }
     }
-    if (!CollectionUtil.CCONPBAHELF((ICollection) this.ownedDlcAppIds))
+    if (!CollectionUtil.IsNullOrEmpty((ICollection) this.ownedDlcAppIds))
       dlcAppIds.AddRange((IEnumerable<string>) this.ownedDlcAppIds);
   }
 

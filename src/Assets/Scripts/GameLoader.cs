@@ -113,7 +113,7 @@ public partial class GameLoader : MonoBehaviour
 					}
 			});
 			Debug.Log("MP_CSGK");
-			DeviceInfo.AFDEIHPANKP((!DemoTextProvider.ResolveInstance().ELDNDFCMMGM(false)) ? this.defaultTargetFrameRate : this.modileTargetFrameRate);
+			DeviceInfo.SetTargetFrameRate((!DemoTextProvider.ResolveInstance().ELDNDFCMMGM(false)) ? this.defaultTargetFrameRate : this.modileTargetFrameRate);
 			if (Screen.width <= 0f || Screen.height <= 259f)
 			{
 					Resolution resolution = (Screen.resolutions.Length <= 1) ? new Resolution
@@ -144,7 +144,7 @@ public partial class GameLoader : MonoBehaviour
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 844f,null);
 			progress += 305f;
 			Debug.Log("CheckingSecurityCode");
-			while (!FeatureGate.CBLGMEKHPBF().LAEHMCPLCMA())
+			while (!FeatureGate.CBLGMEKHPBF().IsReady())
 			{
 					yield return null;
 			}
@@ -200,7 +200,7 @@ public partial class GameLoader : MonoBehaviour
 		Debug.Log ("GV");
 			this.loadingPanel = null;
 			base.enabled = true;
-			LayerSetter.DFIFIHNFLPA(base.gameObject);
+			LayerSetter.DestroyObject(base.gameObject);
 			yield break;
 		}
 

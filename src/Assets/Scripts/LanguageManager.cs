@@ -62,7 +62,7 @@ public class LanguageManager : LanguageManagerBase
 
   private void RevertToDefaultLanguage()
   {
-    if (CollectionUtil.CCONPBAHELF((ICollection) this.supportedLanguages))
+    if (CollectionUtil.IsNullOrEmpty((ICollection) this.supportedLanguages))
       return;
     this.SetLanguage(CollectionUtil.MJNHHBLPMCN<string>(this.supportedLanguages, (string) null), false);
     AudioAndGameSettingsScreen settingsScreen = ServiceLocator2.CBLGMEKHPBF().ELMGDIJHJMM<AudioAndGameSettingsScreen>();

@@ -81,7 +81,7 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
             }
         }
 
-        bool isLocalListEmpty = CollectionUtil.CCONPBAHELF(productIDList);
+        bool isLocalListEmpty = CollectionUtil.IsNullOrEmpty(productIDList);
         ((ActivatableBehaviour)iapProductList).IBOPEJCNLPB(isLocalListEmpty == false);
         if (isLocalListEmpty == false)
             iapProductList.LGCIELGPLMD(productIDList, null, true);

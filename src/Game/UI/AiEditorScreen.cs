@@ -533,7 +533,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void ResetBGMParamsOnExit()
     {
-        if (!StringUtil.CCONPBAHELF(currentBGMName))
+        if (!StringUtil.IsNullOrEmpty(currentBGMName))
         {
             AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, pauseBGMParamName, 0.0f);
             AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, slowMotionBGMParamName, 0.0f);
@@ -546,7 +546,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void ResetBGMParams()
     {
-        if (!StringUtil.CCONPBAHELF(currentBGMName))
+        if (!StringUtil.IsNullOrEmpty(currentBGMName))
         {
             AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, pauseBGMParamName, 0.0f);
             AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, slowMotionBGMParamName, 0.0f);
@@ -1021,7 +1021,7 @@ public class AiEditorScreen : HeaderFooterScene
                 }
 
                                         step = "if 1 d";
-                if (AnimatorUtil.FOFEIHKGNPD(timerAnimator))
+                if (AnimatorUtil.IsValid(timerAnimator))
                 {
                     timerAnimator.SetInteger(
                         "remainingTime",

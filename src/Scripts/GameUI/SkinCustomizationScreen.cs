@@ -480,25 +480,25 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		ListUtility.CFPLMHAMAHI(ref skinIDs, null);
 
 		if (!currSkinSlotSet.Info.IsAvailableFor(0, SelectedCharacterKey)) {
-			CollectionUtil.IIHPGPKIOKN(skinIDs, currSkinSlotSet.Info.GetFullPath(0, SelectedCharacterKey), null);
+			CollectionUtil.AddUnique(skinIDs, currSkinSlotSet.Info.GetFullPath(0, SelectedCharacterKey), null);
 		}
 
 		for (int i = 1; i <= currSkinSlotSet.Info.Version; i++) {
 			SkinPattern.SkinColor j = currSkinSlotSet.GetSlotChecked(i).PrimaryColor;
 			if (j != null && !j.IsAvailableFor(i, SelectedCharacterKey)) {
-				CollectionUtil.IIHPGPKIOKN(skinIDs, j.GetFullPath(i, SelectedCharacterKey), null);
+				CollectionUtil.AddUnique(skinIDs, j.GetFullPath(i, SelectedCharacterKey), null);
 			}
 
 			SkinPattern.SkinColor k = currSkinSlotSet.GetSlotChecked(i).SecondaryColor;
 			if (k != null && !k.IsAvailableFor(i, SelectedCharacterKey)) {
-				CollectionUtil.IIHPGPKIOKN(skinIDs, k.GetFullPath(i, SelectedCharacterKey), null);
+				CollectionUtil.AddUnique(skinIDs, k.GetFullPath(i, SelectedCharacterKey), null);
 			}
 		}
 
 		for (int i = 1; i <= currSkinSlotSet.Info.Version; i++) {
 			SkinPattern.SkinTexture l = currSkinSlotSet.GetSlotChecked(i).SlotTexture;
 			if (!l.IsAvailableFor(i, SelectedCharacterKey)) {
-				CollectionUtil.IIHPGPKIOKN(skinIDs, l.GetFullPath(i, SelectedCharacterKey), null);
+				CollectionUtil.AddUnique(skinIDs, l.GetFullPath(i, SelectedCharacterKey), null);
 			}
 		}
 
@@ -518,7 +518,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		float s = textureMoveSpeedRange.x + f * (textureMoveSpeedRange.y - textureMoveSpeedRange.x);
 		Vector2 a = currSkinSlotSet.GetSlotChecked(SelectedSlot).Offset;
 
-		ChangeSkinTextureMoveSpeed(SelectedSlot, MathUtil.DGFHJHHPLGF(a, s));
+		ChangeSkinTextureMoveSpeed(SelectedSlot, MathUtil.WithX(a, s));
 	}
 
 	public void OnColorPatternListOverlayClick() {
@@ -771,20 +771,20 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		ListUtility.CFPLMHAMAHI(ref skinIDs, null);
 
 		if (!currSkinSlotSet.Info.IsAvailableFor(0, SelectedCharacterKey) &&
-				CollectionUtil.IIHPGPKIOKN(skinIDs, currSkinSlotSet.Info.GetVariantKey(0, SelectedCharacterKey), null)) {
+				CollectionUtil.AddUnique(skinIDs, currSkinSlotSet.Info.GetVariantKey(0, SelectedCharacterKey), null)) {
 			rc += currSkinSlotSet.Info.GetTierPrice();
 		}
 
 		for (int i = 1; i <= currSkinSlotSet.Info.Version; i++) {
 			SkinPattern.SkinColor j = currSkinSlotSet.GetSlotChecked(i).PrimaryColor;
 			if (j != null && !j.IsAvailableFor(i, SelectedCharacterKey) &&
-					CollectionUtil.IIHPGPKIOKN(skinIDs, j.GetVariantKey(i, SelectedCharacterKey), null)) {
+					CollectionUtil.AddUnique(skinIDs, j.GetVariantKey(i, SelectedCharacterKey), null)) {
 				rc += j.GetTierPrice();
 			}
 
 			SkinPattern.SkinColor k = currSkinSlotSet.GetSlotChecked(i).SecondaryColor;
 			if (k != null && !k.IsAvailableFor(i, SelectedCharacterKey) &&
-					CollectionUtil.IIHPGPKIOKN(skinIDs, k.GetVariantKey(i, SelectedCharacterKey), null)) {
+					CollectionUtil.AddUnique(skinIDs, k.GetVariantKey(i, SelectedCharacterKey), null)) {
 				rc += k.GetTierPrice();
 			}
 		}
@@ -792,7 +792,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		for (int i = 1; i <= currSkinSlotSet.Info.Version; i++) {
 			SkinPattern.SkinTexture l = currSkinSlotSet.GetSlotChecked(i).SlotTexture;
 			if (!l.IsAvailableFor(i, SelectedCharacterKey) &&
-					CollectionUtil.IIHPGPKIOKN(skinIDs, l.GetVariantKey(i, SelectedCharacterKey), null)) {
+					CollectionUtil.AddUnique(skinIDs, l.GetVariantKey(i, SelectedCharacterKey), null)) {
 				rc += l.GetTierPrice();
 			}
 		}

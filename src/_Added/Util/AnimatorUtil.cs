@@ -11,5 +11,4 @@ public static class AnimatorUtil
 
 	public static bool IsReady(this Animator animator) { return IsValid(animator); }
 	public static bool IsUsable(Animator animator) { return IsValid(animator); }
-	public static bool FOFEIHKGNPD(Animator animator) { return IsValid(animator); }
 }

@@ -10,9 +10,6 @@ public static class CollectionUtil
 	public static bool IsNullOrEmpty(ICollection collection) { return collection == null || collection.Count == 0; }
 	public static bool IsNullOrEmpty<T>(List<T> list) { return list == null || list.Count == 0; }
 	public static bool IsNullOrEmpty<T>(this T[] array) { return array == null || array.Length == 0; }
-	public static bool CCONPBAHELF(ICollection collection) { return IsNullOrEmpty(collection); }
-	public static bool CCONPBAHELF<T>(List<T> list) { return IsNullOrEmpty(list); }
-	public static bool CCONPBAHELF<T>(T[] array) { return IsNullOrEmpty(array); }
 
 	public static bool HasAny<T>(ICollection<T> collection) { return collection != null && collection.Count > 0; }
 
@@ -75,7 +72,6 @@ public static class CollectionUtil
 	// Search
 	public static int IndexOf<T>(IList<T> list, T item) { return list == null ? -1 : list.IndexOf(item); }
 	public static bool Contains<T>(ICollection<T> collection, T item) { return collection != null && collection.Contains(item); }
-	public static bool AHIFKHHEFMI<T>(ICollection<T> collection, T item) { return Contains(collection, item); }
 
 	// Adds item unless an equal one is there; true when added
 	public static bool AddUnique<T>(IList<T> list, T item, IEqualityComparer<T> comparer = null)
@@ -95,7 +91,6 @@ public static class CollectionUtil
 		return true;
 	}
 	public static bool AddOnce<T>(IList<T> list, T item, IEqualityComparer<T> comparer = null) { return AddUnique(list, item, comparer); }
-	public static bool IIHPGPKIOKN<T>(IList<T> list, T item, IEqualityComparer<T> comparer = null) { return AddUnique(list, item, comparer); }
 
 	public static void AddRangeUnique<T>(IList<T> list, IEnumerable<T> items, IEqualityComparer<T> comparer = null)
 	{

@@ -9,7 +9,6 @@ public static class ColorFormatter
 		return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 	}
 
-	public static string DEBJNINLCLL(Color32 color) { return ToHex(color); }
 	public static string GetName(Color32 color) { return ToHex(color); }
 	public static string Format(Color32 color) { return ToHex(color); }
 }

@@ -34,7 +34,6 @@ public class CoroutineRunner : MonoBehaviour
 	}
 
 	public Coroutine InvokeAfter(Action action, float delay) { return RunDelayed(action, delay); }
-	public Coroutine LGMNEFNJHIM(Action action, float delay) { return RunDelayed(action, delay); }
 
 	// Calls action after delay seconds of real time (ignores pauses and time scale)
 	public Coroutine InvokeAfterRealtime(Action action, float delay)

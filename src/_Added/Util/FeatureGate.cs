@@ -41,7 +41,6 @@ public class FeatureGate : MonoBehaviour
 
 	public bool IsReady() { return ready; }
 	public bool IsEnabled() { return IsReady(); }
-	public bool LAEHMCPLCMA() { return IsReady(); }
 	public bool PlatformAcceptsResolution() { return IsReady(); }
 
 	// A copy of prefab under parent at the given world position and rotation; Pooled mode reuses a copy of the same prefab that was deactivated

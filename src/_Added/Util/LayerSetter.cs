@@ -22,7 +22,6 @@ public static class LayerSetter
 		}
 	}
 
-	public static void BOOMJEMPDFC(GameObject gameObject, string layerName) { SetLayer(gameObject, layerName); }
 
 	// Destroys an object whose work is done (e.g. the boot loader once the game scene is loaded)
 	public static void DestroyObject(GameObject gameObject)
@@ -34,5 +33,4 @@ public static class LayerSetter
 	}
 
 	public static void Apply(GameObject gameObject) { DestroyObject(gameObject); }
-	public static void DFIFIHNFLPA(GameObject gameObject) { DestroyObject(gameObject); }
 }

@@ -8,7 +8,6 @@ public static class NumberFormatter
 
 	public static string Format(long value) { return value.ToString(CultureInfo.InvariantCulture); }
 	public static string FormatNumber(long value) { return Format(value); }
-	public static string BCOLAEGAIEA(long value) { return Format(value); }
 
 	// "+5", "-5", "0"
 	public static string FormatSigned(long value) { return value > 0L ? "+" + Format(value) : Format(value); }

@@ -5,7 +5,6 @@ public static class StringUtil
 {
 
 	public static bool IsNullOrEmpty(this string text) { return string.IsNullOrEmpty(text); }
-	public static bool CCONPBAHELF(string text) { return string.IsNullOrEmpty(text); }
 	public static bool IsStringNullOrEmpty(string text) { return string.IsNullOrEmpty(text); }
 	public static bool IsEmpty(string text) { return string.IsNullOrEmpty(text); }
 

@@ -44,5 +44,4 @@ public static class TextUtil
 	}
 
 	public static void SetFillRatio(Image image, float ratio) { SetFillAmount(image, ratio); }
-	public static void EEODCHHIGLI(Image image, float amount) { SetFillAmount(image, amount); }
 }

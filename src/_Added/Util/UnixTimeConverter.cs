@@ -15,5 +15,4 @@ public static class UnixTimeConverter
 		return epoch.AddSeconds(timestamp);
 	}
 
-	public static DateTime PDIHMFKJEDP(long timestamp) { return Timestamp2Datetime(timestamp); }
 }

@@ -619,7 +619,7 @@ public class AINode : IDisposable, IAIReference {
 		if (Type2 == NodeType.Paused) {
 			FillAvailableActions(ref availableActions);
 			if (!availableActions.Contains(Action2)) {
-				if (!CollectionUtil.CCONPBAHELF(availableActions)) {
+				if (!CollectionUtil.IsNullOrEmpty(availableActions)) {
 					Action2 = availableActions[0];
 				} else {
 					Action2 = ActionKind.FEJKNCKICAF;
@@ -630,7 +630,7 @@ public class AINode : IDisposable, IAIReference {
 		FillNodeKinds(ref availableTargetKinds);
 		if (!availableTargetKinds.Contains(TargetNode.TargetType2)) {
 			if (TargetNode.TargetType2 != TargetSelection.TargetKind.None) {
-				if (!CollectionUtil.CCONPBAHELF(availableTargetKinds)) {
+				if (!CollectionUtil.IsNullOrEmpty(availableTargetKinds)) {
 					TargetNode.TargetType2 = availableTargetKinds[0];
 				} else {
 					TargetNode.TargetType2 = TargetSelection.TargetKind.None;
@@ -643,7 +643,7 @@ public class AINode : IDisposable, IAIReference {
 		FillTargetKinds(ref availableSelectors);
 		if (!availableSelectors.Contains(TargetMode)) {
 			if (TargetMode != TargetSelection.SelectorKind.None) {
-				if (!CollectionUtil.CCONPBAHELF(availableSelectors)) {
+				if (!CollectionUtil.IsNullOrEmpty(availableSelectors)) {
 					TargetMode = availableSelectors[0];
 				} else {
 					TargetMode = TargetSelection.SelectorKind.None;
@@ -651,7 +651,7 @@ public class AINode : IDisposable, IAIReference {
 				changed = true;
 			}
 		}
-		if (!CollectionUtil.CCONPBAHELF(TargetNode.Filters2)) {
+		if (!CollectionUtil.IsNullOrEmpty(TargetNode.Filters2)) {
 			TargetNode.CollectAvailableFilters(ref availableFilters);
 			for (int i = 0; i < TargetNode.Filters2.Count; i++) {
 				var filter = TargetNode.Filters2[i];
@@ -665,7 +665,7 @@ public class AINode : IDisposable, IAIReference {
 			FillConditions(ref availableConditions);
 			if (!availableConditions.Contains(Condition2)) {
 				if (Condition2 != AINode.ConditionKind.FEJKNCKICAF) {
-					if (!CollectionUtil.CCONPBAHELF(availableConditions)) {
+					if (!CollectionUtil.IsNullOrEmpty(availableConditions)) {
 						if (availableConditions.Contains(AINode.ConditionKind.NJJDANHNDGJ)) {
 							Condition2 = AINode.ConditionKind.NJJDANHNDGJ;
 						} else if (availableConditions.Contains(AINode.ConditionKind.BOCGNKDCDCC)) {
@@ -872,7 +872,7 @@ public class AINode : IDisposable, IAIReference {
 			}
 			break;
 			}
-			if (!CollectionUtil.CCONPBAHELF(kinds)) {
+			if (!CollectionUtil.IsNullOrEmpty(kinds)) {
 				if (TutorialManager.Instance != null) {
 					for (int i = 0; i < kinds.Count; i++) {
 						var kind = kinds[i];
@@ -1086,7 +1086,7 @@ public class AINode : IDisposable, IAIReference {
 		case AINode.NodeType.Paused:
 		case AINode.NodeType.Finished: {
 			FillNodeKinds(ref pendingTargetKinds);
-			return !CollectionUtil.CCONPBAHELF(pendingTargetKinds);
+			return !CollectionUtil.IsNullOrEmpty(pendingTargetKinds);
 		}
 		}
 		return false;
@@ -1113,7 +1113,7 @@ public class AINode : IDisposable, IAIReference {
 			var conditionTargetText = string.Empty;
 			if (this.ConditionNode.TargetType2 != TargetSelection.TargetKind.None) {
 				FillDefaultFilters(ref availableTargetKinds);
-				if (!CollectionUtil.CCONPBAHELF(availableTargetKinds)) {
+				if (!CollectionUtil.IsNullOrEmpty(availableTargetKinds)) {
 					conditionTargetText = this.ConditionNode.BuildTargetDescription();
 				}
 			}
@@ -1153,7 +1153,7 @@ public class AINode : IDisposable, IAIReference {
 					var entry = targetEntries[entryIndex];
 					if (Type2 == AINode.NodeType.Paused) {
 						bool allFiltersAvailable = true;
-						if (!CollectionUtil.CCONPBAHELF(entry.Key.Filters2)) {
+						if (!CollectionUtil.IsNullOrEmpty(entry.Key.Filters2)) {
 							for (int filterIndex = 0; filterIndex < entry.Key.Filters2.Count; filterIndex++) {
 								var filter = entry.Key.Filters2[filterIndex];
 								if (!availableFilters.Contains(filter.FilterKind)) {
@@ -1165,7 +1165,7 @@ public class AINode : IDisposable, IAIReference {
 							continue;
 						}
 					}
-					CollectionUtil.IIHPGPKIOKN(targets, entry.Key);
+					CollectionUtil.AddUnique(targets, entry.Key);
 				}
 			}
 		} else {

@@ -209,12 +209,12 @@ public class CameraDirector : FocusBehaviourBase
 				for (int i = 0; i < count; i++)
 				{
 					Bot bot = entities[i] as Bot;
-					if (!CollectionUtil.CCONPBAHELF(bot.CurrentTargets))
+					if (!CollectionUtil.IsNullOrEmpty(bot.CurrentTargets))
 					{
 						for (int j = 0; j < bot.CurrentTargets.Count; j++)
 						{
 							Entity linked = bot.CurrentTargets[j];
-							CollectionUtil.IIHPGPKIOKN<Entity>(entities, linked, null);
+							CollectionUtil.AddUnique<Entity>(entities, linked, null);
 						}
 					}
 				}
@@ -247,12 +247,12 @@ public class CameraDirector : FocusBehaviourBase
 			{
 				Bot selected = MatchController2.Instance.SelectedEntity.KIKAEMMFNDB;
 				entities.Add(selected);
-				if (!CollectionUtil.CCONPBAHELF(selected.CurrentTargets))
+				if (!CollectionUtil.IsNullOrEmpty(selected.CurrentTargets))
 				{
 					for (int j = 0; j < selected.CurrentTargets.Count; j++)
 					{
 						Entity linked = selected.CurrentTargets[j];
-						CollectionUtil.IIHPGPKIOKN<Entity>(entities, linked, null);
+						CollectionUtil.AddUnique<Entity>(entities, linked, null);
 					}
 				}
 			}

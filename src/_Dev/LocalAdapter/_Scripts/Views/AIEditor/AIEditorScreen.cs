@@ -144,7 +144,7 @@ public class AIEditorScreen : HeaderFooterScene
 
 	public void OnCopySelectedNodeButtonClick()
 	{
-		if (CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
+		if (CollectionUtil.IsNullOrEmpty(aiViewer.SelectedNodeViewers))
 		{
 			return;
 		}
@@ -281,11 +281,11 @@ public class AIEditorScreen : HeaderFooterScene
 
 	public void OnDeleteSelectedNodeButtonClick()
 	{
-		if (CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
+		if (CollectionUtil.IsNullOrEmpty(aiViewer.SelectedNodeViewers))
 		{
 			return;
 		}
-		while (!CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
+		while (!CollectionUtil.IsNullOrEmpty(aiViewer.SelectedNodeViewers))
 		{
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[0];
 			if (viewer.NodeDataRef.Type2 == AINode.NodeType.Active)
@@ -376,7 +376,7 @@ public class AIEditorScreen : HeaderFooterScene
 	public void OpenFirstStoredAI()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref storedAIs, true);
-		if (!CollectionUtil.CCONPBAHELF(storedAIs))
+		if (!CollectionUtil.IsNullOrEmpty(storedAIs))
 		{
 			OpenAI(storedAIs[0], true, false, null);
 		}
@@ -385,7 +385,7 @@ public class AIEditorScreen : HeaderFooterScene
 	public void OpenFirstStoredAIFromMenu()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref storedAIs, true);
-		if (!CollectionUtil.CCONPBAHELF(storedAIs))
+		if (!CollectionUtil.IsNullOrEmpty(storedAIs))
 		{
 			OpenAI(storedAIs[0], false, false, null);
 		}
@@ -454,11 +454,11 @@ public class AIEditorScreen : HeaderFooterScene
 
 	public void ForceDeleteSelectedNodes()
 	{
-		if (CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
+		if (CollectionUtil.IsNullOrEmpty(aiViewer.SelectedNodeViewers))
 		{
 			return;
 		}
-		while (!CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
+		while (!CollectionUtil.IsNullOrEmpty(aiViewer.SelectedNodeViewers))
 		{
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[0];
 			if (viewer.NodeDataRef.Type2 == AINode.NodeType.Active)
@@ -508,13 +508,13 @@ public class AIEditorScreen : HeaderFooterScene
 			{
 				list.Add(storedAIs[i].Name);
 			}
-			DialogManager.CBLGMEKHPBF().IBHJMEIFJNB("AIEditor", "NewAINameInput", null, null, (!StringUtil.CCONPBAHELF(value)) ? string.Format("{0}{1}", value, "/") : null, 3, 40, (string aiName) => CreateNewAI(aiName, value), null, list, LanguageManager.Instance.JJIHGIOAJMK("AIEditor", "AINameAlreadyUsedError_Message", new string[0]), "'\"<>\\:", null, null, null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.Standard, null, null, null);
+			DialogManager.CBLGMEKHPBF().IBHJMEIFJNB("AIEditor", "NewAINameInput", null, null, (!StringUtil.IsNullOrEmpty(value)) ? string.Format("{0}{1}", value, "/") : null, 3, 40, (string aiName) => CreateNewAI(aiName, value), null, list, LanguageManager.Instance.JJIHGIOAJMK("AIEditor", "AINameAlreadyUsedError_Message", new string[0]), "'\"<>\\:", null, null, null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.Standard, null, null, null);
 		}
 	}
 
 	private void CreateNewAI(string aiName, string previousValue)
 	{
-		if (StringUtil.CCONPBAHELF(AiBehaviorTree.BEGBIJIPECJ(aiName)))
+		if (StringUtil.IsNullOrEmpty(AiBehaviorTree.BEGBIJIPECJ(aiName)))
 		{
 			DialogService.CBLGMEKHPBF().IBHJMEIFJNB("AIEditor", "InvalidAINameError", null, null, () => PromptNewAIName(previousValue), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 			return;
@@ -643,7 +643,7 @@ public class AIEditorScreen : HeaderFooterScene
 
 	private void DuplicateSelectedNodes(bool withLinks = false)
 	{
-		if (CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
+		if (CollectionUtil.IsNullOrEmpty(aiViewer.SelectedNodeViewers))
 		{
 			return;
 		}
@@ -750,13 +750,13 @@ public class AIEditorScreen : HeaderFooterScene
 			deleteNodeButton.FFADCHGGGKD(count > 1 || (count == 1 && node.ABLHAHPFEEI()));
 			copyNodeButton.FFADCHGGGKD(count > 1 || (count == 1 && node.OLPFDHODKHH()));
 			cutNodeButton.FFADCHGGGKD(count > 1 || (count == 1 && node.OLPFDHODKHH() && node.ABLHAHPFEEI()));
-			pasteNodeButton.FFADCHGGGKD(!CollectionUtil.CCONPBAHELF(copiedNodes));
+			pasteNodeButton.FFADCHGGGKD(!CollectionUtil.IsNullOrEmpty(copiedNodes));
 		}
 	}
 
 	public void CopyNodesForCut()
 	{
-		if (CollectionUtil.CCONPBAHELF(aiViewer.SelectedNodeViewers))
+		if (CollectionUtil.IsNullOrEmpty(aiViewer.SelectedNodeViewers))
 		{
 			return;
 		}
