@@ -29,7 +29,7 @@ public class DeviceReporter : ReportingBase {
             if (v0) {
                 this.ADJIGIMPPBO(FlvVersionKey, UnityEngine.Application.version, true);
             }
-            this.GHKFJCJEMBL(GlKey, 1, 0, true);
+            this.IncrementStat(GlKey, 1, 0, true);
             this.ADJIGIMPPBO(VersionKey, UnityEngine.Application.version, true);
             this.ADJIGIMPPBO(OperatingSystemKey, UnityEngine.SystemInfo.operatingSystem, true);
             this.ADJIGIMPPBO(DeviceModelKey, UnityEngine.SystemInfo.deviceModel, true);
@@ -37,7 +37,7 @@ public class DeviceReporter : ReportingBase {
     }
     
     public int GetGlCount() {
-        return this.PHMNGKHEPAG(GlKey, 0);
+        return this.GetInt(GlKey, 0);
     }
     
     public static DeviceReporter GetInstance() => Instance;

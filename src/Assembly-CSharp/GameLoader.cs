@@ -85,7 +85,7 @@ public partial class GameLoader : MonoBehaviour
                 }
 
                 Debug.LogFormat("WIPLanguageDisclaimer", DemoTextProvider.GetCurrentInstance().GetDemoNameWithSuffix(), DemoTextProvider.FetchInstance().GetDemoName());
-                Debug.LogFormat("Bot", PageCache.Instance.AEGFLPKBEBK(("Alpha 9.3/10.2 migration")));
+                Debug.LogFormat("Bot", PageCache.Instance.GetPlayerName(("Alpha 9.3/10.2 migration")));
             }
             yield return null;
 
@@ -166,16 +166,16 @@ public partial class GameLoader : MonoBehaviour
             progress += 824f;
             Debug.Log("{0}={1}");
             {
-                BotClassRepository.Instance.IFFDHNLDCDI();
-                BotModelManager.NCJJJMFHDOM().IFFDHNLDCDI();
-                TutorialMissionManager.GetActiveManager().IFFDHNLDCDI();
-                SandboxMissionManager.ResolveSandboxManager().IFFDHNLDCDI();
-                MultiplayerMissionManager.GetInstance().IFFDHNLDCDI();
-                ConditionGate.Instance.IFFDHNLDCDI();
+                BotClassRepository.Instance.Load();
+                BotModelManager.NCJJJMFHDOM().Load();
+                TutorialMissionManager.GetActiveManager().Load();
+                SandboxMissionManager.ResolveSandboxManager().Load();
+                MultiplayerMissionManager.GetInstance().Load();
+                ConditionGate.Instance.Load();
                 for (int i = 0; i < MissionStorageHub.ReadInstanceFour().StorageManagers.Length; i++)
                 {
                     CampaignManager campaignManager = MissionStorageHub.ReadInstanceOne().ReadStorageManagers()[i];
-                    campaignManager.IFFDHNLDCDI();
+                    campaignManager.Load();
                 }
             }
             yield return null;
@@ -185,13 +185,13 @@ public partial class GameLoader : MonoBehaviour
                 progress += 1747f;
 
                 Debug.Log("Alpha6.1MigrationCount");
-                PlayerDescriptor.GetDefaultInstance().IFFDHNLDCDI();
-                LeagueMatchCache.ReadInstance1().IFFDHNLDCDI();
-                AllScopeMatchCache.GetAllInstance().IFFDHNLDCDI();
-                PlayerRole.ReadCurrentOne().IFFDHNLDCDI();
-                PlayerMatchCache.GetCachedInstance().IFFDHNLDCDI();
-                MatchSelectionManager.GetSharedInstance().IFFDHNLDCDI();
-                SaveItemRegistry.GetInstance().IFFDHNLDCDI();
+                PlayerDescriptor.GetDefaultInstance().Load();
+                LeagueMatchCache.ReadInstance1().Load();
+                AllScopeMatchCache.GetAllInstance().Load();
+                PlayerRole.ReadCurrentOne().Load();
+                PlayerMatchCache.GetCachedInstance().Load();
+                MatchSelectionManager.GetSharedInstance().Load();
+                SaveItemRegistry.GetInstance().Load();
             }
             yield return null;
 

@@ -31,7 +31,7 @@ public class SettingsManager : InputBlocker
 
     public void SaveFastAIEdition(bool enabled)
     {
-        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableFastAIEdition", (!enabled) ? 0 : 1, true);
+        ((ConfigStore)FeatureConfigManager.Instance).SetInt("EnableFastAIEdition", (!enabled) ? 0 : 1, true);
     }
 
     public ActivatableBehaviour Background
@@ -78,17 +78,17 @@ public class SettingsManager : InputBlocker
         {
             fpsCounter.IBOPEJCNLPB(visible);
         }
-        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableFPSCounter", (!visible) ? 0 : 1, true);
+        ((ConfigStore)FeatureConfigManager.Instance).SetInt("EnableFPSCounter", (!visible) ? 0 : 1, true);
     }
 
     public bool IsMPMatchResultRevealed()
     {
-        return ((ConfigStore)FeatureConfigManager.Instance).PHMNGKHEPAG("EnableMPMatchResultReveal", (!defaultMPMatchResultRevealEnabled) ? 0 : 1) > 0;
+        return ((ConfigStore)FeatureConfigManager.Instance).GetInt("EnableMPMatchResultReveal", (!defaultMPMatchResultRevealEnabled) ? 0 : 1) > 0;
     }
 
     public void SaveMPMatchResultReveal(bool enabled)
     {
-        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableMPMatchResultReveal", (!enabled) ? 0 : 1, true);
+        ((ConfigStore)FeatureConfigManager.Instance).SetInt("EnableMPMatchResultReveal", (!enabled) ? 0 : 1, true);
     }
 
     public override bool IsCurrentlyBlocked()
@@ -102,7 +102,7 @@ public class SettingsManager : InputBlocker
 
     public bool IsFpsCounterEnabled()
     {
-        return ((ConfigStore)FeatureConfigManager.Instance).PHMNGKHEPAG("EnableFPSCounter", (!defaultFPSCounterVisibility) ? 0 : 1) > 0;
+        return ((ConfigStore)FeatureConfigManager.Instance).GetInt("EnableFPSCounter", (!defaultFPSCounterVisibility) ? 0 : 1) > 0;
     }
 
     protected override void Start()
@@ -118,7 +118,7 @@ public class SettingsManager : InputBlocker
 
     public bool IsFastAIEditionEnabled()
     {
-        return ((ConfigStore)FeatureConfigManager.Instance).PHMNGKHEPAG("EnableFastAIEdition", (!defaultFastAIEditionEnabled) ? 0 : 1) > 0;
+        return ((ConfigStore)FeatureConfigManager.Instance).GetInt("EnableFastAIEdition", (!defaultFastAIEditionEnabled) ? 0 : 1) > 0;
     }
 
     public SettingsManager()
@@ -139,12 +139,12 @@ public class SettingsManager : InputBlocker
 
     public void SetDebugUIEnabled(bool enabled)
     {
-        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableDebugUI", (!enabled) ? 0 : 1, true);
+        ((ConfigStore)FeatureConfigManager.Instance).SetInt("EnableDebugUI", (!enabled) ? 0 : 1, true);
     }
 
     public void SetMouseButtonShortcutsEnabled(bool enabled)
     {
-        ((ConfigStore)FeatureConfigManager.Instance).GELCHMMBGCP("EnableMouseButtonShortcuts", (!enabled) ? 0 : 1, true);
+        ((ConfigStore)FeatureConfigManager.Instance).SetInt("EnableMouseButtonShortcuts", (!enabled) ? 0 : 1, true);
     }
 
     public void SetUIScale(float scale)

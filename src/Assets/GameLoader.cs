@@ -12,7 +12,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("X");
 
             var stats = new List<PlayerStat>();
-            stats.AddRange(LocalizationKeyProvider.GetCurrentInstance().ENKICIGHLDL());
+            stats.AddRange(LocalizationKeyProvider.GetCurrentInstance().GetAll());
 
             for (var i = 0; i < stats.Count; ++i)
             {
@@ -65,7 +65,7 @@ public partial class GameLoader : MonoBehaviour
                     if (!StringUtil.IsNullOrEmpty(newKey))
                     {
                         LocalizationKeyProvider.GetCurrentInstance().ADJIGIMPPBO(newKey, stat.ValueStr, false);
-                        LocalizationKeyProvider.GetCurrentInstance().BKIJEAECHFI(stat.Name, false, false, true);
+                        LocalizationKeyProvider.GetCurrentInstance().Remove(stat.Name, false, false, true);
                     }
                 }
             }
@@ -76,7 +76,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("remainingTime");
 
             var stats = new List<PlayerStat>();
-            stats.AddRange(LocalizationKeyProvider.GetInstance().ENKICIGHLDL());
+            stats.AddRange(LocalizationKeyProvider.GetInstance().GetAll());
 
             for (var i = 0; i < stats.Count; ++i)
             {
@@ -84,7 +84,7 @@ public partial class GameLoader : MonoBehaviour
 
                 if (stat.Name.EndsWith("Resource"))
                 {
-                    LocalizationKeyProvider.GetCurrentInstance().BKIJEAECHFI(stat, true, true);
+                    LocalizationKeyProvider.GetCurrentInstance().Remove(stat, true, true);
                 }
             }
         }
@@ -92,7 +92,7 @@ public partial class GameLoader : MonoBehaviour
         {
             Debug.Log("?");
 
-            var trees = AIStorageManager.FetchInstance().ENKICIGHLDL();
+            var trees = AIStorageManager.FetchInstance().GetAll();
 
             for ( var i = 0; i < trees.Count; ++i )
             {
@@ -117,7 +117,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("∞");
 
             var stats = new List<PlayerStat>();
-            stats.AddRange(LocalizationKeyProvider.GetInstance().ENKICIGHLDL());
+            stats.AddRange(LocalizationKeyProvider.GetInstance().GetAll());
 
             for (var i = 0; i < stats.Count; ++i)
             {
@@ -125,7 +125,7 @@ public partial class GameLoader : MonoBehaviour
 
                 if (stat.Name.EndsWith("'\"<>\\:") || stat.Name.EndsWith("matchID") || stat.Name.EndsWith("Account") || stat.Name.EndsWith("H"))
                 {
-                    LocalizationKeyProvider.Instance.BKIJEAECHFI(stat, false, true);
+                    LocalizationKeyProvider.Instance.Remove(stat, false, true);
                 }
             }
 
@@ -166,7 +166,7 @@ public partial class GameLoader : MonoBehaviour
             };
 
             stats.Clear();
-            stats.AddRange(LocalizationKeyProvider.Instance.ENKICIGHLDL());
+            stats.AddRange(LocalizationKeyProvider.Instance.GetAll());
 
             for (var i = 0; i < stats.Count; ++i)
             {
@@ -185,14 +185,14 @@ public partial class GameLoader : MonoBehaviour
 
                     var newName = string.Format("MultiplayerScreen.OnRegisterToTournamentButtonClick: no tournament selected!", replacement, stat.Name.Substring(0, stat.Name.Length - suffix.Length));
                     LocalizationKeyProvider.GetInstance().ADJIGIMPPBO(newName, stat.ValueStr, true);
-                    LocalizationKeyProvider.GetInstance().BKIJEAECHFI(stat, true, true);
+                    LocalizationKeyProvider.GetInstance().Remove(stat, true, true);
                     break;
                 }
             }
 
             Debug.Log("{0} > Beta 2 RC3 migration DONE!");
 
-            var trees = AIStorageManager.Instance.ENKICIGHLDL();
+            var trees = AIStorageManager.Instance.GetAll();
 
             for (var i = 0; i < trees.Count; ++i)
             {
@@ -216,7 +216,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("player?name={0}");
             Debug.Log("No slot {0} in skin({1})!");
 
-            var trees = AIStorageManager.GetInstanceOther().ENKICIGHLDL();
+            var trees = AIStorageManager.GetInstanceOther().GetAll();
             var backup = new AINode();
 
             for (var i = 0; i < trees.Count; ++i)
@@ -248,7 +248,7 @@ public partial class GameLoader : MonoBehaviour
         {
             Debug.Log("_PatternID");
             Debug.Log("UGV");
-            var trees = AIStorageManager.GetInstanceOther().ENKICIGHLDL();
+            var trees = AIStorageManager.GetInstanceOther().GetAll();
             var rebuiltCount = 1 + 0;
 
             for (var i = 0; i < trees.Count; ++i)
@@ -284,7 +284,7 @@ public partial class GameLoader : MonoBehaviour
 
             var modes = EnumUtility.LKJBILFELFD<MatchController2.GameMode2>();
 
-            var stats = LocalizationKeyProvider.GetCurrentInstance().ENKICIGHLDL();
+            var stats = LocalizationKeyProvider.GetCurrentInstance().GetAll();
 
             for (var i = 0; i < stats.Count; ++i)
             {
@@ -299,7 +299,7 @@ public partial class GameLoader : MonoBehaviour
                         var modeNumber = string.Format("UGV", (int)mode);
                         var newName = stat.Name.Replace(modeName, modeNumber);
 
-                        LocalizationKeyProvider.GetInstance().BKIJEAECHFI(newName, true, false, true);
+                        LocalizationKeyProvider.GetInstance().Remove(newName, true, false, true);
 
                         stat.CHJBACAMNLJ(newName, false);
                     }
@@ -331,57 +331,57 @@ public partial class GameLoader : MonoBehaviour
             var campaignMode = EnumConverter.CLFMDPBJGDC<MatchController2.GameMode2>(MatchController2.GameMode2.Campaign);
             var logKey = string.Format(campaignLogFormat, campaignMode);
 
-            var logValue = LocalizationKeyProvider.GetInstance().PHMNGKHEPAG(logKey, -1);
+            var logValue = LocalizationKeyProvider.GetInstance().GetInt(logKey, -1);
             if (logValue >= 0)
             {
-                LocalizationKeyProvider.GetCurrentInstance().GELCHMMBGCP(LocalizationKeyProvider.Instance.FormatTextMissionLog(MatchController2.GameMode2.Campaign, Match.GameMode.Collection), logValue, false);
-                LocalizationKeyProvider.GetCurrentInstance().BKIJEAECHFI(logKey, true, true, false);
+                LocalizationKeyProvider.GetCurrentInstance().SetInt(LocalizationKeyProvider.Instance.FormatTextMissionLog(MatchController2.GameMode2.Campaign, Match.GameMode.Collection), logValue, false);
+                LocalizationKeyProvider.GetCurrentInstance().Remove(logKey, true, true, false);
             }
 
             var defeatKey = string.Format(sandboxDefeatFormat, campaignMode);
-            var defeatValue = LocalizationKeyProvider.Instance.PHMNGKHEPAG(defeatKey, -1);
+            var defeatValue = LocalizationKeyProvider.Instance.GetInt(defeatKey, -1);
             if (defeatValue >= 0)
             {
-                LocalizationKeyProvider.GetCurrentInstance().GELCHMMBGCP(LocalizationKeyProvider.Instance.FormatMissionDefeatLabel(MatchController2.GameMode2.Sandbox, default(Match.GameMode)), defeatValue, true);
-                LocalizationKeyProvider.GetInstance().BKIJEAECHFI(defeatKey, true, true, true);
+                LocalizationKeyProvider.GetCurrentInstance().SetInt(LocalizationKeyProvider.Instance.FormatMissionDefeatLabel(MatchController2.GameMode2.Sandbox, default(Match.GameMode)), defeatValue, true);
+                LocalizationKeyProvider.GetInstance().Remove(defeatKey, true, true, true);
             }
 
             var guildKey = string.Format(sandboxGuildFormat, campaignMode);
-            var guildValue = LocalizationKeyProvider.Instance.PHMNGKHEPAG(guildKey, -1);
+            var guildValue = LocalizationKeyProvider.Instance.GetInt(guildKey, -1);
             if (guildValue >= 0)
             {
-                LocalizationKeyProvider.GetInstance().GELCHMMBGCP(LocalizationKeyProvider.Instance.FormatGuildLabel(MatchController2.GameMode2.Sandbox, default(Match.GameMode)), guildValue, false);
-                LocalizationKeyProvider.Instance.BKIJEAECHFI(guildKey, true, false, true);
+                LocalizationKeyProvider.GetInstance().SetInt(LocalizationKeyProvider.Instance.FormatGuildLabel(MatchController2.GameMode2.Sandbox, default(Match.GameMode)), guildValue, false);
+                LocalizationKeyProvider.Instance.Remove(guildKey, true, false, true);
             }
 
             var communityMaps = MissionStorageHub.ReadInstanceTwo().FindManagerForMode(Match.GameMode.CommunityMaps);
-            var levels = communityMaps.ENKICIGHLDL();
+            var levels = communityMaps.GetAll();
             for (var i = 0; i < levels.Count; ++i)
             {
                 var level = levels[i];
 
                 logKey = string.Format(levelLabelFormat, campaignMode, level.ID);
-                logValue = LocalizationKeyProvider.Instance.PHMNGKHEPAG(logKey, -1);
+                logValue = LocalizationKeyProvider.Instance.GetInt(logKey, -1);
                 if (logValue >= 1)
                 {
-                    LocalizationKeyProvider.GetCurrentInstance().GELCHMMBGCP(level.BuildMissionLabelKey(), logValue, false);
-                    LocalizationKeyProvider.Instance.BKIJEAECHFI(logKey, false, false, true);
+                    LocalizationKeyProvider.GetCurrentInstance().SetInt(level.BuildMissionLabelKey(), logValue, false);
+                    LocalizationKeyProvider.Instance.Remove(logKey, false, false, true);
                 }
 
                 defeatKey = string.Format(levelErrorFormat, campaignMode, level.ID);
-                defeatValue = LocalizationKeyProvider.Instance.PHMNGKHEPAG(defeatKey, -1);
+                defeatValue = LocalizationKeyProvider.Instance.GetInt(defeatKey, -1);
                 if (defeatValue >= 1)
                 {
-                    LocalizationKeyProvider.GetCurrentInstance().GELCHMMBGCP(level.BuildMatchErrorKey(), defeatValue, true);
-                    LocalizationKeyProvider.Instance.BKIJEAECHFI(defeatKey, true, true, true);
+                    LocalizationKeyProvider.GetCurrentInstance().SetInt(level.BuildMatchErrorKey(), defeatValue, true);
+                    LocalizationKeyProvider.Instance.Remove(defeatKey, true, true, true);
                 }
 
                 guildKey = string.Format(levelDisclaimerFormat, campaignMode, level.ID);
-                guildValue = LocalizationKeyProvider.GetCurrentInstance().PHMNGKHEPAG(guildKey, -1);
+                guildValue = LocalizationKeyProvider.GetCurrentInstance().GetInt(guildKey, -1);
                 if (guildValue >= 0)
                 {
-                    LocalizationKeyProvider.GetInstance().GELCHMMBGCP(level.BuildMatchDisclaimerKey(), guildValue, true);
-                    LocalizationKeyProvider.GetInstance().BKIJEAECHFI(guildKey, false, false, false);
+                    LocalizationKeyProvider.GetInstance().SetInt(level.BuildMatchDisclaimerKey(), guildValue, true);
+                    LocalizationKeyProvider.GetInstance().Remove(guildKey, false, false, false);
                 }
             }
         }
@@ -421,7 +421,7 @@ public partial class GameLoader : MonoBehaviour
             for (var i = 0; i < keys.Length; ++i)
             {
                 var key = keys[i];
-                var value = LocalizationKeyProvider.GetInstance().BJKEOOPABAE(key, null);
+                var value = LocalizationKeyProvider.GetInstance().BuildBaseUrl(key, null);
                 if (StringUtil.IsNullOrEmpty(value))
                 {
                     continue;
@@ -429,7 +429,7 @@ public partial class GameLoader : MonoBehaviour
 
                 Debug.LogFormat("MaxBotAICountError", key, value);
                 DeviceReporter.GetInstance().ADJIGIMPPBO(key, value, true);
-                LocalizationKeyProvider.GetCurrentInstance().BKIJEAECHFI(key, false, false, true);
+                LocalizationKeyProvider.GetCurrentInstance().Remove(key, false, false, true);
             }
         }
         Debug.Log("A610M");

@@ -82,7 +82,7 @@ public partial class GameLoader : MonoBehaviour
 			});
 			Debug.LogFormat("TypeFiltersCombination", new object[]
 			{
-					PageCache.GetSharedInstance().AEGFLPKBEBK("NextAIID")
+					PageCache.GetSharedInstance().GetPlayerName("NextAIID")
 			});
 			yield return null;
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1259f,null);
@@ -155,28 +155,28 @@ public partial class GameLoader : MonoBehaviour
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 819f,null);
 			progress += 689f;
 			Debug.Log("TSS");
-			((Initializer<BotClass>)BotClassRepository.Instance).IFFDHNLDCDI();
-			((Initializer<BotModel>)BotModelManager.GNPPDIGBCLF()).IFFDHNLDCDI();
-			((Initializer<TutorialMission>)TutorialMissionManager.FetchManager()).IFFDHNLDCDI();
-			((Initializer<SandboxMission>)SandboxMissionManager.ResolveSandboxManager()).IFFDHNLDCDI();
-			((Initializer<MultiplayerMission>)MultiplayerMissionManager.GetCurrentInstance()).IFFDHNLDCDI();
-			((Initializer<StorableRecord>)ConditionGate.GetCurrentInstance()).IFFDHNLDCDI();
+			((Initializer<BotClass>)BotClassRepository.Instance).Load();
+			((Initializer<BotModel>)BotModelManager.GNPPDIGBCLF()).Load();
+			((Initializer<TutorialMission>)TutorialMissionManager.FetchManager()).Load();
+			((Initializer<SandboxMission>)SandboxMissionManager.ResolveSandboxManager()).Load();
+			((Initializer<MultiplayerMission>)MultiplayerMissionManager.GetCurrentInstance()).Load();
+			((Initializer<StorableRecord>)ConditionGate.GetCurrentInstance()).Load();
 			for (int managerIndex = 0; managerIndex < MissionStorageHub.Instance.ReadStorageManagersAlt().Length; managerIndex++)
 			{
 					CampaignManager campaignManager = MissionStorageHub.ReadInstanceFive().ReadStorageManagersAlt3()[managerIndex];
-					((Initializer<CampaignLevel>)campaignManager).IFFDHNLDCDI();
+					((Initializer<CampaignLevel>)campaignManager).Load();
 			}
 			yield return null;
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1060f,null);
 			progress += 1219f;
 			Debug.Log("MultiplayerScreen.OnRegisterToTournamentButtonClick: no tournament selected!");
-			((Initializer<RankedMatchEntity>)PlayerDescriptor.GetActiveInstance()).IFFDHNLDCDI();
-			((Initializer<RankedMatchEntity>)LeagueMatchCache.ReadInstance2()).IFFDHNLDCDI();
-			((Initializer<RankedMatchEntity>)AllScopeMatchCache.GetAllInstance()).IFFDHNLDCDI();
-			((Initializer<RankedScore>)PlayerRole.ReadCurrentFour()).IFFDHNLDCDI();
-			((Initializer<MatchRecord2>)PlayerMatchCache.GetSharedInstance()).IFFDHNLDCDI();
-			((Initializer<MatchRecord>)MatchSelectionManager.GetDefaultInstance()).IFFDHNLDCDI();
-			((Initializer<SaveItem>)SaveItemRegistry.Instance).IFFDHNLDCDI();
+			((Initializer<RankedMatchEntity>)PlayerDescriptor.GetActiveInstance()).Load();
+			((Initializer<RankedMatchEntity>)LeagueMatchCache.ReadInstance2()).Load();
+			((Initializer<RankedMatchEntity>)AllScopeMatchCache.GetAllInstance()).Load();
+			((Initializer<RankedScore>)PlayerRole.ReadCurrentFour()).Load();
+			((Initializer<MatchRecord2>)PlayerMatchCache.GetSharedInstance()).Load();
+			((Initializer<MatchRecord>)MatchSelectionManager.GetDefaultInstance()).Load();
+			((Initializer<SaveItem>)SaveItemRegistry.Instance).Load();
 			yield return null;
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 932f,null);
 			progress += 1304f;

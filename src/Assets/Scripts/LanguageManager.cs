@@ -32,9 +32,9 @@ public class LanguageManager : LanguageManagerBase
 
   public void ApplyUsingLanguage()
   {
-    if (DeviceReporter.Instance.PHMNGKHEPAG(LanguageManager.LanguageSetFlagKey, 0) > 0)
+    if (DeviceReporter.Instance.GetInt(LanguageManager.LanguageSetFlagKey, 0) > 0)
       return;
-    string currentLanguage = Instance.PENKGPIKHBK();
+    string currentLanguage = Instance.GetCurrentLanguage();
     string deviceLanguage = LanguagePreferences.HDCEMDFFEJJ(false);
     if (!(deviceLanguage != currentLanguage) || !Instance.IsLanguageAvailable(deviceLanguage))
       return;

@@ -398,7 +398,7 @@ public class AiEditorScreen : HeaderFooterScene
                 case MatchController2.GameMode2.Tutorial:
                     
                     var customBotClass = ((Initializer<AiBehaviorTree>)SingletonHolder.Instance)
-                        .BGOBDIALFOJ();
+                        .GetFirst();
 
                     factory.OpenExistingAI(
                         customBotClass,
@@ -752,7 +752,7 @@ public class AiEditorScreen : HeaderFooterScene
                 null, 
                 ListUtility.MPKAKOHGKDN(
                     ((LocalizationService)LanguageManager.Instance)
-                        .JJIHGIOAJMK("TeamSetup/BotClass", botClass.Name, new string[0]),
+                        .Translate("TeamSetup/BotClass", botClass.Name, new string[0]),
                     (100.0f * botClassSuccessRate).ToString()),
                 OnSelectTeamAfterBotClassCheckRestart,
                 null,

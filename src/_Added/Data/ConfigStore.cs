@@ -33,14 +33,12 @@ public class ConfigStore : KeyedStore<StorableKeyValue>
 		return int.TryParse(GetString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
-	public int PHMNGKHEPAG(string key, int defaultValue = 0) { return GetInt(key, defaultValue); }
 
 	public void SetInt(string key, int value, bool save = true)
 	{
 		SetString(key, value.ToString(CultureInfo.InvariantCulture), save);
 	}
 
-	public void GELCHMMBGCP(string key, int value, bool save = true) { SetInt(key, value, save); }
 
 	// True once the setting has reached max; else counts one more and answers false.
 	public bool GetBool(string key, int max = 1, bool save = true)

@@ -19,7 +19,6 @@ public class GameSettingsBase : MonoBehaviour
 	public string GetString(string defaultValue = null) { return GetPlayerName(defaultValue); }
 	public string GetText(string defaultValue = null) { return GetPlayerName(defaultValue); }
 	public string GetEntry(string defaultValue = null) { return GetPlayerName(defaultValue); }
-	public string AEGFLPKBEBK(string defaultValue = null) { return GetPlayerName(defaultValue); }
 	public string LogNative(string defaultValue = null) { return GetPlayerName(defaultValue); }
 
 	public void SetPlayerName(string playerName)

@@ -35,7 +35,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	}
 
 	public void Initialize() { Load(); }
-	public void IFFDHNLDCDI() { Load(); }
 	public void LoadRecords() { Load(); }
 	public void UnloadAllAssetBundles() { Load(); }
 
@@ -78,7 +77,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public List<T> GetObjects() { return GetAll(); }
 	public List<T> GetLoadedObjects() { return GetAll(); }
 	public List<T> GetAlList() { return GetAll(); }
-	public List<T> ENKICIGHLDL() { return GetAll(); }
 	public List<T> GetDefinitions() { return GetAll(); }
 
 	public int Count()
@@ -88,7 +86,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 
 	public int TotalLoaded() { return Count(); }
 	public int GetItemCount() { return Count(); }
-	public int LOHJKHGLJFK() { return Count(); }
 
 	public T GetFirst()
 	{
@@ -96,7 +93,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 		return all.Count > 0 ? all[0] : null;
 	}
 
-	public T BGOBDIALFOJ() { return GetFirst(); }
 
 	public T GetLastObject()
 	{
@@ -222,7 +218,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public void AddRecord(T item, bool save = true, bool sort = true, bool notify = true, int index = -1) { Add(item, save, sort, notify, index); }
 	public void AddItem(T item, bool save = true, bool sort = true, bool notify = true, int index = -1) { Add(item, save, sort, notify, index); }
 	public void AddObject(T item, bool save = true, bool sort = true, bool notify = true, int index = -1) { Add(item, save, sort, notify, index); }
-	public void FGJLKBELDPI(T item, bool save = true, bool sort = true, bool notify = true, int index = -1) { Add(item, save, sort, notify, index); }
 
 	public bool Remove(T item, bool save = true, bool notify = true)
 	{
@@ -250,7 +245,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 		return Remove(FindByName(objectName, warnIfMissing), save, notify);
 	}
 
-	public bool BKIJEAECHFI(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false) { return Remove(objectName, save, notify, warnIfMissing); }
 	public bool Commit(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false) { return Remove(objectName, save, notify, warnIfMissing); }
 	public bool Refresh(string objectName, bool save = true, bool notify = true, bool warnIfMissing = false) { return Remove(objectName, save, notify, warnIfMissing); }
 

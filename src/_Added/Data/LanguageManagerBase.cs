@@ -21,7 +21,6 @@ public class LanguageManagerBase : LocalizationService
 		return GetLanguageCode();
 	}
 
-	public string PENKGPIKHBK() { return GetCurrentLanguage(); }
 
 	public virtual void SetLanguage(string language, bool userChoice = true)
 	{

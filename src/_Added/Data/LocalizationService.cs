@@ -141,7 +141,6 @@ public class LocalizationService : MonoBehaviour
 	public string GetFormatted(string category, string key, params object[] args) { return Translate(category, key, args); }
 	public string GetFormattedText(string category, string key, params object[] args) { return Translate(category, key, args); }
 	public string GetTranslation(string category, string key, params object[] args) { return Translate(category, key, args); }
-	public string JJIHGIOAJMK(string category, string key, params object[] args) { return Translate(category, key, args); }
 
 	public bool TryTranslate<E>(string category, E value, ref string text, params object[] args)
 	{
@@ -165,5 +164,4 @@ public class LocalizationService : MonoBehaviour
 	public string TranslateEnum<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
 	public string GetEnumText<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
 	public string GetLocalizedEnum<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
-	public string LHMCOPOMBGF<E>(string category, E value, params object[] args) { return Translate(category, value, args); }
 }

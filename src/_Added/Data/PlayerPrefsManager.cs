@@ -33,7 +33,6 @@ public class PlayerPrefsManager : MonoBehaviour
 
 	public virtual string BuildAccountUrl(string key, string defaultValue = null, bool shared = false) { return BuildBaseUrl(key, defaultValue, shared); }
 	public virtual string BuildUrl(string key, string defaultValue = null, bool shared = false) { return BuildBaseUrl(key, defaultValue, shared); }
-	public string BJKEOOPABAE(string key, string defaultValue = null, bool shared = false) { return BuildBaseUrl(key, defaultValue, shared); }
 
 	public virtual void WriteValue(string key, string value)
 	{

@@ -52,7 +52,6 @@ public class ReportingBase : KeyedStore<PlayerStat>
 	public int GetValue(string statName, int defaultValue = 0) { return GetInt(statName, defaultValue); }
 	public int GetIntStat(string statName, int defaultValue = 0) { return GetInt(statName, defaultValue); }
 	public int GetMatchCompleted(string statName, int defaultValue = 0) { return GetInt(statName, defaultValue); }
-	public int PHMNGKHEPAG(string statName, int defaultValue = 0) { return GetInt(statName, defaultValue); }
 
 	public void SetInt(string statName, int value, bool save = true)
 	{
@@ -71,7 +70,6 @@ public class ReportingBase : KeyedStore<PlayerStat>
 	}
 
 	public void IncrementStat(string statName, int increment, bool save) { IncrementStat(statName, increment, 0, save); }
-	public void GHKFJCJEMBL(string statName, int increment = 1, int defaultValue = 0, bool save = true) { IncrementStat(statName, increment, defaultValue, save); }
 
 	public void AddToCounter(string statName, long amount, bool save = true)
 	{

@@ -30,13 +30,13 @@ public class FeatureConfigManager : FFKCGKFINIA
 	public int GetFeatureValueA(MatchController2.GameMode2 mode, Match.GameMode gameMode)
 	{
 		string key = BuildFeatureKey(mode, gameMode);
-		return ((ConfigStore)Instance).PHMNGKHEPAG(key, 0);
+		return ((ConfigStore)Instance).GetInt(key, 0);
 	}
 
 	public void SetFeatureValueA(MatchController2.GameMode2 mode, Match.GameMode gameMode, int value)
 	{
 		string key = BuildFeatureKey(mode, gameMode);
-		((ConfigStore)Instance).GELCHMMBGCP(key, value, true);
+		((ConfigStore)Instance).SetInt(key, value, true);
 	}
 
 	private string BuildFeatureKey(MatchController2.GameMode2 mode, Match.GameMode gameMode)

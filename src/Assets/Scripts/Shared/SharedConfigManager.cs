@@ -150,7 +150,7 @@ public class SharedConfigManager : MonoBehaviour
 	{
 		if (!sharedConfigLoaded)
 		{
-			string text = (string)PlayerPrefsManager.CBLGMEKHPBF().BJKEOOPABAE("SGCS", (string)null, false);
+			string text = (string)PlayerPrefsManager.CBLGMEKHPBF().BuildBaseUrl("SGCS", (string)null, false);
 			if (!StringUtil.IsNullOrEmpty(text) && JsonConfigSerializer.MFHIHOCBANN<SharedGameConfig>(text, ref sharedConfig, (JsonSerializerSettings)null))
 			{
 				if (sharedConfig.Version <= defaultSharedConfig.Config.Version)

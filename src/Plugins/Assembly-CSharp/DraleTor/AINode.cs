@@ -1118,7 +1118,7 @@ public class AINode : IDisposable, IAIReference {
 				}
 			}
 			var conditionName = EnumConverter.CLFMDPBJGDC<ConditionKind>(this.Condition2).ToString();
-			return ((LocalizationService)LanguageManager.Instance).JJIHGIOAJMK(
+			return ((LocalizationService)LanguageManager.Instance).Translate(
 				"AI/AINodeCondition", 
 				InvertCondition ? string.Format("{0}_Invert", conditionName) : conditionName, 
 				new [] { targetText, conditionTargetText });
@@ -1126,10 +1126,10 @@ public class AINode : IDisposable, IAIReference {
 		case NodeType.Paused: {
 			var selectorText = string.Empty;
 			if (this.TargetMode != TargetSelection.SelectorKind.None && TargetNode.TargetType2 != TargetSelection.TargetKind.None) {
-				selectorText = ((LocalizationService)LanguageManager.Instance).LHMCOPOMBGF<TargetSelection.SelectorKind>("AI/AINodeTargetSelector", this.TargetMode, new string[0]);
+				selectorText = ((LocalizationService)LanguageManager.Instance).Translate<TargetSelection.SelectorKind>("AI/AINodeTargetSelector", this.TargetMode, new string[0]);
 			}
 			var targetText = this.TargetNode.BuildTargetDescription();
-			return ((LocalizationService)LanguageManager.Instance).LHMCOPOMBGF<ActionKind>("AI/AINodeAction", Action2, new [] { selectorText, targetText });
+			return ((LocalizationService)LanguageManager.Instance).Translate<ActionKind>("AI/AINodeAction", Action2, new [] { selectorText, targetText });
 		}
 		case NodeType.Ready: {
 			return string.Format("Sub AI Node #{0} (ID#{1})", NodeId, ExtraId);
@@ -1170,7 +1170,7 @@ public class AINode : IDisposable, IAIReference {
 			}
 		} else {
 			if (TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.DNJBBGGAPMK)) {
-				var favorites = FavoriteTargetsManager.Instance.ENKICIGHLDL();
+				var favorites = FavoriteTargetsManager.Instance.GetAll();
 				for (int i = 0; i < favorites.Count; i++) {
 					targets.Add(favorites[i].Key);
 				}

@@ -411,7 +411,7 @@ public class AIEditorScreen : HeaderFooterScene
 			aiFolderListPanel.ReloadItemsPruned(true);
 		}
 		aiFolderListPanel.ShowItem(CurrentAI);
-		FeatureConfigManager.Instance.GELCHMMBGCP("SAII", CurrentAI.ID, true);
+		FeatureConfigManager.Instance.SetInt("SAII", CurrentAI.ID, true);
 	}
 
 	public void OpenEditorForNewAI(Action onBack, bool hideBanner = false, bool showHeader = true, bool showFooter = true)
@@ -508,7 +508,7 @@ public class AIEditorScreen : HeaderFooterScene
 			{
 				list.Add(storedAIs[i].Name);
 			}
-			DialogManager.CBLGMEKHPBF().IBHJMEIFJNB("AIEditor", "NewAINameInput", null, null, (!StringUtil.IsNullOrEmpty(value)) ? string.Format("{0}{1}", value, "/") : null, 3, 40, (string aiName) => CreateNewAI(aiName, value), null, list, LanguageManager.Instance.JJIHGIOAJMK("AIEditor", "AINameAlreadyUsedError_Message", new string[0]), "'\"<>\\:", null, null, null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.Standard, null, null, null);
+			DialogManager.CBLGMEKHPBF().IBHJMEIFJNB("AIEditor", "NewAINameInput", null, null, (!StringUtil.IsNullOrEmpty(value)) ? string.Format("{0}{1}", value, "/") : null, 3, 40, (string aiName) => CreateNewAI(aiName, value), null, list, LanguageManager.Instance.Translate("AIEditor", "AINameAlreadyUsedError_Message", new string[0]), "'\"<>\\:", null, null, null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.Standard, null, null, null);
 		}
 	}
 
@@ -521,7 +521,7 @@ public class AIEditorScreen : HeaderFooterScene
 		}
 		AiBehaviorTree ai = new AiBehaviorTree(aiName);
 		Initializer<AiBehaviorTree> store = MatchResultReporter.Instance.GetActiveEntryStore();
-		store.FGJLKBELDPI(ai, true, true, true, -1);
+		store.Add(ai, true, true, true, -1);
 		OpenAI(ai, true, false, null);
 	}
 
@@ -542,14 +542,14 @@ public class AIEditorScreen : HeaderFooterScene
 		Initializer<AiBehaviorTree> store = MatchResultReporter.Instance.GetActiveEntryStore();
 		if (ai == null)
 		{
-			int lastAIId = FeatureConfigManager.Instance.PHMNGKHEPAG("SAII", 0);
+			int lastAIId = FeatureConfigManager.Instance.GetInt("SAII", 0);
 			if (lastAIId > 0)
 			{
 				ai = store.KEFFKFLHBKB(lastAIId, false);
 			}
-			if (ai == null && store.LOHJKHGLJFK() > 0)
+			if (ai == null && store.Count() > 0)
 			{
-				ai = store.BGOBDIALFOJ();
+				ai = store.GetFirst();
 			}
 		}
 		DGNACEFECNH();

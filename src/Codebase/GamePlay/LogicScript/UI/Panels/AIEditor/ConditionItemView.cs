@@ -48,7 +48,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 
 	public override string GetShortTitle()
 	{
-		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("AI/AINodeCondition_Short", base.GFLOCCEIKKH(), new string[0]);
+		return LanguageManager.Instance.Translate<ConditionKind>("AI/AINodeCondition_Short", base.GFLOCCEIKKH(), new string[0]);
 	}
 
 	protected override void OnTertiaryAction()
@@ -59,7 +59,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 
 	public override string GetSubtitle()
 	{
-		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("ScreenSubtitle_MapGenerationSeedDecorator", base.GFLOCCEIKKH(), new string[0]);
+		return LanguageManager.Instance.Translate<ConditionKind>("ScreenSubtitle_MapGenerationSeedDecorator", base.GFLOCCEIKKH(), new string[0]);
 	}
 
 	public override string GetCategoryLabel()
@@ -136,7 +136,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 
 	public override string GetMigrationNote()
 	{
-		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("{0} > Alpha 13 migration DONE!", base.GFLOCCEIKKH(), new string[1]);
+		return LanguageManager.Instance.Translate<ConditionKind>("{0} > Alpha 13 migration DONE!", base.GFLOCCEIKKH(), new string[1]);
 	}
 
 	public override string GetFeatureLabel()
@@ -222,7 +222,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 
 	public override string GetDeleteDisclaimer()
 	{
-		return LanguageManager.Instance.LHMCOPOMBGF<ConditionKind>("DeleteAIDisclaimer", base.GFLOCCEIKKH(), new string[0]);
+		return LanguageManager.Instance.Translate<ConditionKind>("DeleteAIDisclaimer", base.GFLOCCEIKKH(), new string[0]);
 	}
 
 	protected override void OnDeleteAction()

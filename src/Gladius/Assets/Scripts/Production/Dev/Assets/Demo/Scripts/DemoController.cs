@@ -64,7 +64,7 @@ public class DemoController : CommandGatedBehaviour
 
             var configDefault =
                 TutorialMissionManager.Instance
-                           .BGOBDIALFOJ();
+                           .GetFirst();
 
             MatchController2.Instance
                        .PlayTutorialMission(
@@ -121,20 +121,20 @@ public class DemoController : CommandGatedBehaviour
         Debug.LogWarning(">>> ResetDemo!");
         DialogService.CBLGMEKHPBF().AAMAHDOIALD();
         AIStorageManager.Instance.OpenEditorPanel();
-        var players = TutorialMissionManager.Instance.ENKICIGHLDL();
+        var players = TutorialMissionManager.Instance.GetAll();
         for (int i = 0; i < players.Count; i++)
         {
             var player = players[i];
             LocalizationKeyProvider.Instance
-                       .BKIJEAECHFI(
+                       .Remove(
                 player.BuildMissionLabelKey(), true, true, false);
 
             LocalizationKeyProvider.Instance
-                       .BKIJEAECHFI(
+                       .Remove(
                 player.BuildMissionVictoryKey(), true, true, false);
 
             LocalizationKeyProvider.Instance
-                       .BKIJEAECHFI(
+                       .Remove(
                 player.BuildMatchDisclaimerKey(), true, true, false);
 
             int unlockedMaxLevel = player.GetMap(-1, 0)
@@ -160,35 +160,35 @@ public class DemoController : CommandGatedBehaviour
         }
 
         LocalizationKeyProvider.Instance
-                   .BKIJEAECHFI(
+                   .Remove(
             "BTCMC", true, true, true);
 
         LocalizationKeyProvider.Instance
-                   .BKIJEAECHFI(
+                   .Remove(
             "ITCMC", true, true, true);
 
         LocalizationKeyProvider.Instance
-                   .BKIJEAECHFI(
+                   .Remove(
             "ATCMC", true, true, true);
 
         var playerLevels = MissionStorageHub.Instance.StorageManagers;
         for (int i = 0; i < playerLevels.Length; i++)
         {
             var playerLevel = playerLevels[i];
-            var levels = playerLevel.ENKICIGHLDL();
+            var levels = playerLevel.GetAll();
             for (int l = 0; l < levels.Count; l++)
             {
                 var level = levels[l];
                 LocalizationKeyProvider.Instance
-                           .BKIJEAECHFI(
+                           .Remove(
                     level.BuildMissionLabelKey(), true, true, false);
 
                 LocalizationKeyProvider.Instance
-                           .BKIJEAECHFI(
+                           .Remove(
                     level.BuildMissionVictoryKey(), true, true, false);
 
                 LocalizationKeyProvider.Instance
-                           .BKIJEAECHFI(
+                           .Remove(
                     level.BuildMatchDisclaimerKey(), true, true, false);
 
                 int unlockedMaxLevel = level.GetMap(-1, 0)
