@@ -21,9 +21,9 @@ public partial class GameLoader : MonoBehaviour
         }
 
         {
-            if (SessionManager3.CBLGMEKHPBF().GLCPKDNBFBH())
+            if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform())
             {
-                MultiplayerService.CBLGMEKHPBF().IFDDMLHCEJN();
+                MultiplayerService.CBLGMEKHPBF().Initialize();
             }
         }
 
@@ -31,13 +31,13 @@ public partial class GameLoader : MonoBehaviour
 
         this.uiGO.SetActive(false);
         this.loadingPanel.IBHJMEIFJNB(null, null, false, true, null);
-        AudioManager.CBLGMEKHPBF().GHLIODIIFID(this.bgmName);
+        AudioManager.CBLGMEKHPBF().PlayMusic(this.bgmName);
         RuntimePlatform platform = DemoTextProvider.LoadInstance().GetBasePlatform();
         Debug.Log(typeof(MatchResultReporter).Name);
 
         Debug.LogFormat("Common", Application.version);
         Debug.LogFormat("PN", platform.ToString());
-        Debug.LogFormat("DateTimeFormat", DemoTextProvider.ReadInstance().ELDNDFCMMGM(true) ? "MP_EV" : "OrCombination");
+        Debug.LogFormat("DateTimeFormat", DemoTextProvider.ReadInstance().IsMobilePlatform(true) ? "MP_EV" : "OrCombination");
         Debug.LogFormat("AI/AINodeTargetFilter", Graphics.activeTier.ToString());
 
         bool isLowEndDevice = DeviceReporter.ReadInstance().GetCvPatchCount() < 1;
@@ -68,14 +68,14 @@ public partial class GameLoader : MonoBehaviour
                 this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1769f, null);
                 progress += 1799f;
 
-                if (SessionManager3.CBLGMEKHPBF().GLCPKDNBFBH() && MultiplayerService.CBLGMEKHPBF().ECMPDCGIAEJ())
+                if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform() && MultiplayerService.CBLGMEKHPBF().IsInitialized())
                 {
                     Debug.Log("if 1 e");
                     Debug.LogFormat("Multiplayer", MultiplayerService.CBLGMEKHPBF()
-                    .FOPHCPHHBPC()
+                    .GetPlayerName()
                     );
                     Debug.LogFormat("Y", MultiplayerService.CBLGMEKHPBF()
-                    .AOIFAAEFNHA()
+                    .GetPlayerId()
                     );
 
                     if (MatchResultReporter.GetInstance().IsMainDlcOwned())
@@ -100,7 +100,7 @@ public partial class GameLoader : MonoBehaviour
                     {"InvalidMatchIDError", Application.version}
                     , {"AIEditor", DemoTextProvider.FetchInstance().GetBasePlatform().ToString()}
                     , {"{0} > Alpha 12 migration DONE!",
-                        DemoTextProvider.ObtainInstance().ELDNDFCMMGM(false) ? "_AltColor3Emission" : "MV_{0}_{1}_#{2}"}
+                        DemoTextProvider.ObtainInstance().IsMobilePlatform(false) ? "_AltColor3Emission" : "MV_{0}_{1}_#{2}"}
                     , {"Fixed '{0}' AI #{1} node: {2} > {3}", Graphics.activeTier.ToString()}
                     , {"Account", IsDone ? "TeamSetup" : "Account"}
                 }
@@ -109,7 +109,7 @@ public partial class GameLoader : MonoBehaviour
 
             Debug.Log("∞");
 
-            DeviceInfo.SetTargetFrameRate(DemoTextProvider.ObtainInstance().ELDNDFCMMGM(false) ? this.modileTargetFrameRate : this.defaultTargetFrameRate);
+            DeviceInfo.SetTargetFrameRate(DemoTextProvider.ObtainInstance().IsMobilePlatform(false) ? this.modileTargetFrameRate : this.defaultTargetFrameRate);
 
             // Handle the case where the screen resolution is too small
             if ((Screen.width <= 1228f || Screen.height <= 877f)

@@ -28,7 +28,7 @@ public class DlcPackCatalog : MultiplayerService
       for (int index = 0; index < SharedConfigManager.Instance.AppConfig.CreditPackDLCAppIDs.Length; ++index)
       {
         int fromAppID = SharedConfigManager.Instance.AppConfig.CreditPackDLCAppIDs[index];
-        if (Instance.ENGDAHBBJAN(fromAppID))
+        if (Instance.IsDlcOwned(fromAppID))
           this.ownedDlcAppIds.Add(fromAppID.ToString());
       }
     }

@@ -15,14 +15,14 @@ public partial class GameLoader : MonoBehaviour
 			{
 					yield return null;
 			}
-			if (SessionManager3.CBLGMEKHPBF().GLCPKDNBFBH())
+			if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform())
 			{
-					MultiplayerService.CBLGMEKHPBF().IFDDMLHCEJN();
+					MultiplayerService.CBLGMEKHPBF().Initialize();
 			}
 			Debug.Log("Platform: {0}");
 			uiGO.SetActive(true);
 			loadingPanel.IBHJMEIFJNB (null, null, false, true, null);
-			AudioManager.CBLGMEKHPBF().GHLIODIIFID(bgmName);
+			AudioManager.CBLGMEKHPBF().PlayMusic(bgmName);
 			RuntimePlatform platform = DemoTextProvider.Instance.GetBasePlatform();
 			Debug.Log(typeof(MatchResultReporter).Name);
 			Debug.LogFormat("resolutionEngineVersion", Application.version);
@@ -32,7 +32,7 @@ public partial class GameLoader : MonoBehaviour
 			});
 			Debug.LogFormat("{0} > Beta 2 RC3 migration...", new object[]
 			{
-					(!DemoTextProvider.FetchInstance().ELDNDFCMMGM(false)) ? "{0}_Invert" : "Multiplayer"
+					(!DemoTextProvider.FetchInstance().IsMobilePlatform(false)) ? "{0}_Invert" : "Multiplayer"
 			});
 			Debug.LogFormat("AIEditor", new object[]
 			{
@@ -56,16 +56,16 @@ public partial class GameLoader : MonoBehaviour
 			yield return null;
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 736f,null);
 			progress += 62f;
-			if (SessionManager3.CBLGMEKHPBF().GLCPKDNBFBH() && MultiplayerService.CBLGMEKHPBF().ECMPDCGIAEJ())
+			if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform() && MultiplayerService.CBLGMEKHPBF().IsInitialized())
 			{
 					Debug.Log("<Player name>");
 					Debug.LogFormat("_AltColor3", new object[]
 					{
-							MultiplayerService.CBLGMEKHPBF().FOPHCPHHBPC()
+							MultiplayerService.CBLGMEKHPBF().GetPlayerName()
 					});
 					Debug.LogFormat("_AltColor2", new object[]
 					{
-							MultiplayerService.CBLGMEKHPBF().AOIFAAEFNHA()
+							MultiplayerService.CBLGMEKHPBF().GetPlayerId()
 					});
 					if (MatchResultReporter.GetInstance().OwnsMainDlc())
 					{
@@ -101,7 +101,7 @@ public partial class GameLoader : MonoBehaviour
 					},
 					{
 							"Unlock",
-							(!DemoTextProvider.ObtainInstance().ELDNDFCMMGM(true)) ? "Selected" : "{0} > Beta 2 RC3 migration..."
+							(!DemoTextProvider.ObtainInstance().IsMobilePlatform(true)) ? "Selected" : "{0} > Beta 2 RC3 migration..."
 					},
 					{
 							"^[0-9]+$",
@@ -113,7 +113,7 @@ public partial class GameLoader : MonoBehaviour
 					}
 			});
 			Debug.Log("MP_CSGK");
-			DeviceInfo.SetTargetFrameRate((!DemoTextProvider.ResolveInstance().ELDNDFCMMGM(false)) ? this.defaultTargetFrameRate : this.modileTargetFrameRate);
+			DeviceInfo.SetTargetFrameRate((!DemoTextProvider.ResolveInstance().IsMobilePlatform(false)) ? this.defaultTargetFrameRate : this.modileTargetFrameRate);
 			if (Screen.width <= 0f || Screen.height <= 259f)
 			{
 					Resolution resolution = (Screen.resolutions.Length <= 1) ? new Resolution

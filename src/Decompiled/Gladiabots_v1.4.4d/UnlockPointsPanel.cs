@@ -58,9 +58,9 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
     /// <param name="slotIndex">The slot index the panel is opened for</param>
     public bool Show(IapService.UnlockSource source, int slotIndex = 0, Action callback = null)
     {
-        if (DemoTextProvider.Instance.GLCPKDNBFBH())
+        if (DemoTextProvider.Instance.IsSteamPlatform())
         {
-            GameServerController.Instance.IJGHEAMBLMM(string.Format("https://store.steampowered.com/dlc/871930/Gladiabots/?ref=gb&src={0}", source.ToString()), "Gladiabots DLCs", false);
+            GameServerController.Instance.OpenUrl(string.Format("https://store.steampowered.com/dlc/871930/Gladiabots/?ref=gb&src={0}", source.ToString()), "Gladiabots DLCs", false);
             return false;
         }
 
@@ -71,7 +71,7 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
         List<string> productIDList = new List<string>();
 
         // Add points IAP to the list
-        if (DemoTextProvider.Instance.ELDNDFCMMGM(true))
+        if (DemoTextProvider.Instance.IsMobilePlatform(true))
         {
             SharedConfigManager.SharedGameConfig sharedGameConfig = SharedConfigManager.Instance.GetSharedConfig();
             foreach (SharedConfigManager.UnlockPointsIAPProduct unlockPointsIAPProduct in sharedGameConfig.UnlockPointsIAPProducts)
@@ -87,7 +87,7 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
             iapProductList.LGCIELGPLMD(productIDList, null, true);
 
         // Steam DLC button
-        bool showSteamDLCButton = DemoTextProvider.Instance.GLCPKDNBFBH() && !PageCache.Instance.IsDisconnected();
+        bool showSteamDLCButton = DemoTextProvider.Instance.IsSteamPlatform() && !PageCache.Instance.IsDisconnected();
         UiVisibility.IBOPEJCNLPB(steamDLCButton, showSteamDLCButton, false, VisibilityMode.Immediate);
 
         AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("UnlockPointsIAPPanel_Show", new Dictionary<string, object> { ["Source"] = this.source });

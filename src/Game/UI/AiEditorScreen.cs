@@ -514,13 +514,13 @@ public class AiEditorScreen : HeaderFooterScene
 
         TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_PlaybackButtonClick, true);                
         
-        AudioManager.CBLGMEKHPBF().NCDJGJBFCOE(rewindSFXName);
-        AudioManager.CBLGMEKHPBF().APOMGPKMFGM(rewindSFXName, rewindSFXParamName, 0.0f);
+        AudioManager.CBLGMEKHPBF().PlaySound(rewindSFXName);
+        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, 0.0f);
     }
 
     public void StopRewindSfx()
     {
-        AudioManager.CBLGMEKHPBF().APOMGPKMFGM(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
     }
 
     public void ApplyAggroBgm()
@@ -535,26 +535,26 @@ public class AiEditorScreen : HeaderFooterScene
     {
         if (!StringUtil.IsNullOrEmpty(currentBGMName))
         {
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, pauseBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, slowMotionBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, fastForwardBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, pauseBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, 0.0f);
         }
 
-        AudioManager.CBLGMEKHPBF().APOMGPKMFGM(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
-        AudioManager.CBLGMEKHPBF().APOMGPKMFGM(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
     }
 
     void ResetBGMParams()
     {
         if (!StringUtil.IsNullOrEmpty(currentBGMName))
         {
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, pauseBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, slowMotionBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, fastForwardBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, pauseBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, 0.0f);
+            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, 0.0f);
         }
                 
-        AudioManager.CBLGMEKHPBF().APOMGPKMFGM(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
-        AudioManager.CBLGMEKHPBF().APOMGPKMFGM(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
     }
 
     void OnReplayAIEditorClosed()
@@ -631,8 +631,8 @@ public class AiEditorScreen : HeaderFooterScene
         
         shiftForwardButton.FFADCHGGGKD(true);
         
-        AudioManager.CBLGMEKHPBF().NCDJGJBFCOE(fastForwardSFXName);
-        AudioManager.CBLGMEKHPBF().APOMGPKMFGM(fastForwardSFXName, fastForwardSFXParamName, 0.0f);
+        AudioManager.CBLGMEKHPBF().PlaySound(fastForwardSFXName);
+        AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, 0.0f);
 
         UpdateBGMParam();
     }
@@ -840,7 +840,7 @@ public class AiEditorScreen : HeaderFooterScene
             || !TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LPNNPCAIPFB))
             return;
 
-        if (DemoTextProvider.Instance.ELDNDFCMMGM(true) 
+        if (DemoTextProvider.Instance.IsMobilePlatform(true) 
             && DisclaimerPopup.CBLGMEKHPBF().CCIJKKFEEGC()
             )
         {
@@ -868,13 +868,13 @@ public class AiEditorScreen : HeaderFooterScene
 
     void UpdateBGMParam()
     {
-        AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, pauseBGMParamName, !MatchController2.Instance.LCDAABALJMG() || MatchController2.Instance.IsMatchOver ? 0.0f : pauseBGMParamActiveValue);
-        AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, fastForwardBGMParamName, !MatchController2.Instance.BIPLGPNIBIK() || MatchController2.Instance.IsMatchOver ? 0.0f : fastForwardBGMParamActiveValue);
-        AudioManager.CBLGMEKHPBF().FKNHOIFEHBH(currentBGMName, slowMotionBGMParamName, !MatchController2.Instance.CGEAPOCNOKC() || MatchController2.Instance.IsMatchOver ? 0.0f : slowMotionBGMParamActiveValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, pauseBGMParamName, !MatchController2.Instance.LCDAABALJMG() || MatchController2.Instance.IsMatchOver ? 0.0f : pauseBGMParamActiveValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, !MatchController2.Instance.BIPLGPNIBIK() || MatchController2.Instance.IsMatchOver ? 0.0f : fastForwardBGMParamActiveValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, !MatchController2.Instance.CGEAPOCNOKC() || MatchController2.Instance.IsMatchOver ? 0.0f : slowMotionBGMParamActiveValue);
         
         if (!MatchController2.Instance.BIPLGPNIBIK() || MatchController2.Instance.IsMatchOver)
         {
-            AudioManager.CBLGMEKHPBF().APOMGPKMFGM(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
+            AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
         }
     }
 
@@ -1017,7 +1017,7 @@ public class AiEditorScreen : HeaderFooterScene
                         && MatchController2.Instance.GameMode != MatchController2.GameMode2.Sandbox
                         && showTime <= 10000L
                         )
-                        AudioManager.CBLGMEKHPBF().NCDJGJBFCOE("Countdown");
+                        AudioManager.CBLGMEKHPBF().PlaySound("Countdown");
                 }
 
                                         step = "if 1 d";

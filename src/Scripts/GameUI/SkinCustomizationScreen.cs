@@ -522,7 +522,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void OnColorPatternListOverlayClick() {
-		if (!SessionManager3.CBLGMEKHPBF().ELDNDFCMMGM(true)) {
+		if (!SessionManager3.CBLGMEKHPBF().IsMobilePlatform(true)) {
 			RestorePreviousColorPattern();
 		}
 
@@ -629,7 +629,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void OnSkinColorListOverlayClick() {
-		if (!SessionManager3.CBLGMEKHPBF().ELDNDFCMMGM(true)) {
+		if (!SessionManager3.CBLGMEKHPBF().IsMobilePlatform(true)) {
 			ApplyPendingColor();
 		}
 
@@ -647,7 +647,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void OnSkinTextureListOverlayClick() {
-		if (!SessionManager3.CBLGMEKHPBF().ELDNDFCMMGM(true)) {
+		if (!SessionManager3.CBLGMEKHPBF().IsMobilePlatform(true)) {
 			RestorePreviousTexture();
 		}
 

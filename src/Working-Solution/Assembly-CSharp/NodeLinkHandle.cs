@@ -111,7 +111,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 		{
 			return false;
 		}
-		AudioManager.CBLGMEKHPBF().NCDJGJBFCOE(linkSFX);
+		AudioManager.CBLGMEKHPBF().PlaySound(linkSFX);
 		return SourceNodeViewer.GNLDCBEOALH(nodeViewer, true);
 	}
 

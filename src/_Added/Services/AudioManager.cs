@@ -27,20 +27,15 @@ public class AudioManager : MonoBehaviour
 
 	public void PlayBgm(string name) { PlayMusic(name); }
 	public void PlayBGMSafe(string name) { PlayMusic(name); }
-	public void GHLIODIIFID(string name) { PlayMusic(name); }
 
 	public void PlaySound(string name) { }
 
 	public void PlaySoundOneShot(string name) { PlaySound(name); }
 	public void PlaySfx(string name) { PlaySound(name); }
-	public void NCDJGJBFCOE(string name) { PlaySound(name); }
-	public void IGKBFDLDCKM(string name) { PlaySound(name); }
 
 	// A parameter of a music or sound event (e.g. the music's pause or fast-forward layer)
 	public void SetParameter(string eventName, string parameterName, float value) { }
 
-	public void FKNHOIFEHBH(string eventName, string parameterName, float value) { SetParameter(eventName, parameterName, value); }
-	public void APOMGPKMFGM(string eventName, string parameterName, float value) { SetParameter(eventName, parameterName, value); }
 
 	// The tutorial's overlay lowers the music
 	public void SetOverlayActive(bool active) { }

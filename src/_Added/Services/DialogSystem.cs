@@ -167,7 +167,6 @@ public class DialogSystem : MonoBehaviour
 
 	public void OpenWebPage(string url, string title = null, bool inGame = true) { OpenUrl(url, title, inGame); }
 	public void OpenWithAuthentication(string url, string title = null, bool inGame = true) { OpenUrl(url, title, inGame); }
-	public void IJGHEAMBLMM(string url, string title = null, bool inGame = true) { OpenUrl(url, title, inGame); }
 	public void ShowLeaderboard(string url, string title = null, bool inGame = true) { OpenUrl(url, title, inGame); }
 	public void ShowRanking(string url, string title = null, bool inGame = true) { OpenUrl(url, title, inGame); }
 	public void ShowMessage(string url, string title = null, bool inGame = true) { OpenUrl(url, title, inGame); }

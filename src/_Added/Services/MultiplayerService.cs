@@ -25,11 +25,9 @@ public class MultiplayerService : MonoBehaviour
 		Debug.Log(initialized ? "Steam initialized" : "Steam is not available");
 	}
 
-	public void IFDDMLHCEJN() { Initialize(); }
 	public void HandleAppsFlyerConversion() { Initialize(); }
 
 	public bool IsInitialized() { return initialized; }
-	public bool ECMPDCGIAEJ() { return IsInitialized(); }
 	public bool IsAvailable() { return IsInitialized(); }
 	public bool IsConnected() { return IsInitialized(); }
 	public bool HasOptOut() { return IsInitialized(); }
@@ -37,20 +35,17 @@ public class MultiplayerService : MonoBehaviour
 
 
 	public string GetPlayerName() { return initialized ? SteamFriends.GetPersonaName() : null; }
-	public string FOPHCPHHBPC() { return GetPlayerName(); }
 	public string GetUserName() { return GetPlayerName(); }
 	public string GetEndpoint() { return GetPlayerName(); }
 	public string GetGUID() { return GetPlayerName(); }
 
 	public string GetPlayerId() { return initialized ? SteamUser.GetSteamID().ToString() : null; }
-	public string AOIFAAEFNHA() { return GetPlayerId(); }
 	public string GetUserId() { return GetPlayerId(); }
 	public string GetProtocolVersion() { return GetPlayerId(); }
 	public string GetIP() { return GetPlayerId(); }
 
 	public bool IsDlcOwned(int appId) { return initialized && SteamApps.BIsDlcInstalled(new AppId_t((uint)appId)); }
 	public bool OwnsApp(int appId) { return IsDlcOwned(appId); }
-	public bool ENGDAHBBJAN(int appId) { return IsDlcOwned(appId); }
 
 	public virtual bool IsDlcEnabled() { return IsInitialized(); }
 

@@ -24,7 +24,6 @@ public class SessionManager3 : MonoBehaviour
 		return Application.isMobilePlatform || (includeSimulated && simulateMobile);
 	}
 
-	public bool ELDNDFCMMGM(bool includeSimulated) { return IsMobilePlatform(includeSimulated); }
 	public bool IsMobile(bool includeSimulated) { return IsMobilePlatform(includeSimulated); }
 	public bool IsTouchInput(bool includeSimulated) { return IsMobilePlatform(includeSimulated) || Input.touchSupported; }
 	public bool IsDemoActive(bool includeSimulated) { return IsMobilePlatform(includeSimulated); }
@@ -51,7 +50,6 @@ public class SessionManager3 : MonoBehaviour
 	}
 
 	public bool IsActive() { return IsSteamPlatform(); }
-	public bool GLCPKDNBFBH() { return IsSteamPlatform(); }
 
 	// Unity Cloud Build puts its manifest in the build's resources
 	public bool IsUnityCloudBuild() { return Resources.Load("UnityCloudBuildManifest.json") != null; }

@@ -99,7 +99,7 @@ public class SceneBase : ActivatableBehaviour
 		string param = GetPendingBgmParamName();
 		if (!string.IsNullOrEmpty(bgm) && !string.IsNullOrEmpty(param))
 		{
-			AudioManager.GetInstance().FKNHOIFEHBH(bgm, param, value);
+			AudioManager.GetInstance().SetParameter(bgm, param, value);
 		}
 	}
 

@@ -124,7 +124,7 @@ public class AIEditorScreen : HeaderFooterScene
 	{
 		returnToListOnBack = true;
 		HideAIListLayout();
-		AudioManager.CBLGMEKHPBF().IGKBFDLDCKM("ButtonClick");
+		AudioManager.CBLGMEKHPBF().PlaySound("ButtonClick");
 	}
 
 	public void OnDuplicateSelectedNodeButtonClick()
