@@ -328,7 +328,7 @@ public class AiEditorScreen : HeaderFooterScene
         var factory = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<AIEditorScreen>();
 
         if (MatchController2.Instance.SelectedEntity != null &&
-            MatchController2.Instance.SelectedEntity.Data.BFEDBECBKAB()
+            MatchController2.Instance.SelectedEntity.Data.IsControllable()
             )
         {
             var desiredBotClass = MatchController2.Instance.SelectedEntity.Data.BDDDBGKKEFA;
@@ -609,7 +609,7 @@ public class AiEditorScreen : HeaderFooterScene
         {
             outro.AAMAHDOIALD();
 
-            MatchController2.Instance.FDIAMEMAGGG();
+            MatchController2.Instance.StartSimulation();
 
             MatchController2.Instance.OnMatchUnloaded();
 
@@ -663,7 +663,7 @@ public class AiEditorScreen : HeaderFooterScene
         {
             shiftAmount = SharedConfigManager.Instance.GameConfig.PausedBackwardTimeShift;
         }
-        else if (MatchController2.Instance.BIPLGPNIBIK())
+        else if (MatchController2.Instance.IsFastForwarding())
         {
             shiftAmount = SharedConfigManager.Instance.GameConfig.FastForwardBackwardTimeShift;
         }
@@ -789,7 +789,7 @@ public class AiEditorScreen : HeaderFooterScene
                 bool startCampaignMissionImmediately = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature11);
                 if(startCampaignMissionImmediately)
                 {
-                    MatchController2.Instance.MJOFJFMMCGL();
+                    MatchController2.Instance.StartSimulation();
                     MatchController2.Instance.OnMatchUnloaded();
                     MatchController2.Instance.OnMatchEnd();
                 }                
@@ -869,10 +869,10 @@ public class AiEditorScreen : HeaderFooterScene
     void UpdateBGMParam()
     {
         AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, pauseBGMParamName, !MatchController2.Instance.LCDAABALJMG() || MatchController2.Instance.IsMatchOver ? 0.0f : pauseBGMParamActiveValue);
-        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, !MatchController2.Instance.BIPLGPNIBIK() || MatchController2.Instance.IsMatchOver ? 0.0f : fastForwardBGMParamActiveValue);
-        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, !MatchController2.Instance.CGEAPOCNOKC() || MatchController2.Instance.IsMatchOver ? 0.0f : slowMotionBGMParamActiveValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, !MatchController2.Instance.IsFastForwarding() || MatchController2.Instance.IsMatchOver ? 0.0f : fastForwardBGMParamActiveValue);
+        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, !MatchController2.Instance.IsSlowMotion() || MatchController2.Instance.IsMatchOver ? 0.0f : slowMotionBGMParamActiveValue);
         
-        if (!MatchController2.Instance.BIPLGPNIBIK() || MatchController2.Instance.IsMatchOver)
+        if (!MatchController2.Instance.IsFastForwarding() || MatchController2.Instance.IsMatchOver)
         {
             AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
         }
@@ -954,7 +954,7 @@ public class AiEditorScreen : HeaderFooterScene
             return;
         }
 
-        if(MatchController2.Instance.MLKNCBOGIEP())
+        if(MatchController2.Instance.IsHeadless())
         {
             return;
         }
@@ -978,7 +978,7 @@ public class AiEditorScreen : HeaderFooterScene
                     if (!MatchController2.Instance.IsMatchLoaded)
                     {
                                         step = "if 1 bd";
-                        showTime = MatchController2.Instance.OECCDPHPAIE();
+                        showTime = MatchController2.Instance.GetCurrentTime();
                     }
                                         step = "if 1 be";
                 }
@@ -990,7 +990,7 @@ public class AiEditorScreen : HeaderFooterScene
                     if (!MatchController2.Instance.IsMatchLoaded)
                     {
                                         step = "if 1 bb";
-                        showTime -= MatchController2.Instance.OECCDPHPAIE();
+                        showTime -= MatchController2.Instance.GetCurrentTime();
                     }
                                         step = "if 1 bc";
                 }

@@ -92,7 +92,7 @@ public class EntityColorViewer : EntityViewerBase
     }
     private void ProcessPendingOrders()
     {
-        if (!MatchController2.Instance.MLKNCBOGIEP())
+        if (!MatchController2.Instance.IsHeadless())
         {
             var bfEvents = combatUnit.GetOrders();
             for (int bfIndex = 0; bfIndex < bfEvents.Count; bfIndex++)
@@ -279,7 +279,7 @@ public class EntityColorViewer : EntityViewerBase
                 var botTag = botTags[slot - 1];
                 bool isShown = false;
                 if (MatchController2.Instance.SelectedEntity != null
-                && MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.BFEDBECBKAB())
+                && MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.IsControllable())
                 {
                     isShown = MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.KNDCEDHGCNC(slot, this.JFAPCFLCOCD());
                 }
@@ -295,7 +295,7 @@ public class EntityColorViewer : EntityViewerBase
         if (teamTagsContainer != null)
         {
             int teamSlot = (MatchController2.Instance.SelectedEntity != null)
-            && MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.BFEDBECBKAB()
+            && MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.IsControllable()
                 ? MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.NJCKJBNNECN()
                 : MatchController2.Instance.GetLocalPlayerSlot();
             var noActiveMatch = MatchController2.Instance.IsNoActiveMatch();

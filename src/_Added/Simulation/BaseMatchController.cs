@@ -158,7 +158,6 @@ public class BaseMatchController : MonoBehaviour
 	}
 
 	public bool IsHeadless() { return fastForwardTarget >= 0; }
-	public bool MLKNCBOGIEP() { return IsHeadless(); }
 	public bool IsReplaying() { return IsHeadless(); }
 	public bool IsInstantPlayback() { return IsHeadless(); }
 
@@ -171,7 +170,6 @@ public class BaseMatchController : MonoBehaviour
 	public long GetTurnTime(int turn) { return turn * simulationStepMilis; }
 	public long GetCurrentTime() { return GetTurnTime(turn); }
 	public long GetElapsedTime() { return GetCurrentTime(); }
-	public long OECCDPHPAIE() { return GetCurrentTime(); }
 
 	// How far the next turn is, 0..1, for the views to move between turns
 	public float GetTurnProgress()
@@ -188,10 +186,8 @@ public class BaseMatchController : MonoBehaviour
 	}
 
 	// Running, pause and speed
-	public void MJOFJFMMCGL() { StartSimulation(); }
-	public void FDIAMEMAGGG() { StartSimulation(); }
 
-	private void StartSimulation()
+	public void StartSimulation()
 	{
 		isSimulating = true;
 		pendingMilis = 0f;
@@ -237,9 +233,7 @@ public class BaseMatchController : MonoBehaviour
 
 	public bool LCDAABALJMG() { return Time.timeScale == 0f; }
 	public bool IsFastForwarding() { return Time.timeScale > 1f; }
-	public bool BIPLGPNIBIK() { return IsFastForwarding(); }
 	public bool IsSlowMotion() { return Time.timeScale > 0f && Time.timeScale < 1f; }
-	public bool CGEAPOCNOKC() { return IsSlowMotion(); }
 
 	// Pause
 	public virtual void OnMatchReset()
@@ -530,7 +524,6 @@ public class BaseMatchController : MonoBehaviour
 
 	public EntityViewerBase GetViewer(int id) { return FindViewer(id); }
 	public EntityViewerBase GetEntityViewer(int id) { return FindViewer(id); }
-	public EntityViewerBase BECOPDCMOPE(int id) { return FindViewer(id); }
 
 	// A short-lived effect in the match's space
 	public GameObject SpawnObject(GameObject prefab, Vector3 position, Quaternion rotation)

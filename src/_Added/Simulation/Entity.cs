@@ -126,7 +126,6 @@ public abstract class Entity
 	}
 
 	public bool IsInTutorial() { return IsControllable(); }
-	public bool BFEDBECBKAB() { return IsControllable(); }
 
 	// Bot data reached through an entity reference: its tags and its AI
 	public bool KNDCEDHGCNC(int group, Entity entity)

@@ -194,7 +194,7 @@ public class CameraDirector : FocusBehaviourBase
 
 	private void RefreshTargets(bool instant = false)
 	{
-		if (MatchController2.Instance.MLKNCBOGIEP())
+		if (MatchController2.Instance.IsHeadless())
 		{
 			return;
 		}
@@ -266,7 +266,7 @@ public class CameraDirector : FocusBehaviourBase
 		for (int k = 0; k < entities.Count; k++)
 		{
 			Entity entity = entities[k];
-			EntityViewerBase viewer = MatchController2.Instance.BECOPDCMOPE(entity.OICAPLNIELF());
+			EntityViewerBase viewer = MatchController2.Instance.FindViewer(entity.OICAPLNIELF());
 			if (viewer == null)
 			{
 				continue;
