@@ -60,7 +60,7 @@ public partial class GameLoader : MonoBehaviour
                 this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 800f, null);
                 progress += 147f;
                 Debug.Log("Go!");
-                DialogScreen.Instance.NFBJLMLIEDF();
+                DialogScreen.Instance.Initialize();
             }
             yield return null;
 

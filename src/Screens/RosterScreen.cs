@@ -16,25 +16,25 @@ public class RosterScreen : HeaderFooterScene
 	public void PopulateListInstant()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, true);
-		this.aiList.LGCIELGPLMD(this.entries, null, false);
+		this.aiList.SetItems(this.entries, null, false);
 	}
 
 	public void PopulateListAnimated()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, true);
-		this.aiList.LGCIELGPLMD(this.entries, null, true);
+		this.aiList.SetItems(this.entries, null, true);
 	}
 
 	public void RefreshList()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, true);
-		this.aiList.LGCIELGPLMD(this.entries, null, true);
+		this.aiList.SetItems(this.entries, null, true);
 	}
 
 	public void ResetListInstant()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, true);
-		this.aiList.LGCIELGPLMD(this.entries, null, false);
+		this.aiList.SetItems(this.entries, null, false);
 	}
 
 	protected override void OnLoadUnfiltered()
@@ -58,13 +58,13 @@ public class RosterScreen : HeaderFooterScene
 	public void PopulateListFromCache()
 	{
 		MatchResultReporter.GetInstance().FillSortedEntries(ref this.entries, false);
-		this.aiList.LGCIELGPLMD(this.entries, null, true);
+		this.aiList.SetItems(this.entries, null, true);
 	}
 
 	public void ClearListInstant()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, false);
-		this.aiList.LGCIELGPLMD(this.entries, null, false);
+		this.aiList.SetItems(this.entries, null, false);
 	}
 
 	protected override void OnPreviewList()
@@ -76,7 +76,7 @@ public class RosterScreen : HeaderFooterScene
 	public void PopulateListFromCacheInstant()
 	{
 		MatchResultReporter.GetInstance().FillSortedEntries(ref this.entries, false);
-		this.aiList.LGCIELGPLMD(this.entries, null, false);
+		this.aiList.SetItems(this.entries, null, false);
 	}
 
 	protected override void OnHideList()
@@ -88,13 +88,13 @@ public class RosterScreen : HeaderFooterScene
 	public void PopulatePreview()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, true);
-		this.aiList.LGCIELGPLMD(this.entries, null, false);
+		this.aiList.SetItems(this.entries, null, false);
 	}
 
 	public void PopulateFromSource()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, true);
-		this.aiList.LGCIELGPLMD(this.entries, null, false);
+		this.aiList.SetItems(this.entries, null, false);
 	}
 
 	protected override void OnRefreshRequested()
@@ -112,7 +112,7 @@ public class RosterScreen : HeaderFooterScene
 	public void ClearList()
 	{
 		MatchResultReporter.Instance.FillSortedEntries(ref this.entries, false);
-		this.aiList.LGCIELGPLMD(this.entries, null, false);
+		this.aiList.SetItems(this.entries, null, false);
 	}
 
 	protected override void OnRefreshAfterChange()

@@ -52,7 +52,7 @@ public partial class GameLoader : MonoBehaviour
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1397f,null);
 			progress += 11f;
 			Debug.Log("TMD_{0}_{1}");
-			DialogScreen.GetCurrentInstance().NFBJLMLIEDF();
+			DialogScreen.GetCurrentInstance().Initialize();
 			yield return null;
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 736f,null);
 			progress += 62f;

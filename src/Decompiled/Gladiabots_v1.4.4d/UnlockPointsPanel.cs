@@ -84,7 +84,7 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
         bool isLocalListEmpty = CollectionUtil.IsNullOrEmpty(productIDList);
         ((ActivatableBehaviour)iapProductList).IBOPEJCNLPB(isLocalListEmpty == false);
         if (isLocalListEmpty == false)
-            iapProductList.LGCIELGPLMD(productIDList, null, true);
+            iapProductList.SetItems(productIDList, null, true);
 
         // Steam DLC button
         bool showSteamDLCButton = DemoTextProvider.Instance.IsSteamPlatform() && !PageCache.Instance.IsDisconnected();

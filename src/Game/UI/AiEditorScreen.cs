@@ -833,7 +833,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     public void OnAIEditorShortcut()
     {
-        if (CameraDirector.Instance.OEKBCACKPNN())
+        if (CameraDirector.Instance.IsDragging())
             return;
 
         if (!TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature12)

@@ -93,8 +93,8 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		skinColorSlotCopy = c;
 
 		SkinCustomizer.Instance.FillAllSkinColors(ref skinColorSlots, false, 0, null);
-		skinColorList.LGCIELGPLMD(skinColorSlots, null, false);
-		skinColorList.LNGAACEECPJ(c, null);
+		skinColorList.SetItems(skinColorSlots, null, false);
+		skinColorList.SelectItem(c, null);
 		skinColorList.DGNACEFECNH();
 		UiVisibility.KLLEAGINLHI(skinColorListPosRT, colorSlotsSkinColorListRelPos[id - 1]);
 
@@ -606,8 +606,8 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	public void OnColorPatternButtonClick() {
 		colorPatternCopy = currSkinSlotSet.Info;
 		SkinCustomizer.Instance.FillColorPatterns(ref colorPatterns, false, 0, null);
-		colorPatternList.LGCIELGPLMD(colorPatterns, null, false);
-		colorPatternList.LNGAACEECPJ(currSkinSlotSet.Info, null);
+		colorPatternList.SetItems(colorPatterns, null, false);
+		colorPatternList.SelectItem(currSkinSlotSet.Info, null);
 		colorPatternList.DGNACEFECNH();
 	}
 
@@ -666,8 +666,8 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		skinTextureSlotCopy = slot.SlotTexture;
 
 		SkinCustomizer.Instance.FillTextures(ref skinTextureSlots, false, 0, null);
-		skinTextureList.LGCIELGPLMD(skinTextureSlots, null, false);
-		skinTextureList.LNGAACEECPJ(slot.SlotTexture, null);
+		skinTextureList.SetItems(skinTextureSlots, null, false);
+		skinTextureList.SelectItem(slot.SlotTexture, null);
 		skinTextureList.DGNACEFECNH();
 		UiVisibility.KLLEAGINLHI(skinTextureListPosRT, colorSlotsSkinTextureListRelPos[id - 1]);
 

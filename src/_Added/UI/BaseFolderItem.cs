@@ -54,7 +54,6 @@ public class BaseFolderItem<C, E> : LeaderboardRowBase<C>
 	}
 
 	public void SelectValue(E value, IEqualityComparer<E> comparer = null, bool expand = false) { SelectItem(value, comparer, expand); }
-	public void LNGAACEECPJ(E value, IEqualityComparer<E> comparer = null, bool expand = false) { SelectItem(value, comparer, expand); }
 	public void HandleAction(E value, IEqualityComparer<E> comparer = null, bool expand = false) { SelectItem(value, comparer, expand); }
 
 	// Shows the category's list again with its values

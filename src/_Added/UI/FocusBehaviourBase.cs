@@ -39,7 +39,6 @@ public class FocusBehaviourBase : MonoBehaviour
 		return HDAKNHNNCKE.GetComponent<Camera>() ?? HDAKNHNNCKE.GetComponentInChildren<Camera>();
 	}
 
-	public Camera DHCMNNFJMHL() { return GetCamera(); }
 
 	// A drag is going on, or ended this frame (so that the release is not taken for a click)
 	public bool IsDragging()
@@ -47,7 +46,6 @@ public class FocusBehaviourBase : MonoBehaviour
 		return dragging;
 	}
 
-	public bool OEKBCACKPNN() { return IsDragging(); }
 
 	// The camera moves under the player's hand (drag or zoom)
 	public bool IsTransitioning()

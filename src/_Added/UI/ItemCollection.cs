@@ -65,7 +65,6 @@ public class ItemCollection<T> : ActivatableBehaviour
 		}
 	}
 
-	public void LGCIELGPLMD(ICollection<T> items, GameObject prefab = null, bool rebuildLayout = true) { SetItems(items, prefab, rebuildLayout); }
 	public void Fill(ICollection<T> items, GameObject prefab = null, bool rebuildLayout = true) { SetItems(items, prefab, rebuildLayout); }
 	public void SetEntries(ICollection<T> items, GameObject prefab = null, bool rebuildLayout = true) { SetItems(items, prefab, rebuildLayout); }
 
@@ -88,7 +87,6 @@ public class ItemCollection<T> : ActivatableBehaviour
 
 	public int GetCount() { return GetItemCount(); }
 	public int GetEntryCount() { return GetItemCount(); }
-	public int CLPHBNOLMPO() { return GetItemCount(); }
 
 	public bool HasEntries()
 	{
@@ -102,7 +100,6 @@ public class ItemCollection<T> : ActivatableBehaviour
 
 	public ListItemBase<T> GetItem(int index) { return GetItemAt(index); }
 	public ListItemBase<T> GetEntryAt(int index) { return GetItemAt(index); }
-	public ListItemBase<T> FPNAIGFBDGD(int index) { return GetItemAt(index); }
 
 	// Selects one element (-1 for none)
 	public void SelectIndex(int index)

@@ -59,7 +59,6 @@ public class ScreenBase : MonoBehaviour
 	}
 
 	public void Prepare() { Initialize(); }
-	public void NFBJLMLIEDF() { Initialize(); }
 	public void LoadChatWarningFlag() { Initialize(); }
 
 	public int GetLocalVersion()

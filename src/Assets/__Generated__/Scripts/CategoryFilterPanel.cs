@@ -24,11 +24,11 @@ public class CategoryFilterPanel : PanelBase
 
     public void ApplyEmptyFlagToAllRows()
     {
-        int count = targetCategoryList.CLPHBNOLMPO();
+        int count = targetCategoryList.GetItemCount();
         bool flag = count == 0;
         for (int index = 0; index < count; index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
             uiItem.HOJJJJKDFFH(flag);
         }
     }
@@ -40,20 +40,20 @@ public class CategoryFilterPanel : PanelBase
 
     public void ApplyFilterToRowsFromZero(TargetSelection target)
     {
-        for (int index = 0; index < targetCategoryList.CLPHBNOLMPO(); index++)
+        for (int index = 0; index < targetCategoryList.GetItemCount(); index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
-            uiItem.LNGAACEECPJ(target, null, false);
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
+            uiItem.SelectItem(target, null, false);
         }
     }
 
     public void MarkRowsExceptFirstEmpty()
     {
-        int count = targetCategoryList.CLPHBNOLMPO();
+        int count = targetCategoryList.GetItemCount();
         bool flag = count == 0;
         for (int index = 1; index < count; index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
             uiItem.HOJJJJKDFFH(flag);
         }
     }
@@ -65,31 +65,31 @@ public class CategoryFilterPanel : PanelBase
 
     public void MarkAllRowsOneFlag()
     {
-        int count = targetCategoryList.CLPHBNOLMPO();
+        int count = targetCategoryList.GetItemCount();
         bool flag = count == 1;
         for (int index = 0; index < count; index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
             uiItem.HOJJJJKDFFH(flag);
         }
     }
 
     public void ApplyFilterToRowsFromOne(TargetSelection target)
     {
-        for (int index = 1; index < targetCategoryList.CLPHBNOLMPO(); index++)
+        for (int index = 1; index < targetCategoryList.GetItemCount(); index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
-            uiItem.LNGAACEECPJ(target, null, true);
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
+            uiItem.SelectItem(target, null, true);
         }
     }
 
     public void MarkRowsExceptFirstOne()
     {
-        int count = targetCategoryList.CLPHBNOLMPO();
+        int count = targetCategoryList.GetItemCount();
         bool flag = count == 1;
         for (int index = 1; index < count; index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
             uiItem.HOJJJJKDFFH(flag);
         }
     }
@@ -101,20 +101,20 @@ public class CategoryFilterPanel : PanelBase
 
     public void ApplyFilterToRowsFromOneLoop(TargetSelection target)
     {
-        for (int index = 1; index < targetCategoryList.CLPHBNOLMPO(); index++)
+        for (int index = 1; index < targetCategoryList.GetItemCount(); index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
-            uiItem.LNGAACEECPJ(target, null, false);
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
+            uiItem.SelectItem(target, null, false);
         }
     }
 
     public void MarkAllRowsSingleLoop()
     {
-        int count = targetCategoryList.CLPHBNOLMPO();
+        int count = targetCategoryList.GetItemCount();
         bool flag = count == 1;
         for (int index = 0; index < count; index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
             uiItem.HOJJJJKDFFH(flag);
         }
     }
@@ -131,41 +131,41 @@ public class CategoryFilterPanel : PanelBase
 
     public void RefreshRowsSingleState()
     {
-        int count = targetCategoryList.CLPHBNOLMPO();
+        int count = targetCategoryList.GetItemCount();
         bool flag = count == 1;
         for (int index = 0; index < count; index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
             uiItem.HOJJJJKDFFH(flag);
         }
     }
 
     public void ApplyFilterToRowsFromOneDirect(TargetSelection target)
     {
-        for (int index = 1; index < targetCategoryList.CLPHBNOLMPO(); index++)
+        for (int index = 1; index < targetCategoryList.GetItemCount(); index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
-            uiItem.LNGAACEECPJ(target, null, true);
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
+            uiItem.SelectItem(target, null, true);
         }
     }
 
     public void MarkRowsExceptFirstEmptyAlt()
     {
-        int count = targetCategoryList.CLPHBNOLMPO();
+        int count = targetCategoryList.GetItemCount();
         bool flag = count == 0;
         for (int index = 1; index < count; index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
             uiItem.HOJJJJKDFFH(flag);
         }
     }
 
     public void ApplyFilterToRowsFromZeroDirect(TargetSelection target)
     {
-        for (int index = 0; index < targetCategoryList.CLPHBNOLMPO(); index++)
+        for (int index = 0; index < targetCategoryList.GetItemCount(); index++)
         {
-            CategoryItemView uiItem = targetCategoryList.FPNAIGFBDGD(index) as CategoryItemView;
-            uiItem.LNGAACEECPJ(target, null, false);
+            CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
+            uiItem.SelectItem(target, null, false);
         }
     }
 }

@@ -9,7 +9,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -21,7 +21,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -33,7 +33,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -45,7 +45,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -57,7 +57,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -69,7 +69,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -81,7 +81,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -93,7 +93,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -105,7 +105,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -117,7 +117,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }
@@ -129,7 +129,7 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
             if (uiItem.GFLOCCEIKKH().ID == id)
             {
-                LNGAACEECPJ(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GFLOCCEIKKH(), null);
                 break;
             }
         }

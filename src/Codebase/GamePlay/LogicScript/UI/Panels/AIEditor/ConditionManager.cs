@@ -31,11 +31,11 @@ public class ConditionManager : PanelBase
 
 	public void SyncSingleItemToggles()
 	{
-		int num = this.conditionCategoryList.CLPHBNOLMPO();
+		int num = this.conditionCategoryList.GetItemCount();
 		bool isVisible = num == 1;
 		for (int i = 1; i < num; i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
 			conditionListHolder.HOJJJJKDFFH(isVisible);
 		}
 	}
@@ -47,10 +47,10 @@ public class ConditionManager : PanelBase
 
 	public void SetConditionEnabled(ConditionKind condition)
 	{
-		for (int i = 0; i < this.conditionCategoryList.CLPHBNOLMPO(); i++)
+		for (int i = 0; i < this.conditionCategoryList.GetItemCount(); i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
-			conditionListHolder.LNGAACEECPJ(condition, null, true);
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
+			conditionListHolder.SelectItem(condition, null, true);
 		}
 	}
 
@@ -61,10 +61,10 @@ public class ConditionManager : PanelBase
 
 	public void ClearConditionSelection(ConditionKind condition)
 	{
-		for (int i = 0; i < this.conditionCategoryList.CLPHBNOLMPO(); i++)
+		for (int i = 0; i < this.conditionCategoryList.GetItemCount(); i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
-			conditionListHolder.LNGAACEECPJ(condition, null, false);
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
+			conditionListHolder.SelectItem(condition, null, false);
 		}
 	}
 
@@ -75,11 +75,11 @@ public class ConditionManager : PanelBase
 
 	public void ToggleSingleItemVisibility()
 	{
-		int num = this.conditionCategoryList.CLPHBNOLMPO();
+		int num = this.conditionCategoryList.GetItemCount();
 		bool isVisible = num == 1;
 		for (int i = 1; i < num; i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
 			conditionListHolder.HOJJJJKDFFH(isVisible);
 		}
 	}
@@ -96,63 +96,63 @@ public class ConditionManager : PanelBase
 
 	public void ShowAllItems()
 	{
-		int num = this.conditionCategoryList.CLPHBNOLMPO();
+		int num = this.conditionCategoryList.GetItemCount();
 		bool isVisible = num == 1;
 		for (int i = 0; i < num; i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
 			conditionListHolder.HOJJJJKDFFH(isVisible);
 		}
 	}
 
 	public void RefreshItemVisibility()
 	{
-		int num = this.conditionCategoryList.CLPHBNOLMPO();
+		int num = this.conditionCategoryList.GetItemCount();
 		bool isVisible = num == 1;
 		for (int i = 0; i < num; i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
 			conditionListHolder.HOJJJJKDFFH(isVisible);
 		}
 	}
 
 	public void ShowItemsExceptFirst()
 	{
-		int num = this.conditionCategoryList.CLPHBNOLMPO();
+		int num = this.conditionCategoryList.GetItemCount();
 		bool isVisible = num == 0;
 		for (int i = 1; i < num; i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
 			conditionListHolder.HOJJJJKDFFH(isVisible);
 		}
 	}
 
 	public void ApplySingleItemToggle()
 	{
-		int num = this.conditionCategoryList.CLPHBNOLMPO();
+		int num = this.conditionCategoryList.GetItemCount();
 		bool isVisible = num == 1;
 		for (int i = 1; i < num; i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
 			conditionListHolder.HOJJJJKDFFH(isVisible);
 		}
 	}
 
 	public void SelectCondition(ConditionKind condition)
 	{
-		for (int i = 0; i < this.conditionCategoryList.CLPHBNOLMPO(); i++)
+		for (int i = 0; i < this.conditionCategoryList.GetItemCount(); i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
-			conditionListHolder.LNGAACEECPJ(condition, null, true);
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
+			conditionListHolder.SelectItem(condition, null, true);
 		}
 	}
 
 	public void MarkConditionSelected(ConditionKind condition)
 	{
-		for (int i = 0; i < this.conditionCategoryList.CLPHBNOLMPO(); i++)
+		for (int i = 0; i < this.conditionCategoryList.GetItemCount(); i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
-			conditionListHolder.LNGAACEECPJ(condition, null, true);
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
+			conditionListHolder.SelectItem(condition, null, true);
 		}
 	}
 
@@ -168,29 +168,29 @@ public class ConditionManager : PanelBase
 
 	public void ToggleConditionSelected(ConditionKind condition)
 	{
-		for (int i = 0; i < this.conditionCategoryList.CLPHBNOLMPO(); i++)
+		for (int i = 0; i < this.conditionCategoryList.GetItemCount(); i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
-			conditionListHolder.LNGAACEECPJ(condition, null, true);
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
+			conditionListHolder.SelectItem(condition, null, true);
 		}
 	}
 
 	public void ClearConditionsExceptFirst(ConditionKind condition)
 	{
-		for (int i = 1; i < this.conditionCategoryList.CLPHBNOLMPO(); i++)
+		for (int i = 1; i < this.conditionCategoryList.GetItemCount(); i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
-			conditionListHolder.LNGAACEECPJ(condition, null, false);
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
+			conditionListHolder.SelectItem(condition, null, false);
 		}
 	}
 
 	public void RefreshAllItemToggles()
 	{
-		int num = this.conditionCategoryList.CLPHBNOLMPO();
+		int num = this.conditionCategoryList.GetItemCount();
 		bool isVisible = num == 1;
 		for (int i = 0; i < num; i++)
 		{
-			ConditionListHolder conditionListHolder = this.conditionCategoryList.FPNAIGFBDGD(i) as ConditionListHolder;
+			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
 			conditionListHolder.HOJJJJKDFFH(isVisible);
 		}
 	}
