@@ -97,11 +97,11 @@ public class SceneBotController : BotBehaviour
 		{
 			if (weaponFeedback != null)
 			{
-				weaponFeedback.JPPEAOMGOFO();
+				weaponFeedback.Release();
 			}
 			if (animationDriver != null)
 			{
-				animationDriver.JPPEAOMGOFO();
+				animationDriver.Release();
 			}
 		}
 		CancelInvoke("CALDOHKBAHN");
@@ -136,11 +136,11 @@ public class SceneBotController : BotBehaviour
 		{
 			if (weaponFeedback != null)
 			{
-				weaponFeedback.JPPEAOMGOFO();
+				weaponFeedback.Release();
 			}
 			if (animationDriver != null)
 			{
-				animationDriver.JPPEAOMGOFO();
+				animationDriver.Release();
 			}
 		}
 		CancelInvoke("CALDOHKBAHN");
@@ -180,11 +180,11 @@ public class SceneBotController : BotBehaviour
 		{
 			if (weaponFeedback != null)
 			{
-				weaponFeedback.JPPEAOMGOFO();
+				weaponFeedback.Release();
 			}
 			if (animationDriver != null)
 			{
-				animationDriver.JPPEAOMGOFO();
+				animationDriver.Release();
 			}
 		}
 		CancelInvoke("CALDOHKBAHN");

@@ -42,5 +42,4 @@ public class BotBehaviour : MonoBehaviour
 	}
 
 	public void Despawn() { Release(); }
-	public void JPPEAOMGOFO() { Release(); }
 }
