@@ -109,10 +109,10 @@ public class SceneBotController : BotBehaviour
 		BotModel botModel = BotModelManager.Instance.FindModel(botClass);
 		if (flag)
 		{
-			GameObject original = SharedConfigManager.Instance.GameConfig.FLMDPBGIKEN(botModel.LocomotionModel);
+			GameObject original = SharedConfigManager.Instance.GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
 			GameObject gameObject = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
-			GameObject original2 = SharedConfigManager.Instance.GameConfig.LJLAMMLKKPD(botModel.WeaponModel);
+			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
 			GameObject gameObject2 = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.WeaponSlot.rotation, animationDriver.WeaponSlot, true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
@@ -148,10 +148,10 @@ public class SceneBotController : BotBehaviour
 		BotModel botModel = BotModelManager.Instance.FindModel(botClass);
 		if (flag)
 		{
-			GameObject original = SharedConfigManager.GetSingleton().GameConfig.FLMDPBGIKEN(botModel.LocomotionModel);
+			GameObject original = SharedConfigManager.GetSingleton().GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
 			GameObject gameObject = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.FJCOLBLLOEI);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
-			GameObject original2 = SharedConfigManager.Instance.GameConfig.GCKMKMOPEOH(botModel.WeaponModel);
+			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
 			GameObject gameObject2 = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.GetWeaponAnchor().rotation, animationDriver.GetLeftWeaponSlot(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
@@ -192,10 +192,10 @@ public class SceneBotController : BotBehaviour
 		BotModel botModel = BotModelManager.Instance.FindNonFlaggedModel(botClass);
 		if (flag)
 		{
-			GameObject original = SharedConfigManager.Instance.GetGameConfigAlt().FLMDPBGIKEN(botModel.LocomotionModel);
+			GameObject original = SharedConfigManager.Instance.GetGameConfigAlt().GetLocomotionPrefab(botModel.LocomotionModel);
 			GameObject gameObject = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
-			GameObject original2 = SharedConfigManager.GetSingleton().GetGameConfigAlt().LJLAMMLKKPD(botModel.WeaponModel);
+			GameObject original2 = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetWeaponPrefab(botModel.WeaponModel);
 			GameObject gameObject2 = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original2, animationDriver.GetWeaponPivot().position, animationDriver.GetRightWeaponSlot().rotation, animationDriver.GetLeftWeaponSlot(), false, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}

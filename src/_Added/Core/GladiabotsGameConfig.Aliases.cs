@@ -8,7 +8,6 @@ namespace Gladiabots
 	// The other names the callers use for the config lookups
 	public partial class GladiabotsGameConfig
 	{
-		public ActionConfig CPFEODFOMBH(ActionKind action) { return GetActionConfig(action); }
 		public ActionConfig FindActionConfig(ActionKind action) { return GetActionConfig(action); }
 		public ActionConfig GetActionInfo(ActionKind action) { return GetActionConfig(action); }
 		public ActionCategoryConfig GetActionCategoryConfig(ActionKind action) { return FindActionCategoryForAction(action); }
@@ -21,8 +20,6 @@ namespace Gladiabots
 		public TargetSelection.TypeCategoryConfig LookupCategoryConfig(TypeCategory category) { return RequireTargetTypeCategoryConfig(category); }
 		public ActionCategoryConfig GetCategoryConfig(ActionCategory category) { return RequireActionCategoryConfig(category); }
 		public ActionCategoryConfig FindCategoryConfig(ActionCategory category) { return RequireActionCategoryConfig(category); }
-		public ConditionConfig OINJIFLCKCA(ConditionKind condition) { return GetConditionConfig(condition); }
-		public ConditionCategoryConfig BGEJAFKOKAA(ConditionKind condition) { return GetConditionCategoryForCondition(condition); }
 		public ConditionCategoryConfig GetCategoryConfig(ConditionGroup category) { return GetConditionCategoryConfig(category); }
 		public TargetSelection.TypeCategoryConfig GetCategoryConfig(TypeCategory category) { return RequireTargetTypeCategoryConfig(category); }
 		public TargetSelection.TypeCategoryConfig GetCategoryConfigAlt(TypeCategory category) { return RequireTargetTypeCategoryConfig(category); }
@@ -32,7 +29,6 @@ namespace Gladiabots
 		public TargetSelection.FilterCategoryConfig GetCategoryInfo(FilterCategory category) { return GetTargetFilterCategoryConfig(category); }
 		public TargetSelection.FilterCategoryConfig GetFilterCategoryConfig(FilterCategory category) { return GetTargetFilterCategoryConfig(category); }
 		public TargetSelection.FilterCategoryConfig GetFilterCategoryConfig(FilterKind filter) { return GetFilterCategoryForFilter(filter); }
-		public TargetSelection.FilterCategoryConfig POGBGIFCHDD(FilterKind filter) { return GetFilterCategoryForFilter(filter); }
 		public TargetSelection.FilterConfig GetFilterConfig(FilterKind filter) { return GetTargetFilterConfig(filter); }
 		public TargetSelection.SelectorConfig GetKindConfig(SelectorKind selector) { return GetTargetSelectorConfig(selector); }
 		public TargetSelection.SelectorConfig FindKindConfig(SelectorKind selector) { return GetTargetSelectorConfig(selector); }
@@ -46,9 +42,7 @@ namespace Gladiabots
 		public TargetSelection.TypeConfig GetTargetTypeInfo(TargetKind targetType) { return RequireTargetTypeConfig(targetType); }
 		public TargetSelection.TypeConfig GetTargetTypeInfoAlt(TargetKind targetType) { return RequireTargetTypeConfig(targetType); }
 		public TargetSelection.TypeConfig GetTypeConfig(TargetKind targetType) { return RequireTargetTypeConfig(targetType); }
-		public TargetSelection.TypeConfig JLFLILBBICC(TargetKind targetType) { return RequireTargetTypeConfig(targetType); }
 		public AINode.TypeConfig GetTypeConfig(AINode node) { return GetNodeTypeConfig(node); }
-		public AINode.TypeConfig HKCECICBMPE(AINode node) { return GetNodeTypeConfig(node); }
 
 		public void CollectCategories(List<TargetKind> targetTypes, ref List<TypeCategory> categories) { CollectActiveTargetTypeCategories(targetTypes, ref categories); }
 		public void CollectCategoriesAlt(List<TargetKind> targetTypes, ref List<TypeCategory> categories) { CollectActiveTargetTypeCategories(targetTypes, ref categories); }
@@ -60,10 +54,7 @@ namespace Gladiabots
 		public void GetCategoriesForActionsOrdered(List<ActionKind> actions, out List<ActionCategory> categories) { GetCategoriesForActions(actions, out categories); }
 
 		public GameObject GetBodyPrefab(string prefabName) { return GetLocomotionPrefab(prefabName); }
-		public GameObject FLMDPBGIKEN(string prefabName) { return GetLocomotionPrefab(prefabName); }
 		public GameObject FindWeaponPrefab(string prefabName) { return GetWeaponPrefab(prefabName); }
-		public GameObject GCKMKMOPEOH(string prefabName) { return GetWeaponPrefab(prefabName); }
-		public GameObject LJLAMMLKKPD(string prefabName) { return GetWeaponPrefab(prefabName); }
 
 		public MatchModeConfig GetModeConfig(Match.GameMode mode) { return RequireMatchModeConfig(mode); }
 

@@ -467,11 +467,11 @@ public class AINode : IDisposable, IAIReference {
 		return false;
 	}
 	public UnityEngine.Vector2 CalculateNodeSize() {
-		var tc = SharedConfigManager.Instance.GameConfig.HKCECICBMPE(this);
+		var tc = SharedConfigManager.Instance.GameConfig.GetNodeTypeConfig(this);
 		var bg_size = tc.MinSize;
 		var offset = tc.TargetSizeOffset;
 		if (Type2 == NodeType.Paused) {
-			var ac = SharedConfigManager.Instance.GameConfig.CPFEODFOMBH(Action2);
+			var ac = SharedConfigManager.Instance.GameConfig.GetActionConfig(Action2);
 			if (ac.ExecuteOnCheck) {
 				bg_size += SharedConfigManager.Instance.GameConfig.InstantActionSizeOffset;
 				offset += SharedConfigManager.Instance.GameConfig.InstantActionSizeOffset;
@@ -876,7 +876,7 @@ public class AINode : IDisposable, IAIReference {
 				if (TutorialManager.Instance != null) {
 					for (int i = 0; i < kinds.Count; i++) {
 						var kind = kinds[i];
-						var config = SharedConfigManager.Instance.GameConfig.JLFLILBBICC(kind);
+						var config = SharedConfigManager.Instance.GameConfig.RequireTargetTypeConfig(kind);
 						if (config.Disabled || !TutorialManager.Instance.IsTargetTypeEnabled(config.TargetType)) {
 							kinds.RemoveAt(i--);
 						}
@@ -928,7 +928,7 @@ public class AINode : IDisposable, IAIReference {
 		TargetNode.CollectAvailableSelectors(ref selectors);
 		if (Type2 == AINode.NodeType.Paused) {
 			selectors.Remove(TargetSelection.SelectorKind.Self);
-			if (!SharedConfigManager.Instance.GameConfig.CPFEODFOMBH(Action2).AllowSeveralTargets) {
+			if (!SharedConfigManager.Instance.GameConfig.GetActionConfig(Action2).AllowSeveralTargets) {
 				selectors.Remove(TargetSelection.SelectorKind.Unlimited);
 			}
 		}
@@ -976,7 +976,7 @@ public class AINode : IDisposable, IAIReference {
 					continue;
 				}
 				TargetSelection.FilterKind filterKind = filter.FilterKind;
-				TargetSelection.FilterCategoryConfig categoryConfig = SharedConfigManager.Instance.GameConfig.POGBGIFCHDD(filterKind);
+				TargetSelection.FilterCategoryConfig categoryConfig = SharedConfigManager.Instance.GameConfig.GetFilterCategoryForFilter(filterKind);
 				if (!categoryConfig.DefaultOrCombination) {
 					continue;
 				}
@@ -997,7 +997,7 @@ public class AINode : IDisposable, IAIReference {
 					continue;
 				}
 				var filterKind = filter.FilterKind;
-				var categoryConfig = SharedConfigManager.Instance.GameConfig.POGBGIFCHDD(filterKind);
+				var categoryConfig = SharedConfigManager.Instance.GameConfig.GetFilterCategoryForFilter(filterKind);
 				if (!categoryConfig.ExclusiveFilters) {
 					continue;
 				}

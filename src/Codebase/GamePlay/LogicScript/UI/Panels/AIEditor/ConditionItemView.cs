@@ -11,7 +11,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("PN", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -35,7 +35,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	{
 		base.RefreshCondition(condition, index);
 		this.label.ECMPLFFJCHG(condition, false);
-		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().OINJIFLCKCA(condition);
+		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
 		if (sprite != null)
@@ -69,7 +69,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Bot", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -96,7 +96,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.Instance.GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.Instance.GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("AI/AINodeConditionCategory_Description", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -108,7 +108,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	{
 		base.RefreshCondition(condition, index);
 		this.label.ECMPLFFJCHG(condition, true);
-		ConditionConfig conditionConfig = SharedConfigManager.Instance.GetGameConfig().OINJIFLCKCA(condition);
+		ConditionConfig conditionConfig = SharedConfigManager.Instance.GetGameConfig().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
 		if (sprite != null)
@@ -123,7 +123,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	{
 		base.RefreshCondition(condition, index);
 		this.label.ECMPLFFJCHG(condition, true);
-		ConditionConfig conditionConfig = SharedConfigManager.Instance.GameConfig.OINJIFLCKCA(condition);
+		ConditionConfig conditionConfig = SharedConfigManager.Instance.GameConfig.GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
 		if (sprite != null)
@@ -146,7 +146,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.BGEJAFKOKAA(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("DM", conditionCategoryConfig.Category, out result, new object[1]))
 		{
 			return result;
@@ -161,7 +161,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().BGEJAFKOKAA(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GFLOCCEIKKH());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("No slot {0} in skin({1})!", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -176,7 +176,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().BGEJAFKOKAA(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GFLOCCEIKKH());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Shotgun", conditionCategoryConfig.Category, out result, new object[1]))
 		{
 			return result;
@@ -194,7 +194,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	{
 		base.RefreshCondition(condition, index);
 		this.label.ECMPLFFJCHG(condition, true);
-		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().OINJIFLCKCA(condition);
+		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
 		if (sprite != null)
@@ -209,7 +209,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	{
 		base.RefreshCondition(condition, index);
 		this.label.ECMPLFFJCHG(condition, true);
-		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().OINJIFLCKCA(condition);
+		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
 		if (sprite != null)
