@@ -251,7 +251,7 @@ public class FilterPanel : PanelBase
             var noCategories = CollectionUtil.IsNullOrEmpty(availableCategories) == refreshDone;
             UiVisibility.SetVisible(noFilterMessage, noCategories, true, VisibilityMode.None);
             filterCategoryList.SetVisible(!noCategories);
-            UiVisibility.SetVisible(filterSectionsRT, !noCategories || TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.FilterSections), true, VisibilityMode.ActiveState);
+            UiVisibility.SetVisible(filterSectionsRT, !noCategories || TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.FilterSections), true, VisibilityMode.ActiveState);
             if (!noCategories)
             {
                 filterCategoryList.ApplyCategoryFiltersUnsynced(availableCategories, availableKinds);

@@ -1765,7 +1765,4 @@ public class TutorialManager : MonoBehaviour
     #endregion
 
     public bool IsFeatureUnlocked(LockedFeature feature) { return IsFeatureAvailable(feature); }
-
-    // Its callers read it as IsFeatureAvailable (interactable / go on when true)
-    public bool IsFeatureLocked(LockedFeature feature) { return IsFeatureAvailable(feature); }
 }

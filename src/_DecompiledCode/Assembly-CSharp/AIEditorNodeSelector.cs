@@ -170,7 +170,7 @@ public class AIEditorNodeSelector : PanelBase
 	public void ShowActionOptions(AINode.NodeType selectedType, bool fromEditor, Action<AINode.NodeType> onSelected)
 	{
 		this.fromEditor = fromEditor;
-		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionNodes));
+		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ActionNodes));
 		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConditionNodes));
 		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConnectorNodes));
 		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.SubAINodes));
@@ -189,8 +189,8 @@ public class AIEditorNodeSelector : PanelBase
 	public void ShowSubAIOptions(AINode.NodeType selectedType, bool fromEditor, Action<AINode.NodeType> onSelected)
 	{
 		this.fromEditor = fromEditor;
-		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionNodes));
-		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ConditionNodes));
+		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ActionNodes));
+		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ConditionNodes));
 		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConnectorNodes));
 		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.LockedFeature6));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.Instance.GetActiveEntryStore();
@@ -209,7 +209,7 @@ public class AIEditorNodeSelector : PanelBase
 	{
 		this.fromEditor = fromEditor;
 		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ActionNodes));
-		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ConditionNodes));
+		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ConditionNodes));
 		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.ConnectorNodes));
 		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.SubAINodes));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.GetInstance().GetActiveEntryStore();
@@ -250,9 +250,9 @@ public class AIEditorNodeSelector : PanelBase
 	public void ShowFilterOptions(AINode.NodeType selectedType, bool fromEditor, Action<AINode.NodeType> onSelected)
 	{
 		this.fromEditor = fromEditor;
-		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ActionNodes));
+		((InteractableButton)actionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ActionNodes));
 		((InteractableButton)conditionToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ConditionNodes));
-		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.ConnectorNodes));
+		((InteractableButton)connectorToggle).SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.ConnectorNodes));
 		((InteractableButton)subAIToggle).SetInteractable(TutorialManager.Instance.IsFeatureUnlocked(TutorialManager.LockedFeature.SubAINodes));
 		Initializer<AiBehaviorTree> entryStore = MatchResultReporter.Instance.GetActiveEntryStore();
 		((InteractableButton)subAIToggle).SetInteractable(entryStore.Count() > 1);

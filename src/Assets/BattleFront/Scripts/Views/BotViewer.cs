@@ -413,7 +413,7 @@ public class BotViewer : EntityColorViewer
         }
     }
     public void EnterActionMode(bool updateInclusively = true, bool doCheckCmd = true) {
-        if (doCheckCmd && !TutorialManager.Instance.IsFeatureLocked(TutorialManager.LockedFeature.LockedFeature4))
+        if (doCheckCmd && !TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature4))
             return;
         if (!IsSelected()) return;
 
