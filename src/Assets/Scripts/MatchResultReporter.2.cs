@@ -21,13 +21,13 @@ public partial class MatchResultReporter : MonoBehaviour
 		return this.GetPlayerMaterials2(num);
 	}
 
-	public int GetSecondaryValue()
+	public int GetLevelEndPoints()
 	{
 		int points = this.GetSavedLeaguePoints();
-		int level;
-		int secondary;
-		this.CalculateLevel(points, out level, out secondary);
-		return secondary;
+		int levelStart;
+		int levelEnd;
+		this.CalculateLevel(points, out levelStart, out levelEnd);
+		return levelEnd;
 	}
 
 	private static void InitializeServices()

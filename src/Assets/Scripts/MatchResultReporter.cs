@@ -18,11 +18,11 @@ public partial class MatchResultReporter : MonoBehaviour
     public const string EmptySuffix = null;
     public const string NumericPattern = "^[0-9]+$";
     public const InputField.ContentType IntegerInputType = InputField.ContentType.IntegerNumber;
-    public int GetLeagueTier() {
+    public int GetLevelStartPoints() {
         int points = GetSavedLeaguePoints();
-        int tier, progress;
-        CalculateLevel(points, out tier, out progress);
-        return tier;
+        int levelStart, levelEnd;
+        CalculateLevel(points, out levelStart, out levelEnd);
+        return levelStart;
     }
     void ApplyLeagueResult(int elo, int league, int bestLeague, int rank, int points) {
         bool changed = false;

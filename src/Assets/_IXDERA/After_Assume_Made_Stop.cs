@@ -29,8 +29,8 @@ public class LevelProgressPanel : ActivatableBehaviour
         int level = MatchResultReporter.Instance.GetLeagueLevel();
         levelLabel.SetParameters(new string[] { level.ToString() });
 
-        int levelStart = MatchResultReporter.Instance.GetLeagueTier();
-        int nextLevel = MatchResultReporter.Instance.GetSecondaryValue();
+        int levelStart = MatchResultReporter.Instance.GetLevelStartPoints();
+        int nextLevel = MatchResultReporter.Instance.GetLevelEndPoints();
         bool isMaxLevel = nextLevel <= 0;
 
         UiVisibility.SetVisible(progressGroup, !isMaxLevel, false, VisibilityMode.Deactivate);
