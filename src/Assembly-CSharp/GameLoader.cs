@@ -21,9 +21,9 @@ public partial class GameLoader : MonoBehaviour
         }
 
         {
-            if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform())
+            if (SessionManager3.GetInstance().IsSteamPlatform())
             {
-                MultiplayerService.CBLGMEKHPBF().Initialize();
+                MultiplayerService.GetInstance().Initialize();
             }
         }
 
@@ -31,7 +31,7 @@ public partial class GameLoader : MonoBehaviour
 
         this.uiGO.SetActive(false);
         this.loadingPanel.IBHJMEIFJNB(null, null, false, true, null);
-        AudioManager.CBLGMEKHPBF().PlayMusic(this.bgmName);
+        AudioManager.GetInstance().PlayMusic(this.bgmName);
         RuntimePlatform platform = DemoTextProvider.LoadInstance().GetBasePlatform();
         Debug.Log(typeof(MatchResultReporter).Name);
 
@@ -68,13 +68,13 @@ public partial class GameLoader : MonoBehaviour
                 this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1769f, null);
                 progress += 1799f;
 
-                if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform() && MultiplayerService.CBLGMEKHPBF().IsInitialized())
+                if (SessionManager3.GetInstance().IsSteamPlatform() && MultiplayerService.GetInstance().IsInitialized())
                 {
                     Debug.Log("if 1 e");
-                    Debug.LogFormat("Multiplayer", MultiplayerService.CBLGMEKHPBF()
+                    Debug.LogFormat("Multiplayer", MultiplayerService.GetInstance()
                     .GetPlayerName()
                     );
-                    Debug.LogFormat("Y", MultiplayerService.CBLGMEKHPBF()
+                    Debug.LogFormat("Y", MultiplayerService.GetInstance()
                     .GetPlayerId()
                     );
 
@@ -94,7 +94,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("tournamentID");
             bool IsDone = true;
 
-            AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("MP_MBSK"
+            AnalyticsService.GetInstance().CBOCFLELGEG("MP_MBSK"
                 , new Dictionary<string, object>
                 {
                     {"InvalidMatchIDError", Application.version}
@@ -149,7 +149,7 @@ public partial class GameLoader : MonoBehaviour
 
             Debug.Log("?");
 
-            if (FeatureGate.CBLGMEKHPBF().IsReady())
+            if (FeatureGate.GetInstance().IsReady())
             {
                 this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1039f, null);
                 progress += 895f;

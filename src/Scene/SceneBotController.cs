@@ -110,10 +110,10 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.Instance.GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject = FeatureGate.GetInstance().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
-			GameObject gameObject2 = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.WeaponSlot.rotation, animationDriver.WeaponSlot, true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject2 = FeatureGate.GetInstance().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.WeaponSlot.rotation, animationDriver.WeaponSlot, true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
 		Material material = SkinCustomizer.Instance.CreateGameMaterial(team);
@@ -149,10 +149,10 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.GetSingleton().GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.FJCOLBLLOEI);
+			GameObject gameObject = FeatureGate.GetInstance().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.FJCOLBLLOEI);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
-			GameObject gameObject2 = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.GetWeaponAnchor().rotation, animationDriver.GetLeftWeaponSlot(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject2 = FeatureGate.GetInstance().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.GetWeaponAnchor().rotation, animationDriver.GetLeftWeaponSlot(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
 		Material material = SkinCustomizer.GetActiveInstance().CreateGameMaterial(team);
@@ -193,10 +193,10 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.Instance.GetGameConfigAlt().GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject = FeatureGate.GetInstance().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetWeaponPrefab(botModel.WeaponModel);
-			GameObject gameObject2 = FeatureGate.CBLGMEKHPBF().PBJLKKKIDGD(original2, animationDriver.GetWeaponPivot().position, animationDriver.GetRightWeaponSlot().rotation, animationDriver.GetLeftWeaponSlot(), false, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject2 = FeatureGate.GetInstance().PBJLKKKIDGD(original2, animationDriver.GetWeaponPivot().position, animationDriver.GetRightWeaponSlot().rotation, animationDriver.GetLeftWeaponSlot(), false, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
 		Material material = SkinCustomizer.Instance.CreateGameMaterial(team);
@@ -234,12 +234,12 @@ public class SceneBotController : BotBehaviour
 	{
 		if (rotatorCoroutine != null)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(rotatorCoroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(rotatorCoroutine);
 		}
 		SetRotatorActive(true);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(EnableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.GetInstance().RunDelayed(EnableRotator, rotatorDelay);
 		}
 	}
 
@@ -281,7 +281,7 @@ public class SceneBotController : BotBehaviour
 		if (!SettingsManager.Instance.PJGKPDJCJID())
 		{
 			int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-			TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+			TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 			teamSetupScreen.BIEAMKBKAMB(siblingIndex);
 		}
 	}
@@ -290,12 +290,12 @@ public class SceneBotController : BotBehaviour
 	{
 		if (rotatorCoroutine != null)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(rotatorCoroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(rotatorCoroutine);
 		}
 		ApplyRotatorState(true);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(DisableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.GetInstance().RunDelayed(DisableRotator, rotatorDelay);
 		}
 	}
 
@@ -333,12 +333,12 @@ public class SceneBotController : BotBehaviour
 	{
 		if (rotatorCoroutine != null)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(rotatorCoroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(rotatorCoroutine);
 		}
 		ToggleRotator(false);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(EnableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.GetInstance().RunDelayed(EnableRotator, rotatorDelay);
 		}
 	}
 
@@ -374,12 +374,12 @@ public class SceneBotController : BotBehaviour
 	{
 		if (rotatorCoroutine != null)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(rotatorCoroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(rotatorCoroutine);
 		}
 		ApplyRotatorState(false);
 		if (active)
 		{
-			rotatorCoroutine = CoroutineRunner.CBLGMEKHPBF().RunDelayed(EnableRotator, rotatorDelay);
+			rotatorCoroutine = CoroutineRunner.GetInstance().RunDelayed(EnableRotator, rotatorDelay);
 		}
 	}
 

@@ -8,7 +8,7 @@ public class ListItemView : ActivatableBehaviour
 	public void SelectThisSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
@@ -51,7 +51,7 @@ public class ListItemView : ActivatableBehaviour
 	public void ShiftSlotDown()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
 	}
 
@@ -64,7 +64,7 @@ public class ListItemView : ActivatableBehaviour
 	public void ClaimSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
@@ -89,7 +89,7 @@ public class ListItemView : ActivatableBehaviour
 	public void ActivateSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
@@ -102,14 +102,14 @@ public class ListItemView : ActivatableBehaviour
 	public void ShiftSlotUp()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
 	}
 
 	public void ReserveSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
@@ -122,14 +122,14 @@ public class ListItemView : ActivatableBehaviour
 	public void ReleaseSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
 	public void OnEditButtonClick()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 }

@@ -10,7 +10,7 @@ public class DialogScreen : ScreenBase
         {
             System.DateTime universalTime = UnixTimeConverter.Timestamp2Datetime(num3);
             System.DateTime dateTime = universalTime.ToLocalTime();
-            text = dateTime.ToString(LocalizationService.CBLGMEKHPBF().Translate("Common", "DateTimeFormat"));
+            text = dateTime.ToString(LocalizationService.GetInstance().Translate("Common", "DateTimeFormat"));
         }
         string[] array = ((!StringUtil.IsNullOrEmpty(OFFCPODGFOP)) ? OFFCPODGFOP.Split('@') : null);
         int num4 = 0;
@@ -24,7 +24,7 @@ public class DialogScreen : ScreenBase
         if (!CollectionUtil.IsNullOrEmpty(array) && array.Length > num4)
         {
             string arg = array[num4];
-            text3 = LocalizationService.CBLGMEKHPBF().Translate("Common/Platform", arg);
+            text3 = LocalizationService.GetInstance().Translate("Common/Platform", arg);
         }
         num4++;
         string text4 = "?";
@@ -36,7 +36,7 @@ public class DialogScreen : ScreenBase
             {
                 System.DateTime universalTime2 = UnixTimeConverter.Timestamp2Datetime(result);
                 System.DateTime dateTime2 = universalTime2.ToLocalTime();
-                text4 = dateTime2.ToString(LocalizationService.CBLGMEKHPBF().Translate("Common", "DateTimeFormat"));
+                text4 = dateTime2.ToString(LocalizationService.GetInstance().Translate("Common", "DateTimeFormat"));
             }
         }
         num4++;
@@ -46,8 +46,8 @@ public class DialogScreen : ScreenBase
             text5 = array[num4];
         }
         num4++;
-        string text6 = LocalizationService.CBLGMEKHPBF().Translate("Common", "DataSyncConflictError_Message", num.ToString(), text, text2, text4, text3, num2.ToString(), text5);
-        DialogService.CBLGMEKHPBF().IBHJMEIFJNB("Common", "DataSyncConflictError", null, null, LNOCHNEKOIL, LANJHBONOAO, true, "https://wiki.example/index.php?title=Synchronization_and_backups", UnityEngine.TextAnchor.MiddleLeft, false, DialogService.DialogStyle.AreaColumn, null, text6, null, null);
+        string text6 = LocalizationService.GetInstance().Translate("Common", "DataSyncConflictError_Message", num.ToString(), text, text2, text4, text3, num2.ToString(), text5);
+        DialogService.GetInstance().IBHJMEIFJNB("Common", "DataSyncConflictError", null, null, LNOCHNEKOIL, LANJHBONOAO, true, "https://wiki.example/index.php?title=Synchronization_and_backups", UnityEngine.TextAnchor.MiddleLeft, false, DialogService.DialogStyle.AreaColumn, null, text6, null, null);
     }
 
     public override void DismissScreen(bool immediate = false, System.Action onComplete = null)
@@ -60,13 +60,13 @@ public class DialogScreen : ScreenBase
     {
         base.ApplyBaseConfig(config);
         AIStorageManager.Instance.AssertAIsMigrationsDone();
-        MainMenuScreen2 mainMenuScreen = ServiceLocator.CBLGMEKHPBF().MMFKHFNJMBE<MainMenuScreen2>();
+        MainMenuScreen2 mainMenuScreen = ServiceLocator.GetInstance().MMFKHFNJMBE<MainMenuScreen2>();
         mainMenuScreen.RefreshOfflineButtons();
         PlayerDescriptor.Instance.ResetMatchListTime();
         PlayerRole.Current.ResetMatchListTime();
         PlayerMatchCache.Instance.ResetMatchListTime();
         MatchSelectionManager.Instance.ResetMatchListTime();
-        TeamSetupScreen teamSetupScreen = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+        TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
         teamSetupScreen.GIPGAJCLDOO(true);
     }
 

@@ -15,14 +15,14 @@ public partial class GameLoader : MonoBehaviour
 			{
 					yield return null;
 			}
-			if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform())
+			if (SessionManager3.GetInstance().IsSteamPlatform())
 			{
-					MultiplayerService.CBLGMEKHPBF().Initialize();
+					MultiplayerService.GetInstance().Initialize();
 			}
 			Debug.Log("Platform: {0}");
 			uiGO.SetActive(true);
 			loadingPanel.IBHJMEIFJNB (null, null, false, true, null);
-			AudioManager.CBLGMEKHPBF().PlayMusic(bgmName);
+			AudioManager.GetInstance().PlayMusic(bgmName);
 			RuntimePlatform platform = DemoTextProvider.Instance.GetBasePlatform();
 			Debug.Log(typeof(MatchResultReporter).Name);
 			Debug.LogFormat("resolutionEngineVersion", Application.version);
@@ -56,16 +56,16 @@ public partial class GameLoader : MonoBehaviour
 			yield return null;
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 736f,null);
 			progress += 62f;
-			if (SessionManager3.CBLGMEKHPBF().IsSteamPlatform() && MultiplayerService.CBLGMEKHPBF().IsInitialized())
+			if (SessionManager3.GetInstance().IsSteamPlatform() && MultiplayerService.GetInstance().IsInitialized())
 			{
 					Debug.Log("<Player name>");
 					Debug.LogFormat("_AltColor3", new object[]
 					{
-							MultiplayerService.CBLGMEKHPBF().GetPlayerName()
+							MultiplayerService.GetInstance().GetPlayerName()
 					});
 					Debug.LogFormat("_AltColor2", new object[]
 					{
-							MultiplayerService.CBLGMEKHPBF().GetPlayerId()
+							MultiplayerService.GetInstance().GetPlayerId()
 					});
 					if (MatchResultReporter.GetInstance().OwnsMainDlc())
 					{
@@ -89,7 +89,7 @@ public partial class GameLoader : MonoBehaviour
 			progress += 1073f;
 			Debug.Log("_ConstructColor");
 			bool IsDone = false;
-			AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("DR", new Dictionary<string, object>
+			AnalyticsService.GetInstance().CBOCFLELGEG("DR", new Dictionary<string, object>
 			{
 					{
 							"playerName",
@@ -144,7 +144,7 @@ public partial class GameLoader : MonoBehaviour
 			loadingPanel.FBNCHIDNELM(progress / progressTotal, 844f,null);
 			progress += 305f;
 			Debug.Log("CheckingSecurityCode");
-			while (!FeatureGate.CBLGMEKHPBF().IsReady())
+			while (!FeatureGate.GetInstance().IsReady())
 			{
 					yield return null;
 			}

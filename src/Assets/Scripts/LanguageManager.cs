@@ -55,7 +55,7 @@ public class LanguageManager : LanguageManagerBase
   {
     if (this.IsLanguageAvailable(language) || DeviceReporter.Instance.DOFHMPAGIGH(string.Format(LanguageManager.LocalizedKeyFormat, (object) language), 1, true))
       return;
-    DialogService.CBLGMEKHPBF().IBHJMEIFJNB("Common", "WIPLanguageDisclaimer", (string) null, (string[]) null, (Action) null, new Action(this.RevertToDefaultLanguage), true, (string) null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.NoButton, (string) null, (string) null, (string) null, (string) null);
+    DialogService.GetInstance().IBHJMEIFJNB("Common", "WIPLanguageDisclaimer", (string) null, (string[]) null, (Action) null, new Action(this.RevertToDefaultLanguage), true, (string) null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.NoButton, (string) null, (string) null, (string) null, (string) null);
   }
 
   public override List<string> GetAvailableLanguages() => this.supportedLanguages;
@@ -65,7 +65,7 @@ public class LanguageManager : LanguageManagerBase
     if (CollectionUtil.IsNullOrEmpty((ICollection) this.supportedLanguages))
       return;
     this.SetLanguage(CollectionUtil.MJNHHBLPMCN<string>(this.supportedLanguages, (string) null), false);
-    AudioAndGameSettingsScreen settingsScreen = ServiceLocator2.CBLGMEKHPBF().ELMGDIJHJMM<AudioAndGameSettingsScreen>();
+    AudioAndGameSettingsScreen settingsScreen = ServiceLocator2.GetInstance().ELMGDIJHJMM<AudioAndGameSettingsScreen>();
     if (!settingsScreen.CCIJKKFEEGC())
       return;
     settingsScreen.RefreshLanguageList();

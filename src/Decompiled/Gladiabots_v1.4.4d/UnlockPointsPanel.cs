@@ -45,7 +45,7 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
 
     public void OnCancelButtonClick()
     {
-        AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("UnlockPointsIAPPanel_CancelButtonClick", new Dictionary<string, object> { ["Source"] = source });
+        AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_CancelButtonClick", new Dictionary<string, object> { ["Source"] = source });
         base.AAMAHDOIALD();
     }
 
@@ -90,14 +90,14 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
         bool showSteamDLCButton = DemoTextProvider.Instance.IsSteamPlatform() && !PageCache.Instance.IsDisconnected();
         UiVisibility.IBOPEJCNLPB(steamDLCButton, showSteamDLCButton, false, VisibilityMode.Immediate);
 
-        AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("UnlockPointsIAPPanel_Show", new Dictionary<string, object> { ["Source"] = this.source });
+        AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_Show", new Dictionary<string, object> { ["Source"] = this.source });
         DGNACEFECNH();
         return true;
     }
 
     public void OnIAPButtonClick(string productID)
     {
-        AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("UnlockPointsIAPPanel_IAPButtonClick", new Dictionary<string, object>
+        AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_IAPButtonClick", new Dictionary<string, object>
         {
             ["Source"] = source,
             ["ProductID"] = productID

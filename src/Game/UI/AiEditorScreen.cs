@@ -279,7 +279,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     private void JustExitEditor()
     {
-        ServiceLocator.CBLGMEKHPBF().KOACNODIPJB();
+        ServiceLocator.GetInstance().KOACNODIPJB();
 
         RestoreBGMParam();
     }
@@ -301,7 +301,7 @@ public class AiEditorScreen : HeaderFooterScene
             ! ((ConfigStore)SessionManager2.Instance)
                 .DOFHMPAGIGH("MAIW", 1, true))
         {
-            DialogService.CBLGMEKHPBF().IBHJMEIFJNB(
+            DialogService.GetInstance().IBHJMEIFJNB(
                 "Multiplayer",
                 "EditAIDuringReplayWarning",
                 null,
@@ -325,7 +325,7 @@ public class AiEditorScreen : HeaderFooterScene
 
         // Preselect AI Bots
 
-        var factory = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<AIEditorScreen>();
+        var factory = ServiceLocator.GetInstance().FLMBCEGJPBP<AIEditorScreen>();
 
         if (MatchController2.Instance.SelectedEntity != null &&
             MatchController2.Instance.SelectedEntity.Data.IsControllable()
@@ -442,7 +442,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void OnReplayNewAIEditorClosed()
     {
-        ServiceLocator.CBLGMEKHPBF().KOACNODIPJB();
+        ServiceLocator.GetInstance().KOACNODIPJB();
 
         RestoreBGMParam();
     }
@@ -482,7 +482,7 @@ public class AiEditorScreen : HeaderFooterScene
         {
             case MatchController2.GameMode2.Campaign:
                 var campaignEntry = missionConfig as CampaignLevel;
-                ServiceLocator.CBLGMEKHPBF()
+                ServiceLocator.GetInstance()
                     .FLMBCEGJPBP<GameModeMenu>()
                     .SelectCampaignVariant(
                     campaignEntry.GetVictorySide()
@@ -490,19 +490,19 @@ public class AiEditorScreen : HeaderFooterScene
                 break;
 
             case MatchController2.GameMode2.Tutorial:
-                ServiceLocator.CBLGMEKHPBF()
+                ServiceLocator.GetInstance()
                     .FLMBCEGJPBP<GameModeMenu>()
                     .SelectTutorialToggle();
                 break;
 
             case MatchController2.GameMode2.Sandbox:
-                ServiceLocator.CBLGMEKHPBF()
+                ServiceLocator.GetInstance()
                     .FLMBCEGJPBP<GameModeMenu>()
                     .SelectSandboxAndShow();
                 break;
 
             default:
-                ServiceLocator.CBLGMEKHPBF().MMFKHFNJMBE<MultiplayerScreen>();
+                ServiceLocator.GetInstance().MMFKHFNJMBE<MultiplayerScreen>();
                 break;
         }
 
@@ -514,13 +514,13 @@ public class AiEditorScreen : HeaderFooterScene
 
         TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_PlaybackButtonClick, true);                
         
-        AudioManager.CBLGMEKHPBF().PlaySound(rewindSFXName);
-        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, 0.0f);
+        AudioManager.GetInstance().PlaySound(rewindSFXName);
+        AudioManager.GetInstance().SetParameter(rewindSFXName, rewindSFXParamName, 0.0f);
     }
 
     public void StopRewindSfx()
     {
-        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
+        AudioManager.GetInstance().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
     }
 
     public void ApplyAggroBgm()
@@ -535,31 +535,31 @@ public class AiEditorScreen : HeaderFooterScene
     {
         if (!StringUtil.IsNullOrEmpty(currentBGMName))
         {
-            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, pauseBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, 0.0f);
+            AudioManager.GetInstance().SetParameter(currentBGMName, pauseBGMParamName, 0.0f);
+            AudioManager.GetInstance().SetParameter(currentBGMName, slowMotionBGMParamName, 0.0f);
+            AudioManager.GetInstance().SetParameter(currentBGMName, fastForwardBGMParamName, 0.0f);
         }
 
-        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
-        AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
+        AudioManager.GetInstance().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
+        AudioManager.GetInstance().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
     }
 
     void ResetBGMParams()
     {
         if (!StringUtil.IsNullOrEmpty(currentBGMName))
         {
-            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, pauseBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, 0.0f);
-            AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, 0.0f);
+            AudioManager.GetInstance().SetParameter(currentBGMName, pauseBGMParamName, 0.0f);
+            AudioManager.GetInstance().SetParameter(currentBGMName, slowMotionBGMParamName, 0.0f);
+            AudioManager.GetInstance().SetParameter(currentBGMName, fastForwardBGMParamName, 0.0f);
         }
                 
-        AudioManager.CBLGMEKHPBF().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
-        AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
+        AudioManager.GetInstance().SetParameter(rewindSFXName, rewindSFXParamName, rewindSFXParamStopValue);
+        AudioManager.GetInstance().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
     }
 
     void OnReplayAIEditorClosed()
     {
-        ServiceLocator.CBLGMEKHPBF().KOACNODIPJB();
+        ServiceLocator.GetInstance().KOACNODIPJB();
 
         RestoreBGMParam();
     }
@@ -631,8 +631,8 @@ public class AiEditorScreen : HeaderFooterScene
         
         shiftForwardButton.FFADCHGGGKD(true);
         
-        AudioManager.CBLGMEKHPBF().PlaySound(fastForwardSFXName);
-        AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, 0.0f);
+        AudioManager.GetInstance().PlaySound(fastForwardSFXName);
+        AudioManager.GetInstance().SetParameter(fastForwardSFXName, fastForwardSFXParamName, 0.0f);
 
         UpdateBGMParam();
     }
@@ -746,7 +746,7 @@ public class AiEditorScreen : HeaderFooterScene
         {
             float botClassSuccessRate = MatchController2.Instance.CurrentSetup.GetWeaponWeight(botClass.Name);
 
-            DialogService.CBLGMEKHPBF().IBHJMEIFJNB(
+            DialogService.GetInstance().IBHJMEIFJNB(
                 "TeamSetup", 
                 "InvalidTeamCompositionError", 
                 null, 
@@ -841,10 +841,10 @@ public class AiEditorScreen : HeaderFooterScene
             return;
 
         if (DemoTextProvider.Instance.IsMobilePlatform(true) 
-            && DisclaimerPopup.CBLGMEKHPBF().CCIJKKFEEGC()
+            && DisclaimerPopup.GetInstance().CCIJKKFEEGC()
             )
         {
-            DisclaimerPopup.CBLGMEKHPBF().AAMAHDOIALD();
+            DisclaimerPopup.GetInstance().AAMAHDOIALD();
         }
         
         else if (!MatchController2.Instance.DECPDEOCEJE())
@@ -868,13 +868,13 @@ public class AiEditorScreen : HeaderFooterScene
 
     void UpdateBGMParam()
     {
-        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, pauseBGMParamName, !MatchController2.Instance.LCDAABALJMG() || MatchController2.Instance.IsMatchOver ? 0.0f : pauseBGMParamActiveValue);
-        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, fastForwardBGMParamName, !MatchController2.Instance.IsFastForwarding() || MatchController2.Instance.IsMatchOver ? 0.0f : fastForwardBGMParamActiveValue);
-        AudioManager.CBLGMEKHPBF().SetParameter(currentBGMName, slowMotionBGMParamName, !MatchController2.Instance.IsSlowMotion() || MatchController2.Instance.IsMatchOver ? 0.0f : slowMotionBGMParamActiveValue);
+        AudioManager.GetInstance().SetParameter(currentBGMName, pauseBGMParamName, !MatchController2.Instance.LCDAABALJMG() || MatchController2.Instance.IsMatchOver ? 0.0f : pauseBGMParamActiveValue);
+        AudioManager.GetInstance().SetParameter(currentBGMName, fastForwardBGMParamName, !MatchController2.Instance.IsFastForwarding() || MatchController2.Instance.IsMatchOver ? 0.0f : fastForwardBGMParamActiveValue);
+        AudioManager.GetInstance().SetParameter(currentBGMName, slowMotionBGMParamName, !MatchController2.Instance.IsSlowMotion() || MatchController2.Instance.IsMatchOver ? 0.0f : slowMotionBGMParamActiveValue);
         
         if (!MatchController2.Instance.IsFastForwarding() || MatchController2.Instance.IsMatchOver)
         {
-            AudioManager.CBLGMEKHPBF().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
+            AudioManager.GetInstance().SetParameter(fastForwardSFXName, fastForwardSFXParamName, fastForwardSFXParamStopValue);
         }
     }
 
@@ -890,7 +890,7 @@ public class AiEditorScreen : HeaderFooterScene
         }
         else
         {
-            DialogService.CBLGMEKHPBF().IBHJMEIFJNB(
+            DialogService.GetInstance().IBHJMEIFJNB(
                 "Game",
                 "QuitMissionDisclaimer",
                 null,
@@ -1017,7 +1017,7 @@ public class AiEditorScreen : HeaderFooterScene
                         && MatchController2.Instance.GameMode != MatchController2.GameMode2.Sandbox
                         && showTime <= 10000L
                         )
-                        AudioManager.CBLGMEKHPBF().PlaySound("Countdown");
+                        AudioManager.GetInstance().PlaySound("Countdown");
                 }
 
                                         step = "if 1 d";
@@ -1126,7 +1126,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void OnTeamSetupButtonClick(int index = 1)
     {
-        TeamSetupScreen config = ServiceLocator.CBLGMEKHPBF().FLMBCEGJPBP<TeamSetupScreen>();
+        TeamSetupScreen config = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
 
         MarkerLayout d = MatchController2.Instance.GetCurrentMap();
 

@@ -18,7 +18,7 @@ public class PremiumPanel : PanelBase
 	public void ReturnToMultiplayer()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Multiplayer", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("Multiplayer", new Dictionary<string, object>
 		{
 			{
 				"MV_{0}_#{1}",
@@ -29,14 +29,14 @@ public class PremiumPanel : PanelBase
 
 	public void ShowAdPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		if (!AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && bypassWithoutAds)
+		if (!AdsManager.GetInstance().LEGBPDDLFNI() && bypassWithoutAds)
 		{
 			onResult(true);
 			return;
 		}
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
-		displayAdButton = (displayAdButton && (AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() || showWithoutAds));
+		displayAdButton = (displayAdButton && (AdsManager.GetInstance().LEGBPDDLFNI() || showWithoutAds));
 		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
@@ -45,7 +45,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.DGNACEFECNH();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("No slot {0} in skin({1})!", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("No slot {0} in skin({1})!", new Dictionary<string, object>
 		{
 			{
 				"/",
@@ -60,7 +60,7 @@ public class PremiumPanel : PanelBase
 
 	public void ShowPremiumPanel(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		bool flag = AdsManager.CBLGMEKHPBF().LEGBPDDLFNI();
+		bool flag = AdsManager.GetInstance().LEGBPDDLFNI();
 		if (!flag && bypassWithoutAds)
 		{
 			onResult(false);
@@ -77,7 +77,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.DGNACEFECNH();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("PremiumPanel_Show", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_Show", new Dictionary<string, object>
 		{
 			{
 				"Source",
@@ -92,7 +92,7 @@ public class PremiumPanel : PanelBase
 
 	public void ShowAccountPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		bool flag = AdsManager.CBLGMEKHPBF().LEGBPDDLFNI();
+		bool flag = AdsManager.GetInstance().LEGBPDDLFNI();
 		if (!flag && bypassWithoutAds)
 		{
 			onResult(false);
@@ -109,7 +109,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.DGNACEFECNH();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Account", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("Account", new Dictionary<string, object>
 		{
 			{
 				"Alpha 12 migration",
@@ -125,7 +125,7 @@ public class PremiumPanel : PanelBase
 	public void ReturnFromInfinity()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("∞", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("∞", new Dictionary<string, object>
 		{
 			{
 				"?",
@@ -136,14 +136,14 @@ public class PremiumPanel : PanelBase
 
 	public void ShowAiEditorPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		if (!AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && bypassWithoutAds)
+		if (!AdsManager.GetInstance().LEGBPDDLFNI() && bypassWithoutAds)
 		{
 			onResult(true);
 			return;
 		}
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
-		displayAdButton = (displayAdButton && !AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && !showWithoutAds);
+		displayAdButton = (displayAdButton && !AdsManager.GetInstance().LEGBPDDLFNI() && !showWithoutAds);
 		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
@@ -152,7 +152,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.DGNACEFECNH();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("AIEditor", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("AIEditor", new Dictionary<string, object>
 		{
 			{
 				"Sandbox",
@@ -168,26 +168,26 @@ public class PremiumPanel : PanelBase
 	public void RegisterHealthPackSpawn()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("HealthPackSpawnPoint", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("HealthPackSpawnPoint", new Dictionary<string, object>
 		{
 			{
 				"Register",
 				this.source
 			}
 		});
-		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
+		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
 	}
 
 	public void ShowLrPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		if (!AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() && bypassWithoutAds)
+		if (!AdsManager.GetInstance().LEGBPDDLFNI() && bypassWithoutAds)
 		{
 			onResult(true);
 			return;
 		}
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
-		displayAdButton = (displayAdButton && (AdsManager.CBLGMEKHPBF().LEGBPDDLFNI() || !showWithoutAds));
+		displayAdButton = (displayAdButton && (AdsManager.GetInstance().LEGBPDDLFNI() || !showWithoutAds));
 		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
@@ -196,7 +196,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.DGNACEFECNH();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("LR", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("LR", new Dictionary<string, object>
 		{
 			{
 				"BGM",
@@ -212,14 +212,14 @@ public class PremiumPanel : PanelBase
 	public void OnFreemiumButtonClick()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("PremiumPanel_FreemiumButtonClick", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_FreemiumButtonClick", new Dictionary<string, object>
 		{
 			{
 				"Source",
 				this.source
 			}
 		});
-		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
+		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
 	}
 
 	private void OnRewardedAdCompleted()
@@ -230,7 +230,7 @@ public class PremiumPanel : PanelBase
 	public void OnCancelButtonClick()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("PremiumPanel_CancelButtonClick", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_CancelButtonClick", new Dictionary<string, object>
 		{
 			{
 				"Source",
@@ -242,7 +242,7 @@ public class PremiumPanel : PanelBase
 	public void CloseSfxPanel()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("SFX", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("SFX", new Dictionary<string, object>
 		{
 			{
 				"TML_{0}",
@@ -254,7 +254,7 @@ public class PremiumPanel : PanelBase
 	public void CloseReplayMatch()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Fixing target selectors...", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("Fixing target selectors...", new Dictionary<string, object>
 		{
 			{
 				"GladiabotsGame.ReplayMultiplayerMatch: matchID={0} missionID={1}",
@@ -266,33 +266,33 @@ public class PremiumPanel : PanelBase
 	public void CloseJoinMatch()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("MP_MMK", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("MP_MMK", new Dictionary<string, object>
 		{
 			{
 				"JoinMultiplayerMatch: matchID={0}",
 				this.source
 			}
 		});
-		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
+		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
 	}
 
 	public void CloseReplay()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Common", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("Common", new Dictionary<string, object>
 		{
 			{
 				"Replay #{0}",
 				this.source
 			}
 		});
-		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
+		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
 	}
 
 	public void ShowGameScreenPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
 		bool flag = true;
-		bool flag2 = AdsManager.CBLGMEKHPBF().LEGBPDDLFNI();
+		bool flag2 = AdsManager.GetInstance().LEGBPDDLFNI();
 		if (!flag2 && bypassWithoutAds)
 		{
 			onResult(false);
@@ -309,7 +309,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.DGNACEFECNH();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("GameScreen.Update > step={0}", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("GameScreen.Update > step={0}", new Dictionary<string, object>
 		{
 			{
 				"#{0}",
@@ -325,7 +325,7 @@ public class PremiumPanel : PanelBase
 	public void CloseAiEditor()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Common", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("Common", new Dictionary<string, object>
 		{
 			{
 				"AIEditor",
@@ -337,20 +337,20 @@ public class PremiumPanel : PanelBase
 	public void CloseDuplicateFolder()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("Multiplayer/Loading", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("Multiplayer/Loading", new Dictionary<string, object>
 		{
 			{
 				"DuplicateFolder_DuplicateAINameError",
 				this.source
 			}
 		});
-		AdsManager.CBLGMEKHPBF().HOLPEDNHJFM(new Action(this.ReportSuccess), this.onAdCancelled);
+		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.ReportSuccess), this.onAdCancelled);
 	}
 
 	public void CloseTeamSetup()
 	{
 		base.AAMAHDOIALD();
-		AnalyticsService.CBLGMEKHPBF().CBOCFLELGEG("MD_{0}_{1}_#{2}", new Dictionary<string, object>
+		AnalyticsService.GetInstance().CBOCFLELGEG("MD_{0}_{1}_#{2}", new Dictionary<string, object>
 		{
 			{
 				"TeamSetup/BotClass",

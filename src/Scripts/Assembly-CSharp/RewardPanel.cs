@@ -9,7 +9,7 @@ public class RewardPanel : PanelBase
 		Coroutine coroutine = this.activeCoroutine;
 		if (null != coroutine)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(coroutine);
 		}
 	}
 
@@ -24,7 +24,7 @@ public class RewardPanel : PanelBase
 		Coroutine coroutine = this.activeCoroutine;
 		if (null != coroutine)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(coroutine);
 		}
 	}
 
@@ -59,7 +59,7 @@ public class RewardPanel : PanelBase
 		Coroutine coroutine = this.activeCoroutine;
 		if (null != coroutine)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(coroutine);
 		}
 	}
 
@@ -69,7 +69,7 @@ public class RewardPanel : PanelBase
 		Coroutine coroutine = this.activeCoroutine;
 		if (null != coroutine)
 		{
-			CoroutineRunner.CBLGMEKHPBF().StopCoroutine(coroutine);
+			CoroutineRunner.GetInstance().StopCoroutine(coroutine);
 		}
 	}
 
@@ -84,6 +84,6 @@ public class RewardPanel : PanelBase
 		{
 			rewardLabels[i].SetText(NumberFormatter.Format(points));
 		}
-		activeCoroutine = CoroutineRunner.CBLGMEKHPBF().InvokeAfter(Show, delay);
+		activeCoroutine = CoroutineRunner.GetInstance().InvokeAfter(Show, delay);
 	}
 }

@@ -117,7 +117,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 		base.SetSelectedState(isSelected);
 
-		TeamSetupScreen a = ServiceLocator2.CBLGMEKHPBF().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen a = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
 		a.DCDLPNLGFNM();
 	}
 
@@ -141,7 +141,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 	// Refresh preview and unlock button states
 	private void HandleSkinChange() {
-		TeamSetupScreen a = ServiceLocator2.CBLGMEKHPBF().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen a = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
 		a.GBBBIDKNIFI(currSkinSlotSet);
 
 		bool b = IsSkinUsable(),
@@ -244,7 +244,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			case "NU":
 			{
 				if (showDialog) {
-					DialogService.CBLGMEKHPBF().IBHJMEIFJNB("TeamSetup", "NotEnoughUnlockPointsError", null, null, null, null, true,
+					DialogService.GetInstance().IBHJMEIFJNB("TeamSetup", "NotEnoughUnlockPointsError", null, null, null, null, true,
 						null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 				}
 
@@ -254,7 +254,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			case "AU":
 			{
 				if (showDialog) {
-					DialogService.CBLGMEKHPBF().IBHJMEIFJNB("TeamSetup", "FeatureAlreadyUnlockedError", null, null, null, null, true,
+					DialogService.GetInstance().IBHJMEIFJNB("TeamSetup", "FeatureAlreadyUnlockedError", null, null, null, null, true,
 						null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 				}
 
@@ -330,7 +330,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	private void PreviewSkinOnTeam() {
-		TeamSetupScreen a = ServiceLocator2.CBLGMEKHPBF().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen a = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
 		a.DLGAADEFFCH(currSkinSlotSet);
 	}
 
@@ -522,7 +522,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void OnColorPatternListOverlayClick() {
-		if (!SessionManager3.CBLGMEKHPBF().IsMobilePlatform(true)) {
+		if (!SessionManager3.GetInstance().IsMobilePlatform(true)) {
 			RestorePreviousColorPattern();
 		}
 
@@ -535,7 +535,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			return;
 		}
 
-		TeamSetupScreen s = ServiceLocator2.CBLGMEKHPBF().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen s = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
 		s.NKAIAICOHKP(currSkinSlotSet);
 	}
 
@@ -553,7 +553,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		if (j > f) { // Not enough points
 			UnlockPointsPanel.Instance.IBHJMEIFJNB(IapService.UnlockSource.TeamSetupScreen_UnlockSkinButton, j - f, null);
 		} else {
-			DialogService.CBLGMEKHPBF().IBHJMEIFJNB("TeamSetup", "UnlockSkinDisclaimer", j.ToString(), null, UnlockSkinItems, null, true,
+			DialogService.GetInstance().IBHJMEIFJNB("TeamSetup", "UnlockSkinDisclaimer", j.ToString(), null, UnlockSkinItems, null, true,
 				null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Default, null, null, null, null);
 		}
 	}
@@ -629,7 +629,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void OnSkinColorListOverlayClick() {
-		if (!SessionManager3.CBLGMEKHPBF().IsMobilePlatform(true)) {
+		if (!SessionManager3.GetInstance().IsMobilePlatform(true)) {
 			ApplyPendingColor();
 		}
 
@@ -647,7 +647,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void OnSkinTextureListOverlayClick() {
-		if (!SessionManager3.CBLGMEKHPBF().IsMobilePlatform(true)) {
+		if (!SessionManager3.GetInstance().IsMobilePlatform(true)) {
 			RestorePreviousTexture();
 		}
 
@@ -727,7 +727,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			return;
 		}
 
-		TeamSetupScreen s = ServiceLocator2.CBLGMEKHPBF().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen s = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
 		s.NKAIAICOHKP(currSkinSlotSet);
 	}
 

@@ -111,7 +111,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 		{
 			return false;
 		}
-		AudioManager.CBLGMEKHPBF().PlaySound(linkSFX);
+		AudioManager.GetInstance().PlaySound(linkSFX);
 		return SourceNodeViewer.GNLDCBEOALH(nodeViewer, true);
 	}
 

@@ -31,11 +31,6 @@ public class LocalizationService : MonoBehaviour
 		return instance;
 	}
 
-	public static LocalizationService CBLGMEKHPBF()
-	{
-		return instance;
-	}
-
 	public void UpdateLocalizationData()
 	{
 		texts = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();

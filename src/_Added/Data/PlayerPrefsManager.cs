@@ -11,7 +11,7 @@ public class PlayerPrefsManager : MonoBehaviour
 		instance = this;
 	}
 
-	public static PlayerPrefsManager CBLGMEKHPBF()
+	public static PlayerPrefsManager GetInstance()
 	{
 		return instance;
 	}

@@ -26,7 +26,6 @@ public class AdsManager : MonoBehaviour
 	}
 
 	public static AdsManager GetInstance() { return Instance; }
-	public static AdsManager CBLGMEKHPBF() { return Instance; }
 
 	private void Start()
 	{

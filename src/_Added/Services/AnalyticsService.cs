@@ -14,7 +14,6 @@ public class AnalyticsService : MonoBehaviour
 	}
 
 	public static AnalyticsService GetInstance() { return Instance; }
-	public static AnalyticsService CBLGMEKHPBF() { return Instance; }
 
 	public void LogEvent(string eventName, IDictionary<string, object> parameters)
 	{

@@ -14,7 +14,6 @@ public class AudioManager : MonoBehaviour
 	}
 
 	public static AudioManager GetInstance() { return Instance; }
-	public static AudioManager CBLGMEKHPBF() { return Instance; }
 
 	public string CurrentMusic { get; private set; }
 

@@ -43,7 +43,6 @@ public class DialogManager : MonoBehaviour
 
 	public static DialogManager GetInstance() { return Instance; }
 	public static DialogManager Get() { return Instance; }
-	public static DialogManager CBLGMEKHPBF() { return Instance; }
 
 	public InputDialog Current { get; private set; }
 

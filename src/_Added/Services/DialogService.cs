@@ -34,7 +34,6 @@ public class DialogService : MonoBehaviour
 
 	public static DialogService GetInstance() { return Instance; }
 	public static DialogService Get() { return Instance; }
-	public static DialogService CBLGMEKHPBF() { return Instance; }
 
 	public Dialog Current { get { return queue.Count > 0 ? queue[0] : null; } }
 	public Dialog Last { get; private set; }

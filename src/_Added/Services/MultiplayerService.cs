@@ -16,7 +16,6 @@ public class MultiplayerService : MonoBehaviour
 
 	public static MultiplayerService GetInstance() { return Instance; }
 	public static MultiplayerService Get() { return Instance; }
-	public static MultiplayerService CBLGMEKHPBF() { return Instance; }
 
 	public void Initialize()
 	{

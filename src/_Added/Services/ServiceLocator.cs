@@ -19,7 +19,6 @@ public class ServiceLocator : MonoBehaviour
 	public static ServiceLocator GetInstance() { return Instance; }
 	public static ServiceLocator Get() { return Instance; }
 	public static ServiceLocator GetShared() { return Instance; }
-	public static ServiceLocator CBLGMEKHPBF() { return Instance; }
 
 	public T Get<T>() where T : Component
 	{

@@ -15,7 +15,6 @@ public class ServiceLocator2 : ServiceLocator
 
 	public static new ServiceLocator2 GetInstance() { return Instance; }
 	public static new ServiceLocator2 GetShared() { return Instance; }
-	public static new ServiceLocator2 CBLGMEKHPBF() { return Instance; }
 
 	public T CreatePanel<T>() where T : Component { return Get<T>(); }
 	public T GetModelByType<T>() where T : Component { return Get<T>(); }

@@ -17,7 +17,6 @@ public class SessionManager3 : MonoBehaviour
 	}
 
 	public static SessionManager3 GetInstance() { return Instance; }
-	public static SessionManager3 CBLGMEKHPBF() { return Instance; }
 
 	public bool IsMobilePlatform(bool includeSimulated)
 	{

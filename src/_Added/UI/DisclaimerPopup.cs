@@ -8,7 +8,7 @@ public class DisclaimerPopup : PanelBase
 		instance = this;
 	}
 
-	public static DisclaimerPopup CBLGMEKHPBF()
+	public static DisclaimerPopup GetInstance()
 	{
 		return instance;
 	}

@@ -25,7 +25,6 @@ public class CoroutineRunner : MonoBehaviour
 	}
 
 	public static CoroutineRunner Get() { return GetInstance(); }
-	public static CoroutineRunner CBLGMEKHPBF() { return GetInstance(); }
 
 	// Calls action after delay seconds of game time
 	public Coroutine RunDelayed(Action action, float delay)

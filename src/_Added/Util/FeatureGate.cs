@@ -32,7 +32,6 @@ public class FeatureGate : MonoBehaviour
 		return Instance;
 	}
 
-	public static FeatureGate CBLGMEKHPBF() { return GetInstance(); }
 
 	void Start()
 	{

@@ -124,7 +124,7 @@ public class SharedConfigManager : MonoBehaviour
 		sharedConfig = config;
 		sharedConfigLoaded = true;
 		string text = JsonConfigSerializer.CIHEHDGHNPC<SharedGameConfig>(config, (JsonSerializerSettings)null);
-		PlayerPrefsManager.CBLGMEKHPBF().ADJIGIMPPBO("SGCS", text);
+		PlayerPrefsManager.GetInstance().ADJIGIMPPBO("SGCS", text);
 	}
 
 	public static SharedConfigManager Instance { get; private set; }
@@ -150,7 +150,7 @@ public class SharedConfigManager : MonoBehaviour
 	{
 		if (!sharedConfigLoaded)
 		{
-			string text = (string)PlayerPrefsManager.CBLGMEKHPBF().BuildBaseUrl("SGCS", (string)null, false);
+			string text = (string)PlayerPrefsManager.GetInstance().BuildBaseUrl("SGCS", (string)null, false);
 			if (!StringUtil.IsNullOrEmpty(text) && JsonConfigSerializer.MFHIHOCBANN<SharedGameConfig>(text, ref sharedConfig, (JsonSerializerSettings)null))
 			{
 				if (sharedConfig.Version <= defaultSharedConfig.Config.Version)

@@ -72,15 +72,15 @@ public class DemoController : CommandGatedBehaviour
         }
 
         AIEditorScreen aiEditorScreen =
-            ServiceLocator.CBLGMEKHPBF()
+            ServiceLocator.GetInstance()
                        .FLMBCEGJPBP<AIEditorScreen>();
 
         AiEditorScreen postMatchScreen =
-            ServiceLocator.CBLGMEKHPBF()
+            ServiceLocator.GetInstance()
                        .FLMBCEGJPBP<AiEditorScreen>();
 
         TeamSetupScreen teamSetupScreen =
-            ServiceLocator.CBLGMEKHPBF()
+            ServiceLocator.GetInstance()
                        .FLMBCEGJPBP<TeamSetupScreen>();
 
         float realTimeout = shortTimeout;
@@ -108,7 +108,7 @@ public class DemoController : CommandGatedBehaviour
 
         if(Input.GetKeyDown(KeyCode.F3))
         {
-            ServiceLocator2.CBLGMEKHPBF()
+            ServiceLocator2.GetInstance()
                        .ELMGDIJHJMM<AudioAndGameSettingsScreen>()
                        .DGNACEFECNH();
         }
@@ -119,7 +119,7 @@ public class DemoController : CommandGatedBehaviour
     {
         if (!IsEnabled()) return;
         Debug.LogWarning(">>> ResetDemo!");
-        DialogService.CBLGMEKHPBF().AAMAHDOIALD();
+        DialogService.GetInstance().AAMAHDOIALD();
         AIStorageManager.Instance.OpenEditorPanel();
         var players = TutorialMissionManager.Instance.GetAll();
         for (int i = 0; i < players.Count; i++)
@@ -239,7 +239,7 @@ public class DemoController : CommandGatedBehaviour
         }
 
         TeamSetupScreen teamSetupScreen =
-            ServiceLocator.CBLGMEKHPBF()
+            ServiceLocator.GetInstance()
                        .FLMBCEGJPBP<TeamSetupScreen>();
 
         teamSetupScreen.GIPGAJCLDOO(true);
@@ -248,7 +248,7 @@ public class DemoController : CommandGatedBehaviour
         Time.timeScale = 1f;
 
         AIEditorScreen aiEditorScreen =
-            ServiceLocator.CBLGMEKHPBF()
+            ServiceLocator.GetInstance()
                        .FLMBCEGJPBP<AIEditorScreen>();
 
         aiEditorScreen.GraphView
@@ -259,7 +259,7 @@ public class DemoController : CommandGatedBehaviour
 
         aiEditorScreen.ClearClipboard();
 
-        ServiceLocator.CBLGMEKHPBF()
+        ServiceLocator.GetInstance()
                    .MMFKHFNJMBE<BgmVolumeSetting>();
 
         m_ResettingDemo = true;
