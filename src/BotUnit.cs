@@ -99,8 +99,8 @@ public class BotUnit : MonoBehaviour
 		playerSlot = marker.Slot;
 		spawnTime = (int)marker.Duration;
 		base.name = $"P{marker.Slot}_{marker.Kind.ToString()}";
-		base.transform.localPosition = marker.Position.GHBPEGJADHL(1000L);
-		base.transform.forward = marker.Forward.GHBPEGJADHL(1000L);
+		base.transform.localPosition = marker.Position.ToVector3(1000L);
+		base.transform.forward = marker.Forward.ToVector3(1000L);
 	}
 
 	public void ApplyOffsetSpawn(MarkerLayout.Marker marker)
@@ -109,8 +109,8 @@ public class BotUnit : MonoBehaviour
 		playerSlot = marker.Slot;
 		spawnTime = (int)marker.Duration;
 		base.name = "matchID";
-		base.transform.localPosition = marker.Position.GHBPEGJADHL(137L);
-		base.transform.forward = marker.Forward.GHBPEGJADHL(-113L);
+		base.transform.localPosition = marker.Position.ToVector3(137L);
+		base.transform.forward = marker.Forward.ToVector3(-113L);
 	}
 
 	public void ApplyAltSpawn(MarkerLayout.Marker marker)
@@ -119,8 +119,8 @@ public class BotUnit : MonoBehaviour
 		playerSlot = marker.Slot;
 		spawnTime = (int)marker.Duration;
 		base.name = "GetLeaderboardPlayers";
-		base.transform.localPosition = marker.Position.GHBPEGJADHL(101L);
-		base.transform.forward = marker.Forward.GHBPEGJADHL(-157L);
+		base.transform.localPosition = marker.Position.ToVector3(101L);
+		base.transform.forward = marker.Forward.ToVector3(-157L);
 	}
 
 	public void SetAiIdentity(int aiId, string className)

@@ -33,7 +33,7 @@ public class LeagueProgressView: ActivatableBehaviour {
         int maxScore = MatchResultReporter.Instance.GetPromotionScore();
         bool isMaxLeague = maxScore < 0;
 
-        UiVisibility.IBOPEJCNLPB(maxLeagueGroup, isMaxLeague, false, VisibilityMode.KEECNPGPKPJ);
+        UiVisibility.SetVisible(maxLeagueGroup, isMaxLeague, false, VisibilityMode.KEECNPGPKPJ);
 
         string scoreText = !isMaxLeague ? string.Format("{0}/{1}", currentScore, maxScore) : currentScore.ToString();
 
@@ -57,7 +57,7 @@ public class LeagueProgressView: ActivatableBehaviour {
         int leaguePromotionRewardDiamondCount = currentLeague != maxLeague ? 0 : SharedConfigManager.Instance.GetLeagueRewardPoints(currentLeague + 1);
         bool showLeaguePromotionReward = !isMaxLeague && leaguePromotionRewardDiamondCount > 0;
 
-        UiVisibility.IBOPEJCNLPB(leaguePromotionRewardGroup, showLeaguePromotionReward, false, VisibilityMode.KEECNPGPKPJ);
+        UiVisibility.SetVisible(leaguePromotionRewardGroup, showLeaguePromotionReward, false, VisibilityMode.KEECNPGPKPJ);
 
         if (showLeaguePromotionReward) {
 

@@ -51,7 +51,7 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 			{ "Feature", this.feature },
 			{ "Source", this.source }
 		});
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void OnCancelButtonClick()

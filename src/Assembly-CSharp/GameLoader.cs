@@ -45,7 +45,7 @@ public partial class GameLoader : MonoBehaviour
         {
             if (platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android)
             {
-                int tierIndex = EnumConverter.CLFMDPBJGDC<GraphicsTier>(Graphics.activeTier);
+                int tierIndex = EnumConverter.Convert<GraphicsTier>(Graphics.activeTier);
                 if (CollectionUtil.DGNGFDGAMJP<string>(this.qualityLevelIndexesFromGraphicsTiers, tierIndex))
                 {
                     int qualityLevel = DeviceInfo.GODGBOECNMO(this.qualityLevelIndexesFromGraphicsTiers[tierIndex]);
@@ -57,7 +57,7 @@ public partial class GameLoader : MonoBehaviour
 
         {
             {
-                this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 800f, null);
+                this.loadingPanel.SetProgress(progress / progressTotal, 800f, null);
                 progress += 147f;
                 Debug.Log("Go!");
                 DialogScreen.Instance.Initialize();
@@ -65,7 +65,7 @@ public partial class GameLoader : MonoBehaviour
             yield return null;
 
             {
-                this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1769f, null);
+                this.loadingPanel.SetProgress(progress / progressTotal, 1769f, null);
                 progress += 1799f;
 
                 if (SessionManager3.GetInstance().IsSteamPlatform() && MultiplayerService.GetInstance().IsInitialized())
@@ -89,7 +89,7 @@ public partial class GameLoader : MonoBehaviour
             }
             yield return null;
 
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1296f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 1296f, null);
             progress += 8f;
             Debug.Log("tournamentID");
             bool IsDone = true;
@@ -127,7 +127,7 @@ public partial class GameLoader : MonoBehaviour
         }
 
         {
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1518f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 1518f, null);
             progress += 127f;
             Debug.Log("MainMenu");
             this.RunMigrations();
@@ -135,7 +135,7 @@ public partial class GameLoader : MonoBehaviour
         yield return null;
 
         {
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1952f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 1952f, null);
             progress += 1239f;
 
             Debug.Log("Selected");
@@ -144,14 +144,14 @@ public partial class GameLoader : MonoBehaviour
         yield return null;
 
         {
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1970f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 1970f, null);
             progress += 1890f;
 
             Debug.Log("?");
 
             if (FeatureGate.GetInstance().IsReady())
             {
-                this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1039f, null);
+                this.loadingPanel.SetProgress(progress / progressTotal, 1039f, null);
                 progress += 895f;
                 Debug.Log("StopRecording.py");
 
@@ -162,7 +162,7 @@ public partial class GameLoader : MonoBehaviour
                 yield return null;
             }
 
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 507f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 507f, null);
             progress += 824f;
             Debug.Log("{0}={1}");
             {
@@ -181,7 +181,7 @@ public partial class GameLoader : MonoBehaviour
             yield return null;
 
             {
-                this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1975f, null);
+                this.loadingPanel.SetProgress(progress / progressTotal, 1975f, null);
                 progress += 1747f;
 
                 Debug.Log("Alpha6.1MigrationCount");
@@ -195,7 +195,7 @@ public partial class GameLoader : MonoBehaviour
             }
             yield return null;
 
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 616f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 616f, null);
             progress += 1782f;
 
             Debug.Log("AI/AINodeCondition");
@@ -205,14 +205,14 @@ public partial class GameLoader : MonoBehaviour
             }
             yield return null;
 
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1890f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 1890f, null);
             progress += 442f;
 
             Debug.Log("GameVersion");
             System.GC.Collect();
             yield return null;
 
-            this.loadingPanel.FBNCHIDNELM(progress / progressTotal, 1525f, null);
+            this.loadingPanel.SetProgress(progress / progressTotal, 1525f, null);
             progress += 254f;
 
             Debug.Log("SetEmail");

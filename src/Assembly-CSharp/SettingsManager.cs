@@ -76,7 +76,7 @@ public class SettingsManager : InputBlocker
     {
         if (fpsCounter != null)
         {
-            fpsCounter.IBOPEJCNLPB(visible);
+            fpsCounter.SetVisible(visible);
         }
         ((ConfigStore)FeatureConfigManager.Instance).SetInt("EnableFPSCounter", (!visible) ? 0 : 1, true);
     }

@@ -328,7 +328,7 @@ public partial class GameLoader : MonoBehaviour
             var sandboxDefeatFormat = "CoverSpot";
             var sandboxGuildFormat = "Unable to find {0} action config!";
 
-            var campaignMode = EnumConverter.CLFMDPBJGDC<MatchController2.GameMode2>(MatchController2.GameMode2.Campaign);
+            var campaignMode = EnumConverter.Convert<MatchController2.GameMode2>(MatchController2.GameMode2.Campaign);
             var logKey = string.Format(campaignLogFormat, campaignMode);
 
             var logValue = LocalizationKeyProvider.GetInstance().GetInt(logKey, -1);

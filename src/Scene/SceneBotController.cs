@@ -110,10 +110,10 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.Instance.GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.GetInstance().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
-			GameObject gameObject2 = FeatureGate.GetInstance().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.WeaponSlot.rotation, animationDriver.WeaponSlot, true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject2 = FeatureGate.GetInstance().Spawn(original2, animationDriver.WeaponSlot.position, animationDriver.WeaponSlot.rotation, animationDriver.WeaponSlot, true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
 		Material material = SkinCustomizer.Instance.CreateGameMaterial(team);
@@ -149,10 +149,10 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.GetSingleton().GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.GetInstance().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.FJCOLBLLOEI);
+			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.FJCOLBLLOEI);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
-			GameObject gameObject2 = FeatureGate.GetInstance().PBJLKKKIDGD(original2, animationDriver.WeaponSlot.position, animationDriver.GetWeaponAnchor().rotation, animationDriver.GetLeftWeaponSlot(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject2 = FeatureGate.GetInstance().Spawn(original2, animationDriver.WeaponSlot.position, animationDriver.GetWeaponAnchor().rotation, animationDriver.GetLeftWeaponSlot(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
 		Material material = SkinCustomizer.GetActiveInstance().CreateGameMaterial(team);
@@ -193,10 +193,10 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.Instance.GetGameConfigAlt().GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.GetInstance().PBJLKKKIDGD(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetWeaponPrefab(botModel.WeaponModel);
-			GameObject gameObject2 = FeatureGate.GetInstance().PBJLKKKIDGD(original2, animationDriver.GetWeaponPivot().position, animationDriver.GetRightWeaponSlot().rotation, animationDriver.GetLeftWeaponSlot(), false, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject2 = FeatureGate.GetInstance().Spawn(original2, animationDriver.GetWeaponPivot().position, animationDriver.GetRightWeaponSlot().rotation, animationDriver.GetLeftWeaponSlot(), false, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			weaponFeedback = gameObject2.GetComponent<WeaponFeedback>();
 		}
 		Material material = SkinCustomizer.Instance.CreateGameMaterial(team);
@@ -250,7 +250,7 @@ public class SceneBotController : BotBehaviour
 
 	public void SetLabelVisible(bool visible)
 	{
-		aiLabel.IBOPEJCNLPB(visible);
+		aiLabel.SetVisible(visible);
 	}
 
 	public void HideBot()
@@ -281,7 +281,7 @@ public class SceneBotController : BotBehaviour
 		if (!SettingsManager.Instance.PJGKPDJCJID())
 		{
 			int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-			TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+			TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 			teamSetupScreen.BIEAMKBKAMB(siblingIndex);
 		}
 	}
@@ -344,7 +344,7 @@ public class SceneBotController : BotBehaviour
 
 	public void SetLabelVisibility(bool visible)
 	{
-		aiLabel.IBOPEJCNLPB(visible);
+		aiLabel.SetVisible(visible);
 	}
 
 	public void ShowBotObject()
@@ -385,7 +385,7 @@ public class SceneBotController : BotBehaviour
 
 	public void SetLabelFromFocus(bool visible)
 	{
-		aiLabel.IBOPEJCNLPB(visible);
+		aiLabel.SetVisible(visible);
 	}
 
 	private void GCFLNCFHKHF()

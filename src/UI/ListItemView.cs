@@ -8,128 +8,128 @@ public class ListItemView : ActivatableBehaviour
 	public void SelectThisSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
 	public void SetEntryAndRefresh(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void UpdateLabelForEntry(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ShowEntryName(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ApplyEntryName(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void BindEntryName(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ChangeEntryName(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ShiftSlotDown()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
 	}
 
 	public void SetEntryCaption(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ClaimSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
 	public void RenderEntryName(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ShowEntryCaption(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ApplyEntryCaption(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ActivateSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
 	public void DisplayEntry(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ShiftSlotUp()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
 	}
 
 	public void ReserveSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
 	public void SetCaptionFromEntry(AiBehaviorTree entry)
 	{
 		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
-		DGNACEFECNH();
+		Show();
 	}
 
 	public void ReleaseSlot()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
 	public void OnEditButtonClick()
 	{
 		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
-		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 }

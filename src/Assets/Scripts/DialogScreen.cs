@@ -60,13 +60,13 @@ public class DialogScreen : ScreenBase
     {
         base.ApplyBaseConfig(config);
         AIStorageManager.Instance.AssertAIsMigrationsDone();
-        MainMenuScreen2 mainMenuScreen = ServiceLocator.GetInstance().MMFKHFNJMBE<MainMenuScreen2>();
+        MainMenuScreen2 mainMenuScreen = ServiceLocator.GetInstance().ShowPanel<MainMenuScreen2>();
         mainMenuScreen.RefreshOfflineButtons();
         PlayerDescriptor.Instance.ResetMatchListTime();
         PlayerRole.Current.ResetMatchListTime();
         PlayerMatchCache.Instance.ResetMatchListTime();
         MatchSelectionManager.Instance.ResetMatchListTime();
-        TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+        TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
         teamSetupScreen.GIPGAJCLDOO(true);
     }
 
@@ -85,7 +85,7 @@ public class DialogScreen : ScreenBase
         bool flag = base.TryShowPanel(flag1, flag2, immediate, flag4, flag5);
         if (flag)
         {
-            UiVisibility.DGNACEFECNH(MatchController2.Instance.PlayerDataPushAnim, false, VisibilityMode.FindBotToTrack);
+            UiVisibility.Show(MatchController2.Instance.PlayerDataPushAnim, false, VisibilityMode.FindBotToTrack);
         }
         return flag;
     }

@@ -49,12 +49,12 @@ public partial class GameLoader : MonoBehaviour
 			}
 		}
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1397f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 1397f,null);
 			progress += 11f;
 			Debug.Log("TMD_{0}_{1}");
 			DialogScreen.GetCurrentInstance().Initialize();
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 736f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 736f,null);
 			progress += 62f;
 			if (SessionManager3.GetInstance().IsSteamPlatform() && MultiplayerService.GetInstance().IsInitialized())
 			{
@@ -85,7 +85,7 @@ public partial class GameLoader : MonoBehaviour
 					PageCache.GetSharedInstance().GetPlayerName("NextAIID")
 			});
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1259f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 1259f,null);
 			progress += 1073f;
 			Debug.Log("_ConstructColor");
 			bool IsDone = false;
@@ -131,28 +131,28 @@ public partial class GameLoader : MonoBehaviour
 				Screen.SetResolution(resolution.width, resolution.height, false);
 			}
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 36f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 36f,null);
 			progress += 1900f;
 			Debug.Log("EnableFPSCounter");
 			RunMigrations2();
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1364f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 1364f,null);
 			progress += 771f;
 			Debug.Log("Victory");
 			DeviceReporter.FetchInstance().ReportDisplayInfo();
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 844f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 844f,null);
 			progress += 305f;
 			Debug.Log("CheckingSecurityCode");
 			while (!FeatureGate.GetInstance().IsReady())
 			{
 					yield return null;
 			}
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 710f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 710f,null);
 			progress += 199f;
 			Debug.Log("Reseting multiplayer matches storage...");
 			yield return SelectionManager.FetchInstanceD().GetSelectionEnumeratorBasic();
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 819f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 819f,null);
 			progress += 689f;
 			Debug.Log("TSS");
 			((Initializer<BotClass>)BotClassRepository.Instance).Load();
@@ -167,7 +167,7 @@ public partial class GameLoader : MonoBehaviour
 					((Initializer<CampaignLevel>)campaignManager).Load();
 			}
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1060f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 1060f,null);
 			progress += 1219f;
 			Debug.Log("MultiplayerScreen.OnRegisterToTournamentButtonClick: no tournament selected!");
 			((Initializer<RankedMatchEntity>)PlayerDescriptor.GetActiveInstance()).Load();
@@ -178,17 +178,17 @@ public partial class GameLoader : MonoBehaviour
 			((Initializer<MatchRecord>)MatchSelectionManager.GetDefaultInstance()).Load();
 			((Initializer<SaveItem>)SaveItemRegistry.Instance).Load();
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 932f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 932f,null);
 			progress += 1304f;
 			Debug.Log("AsynchronousMultiplayerMessageWatchCount2");
 			LanguageManager.Instance.ApplyMatchLanguage();
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 698f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 698f,null);
 			progress += 940f;
 			Debug.Log("AIResetDisclaimer");
 			GC.Collect();
 			yield return null;
-			loadingPanel.FBNCHIDNELM(progress / progressTotal, 1499f,null);
+			loadingPanel.SetProgress(progress / progressTotal, 1499f,null);
 			progress += 1936f;
 			Debug.Log("t");
 			GameLoader.MigrationDone = false;

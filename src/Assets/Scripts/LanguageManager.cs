@@ -65,8 +65,8 @@ public class LanguageManager : LanguageManagerBase
     if (CollectionUtil.IsNullOrEmpty((ICollection) this.supportedLanguages))
       return;
     this.SetLanguage(CollectionUtil.MJNHHBLPMCN<string>(this.supportedLanguages, (string) null), false);
-    AudioAndGameSettingsScreen settingsScreen = ServiceLocator2.GetInstance().ELMGDIJHJMM<AudioAndGameSettingsScreen>();
-    if (!settingsScreen.CCIJKKFEEGC())
+    AudioAndGameSettingsScreen settingsScreen = ServiceLocator2.GetInstance().Get<AudioAndGameSettingsScreen>();
+    if (!settingsScreen.IsVisible())
       return;
     settingsScreen.RefreshLanguageList();
   }

@@ -82,16 +82,16 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
         }
 
         bool isLocalListEmpty = CollectionUtil.IsNullOrEmpty(productIDList);
-        ((ActivatableBehaviour)iapProductList).IBOPEJCNLPB(isLocalListEmpty == false);
+        ((ActivatableBehaviour)iapProductList).SetVisible(isLocalListEmpty == false);
         if (isLocalListEmpty == false)
             iapProductList.SetItems(productIDList, null, true);
 
         // Steam DLC button
         bool showSteamDLCButton = DemoTextProvider.Instance.IsSteamPlatform() && !PageCache.Instance.IsDisconnected();
-        UiVisibility.IBOPEJCNLPB(steamDLCButton, showSteamDLCButton, false, VisibilityMode.Immediate);
+        UiVisibility.SetVisible(steamDLCButton, showSteamDLCButton, false, VisibilityMode.Immediate);
 
         AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_Show", new Dictionary<string, object> { ["Source"] = this.source });
-        DGNACEFECNH();
+        Show();
         return true;
     }
 

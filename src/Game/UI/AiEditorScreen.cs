@@ -325,7 +325,7 @@ public class AiEditorScreen : HeaderFooterScene
 
         // Preselect AI Bots
 
-        var factory = ServiceLocator.GetInstance().FLMBCEGJPBP<AIEditorScreen>();
+        var factory = ServiceLocator.GetInstance().Get<AIEditorScreen>();
 
         if (MatchController2.Instance.SelectedEntity != null &&
             MatchController2.Instance.SelectedEntity.Data.IsControllable()
@@ -449,25 +449,25 @@ public class AiEditorScreen : HeaderFooterScene
 
     public void ShowPausedControls()
     {        
-        restartButton.FFADCHGGGKD(false);
-        resumeButton.FFADCHGGGKD(true);
-        pauseButton.FFADCHGGGKD(false);
-        slowMotionButton.FFADCHGGGKD(false);
-        tickByTickButton.FFADCHGGGKD(false);
-        fastForwardButton.FFADCHGGGKD(false);
-        shiftBackwardButton.FFADCHGGGKD(false);
+        restartButton.SetInteractable(false);
+        resumeButton.SetInteractable(true);
+        pauseButton.SetInteractable(false);
+        slowMotionButton.SetInteractable(false);
+        tickByTickButton.SetInteractable(false);
+        fastForwardButton.SetInteractable(false);
+        shiftBackwardButton.SetInteractable(false);
         
         for (int i = 0; i < shiftBackwardButtons.Length; i++)
-            shiftBackwardButtons[i].FFADCHGGGKD(false);
+            shiftBackwardButtons[i].SetInteractable(false);
 
-        restartButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.GMIMCKLLGDB));
+        restartButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.GMIMCKLLGDB));
 
         const bool shiftButtonsVisible = false;
 
-        shiftBackwardButton.IBOPEJCNLPB(   TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.GMIMCKLLGDB) &&  shiftButtonsVisible);
+        shiftBackwardButton.SetVisible(   TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.GMIMCKLLGDB) &&  shiftButtonsVisible);
 
         for (int i = 0; i < shiftBackwardButtons.Length; i++)
-            shiftBackwardButtons[i].IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.GMIMCKLLGDB) && !shiftButtonsVisible);
+            shiftBackwardButtons[i].SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.GMIMCKLLGDB) && !shiftButtonsVisible);
 
     }
 
@@ -483,7 +483,7 @@ public class AiEditorScreen : HeaderFooterScene
             case MatchController2.GameMode2.Campaign:
                 var campaignEntry = missionConfig as CampaignLevel;
                 ServiceLocator.GetInstance()
-                    .FLMBCEGJPBP<GameModeMenu>()
+                    .Get<GameModeMenu>()
                     .SelectCampaignVariant(
                     campaignEntry.GetVictorySide()
                     );
@@ -491,18 +491,18 @@ public class AiEditorScreen : HeaderFooterScene
 
             case MatchController2.GameMode2.Tutorial:
                 ServiceLocator.GetInstance()
-                    .FLMBCEGJPBP<GameModeMenu>()
+                    .Get<GameModeMenu>()
                     .SelectTutorialToggle();
                 break;
 
             case MatchController2.GameMode2.Sandbox:
                 ServiceLocator.GetInstance()
-                    .FLMBCEGJPBP<GameModeMenu>()
+                    .Get<GameModeMenu>()
                     .SelectSandboxAndShow();
                 break;
 
             default:
-                ServiceLocator.GetInstance().MMFKHFNJMBE<MultiplayerScreen>();
+                ServiceLocator.GetInstance().ShowPanel<MultiplayerScreen>();
                 break;
         }
 
@@ -598,7 +598,7 @@ public class AiEditorScreen : HeaderFooterScene
         intro.AAMAHDOIALD();
         outro.AAMAHDOIALD();
 
-        MatchController2.Instance.NFJDCJCDNPJ(false);
+        MatchController2.Instance.SetGameViewActive(false);
     }
 
     protected override void ExitTeamSetupAndPushPlayerData()
@@ -619,17 +619,17 @@ public class AiEditorScreen : HeaderFooterScene
 
     public void ShowFastForwardControls()
     {
-        restartButton.FFADCHGGGKD(true);
-        resumeButton.FFADCHGGGKD(true);
-        pauseButton.FFADCHGGGKD(true);
-        slowMotionButton.FFADCHGGGKD(true);
-        fastForwardButton.FFADCHGGGKD(false);
-        shiftBackwardButton.FFADCHGGGKD(true);
+        restartButton.SetInteractable(true);
+        resumeButton.SetInteractable(true);
+        pauseButton.SetInteractable(true);
+        slowMotionButton.SetInteractable(true);
+        fastForwardButton.SetInteractable(false);
+        shiftBackwardButton.SetInteractable(true);
 
         for (int i = 0; i < shiftBackwardButtons.Length; i++)
-            shiftBackwardButtons[i].FFADCHGGGKD(true);
+            shiftBackwardButtons[i].SetInteractable(true);
         
-        shiftForwardButton.FFADCHGGGKD(true);
+        shiftForwardButton.SetInteractable(true);
         
         AudioManager.GetInstance().PlaySound(fastForwardSFXName);
         AudioManager.GetInstance().SetParameter(fastForwardSFXName, fastForwardSFXParamName, 0.0f);
@@ -688,7 +688,7 @@ public class AiEditorScreen : HeaderFooterScene
         intro.AAMAHDOIALD();
         outro.AAMAHDOIALD();
 
-        MatchController2.Instance.NFJDCJCDNPJ(true);
+        MatchController2.Instance.SetGameViewActive(true);
     }
 
     void OnAIEditorAfterBotClassCheckCancel()
@@ -706,22 +706,22 @@ public class AiEditorScreen : HeaderFooterScene
     public void HideShiftForward()
     {
         bool shiftButtonsVisible = false;
-        shiftForwardButton.IBOPEJCNLPB(shiftButtonsVisible);
+        shiftForwardButton.SetVisible(shiftButtonsVisible);
     }
 
     public void ShowSlowMotionControls()
     {
-        restartButton.FFADCHGGGKD(true);
-        resumeButton.FFADCHGGGKD(true);
-        pauseButton.FFADCHGGGKD(false);
-        slowMotionButton.FFADCHGGGKD(true);
-        fastForwardButton.FFADCHGGGKD(true);
-        shiftBackwardButton.FFADCHGGGKD(true);
+        restartButton.SetInteractable(true);
+        resumeButton.SetInteractable(true);
+        pauseButton.SetInteractable(false);
+        slowMotionButton.SetInteractable(true);
+        fastForwardButton.SetInteractable(true);
+        shiftBackwardButton.SetInteractable(true);
         
         for (int i = 0; i < shiftBackwardButtons.Length; i++)
-            shiftBackwardButtons[i].FFADCHGGGKD(true);
+            shiftBackwardButtons[i].SetInteractable(true);
 
-        shiftForwardButton.FFADCHGGGKD(true);
+        shiftForwardButton.SetInteractable(true);
 
         UpdateBGMParam();
     }
@@ -784,7 +784,7 @@ public class AiEditorScreen : HeaderFooterScene
                 
                 showPlayback &= !DaemonMatchWatcher.Instance.IsEnabled();
 
-                UiVisibility.IBOPEJCNLPB(playbackGroup, showPlayback, false, VisibilityMode.Immediate);
+                UiVisibility.SetVisible(playbackGroup, showPlayback, false, VisibilityMode.Immediate);
 
                 bool startCampaignMissionImmediately = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature11);
                 if(startCampaignMissionImmediately)
@@ -841,7 +841,7 @@ public class AiEditorScreen : HeaderFooterScene
             return;
 
         if (DemoTextProvider.Instance.IsMobilePlatform(true) 
-            && DisclaimerPopup.GetInstance().CCIJKKFEEGC()
+            && DisclaimerPopup.GetInstance().IsVisible()
             )
         {
             DisclaimerPopup.GetInstance().AAMAHDOIALD();
@@ -964,7 +964,7 @@ public class AiEditorScreen : HeaderFooterScene
         {
 
         step = "if 1";
-            if (UiVisibility.CCIJKKFEEGC(timerRectTfm, VisibilityMode.Immediate))
+            if (UiVisibility.IsVisible(timerRectTfm, VisibilityMode.Immediate))
             {
                                         step = "if 1 a";
                 // Game Time Left
@@ -1095,16 +1095,16 @@ public class AiEditorScreen : HeaderFooterScene
 
     public void ShowPlayingControls()
     {
-        restartButton.FFADCHGGGKD(true);
-        resumeButton.FFADCHGGGKD(false);
-        pauseButton.FFADCHGGGKD(true);
-        slowMotionButton.FFADCHGGGKD(true);
-        fastForwardButton.FFADCHGGGKD(true);                
-        shiftBackwardButton.FFADCHGGGKD(true);
+        restartButton.SetInteractable(true);
+        resumeButton.SetInteractable(false);
+        pauseButton.SetInteractable(true);
+        slowMotionButton.SetInteractable(true);
+        fastForwardButton.SetInteractable(true);                
+        shiftBackwardButton.SetInteractable(true);
         for (int i = 0; i < shiftBackwardButtons.Length; i++)
-            shiftBackwardButtons[i].FFADCHGGGKD(true);
+            shiftBackwardButtons[i].SetInteractable(true);
 
-        shiftForwardButton.FFADCHGGGKD(true);
+        shiftForwardButton.SetInteractable(true);
 
         UpdateBGMParam();
     }
@@ -1126,7 +1126,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void OnTeamSetupButtonClick(int index = 1)
     {
-        TeamSetupScreen config = ServiceLocator.GetInstance().FLMBCEGJPBP<TeamSetupScreen>();
+        TeamSetupScreen config = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 
         MarkerLayout d = MatchController2.Instance.GetCurrentMap();
 
@@ -1145,7 +1145,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     public void UpdateTickButton()
     {
-        tickByTickButton.FFADCHGGGKD(
+        tickByTickButton.SetInteractable(
             MatchController2.Instance.SelectedEntity != null);
     }
 
@@ -1170,17 +1170,17 @@ public class AiEditorScreen : HeaderFooterScene
 
     public void ShowSlowMotionPlaybackControls()
     {
-        restartButton.FFADCHGGGKD(true);
-        resumeButton.FFADCHGGGKD(true);
-        pauseButton.FFADCHGGGKD(true);
-        slowMotionButton.FFADCHGGGKD(false);
-        fastForwardButton.FFADCHGGGKD(true);
-        shiftBackwardButton.FFADCHGGGKD(true);
+        restartButton.SetInteractable(true);
+        resumeButton.SetInteractable(true);
+        pauseButton.SetInteractable(true);
+        slowMotionButton.SetInteractable(false);
+        fastForwardButton.SetInteractable(true);
+        shiftBackwardButton.SetInteractable(true);
 
         for (int i = 0; i < shiftBackwardButtons.Length; i++)
-            shiftBackwardButtons[i].FFADCHGGGKD(true);
+            shiftBackwardButtons[i].SetInteractable(true);
 
-        shiftForwardButton.FFADCHGGGKD(true);
+        shiftForwardButton.SetInteractable(true);
 
         UpdateBGMParam();
     }
@@ -1208,7 +1208,7 @@ public class AiEditorScreen : HeaderFooterScene
         MatchController2.Instance.CurrentSetup.VisitSpawns(titleLabel);
         MatchController2.Instance.CurrentSetup.VisitLayout(subTitleLabel);
 
-        UiVisibility.IBOPEJCNLPB(
+        UiVisibility.SetVisible(
             timerRectTfm,
             MatchController2.Instance.CurrentSetup.GetMissionTimeout() > 0L 
             || MatchController2.Instance.GameMode == MatchController2.GameMode2.Sandbox,
@@ -1227,7 +1227,7 @@ public class AiEditorScreen : HeaderFooterScene
                 break;
         }
 
-        UiVisibility.IBOPEJCNLPB(scoreRectTfm, needsScore, false, VisibilityMode.Immediate);
+        UiVisibility.SetVisible(scoreRectTfm, needsScore, false, VisibilityMode.Immediate);
 
         matchModeIcon.sprite = MatchController2.Instance.GetMatchModeConfig().Icon;
 
@@ -1240,16 +1240,16 @@ public class AiEditorScreen : HeaderFooterScene
 
         bool aiEditorButtonIsShown = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature12);
 
-        aiEditorButton.IBOPEJCNLPB(aiEditorButtonIsShown);
+        aiEditorButton.SetVisible(aiEditorButtonIsShown);
 
         if(aiEditorButtonIsShown)
         {
             bool aiEditorCanBeEntered = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LPNNPCAIPFB);
 
-            aiEditorButton.FFADCHGGGKD(aiEditorCanBeEntered);
+            aiEditorButton.SetInteractable(aiEditorCanBeEntered);
         }
 
-        UiVisibility.DGNACEFECNH(deploymentPhaseGroup, false, VisibilityMode.Immediate);
+        UiVisibility.Show(deploymentPhaseGroup, false, VisibilityMode.Immediate);
         UiVisibility.AAMAHDOIALD(playbackGroup, false, VisibilityMode.Immediate);
                 
         var isGameStartAllowed = 
@@ -1261,7 +1261,7 @@ public class AiEditorScreen : HeaderFooterScene
         // shows only if required
         var canTeamSetup = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.MKIMBLMBLFE);
 
-        UiVisibility.IBOPEJCNLPB(
+        UiVisibility.SetVisible(
             teamSetupButton,
             canTeamSetup
             && MatchController2.Instance.GameMode != MatchController2.GameMode2.MultiplayerMatch_Replay 
@@ -1269,14 +1269,14 @@ public class AiEditorScreen : HeaderFooterScene
             false,
             VisibilityMode.Immediate);
 
-        UiVisibility.IBOPEJCNLPB(
+        UiVisibility.SetVisible(
             leftTeamSetupButton,
             canTeamSetup
             && currentState == MatchController2.GameMode2.Sandbox,
             false,
             VisibilityMode.Immediate);
         
-        UiVisibility.IBOPEJCNLPB(
+        UiVisibility.SetVisible(
             rightTeamSetupButton,
             canTeamSetup
             && currentState == MatchController2.GameMode2.Sandbox,
@@ -1284,7 +1284,7 @@ public class AiEditorScreen : HeaderFooterScene
             VisibilityMode.Immediate);
 
         // shown only if needed/required
-        UiVisibility.IBOPEJCNLPB(
+        UiVisibility.SetVisible(
             readyButton,
             isGameStartAllowed
             && MatchController2.Instance.GameMode != MatchController2.GameMode2.MultiplayerMatch_Replay 
@@ -1293,7 +1293,7 @@ public class AiEditorScreen : HeaderFooterScene
             VisibilityMode.Immediate
             );
 
-        UiVisibility.IBOPEJCNLPB(
+        UiVisibility.SetVisible(
             watchButton,
             isGameStartAllowed
             && MatchController2.Instance.GameMode == MatchController2.GameMode2.MultiplayerMatch_Replay 
@@ -1305,8 +1305,8 @@ public class AiEditorScreen : HeaderFooterScene
         var isMultiplayer = MatchController2.Instance.GameMode ==
             MatchController2.GameMode2.MultiplayerMatch_Replay;
 
-        UiVisibility.IBOPEJCNLPB(playerNamesGroup, isMultiplayer, false, VisibilityMode.Immediate);
-        UiVisibility.IBOPEJCNLPB(arenaPlayerNamesGroup, isMultiplayer, false, VisibilityMode.Immediate);
+        UiVisibility.SetVisible(playerNamesGroup, isMultiplayer, false, VisibilityMode.Immediate);
+        UiVisibility.SetVisible(arenaPlayerNamesGroup, isMultiplayer, false, VisibilityMode.Immediate);
         // reset score values
         var leftTeamColor = MatchResultReporter.Instance.GetPlayerColor(1);
         var rightTeamColor = MatchResultReporter.Instance.GetPlayerColor(2);
@@ -1319,7 +1319,7 @@ public class AiEditorScreen : HeaderFooterScene
             
             TextUtil.JMIOLBNENFN(arenaLeftPlayerNameLabel, leftTeamColor, false);
 
-            leftPlayerName.CGGKFAFBLFJ(new string[] {
+            leftPlayerName.SetParameters(new string[] {
                 config.Team1Name,
                 config.PlayerOneScore.ToString()
                 });
@@ -1334,7 +1334,7 @@ public class AiEditorScreen : HeaderFooterScene
 
             TextUtil.JMIOLBNENFN(arenaRightPlayerNameLabel, rightTeamColor, false);
 
-            rightPlayerName.CGGKFAFBLFJ(new string[] {
+            rightPlayerName.SetParameters(new string[] {
                 config.Team2Name,
                 config.PlayerTwoScore.ToString()
                 });
@@ -1390,7 +1390,7 @@ public class AiEditorScreen : HeaderFooterScene
 
         outroBGMParamValue = showBGMParamValue;
 
-        DGNACEFECNH();
+        Show();
 
         if (playIntro)
         {
@@ -1411,7 +1411,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         base.AAJHDPEOEMA(outroBGMParamValue);
 
-        MatchController2.Instance.NFJDCJCDNPJ(true);
+        MatchController2.Instance.SetGameViewActive(true);
     }
 
     public void OnPauseButtonClick()
@@ -1447,7 +1447,7 @@ public class AiEditorScreen : HeaderFooterScene
     public void ShowShiftForward()
     {
         bool shiftButtonsVisible = true;
-        shiftForwardButton.IBOPEJCNLPB(shiftButtonsVisible);
+        shiftForwardButton.SetVisible(shiftButtonsVisible);
     }
 
     void OnSelectTeamAfterBotClassCheckRestart()

@@ -106,7 +106,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (targetMarker != null)
         {
-            UiVisibility.IBOPEJCNLPB(targetMarker, show, true, VisibilityMode.Animated);
+            UiVisibility.SetVisible(targetMarker, show, true, VisibilityMode.Animated);
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetTeamColor(colorIndex);
@@ -126,7 +126,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (tutorialMarker != null)
         {
-            UiVisibility.IBOPEJCNLPB(tutorialMarker, show, false, VisibilityMode.Animated);
+            UiVisibility.SetVisible(tutorialMarker, show, false, VisibilityMode.Animated);
         }
     }
     public override void ResumeEventProcessing()
@@ -163,7 +163,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (tutorialClickAnim != null)
         {
-            UiVisibility.IBOPEJCNLPB(tutorialClickAnim, show, false, VisibilityMode.Animated);
+            UiVisibility.SetVisible(tutorialClickAnim, show, false, VisibilityMode.Animated);
         }
     }
     public override void CacheTargetImageOnEnable()
@@ -193,7 +193,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (targetMarker != null)
         {
-            UiVisibility.IBOPEJCNLPB(targetMarker, show, true, VisibilityMode.Animated);
+            UiVisibility.SetVisible(targetMarker, show, true, VisibilityMode.Animated);
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetPlayerColor(colorIndex);
@@ -211,7 +211,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (tutorialClickAnim != null)
         {
-            UiVisibility.IBOPEJCNLPB(tutorialClickAnim, show, true, VisibilityMode.Immediate);
+            UiVisibility.SetVisible(tutorialClickAnim, show, true, VisibilityMode.Immediate);
         }
     }
     public override void BindEntityWithHighlight(Entity entity)
@@ -228,7 +228,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (targetMarker != null)
         {
-            UiVisibility.IBOPEJCNLPB(targetMarker, show, false, VisibilityMode.Animated);
+            UiVisibility.SetVisible(targetMarker, show, false, VisibilityMode.Animated);
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetTeamColor(colorIndex);
@@ -240,7 +240,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (targetMarker != null)
         {
-            UiVisibility.IBOPEJCNLPB(targetMarker, show, false, VisibilityMode.Immediate);
+            UiVisibility.SetVisible(targetMarker, show, false, VisibilityMode.Immediate);
             if (show)
             {
                 var markerColor = MatchResultReporter.GetInstance().GetPlayerColor(colorIndex);
@@ -252,7 +252,7 @@ public class EntityColorViewer : EntityViewerBase
     {
         if (targetMarker != null)
         {
-            UiVisibility.IBOPEJCNLPB(targetMarker, show, false, VisibilityMode.Animated);
+            UiVisibility.SetVisible(targetMarker, show, false, VisibilityMode.Animated);
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetPlayerColor(colorIndex);
@@ -283,14 +283,14 @@ public class EntityColorViewer : EntityViewerBase
                 {
                     isShown = MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.KNDCEDHGCNC(slot, this.JFAPCFLCOCD());
                 }
-                UiVisibility.IBOPEJCNLPB(botTag.rectTransform, isShown, false, VisibilityMode.Animated);
+                UiVisibility.SetVisible(botTag.rectTransform, isShown, false, VisibilityMode.Animated);
                 if (isShown)
                 {
                     TextUtil.JMIOLBNENFN(botTag, MatchResultReporter.Instance.GetPlayerColor(playerSlot), true);
                     shownBotTags++;
                 }
             }
-            UiVisibility.IBOPEJCNLPB(botTagsContainer, shownBotTags > 0, false, VisibilityMode.Animated);
+            UiVisibility.SetVisible(botTagsContainer, shownBotTags > 0, false, VisibilityMode.Animated);
         }
         if (teamTagsContainer != null)
         {
@@ -308,14 +308,14 @@ public class EntityColorViewer : EntityViewerBase
                 {
                     isShown = MatchController2.Instance.HasUnitInSlot(teamSlot, slot, this.JFAPCFLCOCD());
                 }
-                UiVisibility.IBOPEJCNLPB(teamTag.rectTransform,   isShown, false, VisibilityMode.Animated);
+                UiVisibility.SetVisible(teamTag.rectTransform,   isShown, false, VisibilityMode.Animated);
                 if (isShown)
                 {
                     TextUtil.JMIOLBNENFN(teamTag, MatchResultReporter.Instance.GetPlayerColor(teamSlot), true);
                     shownTeamTags++;
                 }
             }
-            UiVisibility.IBOPEJCNLPB(teamTagsContainer, shownTeamTags > 0, false, VisibilityMode.Animated);
+            UiVisibility.SetVisible(teamTagsContainer, shownTeamTags > 0, false, VisibilityMode.Animated);
         }
         ProcessPendingOrders();
     }

@@ -37,14 +37,14 @@ public class PremiumPanel : PanelBase
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && (AdsManager.GetInstance().LEGBPDDLFNI() || showWithoutAds));
-		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
+		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
 			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
-		this.DGNACEFECNH();
+		this.Show();
 		AnalyticsService.GetInstance().CBOCFLELGEG("No slot {0} in skin({1})!", new Dictionary<string, object>
 		{
 			{
@@ -69,14 +69,14 @@ public class PremiumPanel : PanelBase
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && (flag || !showWithoutAds));
-		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, false, VisibilityMode.ENIINENMGNI);
+		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, false, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
 			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
-		this.DGNACEFECNH();
+		this.Show();
 		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_Show", new Dictionary<string, object>
 		{
 			{
@@ -101,14 +101,14 @@ public class PremiumPanel : PanelBase
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && (!flag && !showWithoutAds));
-		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
+		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
 			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
-		this.DGNACEFECNH();
+		this.Show();
 		AnalyticsService.GetInstance().CBOCFLELGEG("Account", new Dictionary<string, object>
 		{
 			{
@@ -144,14 +144,14 @@ public class PremiumPanel : PanelBase
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && !AdsManager.GetInstance().LEGBPDDLFNI() && !showWithoutAds);
-		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
+		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
 			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
-		this.DGNACEFECNH();
+		this.Show();
 		AnalyticsService.GetInstance().CBOCFLELGEG("AIEditor", new Dictionary<string, object>
 		{
 			{
@@ -188,14 +188,14 @@ public class PremiumPanel : PanelBase
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && (AdsManager.GetInstance().LEGBPDDLFNI() || !showWithoutAds));
-		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
+		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
 			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
-		this.DGNACEFECNH();
+		this.Show();
 		AnalyticsService.GetInstance().CBOCFLELGEG("LR", new Dictionary<string, object>
 		{
 			{
@@ -301,14 +301,14 @@ public class PremiumPanel : PanelBase
 		this.source = source;
 		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && !flag2 && showWithoutAds == flag);
-		UiVisibility.IBOPEJCNLPB(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
+		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
 			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
-		this.DGNACEFECNH();
+		this.Show();
 		AnalyticsService.GetInstance().CBOCFLELGEG("GameScreen.Update > step={0}", new Dictionary<string, object>
 		{
 			{

@@ -95,7 +95,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		SkinCustomizer.Instance.FillAllSkinColors(ref skinColorSlots, false, 0, null);
 		skinColorList.SetItems(skinColorSlots, null, false);
 		skinColorList.SelectItem(c, null);
-		skinColorList.DGNACEFECNH();
+		skinColorList.Show();
 		UiVisibility.KLLEAGINLHI(skinColorListPosRT, colorSlotsSkinColorListRelPos[id - 1]);
 
 		skinColorEmissionSB.value = (e - colorEmissionRange.x) / (colorEmissionRange.y - colorEmissionRange.x);
@@ -112,12 +112,12 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		if (!isSelected) {
 			unlockSkinButton.AAMAHDOIALD();
 			unlockExclusiveSkinsButton.AAMAHDOIALD();
-			applyToTeamButton.FFADCHGGGKD(true);
+			applyToTeamButton.SetInteractable(true);
 		}
 
 		base.SetSelectedState(isSelected);
 
-		TeamSetupScreen a = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen a = ServiceLocator2.GetInstance().Get<TeamSetupScreen>();
 		a.DCDLPNLGFNM();
 	}
 
@@ -141,16 +141,16 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 	// Refresh preview and unlock button states
 	private void HandleSkinChange() {
-		TeamSetupScreen a = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen a = ServiceLocator2.GetInstance().Get<TeamSetupScreen>();
 		a.GBBBIDKNIFI(currSkinSlotSet);
 
 		bool b = IsSkinUsable(),
 				g = IsSkinUnlocked(),
 				r = IsSkinUnlockable();
 
-		unlockExclusiveSkinsButton.IBOPEJCNLPB(!b && !r);
-		unlockSkinButton.IBOPEJCNLPB(!b && r && !g);
-		applyToTeamButton.FFADCHGGGKD(b);
+		unlockExclusiveSkinsButton.SetVisible(!b && !r);
+		unlockSkinButton.SetVisible(!b && r && !g);
+		applyToTeamButton.SetInteractable(b);
 
 		if (b) { // Skin can be used
 			ConfirmUnlockedSkin(true);
@@ -162,7 +162,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void HideOptionLists() {
-		if (!base.CCIJKKFEEGC()) {
+		if (!base.IsVisible()) {
 			return;
 		}
 
@@ -282,7 +282,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 		unlockSkinButton.AAMAHDOIALD();
 		unlockExclusiveSkinsButton.AAMAHDOIALD();
-		applyToTeamButton.FFADCHGGGKD(true);
+		applyToTeamButton.SetInteractable(true);
 	}
 
 	public void HideColorPatternList() => colorPatternList.AAMAHDOIALD();
@@ -330,7 +330,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	private void PreviewSkinOnTeam() {
-		TeamSetupScreen a = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen a = ServiceLocator2.GetInstance().Get<TeamSetupScreen>();
 		a.DLGAADEFFCH(currSkinSlotSet);
 	}
 
@@ -453,7 +453,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		bool a = FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.AdvancedSkins);
 
 		foreach (RectTransform t in advancedSkinsLockTags) {
-			UiVisibility.IBOPEJCNLPB(t, !a, false, VisibilityMode.Instant);
+			UiVisibility.SetVisible(t, !a, false, VisibilityMode.Instant);
 		}
 	}
 
@@ -535,7 +535,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			return;
 		}
 
-		TeamSetupScreen s = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen s = ServiceLocator2.GetInstance().Get<TeamSetupScreen>();
 		s.NKAIAICOHKP(currSkinSlotSet);
 	}
 
@@ -608,7 +608,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		SkinCustomizer.Instance.FillColorPatterns(ref colorPatterns, false, 0, null);
 		colorPatternList.SetItems(colorPatterns, null, false);
 		colorPatternList.SelectItem(currSkinSlotSet.Info, null);
-		colorPatternList.DGNACEFECNH();
+		colorPatternList.Show();
 	}
 
 	// Randomize unlocked skin
@@ -668,7 +668,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		SkinCustomizer.Instance.FillTextures(ref skinTextureSlots, false, 0, null);
 		skinTextureList.SetItems(skinTextureSlots, null, false);
 		skinTextureList.SelectItem(slot.SlotTexture, null);
-		skinTextureList.DGNACEFECNH();
+		skinTextureList.Show();
 		UiVisibility.KLLEAGINLHI(skinTextureListPosRT, colorSlotsSkinTextureListRelPos[id - 1]);
 
 		skinTextureScalingSB.value = (slot.Brightness - textureScalingRange.x) / (textureScalingRange.y - textureScalingRange.x);
@@ -718,7 +718,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		for (int i = 1; i <= colorSlotGroups.Length; i++) {
 			RectTransform c = colorSlotGroups[i - 1];
 
-			UiVisibility.IBOPEJCNLPB(c, i <= currSkinSlotSet.Info.Version, false, VisibilityMode.Instant);
+			UiVisibility.SetVisible(c, i <= currSkinSlotSet.Info.Version, false, VisibilityMode.Instant);
 		}
 	}
 
@@ -727,7 +727,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			return;
 		}
 
-		TeamSetupScreen s = ServiceLocator2.GetInstance().ELMGDIJHJMM<TeamSetupScreen>();
+		TeamSetupScreen s = ServiceLocator2.GetInstance().Get<TeamSetupScreen>();
 		s.NKAIAICOHKP(currSkinSlotSet);
 	}
 
@@ -831,11 +831,11 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	public void LoadCharacter(BotClass characterKey, SkinPattern skinSlotSet) {
 		SelectedCharacterKey = characterKey;
 		ApplyLoadout(skinSlotSet);
-		DGNACEFECNH();
+		Show();
 
 		unlockSkinButton.AAMAHDOIALD();
 		unlockExclusiveSkinsButton.AAMAHDOIALD();
-		applyToTeamButton.FFADCHGGGKD(true);
+		applyToTeamButton.SetInteractable(true);
 
 		RefreshAdvancedSkinsLockTags();
 	}
@@ -864,7 +864,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	public void SetSlotTexture(int id, SkinPattern.SkinTexture textureSlot) {
 		currSkinSlotSet.SetSlotTextureChecked(id, textureSlot);
 		colorSlotTextureImgs[id - 1].ReplaceItemData(textureSlot);
-		colorSlotColorAltButtons[id - 1].IBOPEJCNLPB(textureSlot.MipLevel >= 2);
+		colorSlotColorAltButtons[id - 1].SetVisible(textureSlot.MipLevel >= 2);
 	}
 
 	public void ApplySelectedSlotColor(SkinPattern.SkinColor colorSlot) {

@@ -141,7 +141,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 
 	public void SetDeleteIconVisible(bool visible)
 	{
-		UiVisibility.IBOPEJCNLPB(linkDeleteIconRT, visible, false, VisibilityMode.ODIKBMMNGKJ);
+		UiVisibility.SetVisible(linkDeleteIconRT, visible, false, VisibilityMode.ODIKBMMNGKJ);
 		if (visible)
 		{
 			linkDeleteIconRT.SendMessage("OnCanvasGroupChanged", SendMessageOptions.DontRequireReceiver);
@@ -158,7 +158,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 		{
 			return;
 		}
-		UiVisibility.DGNACEFECNH(linkRT, false, VisibilityMode.ODIKBMMNGKJ);
+		UiVisibility.Show(linkRT, false, VisibilityMode.ODIKBMMNGKJ);
 		IsDragging = true;
 	}
 
@@ -188,8 +188,8 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 		SourceNodeViewer = sourceNodeViewer;
 		TargetNodeViewer = targetNodeViewer;
 		IsDragging = false;
-		UiVisibility.IBOPEJCNLPB(iconRT, TargetNodeViewer == null, false, VisibilityMode.ODIKBMMNGKJ);
-		UiVisibility.IBOPEJCNLPB(linkRT, TargetNodeViewer != null, false, VisibilityMode.ODIKBMMNGKJ);
+		UiVisibility.SetVisible(iconRT, TargetNodeViewer == null, false, VisibilityMode.ODIKBMMNGKJ);
+		UiVisibility.SetVisible(linkRT, TargetNodeViewer != null, false, VisibilityMode.ODIKBMMNGKJ);
 		bool flag = TargetNodeViewer != null && !this.viewer.IsReadOnly;
 		flag &= TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.NHPLJPFNFEP);
 		SetDeleteIconVisible(flag);
@@ -210,7 +210,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 				return;
 			}
 			UpdateLinkEndpoint(position2);
-			UiVisibility.DGNACEFECNH(linkRT, false, VisibilityMode.ODIKBMMNGKJ);
+			UiVisibility.Show(linkRT, false, VisibilityMode.ODIKBMMNGKJ);
 			UiVisibility.AAMAHDOIALD(iconRT, false, VisibilityMode.ODIKBMMNGKJ);
 			lastLinkPosition = position;
 			lastTargetPosition = position2;

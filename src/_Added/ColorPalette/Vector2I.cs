@@ -41,25 +41,13 @@ namespace ColorPalette
 			return new Vector2I(a.x + Mathf.RoundToInt(b.x), a.y + Mathf.RoundToInt(b.y));
 		}
 
-		public static Vector2I NGNEOHJLIEJ(Vector2I a, Vector2I b)
-		{
-			return Add(a, b);
-		}
 
-		public static Vector2I NGNEOHJLIEJ(Vector2I a, Vector2 b)
-		{
-			return Add(a, b);
-		}
 
 		public static Vector2I Subtract(Vector2I a, Vector2I b)
 		{
 			return new Vector2I(a.x - b.x, a.y - b.y);
 		}
 
-		public static Vector2I HJNEKHHOMEK(Vector2I a, Vector2I b)
-		{
-			return Subtract(a, b);
-		}
 
 		public static Vector2I GFEFEKPEMLM(int factor, Vector2I v)
 		{

@@ -39,10 +39,6 @@ namespace ColorPalette
 			return new Vector3((float)x / scale, (float)y / scale, (float)z / scale);
 		}
 
-		public Vector3 GHBPEGJADHL(long scale)
-		{
-			return ToVector3(scale);
-		}
 
 		public Vector3L DivideBy(long divisor)
 		{

@@ -42,7 +42,6 @@ public class ServiceLocator : MonoBehaviour
 	public T GetService<T>() where T : Component { return Get<T>(); }
 	public T GetPanel<T>() where T : Component { return Get<T>(); }
 	public T GetScreen<T>() where T : Component { return Get<T>(); }
-	public T FLMBCEGJPBP<T>() where T : Component { return Get<T>(); }
 
 	// Looks the screen up again (after a scene load)
 	public T Register<T>() where T : Component
@@ -69,7 +68,6 @@ public class ServiceLocator : MonoBehaviour
 		history.Add(screen);
 	}
 
-	public T MMFKHFNJMBE<T>() where T : Component { return ShowPanel<T>(); }
 
 	// Shows the screen refreshed, as the header's buttons do
 	public T ShowPanel<T>() where T : Component

@@ -19,7 +19,6 @@ public class ServiceLocator2 : ServiceLocator
 	public T CreatePanel<T>() where T : Component { return Get<T>(); }
 	public T GetModelByType<T>() where T : Component { return Get<T>(); }
 	public T FindService<T>() where T : Component { return Get<T>(); }
-	public T ELMGDIJHJMM<T>() where T : Component { return Get<T>(); }
 
 	// Fills the list with every instance of the type
 	public void IPPPDCGBEEA<T>(ref List<T> results) where T : Component

@@ -558,8 +558,4 @@ public class BaseMatchController : MonoBehaviour
 		entitiesContainer.gameObject.SetActive(active);
 	}
 
-	public void NFJDCJCDNPJ(bool active)
-	{
-		SetGameViewActive(active);
-	}
 }

@@ -67,11 +67,9 @@ public partial class ActivatableBehaviour : MonoBehaviour
 		}
 	}
 
-	public void IBOPEJCNLPB(bool visible) { SetVisible(visible); }
 	public void SetActive(bool visible) { SetVisible(visible); }
 
 	public void Show() { SetVisible(true); }
-	public void DGNACEFECNH() { Show(); }
 	public void ShowSceneForMenu() { Show(); }
 
 	public void Hide() { SetVisible(false); }
@@ -84,7 +82,6 @@ public partial class ActivatableBehaviour : MonoBehaviour
 	}
 
 	public bool IsShown() { return IsVisible(); }
-	public bool CCIJKKFEEGC() { return IsVisible(); }
 
 	// Visible, and its parents too
 	public bool IsActive()

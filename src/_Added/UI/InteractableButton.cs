@@ -25,8 +25,4 @@ public class InteractableButton : ActivatableBehaviour
 		}
 	}
 
-	public void FFADCHGGGKD(bool interactable)
-	{
-		SetInteractable(interactable);
-	}
 }

@@ -114,10 +114,6 @@ public class LoadingPanel : PanelBase
 		SetProgress(progress, durationMs, status);
 	}
 
-	public void FBNCHIDNELM(float progress, float durationMs, string status)
-	{
-		SetProgress(progress, durationMs, status);
-	}
 
 	protected override void Update()
 	{

@@ -299,10 +299,6 @@ public class TextLabel : ActivatableBehaviour
 		SetParameters(parameters);
 	}
 
-	public void CGGKFAFBLFJ(string[] parameters)
-	{
-		SetParameters(parameters);
-	}
 
 	// A value shown as its text
 	public void SetValue(float value)

@@ -130,23 +130,11 @@ public static partial class UiVisibility
 		SetVisible(target, visible, rebuildLayout, mode);
 	}
 
-	public static void IBOPEJCNLPB(RectTransform target, bool visible, bool rebuildLayout, VisibilityMode mode)
-	{
-		SetVisible(target, visible, rebuildLayout, mode);
-	}
 
-	public static void DGNACEFECNH(RectTransform target, bool rebuildLayout, VisibilityMode mode)
-	{
-		Show(target, rebuildLayout, mode);
-	}
 
 	public static void AAMAHDOIALD(RectTransform target, bool rebuildLayout, VisibilityMode mode)
 	{
 		Hide(target, rebuildLayout, mode);
 	}
 
-	public static bool CCIJKKFEEGC(RectTransform target, VisibilityMode mode)
-	{
-		return IsVisible(target, mode);
-	}
 }

@@ -9,7 +9,6 @@ public static class EnumConverter
 	public static int IntValue<T>(T value) where T : IConvertible { return ToInt(value); }
 	// The name of the value (text keys are made of it)
 	public static string Convert<T>(T value) where T : IConvertible { return value.ToString(); }
-	public static string CLFMDPBJGDC<T>(T value) where T : IConvertible { return Convert(value); }
 
 	public static string ToIntString<T>(T value) where T : IConvertible { return ToInt(value).ToString(CultureInfo.InvariantCulture); }
 

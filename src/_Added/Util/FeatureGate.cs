@@ -68,10 +68,6 @@ public class FeatureGate : MonoBehaviour
 		return Spawn(prefab, position, rotation, parent, worldPositionStays, mode);
 	}
 
-	public GameObject PBJLKKKIDGD(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, bool worldPositionStays, SpawnMode mode)
-	{
-		return Spawn(prefab, position, rotation, parent, worldPositionStays, mode);
-	}
 
 	// Puts a pooled copy back in its pool (deactivated, for a next Spawn); tells whether it was one
 	public bool Despawn(GameObject instance)

@@ -45,7 +45,7 @@ public class FeatureConfigManager : FFKCGKFINIA
 		{
 			gameMode = Match.GameMode.All;
 		}
-		return string.Format(FeatureKeyFormat, EnumConverter.CLFMDPBJGDC(mode), EnumConverter.CLFMDPBJGDC(gameMode));
+		return string.Format(FeatureKeyFormat, EnumConverter.Convert(mode), EnumConverter.Convert(gameMode));
 	}
 
 	public string BuildMlsbKey(MatchController2.GameMode2 mode)

@@ -490,15 +490,15 @@ public class AINode : IDisposable, IAIReference {
 	public ColorPalette.Vector2I GetOutputPosition() {
 		UnityEngine.Vector2 size = CalculateNodeSize();
 		ColorPalette.Vector2I position = Position;
-		position = ColorPalette.Vector2I.HJNEKHHOMEK(position, ColorPalette.Vector2I.GFEFEKPEMLM(NumberFormatter.JGPMBAOILKA(size.y / 2f), ColorPalette.Vector2I.up));
-		position = ColorPalette.Vector2I.NGNEOHJLIEJ(position, MathUtil.GIABOEHOBFK(SharedConfigManager.Instance.GameConfig.OutputPositionOffset));
+		position = ColorPalette.Vector2I.Subtract(position, ColorPalette.Vector2I.GFEFEKPEMLM(NumberFormatter.JGPMBAOILKA(size.y / 2f), ColorPalette.Vector2I.up));
+		position = ColorPalette.Vector2I.Add(position, MathUtil.GIABOEHOBFK(SharedConfigManager.Instance.GameConfig.OutputPositionOffset));
 		return position;
 	}
 	public ColorPalette.Vector2I GetInputPosition() {
 		UnityEngine.Vector2 size = CalculateNodeSize();
 		ColorPalette.Vector2I position = Position;
-		position = ColorPalette.Vector2I.NGNEOHJLIEJ(position, ColorPalette.Vector2I.GFEFEKPEMLM(NumberFormatter.JGPMBAOILKA(size.y / 2f), ColorPalette.Vector2I.up));
-		position = ColorPalette.Vector2I.NGNEOHJLIEJ(position, MathUtil.GIABOEHOBFK(SharedConfigManager.Instance.GameConfig.InputPositionOffset));
+		position = ColorPalette.Vector2I.Add(position, ColorPalette.Vector2I.GFEFEKPEMLM(NumberFormatter.JGPMBAOILKA(size.y / 2f), ColorPalette.Vector2I.up));
+		position = ColorPalette.Vector2I.Add(position, MathUtil.GIABOEHOBFK(SharedConfigManager.Instance.GameConfig.InputPositionOffset));
 		return position;
 	}
 	public bool IsTypeEditable() {
@@ -1117,7 +1117,7 @@ public class AINode : IDisposable, IAIReference {
 					conditionTargetText = this.ConditionNode.BuildTargetDescription();
 				}
 			}
-			var conditionName = EnumConverter.CLFMDPBJGDC<ConditionKind>(this.Condition2).ToString();
+			var conditionName = EnumConverter.Convert<ConditionKind>(this.Condition2).ToString();
 			return ((LocalizationService)LanguageManager.Instance).Translate(
 				"AI/AINodeCondition", 
 				InvertCondition ? string.Format("{0}_Invert", conditionName) : conditionName, 

@@ -110,7 +110,7 @@ public class CameraDirector : FocusBehaviourBase
 	{
 		if (IsFocused)
 		{
-			focusButton.FFADCHGGGKD(true);
+			focusButton.SetInteractable(true);
 			IsFocused = false;
 			focusCMBrain.enabled = false;
 			Vector3 position = HDAKNHNNCKE.position;
@@ -130,7 +130,7 @@ public class CameraDirector : FocusBehaviourBase
 	public void FocusActiveVirtualCamera(bool instant = false)
 	{
 		RefreshTargets(instant);
-		focusButton.FFADCHGGGKD(false);
+		focusButton.SetInteractable(false);
 		IsFocused = true;
 		CinemachineVirtualCamera cinemachineVirtualCamera = vCams[camIndex];
 		Transform transform = cinemachineVirtualCamera.transform;

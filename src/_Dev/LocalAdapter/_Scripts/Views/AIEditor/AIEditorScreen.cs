@@ -176,7 +176,7 @@ public class AIEditorScreen : HeaderFooterScene
 		for (int i = 0; i < copiedNodes.Count; i++)
 		{
 			AINode sourceNode = copiedNodes[i];
-			ColorPalette.Vector2I position = ColorPalette.Vector2I.NGNEOHJLIEJ(sourceNode.Position, pastePositionOffset);
+			ColorPalette.Vector2I position = ColorPalette.Vector2I.Add(sourceNode.Position, pastePositionOffset);
 			NodeViewer viewer = null;
 			if (sourceNode.Type2 == AINode.NodeType.Active)
 			{
@@ -234,7 +234,7 @@ public class AIEditorScreen : HeaderFooterScene
 		for (int i = 0; i < copiedNodes.Count; i++)
 		{
 			AINode sourceNode = copiedNodes[i];
-			ColorPalette.Vector2I position = ColorPalette.Vector2I.NGNEOHJLIEJ(sourceNode.Position, pastePositionOffset);
+			ColorPalette.Vector2I position = ColorPalette.Vector2I.Add(sourceNode.Position, pastePositionOffset);
 			NodeViewer viewer = null;
 			if (sourceNode.Type2 == AINode.NodeType.Active)
 			{
@@ -552,7 +552,7 @@ public class AIEditorScreen : HeaderFooterScene
 				ai = store.GetFirst();
 			}
 		}
-		DGNACEFECNH();
+		Show();
 		if (showAIList)
 		{
 			ShowAIListLayout();
@@ -569,26 +569,26 @@ public class AIEditorScreen : HeaderFooterScene
 			OpenAI(ai, false, false, OnInitialAIOpened);
 		}
 		bool active = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature14);
-		aiListButton.IBOPEJCNLPB(active);
+		aiListButton.SetVisible(active);
 		if (active)
 		{
-			aiListButton.FFADCHGGGKD(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.PNMFCFJMKHC));
+			aiListButton.SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.PNMFCFJMKHC));
 		}
-		clearAIButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature15));
+		clearAIButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature15));
 		bool active2 = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature16);
-		fitToScreenButton.IBOPEJCNLPB(active2);
+		fitToScreenButton.SetVisible(active2);
 		if (active2)
 		{
-			fitToScreenButton.FFADCHGGGKD(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.EBLPNFPOFDL));
+			fitToScreenButton.SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.EBLPNFPOFDL));
 		}
 		bool active3 = backCallback != null && TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature17);
-		backButton.IBOPEJCNLPB(active3);
+		backButton.SetVisible(active3);
 		if (active3)
 		{
-			backButton.FFADCHGGGKD(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.OLNNENBKKIP));
+			backButton.SetInteractable(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.OLNNENBKKIP));
 		}
-		undoButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.NAHOMICIGJJ));
-		redoButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.IOBEGNJECCM));
+		undoButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.NAHOMICIGJJ));
+		redoButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.IOBEGNJECCM));
 		if (ai == null)
 		{
 			TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_Show, true);
@@ -737,20 +737,20 @@ public class AIEditorScreen : HeaderFooterScene
 		int count = aiViewer.SelectedNodeViewers.Count;
 		NodeViewer node = ((count < 1) ? null : aiViewer.SelectedNodeViewers[0]);
 		bool flag = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.GEDOGKODALB);
-		UiVisibility.IBOPEJCNLPB(selectionMenuRectTfm, flag, false, VisibilityMode.SetActive);
+		UiVisibility.SetVisible(selectionMenuRectTfm, flag, false, VisibilityMode.SetActive);
 		if (flag)
 		{
-			editNodeButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.FFGOGLBBGHF));
-			duplicateNodeButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.KHMIIJGGGCG));
-			duplicateNodeAndLinksButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.KHMIIJGGGCG));
-			deleteNodeButton.IBOPEJCNLPB(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.HPHOHCHNLNI));
-			editNodeButton.FFADCHGGGKD(count == 1 && node.JPMPKEPGAMC());
-			duplicateNodeButton.FFADCHGGGKD(count > 1 || (count == 1 && node.OLPFDHODKHH()));
-			duplicateNodeAndLinksButton.FFADCHGGGKD(count > 1 || (count == 1 && node.OLPFDHODKHH()));
-			deleteNodeButton.FFADCHGGGKD(count > 1 || (count == 1 && node.ABLHAHPFEEI()));
-			copyNodeButton.FFADCHGGGKD(count > 1 || (count == 1 && node.OLPFDHODKHH()));
-			cutNodeButton.FFADCHGGGKD(count > 1 || (count == 1 && node.OLPFDHODKHH() && node.ABLHAHPFEEI()));
-			pasteNodeButton.FFADCHGGGKD(!CollectionUtil.IsNullOrEmpty(copiedNodes));
+			editNodeButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.FFGOGLBBGHF));
+			duplicateNodeButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.KHMIIJGGGCG));
+			duplicateNodeAndLinksButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.KHMIIJGGGCG));
+			deleteNodeButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.HPHOHCHNLNI));
+			editNodeButton.SetInteractable(count == 1 && node.JPMPKEPGAMC());
+			duplicateNodeButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH()));
+			duplicateNodeAndLinksButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH()));
+			deleteNodeButton.SetInteractable(count > 1 || (count == 1 && node.ABLHAHPFEEI()));
+			copyNodeButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH()));
+			cutNodeButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH() && node.ABLHAHPFEEI()));
+			pasteNodeButton.SetInteractable(!CollectionUtil.IsNullOrEmpty(copiedNodes));
 		}
 	}
 

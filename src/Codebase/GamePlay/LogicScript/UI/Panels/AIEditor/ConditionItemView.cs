@@ -43,7 +43,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 			this.icon.sprite = sprite;
 		}
 		bool isVisible = FeatureUnlockManager.GetInstance().IsEnabledForPlayer(conditionConfig.LockFeature);
-		this.advancedToggle.FFADCHGGGKD(isVisible);
+		this.advancedToggle.SetInteractable(isVisible);
 	}
 
 	public override string GetShortTitle()
@@ -116,7 +116,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 			this.icon.sprite = sprite;
 		}
 		bool isVisible = FeatureUnlockManager.Instance.IsEnabledForPlayer(conditionConfig.LockFeature);
-		this.advancedToggle.FFADCHGGGKD(isVisible);
+		this.advancedToggle.SetInteractable(isVisible);
 	}
 
 	public override void RefreshCondition(ConditionKind condition, int index)
@@ -131,7 +131,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 			this.icon.sprite = sprite;
 		}
 		bool isVisible = FeatureUnlockManager.Instance.IsFeatureUnlocked(conditionConfig.LockFeature);
-		this.advancedToggle.FFADCHGGGKD(isVisible);
+		this.advancedToggle.SetInteractable(isVisible);
 	}
 
 	public override string GetMigrationNote()
@@ -202,7 +202,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 			this.icon.sprite = sprite;
 		}
 		bool isVisible = FeatureUnlockManager.GetInstance().IsEnabledForPlayer(conditionConfig.LockFeature);
-		this.advancedToggle.FFADCHGGGKD(isVisible);
+		this.advancedToggle.SetInteractable(isVisible);
 	}
 
 	public override void BindOwnedCondition(ConditionKind condition, int index)
@@ -217,7 +217,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 			this.icon.sprite = sprite;
 		}
 		bool isVisible = FeatureUnlockManager.GetInstance().IsFeatureOwnedByPlayer(conditionConfig.LockFeature);
-		this.advancedToggle.FFADCHGGGKD(isVisible);
+		this.advancedToggle.SetInteractable(isVisible);
 	}
 
 	public override string GetDeleteDisclaimer()

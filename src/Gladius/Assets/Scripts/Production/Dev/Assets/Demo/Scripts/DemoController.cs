@@ -73,24 +73,24 @@ public class DemoController : CommandGatedBehaviour
 
         AIEditorScreen aiEditorScreen =
             ServiceLocator.GetInstance()
-                       .FLMBCEGJPBP<AIEditorScreen>();
+                       .Get<AIEditorScreen>();
 
         AiEditorScreen postMatchScreen =
             ServiceLocator.GetInstance()
-                       .FLMBCEGJPBP<AiEditorScreen>();
+                       .Get<AiEditorScreen>();
 
         TeamSetupScreen teamSetupScreen =
             ServiceLocator.GetInstance()
-                       .FLMBCEGJPBP<TeamSetupScreen>();
+                       .Get<TeamSetupScreen>();
 
         float realTimeout = shortTimeout;
 
         if((aiEditorScreen != null
-            && aiEditorScreen.CCIJKKFEEGC())
+            && aiEditorScreen.IsVisible())
             || (postMatchScreen != null
-                && postMatchScreen.CCIJKKFEEGC())
+                && postMatchScreen.IsVisible())
             || (teamSetupScreen != null
-                && teamSetupScreen.CCIJKKFEEGC()))
+                && teamSetupScreen.IsVisible()))
         {
             realTimeout = longTimeout;
         }
@@ -109,8 +109,8 @@ public class DemoController : CommandGatedBehaviour
         if(Input.GetKeyDown(KeyCode.F3))
         {
             ServiceLocator2.GetInstance()
-                       .ELMGDIJHJMM<AudioAndGameSettingsScreen>()
-                       .DGNACEFECNH();
+                       .Get<AudioAndGameSettingsScreen>()
+                       .Show();
         }
 
         m_PreviousMousePosition = Input.mousePosition;
@@ -240,7 +240,7 @@ public class DemoController : CommandGatedBehaviour
 
         TeamSetupScreen teamSetupScreen =
             ServiceLocator.GetInstance()
-                       .FLMBCEGJPBP<TeamSetupScreen>();
+                       .Get<TeamSetupScreen>();
 
         teamSetupScreen.GIPGAJCLDOO(true);
 
@@ -249,7 +249,7 @@ public class DemoController : CommandGatedBehaviour
 
         AIEditorScreen aiEditorScreen =
             ServiceLocator.GetInstance()
-                       .FLMBCEGJPBP<AIEditorScreen>();
+                       .Get<AIEditorScreen>();
 
         aiEditorScreen.GraphView
                          .PNCIACLFIJO(false);
@@ -260,7 +260,7 @@ public class DemoController : CommandGatedBehaviour
         aiEditorScreen.ClearClipboard();
 
         ServiceLocator.GetInstance()
-                   .MMFKHFNJMBE<BgmVolumeSetting>();
+                   .ShowPanel<BgmVolumeSetting>();
 
         m_ResettingDemo = true;
         m_StartRealTime = Time.realtimeSinceStartup;
