@@ -1,7 +1,7 @@
 public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryListC> {
     public bool HasIncompleteEntries() {
         for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+            if (BJBJPGFCALO[i].GetData().Id < 1) {
                 return true;
             }
         }
@@ -10,7 +10,7 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 
     public bool AllEntriesCompleteFromSecond() {
         for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+			if (BJBJPGFCALO[i].GetData().Id < 1) {
                 return false;
             }
         }
@@ -19,7 +19,7 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 
     public bool HasUnfinishedEntries() {
         for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+            if (BJBJPGFCALO[i].GetData().Id < 1) {
                 return true;
             }
         }
@@ -28,7 +28,7 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 	
 	public bool HasPendingEntries() {
 		for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+			if (BJBJPGFCALO[i].GetData().Id < 1) {
 				return true;
 			}
 		}
@@ -37,7 +37,7 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 
     public bool AllEntriesCompleteAfterFirst() {
         for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+            if (BJBJPGFCALO[i].GetData().Id < 1) {
                 return false;
             }
         }
@@ -46,7 +46,7 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 
     public bool AnyEntryNegative() {
         for (int i = 0; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 0) {
+            if (BJBJPGFCALO[i].GetData().Id < 0) {
                 return true;
             }
         }
@@ -55,7 +55,7 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 
 	public bool AllEntriesComplete() {
 		for (int i = 0; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 1) {
+			if (BJBJPGFCALO[i].GetData().Id < 1) {
 				return false;
 			}
 		}
@@ -64,7 +64,7 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 
     public bool AllEntriesNonNegative() {
         for (int i = 0; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GFLOCCEIKKH().Id < 0) {
+			if (BJBJPGFCALO[i].GetData().Id < 0) {
                 return false;
             }
         }

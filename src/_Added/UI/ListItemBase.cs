@@ -98,7 +98,6 @@ public class ListItemBase<T> : ActivatableBehaviour
 	}
 
 	public T GetItem() { return data; }
-	public T GFLOCCEIKKH() { return data; }
 
 	public int GetIndex()
 	{

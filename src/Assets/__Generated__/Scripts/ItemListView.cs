@@ -7,9 +7,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 0; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -19,9 +19,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 0; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -31,9 +31,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 0; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -43,9 +43,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 0; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -55,9 +55,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 0; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -67,9 +67,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 0; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -79,9 +79,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 1; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -91,9 +91,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 0; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -103,9 +103,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 1; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -115,9 +115,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 1; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }
@@ -127,9 +127,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
         for (int index = 1; index < BJBJPGFCALO.Count; index++)
         {
             ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
-            if (uiItem.GFLOCCEIKKH().ID == id)
+            if (uiItem.GetData().ID == id)
             {
-                SelectItem(uiItem.GFLOCCEIKKH(), null);
+                SelectItem(uiItem.GetData(), null);
                 break;
             }
         }

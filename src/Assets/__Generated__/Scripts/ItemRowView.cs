@@ -18,22 +18,22 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     protected override void RemoveOnSelect()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
     protected override void RemoveOnSubmit()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
     protected override void RemoveOnClick()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
     protected override void RemoveOnPointerUp()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
 
     public override void BindLabel(AiBehaviorTree tree, int index)
@@ -45,7 +45,7 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     protected override void RemoveOnDrag()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
 
     public override void BindTitle(AiBehaviorTree tree, int index)
@@ -56,24 +56,24 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     protected override void RemoveOnDeselect()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
 
     protected override void RemoveOnCancel()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
 
     protected override void RemoveOnEndDrag()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
     protected override void RemoveOnLongPress()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
     public override void BindSubtitle(AiBehaviorTree tree, int index)
     {
@@ -83,13 +83,13 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     protected override void RemoveOnDoubleClick()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
 
     protected override void RemoveOnHover()
     {
         base.RemoveOnClick();
-        AIEditorPanel.Instance.SelectNode(GFLOCCEIKKH());
+        AIEditorPanel.Instance.SelectNode(GetData());
     }
 
     public override void BindDetail(AiBehaviorTree tree, int index)

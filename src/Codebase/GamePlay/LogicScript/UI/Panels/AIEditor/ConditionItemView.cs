@@ -7,11 +7,11 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetDisplayName()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("SandboxMode", base.GFLOCCEIKKH(), out result, new object[1]))
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("SandboxMode", base.GetData(), out result, new object[1]))
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GetData());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("PN", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -22,13 +22,13 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	protected override void OnPrimaryAction()
 	{
 		base.OnPrimaryAction();
-		AIEditorPanel.Instance.SetCondition(base.GFLOCCEIKKH());
+		AIEditorPanel.Instance.SetCondition(base.GetData());
 	}
 
 	protected override void OnSecondaryAction()
 	{
 		base.OnPrimaryAction();
-		AIEditorPanel.Instance.SetConditionAndRefresh(base.GFLOCCEIKKH());
+		AIEditorPanel.Instance.SetConditionAndRefresh(base.GetData());
 	}
 
 	public override void BindCondition(ConditionKind condition, int index)
@@ -48,28 +48,28 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 
 	public override string GetShortTitle()
 	{
-		return LanguageManager.Instance.Translate<ConditionKind>("AI/AINodeCondition_Short", base.GFLOCCEIKKH(), new string[0]);
+		return LanguageManager.Instance.Translate<ConditionKind>("AI/AINodeCondition_Short", base.GetData(), new string[0]);
 	}
 
 	protected override void OnTertiaryAction()
 	{
 		base.OnPrimaryAction();
-		AIEditorPanel.Instance.SetConditionAndRefresh(base.GFLOCCEIKKH());
+		AIEditorPanel.Instance.SetConditionAndRefresh(base.GetData());
 	}
 
 	public override string GetSubtitle()
 	{
-		return LanguageManager.Instance.Translate<ConditionKind>("ScreenSubtitle_MapGenerationSeedDecorator", base.GFLOCCEIKKH(), new string[0]);
+		return LanguageManager.Instance.Translate<ConditionKind>("ScreenSubtitle_MapGenerationSeedDecorator", base.GetData(), new string[0]);
 	}
 
 	public override string GetCategoryLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Playing campaign", base.GFLOCCEIKKH(), out result, new object[1]))
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Playing campaign", base.GetData(), out result, new object[1]))
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GetData());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Bot", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -80,23 +80,23 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	protected override void OnRemoveAction()
 	{
 		base.OnPrimaryAction();
-		AIEditorPanel.Instance.ClearCondition(base.GFLOCCEIKKH());
+		AIEditorPanel.Instance.ClearCondition(base.GetData());
 	}
 
 	protected override void OnClearAction()
 	{
 		base.OnPrimaryAction();
-		AIEditorPanel.Instance.SetConditionAndParam(base.GFLOCCEIKKH());
+		AIEditorPanel.Instance.SetConditionAndParam(base.GetData());
 	}
 
 	public override string GetDescription()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AI/AINodeCondition_Description", base.GFLOCCEIKKH(), out result, new object[0]))
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AI/AINodeCondition_Description", base.GetData(), out result, new object[0]))
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.Instance.GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.Instance.GameConfig.GetConditionCategoryForCondition(base.GetData());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("AI/AINodeConditionCategory_Description", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -136,17 +136,17 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 
 	public override string GetMigrationNote()
 	{
-		return LanguageManager.Instance.Translate<ConditionKind>("{0} > Alpha 13 migration DONE!", base.GFLOCCEIKKH(), new string[1]);
+		return LanguageManager.Instance.Translate<ConditionKind>("{0} > Alpha 13 migration DONE!", base.GetData(), new string[1]);
 	}
 
 	public override string GetFeatureLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Feature", base.GFLOCCEIKKH(), out result, new object[0]))
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Feature", base.GetData(), out result, new object[0]))
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GetData());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("DM", conditionCategoryConfig.Category, out result, new object[1]))
 		{
 			return result;
@@ -157,11 +157,11 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetMatchLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Match #{0}", base.GFLOCCEIKKH(), out result, new object[1]))
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Match #{0}", base.GetData(), out result, new object[1]))
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GetData());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("No slot {0} in skin({1})!", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
@@ -172,11 +172,11 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetEditorLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AIEditor", base.GFLOCCEIKKH(), out result, new object[0]))
+		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AIEditor", base.GetData(), out result, new object[0]))
 		{
 			return result;
 		}
-		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GFLOCCEIKKH());
+		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GetData());
 		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Shotgun", conditionCategoryConfig.Category, out result, new object[1]))
 		{
 			return result;
@@ -187,7 +187,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	protected override void OnInfoAction()
 	{
 		base.OnPrimaryAction();
-		AIEditorPanel.Instance.SetCondition(base.GFLOCCEIKKH());
+		AIEditorPanel.Instance.SetCondition(base.GetData());
 	}
 
 	public override void BindSkinCondition(ConditionKind condition, int index)
@@ -222,13 +222,13 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 
 	public override string GetDeleteDisclaimer()
 	{
-		return LanguageManager.Instance.Translate<ConditionKind>("DeleteAIDisclaimer", base.GFLOCCEIKKH(), new string[0]);
+		return LanguageManager.Instance.Translate<ConditionKind>("DeleteAIDisclaimer", base.GetData(), new string[0]);
 	}
 
 	protected override void OnDeleteAction()
 	{
 		base.OnPrimaryAction();
-		AIEditorPanel.Instance.SetConditionAndParam(base.GFLOCCEIKKH());
+		AIEditorPanel.Instance.SetConditionAndParam(base.GetData());
 	}
 
 	[SerializeField]
