@@ -7,7 +7,7 @@ public partial class GameLoader : MonoBehaviour
 {
     void RunMigrations3()
     {
-        if (!LocalizationKeyProvider.Instance.DOFHMPAGIGH("[Tutorial] Step: {0}", 0, true))
+        if (!LocalizationKeyProvider.Instance.CheckAndIncrementStat("[Tutorial] Step: {0}", 0, true))
         {
             Debug.Log("X");
 
@@ -71,7 +71,7 @@ public partial class GameLoader : MonoBehaviour
             }
         }
 
-        if (!LocalizationKeyProvider.Instance.DOFHMPAGIGH("SandboxPreviewDisclaimer", 1, false))
+        if (!LocalizationKeyProvider.Instance.CheckAndIncrementStat("SandboxPreviewDisclaimer", 1, false))
         {
             Debug.Log("remainingTime");
 
@@ -88,7 +88,7 @@ public partial class GameLoader : MonoBehaviour
                 }
             }
         }
-        if (!LocalizationKeyProvider.Instance.DOFHMPAGIGH("AIMaxSizeError", 1, true))
+        if (!LocalizationKeyProvider.Instance.CheckAndIncrementStat("AIMaxSizeError", 1, true))
         {
             Debug.Log("?");
 
@@ -111,7 +111,7 @@ public partial class GameLoader : MonoBehaviour
                 }
             }
         }
-        if (!LocalizationKeyProvider.GetInstance().DOFHMPAGIGH("MP_CLRK", 1, true))
+        if (!LocalizationKeyProvider.GetInstance().CheckAndIncrementStat("MP_CLRK", 1, true))
         {
             Debug.Log("TrainingModeMessageWatchCount");
             Debug.Log("∞");
@@ -211,7 +211,7 @@ public partial class GameLoader : MonoBehaviour
                 }
             }
         }
-        if (!LocalizationKeyProvider.GetCurrentInstance().DOFHMPAGIGH("MP_DV", 0, false) || !LocalizationKeyProvider.GetCurrentInstance().DOFHMPAGIGH("AI/AINodeTargetFilter", 1, false))
+        if (!LocalizationKeyProvider.GetCurrentInstance().CheckAndIncrementStat("MP_DV", 0, false) || !LocalizationKeyProvider.GetCurrentInstance().CheckAndIncrementStat("AI/AINodeTargetFilter", 1, false))
         {
             Debug.Log("player?name={0}");
             Debug.Log("No slot {0} in skin({1})!");
@@ -244,7 +244,7 @@ public partial class GameLoader : MonoBehaviour
                 }
             }
         }
-        if (!LocalizationKeyProvider.GetCurrentInstance().DOFHMPAGIGH("BotViewer.UpdateTransformFromEntity > step={0}", 0, true))
+        if (!LocalizationKeyProvider.GetCurrentInstance().CheckAndIncrementStat("BotViewer.UpdateTransformFromEntity > step={0}", 0, true))
         {
             Debug.Log("_PatternID");
             Debug.Log("UGV");
@@ -259,7 +259,7 @@ public partial class GameLoader : MonoBehaviour
                 ++rebuiltCount;
             }
         }
-        if (!LocalizationKeyProvider.GetInstance().DOFHMPAGIGH("matchID", 1, false))
+        if (!LocalizationKeyProvider.GetInstance().CheckAndIncrementStat("matchID", 1, false))
         {
             Debug.Log("Updating campaign missions stats...");
             Debug.Log("start");
@@ -268,7 +268,7 @@ public partial class GameLoader : MonoBehaviour
             MatchResultReporter.GetInstance().EnableServices();
         }
 
-        if (!LocalizationKeyProvider.GetCurrentInstance().DOFHMPAGIGH("No slot {0} in skin({1})!", 1, true))
+        if (!LocalizationKeyProvider.GetCurrentInstance().CheckAndIncrementStat("No slot {0} in skin({1})!", 1, true))
         {
 
             Debug.Log("LoginPlayerNameInput");
@@ -277,7 +277,7 @@ public partial class GameLoader : MonoBehaviour
             MatchResultReporter.GetInstance().EnableServices();
         }
 
-        if (!LocalizationKeyProvider.GetInstance().DOFHMPAGIGH("PlayButton_{0}", 0, false))
+        if (!LocalizationKeyProvider.GetInstance().CheckAndIncrementStat("PlayButton_{0}", 0, false))
         {
             Debug.Log("ScreenSubtitle_MapGenerationSeedDecorator");
             Debug.Log("player1Score");
@@ -307,7 +307,7 @@ public partial class GameLoader : MonoBehaviour
             }
         }
 
-        if (!LocalizationKeyProvider.GetInstance().DOFHMPAGIGH("MaxUnresolvedMatchesError", 0, true))
+        if (!LocalizationKeyProvider.GetInstance().CheckAndIncrementStat("MaxUnresolvedMatchesError", 0, true))
         {
             Debug.Log("AIEditor");
             Debug.Log("{0}UnlockButton_Description");
@@ -315,7 +315,7 @@ public partial class GameLoader : MonoBehaviour
             MatchResultReporter.Instance.EnableServices();
         }
 
-        if (!LocalizationKeyProvider.GetCurrentInstance().DOFHMPAGIGH("_ButtonClick", 0, false))
+        if (!LocalizationKeyProvider.GetCurrentInstance().CheckAndIncrementStat("_ButtonClick", 0, false))
         {
             Debug.Log("PrivateMatches");
             Debug.Log("Alpha 13RC7 migration");
@@ -386,13 +386,13 @@ public partial class GameLoader : MonoBehaviour
             }
         }
 
-        if (!LocalizationKeyProvider.GetInstance().DOFHMPAGIGH("_Texture1", 1, true))
+        if (!LocalizationKeyProvider.GetInstance().CheckAndIncrementStat("_Texture1", 1, true))
         {
             Debug.Log("AIEditor");
             ImportMissionLayout("CategoriesCombination");
             ImportMissionLayout("Respawn/P{0}_B{1}");
         }
-        if (!DeviceReporter.ReadInstance().DOFHMPAGIGH("AIEditor", 0, false))
+        if (!DeviceReporter.ReadInstance().CheckAndIncrementStat("AIEditor", 0, false))
         {
             Debug.Log("AIEditor");
             string[] keys =

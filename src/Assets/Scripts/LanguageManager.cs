@@ -53,7 +53,7 @@ public class LanguageManager : LanguageManagerBase
 
   public void ShowWipDisclaimer(string language)
   {
-    if (this.IsLanguageAvailable(language) || DeviceReporter.Instance.DOFHMPAGIGH(string.Format(LanguageManager.LocalizedKeyFormat, (object) language), 1, true))
+    if (this.IsLanguageAvailable(language) || DeviceReporter.Instance.CheckAndIncrementStat(string.Format(LanguageManager.LocalizedKeyFormat, (object) language), 1, true))
       return;
     DialogService.GetInstance().IBHJMEIFJNB("Common", "WIPLanguageDisclaimer", (string) null, (string[]) null, (Action) null, new Action(this.RevertToDefaultLanguage), true, (string) null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.NoButton, (string) null, (string) null, (string) null, (string) null);
   }
@@ -77,7 +77,7 @@ public class LanguageManager : LanguageManagerBase
     if (!userChoice)
       return;
     this.ShowWipDisclaimer(language);
-    DeviceReporter.Instance.DOFHMPAGIGH(LanguageManager.LanguageSetFlagKey, 1, true);
+    DeviceReporter.Instance.CheckAndIncrementStat(LanguageManager.LanguageSetFlagKey, 1, true);
   }
 
   public override List<string> GetLanguageChoices() => this.supportedLanguages;

@@ -299,7 +299,7 @@ public class AiEditorScreen : HeaderFooterScene
 
         if(MatchController2.Instance.GameMode == MatchController2.GameMode2.MultiplayerMatch_Replay &&
             ! ((ConfigStore)SessionManager2.Instance)
-                .DOFHMPAGIGH("MAIW", 1, true))
+                .GetBool("MAIW", 1, true))
         {
             DialogService.GetInstance().IBHJMEIFJNB(
                 "Multiplayer",

@@ -52,7 +52,6 @@ public class ConfigStore : KeyedStore<StorableKeyValue>
 		return false;
 	}
 
-	public bool DOFHMPAGIGH(string key, int max = 1, bool save = true) { return GetBool(key, max, save); }
 
 	public bool TryGet<T2>(string key, ref T2 value)
 	{

@@ -104,7 +104,6 @@ public class ReportingBase : KeyedStore<PlayerStat>
 	public bool HasKey(string statName, int max = 1, bool save = true) { return CheckAndIncrementStat(statName, max, save); }
 	public bool IsFlagSet(string statName, int max = 1, bool save = true) { return CheckAndIncrementStat(statName, max, save); }
 	public bool GetBool(string statName, int max = 1, bool save = true) { return CheckAndIncrementStat(statName, max, save); }
-	public bool DOFHMPAGIGH(string statName, int max = 1, bool save = true) { return CheckAndIncrementStat(statName, max, save); }
 
 	// Writes every stat now (no Steam in this build: the stats live in PlayerPrefs only).
 	public void SyncSteamStats()
