@@ -27,13 +27,13 @@ public class DeviceReporter : ReportingBase {
     public void ReportDisplayInfo() {
             bool v0 = this.GetGlCount() <= 1;
             if (v0) {
-                this.ADJIGIMPPBO(FlvVersionKey, UnityEngine.Application.version, true);
+                this.SetString(FlvVersionKey, UnityEngine.Application.version, true);
             }
             this.IncrementStat(GlKey, 1, 0, true);
-            this.ADJIGIMPPBO(VersionKey, UnityEngine.Application.version, true);
-            this.ADJIGIMPPBO(OperatingSystemKey, UnityEngine.SystemInfo.operatingSystem, true);
-            this.ADJIGIMPPBO(DeviceModelKey, UnityEngine.SystemInfo.deviceModel, true);
-            this.ADJIGIMPPBO(ResolutionKey, string.Format("{0}x{1}@{2}fps ({3})", UnityEngine.Screen.currentResolution.width, UnityEngine.Screen.currentResolution.height, UnityEngine.Screen.currentResolution.refreshRate, (!UnityEngine.Screen.fullScreen) ? "Windowed" : "Fullscreen"), true);
+            this.SetString(VersionKey, UnityEngine.Application.version, true);
+            this.SetString(OperatingSystemKey, UnityEngine.SystemInfo.operatingSystem, true);
+            this.SetString(DeviceModelKey, UnityEngine.SystemInfo.deviceModel, true);
+            this.SetString(ResolutionKey, string.Format("{0}x{1}@{2}fps ({3})", UnityEngine.Screen.currentResolution.width, UnityEngine.Screen.currentResolution.height, UnityEngine.Screen.currentResolution.refreshRate, (!UnityEngine.Screen.fullScreen) ? "Windowed" : "Fullscreen"), true);
     }
     
     public int GetGlCount() {

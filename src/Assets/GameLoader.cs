@@ -64,7 +64,7 @@ public partial class GameLoader : MonoBehaviour
 
                     if (!StringUtil.IsNullOrEmpty(newKey))
                     {
-                        LocalizationKeyProvider.GetCurrentInstance().ADJIGIMPPBO(newKey, stat.ValueStr, false);
+                        LocalizationKeyProvider.GetCurrentInstance().SetString(newKey, stat.ValueStr, false);
                         LocalizationKeyProvider.GetCurrentInstance().Remove(stat.Name, false, false, true);
                     }
                 }
@@ -184,7 +184,7 @@ public partial class GameLoader : MonoBehaviour
                     var replacement = kvp.Value;
 
                     var newName = string.Format("MultiplayerScreen.OnRegisterToTournamentButtonClick: no tournament selected!", replacement, stat.Name.Substring(0, stat.Name.Length - suffix.Length));
-                    LocalizationKeyProvider.GetInstance().ADJIGIMPPBO(newName, stat.ValueStr, true);
+                    LocalizationKeyProvider.GetInstance().SetString(newName, stat.ValueStr, true);
                     LocalizationKeyProvider.GetInstance().Remove(stat, true, true);
                     break;
                 }
@@ -428,7 +428,7 @@ public partial class GameLoader : MonoBehaviour
                 }
 
                 Debug.LogFormat("MaxBotAICountError", key, value);
-                DeviceReporter.GetInstance().ADJIGIMPPBO(key, value, true);
+                DeviceReporter.GetInstance().SetString(key, value, true);
                 LocalizationKeyProvider.GetCurrentInstance().Remove(key, false, false, true);
             }
         }

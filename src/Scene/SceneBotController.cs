@@ -110,7 +110,7 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.Instance.GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.GetTransform().position, base.GetTransform().rotation, base.GetTransform(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
 			GameObject gameObject2 = FeatureGate.GetInstance().Spawn(original2, animationDriver.WeaponSlot.position, animationDriver.WeaponSlot.rotation, animationDriver.WeaponSlot, true, FeatureGate.SpawnMode.NEFAEPOAFOD);
@@ -149,7 +149,7 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.GetSingleton().GameConfig.GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.FJCOLBLLOEI);
+			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.GetTransform().position, base.GetTransform().rotation, base.GetTransform(), true, FeatureGate.SpawnMode.FJCOLBLLOEI);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.Instance.GameConfig.GetWeaponPrefab(botModel.WeaponModel);
 			GameObject gameObject2 = FeatureGate.GetInstance().Spawn(original2, animationDriver.WeaponSlot.position, animationDriver.GetWeaponAnchor().rotation, animationDriver.GetLeftWeaponSlot(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
@@ -193,7 +193,7 @@ public class SceneBotController : BotBehaviour
 		if (flag)
 		{
 			GameObject original = SharedConfigManager.Instance.GetGameConfigAlt().GetLocomotionPrefab(botModel.LocomotionModel);
-			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.EHEDDKHLIML().position, base.EHEDDKHLIML().rotation, base.EHEDDKHLIML(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
+			GameObject gameObject = FeatureGate.GetInstance().Spawn(original, base.GetTransform().position, base.GetTransform().rotation, base.GetTransform(), true, FeatureGate.SpawnMode.NEFAEPOAFOD);
 			animationDriver = gameObject.GetComponent<CharacterAnimationDriver>();
 			GameObject original2 = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetWeaponPrefab(botModel.WeaponModel);
 			GameObject gameObject2 = FeatureGate.GetInstance().Spawn(original2, animationDriver.GetWeaponPivot().position, animationDriver.GetRightWeaponSlot().rotation, animationDriver.GetLeftWeaponSlot(), false, FeatureGate.SpawnMode.NEFAEPOAFOD);
@@ -280,7 +280,7 @@ public class SceneBotController : BotBehaviour
 	{
 		if (!SettingsManager.Instance.PJGKPDJCJID())
 		{
-			int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+			int siblingIndex = base.GetTransform().GetSiblingIndex();
 			TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 			teamSetupScreen.BIEAMKBKAMB(siblingIndex);
 		}

@@ -7,7 +7,7 @@ public class ListItemView : ActivatableBehaviour
 
 	public void SelectThisSlot()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
@@ -50,7 +50,7 @@ public class ListItemView : ActivatableBehaviour
 
 	public void ShiftSlotDown()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
 	}
@@ -63,7 +63,7 @@ public class ListItemView : ActivatableBehaviour
 
 	public void ClaimSlot()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
@@ -88,7 +88,7 @@ public class ListItemView : ActivatableBehaviour
 
 	public void ActivateSlot()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
@@ -101,14 +101,14 @@ public class ListItemView : ActivatableBehaviour
 
 	public void ShiftSlotUp()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
 	}
 
 	public void ReserveSlot()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
@@ -121,14 +121,14 @@ public class ListItemView : ActivatableBehaviour
 
 	public void ReleaseSlot()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}
 
 	public void OnEditButtonClick()
 	{
-		int siblingIndex = base.EHEDDKHLIML().GetSiblingIndex();
+		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
 		teamSetupScreen.IKFLKONPJJA(siblingIndex);
 	}

@@ -41,13 +41,10 @@ namespace ColorPalette
 			return new Vector2I(a.x + Mathf.RoundToInt(b.x), a.y + Mathf.RoundToInt(b.y));
 		}
 
-
-
 		public static Vector2I Subtract(Vector2I a, Vector2I b)
 		{
 			return new Vector2I(a.x - b.x, a.y - b.y);
 		}
-
 
 		public static Vector2I GFEFEKPEMLM(int factor, Vector2I v)
 		{

@@ -39,7 +39,6 @@ namespace ColorPalette
 			return new Vector3((float)x / scale, (float)y / scale, (float)z / scale);
 		}
 
-
 		public Vector3L DivideBy(long divisor)
 		{
 			return Divide(this, divisor);

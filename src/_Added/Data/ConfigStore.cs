@@ -33,12 +33,10 @@ public class ConfigStore : KeyedStore<StorableKeyValue>
 		return int.TryParse(GetString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
-
 	public void SetInt(string key, int value, bool save = true)
 	{
 		SetString(key, value.ToString(CultureInfo.InvariantCulture), save);
 	}
-
 
 	// True once the setting has reached max; else counts one more and answers false.
 	public bool GetBool(string key, int max = 1, bool save = true)
@@ -51,7 +49,6 @@ public class ConfigStore : KeyedStore<StorableKeyValue>
 		SetInt(key, count + 1, save);
 		return false;
 	}
-
 
 	public bool TryGet<T2>(string key, ref T2 value)
 	{

@@ -93,7 +93,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 		return all.Count > 0 ? all[0] : null;
 	}
 
-
 	public T GetLastObject()
 	{
 		List<T> all = GetAll();

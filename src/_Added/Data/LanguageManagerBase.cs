@@ -21,7 +21,6 @@ public class LanguageManagerBase : LocalizationService
 		return GetLanguageCode();
 	}
 
-
 	public virtual void SetLanguage(string language, bool userChoice = true)
 	{
 		if (userChoice)

@@ -44,7 +44,6 @@ public class PlayerPrefsManager : MonoBehaviour
 	public virtual void StoreEntry(string key, string value) { WriteValue(key, value); }
 	public virtual void StoreValue(string key, string value) { WriteValue(key, value); }
 	public virtual void StoreSetting(string key, string value) { WriteValue(key, value); }
-	public void ADJIGIMPPBO(string key, string value) { WriteValue(key, value); }
 
 	// Deletes the value kept under key.
 	public virtual void OpenPath(string key, bool shared = false)

@@ -31,7 +31,6 @@ public class ReportingBase : KeyedStore<PlayerStat>
 
 	public void SetValue(string statName, string value, bool save = true) { SetString(statName, value, save); }
 	public void SetStat(string statName, string value, bool save = true) { SetString(statName, value, save); }
-	public void ADJIGIMPPBO(string statName, string value, bool save = true) { SetString(statName, value, save); }
 
 	public long GetLong(string statName, long defaultValue = 0)
 	{

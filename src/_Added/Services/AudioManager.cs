@@ -35,7 +35,6 @@ public class AudioManager : MonoBehaviour
 	// A parameter of a music or sound event (e.g. the music's pause or fast-forward layer)
 	public void SetParameter(string eventName, string parameterName, float value) { }
 
-
 	// The tutorial's overlay lowers the music
 	public void SetOverlayActive(bool active) { }
 

@@ -68,7 +68,6 @@ public class ServiceLocator : MonoBehaviour
 		history.Add(screen);
 	}
 
-
 	// Shows the screen refreshed, as the header's buttons do
 	public T ShowPanel<T>() where T : Component
 	{

@@ -53,8 +53,6 @@ public partial class ActivatableBehaviour : MonoBehaviour
 		return rectTransform;
 	}
 
-	public RectTransform EHEDDKHLIML() { return GetRectTransform(); }
-
 	public virtual void SetVisible(bool visible)
 	{
 		gameObject.SetActive(visible);

@@ -39,13 +39,11 @@ public class FocusBehaviourBase : MonoBehaviour
 		return HDAKNHNNCKE.GetComponent<Camera>() ?? HDAKNHNNCKE.GetComponentInChildren<Camera>();
 	}
 
-
 	// A drag is going on, or ended this frame (so that the release is not taken for a click)
 	public bool IsDragging()
 	{
 		return dragging;
 	}
-
 
 	// The camera moves under the player's hand (drag or zoom)
 	public bool IsTransitioning()

@@ -12,7 +12,6 @@ public class ListViewBase<T> : ItemCollection<T>
 		return index >= 0;
 	}
 
-
 	// The folder views call it to show which value is the current one: selects the element showing it, none if no element does
 	public void RemoveItem(T value, IEqualityComparer<T> comparer = null)
 	{

@@ -114,7 +114,6 @@ public class LoadingPanel : PanelBase
 		SetProgress(progress, durationMs, status);
 	}
 
-
 	protected override void Update()
 	{
 		base.Update();

@@ -299,7 +299,6 @@ public class TextLabel : ActivatableBehaviour
 		SetParameters(parameters);
 	}
 
-
 	// A value shown as its text
 	public void SetValue(float value)
 	{

@@ -130,8 +130,6 @@ public static partial class UiVisibility
 		SetVisible(target, visible, rebuildLayout, mode);
 	}
 
-
-
 	public static void AAMAHDOIALD(RectTransform target, bool rebuildLayout, VisibilityMode mode)
 	{
 		Hide(target, rebuildLayout, mode);

@@ -47,7 +47,6 @@ public static class DeviceInfo
 		Application.targetFrameRate = frameRate;
 	}
 
-
 	// Quality level index written in the config (-1 when unreadable)
 	public static int ParseInt(string text)
 	{

@@ -32,7 +32,6 @@ public class FeatureGate : MonoBehaviour
 		return Instance;
 	}
 
-
 	void Start()
 	{
 		ready = true;
@@ -67,7 +66,6 @@ public class FeatureGate : MonoBehaviour
 	{
 		return Spawn(prefab, position, rotation, parent, worldPositionStays, mode);
 	}
-
 
 	// Puts a pooled copy back in its pool (deactivated, for a next Spawn); tells whether it was one
 	public bool Despawn(GameObject instance)

@@ -22,7 +22,6 @@ public static class LayerSetter
 		}
 	}
 
-
 	// Destroys an object whose work is done (e.g. the boot loader once the game scene is loaded)
 	public static void DestroyObject(GameObject gameObject)
 	{

@@ -32,7 +32,6 @@ public class BotBehaviour : MonoBehaviour
 	}
 
 	public Transform GetRootTransform() { return GetTransform(); }
-	public Transform EHEDDKHLIML() { return GetTransform(); }
 	public Transform GetAnchor() { return GetTransform(); }
 
 	// Ends the object (a spawned model or view)

@@ -124,7 +124,7 @@ public class SharedConfigManager : MonoBehaviour
 		sharedConfig = config;
 		sharedConfigLoaded = true;
 		string text = JsonConfigSerializer.CIHEHDGHNPC<SharedGameConfig>(config, (JsonSerializerSettings)null);
-		PlayerPrefsManager.GetInstance().ADJIGIMPPBO("SGCS", text);
+		PlayerPrefsManager.GetInstance().WriteValue("SGCS", text);
 	}
 
 	public static SharedConfigManager Instance { get; private set; }

@@ -271,7 +271,7 @@ public class CameraDirector : FocusBehaviourBase
 			{
 				continue;
 			}
-			Transform targetTransform = ((!(viewer.PHDGGFKPCON() != null)) ? ((BotBehaviour)viewer).EHEDDKHLIML() : viewer.PHDGGFKPCON());
+			Transform targetTransform = ((!(viewer.PHDGGFKPCON() != null)) ? ((BotBehaviour)viewer).GetTransform() : viewer.PHDGGFKPCON());
 			if (targetTransform == null)
 			{
 				continue;
