@@ -31,14 +31,14 @@ public partial class GameLoader : MonoBehaviour
 
                             var campaign = MissionStorageHub.ReadInstanceFour().FindManagerForMode(Match.GameMode.IndividualPattern_Slot2_Category);
 
-                            Mission mission = campaign.KEFFKFLHBKB(slot2Index, false);
+                            Mission mission = campaign.FindById(slot2Index, false);
                             if (mission == null)
                             {
-                                mission = TutorialMissionManager.GetActiveManager().KEFFKFLHBKB(slot2Index, true);
+                                mission = TutorialMissionManager.GetActiveManager().FindById(slot2Index, true);
                             }
                             if (mission == null)
                             {
-                                mission = SandboxMissionManager.CurrentSandboxManager().KEFFKFLHBKB(slot2Index, true);
+                                mission = SandboxMissionManager.CurrentSandboxManager().FindById(slot2Index, true);
                             }
 
                             if (mission == null)

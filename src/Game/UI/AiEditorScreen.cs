@@ -353,7 +353,7 @@ public class AiEditorScreen : HeaderFooterScene
                         
                         // prefer the custom bot with the same name
 
-                        var customBotClass = botClassLibrary.KEFFKFLHBKB(
+                        var customBotClass = botClassLibrary.FindByName(
                             desiredBotClass.Name,
                             false
                             );

@@ -126,8 +126,6 @@ public abstract class Initializer<T> : MonoBehaviour, ChapterDataSource where T 
 	public T GetMission(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
 	public T FindMatch(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
 	public T FindItem(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
-	public T KEFFKFLHBKB(int id, bool warnIfMissing = true) { return FindById(id, warnIfMissing); }
-	public T KEFFKFLHBKB(string objectName, bool warnIfMissing = true) { return FindByName(objectName, warnIfMissing); }
 
 	public T FindByName(string objectName, bool warnIfMissing = true)
 	{

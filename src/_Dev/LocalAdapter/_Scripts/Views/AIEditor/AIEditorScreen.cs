@@ -545,7 +545,7 @@ public class AIEditorScreen : HeaderFooterScene
 			int lastAIId = FeatureConfigManager.Instance.GetInt("SAII", 0);
 			if (lastAIId > 0)
 			{
-				ai = store.KEFFKFLHBKB(lastAIId, false);
+				ai = store.FindById(lastAIId, false);
 			}
 			if (ai == null && store.Count() > 0)
 			{
