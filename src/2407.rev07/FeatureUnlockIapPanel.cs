@@ -66,12 +66,12 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 			onCancel();
 			onCancel = null;
 		}
-		base.AAMAHDOIALD();
+		base.Hide();
 	}
 
 	public void OnUnlockFeatureButtonClick()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("FeatureUnlockIAPPanel_UnlockFeatureButtonClick", new Dictionary<string, object>
 		{
 			{ "Feature", feature },
@@ -81,7 +81,7 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 
 	public void OnUnlockProButtonClick()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("FeatureUnlockIAPPanel_UnlockProButtonClick", new Dictionary<string, object>
 		{
 			{ "Feature", feature },

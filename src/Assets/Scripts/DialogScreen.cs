@@ -73,7 +73,7 @@ public class DialogScreen : ScreenBase
     protected override void ClearDisplayState()
     {
         base.ClearDisplayState();
-        UiVisibility.AAMAHDOIALD(MatchController2.Instance.PlayerDataPushAnim, false, VisibilityMode.FindBotToTrack);
+        UiVisibility.Hide(MatchController2.Instance.PlayerDataPushAnim, false, VisibilityMode.FindBotToTrack);
     }
 
     public override bool TryShowPanel(bool flag1 = false, bool flag2 = false, bool immediate = false, bool flag4 = false, bool flag5 = false)

@@ -46,7 +46,7 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
     public void OnCancelButtonClick()
     {
         AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_CancelButtonClick", new Dictionary<string, object> { ["Source"] = source });
-        base.AAMAHDOIALD();
+        base.Hide();
     }
 
 

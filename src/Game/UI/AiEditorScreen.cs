@@ -595,8 +595,8 @@ public class AiEditorScreen : HeaderFooterScene
 
         ResetBGMParams();
         
-        intro.AAMAHDOIALD();
-        outro.AAMAHDOIALD();
+        intro.Hide();
+        outro.Hide();
 
         MatchController2.Instance.SetGameViewActive(false);
     }
@@ -607,7 +607,7 @@ public class AiEditorScreen : HeaderFooterScene
 
         if (replayImported)
         {
-            outro.AAMAHDOIALD();
+            outro.Hide();
 
             MatchController2.Instance.StartSimulation();
 
@@ -685,8 +685,8 @@ public class AiEditorScreen : HeaderFooterScene
 
         ResetBGMParamsOnExit();
 
-        intro.AAMAHDOIALD();
-        outro.AAMAHDOIALD();
+        intro.Hide();
+        outro.Hide();
 
         MatchController2.Instance.SetGameViewActive(true);
     }
@@ -778,7 +778,7 @@ public class AiEditorScreen : HeaderFooterScene
             case MatchController2.GameMode2.MultiplayerMatch_Replay:
             case MatchController2.GameMode2.Tutorial:
 
-                UiVisibility.AAMAHDOIALD(deploymentPhaseGroup, false, VisibilityMode.Immediate);
+                UiVisibility.Hide(deploymentPhaseGroup, false, VisibilityMode.Immediate);
                                                 
                 bool showPlayback = TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature1);
                 
@@ -844,7 +844,7 @@ public class AiEditorScreen : HeaderFooterScene
             && DisclaimerPopup.GetInstance().IsVisible()
             )
         {
-            DisclaimerPopup.GetInstance().AAMAHDOIALD();
+            DisclaimerPopup.GetInstance().Hide();
         }
         
         else if (!MatchController2.Instance.DECPDEOCEJE())
@@ -1231,7 +1231,7 @@ public class AiEditorScreen : HeaderFooterScene
 
         matchModeIcon.sprite = MatchController2.Instance.GetMatchModeConfig().Icon;
 
-        outro.AAMAHDOIALD();
+        outro.Hide();
 
         if (isTutorialState && playIntro)
         {
@@ -1250,7 +1250,7 @@ public class AiEditorScreen : HeaderFooterScene
         }
 
         UiVisibility.Show(deploymentPhaseGroup, false, VisibilityMode.Immediate);
-        UiVisibility.AAMAHDOIALD(playbackGroup, false, VisibilityMode.Immediate);
+        UiVisibility.Hide(playbackGroup, false, VisibilityMode.Immediate);
                 
         var isGameStartAllowed = 
             TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.LockedFeature2)

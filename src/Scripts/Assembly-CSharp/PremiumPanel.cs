@@ -17,7 +17,7 @@ public class PremiumPanel : PanelBase
 
 	public void ReturnToMultiplayer()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("Multiplayer", new Dictionary<string, object>
 		{
 			{
@@ -124,7 +124,7 @@ public class PremiumPanel : PanelBase
 
 	public void ReturnFromInfinity()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("∞", new Dictionary<string, object>
 		{
 			{
@@ -167,7 +167,7 @@ public class PremiumPanel : PanelBase
 
 	public void RegisterHealthPackSpawn()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("HealthPackSpawnPoint", new Dictionary<string, object>
 		{
 			{
@@ -211,7 +211,7 @@ public class PremiumPanel : PanelBase
 
 	public void OnFreemiumButtonClick()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_FreemiumButtonClick", new Dictionary<string, object>
 		{
 			{
@@ -229,7 +229,7 @@ public class PremiumPanel : PanelBase
 
 	public void OnCancelButtonClick()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_CancelButtonClick", new Dictionary<string, object>
 		{
 			{
@@ -241,7 +241,7 @@ public class PremiumPanel : PanelBase
 
 	public void CloseSfxPanel()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("SFX", new Dictionary<string, object>
 		{
 			{
@@ -253,7 +253,7 @@ public class PremiumPanel : PanelBase
 
 	public void CloseReplayMatch()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("Fixing target selectors...", new Dictionary<string, object>
 		{
 			{
@@ -265,7 +265,7 @@ public class PremiumPanel : PanelBase
 
 	public void CloseJoinMatch()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("MP_MMK", new Dictionary<string, object>
 		{
 			{
@@ -278,7 +278,7 @@ public class PremiumPanel : PanelBase
 
 	public void CloseReplay()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("Common", new Dictionary<string, object>
 		{
 			{
@@ -324,7 +324,7 @@ public class PremiumPanel : PanelBase
 
 	public void CloseAiEditor()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("Common", new Dictionary<string, object>
 		{
 			{
@@ -336,7 +336,7 @@ public class PremiumPanel : PanelBase
 
 	public void CloseDuplicateFolder()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("Multiplayer/Loading", new Dictionary<string, object>
 		{
 			{
@@ -349,7 +349,7 @@ public class PremiumPanel : PanelBase
 
 	public void CloseTeamSetup()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 		AnalyticsService.GetInstance().CBOCFLELGEG("MD_{0}_{1}_#{2}", new Dictionary<string, object>
 		{
 			{

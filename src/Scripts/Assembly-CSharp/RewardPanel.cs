@@ -15,7 +15,7 @@ public class RewardPanel : PanelBase
 
 	public void OnCloseClicked()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 	}
 
 	protected override void OnDeactivate()
@@ -30,27 +30,27 @@ public class RewardPanel : PanelBase
 
 	public void OnBackClicked()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 	}
 
 	public void OnConfirmClicked()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 	}
 
 	public void OnAnimEndAnimEvent()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 	}
 
 	public void OnSkipClicked()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 	}
 
 	public void OnClaimClicked()
 	{
-		base.AAMAHDOIALD();
+		base.Hide();
 	}
 
 	protected override void OnReset()

@@ -110,8 +110,8 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 	public override void SetSelectedState(bool isSelected) {
 		if (!isSelected) {
-			unlockSkinButton.AAMAHDOIALD();
-			unlockExclusiveSkinsButton.AAMAHDOIALD();
+			unlockSkinButton.Hide();
+			unlockExclusiveSkinsButton.Hide();
 			applyToTeamButton.SetInteractable(true);
 		}
 
@@ -166,9 +166,9 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			return;
 		}
 
-		colorPatternList.AAMAHDOIALD();
-		skinColorList.AAMAHDOIALD();
-		skinTextureList.AAMAHDOIALD();
+		colorPatternList.Hide();
+		skinColorList.Hide();
+		skinTextureList.Hide();
 	}
 
 	// On select button
@@ -280,12 +280,12 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 		PreviewSkinOnTeam();
 
-		unlockSkinButton.AAMAHDOIALD();
-		unlockExclusiveSkinsButton.AAMAHDOIALD();
+		unlockSkinButton.Hide();
+		unlockExclusiveSkinsButton.Hide();
 		applyToTeamButton.SetInteractable(true);
 	}
 
-	public void HideColorPatternList() => colorPatternList.AAMAHDOIALD();
+	public void HideColorPatternList() => colorPatternList.Hide();
 
 	public void CopyColorPatternFromMenu() => CopyColorPattern();
 
@@ -526,7 +526,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			RestorePreviousColorPattern();
 		}
 
-		colorPatternList.AAMAHDOIALD();
+		colorPatternList.Hide();
 	}
 
 	// Try apply skin
@@ -633,11 +633,11 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			ApplyPendingColor();
 		}
 
-		skinColorList.AAMAHDOIALD();
+		skinColorList.Hide();
 	}
 
 	public void HideTextureListPanel() {
-		skinTextureList.AAMAHDOIALD();
+		skinTextureList.Hide();
 	}
 
 	public void RefreshTextureIfSelected(SkinPattern.SkinTexture textureSlot) {
@@ -651,7 +651,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			RestorePreviousTexture();
 		}
 
-		skinTextureList.AAMAHDOIALD();
+		skinTextureList.Hide();
 	}
 
 	public void SetColorPatternAndRefresh(SkinPattern.PatternInfo colorPattern) {
@@ -677,7 +677,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void HideColorList() {
-		skinColorList.AAMAHDOIALD();
+		skinColorList.Hide();
 	}
 
 	public void OnColorSlotColorAltButtonClick(int id) => OpenSkinColorList(id, true);
@@ -732,7 +732,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	}
 
 	public void HideTextureList() {
-		skinTextureList.AAMAHDOIALD();
+		skinTextureList.Hide();
 	}
 
 	private void ChangeSkinTextureScale(int id, float textureScale) {
@@ -833,8 +833,8 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		ApplyLoadout(skinSlotSet);
 		Show();
 
-		unlockSkinButton.AAMAHDOIALD();
-		unlockExclusiveSkinsButton.AAMAHDOIALD();
+		unlockSkinButton.Hide();
+		unlockExclusiveSkinsButton.Hide();
 		applyToTeamButton.SetInteractable(true);
 
 		RefreshAdvancedSkinsLockTags();

@@ -72,7 +72,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 
 	public void ShowLinkAnimated()
 	{
-		UiVisibility.AAMAHDOIALD(linkRT, true, VisibilityMode.LNMEELNFDEI);
+		UiVisibility.Hide(linkRT, true, VisibilityMode.LNMEELNFDEI);
 	}
 
 	public void UpdateLineScale()
@@ -179,7 +179,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 
 	public void CollapseLink()
 	{
-		UiVisibility.AAMAHDOIALD(linkRT, false, VisibilityMode.ODIKBMMNGKJ);
+		UiVisibility.Hide(linkRT, false, VisibilityMode.ODIKBMMNGKJ);
 	}
 
 	public void BindLink(AIViewer viewer, NodeViewer sourceNodeViewer, NodeViewer targetNodeViewer = null)
@@ -211,7 +211,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 			}
 			UpdateLinkEndpoint(position2);
 			UiVisibility.Show(linkRT, false, VisibilityMode.ODIKBMMNGKJ);
-			UiVisibility.AAMAHDOIALD(iconRT, false, VisibilityMode.ODIKBMMNGKJ);
+			UiVisibility.Hide(iconRT, false, VisibilityMode.ODIKBMMNGKJ);
 			lastLinkPosition = position;
 			lastTargetPosition = position2;
 		}

@@ -110,7 +110,7 @@ public class DialogService : MonoBehaviour
 	}
 
 	// Closes every dialog, answering none
-	public void AAMAHDOIALD()
+	public void CloseAll()
 	{
 		foreach (Dialog dialog in queue) dialog.IsOpen = false;
 		queue.Clear();

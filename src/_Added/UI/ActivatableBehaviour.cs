@@ -71,7 +71,6 @@ public partial class ActivatableBehaviour : MonoBehaviour
 	public void ShowSceneForMenu() { Show(); }
 
 	public void Hide() { SetVisible(false); }
-	public void AAMAHDOIALD() { Hide(); }
 	public void HideSceneForTeam() { Hide(); }
 
 	public bool IsVisible()

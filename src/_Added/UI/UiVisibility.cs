@@ -130,9 +130,4 @@ public static partial class UiVisibility
 		SetVisible(target, visible, rebuildLayout, mode);
 	}
 
-	public static void AAMAHDOIALD(RectTransform target, bool rebuildLayout, VisibilityMode mode)
-	{
-		Hide(target, rebuildLayout, mode);
-	}
-
 }

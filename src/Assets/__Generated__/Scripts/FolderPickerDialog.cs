@@ -47,22 +47,22 @@ public class FolderPickerDialog : PanelBase
 
     public void Dismiss()
     {
-        base.AAMAHDOIALD();
+        base.Hide();
     }
 
     public void OnCancelButtonClick()
     {
-        base.AAMAHDOIALD();
+        base.Hide();
     }
 
     public void CancelDialog()
     {
-        base.AAMAHDOIALD();
+        base.Hide();
     }
 
     public void CloseDialog()
     {
-        base.AAMAHDOIALD();
+        base.Hide();
     }
 
     public void AddItemToFolder(AiBehaviorTree item, AiBehaviorTree nodeToShow = null)

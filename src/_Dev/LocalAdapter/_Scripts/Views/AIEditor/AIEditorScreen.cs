@@ -100,9 +100,9 @@ public class AIEditorScreen : HeaderFooterScene
 	{
 		base.OnScreenPreHide();
 		aiViewer.StopLoadingAndClearAI();
-		AIEditorNodeSelector.Instance.AAMAHDOIALD();
-		AIEditorPanel.Instance.AAMAHDOIALD();
-		FolderPickerDialog.Instance.AAMAHDOIALD();
+		AIEditorNodeSelector.Instance.Hide();
+		AIEditorPanel.Instance.Hide();
+		FolderPickerDialog.Instance.Hide();
 		TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.AIEditorScreen_PreHide, true);
 	}
 

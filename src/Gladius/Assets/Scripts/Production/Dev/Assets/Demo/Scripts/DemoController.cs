@@ -119,7 +119,7 @@ public class DemoController : CommandGatedBehaviour
     {
         if (!IsEnabled()) return;
         Debug.LogWarning(">>> ResetDemo!");
-        DialogService.GetInstance().AAMAHDOIALD();
+        DialogService.GetInstance().CloseAll();
         AIStorageManager.Instance.OpenEditorPanel();
         var players = TutorialMissionManager.Instance.GetAll();
         for (int i = 0; i < players.Count; i++)
