@@ -692,7 +692,7 @@ public static class GameScene
 		TOption option = Prefab<TOption>(typeof(TPanel).Name + "Option");
 		if (button) option.gameObject.AddComponent<Button>();
 		TCategory category = Prefab<TCategory>(typeof(TPanel).Name + "Category");
-		UnityAction<bool> expand = (UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), category, "HOJJJJKDFFH");
+		UnityAction<bool> expand = (UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), category, "SetExpanded");
 		category.Set(optionListField, New<TOptionList>(category.transform).Set("elementPrefab", option.gameObject))
 			.Set("advancedToggle", Toggled(New<ModeToggle>(category.transform, "Header"), expand));
 		TPanel panel = Add<TPanel>(ui);

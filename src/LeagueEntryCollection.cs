@@ -1,7 +1,7 @@
 public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryListC> {
     public bool HasIncompleteEntries() {
-        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GetData().Id < 1) {
+        for (int i = 1; i < ItemViews.Count; i++) {
+            if (ItemViews[i].GetData().Id < 1) {
                 return true;
             }
         }
@@ -9,8 +9,8 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
     }
 
     public bool AllEntriesCompleteFromSecond() {
-        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GetData().Id < 1) {
+        for (int i = 1; i < ItemViews.Count; i++) {
+			if (ItemViews[i].GetData().Id < 1) {
                 return false;
             }
         }
@@ -18,8 +18,8 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
     }
 
     public bool HasUnfinishedEntries() {
-        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GetData().Id < 1) {
+        for (int i = 1; i < ItemViews.Count; i++) {
+            if (ItemViews[i].GetData().Id < 1) {
                 return true;
             }
         }
@@ -27,8 +27,8 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
     }
 	
 	public bool HasPendingEntries() {
-		for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GetData().Id < 1) {
+		for (int i = 1; i < ItemViews.Count; i++) {
+			if (ItemViews[i].GetData().Id < 1) {
 				return true;
 			}
 		}
@@ -36,8 +36,8 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 	}
 
     public bool AllEntriesCompleteAfterFirst() {
-        for (int i = 1; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GetData().Id < 1) {
+        for (int i = 1; i < ItemViews.Count; i++) {
+            if (ItemViews[i].GetData().Id < 1) {
                 return false;
             }
         }
@@ -45,8 +45,8 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
     }
 
     public bool AnyEntryNegative() {
-        for (int i = 0; i < BJBJPGFCALO.Count; i++) {
-            if (BJBJPGFCALO[i].GetData().Id < 0) {
+        for (int i = 0; i < ItemViews.Count; i++) {
+            if (ItemViews[i].GetData().Id < 0) {
                 return true;
             }
         }
@@ -54,8 +54,8 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
     }
 
 	public bool AllEntriesComplete() {
-		for (int i = 0; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GetData().Id < 1) {
+		for (int i = 0; i < ItemViews.Count; i++) {
+			if (ItemViews[i].GetData().Id < 1) {
 				return false;
 			}
 		}
@@ -63,8 +63,8 @@ public class LeagueEntryCollection : ItemCollection<MatchResultReporter.EntryLis
 	}
 
     public bool AllEntriesNonNegative() {
-        for (int i = 0; i < BJBJPGFCALO.Count; i++) {
-			if (BJBJPGFCALO[i].GetData().Id < 0) {
+        for (int i = 0; i < ItemViews.Count; i++) {
+			if (ItemViews[i].GetData().Id < 0) {
                 return false;
             }
         }

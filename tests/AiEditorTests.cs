@@ -85,7 +85,7 @@ public abstract class AiEditorTest : GameTest
 	public static TOption Option<TOption, T>(Component panel, T value) where TOption : ListItemBase<T>
 	{
 		TOption option = Options<TOption>(panel).First(o => EqualityComparer<T>.Default.Equals(o.GetData(), value));
-		string expand = nameof(CategoryIconItem.HOJJJJKDFFH);
+		string expand = nameof(CategoryIconItem.SetExpanded);
 		if (!option.gameObject.activeInHierarchy) Click(option.gameObject.GetComponentsInParent<MonoBehaviour>(true).First(c => c.GetType().GetMethod(expand) != null), expand);
 		return option;
 	}

@@ -31,7 +31,7 @@ public class BaseFolderItem<C, E> : LeaderboardRowBase<C>
 	public C GetValue() { return GetData(); }
 
 	// Shows or hides the category's list
-	public void HOJJJJKDFFH(bool expanded)
+	public void SetExpanded(bool expanded)
 	{
 		if (FindSubList() != null)
 		{
@@ -39,10 +39,10 @@ public class BaseFolderItem<C, E> : LeaderboardRowBase<C>
 		}
 	}
 
-	public void Expand() { HOJJJJKDFFH(true); }
-	public void SetCollapsed(bool collapsed) { HOJJJJKDFFH(!collapsed); }
-	public void Refresh(bool expanded) { HOJJJJKDFFH(expanded); }
-	public void SetHelpState(bool expanded) { HOJJJJKDFFH(expanded); }
+	public void Expand() { SetExpanded(true); }
+	public void SetCollapsed(bool collapsed) { SetExpanded(!collapsed); }
+	public void Refresh(bool expanded) { SetExpanded(expanded); }
+	public void SetHelpState(bool expanded) { SetExpanded(expanded); }
 
 	// Selects the value in the category's list (nothing when the list lacks it); expands the category if asked and found
 	public void SelectItem(E value, IEqualityComparer<E> comparer = null, bool expand = false)

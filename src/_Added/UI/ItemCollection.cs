@@ -17,7 +17,6 @@ public class ItemCollection<T> : ActivatableBehaviour
 
 	public List<ListItemBase<T>> ItemViews { get { return views; } }
 	public List<ListItemBase<T>> Items { get { return views; } }
-	public List<ListItemBase<T>> BJBJPGFCALO { get { return views; } }
 
 	public void SetItems(ICollection<T> items, GameObject prefab = null, bool rebuildLayout = true)
 	{

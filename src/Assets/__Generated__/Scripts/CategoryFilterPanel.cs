@@ -29,7 +29,7 @@ public class CategoryFilterPanel : PanelBase
         for (int index = 0; index < count; index++)
         {
             CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
-            uiItem.HOJJJJKDFFH(flag);
+            uiItem.SetExpanded(flag);
         }
     }
 
@@ -54,7 +54,7 @@ public class CategoryFilterPanel : PanelBase
         for (int index = 1; index < count; index++)
         {
             CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
-            uiItem.HOJJJJKDFFH(flag);
+            uiItem.SetExpanded(flag);
         }
     }
 
@@ -70,7 +70,7 @@ public class CategoryFilterPanel : PanelBase
         for (int index = 0; index < count; index++)
         {
             CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
-            uiItem.HOJJJJKDFFH(flag);
+            uiItem.SetExpanded(flag);
         }
     }
 
@@ -90,7 +90,7 @@ public class CategoryFilterPanel : PanelBase
         for (int index = 1; index < count; index++)
         {
             CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
-            uiItem.HOJJJJKDFFH(flag);
+            uiItem.SetExpanded(flag);
         }
     }
 
@@ -115,7 +115,7 @@ public class CategoryFilterPanel : PanelBase
         for (int index = 0; index < count; index++)
         {
             CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
-            uiItem.HOJJJJKDFFH(flag);
+            uiItem.SetExpanded(flag);
         }
     }
 
@@ -136,7 +136,7 @@ public class CategoryFilterPanel : PanelBase
         for (int index = 0; index < count; index++)
         {
             CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
-            uiItem.HOJJJJKDFFH(flag);
+            uiItem.SetExpanded(flag);
         }
     }
 
@@ -156,7 +156,7 @@ public class CategoryFilterPanel : PanelBase
         for (int index = 1; index < count; index++)
         {
             CategoryItemView uiItem = targetCategoryList.GetItemAt(index) as CategoryItemView;
-            uiItem.HOJJJJKDFFH(flag);
+            uiItem.SetExpanded(flag);
         }
     }
 

@@ -4,9 +4,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
 {
     public void RemoveItemFromStart(int id)
     {
-        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        for (int index = 0; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -16,9 +16,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemById(int id)
     {
-        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        for (int index = 0; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -28,9 +28,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdFromStart(int id)
     {
-        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        for (int index = 0; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -40,9 +40,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdScan(int id)
     {
-        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        for (int index = 0; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -52,9 +52,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdLoop(int id)
     {
-        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        for (int index = 0; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -64,9 +64,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdFirstMatch(int id)
     {
-        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        for (int index = 0; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -76,9 +76,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdFromSecond(int id)
     {
-        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        for (int index = 1; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -88,9 +88,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdAnyMatch(int id)
     {
-        for (int index = 0; index < BJBJPGFCALO.Count; index++)
+        for (int index = 0; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -100,9 +100,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdSkipFirst(int id)
     {
-        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        for (int index = 1; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -112,9 +112,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdSkipFirstScan(int id)
     {
-        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        for (int index = 1; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);
@@ -124,9 +124,9 @@ public class ItemListView : ListViewBase<AiBehaviorTree>
     }
     public void RemoveItemByIdSkipFirstLoop(int id)
     {
-        for (int index = 1; index < BJBJPGFCALO.Count; index++)
+        for (int index = 1; index < ItemViews.Count; index++)
         {
-            ItemRowView uiItem = BJBJPGFCALO[index] as ItemRowView;
+            ItemRowView uiItem = ItemViews[index] as ItemRowView;
             if (uiItem.GetData().ID == id)
             {
                 SelectItem(uiItem.GetData(), null);

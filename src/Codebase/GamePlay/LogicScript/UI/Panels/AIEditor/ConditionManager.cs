@@ -36,7 +36,7 @@ public class ConditionManager : PanelBase
 		for (int i = 1; i < num; i++)
 		{
 			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
-			conditionListHolder.HOJJJJKDFFH(isVisible);
+			conditionListHolder.SetExpanded(isVisible);
 		}
 	}
 
@@ -80,7 +80,7 @@ public class ConditionManager : PanelBase
 		for (int i = 1; i < num; i++)
 		{
 			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
-			conditionListHolder.HOJJJJKDFFH(isVisible);
+			conditionListHolder.SetExpanded(isVisible);
 		}
 	}
 
@@ -101,7 +101,7 @@ public class ConditionManager : PanelBase
 		for (int i = 0; i < num; i++)
 		{
 			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
-			conditionListHolder.HOJJJJKDFFH(isVisible);
+			conditionListHolder.SetExpanded(isVisible);
 		}
 	}
 
@@ -112,7 +112,7 @@ public class ConditionManager : PanelBase
 		for (int i = 0; i < num; i++)
 		{
 			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
-			conditionListHolder.HOJJJJKDFFH(isVisible);
+			conditionListHolder.SetExpanded(isVisible);
 		}
 	}
 
@@ -123,7 +123,7 @@ public class ConditionManager : PanelBase
 		for (int i = 1; i < num; i++)
 		{
 			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
-			conditionListHolder.HOJJJJKDFFH(isVisible);
+			conditionListHolder.SetExpanded(isVisible);
 		}
 	}
 
@@ -134,7 +134,7 @@ public class ConditionManager : PanelBase
 		for (int i = 1; i < num; i++)
 		{
 			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
-			conditionListHolder.HOJJJJKDFFH(isVisible);
+			conditionListHolder.SetExpanded(isVisible);
 		}
 	}
 
@@ -191,7 +191,7 @@ public class ConditionManager : PanelBase
 		for (int i = 0; i < num; i++)
 		{
 			ConditionListHolder conditionListHolder = this.conditionCategoryList.GetItemAt(i) as ConditionListHolder;
-			conditionListHolder.HOJJJJKDFFH(isVisible);
+			conditionListHolder.SetExpanded(isVisible);
 		}
 	}
 }
