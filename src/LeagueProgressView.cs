@@ -37,7 +37,7 @@ public class LeagueProgressView: ActivatableBehaviour {
 
         string scoreText = !isMaxLeague ? string.Format("{0}/{1}", currentScore, maxScore) : currentScore.ToString();
 
-        TextUtil.HEKOMMJMPNF(scoreLabel, scoreText);
+        TextUtil.SetText(scoreLabel, scoreText);
 
         float fillAmount = 1;
         int minScoreCalculation = minScore;
@@ -61,7 +61,7 @@ public class LeagueProgressView: ActivatableBehaviour {
 
         if (showLeaguePromotionReward) {
 
-            leaguePromotionRewardLabel.HEKOMMJMPNF(NumberFormatter.Format(leaguePromotionRewardDiamondCount));
+            leaguePromotionRewardLabel.SetText(NumberFormatter.Format(leaguePromotionRewardDiamondCount));
 
         }
     }

@@ -6,6 +6,6 @@ public class VersionDisplayScreen : ActivatableBehaviour
     protected override void Start()
     {
         base.Start();
-        label.HEKOMMJMPNF(UnityEngine.Application.version);
+        label.SetText(UnityEngine.Application.version);
     }
 }

@@ -72,7 +72,7 @@ public class SceneBotController : BotBehaviour
 
 	public void SetLabelFromEntry(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 	}
 
 	public void SetRotatorActive(bool active)
@@ -169,7 +169,7 @@ public class SceneBotController : BotBehaviour
 
 	public void SetNameLabel(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 	}
 
 	public void ShowBotOnPlatform(BotClass botClass, SkinPattern team)
@@ -367,7 +367,7 @@ public class SceneBotController : BotBehaviour
 
 	public void SetLabelName(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 	}
 
 	public void StartRotatorSequence(bool active)

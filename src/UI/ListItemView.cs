@@ -14,37 +14,37 @@ public class ListItemView : ActivatableBehaviour
 
 	public void SetEntryAndRefresh(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
 	public void UpdateLabelForEntry(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
 	public void ShowEntryName(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
 	public void ApplyEntryName(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
 	public void BindEntryName(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
 	public void ChangeEntryName(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
@@ -57,7 +57,7 @@ public class ListItemView : ActivatableBehaviour
 
 	public void SetEntryCaption(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
@@ -70,19 +70,19 @@ public class ListItemView : ActivatableBehaviour
 
 	public void RenderEntryName(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
 	public void ShowEntryCaption(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
 	public void ApplyEntryCaption(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
@@ -95,7 +95,7 @@ public class ListItemView : ActivatableBehaviour
 
 	public void DisplayEntry(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 
@@ -115,7 +115,7 @@ public class ListItemView : ActivatableBehaviour
 
 	public void SetCaptionFromEntry(AiBehaviorTree entry)
 	{
-		aiLabel.HEKOMMJMPNF((entry == null) ? string.Empty : entry.Name);
+		aiLabel.SetText((entry == null) ? string.Empty : entry.Name);
 		Show();
 	}
 

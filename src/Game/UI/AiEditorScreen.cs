@@ -1004,7 +1004,7 @@ public class AiEditorScreen : HeaderFooterScene
 
                 if (t.Minutes != cachedTimerMinutes || t.Seconds != cachedTimerSeconds)
                 {
-                    TextUtil.HEKOMMJMPNF(
+                    TextUtil.SetText(
                         timerLabel,
                         "{0:D2}:{1:D2}",
                         t.Minutes,
@@ -1047,9 +1047,9 @@ public class AiEditorScreen : HeaderFooterScene
                     int score = MatchController2.Instance.GetSlotScore(1);
                     if (score != cachedLeftScore)
                     {
-                        leftPlayerScore.HEKOMMJMPNF(score.ToString());
+                        leftPlayerScore.SetText(score.ToString());
                         
-                        TextUtil.HEKOMMJMPNF(
+                        TextUtil.SetText(
                             arenaLeftPlayerScoreLabel, 
                             score.ToString()
                             );
@@ -1062,9 +1062,9 @@ public class AiEditorScreen : HeaderFooterScene
                     int score2 = MatchController2.Instance.GetSlotScore(2);
                     if (score2 != cachedRightScore)
                     {
-                        rightPlayerScore.HEKOMMJMPNF(score2.ToString());
+                        rightPlayerScore.SetText(score2.ToString());
                         
-                        TextUtil.HEKOMMJMPNF(
+                        TextUtil.SetText(
                             arenaRightPlayerScoreLabel, 
                             score2.ToString()
                             );
@@ -1315,47 +1315,47 @@ public class AiEditorScreen : HeaderFooterScene
         {
             leftPlayerIcon.sprite = MatchResultReporter.Instance.GetPlayerIconSpriteOrDefault(
                 config.Team1Icon);
-            leftPlayerName.JMIOLBNENFN(leftTeamColor, false);
+            leftPlayerName.SetColor(leftTeamColor, false);
             
-            TextUtil.JMIOLBNENFN(arenaLeftPlayerNameLabel, leftTeamColor, false);
+            TextUtil.SetColor(arenaLeftPlayerNameLabel, leftTeamColor, false);
 
             leftPlayerName.SetParameters(new string[] {
                 config.Team1Name,
                 config.PlayerOneScore.ToString()
                 });
 
-            TextUtil.HEKOMMJMPNF(
+            TextUtil.SetText(
                 arenaLeftPlayerNameLabel,
                 config.Team1Name);
 
             rightPlayerIcon.sprite = MatchResultReporter.Instance.GetPlayerIconSpriteOrDefault(
                 config.Team2Icon);
-            rightPlayerName.JMIOLBNENFN(rightTeamColor, false);
+            rightPlayerName.SetColor(rightTeamColor, false);
 
-            TextUtil.JMIOLBNENFN(arenaRightPlayerNameLabel, rightTeamColor, false);
+            TextUtil.SetColor(arenaRightPlayerNameLabel, rightTeamColor, false);
 
             rightPlayerName.SetParameters(new string[] {
                 config.Team2Name,
                 config.PlayerTwoScore.ToString()
                 });
 
-            TextUtil.HEKOMMJMPNF(
+            TextUtil.SetText(
                 arenaRightPlayerNameLabel,
                 config.Team2Name);
         }
 
-        leftPlayerScore.JMIOLBNENFN(leftTeamColor, false);
-        TextUtil.JMIOLBNENFN(arenaLeftPlayerScoreLabel, leftTeamColor, false);
+        leftPlayerScore.SetColor(leftTeamColor, false);
+        TextUtil.SetColor(arenaLeftPlayerScoreLabel, leftTeamColor, false);
 
-        TextUtil.HEKOMMJMPNF(
+        TextUtil.SetText(
             arenaLeftPlayerScoreLabel, 
             string.Empty
         );
 
-        rightPlayerScore.JMIOLBNENFN(rightTeamColor, false);
-        TextUtil.JMIOLBNENFN(arenaRightPlayerScoreLabel, rightTeamColor, false);
+        rightPlayerScore.SetColor(rightTeamColor, false);
+        TextUtil.SetColor(arenaRightPlayerScoreLabel, rightTeamColor, false);
 
-        TextUtil.HEKOMMJMPNF(
+        TextUtil.SetText(
             arenaRightPlayerScoreLabel, 
             string.Empty
         );

@@ -51,11 +51,11 @@ public class EntityColorViewer : EntityViewerBase
         var teamMaterials = MatchResultReporter.Instance.GetMaterialsForIndex(this.JFAPCFLCOCD().NJCKJBNNECN());
         for (int i = 0; i < colorUITexts.Count; i++)
         {
-            TextUtil.JMIOLBNENFN(colorUITexts[i], teamColor, false);
+            TextUtil.SetColor(colorUITexts[i], teamColor, false);
         }
         for (int i = 0; i < colorUIImages.Count; i++)
         {
-            TextUtil.JMIOLBNENFN(colorUIImages[i], teamColor, false);
+            TextUtil.SetColor(colorUIImages[i], teamColor, false);
         }
         for (int i = 0; i < colorLineRnds.Count; i++)
         {
@@ -72,11 +72,11 @@ public class EntityColorViewer : EntityViewerBase
         }
         for (int i = 0; i < colorSpriteRenderers.Count; i++)
         {
-            SpriteColorHelper.JMIOLBNENFN(colorSpriteRenderers[i],  teamColor, false);
+            SpriteColorHelper.SetColor(colorSpriteRenderers[i],  teamColor, false);
         }
         for (int i = 0; i < colorLights.Count; i++)
         {
-            LightColorHelper.JMIOLBNENFN(colorLights[i], teamColor);
+            LightColorHelper.SetColor(colorLights[i], teamColor);
         }
         lastColorIndex = teamIndex;
     }
@@ -110,7 +110,7 @@ public class EntityColorViewer : EntityViewerBase
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetTeamColor(colorIndex);
-                TextUtil.JMIOLBNENFN(targetMarkerImg, markerColor, false);
+                TextUtil.SetColor(targetMarkerImg, markerColor, false);
             }
         }
     }
@@ -197,7 +197,7 @@ public class EntityColorViewer : EntityViewerBase
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetPlayerColor(colorIndex);
-                TextUtil.JMIOLBNENFN(targetMarkerImg, markerColor, false);
+                TextUtil.SetColor(targetMarkerImg, markerColor, false);
             }
         }
     }
@@ -232,7 +232,7 @@ public class EntityColorViewer : EntityViewerBase
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetTeamColor(colorIndex);
-                TextUtil.JMIOLBNENFN(targetMarkerImg, markerColor, false);
+                TextUtil.SetColor(targetMarkerImg, markerColor, false);
             }
         }
     }
@@ -244,7 +244,7 @@ public class EntityColorViewer : EntityViewerBase
             if (show)
             {
                 var markerColor = MatchResultReporter.GetInstance().GetPlayerColor(colorIndex);
-                TextUtil.JMIOLBNENFN(targetMarkerImg, markerColor, false);
+                TextUtil.SetColor(targetMarkerImg, markerColor, false);
             }
         }
     }
@@ -256,7 +256,7 @@ public class EntityColorViewer : EntityViewerBase
             if (show)
             {
                 var markerColor = MatchResultReporter.Instance.GetPlayerColor(colorIndex);
-                TextUtil.JMIOLBNENFN(targetMarkerImg, markerColor, true);
+                TextUtil.SetColor(targetMarkerImg, markerColor, true);
             }
         }
     }
@@ -286,7 +286,7 @@ public class EntityColorViewer : EntityViewerBase
                 UiVisibility.SetVisible(botTag.rectTransform, isShown, false, VisibilityMode.Animated);
                 if (isShown)
                 {
-                    TextUtil.JMIOLBNENFN(botTag, MatchResultReporter.Instance.GetPlayerColor(playerSlot), true);
+                    TextUtil.SetColor(botTag, MatchResultReporter.Instance.GetPlayerColor(playerSlot), true);
                     shownBotTags++;
                 }
             }
@@ -311,7 +311,7 @@ public class EntityColorViewer : EntityViewerBase
                 UiVisibility.SetVisible(teamTag.rectTransform,   isShown, false, VisibilityMode.Animated);
                 if (isShown)
                 {
-                    TextUtil.JMIOLBNENFN(teamTag, MatchResultReporter.Instance.GetPlayerColor(teamSlot), true);
+                    TextUtil.SetColor(teamTag, MatchResultReporter.Instance.GetPlayerColor(teamSlot), true);
                     shownTeamTags++;
                 }
             }

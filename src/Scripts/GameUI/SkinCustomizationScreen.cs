@@ -157,7 +157,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		} else if (r && !g) { // Skin can be unlocked with points
 			int w = GetUnlockPrice();
 
-			unlockButtonLabel.HEKOMMJMPNF(w.ToString());
+			unlockButtonLabel.SetText(w.ToString());
 		}
 	}
 

@@ -44,7 +44,7 @@ public class NodeInputDropTarget : ActivatableBehaviour, IPointerEnterHandler, I
 
 	public void OnPointerExit(PointerEventData eventData)
 	{
-		TextUtil.JMIOLBNENFN(image, originalColor, true);
+		TextUtil.SetColor(image, originalColor, true);
 	}
 
 	public override void IFCGHMHDBIL()
@@ -62,7 +62,7 @@ public class NodeInputDropTarget : ActivatableBehaviour, IPointerEnterHandler, I
 		NodeLinkHandle linkHandle = GetDraggedLinkHandle(eventData);
 		if (linkHandle != null)
 		{
-			TextUtil.JMIOLBNENFN(image, highlightColor, true);
+			TextUtil.SetColor(image, highlightColor, true);
 		}
 	}
 }

@@ -173,11 +173,6 @@ public class TextLabel : ActivatableBehaviour
 		SetText(value);
 	}
 
-	public void HEKOMMJMPNF(string value)
-	{
-		SetText(value);
-	}
-
 	public string GetText()
 	{
 		Text target = GetTextComponent();
@@ -332,11 +327,6 @@ public class TextLabel : ActivatableBehaviour
 			color.a = target.color.a;
 		}
 		target.color = color;
-	}
-
-	public void JMIOLBNENFN(Color color, bool keepAlpha)
-	{
-		SetColor(color, keepAlpha);
 	}
 
 	public void SetupCustomColor(Color color, bool keepAlpha)

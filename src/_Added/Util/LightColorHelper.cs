@@ -3,7 +3,7 @@ using UnityEngine;
 public static class LightColorHelper
 {
 
-	public static void JMIOLBNENFN(Light light, Color color)
+	public static void SetColor(Light light, Color color)
 	{
 		if (light != null)
 		{

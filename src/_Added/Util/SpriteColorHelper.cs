@@ -4,7 +4,7 @@ public static class SpriteColorHelper
 {
 
 	// keepAlpha keeps the sprite's own transparency
-	public static void JMIOLBNENFN(SpriteRenderer renderer, Color color, bool keepAlpha = false)
+	public static void SetColor(SpriteRenderer renderer, Color color, bool keepAlpha = false)
 	{
 		if (renderer == null)
 		{
@@ -17,5 +17,5 @@ public static class SpriteColorHelper
 		renderer.color = color;
 	}
 
-	public static void SetupProceduralAnim(SpriteRenderer renderer, Color color, bool keepAlpha = false) { JMIOLBNENFN(renderer, color, keepAlpha); }
+	public static void SetupProceduralAnim(SpriteRenderer renderer, Color color, bool keepAlpha = false) { SetColor(renderer, color, keepAlpha); }
 }

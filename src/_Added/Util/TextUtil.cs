@@ -14,7 +14,7 @@ public static class TextUtil
 	}
 
 	// Sets the label's text, formatted when arguments are given
-	public static void HEKOMMJMPNF(Text label, string format, params object[] args)
+	public static void SetText(Text label, string format, params object[] args)
 	{
 		SetText(label, args == null || args.Length == 0 ? format : string.Format(format, args));
 	}
@@ -33,7 +33,6 @@ public static class TextUtil
 		graphic.color = color;
 	}
 
-	public static void JMIOLBNENFN(Graphic graphic, Color color, bool keepAlpha = false) { SetColor(graphic, color, keepAlpha); }
 
 	public static void SetFillAmount(Image image, float amount)
 	{

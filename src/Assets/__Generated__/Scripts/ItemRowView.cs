@@ -7,12 +7,12 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindPrimaryLabel(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.HEKOMMJMPNF(label, tree.GetNameForStorage());
+        TextUtil.SetText(label, tree.GetNameForStorage());
     }
     public override void BindSecondaryLabel(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.HEKOMMJMPNF(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.BEGBIJIPECJ());
     }
 
     protected override void RemoveOnSelect()
@@ -39,7 +39,7 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindLabel(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.HEKOMMJMPNF(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.BEGBIJIPECJ());
     }
 
     protected override void RemoveOnDrag()
@@ -51,7 +51,7 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindTitle(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.HEKOMMJMPNF(label, tree.GetNameForStorage());
+        TextUtil.SetText(label, tree.GetNameForStorage());
     }
     protected override void RemoveOnDeselect()
     {
@@ -78,7 +78,7 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindSubtitle(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.HEKOMMJMPNF(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.BEGBIJIPECJ());
     }
     protected override void RemoveOnDoubleClick()
     {
@@ -95,11 +95,11 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindDetail(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.HEKOMMJMPNF(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.BEGBIJIPECJ());
     }
     public override void BindFooter(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.HEKOMMJMPNF(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.BEGBIJIPECJ());
     }
 }
