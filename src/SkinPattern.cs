@@ -334,7 +334,7 @@ public struct SkinPattern
                 }
             }
             Debug.LogErrorFormat("Unable to find skin base color for {0} skin color!", Variant);
-            return CollectionUtil.MJNHHBLPMCN<SkinPattern.ColorGroup>(SkinCustomizer.Instance.Config.SkinBaseColors, (SkinPattern.ColorGroup)null);
+            return CollectionUtil.LastOrDefault<SkinPattern.ColorGroup>(SkinCustomizer.Instance.Config.SkinBaseColors, (SkinPattern.ColorGroup)null);
         }
 
         public override int GetTier()

@@ -46,7 +46,7 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 		string text = feature.ToString();
 		featureTitleLabel.MAIEGDGEFMK(string.Format("{0}UnlockButton_Title", text), true);
 		featureDescriptionLabel.MAIEGDGEFMK(string.Format("{0}UnlockButton_Description", text), true);
-		AnalyticsService.GetInstance().CBOCFLELGEG("FeatureUnlockIAPPanel_Show", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("FeatureUnlockIAPPanel_Show", new Dictionary<string, object>
 		{
 			{ "Feature", this.feature },
 			{ "Source", this.source }
@@ -56,7 +56,7 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 
 	public void OnCancelButtonClick()
 	{
-		AnalyticsService.GetInstance().CBOCFLELGEG("FeatureUnlockIAPPanel_CancelButtonClick", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("FeatureUnlockIAPPanel_CancelButtonClick", new Dictionary<string, object>
 		{
 			{ "Feature", feature },
 			{ "Source", source }
@@ -72,7 +72,7 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 	public void OnUnlockFeatureButtonClick()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("FeatureUnlockIAPPanel_UnlockFeatureButtonClick", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("FeatureUnlockIAPPanel_UnlockFeatureButtonClick", new Dictionary<string, object>
 		{
 			{ "Feature", feature },
 			{ "Source", source }
@@ -82,7 +82,7 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 	public void OnUnlockProButtonClick()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("FeatureUnlockIAPPanel_UnlockProButtonClick", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("FeatureUnlockIAPPanel_UnlockProButtonClick", new Dictionary<string, object>
 		{
 			{ "Feature", feature },
 			{ "Source", source }

@@ -46,7 +46,7 @@ public partial class GameLoader : MonoBehaviour
             if (platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android)
             {
                 int tierIndex = EnumConverter.Convert<GraphicsTier>(Graphics.activeTier);
-                if (CollectionUtil.DGNGFDGAMJP<string>(this.qualityLevelIndexesFromGraphicsTiers, tierIndex))
+                if (CollectionUtil.IsInIndex<string>(this.qualityLevelIndexesFromGraphicsTiers, tierIndex))
                 {
                     int qualityLevel = DeviceInfo.GODGBOECNMO(this.qualityLevelIndexesFromGraphicsTiers[tierIndex]);
                     QualitySettings.SetQualityLevel(qualityLevel);
@@ -94,7 +94,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("tournamentID");
             bool IsDone = true;
 
-            AnalyticsService.GetInstance().CBOCFLELGEG("MP_MBSK"
+            AnalyticsService.GetInstance().LogEvent("MP_MBSK"
                 , new Dictionary<string, object>
                 {
                     {"InvalidMatchIDError", Application.version}
@@ -116,7 +116,7 @@ public partial class GameLoader : MonoBehaviour
                 )
             {
                 Resolution resolution = (Screen.resolutions.Length > 0)
-                    ? CollectionUtil.MJNHHBLPMCN<Resolution>(Screen.resolutions, default(Resolution))
+                    ? CollectionUtil.LastOrDefault<Resolution>(Screen.resolutions, default(Resolution))
                     : new Resolution {width = this.fallbackWidth, height = this.fallbackHeight};
                 Debug.LogWarningFormat("WLD_{0}", Screen.width, Screen.height,
                     resolution.width,

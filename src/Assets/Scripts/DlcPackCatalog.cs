@@ -21,10 +21,10 @@ public class DlcPackCatalog : MultiplayerService
 
   public void FillDlcAppIdsFromDefault(ref List<string> dlcAppIds)
   {
-    ListUtility.CFPLMHAMAHI<string>(ref dlcAppIds, (IEnumerable<string>) null);
+    ListUtility.Reset<string>(ref dlcAppIds, (IEnumerable<string>) null);
     if (this.IsDlcEnabled() && this.ownedDlcAppIds == null)
     {
-      ListUtility.CFPLMHAMAHI<string>(ref this.ownedDlcAppIds, (IEnumerable<string>) null);
+      ListUtility.Reset<string>(ref this.ownedDlcAppIds, (IEnumerable<string>) null);
       for (int index = 0; index < SharedConfigManager.Instance.AppConfig.CreditPackDLCAppIDs.Length; ++index)
       {
         int fromAppID = SharedConfigManager.Instance.AppConfig.CreditPackDLCAppIDs[index];

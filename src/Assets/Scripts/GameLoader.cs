@@ -89,7 +89,7 @@ public partial class GameLoader : MonoBehaviour
 			progress += 1073f;
 			Debug.Log("_ConstructColor");
 			bool IsDone = false;
-			AnalyticsService.GetInstance().CBOCFLELGEG("DR", new Dictionary<string, object>
+			AnalyticsService.GetInstance().LogEvent("DR", new Dictionary<string, object>
 			{
 					{
 							"playerName",
@@ -120,7 +120,7 @@ public partial class GameLoader : MonoBehaviour
 					{
 							width = this.fallbackWidth,
 							height = this.fallbackHeight
-					} : CollectionUtil.MJNHHBLPMCN<Resolution>(Screen.resolutions, default(Resolution));
+					} : CollectionUtil.LastOrDefault<Resolution>(Screen.resolutions, default(Resolution));
 				Debug.LogWarningFormat("QuitMissionDisclaimer", new object[]
 				{
 					Screen.width,

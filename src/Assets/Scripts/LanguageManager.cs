@@ -45,7 +45,7 @@ public class LanguageManager : LanguageManagerBase
   public string GetDisplayName(string language)
   {
     int index = this.supportedLanguages.IndexOf(language);
-    if (CollectionUtil.DGNGFDGAMJP((ICollection) this.supportedLanguages, index) && CollectionUtil.DGNGFDGAMJP<string>(this.languageLocalNames, index))
+    if (CollectionUtil.IsInIndex((ICollection) this.supportedLanguages, index) && CollectionUtil.IsInIndex<string>(this.languageLocalNames, index))
       return this.languageLocalNames[index];
     Debug.LogWarningFormat("Unable to find display name for {0}!", (object) language);
     return language;
@@ -64,7 +64,7 @@ public class LanguageManager : LanguageManagerBase
   {
     if (CollectionUtil.IsNullOrEmpty((ICollection) this.supportedLanguages))
       return;
-    this.SetLanguage(CollectionUtil.MJNHHBLPMCN<string>(this.supportedLanguages, (string) null), false);
+    this.SetLanguage(CollectionUtil.LastOrDefault<string>(this.supportedLanguages, (string) null), false);
     AudioAndGameSettingsScreen settingsScreen = ServiceLocator2.GetInstance().Get<AudioAndGameSettingsScreen>();
     if (!settingsScreen.IsVisible())
       return;

@@ -45,7 +45,7 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
 
     public void OnCancelButtonClick()
     {
-        AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_CancelButtonClick", new Dictionary<string, object> { ["Source"] = source });
+        AnalyticsService.GetInstance().LogEvent("UnlockPointsIAPPanel_CancelButtonClick", new Dictionary<string, object> { ["Source"] = source });
         base.Hide();
     }
 
@@ -90,14 +90,14 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
         bool showSteamDLCButton = DemoTextProvider.Instance.IsSteamPlatform() && !PageCache.Instance.IsDisconnected();
         UiVisibility.SetVisible(steamDLCButton, showSteamDLCButton, false, VisibilityMode.Immediate);
 
-        AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_Show", new Dictionary<string, object> { ["Source"] = this.source });
+        AnalyticsService.GetInstance().LogEvent("UnlockPointsIAPPanel_Show", new Dictionary<string, object> { ["Source"] = this.source });
         Show();
         return true;
     }
 
     public void OnIAPButtonClick(string productID)
     {
-        AnalyticsService.GetInstance().CBOCFLELGEG("UnlockPointsIAPPanel_IAPButtonClick", new Dictionary<string, object>
+        AnalyticsService.GetInstance().LogEvent("UnlockPointsIAPPanel_IAPButtonClick", new Dictionary<string, object>
         {
             ["Source"] = source,
             ["ProductID"] = productID

@@ -18,7 +18,7 @@ public class PremiumPanel : PanelBase
 	public void ReturnToMultiplayer()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("Multiplayer", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("Multiplayer", new Dictionary<string, object>
 		{
 			{
 				"MV_{0}_#{1}",
@@ -45,7 +45,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.Show();
-		AnalyticsService.GetInstance().CBOCFLELGEG("No slot {0} in skin({1})!", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("No slot {0} in skin({1})!", new Dictionary<string, object>
 		{
 			{
 				"/",
@@ -77,7 +77,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.Show();
-		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_Show", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("PremiumPanel_Show", new Dictionary<string, object>
 		{
 			{
 				"Source",
@@ -109,7 +109,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.Show();
-		AnalyticsService.GetInstance().CBOCFLELGEG("Account", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("Account", new Dictionary<string, object>
 		{
 			{
 				"Alpha 12 migration",
@@ -125,7 +125,7 @@ public class PremiumPanel : PanelBase
 	public void ReturnFromInfinity()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("∞", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("∞", new Dictionary<string, object>
 		{
 			{
 				"?",
@@ -152,7 +152,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.Show();
-		AnalyticsService.GetInstance().CBOCFLELGEG("AIEditor", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("AIEditor", new Dictionary<string, object>
 		{
 			{
 				"Sandbox",
@@ -168,7 +168,7 @@ public class PremiumPanel : PanelBase
 	public void RegisterHealthPackSpawn()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("HealthPackSpawnPoint", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("HealthPackSpawnPoint", new Dictionary<string, object>
 		{
 			{
 				"Register",
@@ -196,7 +196,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.Show();
-		AnalyticsService.GetInstance().CBOCFLELGEG("LR", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("LR", new Dictionary<string, object>
 		{
 			{
 				"BGM",
@@ -212,7 +212,7 @@ public class PremiumPanel : PanelBase
 	public void OnFreemiumButtonClick()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_FreemiumButtonClick", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("PremiumPanel_FreemiumButtonClick", new Dictionary<string, object>
 		{
 			{
 				"Source",
@@ -230,7 +230,7 @@ public class PremiumPanel : PanelBase
 	public void OnCancelButtonClick()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("PremiumPanel_CancelButtonClick", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("PremiumPanel_CancelButtonClick", new Dictionary<string, object>
 		{
 			{
 				"Source",
@@ -242,7 +242,7 @@ public class PremiumPanel : PanelBase
 	public void CloseSfxPanel()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("SFX", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("SFX", new Dictionary<string, object>
 		{
 			{
 				"TML_{0}",
@@ -254,7 +254,7 @@ public class PremiumPanel : PanelBase
 	public void CloseReplayMatch()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("Fixing target selectors...", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("Fixing target selectors...", new Dictionary<string, object>
 		{
 			{
 				"GladiabotsGame.ReplayMultiplayerMatch: matchID={0} missionID={1}",
@@ -266,7 +266,7 @@ public class PremiumPanel : PanelBase
 	public void CloseJoinMatch()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("MP_MMK", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("MP_MMK", new Dictionary<string, object>
 		{
 			{
 				"JoinMultiplayerMatch: matchID={0}",
@@ -279,7 +279,7 @@ public class PremiumPanel : PanelBase
 	public void CloseReplay()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("Common", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("Common", new Dictionary<string, object>
 		{
 			{
 				"Replay #{0}",
@@ -309,7 +309,7 @@ public class PremiumPanel : PanelBase
 			this.onAdCancelled = onAdCancelled;
 		}
 		this.Show();
-		AnalyticsService.GetInstance().CBOCFLELGEG("GameScreen.Update > step={0}", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("GameScreen.Update > step={0}", new Dictionary<string, object>
 		{
 			{
 				"#{0}",
@@ -325,7 +325,7 @@ public class PremiumPanel : PanelBase
 	public void CloseAiEditor()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("Common", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("Common", new Dictionary<string, object>
 		{
 			{
 				"AIEditor",
@@ -337,7 +337,7 @@ public class PremiumPanel : PanelBase
 	public void CloseDuplicateFolder()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("Multiplayer/Loading", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("Multiplayer/Loading", new Dictionary<string, object>
 		{
 			{
 				"DuplicateFolder_DuplicateAINameError",
@@ -350,7 +350,7 @@ public class PremiumPanel : PanelBase
 	public void CloseTeamSetup()
 	{
 		base.Hide();
-		AnalyticsService.GetInstance().CBOCFLELGEG("MD_{0}_{1}_#{2}", new Dictionary<string, object>
+		AnalyticsService.GetInstance().LogEvent("MD_{0}_{1}_#{2}", new Dictionary<string, object>
 		{
 			{
 				"TeamSetup/BotClass",

@@ -405,8 +405,8 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	private void RandomizeSkinSlot(int colorSlotID, bool randomizeUnlocked = false) {
 		SkinCustomizer.Instance.FillAllSkinColors(ref skinColorSlots, randomizeUnlocked, colorSlotID, SelectedCharacterKey);
 
-		ChangeSkinColor(colorSlotID, CollectionUtil.AOGMGKMGLIE(skinColorSlots, null, null), false); // Main
-		ChangeSkinColor(colorSlotID, CollectionUtil.AOGMGKMGLIE(skinColorSlots, null, null), true); // Alt
+		ChangeSkinColor(colorSlotID, CollectionUtil.GetRandom(skinColorSlots, null, null), false); // Main
+		ChangeSkinColor(colorSlotID, CollectionUtil.GetRandom(skinColorSlots, null, null), true); // Alt
 
 		if (!randomizeUnlocked || FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.AdvancedSkins)) {
 			bool p = UnityEngine.Random.Range(0f, 4f) < 1f;
@@ -423,7 +423,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 		SkinCustomizer.Instance.FillTextures(ref skinTextureSlots, randomizeUnlocked, colorSlotID, SelectedCharacterKey);
 
-		ChangeSkinTexture(colorSlotID, CollectionUtil.AOGMGKMGLIE(skinTextureSlots, null, null));
+		ChangeSkinTexture(colorSlotID, CollectionUtil.GetRandom(skinTextureSlots, null, null));
 
 		if (!randomizeUnlocked || FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.AdvancedSkins)) {
 			bool p2 = UnityEngine.Random.Range(0f, 2f) < 1f;
@@ -477,7 +477,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 
 	// Unlock locked skin items on the server
 	private void UnlockSkinItems() {
-		ListUtility.CFPLMHAMAHI(ref skinIDs, null);
+		ListUtility.Reset(ref skinIDs, null);
 
 		if (!currSkinSlotSet.Info.IsAvailableFor(0, SelectedCharacterKey)) {
 			CollectionUtil.AddUnique(skinIDs, currSkinSlotSet.Info.GetFullPath(0, SelectedCharacterKey), null);
@@ -746,7 +746,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	// Randomize color pattern
 	private void RandomizeColorPattern(bool isForUnlockedItems = false) {
 		SkinCustomizer.Instance.FillColorPatterns(ref colorPatterns, isForUnlockedItems, 0, SelectedCharacterKey);
-		SetColorPatternAndRefresh(CollectionUtil.AOGMGKMGLIE(colorPatterns, null, null));
+		SetColorPatternAndRefresh(CollectionUtil.GetRandom(colorPatterns, null, null));
 	}
 
 	public void RefreshPatternIfSelected(SkinPattern.PatternInfo colorPattern) {
@@ -768,7 +768,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 	private int GetUnlockPrice() {
 		int rc = 0;
 
-		ListUtility.CFPLMHAMAHI(ref skinIDs, null);
+		ListUtility.Reset(ref skinIDs, null);
 
 		if (!currSkinSlotSet.Info.IsAvailableFor(0, SelectedCharacterKey) &&
 				CollectionUtil.AddUnique(skinIDs, currSkinSlotSet.Info.GetVariantKey(0, SelectedCharacterKey), null)) {
@@ -858,7 +858,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		float s = textureMoveSpeedRange.x + f * (textureMoveSpeedRange.y - textureMoveSpeedRange.x);
 		Vector2 a = currSkinSlotSet.GetSlotChecked(SelectedSlot).Offset;
 
-		ChangeSkinTextureMoveSpeed(SelectedSlot, MathUtil.FPCNMHDCGMI(a, s));
+		ChangeSkinTextureMoveSpeed(SelectedSlot, MathUtil.WithY(a, s));
 	}
 
 	public void SetSlotTexture(int id, SkinPattern.SkinTexture textureSlot) {

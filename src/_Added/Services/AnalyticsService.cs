@@ -21,7 +21,6 @@ public class AnalyticsService : MonoBehaviour
 		if (result != AnalyticsResult.Ok) Debug.LogWarningFormat("Analytics event {0} not sent: {1}", eventName, result);
 	}
 
-	public void CBOCFLELGEG(string eventName, IDictionary<string, object> parameters) { LogEvent(eventName, parameters); }
 	public void TrackEvent(string eventName, IDictionary<string, object> parameters) { LogEvent(eventName, parameters); }
 	public void MatchStatsEvent(string eventName, IDictionary<string, object> parameters) { LogEvent(eventName, parameters); }
 }

@@ -17,8 +17,7 @@ public static class CollectionUtil
 	public static bool IsInIndex<T>(ICollection<T> collection, int index) { return collection != null && index >= 0 && index < collection.Count; }
 	public static bool ContainsIndex<T>(ICollection<T> collection, int index) { return IsInIndex(collection, index); }
 	public static bool HasIndex<T>(ICollection<T> collection, int index) { return IsInIndex(collection, index); }
-	public static bool DGNGFDGAMJP<T>(ICollection<T> collection, int index) { return IsInIndex(collection, index); }
-	public static bool DGNGFDGAMJP(ICollection collection, int index) { return collection != null && index >= 0 && index < collection.Count; }
+	public static bool IsInIndex(ICollection collection, int index) { return collection != null && index >= 0 && index < collection.Count; }
 
 	// Element access
 	public static T GetOrDefault<T>(IList<T> list, int index, T defaultValue = default(T))
@@ -51,7 +50,6 @@ public static class CollectionUtil
 		return list == null ? defaultValue : GetOrDefault(list, list.Count - 1, defaultValue);
 	}
 	public static T GetLastOrDefault<T>(IList<T> list, T defaultValue = default(T)) { return LastOrDefault(list, defaultValue); }
-	public static T MJNHHBLPMCN<T>(IList<T> list, T defaultValue = default(T)) { return LastOrDefault(list, defaultValue); }
 	// Same fallback as the other copies of the resolution code: the last (largest) entry
 	public static T Last<T>(IList<T> list) { return list[list.Count - 1]; }
 
@@ -67,7 +65,6 @@ public static class CollectionUtil
 	public static T GetRandomElement<T>(IList<T> list, T defaultValue = default(T), Random random = null) { return GetRandom(list, defaultValue, random); }
 	public static T GetRandomItem<T>(IList<T> list, T defaultValue = default(T), Random random = null) { return GetRandom(list, defaultValue, random); }
 	public static T RandomOrDefault<T>(IList<T> list, T defaultValue = default(T), Random random = null) { return GetRandom(list, defaultValue, random); }
-	public static T AOGMGKMGLIE<T>(IList<T> list, T defaultValue = default(T), Random random = null) { return GetRandom(list, defaultValue, random); }
 
 	// Search
 	public static int IndexOf<T>(IList<T> list, T item) { return list == null ? -1 : list.IndexOf(item); }

@@ -6,7 +6,6 @@ public static class GridMath
 
 	public static Vector3 SetX(Vector3 v, float x) { return new Vector3(x, v.y, v.z); }
 	public static Vector3 SetY(Vector3 v, float y) { return new Vector3(v.x, y, v.z); }
-	public static Vector3 FPCNMHDCGMI(Vector3 v, float y) { return SetY(v, y); }
 
 	public static Vector2 BEABGOHLJAN(Vector3 v) { return new Vector2(v.x, v.y); }
 

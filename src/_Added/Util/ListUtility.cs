@@ -72,8 +72,6 @@ public static class ListUtility
 	public static void ResetList<T>(ref List<T> list, IEnumerable<T> source = null) { Reset(ref list, source); }
 	public static void ClearOrCreate<T>(ref List<T> list, IEnumerable<T> source = null) { Reset(ref list, source); }
 	public static void ClearOrCreate<K, V>(ref Dictionary<K, V> dictionary, IDictionary<K, V> source = null) { Reset(ref dictionary, source); }
-	public static void CFPLMHAMAHI<T>(ref List<T> list, IEnumerable<T> source = null) { Reset(ref list, source); }
-	public static void CFPLMHAMAHI<K, V>(ref Dictionary<K, V> dictionary, IDictionary<K, V> source = null) { Reset(ref dictionary, source); }
 	public static void CreateFreshList<T>(ref List<T> list, IEnumerable<T> source = null) { Reset(ref list, source); }
 	public static void Clear<T>(ref List<T> list, IEnumerable<T> source = null) { Reset(ref list, source); }
 	public static void Initialize<T>(ref List<T> list, IEnumerable<T> source = null) { Reset(ref list, source); }

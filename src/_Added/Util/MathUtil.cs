@@ -5,7 +5,7 @@ public static class MathUtil
 {
 
 	public static Vector2 WithX(Vector2 v, float x) { return new Vector2(x, v.y); }
-	public static Vector2 FPCNMHDCGMI(Vector2 v, float y) { return new Vector2(v.x, y); }
+	public static Vector2 WithY(Vector2 v, float y) { return new Vector2(v.x, y); }
 
 	public static Vector3 ToVector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 

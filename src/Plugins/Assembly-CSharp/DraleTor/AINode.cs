@@ -719,7 +719,7 @@ public class AINode : IDisposable, IAIReference {
 	}
 
 	public void FillNodeKinds(ref List<TargetSelection.TargetKind> kinds) {
-		ListUtility.CFPLMHAMAHI(ref kinds);
+		ListUtility.Reset(ref kinds);
 		switch (Type2) {
 		case AINode.NodeType.Finished: {
 			TargetSelection.CollectAvailableTypesLegacy(ref kinds);
@@ -890,7 +890,7 @@ public class AINode : IDisposable, IAIReference {
 		}
 	}
 	public void FillTargetKinds(ref List<TargetSelection.SelectorKind> selectors) {
-		ListUtility.CFPLMHAMAHI(ref selectors);
+		ListUtility.Reset(ref selectors);
 		if (Type2 == AINode.NodeType.Paused) {
 			switch (Action2) {
 			case ActionKind.KEEICPGNBKD:
@@ -1014,7 +1014,7 @@ public class AINode : IDisposable, IAIReference {
 		return ValidationError.None;
 	}
 	public void FillDefaultFilters(ref List<TargetSelection.TargetKind> kinds) {
-		ListUtility.CFPLMHAMAHI(ref kinds);
+		ListUtility.Reset(ref kinds);
 		switch (Condition2) {
 		case AINode.ConditionKind.EIEPHNPKGGH:
 		case AINode.ConditionKind.BOCGNKDCDCC:
@@ -1040,7 +1040,7 @@ public class AINode : IDisposable, IAIReference {
 		}
 	}
 	public void FillConditions(ref List<ConditionKind> conditions) {
-		ListUtility.CFPLMHAMAHI(ref conditions);
+		ListUtility.Reset(ref conditions);
 		if (TargetNode.TargetType2 != default(TargetSelection.TargetKind)) {
 			conditions.Add(AINode.ConditionKind.EIEPHNPKGGH);
 			conditions.Add(AINode.ConditionKind.DMPKDGFABNL);
@@ -1068,7 +1068,7 @@ public class AINode : IDisposable, IAIReference {
 		}
 	}
 	public void FillAvailableActions(ref List<ActionKind> actions) {
-		ListUtility.CFPLMHAMAHI(ref actions);
+		ListUtility.Reset(ref actions);
 		for (int i = 0; i < SharedConfigManager.Instance.GameConfig.ActionConfigs.Length; i++) {
 			var config = SharedConfigManager.Instance.GameConfig.ActionConfigs[i];
 			if (config.Disabled) {
@@ -1139,7 +1139,7 @@ public class AINode : IDisposable, IAIReference {
 	}
 
 	public void CollectTargetNodes(ref List<TargetSelection> targets, bool includeAll = false) {
-		ListUtility.CFPLMHAMAHI(ref targets);
+		ListUtility.Reset(ref targets);
 		FillNodeKinds(ref availableTargetKinds);
 		if (Type2 == AINode.NodeType.Paused) {
 			TargetNode.CollectAvailableFilters(ref availableFilters);
@@ -1200,7 +1200,7 @@ public class AINode : IDisposable, IAIReference {
 		this.ExtraId = source.ExtraId;
 		this.CustomMessage = source.CustomMessage;
 		if (copySubNodes) {
-			ListUtility.CFPLMHAMAHI(ref this.SubNodeIds, source.SubNodeIds);
+			ListUtility.Reset(ref this.SubNodeIds, source.SubNodeIds);
 		}
 	}
 

@@ -189,7 +189,7 @@ public class CameraDirector : FocusBehaviourBase
 				break;
 			}
 		}
-		micSlot.localPosition = GridMath.FPCNMHDCGMI(micSlot.localPosition, Mathf.Lerp(micMinDist, micMaxDist, (HDAKNHNNCKE.position.y - minCamDist) / (maxCamDist - minCamDist)));
+		micSlot.localPosition = GridMath.SetY(micSlot.localPosition, Mathf.Lerp(micMinDist, micMaxDist, (HDAKNHNNCKE.position.y - minCamDist) / (maxCamDist - minCamDist)));
 	}
 
 	private void RefreshTargets(bool instant = false)
@@ -198,7 +198,7 @@ public class CameraDirector : FocusBehaviourBase
 		{
 			return;
 		}
-		ListUtility.CFPLMHAMAHI<Entity>(ref entities, null);
+		ListUtility.Reset<Entity>(ref entities, null);
 		int mode = camIndex;
 		if (mode == ModeAll)
 		{
@@ -262,7 +262,7 @@ public class CameraDirector : FocusBehaviourBase
 				return;
 			}
 		}
-		ListUtility.CFPLMHAMAHI<Transform>(ref targets, null);
+		ListUtility.Reset<Transform>(ref targets, null);
 		for (int k = 0; k < entities.Count; k++)
 		{
 			Entity entity = entities[k];

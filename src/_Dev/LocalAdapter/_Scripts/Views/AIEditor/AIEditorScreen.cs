@@ -148,7 +148,7 @@ public class AIEditorScreen : HeaderFooterScene
 		{
 			return;
 		}
-		ListUtility.CFPLMHAMAHI(ref copiedNodes, null);
+		ListUtility.Reset(ref copiedNodes, null);
 		for (int i = 0; i < aiViewer.SelectedNodeViewers.Count; i++)
 		{
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[i];
@@ -159,7 +159,7 @@ public class AIEditorScreen : HeaderFooterScene
 
 	public void ClearClipboard()
 	{
-		ListUtility.CFPLMHAMAHI(ref copiedNodes, null);
+		ListUtility.Reset(ref copiedNodes, null);
 	}
 
 	public void OnCutSelectedNodeButtonClick()
@@ -171,8 +171,8 @@ public class AIEditorScreen : HeaderFooterScene
 	public void OnPasteSelectedNodeButtonClick()
 	{
 		int previousSize = aiViewer.CurrentAI.CountDependentNodes(null);
-		ListUtility.CFPLMHAMAHI(ref pastedViewers, null);
-		ListUtility.CFPLMHAMAHI(ref pastedIds, null);
+		ListUtility.Reset(ref pastedViewers, null);
+		ListUtility.Reset(ref pastedIds, null);
 		for (int i = 0; i < copiedNodes.Count; i++)
 		{
 			AINode sourceNode = copiedNodes[i];
@@ -195,7 +195,7 @@ public class AIEditorScreen : HeaderFooterScene
 			AINode sourceNode = copiedNodes[j];
 			int newId = pastedIds[sourceNode.NodeId];
 			AINode pastedNode = aiViewer.CurrentAI.FindNodeById(newId);
-			ListUtility.CFPLMHAMAHI(ref pastedNode.SubNodeIds, null);
+			ListUtility.Reset(ref pastedNode.SubNodeIds, null);
 			for (int k = 0; k < sourceNode.SubNodeIds.Count; k++)
 			{
 				int key = sourceNode.SubNodeIds[k];
@@ -229,8 +229,8 @@ public class AIEditorScreen : HeaderFooterScene
 	public void PasteNodesAsCopies()
 	{
 		int previousSize = aiViewer.CurrentAI.CountDependentNodes(null);
-		ListUtility.CFPLMHAMAHI(ref pastedViewers, null);
-		ListUtility.CFPLMHAMAHI(ref pastedIds, null);
+		ListUtility.Reset(ref pastedViewers, null);
+		ListUtility.Reset(ref pastedIds, null);
 		for (int i = 0; i < copiedNodes.Count; i++)
 		{
 			AINode sourceNode = copiedNodes[i];
@@ -253,7 +253,7 @@ public class AIEditorScreen : HeaderFooterScene
 			AINode sourceNode = copiedNodes[j];
 			int newId = pastedIds[sourceNode.NodeId];
 			AINode pastedNode = aiViewer.CurrentAI.FindNodeById(newId);
-			ListUtility.CFPLMHAMAHI(ref pastedNode.SubNodeIds, null);
+			ListUtility.Reset(ref pastedNode.SubNodeIds, null);
 			for (int k = 0; k < sourceNode.SubNodeIds.Count; k++)
 			{
 				int key = sourceNode.SubNodeIds[k];
@@ -657,7 +657,7 @@ public class AIEditorScreen : HeaderFooterScene
 			maxX = Mathf.Max(maxX, viewer.NodeDataRef.Position.x);
 		}
 		Vector2 offset = (pastePositionOffset.x + (float)maxX - (float)minX) * Vector2.right;
-		ListUtility.CFPLMHAMAHI(ref duplicatedIds, null);
+		ListUtility.Reset(ref duplicatedIds, null);
 		for (int j = 0; j < aiViewer.SelectedNodeViewers.Count; j++)
 		{
 			NodeViewer sourceViewer = aiViewer.SelectedNodeViewers[j];
@@ -760,7 +760,7 @@ public class AIEditorScreen : HeaderFooterScene
 		{
 			return;
 		}
-		ListUtility.CFPLMHAMAHI(ref copiedNodes, null);
+		ListUtility.Reset(ref copiedNodes, null);
 		for (int i = 0; i < aiViewer.SelectedNodeViewers.Count; i++)
 		{
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[i];
