@@ -26,7 +26,7 @@ public class LeagueProgressView: ActivatableBehaviour {
     public void RefreshLeagueProgress() {
         int currentLeague = MatchResultReporter.Instance.GetDefaultLeague();
 
-        leagueLabel.MAIEGDGEFMK(string.Format("League{0}", currentLeague), true);
+        leagueLabel.SetKey(string.Format("League{0}", currentLeague), true);
 
         int currentScore = MatchResultReporter.Instance.GetStartingElo();
         int minScore = MatchResultReporter.Instance.GetDemotionScore();

@@ -44,8 +44,8 @@ public class FeatureUnlockIapPanel : FeatureUnlockPanelBase
 		FeatureUnlockManager.FeatureConfig featureConfig = FeatureUnlockManager.Instance.LookupFeatureConfig(feature);
 		featureIcon.sprite = featureConfig.Icon;
 		string text = feature.ToString();
-		featureTitleLabel.MAIEGDGEFMK(string.Format("{0}UnlockButton_Title", text), true);
-		featureDescriptionLabel.MAIEGDGEFMK(string.Format("{0}UnlockButton_Description", text), true);
+		featureTitleLabel.SetKey(string.Format("{0}UnlockButton_Title", text), true);
+		featureDescriptionLabel.SetKey(string.Format("{0}UnlockButton_Description", text), true);
 		AnalyticsService.GetInstance().LogEvent("FeatureUnlockIAPPanel_Show", new Dictionary<string, object>
 		{
 			{ "Feature", this.feature },

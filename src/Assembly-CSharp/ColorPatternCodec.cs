@@ -9,7 +9,7 @@ public class ColorPatternCodec : AccessibilityService
 
     private static float SetChannelBit(float value, int bit, bool state)
     {
-        int a = NumberFormatter.JGPMBAOILKA(value * 255f);
+        int a = NumberFormatter.RoundToInt(value * 255f);
         a = NumberFormatter.GENPPMNBAHO(a, bit - 1, state);
         float b = a / 255f;
         return b;
@@ -17,19 +17,19 @@ public class ColorPatternCodec : AccessibilityService
 
     public static int ClassifyTileKindL(Color color, int bit)
     {
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.JGPMBAOILKA(color.r * 255f), bit - 1))
+        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.r * 255f), bit - 1))
         {
             return 1;
         }
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.JGPMBAOILKA(color.g * 255f), bit - 1))
+        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.g * 255f), bit - 1))
         {
             return 2;
         }
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.JGPMBAOILKA(color.b * 255f), bit - 1))
+        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.b * 255f), bit - 1))
         {
             return 3;
         }
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.JGPMBAOILKA(color.a * 255f), bit - 1))
+        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.a * 255f), bit - 1))
         {
             return 4;
         }

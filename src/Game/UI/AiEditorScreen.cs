@@ -251,7 +251,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = victory ? victoryBGMParamValue : defeatBGMParamValue;
         
-        if (base.AAJHDPEOEMA(newBGMParamValue))
+        if (base.TrySetBgmParameter(newBGMParamValue))
             outroBGMParamValue = newBGMParamValue;
         
         MatchController2.Instance.SetSelectionActive(false, false);
@@ -436,7 +436,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = MatchController2.Instance.GameMode != MatchController2.GameMode2.Tutorial ? scoreBGMParamValue : tutorialScoreBGMParamValue;
 
-        if (base.AAJHDPEOEMA(newBGMParamValue))
+        if (base.TrySetBgmParameter(newBGMParamValue))
             outroBGMParamValue = newBGMParamValue;      
     }
 
@@ -527,7 +527,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = MatchController2.Instance.GameMode != MatchController2.GameMode2.Tutorial ? aggroBGMParamValue : tutorialAggroBGMParamValue;
 
-        if (base.AAJHDPEOEMA(newBGMParamValue))
+        if (base.TrySetBgmParameter(newBGMParamValue))
             outroBGMParamValue = newBGMParamValue;   
     }
 
@@ -590,7 +590,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         base.CollectGarbage();
 
-        if (MatchController2.Instance.DECPDEOCEJE())
+        if (MatchController2.Instance.IsSimulating())
             MatchController2.Instance.CloseAiDebugger();
 
         ResetBGMParams();
@@ -648,7 +648,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = MatchController2.Instance.GameMode != MatchController2.GameMode2.Tutorial ? stressBGMParamValue : tutorialStressBGMParamValue;
 
-        if (base.AAJHDPEOEMA(newBGMParamValue))
+        if (base.TrySetBgmParameter(newBGMParamValue))
             outroBGMParamValue = newBGMParamValue;   
     }
 
@@ -680,7 +680,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         base.CollectGarbageOnExit();
 
-        if (MatchController2.Instance.DECPDEOCEJE())
+        if (MatchController2.Instance.IsSimulating())
             MatchController2.Instance.CloseAiDebugger();
 
         ResetBGMParamsOnExit();
@@ -822,7 +822,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = MatchController2.Instance.GameMode != MatchController2.GameMode2.MultiplayerMatch_Creation ? aggroBGMParamValue : tutorialAggroBGMParamValue;
 
-        if (base.AAJHDPEOEMA(newBGMParamValue))
+        if (base.TrySetBgmParameter(newBGMParamValue))
             outroBGMParamValue = newBGMParamValue;           
     }
     
@@ -847,7 +847,7 @@ public class AiEditorScreen : HeaderFooterScene
             DisclaimerPopup.GetInstance().Hide();
         }
         
-        else if (!MatchController2.Instance.DECPDEOCEJE())
+        else if (!MatchController2.Instance.IsSimulating())
         {
             OnAIEditorAfterBotClassCheck();
         }        
@@ -882,7 +882,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         TutorialManager.Instance.TriggerEvent(TutorialManager.TutorialEvent.GameScreen_BackButtonClick, true);
 
-        if (!MatchController2.Instance.DECPDEOCEJE()
+        if (!MatchController2.Instance.IsSimulating()
             || MatchController2.Instance.IsMatchOver
             )
         {
@@ -934,7 +934,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = MatchController2.Instance.GameMode != MatchController2.GameMode2.Tutorial ? gameStartBGMParamValue : tutorialGameStartBGMParamValue;
 
-        if (base.AAJHDPEOEMA(newBGMParamValue))
+        if (base.TrySetBgmParameter(newBGMParamValue))
             outroBGMParamValue = newBGMParamValue;   
     }
 
@@ -1113,7 +1113,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = MatchController2.Instance.GameMode != MatchController2.GameMode2.Campaign ? gameStartBGMParamValue : tutorialGameStartBGMParamValue;
 
-        if (base.AAJHDPEOEMA(newBGMParamValue))
+        if (base.TrySetBgmParameter(newBGMParamValue))
             outroBGMParamValue = newBGMParamValue;   
     }
 
@@ -1121,7 +1121,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float newBGMParamValue = MatchController2.Instance.GameMode != MatchController2.GameMode2.Tutorial ? aiEditorBGMParamValue : tutorialAIEditorBGMParamValue;
 
-        base.PLPHPMPGHPK(newBGMParamValue);
+        base.SetBgmParameter(newBGMParamValue);
     }
 
     void OnTeamSetupButtonClick(int index = 1)
@@ -1386,7 +1386,7 @@ public class AiEditorScreen : HeaderFooterScene
         }
                 
         // set showing as bgm state
-        base.PLPHPMPGHPK(showBGMParamValue);
+        base.SetBgmParameter(showBGMParamValue);
 
         outroBGMParamValue = showBGMParamValue;
 
@@ -1409,7 +1409,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void RestoreBGMParam()
     {
-        base.AAJHDPEOEMA(outroBGMParamValue);
+        base.TrySetBgmParameter(outroBGMParamValue);
 
         MatchController2.Instance.SetGameViewActive(true);
     }

@@ -42,13 +42,13 @@ public class EntityColorViewer : EntityViewerBase
     private CombatUnit combatUnit;
     private void ApplyTeamColors()
     {
-        int teamIndex = MatchResultReporter.Instance.NormalizeSlotIndex(this.JFAPCFLCOCD().NJCKJBNNECN());
+        int teamIndex = MatchResultReporter.Instance.NormalizeSlotIndex(this.GetEntity().GetTeamId());
         if (lastColorIndex == teamIndex)
         {
             return;
         }
-        var teamColor = MatchResultReporter.Instance.GetPlayerColor(this.JFAPCFLCOCD().NJCKJBNNECN());
-        var teamMaterials = MatchResultReporter.Instance.GetMaterialsForIndex(this.JFAPCFLCOCD().NJCKJBNNECN());
+        var teamColor = MatchResultReporter.Instance.GetPlayerColor(this.GetEntity().GetTeamId());
+        var teamMaterials = MatchResultReporter.Instance.GetMaterialsForIndex(this.GetEntity().GetTeamId());
         for (int i = 0; i < colorUITexts.Count; i++)
         {
             TextUtil.SetColor(colorUITexts[i], teamColor, false);
@@ -271,7 +271,7 @@ public class EntityColorViewer : EntityViewerBase
         if (botTagsContainer != null)
         {
             int playerSlot = (MatchController2.Instance.SelectedEntity != null)
-                ? MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.NJCKJBNNECN()
+                ? MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.GetTeamId()
                 : MatchController2.Instance.GetLocalPlayerSlot();
             int shownBotTags = 0;
             for (int slot = 1; slot <= botTags.Length; slot++)
@@ -281,7 +281,7 @@ public class EntityColorViewer : EntityViewerBase
                 if (MatchController2.Instance.SelectedEntity != null
                 && MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.IsControllable())
                 {
-                    isShown = MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.KNDCEDHGCNC(slot, this.JFAPCFLCOCD());
+                    isShown = MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.KNDCEDHGCNC(slot, this.GetEntity());
                 }
                 UiVisibility.SetVisible(botTag.rectTransform, isShown, false, VisibilityMode.Animated);
                 if (isShown)
@@ -296,7 +296,7 @@ public class EntityColorViewer : EntityViewerBase
         {
             int teamSlot = (MatchController2.Instance.SelectedEntity != null)
             && MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.IsControllable()
-                ? MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.NJCKJBNNECN()
+                ? MatchController2.Instance.SelectedEntity.KIKAEMMFNDB.GetTeamId()
                 : MatchController2.Instance.GetLocalPlayerSlot();
             var noActiveMatch = MatchController2.Instance.IsNoActiveMatch();
             int shownTeamTags = 0;
@@ -306,7 +306,7 @@ public class EntityColorViewer : EntityViewerBase
                 bool isShown = false;
                 if (!noActiveMatch)
                 {
-                    isShown = MatchController2.Instance.HasUnitInSlot(teamSlot, slot, this.JFAPCFLCOCD());
+                    isShown = MatchController2.Instance.HasUnitInSlot(teamSlot, slot, this.GetEntity());
                 }
                 UiVisibility.SetVisible(teamTag.rectTransform,   isShown, false, VisibilityMode.Animated);
                 if (isShown)

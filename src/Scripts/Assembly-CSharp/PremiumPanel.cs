@@ -29,18 +29,18 @@ public class PremiumPanel : PanelBase
 
 	public void ShowAdPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		if (!AdsManager.GetInstance().LEGBPDDLFNI() && bypassWithoutAds)
+		if (!AdsManager.GetInstance().IsRewardedVideoReady() && bypassWithoutAds)
 		{
 			onResult(true);
 			return;
 		}
 		this.source = source;
-		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
-		displayAdButton = (displayAdButton && (AdsManager.GetInstance().LEGBPDDLFNI() || showWithoutAds));
+		this.titleLabel.SetKey(title, true, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && (AdsManager.GetInstance().IsRewardedVideoReady() || showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -60,19 +60,19 @@ public class PremiumPanel : PanelBase
 
 	public void ShowPremiumPanel(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		bool flag = AdsManager.GetInstance().LEGBPDDLFNI();
+		bool flag = AdsManager.GetInstance().IsRewardedVideoReady();
 		if (!flag && bypassWithoutAds)
 		{
 			onResult(false);
 			return;
 		}
 		this.source = source;
-		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, true, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && (flag || !showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, false, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -92,19 +92,19 @@ public class PremiumPanel : PanelBase
 
 	public void ShowAccountPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		bool flag = AdsManager.GetInstance().LEGBPDDLFNI();
+		bool flag = AdsManager.GetInstance().IsRewardedVideoReady();
 		if (!flag && bypassWithoutAds)
 		{
 			onResult(false);
 			return;
 		}
 		this.source = source;
-		this.titleLabel.MAIEGDGEFMK(title, true, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, true, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && (!flag && !showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -136,18 +136,18 @@ public class PremiumPanel : PanelBase
 
 	public void ShowAiEditorPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		if (!AdsManager.GetInstance().LEGBPDDLFNI() && bypassWithoutAds)
+		if (!AdsManager.GetInstance().IsRewardedVideoReady() && bypassWithoutAds)
 		{
 			onResult(true);
 			return;
 		}
 		this.source = source;
-		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
-		displayAdButton = (displayAdButton && !AdsManager.GetInstance().LEGBPDDLFNI() && !showWithoutAds);
+		this.titleLabel.SetKey(title, false, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && !AdsManager.GetInstance().IsRewardedVideoReady() && !showWithoutAds);
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -175,23 +175,23 @@ public class PremiumPanel : PanelBase
 				this.source
 			}
 		});
-		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
+		AdsManager.GetInstance().ShowRewardedVideo(new Action(this.ReportFailure), this.onAdCancelled);
 	}
 
 	public void ShowLrPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
-		if (!AdsManager.GetInstance().LEGBPDDLFNI() && bypassWithoutAds)
+		if (!AdsManager.GetInstance().IsRewardedVideoReady() && bypassWithoutAds)
 		{
 			onResult(true);
 			return;
 		}
 		this.source = source;
-		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
-		displayAdButton = (displayAdButton && (AdsManager.GetInstance().LEGBPDDLFNI() || !showWithoutAds));
+		this.titleLabel.SetKey(title, false, default(EOAEDBLCBNN));
+		displayAdButton = (displayAdButton && (AdsManager.GetInstance().IsRewardedVideoReady() || !showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -219,7 +219,7 @@ public class PremiumPanel : PanelBase
 				this.source
 			}
 		});
-		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
+		AdsManager.GetInstance().ShowRewardedVideo(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
 	}
 
 	private void OnRewardedAdCompleted()
@@ -273,7 +273,7 @@ public class PremiumPanel : PanelBase
 				this.source
 			}
 		});
-		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
+		AdsManager.GetInstance().ShowRewardedVideo(new Action(this.OnRewardedAdCompleted), this.onAdCancelled);
 	}
 
 	public void CloseReplay()
@@ -286,25 +286,25 @@ public class PremiumPanel : PanelBase
 				this.source
 			}
 		});
-		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.ReportFailure), this.onAdCancelled);
+		AdsManager.GetInstance().ShowRewardedVideo(new Action(this.ReportFailure), this.onAdCancelled);
 	}
 
 	public void ShowGameScreenPrompt(IapService.UnlockSource source, string title, bool displayAdButton = true, bool bypassWithoutAds = false, bool showWithoutAds = true, string adButtonText = null, Action<bool> onResult = null, Action onAdCancelled = null, Action onClose = null)
 	{
 		bool flag = true;
-		bool flag2 = AdsManager.GetInstance().LEGBPDDLFNI();
+		bool flag2 = AdsManager.GetInstance().IsRewardedVideoReady();
 		if (!flag2 && bypassWithoutAds)
 		{
 			onResult(false);
 			return;
 		}
 		this.source = source;
-		this.titleLabel.MAIEGDGEFMK(title, false, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, false, default(EOAEDBLCBNN));
 		displayAdButton = (displayAdButton && !flag2 && showWithoutAds == flag);
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.MAIEGDGEFMK(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -344,7 +344,7 @@ public class PremiumPanel : PanelBase
 				this.source
 			}
 		});
-		AdsManager.GetInstance().HOLPEDNHJFM(new Action(this.ReportSuccess), this.onAdCancelled);
+		AdsManager.GetInstance().ShowRewardedVideo(new Action(this.ReportSuccess), this.onAdCancelled);
 	}
 
 	public void CloseTeamSetup()

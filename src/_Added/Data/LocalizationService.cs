@@ -145,7 +145,7 @@ public class LocalizationService : MonoBehaviour
 	public bool TryGetEnumText<E>(string category, E value, ref string text, params object[] args) { return TryTranslate(category, value, ref text, args); }
 	public bool TryGetLocalizedEnum<E>(string category, E value, ref string text, params object[] args) { return TryTranslate(category, value, ref text, args); }
 
-	public bool DHOLNPAGDLL<E>(string category, E value, out string text, params object[] args)
+	public bool TryGetTranslation<E>(string category, E value, out string text, params object[] args)
 	{
 		text = null;
 		return TryTranslate(category, value, ref text, args);

@@ -33,12 +33,12 @@ public class AdsManager : MonoBehaviour
 	}
 
 	// Whether a rewarded ad is ready to show
-	public bool LEGBPDDLFNI() { return Advertisement.isInitialized && Advertisement.IsReady(rewardedPlacementId); }
+	public bool IsRewardedVideoReady() { return Advertisement.isInitialized && Advertisement.IsReady(rewardedPlacementId); }
 
 	// Shows a rewarded ad: onCompleted once watched to the end, else onCancelled (skipped, failed, none ready)
-	public void HOLPEDNHJFM(Action onCompleted, Action onCancelled)
+	public void ShowRewardedVideo(Action onCompleted, Action onCancelled)
 	{
-		if (!LEGBPDDLFNI())
+		if (!IsRewardedVideoReady())
 		{
 			if (onCancelled != null) onCancelled();
 			return;

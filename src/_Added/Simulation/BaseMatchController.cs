@@ -194,7 +194,6 @@ public class BaseMatchController : MonoBehaviour
 	}
 
 	public bool IsSimulating() { return isSimulating; }
-	public bool DECPDEOCEJE() { return isSimulating; }
 	public bool IsAiDebuggerOpen() { return isSimulating; }
 
 	// Stops a running match; false when none runs

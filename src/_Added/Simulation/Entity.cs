@@ -84,7 +84,6 @@ public abstract class Entity
 	public int GetTeamIndex() { return team; }
 	public int GetSlotIndex() { return team; }
 	public int GetSkinIndex() { return team; }
-	public int NJCKJBNNECN() { return team; }
 
 	public void SetTeamId(int team)
 	{

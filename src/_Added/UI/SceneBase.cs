@@ -88,11 +88,11 @@ public class SceneBase : ActivatableBehaviour
 		}
 		AudioManager.GetInstance().PlayBgm(bgm);
 		bgmParamValue = float.NaN;
-		PLPHPMPGHPK(showBGMParamValue);
+		SetBgmParameter(showBGMParamValue);
 	}
 
 	// Sets the parameter of the screen's BGM
-	protected void PLPHPMPGHPK(float value)
+	protected void SetBgmParameter(float value)
 	{
 		bgmParamValue = value;
 		string bgm = GetCurrentBgmName();
@@ -104,13 +104,13 @@ public class SceneBase : ActivatableBehaviour
 	}
 
 	// Sets the BGM parameter if the screen is shown and the value is new; tells whether it did
-	protected bool AAJHDPEOEMA(float value)
+	protected bool TrySetBgmParameter(float value)
 	{
 		if (!IsShown() || value == bgmParamValue)
 		{
 			return false;
 		}
-		PLPHPMPGHPK(value);
+		SetBgmParameter(value);
 		return true;
 	}
 

@@ -239,7 +239,7 @@ public class TextLabel : ActivatableBehaviour
 	}
 
 	// The options are the callers' default: the key is set as with SetKey
-	public void MAIEGDGEFMK(string key, bool refresh, EOAEDBLCBNN options = default(EOAEDBLCBNN))
+	public void SetKey(string key, bool refresh, EOAEDBLCBNN options = default(EOAEDBLCBNN))
 	{
 		SetKey(key, refresh);
 	}
@@ -271,7 +271,7 @@ public class TextLabel : ActivatableBehaviour
 		SetEnumKey(value, refresh);
 	}
 
-	public void ECMPLFFJCHG(IConvertible value, bool refresh)
+	public void SetKey(IConvertible value, bool refresh)
 	{
 		SetKey(value.ToString(), refresh);
 	}

@@ -10,7 +10,6 @@ public class EntityViewerBase : BotBehaviour
 	private Entity entity;
 
 	public Entity GetEntity() { return entity; }
-	public Entity JFAPCFLCOCD() { return entity; }
 	public Entity GetNodeLink() { return entity; }
 	public Entity GetLinkedEntity() { return entity; }
 

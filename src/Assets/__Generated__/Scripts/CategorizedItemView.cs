@@ -13,7 +13,7 @@ public abstract class CategorizedItemView<CATEGORY_T, ELEMENT_T> : BaseFolderIte
     public override void ShowCategory(CATEGORY_T category, int index)
     {
         base.ShowCategory(category, index);
-        label.ECMPLFFJCHG(category, true);
+        label.SetKey(category, true);
         if (listGrid != null)
         {
             listGrid.constraintCount = GetGridColumnCount();

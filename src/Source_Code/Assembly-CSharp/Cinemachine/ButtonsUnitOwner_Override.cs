@@ -202,7 +202,7 @@ public class CameraDirector : FocusBehaviourBase
 		int mode = camIndex;
 		if (mode == ModeAll)
 		{
-			if (MatchController2.Instance.DECPDEOCEJE())
+			if (MatchController2.Instance.IsSimulating())
 			{
 				MatchController2.Instance.GFIIMGNOMFO<Bot>(ref entities, true);
 				int count = entities.Count;

@@ -7,12 +7,12 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetDisplayName()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("SandboxMode", base.GetData(), out result, new object[1]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionKind>("SandboxMode", base.GetData(), out result, new object[1]))
 		{
 			return result;
 		}
 		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GetData());
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("PN", conditionCategoryConfig.Category, out result, new object[0]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionGroup>("PN", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
 		}
@@ -34,7 +34,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override void BindCondition(ConditionKind condition, int index)
 	{
 		base.RefreshCondition(condition, index);
-		this.label.ECMPLFFJCHG(condition, false);
+		this.label.SetKey(condition, false);
 		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
@@ -65,12 +65,12 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetCategoryLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Playing campaign", base.GetData(), out result, new object[1]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionKind>("Playing campaign", base.GetData(), out result, new object[1]))
 		{
 			return result;
 		}
 		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GetData());
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Bot", conditionCategoryConfig.Category, out result, new object[0]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionGroup>("Bot", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
 		}
@@ -92,12 +92,12 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetDescription()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AI/AINodeCondition_Description", base.GetData(), out result, new object[0]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionKind>("AI/AINodeCondition_Description", base.GetData(), out result, new object[0]))
 		{
 			return result;
 		}
 		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.Instance.GameConfig.GetConditionCategoryForCondition(base.GetData());
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("AI/AINodeConditionCategory_Description", conditionCategoryConfig.Category, out result, new object[0]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionGroup>("AI/AINodeConditionCategory_Description", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
 		}
@@ -107,7 +107,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override void BindLockedCondition(ConditionKind condition, int index)
 	{
 		base.RefreshCondition(condition, index);
-		this.label.ECMPLFFJCHG(condition, true);
+		this.label.SetKey(condition, true);
 		ConditionConfig conditionConfig = SharedConfigManager.Instance.GetGameConfig().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
@@ -122,7 +122,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override void RefreshCondition(ConditionKind condition, int index)
 	{
 		base.RefreshCondition(condition, index);
-		this.label.ECMPLFFJCHG(condition, true);
+		this.label.SetKey(condition, true);
 		ConditionConfig conditionConfig = SharedConfigManager.Instance.GameConfig.GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
@@ -142,12 +142,12 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetFeatureLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Feature", base.GetData(), out result, new object[0]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionKind>("Feature", base.GetData(), out result, new object[0]))
 		{
 			return result;
 		}
 		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GameConfig.GetConditionCategoryForCondition(base.GetData());
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("DM", conditionCategoryConfig.Category, out result, new object[1]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionGroup>("DM", conditionCategoryConfig.Category, out result, new object[1]))
 		{
 			return result;
 		}
@@ -157,12 +157,12 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetMatchLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("Match #{0}", base.GetData(), out result, new object[1]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionKind>("Match #{0}", base.GetData(), out result, new object[1]))
 		{
 			return result;
 		}
 		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GetData());
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("No slot {0} in skin({1})!", conditionCategoryConfig.Category, out result, new object[0]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionGroup>("No slot {0} in skin({1})!", conditionCategoryConfig.Category, out result, new object[0]))
 		{
 			return result;
 		}
@@ -172,12 +172,12 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override string GetEditorLabel()
 	{
 		string result;
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionKind>("AIEditor", base.GetData(), out result, new object[0]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionKind>("AIEditor", base.GetData(), out result, new object[0]))
 		{
 			return result;
 		}
 		ConditionCategoryConfig conditionCategoryConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionCategoryForCondition(base.GetData());
-		if (LanguageManager.Instance.DHOLNPAGDLL<ConditionGroup>("Shotgun", conditionCategoryConfig.Category, out result, new object[1]))
+		if (LanguageManager.Instance.TryGetTranslation<ConditionGroup>("Shotgun", conditionCategoryConfig.Category, out result, new object[1]))
 		{
 			return result;
 		}
@@ -193,7 +193,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override void BindSkinCondition(ConditionKind condition, int index)
 	{
 		base.RefreshCondition(condition, index);
-		this.label.ECMPLFFJCHG(condition, true);
+		this.label.SetKey(condition, true);
 		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
@@ -208,7 +208,7 @@ public class ConditionItemView : ListItemBase<ConditionKind>
 	public override void BindOwnedCondition(ConditionKind condition, int index)
 	{
 		base.RefreshCondition(condition, index);
-		this.label.ECMPLFFJCHG(condition, true);
+		this.label.SetKey(condition, true);
 		ConditionConfig conditionConfig = SharedConfigManager.GetSingleton().GetGameConfig().GetConditionConfig(condition);
 		Sprite sprite = conditionConfig.Sprite;
 		this.icon.enabled = (sprite != null);
