@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 3: the shared game config (server answer, PlayerPrefs "SGCS", default) and the reward maths
+// The shared game config (server answer, PlayerPrefs "SGCS", default) and the reward maths
 public class SharedConfigTests : GameTest
 {
 
@@ -46,7 +46,7 @@ public class SharedConfigTests : GameTest
 	}
 }
 
-// Job 3, through a server answer: a newer shared config replaces the stored one
+// Through a server answer: a newer shared config replaces the stored one
 public class SharedConfigServerTests : ServerTest
 {
 
@@ -66,7 +66,7 @@ public class SharedConfigServerTests : ServerTest
 	}
 }
 
-// Job 2: save migrations turn old saved stats and AIs into the current form
+// Save migrations turn old saved stats and AIs into the current form
 public class SaveMigrationTests : GameTest
 {
 
@@ -130,7 +130,7 @@ public class SaveMigrationTests : GameTest
 	}
 }
 
-// Job 22: feature gates, the unlock and purchase panels (purchases only log), DLC packs (Steam stand-in: none)
+// Feature gates, the unlock and purchase panels (purchases only log), DLC packs (Steam stand-in: none)
 public class UnlockTests : GameTest
 {
 	readonly GameServerStub server = StartServer();
@@ -249,7 +249,7 @@ public class UnlockTests : GameTest
 	}
 }
 
-// Job 23: the first tutorial mission, as a new player's first launch plays it: its steps, highlights, feature and action locks
+// The first tutorial mission, as a new player's first launch plays it: its steps, highlights, feature and action locks
 public class TutorialTests : GameTest
 {
 
@@ -285,7 +285,7 @@ public class TutorialTests : GameTest
 	}
 }
 
-// Job 6: the settings screen (audio, toggles, quality, UI scale, language, AI reset), opened from the extras
+// The settings screen (audio, toggles, quality, UI scale, language, AI reset), opened from the extras
 public class SettingsTests : GameTest
 {
 
@@ -373,7 +373,7 @@ public class SettingsTests : GameTest
 	}
 }
 
-// Job 4: the main menu: the home screen a launch opens (a first launch plays the first tutorial), its and the header's buttons, new tags, quit with confirm
+// The main menu: the home screen a launch opens (a first launch plays the first tutorial), its and the header's buttons, new tags, quit with confirm
 public class MainMenuTests : GameTest
 {
 
@@ -466,7 +466,7 @@ public class MainMenuTests : GameTest
 	}
 }
 
-// Job 5: the solo menu (tutorial, campaign chapters and levels, sandbox) through its tabs, chapters and levels: their names, locks, new tags, a level starting its mission
+// The solo menu (tutorial, campaign chapters and levels, sandbox) through its tabs, chapters and levels: their names, locks, new tags, a level starting its mission
 public class SoloMenuTests : GameTest
 {
 
@@ -578,7 +578,7 @@ public class SoloMenuTests : GameTest
 	}
 }
 
-// Job 25: the demo (kiosk) and recording (daemon) modes, switched on by a command-line argument
+// The demo (kiosk) and recording (daemon) modes, switched on by a command-line argument
 public class DemoTests : GameTest
 {
 	readonly string[] args = Application.CommandLineArgs;
@@ -622,7 +622,7 @@ public class DemoTests : GameTest
 	}
 }
 
-// Job 25, recording mode: the daemon asks the server for the next recordable match and replays it
+// Recording mode: the daemon asks the server for the next recordable match and replays it
 public class DaemonTests : GameTest
 {
 	readonly string[] args = Application.CommandLineArgs;

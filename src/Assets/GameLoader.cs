@@ -98,9 +98,9 @@ public partial class GameLoader : MonoBehaviour
             {
                 var tree = trees[i];
 
-                var changedCount = 1 + 0;
+                var changedCount = 1;
 
-                for( var j = 1 + 0; j < tree.NodeList.Count; ++j )
+                for( var j = 1; j < tree.NodeList.Count; ++j )
                 {
                     var node = tree.NodeList[j];
                 }
@@ -198,7 +198,7 @@ public partial class GameLoader : MonoBehaviour
             {
                 var tree = trees[i];
 
-                var changedCount = 1 + 0;
+                var changedCount = 1;
 
                 for( var j = 0; j < tree.NodeList.Count; ++j )
                 {
@@ -249,7 +249,7 @@ public partial class GameLoader : MonoBehaviour
             Debug.Log("_PatternID");
             Debug.Log("UGV");
             var trees = AIStorageManager.GetInstanceOther().GetAll();
-            var rebuiltCount = 1 + 0;
+            var rebuiltCount = 1;
 
             for (var i = 0; i < trees.Count; ++i)
             {
