@@ -212,7 +212,7 @@ public class AIEditorScreen : HeaderFooterScene
 		for (int l = 0; l < pastedViewers.Count; l++)
 		{
 			NodeViewer viewer = pastedViewers[l];
-			viewer.KHBEIAPNJKI(false);
+			viewer.Select(false);
 		}
 		SharedConfigManager.SharedGameConfig halfwayGameConfig = SharedConfigManager.Instance.GetSharedConfig();
 		if (previousSize <= halfwayGameConfig.EditorMaxAISize && aiViewer.CurrentAI.CountDependentNodes(null) > halfwayGameConfig.EditorMaxAISize)
@@ -270,7 +270,7 @@ public class AIEditorScreen : HeaderFooterScene
 		for (int l = 0; l < pastedViewers.Count; l++)
 		{
 			NodeViewer viewer = pastedViewers[l];
-			viewer.KHBEIAPNJKI(false);
+			viewer.Select(false);
 		}
 		SharedConfigManager.SharedGameConfig halfwayGameConfig = SharedConfigManager.Instance.LoadPrimaryConfig();
 		if (previousSize <= halfwayGameConfig.EditorMaxAISize && aiViewer.CurrentAI.CountReachableNodes(null) > halfwayGameConfig.EditorMaxAISize)
@@ -290,11 +290,11 @@ public class AIEditorScreen : HeaderFooterScene
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[0];
 			if (viewer.NodeDataRef.Type2 == AINode.NodeType.Active)
 			{
-				viewer.KIOJAHOGIND(false);
+				viewer.Unselect(false);
 			}
 			else
 			{
-				viewer.EEAGGGDJKOD(false);
+				viewer.RemoveFromAI(false);
 			}
 		}
 		aiViewer.CurrentAI.RebuildLinks(true, true);
@@ -463,11 +463,11 @@ public class AIEditorScreen : HeaderFooterScene
 			NodeViewer viewer = aiViewer.SelectedNodeViewers[0];
 			if (viewer.NodeDataRef.Type2 == AINode.NodeType.Active)
 			{
-				viewer.KIOJAHOGIND(true);
+				viewer.Unselect(true);
 			}
 			else
 			{
-				viewer.EEAGGGDJKOD(false);
+				viewer.RemoveFromAI(false);
 			}
 		}
 		aiViewer.CurrentAI.RebuildLinks(true, false);
@@ -514,7 +514,7 @@ public class AIEditorScreen : HeaderFooterScene
 
 	private void CreateNewAI(string aiName, string previousValue)
 	{
-		if (StringUtil.IsNullOrEmpty(AiBehaviorTree.BEGBIJIPECJ(aiName)))
+		if (StringUtil.IsNullOrEmpty(AiBehaviorTree.GetNameWithoutFolder(aiName)))
 		{
 			DialogService.GetInstance().IBHJMEIFJNB("AIEditor", "InvalidAINameError", null, null, () => PromptNewAIName(previousValue), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 			return;
@@ -686,12 +686,12 @@ public class AIEditorScreen : HeaderFooterScene
 					if (duplicatedIds.TryGetValue(parentNode.NodeId, out parentCopyId))
 					{
 						NodeViewer parentCopyViewer = aiViewer.GetNodeViewerById(parentCopyId, true);
-						parentCopyViewer.GNLDCBEOALH(copyViewer, false);
+						parentCopyViewer.TryAddSubNode(copyViewer, false);
 					}
 					else
 					{
 						NodeViewer parentViewer = aiViewer.GetNodeViewerById(parentNode.NodeId, true);
-						parentViewer.GNLDCBEOALH(copyViewer, false);
+						parentViewer.TryAddSubNode(copyViewer, false);
 					}
 				}
 				for (int m = 0; m < sourceViewer.NodeDataRef.SubNodeIds.Count; m++)
@@ -701,12 +701,12 @@ public class AIEditorScreen : HeaderFooterScene
 					if (duplicatedIds.TryGetValue(key, out childCopyId))
 					{
 						NodeViewer childCopyViewer = aiViewer.GetNodeViewerById(childCopyId, true);
-						copyViewer.GNLDCBEOALH(childCopyViewer, false);
+						copyViewer.TryAddSubNode(childCopyViewer, false);
 					}
 					else
 					{
 						NodeViewer childViewer = aiViewer.GetNodeViewerById(key, true);
-						copyViewer.GNLDCBEOALH(childViewer, false);
+						copyViewer.TryAddSubNode(childViewer, false);
 					}
 				}
 			}
@@ -718,7 +718,7 @@ public class AIEditorScreen : HeaderFooterScene
 		{
 			int copyId = enumerator.Current.Value;
 			NodeViewer copyViewer = aiViewer.GetNodeViewerById(copyId, true);
-			copyViewer.KHBEIAPNJKI(false);
+			copyViewer.Select(false);
 		}
 		SharedConfigManager.SharedGameConfig halfwayGameConfig = SharedConfigManager.Instance.GetSharedConfig();
 		if (previousSize <= halfwayGameConfig.EditorMaxAISize && aiViewer.CurrentAI.CountDependentNodes(null) > halfwayGameConfig.EditorMaxAISize)
@@ -745,11 +745,11 @@ public class AIEditorScreen : HeaderFooterScene
 			duplicateNodeAndLinksButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.KHMIIJGGGCG));
 			deleteNodeButton.SetVisible(TutorialManager.Instance.IsFeatureAvailable(TutorialManager.LockedFeature.HPHOHCHNLNI));
 			editNodeButton.SetInteractable(count == 1 && node.JPMPKEPGAMC());
-			duplicateNodeButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH()));
-			duplicateNodeAndLinksButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH()));
-			deleteNodeButton.SetInteractable(count > 1 || (count == 1 && node.ABLHAHPFEEI()));
-			copyNodeButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH()));
-			cutNodeButton.SetInteractable(count > 1 || (count == 1 && node.OLPFDHODKHH() && node.ABLHAHPFEEI()));
+			duplicateNodeButton.SetInteractable(count > 1 || (count == 1 && node.IsNotRoot()));
+			duplicateNodeAndLinksButton.SetInteractable(count > 1 || (count == 1 && node.IsNotRoot()));
+			deleteNodeButton.SetInteractable(count > 1 || (count == 1 && node.CanBeRemoved()));
+			copyNodeButton.SetInteractable(count > 1 || (count == 1 && node.IsNotRoot()));
+			cutNodeButton.SetInteractable(count > 1 || (count == 1 && node.IsNotRoot() && node.CanBeRemoved()));
 			pasteNodeButton.SetInteractable(!CollectionUtil.IsNullOrEmpty(copiedNodes));
 		}
 	}

@@ -96,7 +96,7 @@ public class CategoryFilterPanel : PanelBase
 
     public void ApplyCategoryFilterToList(List<TargetSelection.TargetKind> categories, List<TargetSelection> targets)
     {
-        targetCategoryList.EOMDEBBGDLH(categories, targets);
+        targetCategoryList.SetTargets(categories, targets);
     }
 
     public void ApplyFilterToRowsFromOneLoop(TargetSelection target)
@@ -126,7 +126,7 @@ public class CategoryFilterPanel : PanelBase
 
     public void ApplyCategoryFilterDirect(List<TargetSelection.TargetKind> categories, List<TargetSelection> targets)
     {
-        targetCategoryList.EOMDEBBGDLH(categories, targets);
+        targetCategoryList.SetTargets(categories, targets);
     }
 
     public void RefreshRowsSingleState()

@@ -242,7 +242,7 @@ public class DemoController : CommandGatedBehaviour
             ServiceLocator.GetInstance()
                        .Get<TeamSetupScreen>();
 
-        teamSetupScreen.GIPGAJCLDOO(true);
+        teamSetupScreen.Refresh(true);
 
         // Back to normal game speed
         Time.timeScale = 1f;

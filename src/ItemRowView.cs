@@ -12,7 +12,7 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindSecondaryLabel(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.SetText(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.GetNameWithoutFolder());
     }
 
     protected override void RemoveOnSelect()
@@ -39,7 +39,7 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindLabel(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.SetText(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.GetNameWithoutFolder());
     }
 
     protected override void RemoveOnDrag()
@@ -78,7 +78,7 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindSubtitle(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.SetText(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.GetNameWithoutFolder());
     }
     protected override void RemoveOnDoubleClick()
     {
@@ -95,11 +95,11 @@ public class ItemRowView : ItemViewBase<AiBehaviorTree>
     public override void BindDetail(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.SetText(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.GetNameWithoutFolder());
     }
     public override void BindFooter(AiBehaviorTree tree, int index)
     {
         base.BindLabel(tree, index);
-        TextUtil.SetText(label, tree.BEGBIJIPECJ());
+        TextUtil.SetText(label, tree.GetNameWithoutFolder());
     }
 }

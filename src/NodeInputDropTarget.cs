@@ -47,9 +47,9 @@ public class NodeInputDropTarget : ActivatableBehaviour, IPointerEnterHandler, I
 		TextUtil.SetColor(image, originalColor, true);
 	}
 
-	public override void IFCGHMHDBIL()
+	public override void InitializeComponents()
 	{
-		base.IFCGHMHDBIL();
+		base.InitializeComponents();
 		if (image == null)
 		{
 			image = GetComponent<Image>();

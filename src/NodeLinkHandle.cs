@@ -112,7 +112,7 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 			return false;
 		}
 		AudioManager.GetInstance().PlaySound(linkSFX);
-		return SourceNodeViewer.GNLDCBEOALH(nodeViewer, true);
+		return SourceNodeViewer.TryAddSubNode(nodeViewer, true);
 	}
 
 	public NodeViewer SourceNodeViewer { get; private set; }
@@ -122,9 +122,9 @@ public class NodeLinkHandle : ActivatableBehaviour, IDragHandler, IBeginDragHand
 		dragZone.gameObject.SetActive(active);
 	}
 
-	public override void IFCGHMHDBIL()
+	public override void InitializeComponents()
 	{
-		base.IFCGHMHDBIL();
+		base.InitializeComponents();
 		if (canvasGroup == null)
 		{
 			canvasGroup = GetComponent<CanvasGroup>();

@@ -33,6 +33,5 @@ public class SelectionSyncBehaviour : CategorizedList<TargetSelection.TargetKind
 	}
 	public void NFNEHLNMPIN(System.Collections.Generic.List<TargetSelection.TargetKind> kinds, System.Collections.Generic.List<TargetSelection> targets) { SetTargets(kinds, targets); }
 	public void AHAPIGEPAAK(System.Collections.Generic.List<TargetSelection.TargetKind> kinds, System.Collections.Generic.List<TargetSelection> targets) { SetTargets(kinds, targets); }
-	public void EOMDEBBGDLH(System.Collections.Generic.List<TargetSelection.TargetKind> kinds, System.Collections.Generic.List<TargetSelection> targets) { SetTargets(kinds, targets); }
 	public void NGEELMGJPAM(System.Collections.Generic.List<TargetSelection.TargetKind> kinds, System.Collections.Generic.List<TargetSelection> targets) { SetTargets(kinds, targets); }
 }

@@ -656,8 +656,6 @@ public class TeamSetupScreen : HeaderFooterScene
     public void PreselectMission(MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { Setup(gameType, playerSlot, customLayout); }
     public void ApplyMode(Match.GameMode matchMode, MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { SetupWithMatchMode(matchMode, gameType, playerSlot, customLayout); }
     public void SelectVariantMission(Match.GameMode matchMode, MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { SetupWithMatchMode(matchMode, gameType, playerSlot, customLayout); }
-    public void GIPGAJCLDOO(bool forcePreDef) { Refresh(forcePreDef); }
-    public void IKFLKONPJJA(int index) { SelectBot(index); }
     public void MJCDLKAKOBM(int index) { OnBotClick(index); }
     public void BIEAMKBKAMB(int index) { OnBotClick(index); }
     public void AssignAI(AiBehaviorTree aiCfg) { SetAIForSelectedBot(aiCfg); }

@@ -931,7 +931,7 @@ public class NodeViewer : ActivatableBehaviour, IDropHandler, IPointerDownHandle
                && RectTransformUtility.RectangleContainsScreenPoint(GetRectTransform(), Input.mousePosition);
     }
 
-    public bool OLPFDHODKHH() => NodeDataRef.Type2 != AINode.NodeType.Active;
+    public bool IsNotRoot() => NodeDataRef.Type2 != AINode.NodeType.Active;
 
     public void UpdateFromNode() => RefreshUI();
     public void RefreshStatus() => UpdateScaling();
@@ -941,16 +941,11 @@ public class NodeViewer : ActivatableBehaviour, IDropHandler, IPointerDownHandle
     public void Activate() => OpenSubAI();
     public void HIEPBCBMEHF() => OpenNodeEditor();
     public bool JPMPKEPGAMC() => CanOpenNodeEditor();
-    public bool ABLHAHPFEEI() => CanBeRemoved();
     public void AddToSelection(bool notify = true) => Select(notify);
-    public void KHBEIAPNJKI(bool notify = true) => Select(notify);
     public void Deselect(bool notify = true) => Unselect(notify);
-    public void KIOJAHOGIND(bool notify = true) => Unselect(notify);
-    public void EEAGGGDJKOD(bool notify = true) => RemoveFromAI(notify);
     public void MKBDMBAEOAI() => UpdateLinks();
     public void BMPOCPAPKIO() => UpdateLinks();
     public bool TryConnectNode(NodeViewer child, bool notify = true) => TryAddSubNode(child, notify);
-    public bool GNLDCBEOALH(NodeViewer child, bool notify = true) => TryAddSubNode(child, notify);
     public void FCIHMLLANEI(int subNodeId, bool notify = true) => RemoveSubNodeId(subNodeId, notify);
     public NodeViewer OOADDACGGNH(Vector2 offset, bool select = false, bool playSpawnAnimation = false, bool notify = true) => DuplicateAt(offset, select, playSpawnAnimation, notify);
 }

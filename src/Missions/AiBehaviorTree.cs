@@ -1301,9 +1301,7 @@ public class AiBehaviorTree : StorableObject, IComparable<AiBehaviorTree>, IEqua
 		}
 	}
 
-	public static string BEGBIJIPECJ(string fullName) { return GetNameWithoutFolder(fullName); }
 
-	public string BEGBIJIPECJ() { return GetNameWithoutFolder(); }
 
 	public string GetName() { return GetNameWithoutFolder(); }
 

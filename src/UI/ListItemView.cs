@@ -9,7 +9,7 @@ public class ListItemView : ActivatableBehaviour
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.IKFLKONPJJA(siblingIndex);
+		teamSetupScreen.SelectBot(siblingIndex);
 	}
 
 	public void SetEntryAndRefresh(AiBehaviorTree entry)
@@ -65,7 +65,7 @@ public class ListItemView : ActivatableBehaviour
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.IKFLKONPJJA(siblingIndex);
+		teamSetupScreen.SelectBot(siblingIndex);
 	}
 
 	public void RenderEntryName(AiBehaviorTree entry)
@@ -90,7 +90,7 @@ public class ListItemView : ActivatableBehaviour
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.IKFLKONPJJA(siblingIndex);
+		teamSetupScreen.SelectBot(siblingIndex);
 	}
 
 	public void DisplayEntry(AiBehaviorTree entry)
@@ -110,7 +110,7 @@ public class ListItemView : ActivatableBehaviour
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.IKFLKONPJJA(siblingIndex);
+		teamSetupScreen.SelectBot(siblingIndex);
 	}
 
 	public void SetCaptionFromEntry(AiBehaviorTree entry)
@@ -123,13 +123,13 @@ public class ListItemView : ActivatableBehaviour
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.IKFLKONPJJA(siblingIndex);
+		teamSetupScreen.SelectBot(siblingIndex);
 	}
 
 	public void OnEditButtonClick()
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.IKFLKONPJJA(siblingIndex);
+		teamSetupScreen.SelectBot(siblingIndex);
 	}
 }

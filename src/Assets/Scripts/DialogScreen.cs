@@ -67,7 +67,7 @@ public class DialogScreen : ScreenBase
         PlayerMatchCache.Instance.ResetMatchListTime();
         MatchSelectionManager.Instance.ResetMatchListTime();
         TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-        teamSetupScreen.GIPGAJCLDOO(true);
+        teamSetupScreen.Refresh(true);
     }
 
     protected override void ClearDisplayState()

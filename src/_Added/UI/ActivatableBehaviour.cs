@@ -9,7 +9,7 @@ public partial class ActivatableBehaviour : MonoBehaviour
 
 	protected virtual void Awake()
 	{
-		IFCGHMHDBIL();
+		InitializeComponents();
 	}
 
 	protected virtual void OnEnable()
@@ -25,7 +25,7 @@ public partial class ActivatableBehaviour : MonoBehaviour
 	}
 
 	// Caches the components the behaviour works with; subclasses add theirs
-	public virtual void IFCGHMHDBIL()
+	public virtual void InitializeComponents()
 	{
 		InitializeCanvasGroup();
 		CacheComponents();
