@@ -341,7 +341,7 @@ public class AIEditorScreen : HeaderFooterScene
 
 	public void OnResetAIButtonClick()
 	{
-		DialogService.GetInstance().IBHJMEIFJNB("AIEditor", "AIResetDisclaimer", null, null, ResetCurrentAI, null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.CFNBCHFJMDN, null, null, null, null);
+		DialogService.GetInstance().Show("AIEditor", "AIResetDisclaimer", null, null, ResetCurrentAI, null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.CFNBCHFJMDN, null, null, null, null);
 	}
 
 	private void ResetCurrentAI()
@@ -431,7 +431,7 @@ public class AIEditorScreen : HeaderFooterScene
 
 	public void ShowImportNameDialog(string error = null)
 	{
-		DialogManager.GetInstance().IBHJMEIFJNB("AIEditor", "ImportAINameInput", null, null, error, 1, 20, OnImportMatchIdEntered, null, null, null, null, null, "^[0-9]+$", null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.IntegerNumber, null, null, null);
+		DialogManager.GetInstance().ShowInput("AIEditor", "ImportAINameInput", null, null, error, 1, 20, OnImportMatchIdEntered, null, null, null, null, null, "^[0-9]+$", null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.IntegerNumber, null, null, null);
 	}
 
 	private void OnImportMatchIdEntered(string matchIdText)
@@ -443,7 +443,7 @@ public class AIEditorScreen : HeaderFooterScene
 		}
 		else
 		{
-			DialogService.GetInstance().IBHJMEIFJNB("AIEditor", "InvalidMatchIDError", null, null, () => ShowImportNameDialog(matchIdText), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
+			DialogService.GetInstance().Show("AIEditor", "InvalidMatchIDError", null, null, () => ShowImportNameDialog(matchIdText), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 		}
 	}
 
@@ -508,7 +508,7 @@ public class AIEditorScreen : HeaderFooterScene
 			{
 				list.Add(storedAIs[i].Name);
 			}
-			DialogManager.GetInstance().IBHJMEIFJNB("AIEditor", "NewAINameInput", null, null, (!StringUtil.IsNullOrEmpty(value)) ? string.Format("{0}{1}", value, "/") : null, 3, 40, (string aiName) => CreateNewAI(aiName, value), null, list, LanguageManager.Instance.Translate("AIEditor", "AINameAlreadyUsedError_Message", new string[0]), "'\"<>\\:", null, null, null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.Standard, null, null, null);
+			DialogManager.GetInstance().ShowInput("AIEditor", "NewAINameInput", null, null, (!StringUtil.IsNullOrEmpty(value)) ? string.Format("{0}{1}", value, "/") : null, 3, 40, (string aiName) => CreateNewAI(aiName, value), null, list, LanguageManager.Instance.Translate("AIEditor", "AINameAlreadyUsedError_Message", new string[0]), "'\"<>\\:", null, null, null, InputField.LineType.SingleLine, -1f, -1f, InputField.ContentType.Standard, null, null, null);
 		}
 	}
 
@@ -516,7 +516,7 @@ public class AIEditorScreen : HeaderFooterScene
 	{
 		if (StringUtil.IsNullOrEmpty(AiBehaviorTree.GetNameWithoutFolder(aiName)))
 		{
-			DialogService.GetInstance().IBHJMEIFJNB("AIEditor", "InvalidAINameError", null, null, () => PromptNewAIName(previousValue), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
+			DialogService.GetInstance().Show("AIEditor", "InvalidAINameError", null, null, () => PromptNewAIName(previousValue), null, true, null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 			return;
 		}
 		AiBehaviorTree ai = new AiBehaviorTree(aiName);

@@ -120,5 +120,4 @@ public class UnlockPointsPanel : FeatureUnlockPanelBase
 
     public bool OpenForSource(IapService.UnlockSource source, int slotIndex = 0, Action callback = null) { return Show(source, slotIndex, callback); }
 
-    public bool IBHJMEIFJNB(IapService.UnlockSource source, int slotIndex = 0, Action callback = null) { return Show(source, slotIndex, callback); }
 }

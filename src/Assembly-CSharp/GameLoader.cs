@@ -30,7 +30,7 @@ public partial class GameLoader : MonoBehaviour
         Debug.Log("TMD_{0}_{1}");
 
         this.uiGO.SetActive(false);
-        this.loadingPanel.IBHJMEIFJNB(null, null, false, true, null);
+        this.loadingPanel.Open(null, null, false, true, null);
         AudioManager.GetInstance().PlayMusic(this.bgmName);
         RuntimePlatform platform = DemoTextProvider.LoadInstance().GetBasePlatform();
         Debug.Log(typeof(MatchResultReporter).Name);

@@ -47,7 +47,7 @@ public class DialogScreen : ScreenBase
         }
         num4++;
         string text6 = LocalizationService.GetInstance().Translate("Common", "DataSyncConflictError_Message", num.ToString(), text, text2, text4, text3, num2.ToString(), text5);
-        DialogService.GetInstance().IBHJMEIFJNB("Common", "DataSyncConflictError", null, null, LNOCHNEKOIL, LANJHBONOAO, true, "https://wiki.example/index.php?title=Synchronization_and_backups", UnityEngine.TextAnchor.MiddleLeft, false, DialogService.DialogStyle.AreaColumn, null, text6, null, null);
+        DialogService.GetInstance().Show("Common", "DataSyncConflictError", null, null, LNOCHNEKOIL, LANJHBONOAO, true, "https://wiki.example/index.php?title=Synchronization_and_backups", UnityEngine.TextAnchor.MiddleLeft, false, DialogService.DialogStyle.AreaColumn, null, text6, null, null);
     }
 
     public override void DismissScreen(bool immediate = false, System.Action onComplete = null)

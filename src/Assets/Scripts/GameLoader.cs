@@ -21,7 +21,7 @@ public partial class GameLoader : MonoBehaviour
 			}
 			Debug.Log("Platform: {0}");
 			uiGO.SetActive(true);
-			loadingPanel.IBHJMEIFJNB (null, null, false, true, null);
+			loadingPanel.Open (null, null, false, true, null);
 			AudioManager.GetInstance().PlayMusic(bgmName);
 			RuntimePlatform platform = DemoTextProvider.Instance.GetBasePlatform();
 			Debug.Log(typeof(MatchResultReporter).Name);

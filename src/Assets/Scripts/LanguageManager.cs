@@ -55,7 +55,7 @@ public class LanguageManager : LanguageManagerBase
   {
     if (this.IsLanguageAvailable(language) || DeviceReporter.Instance.CheckAndIncrementStat(string.Format(LanguageManager.LocalizedKeyFormat, (object) language), 1, true))
       return;
-    DialogService.GetInstance().IBHJMEIFJNB("Common", "WIPLanguageDisclaimer", (string) null, (string[]) null, (Action) null, new Action(this.RevertToDefaultLanguage), true, (string) null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.NoButton, (string) null, (string) null, (string) null, (string) null);
+    DialogService.GetInstance().Show("Common", "WIPLanguageDisclaimer", (string) null, (string[]) null, (Action) null, new Action(this.RevertToDefaultLanguage), true, (string) null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.NoButton, (string) null, (string) null, (string) null, (string) null);
   }
 
   public override List<string> GetAvailableLanguages() => this.supportedLanguages;

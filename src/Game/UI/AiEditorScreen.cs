@@ -301,7 +301,7 @@ public class AiEditorScreen : HeaderFooterScene
             ! ((ConfigStore)SessionManager2.Instance)
                 .GetBool("MAIW", 1, true))
         {
-            DialogService.GetInstance().IBHJMEIFJNB(
+            DialogService.GetInstance().Show(
                 "Multiplayer",
                 "EditAIDuringReplayWarning",
                 null,
@@ -746,7 +746,7 @@ public class AiEditorScreen : HeaderFooterScene
         {
             float botClassSuccessRate = MatchController2.Instance.CurrentSetup.GetWeaponWeight(botClass.Name);
 
-            DialogService.GetInstance().IBHJMEIFJNB(
+            DialogService.GetInstance().Show(
                 "TeamSetup", 
                 "InvalidTeamCompositionError", 
                 null, 
@@ -890,7 +890,7 @@ public class AiEditorScreen : HeaderFooterScene
         }
         else
         {
-            DialogService.GetInstance().IBHJMEIFJNB(
+            DialogService.GetInstance().Show(
                 "Game",
                 "QuitMissionDisclaimer",
                 null,

@@ -244,7 +244,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			case "NU":
 			{
 				if (showDialog) {
-					DialogService.GetInstance().IBHJMEIFJNB("TeamSetup", "NotEnoughUnlockPointsError", null, null, null, null, true,
+					DialogService.GetInstance().Show("TeamSetup", "NotEnoughUnlockPointsError", null, null, null, null, true,
 						null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 				}
 
@@ -254,7 +254,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 			case "AU":
 			{
 				if (showDialog) {
-					DialogService.GetInstance().IBHJMEIFJNB("TeamSetup", "FeatureAlreadyUnlockedError", null, null, null, null, true,
+					DialogService.GetInstance().Show("TeamSetup", "FeatureAlreadyUnlockedError", null, null, null, null, true,
 						null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Error, null, null, null, null);
 				}
 
@@ -551,9 +551,9 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		int f = PageCache.Instance.GetUnlockPoints(); // User unlock points
 
 		if (j > f) { // Not enough points
-			UnlockPointsPanel.Instance.IBHJMEIFJNB(IapService.UnlockSource.TeamSetupScreen_UnlockSkinButton, j - f, null);
+			UnlockPointsPanel.Instance.Show(IapService.UnlockSource.TeamSetupScreen_UnlockSkinButton, j - f, null);
 		} else {
-			DialogService.GetInstance().IBHJMEIFJNB("TeamSetup", "UnlockSkinDisclaimer", j.ToString(), null, UnlockSkinItems, null, true,
+			DialogService.GetInstance().Show("TeamSetup", "UnlockSkinDisclaimer", j.ToString(), null, UnlockSkinItems, null, true,
 				null, TextAnchor.MiddleCenter, false, DialogService.DialogStyle.Default, null, null, null, null);
 		}
 	}

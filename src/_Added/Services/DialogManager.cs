@@ -94,11 +94,6 @@ public class DialogManager : MonoBehaviour
 		return ShowInput(section, key, parameter, parameters, defaultText, minLength, maxLength, onSubmit, onCancel, usedValues, usedValueError, forbiddenCharacters, forbiddenCharactersError, pattern, patternError, lineType, width, height, contentType, title, message, placeholder);
 	}
 
-	public InputDialog IBHJMEIFJNB(string section, string key, string parameter, string[] parameters, string defaultText, int minLength, int maxLength, Action<string> onSubmit, Action onCancel = null, List<string> usedValues = null, string usedValueError = null, string forbiddenCharacters = null, string forbiddenCharactersError = null, string pattern = null, string patternError = null, InputField.LineType lineType = InputField.LineType.SingleLine, float width = -1f, float height = -1f, InputField.ContentType contentType = InputField.ContentType.Standard, string title = null, string message = null, string placeholder = null)
-	{
-		return ShowInput(section, key, parameter, parameters, defaultText, minLength, maxLength, onSubmit, onCancel, usedValues, usedValueError, forbiddenCharacters, forbiddenCharactersError, pattern, patternError, lineType, width, height, contentType, title, message, placeholder);
-	}
-
 	// The submit button: the dialog closes and answers when the text passes its checks, else it shows the error
 	public bool Submit(string text)
 	{

@@ -80,11 +80,6 @@ public class DialogService : MonoBehaviour
 		return Show(section, key, parameter, parameters, onConfirm, onCancel, closable, helpUrl, alignment, large, style, title, message, confirmText, cancelText);
 	}
 
-	public Dialog IBHJMEIFJNB(string section, string key, string parameter = null, string[] parameters = null, Action onConfirm = null, Action onCancel = null, bool closable = true, string helpUrl = null, TextAnchor alignment = TextAnchor.MiddleCenter, bool large = false, DialogStyle style = DialogStyle.Default, string title = null, string message = null, string confirmText = null, string cancelText = null)
-	{
-		return Show(section, key, parameter, parameters, onConfirm, onCancel, closable, helpUrl, alignment, large, style, title, message, confirmText, cancelText);
-	}
-
 	// The confirm (OK) button of the dialog shown
 	public void Confirm()
 	{

@@ -85,11 +85,6 @@ public class LoadingPanel : PanelBase
 		Open(category, key, immediate, showContent, onCancel);
 	}
 
-	public void IBHJMEIFJNB(string category, string key, bool immediate, bool showContent, Action onCancel)
-	{
-		Open(category, key, immediate, showContent, onCancel);
-	}
-
 	// Progress from 0 to 1, reached in the given time in milliseconds (at once for 0); the status line changes when a status is given
 	public void SetProgress(float progress, float durationMs, string status = null)
 	{
