@@ -204,7 +204,7 @@ public class CameraDirector : FocusBehaviourBase
 		{
 			if (MatchController2.Instance.IsSimulating())
 			{
-				MatchController2.Instance.GFIIMGNOMFO<Bot>(ref entities, true);
+				MatchController2.Instance.CollectFromAllTeams<Bot>(ref entities, true);
 				int count = entities.Count;
 				for (int i = 0; i < count; i++)
 				{
@@ -221,11 +221,11 @@ public class CameraDirector : FocusBehaviourBase
 			}
 			else
 			{
-				MatchController2.Instance.GFIIMGNOMFO<Bot>(ref entities, false);
-				MatchController2.Instance.GFIIMGNOMFO<DominationBase>(ref entities, false);
-				MatchController2.Instance.GFIIMGNOMFO<TeamSetupNode>(ref entities, false);
-				MatchController2.Instance.GFIIMGNOMFO<CoverSpot>(ref entities, false);
-				MatchController2.Instance.GFIIMGNOMFO<HealthPackItem>(ref entities, false);
+				MatchController2.Instance.CollectFromAllTeams<Bot>(ref entities, false);
+				MatchController2.Instance.CollectFromAllTeams<DominationBase>(ref entities, false);
+				MatchController2.Instance.CollectFromAllTeams<TeamSetupNode>(ref entities, false);
+				MatchController2.Instance.CollectFromAllTeams<CoverSpot>(ref entities, false);
+				MatchController2.Instance.CollectFromAllTeams<HealthPackItem>(ref entities, false);
 			}
 		}
 		else if (mode == ModeSelected || mode == ModeSelectedAlt)
@@ -271,7 +271,7 @@ public class CameraDirector : FocusBehaviourBase
 			{
 				continue;
 			}
-			Transform targetTransform = ((!(viewer.PHDGGFKPCON() != null)) ? ((BotBehaviour)viewer).GetTransform() : viewer.PHDGGFKPCON());
+			Transform targetTransform = ((!(viewer.GetCameraTarget() != null)) ? ((BotBehaviour)viewer).GetTransform() : viewer.GetCameraTarget());
 			if (targetTransform == null)
 			{
 				continue;

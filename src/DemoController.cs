@@ -138,7 +138,7 @@ public class DemoController : CommandGatedBehaviour
                 player.BuildMatchDisclaimerKey(), true, true, false);
 
             int unlockedMaxLevel = player.GetMap(-1, 0)
-                                         .DBNHMCLEKPP(1);
+                                         .CountSpawnsInSlotAll(1);
 
             for (int l = 0; l < unlockedMaxLevel; l++)
             {
@@ -192,7 +192,7 @@ public class DemoController : CommandGatedBehaviour
                     level.BuildMatchDisclaimerKey(), true, true, false);
 
                 int unlockedMaxLevel = level.GetMap(-1, 0)
-                                            .DBNHMCLEKPP(1);
+                                            .CountSpawnsInSlotAll(1);
 
                 for (int t = 0; t < unlockedMaxLevel; t++)
                 {

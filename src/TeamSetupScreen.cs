@@ -656,7 +656,6 @@ public class TeamSetupScreen : HeaderFooterScene
     public void PreselectMission(MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { Setup(gameType, playerSlot, customLayout); }
     public void ApplyMode(Match.GameMode matchMode, MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { SetupWithMatchMode(matchMode, gameType, playerSlot, customLayout); }
     public void SelectVariantMission(Match.GameMode matchMode, MatchController2.GameMode2 gameType, int playerSlot, MarkerLayout customLayout) { SetupWithMatchMode(matchMode, gameType, playerSlot, customLayout); }
-    public void MJCDLKAKOBM(int index) { OnBotClick(index); }
     public void BIEAMKBKAMB(int index) { OnBotClick(index); }
     public void AssignAI(AiBehaviorTree aiCfg) { SetAIForSelectedBot(aiCfg); }
     public void ReassignAI(AiBehaviorTree aiCfg) { SetAIForSelectedBot(aiCfg); }
@@ -671,5 +670,4 @@ public class TeamSetupScreen : HeaderFooterScene
     public void DCDLPNLGFNM() { UpdateCustomizationView(); }
     public void GBBBIDKNIFI(SkinPattern skin) { PreviewSkinForSelectedBot(skin); }
     public void DLGAADEFFCH(SkinPattern skin) { SaveSkinForSelectedBot(skin); }
-    public void NKAIAICOHKP(SkinPattern skin) { ApplySkinToAllBots(skin); }
 }

@@ -17,19 +17,19 @@ public class ColorPatternCodec : AccessibilityService
 
     public static int ClassifyTileKindL(Color color, int bit)
     {
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.r * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.r * 255f), bit - 1))
         {
             return 1;
         }
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.g * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.g * 255f), bit - 1))
         {
             return 2;
         }
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.b * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.b * 255f), bit - 1))
         {
             return 3;
         }
-        if (NumberFormatter.KIPPJFBHGDG(NumberFormatter.RoundToInt(color.a * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.a * 255f), bit - 1))
         {
             return 4;
         }

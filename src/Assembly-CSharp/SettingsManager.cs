@@ -44,7 +44,7 @@ public class SettingsManager : InputBlocker
 
     public void InitializeUpdatables()
     {
-        ServiceLocator2.GetInstance().IPPPDCGBEEA<LevelProgressPanel>(ref levelProgressPanels);
+        ServiceLocator2.GetInstance().FindAll<LevelProgressPanel>(ref levelProgressPanels);
         for (int a = 0; a < levelProgressPanels.Count; a = a + 1)
         {
             LevelProgressPanel b = levelProgressPanels[a];
@@ -54,7 +54,7 @@ public class SettingsManager : InputBlocker
 
     public void InitializeHandlers()
     {
-        ServiceLocator2.GetInstance().IPPPDCGBEEA<PointsPurchaseView>(ref pointsPurchaseViews);
+        ServiceLocator2.GetInstance().FindAll<PointsPurchaseView>(ref pointsPurchaseViews);
         for (int a = 0; a < pointsPurchaseViews.Count; a = a + 1)
         {
             PointsPurchaseView b = pointsPurchaseViews[a];
@@ -64,7 +64,7 @@ public class SettingsManager : InputBlocker
 
     public void InitializeUnits()
     {
-        ServiceLocator2.GetInstance().IPPPDCGBEEA<LeagueProgressView>(ref leagueProgressViews);
+        ServiceLocator2.GetInstance().FindAll<LeagueProgressView>(ref leagueProgressViews);
         for (int a = 0; a < leagueProgressViews.Count; a = a + 1)
         {
             LeagueProgressView b = leagueProgressViews[a];

@@ -79,7 +79,7 @@ public class SceneBotController : BotBehaviour
 	{
 		if (!active)
 		{
-			rotator.DOLBECAAHMO();
+			rotator.ResetRotation();
 		}
 		((Behaviour)rotator).enabled = active;
 	}
@@ -215,7 +215,7 @@ public class SceneBotController : BotBehaviour
 	{
 		if (!active)
 		{
-			rotator.DOLBECAAHMO();
+			rotator.ResetRotation();
 		}
 		((Behaviour)rotator).enabled = active;
 	}
@@ -316,7 +316,7 @@ public class SceneBotController : BotBehaviour
 	{
 		if (!active)
 		{
-			rotator.DOLBECAAHMO();
+			rotator.ResetRotation();
 		}
 		((Behaviour)rotator).enabled = active;
 	}

@@ -52,7 +52,7 @@ public class ListItemView : ActivatableBehaviour
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
+		teamSetupScreen.OnBotClick(siblingIndex);
 	}
 
 	public void SetEntryCaption(AiBehaviorTree entry)
@@ -103,7 +103,7 @@ public class ListItemView : ActivatableBehaviour
 	{
 		int siblingIndex = base.GetRectTransform().GetSiblingIndex();
 		TeamSetupScreen teamSetupScreen = ServiceLocator.GetInstance().Get<TeamSetupScreen>();
-		teamSetupScreen.MJCDLKAKOBM(siblingIndex);
+		teamSetupScreen.OnBotClick(siblingIndex);
 	}
 
 	public void ReserveSlot()

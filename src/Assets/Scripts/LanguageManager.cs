@@ -35,7 +35,7 @@ public class LanguageManager : LanguageManagerBase
     if (DeviceReporter.Instance.GetInt(LanguageManager.LanguageSetFlagKey, 0) > 0)
       return;
     string currentLanguage = Instance.GetCurrentLanguage();
-    string deviceLanguage = LanguagePreferences.HDCEMDFFEJJ(false);
+    string deviceLanguage = LanguagePreferences.GetSystemLanguageName(false);
     if (!(deviceLanguage != currentLanguage) || !Instance.IsLanguageAvailable(deviceLanguage))
       return;
     Debug.LogFormat("Using {0}!", (object) deviceLanguage);

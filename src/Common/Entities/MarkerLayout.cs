@@ -440,11 +440,6 @@ public class MarkerLayout : StorableObject
 		get { return GroupIndex; }
 	}
 
-	public int DBNHMCLEKPP(int slot = 1)
-	{
-		return CountSpawnsInSlotAll(slot);
-	}
-
 	public void BuildEntitiesFromSecond()
 	{
 		BuildEntities();

@@ -279,7 +279,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     private void JustExitEditor()
     {
-        ServiceLocator.GetInstance().KOACNODIPJB();
+        ServiceLocator.GetInstance().GoBack();
 
         RestoreBGMParam();
     }
@@ -442,7 +442,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void OnReplayNewAIEditorClosed()
     {
-        ServiceLocator.GetInstance().KOACNODIPJB();
+        ServiceLocator.GetInstance().GoBack();
 
         RestoreBGMParam();
     }
@@ -559,7 +559,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void OnReplayAIEditorClosed()
     {
-        ServiceLocator.GetInstance().KOACNODIPJB();
+        ServiceLocator.GetInstance().GoBack();
 
         RestoreBGMParam();
     }
@@ -659,7 +659,7 @@ public class AiEditorScreen : HeaderFooterScene
     {
         float shiftAmount = SharedConfigManager.Instance.GameConfig.PlayingBackwardTimeShift;
 
-        if (MatchController2.Instance.LCDAABALJMG())
+        if (MatchController2.Instance.IsTimePaused())
         {
             shiftAmount = SharedConfigManager.Instance.GameConfig.PausedBackwardTimeShift;
         }
@@ -868,7 +868,7 @@ public class AiEditorScreen : HeaderFooterScene
 
     void UpdateBGMParam()
     {
-        AudioManager.GetInstance().SetParameter(currentBGMName, pauseBGMParamName, !MatchController2.Instance.LCDAABALJMG() || MatchController2.Instance.IsMatchOver ? 0.0f : pauseBGMParamActiveValue);
+        AudioManager.GetInstance().SetParameter(currentBGMName, pauseBGMParamName, !MatchController2.Instance.IsTimePaused() || MatchController2.Instance.IsMatchOver ? 0.0f : pauseBGMParamActiveValue);
         AudioManager.GetInstance().SetParameter(currentBGMName, fastForwardBGMParamName, !MatchController2.Instance.IsFastForwarding() || MatchController2.Instance.IsMatchOver ? 0.0f : fastForwardBGMParamActiveValue);
         AudioManager.GetInstance().SetParameter(currentBGMName, slowMotionBGMParamName, !MatchController2.Instance.IsSlowMotion() || MatchController2.Instance.IsMatchOver ? 0.0f : slowMotionBGMParamActiveValue);
         

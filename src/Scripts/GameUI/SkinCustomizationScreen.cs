@@ -96,7 +96,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		skinColorList.SetItems(skinColorSlots, null, false);
 		skinColorList.SelectItem(c, null);
 		skinColorList.Show();
-		UiVisibility.KLLEAGINLHI(skinColorListPosRT, colorSlotsSkinColorListRelPos[id - 1]);
+		UiVisibility.ApplyRelativePosition(skinColorListPosRT, colorSlotsSkinColorListRelPos[id - 1]);
 
 		skinColorEmissionSB.value = (e - colorEmissionRange.x) / (colorEmissionRange.y - colorEmissionRange.x);
 	}
@@ -536,7 +536,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		}
 
 		TeamSetupScreen s = ServiceLocator2.GetInstance().Get<TeamSetupScreen>();
-		s.NKAIAICOHKP(currSkinSlotSet);
+		s.ApplySkinToAllBots(currSkinSlotSet);
 	}
 
 	// Try unlock skin
@@ -669,7 +669,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		skinTextureList.SetItems(skinTextureSlots, null, false);
 		skinTextureList.SelectItem(slot.SlotTexture, null);
 		skinTextureList.Show();
-		UiVisibility.KLLEAGINLHI(skinTextureListPosRT, colorSlotsSkinTextureListRelPos[id - 1]);
+		UiVisibility.ApplyRelativePosition(skinTextureListPosRT, colorSlotsSkinTextureListRelPos[id - 1]);
 
 		skinTextureScalingSB.value = (slot.Brightness - textureScalingRange.x) / (textureScalingRange.y - textureScalingRange.x);
 		skinTextureMoveSpeedXSB.value = (slot.Offset.x - textureMoveSpeedRange.x) / (textureMoveSpeedRange.y - textureMoveSpeedRange.x);
@@ -728,7 +728,7 @@ public class SkinCustomizationScreen : SelectablePanel<CustomizationItem> {
 		}
 
 		TeamSetupScreen s = ServiceLocator2.GetInstance().Get<TeamSetupScreen>();
-		s.NKAIAICOHKP(currSkinSlotSet);
+		s.ApplySkinToAllBots(currSkinSlotSet);
 	}
 
 	public void HideTextureList() {

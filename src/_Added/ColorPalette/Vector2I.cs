@@ -46,7 +46,7 @@ namespace ColorPalette
 			return new Vector2I(a.x - b.x, a.y - b.y);
 		}
 
-		public static Vector2I GFEFEKPEMLM(int factor, Vector2I v)
+		public static Vector2I Scale(int factor, Vector2I v)
 		{
 			return new Vector2I(factor * v.x, factor * v.y);
 		}

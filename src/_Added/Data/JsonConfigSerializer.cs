@@ -10,7 +10,7 @@ public static class JsonConfigSerializer
 		return JsonConvert.SerializeObject(value, settings);
 	}
 
-	public static bool MFHIHOCBANN<T>(string json, ref T value, JsonSerializerSettings settings = null)
+	public static bool TryDeserialize<T>(string json, ref T value, JsonSerializerSettings settings = null)
 	{
 		if (string.IsNullOrEmpty(json))
 		{
@@ -33,14 +33,14 @@ public static class JsonConfigSerializer
 	{
 		if (fileName.TrimStart().StartsWith("{"))
 		{
-			return MFHIHOCBANN(fileName, ref value, settings);
+			return TryDeserialize(fileName, ref value, settings);
 		}
 		string[] candidates = { fileName, fileName + ".json", Path.Combine(Application.dataPath, fileName), Path.Combine(Application.dataPath, fileName + ".json") };
 		for (int i = 0; i < candidates.Length; i++)
 		{
 			if (File.Exists(candidates[i]))
 			{
-				return MFHIHOCBANN(File.ReadAllText(candidates[i]), ref value, settings);
+				return TryDeserialize(File.ReadAllText(candidates[i]), ref value, settings);
 			}
 		}
 		Debug.LogWarningFormat("JsonConfigSerializer > no file {0}", fileName);

@@ -41,7 +41,7 @@ public class LanguageManagerBase : LocalizationService
 		string language = PlayerPrefs.GetString(LanguageKey, null);
 		if (string.IsNullOrEmpty(language) || !languages.Contains(language))
 		{
-			language = LanguagePreferences.HDCEMDFFEJJ(false);
+			language = LanguagePreferences.GetSystemLanguageName(false);
 		}
 		if (languages.Contains(language))
 		{

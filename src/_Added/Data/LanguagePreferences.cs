@@ -3,7 +3,7 @@ using UnityEngine;
 // The device's language, as a language code of the texts ("en", "fr"...), or as its English name.
 public static class LanguagePreferences
 {
-	public static string HDCEMDFFEJJ(bool englishName)
+	public static string GetSystemLanguageName(bool englishName)
 	{
 		SystemLanguage language = Application.systemLanguage;
 		if (englishName)

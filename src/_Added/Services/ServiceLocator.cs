@@ -78,7 +78,7 @@ public class ServiceLocator : MonoBehaviour
 	}
 
 	// Back: closes the current screen and shows the previous one
-	public void KOACNODIPJB()
+	public void GoBack()
 	{
 		Component current = GetCurrentScreen();
 		if (current == null) return;

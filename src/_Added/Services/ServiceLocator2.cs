@@ -21,7 +21,7 @@ public class ServiceLocator2 : ServiceLocator
 	public T FindService<T>() where T : Component { return Get<T>(); }
 
 	// Fills the list with every instance of the type
-	public void IPPPDCGBEEA<T>(ref List<T> results) where T : Component
+	public void FindAll<T>(ref List<T> results) where T : Component
 	{
 		if (results == null) results = new List<T>();
 		results.Clear();

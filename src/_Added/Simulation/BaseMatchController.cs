@@ -230,7 +230,7 @@ public class BaseMatchController : MonoBehaviour
 		return game != null && game.IsMatchOver;
 	}
 
-	public bool LCDAABALJMG() { return Time.timeScale == 0f; }
+	public bool IsTimePaused() { return Time.timeScale == 0f; }
 	public bool IsFastForwarding() { return Time.timeScale > 1f; }
 	public bool IsSlowMotion() { return Time.timeScale > 0f && Time.timeScale < 1f; }
 
@@ -410,7 +410,7 @@ public class BaseMatchController : MonoBehaviour
 	public void GetAllEntities<T>(ref List<Entity> list, bool clear) where T : Entity { Collect<T>(AllTeams, false, ref list, clear); }
 	public void FindAllEntities<T>(ref List<Entity> list, bool clear) where T : Entity { Collect<T>(AllTeams, false, ref list, clear); }
 	public void CollectEntities<T>(ref List<Entity> list, bool clear) where T : Entity { Collect<T>(AllTeams, false, ref list, clear); }
-	public void GFIIMGNOMFO<T>(ref List<Entity> list, bool clear) where T : Entity { Collect<T>(AllTeams, false, ref list, clear); }
+	public void CollectFromAllTeams<T>(ref List<Entity> list, bool clear) where T : Entity { Collect<T>(AllTeams, false, ref list, clear); }
 	public void GetEntitiesAt<T>(int team, ref List<Entity> list, bool clear) where T : Entity { Collect<T>(team, false, ref list, clear); }
 	public void GetTeamEntities<T>(int team, ref List<Entity> list, bool clear) where T : Entity { Collect<T>(team, false, ref list, clear); }
 	public void FindEntities<T>(int team, ref List<Entity> list, bool clear) where T : Entity { Collect<T>(team, false, ref list, clear); }

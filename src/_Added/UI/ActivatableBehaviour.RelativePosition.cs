@@ -4,6 +4,6 @@ public partial class ActivatableBehaviour
 	// Places the view relative to its parent as the config says
 	public void SetRelativePosition(ColorPalette.RelativePosition relativePosition)
 	{
-		UiVisibility.KLLEAGINLHI(GetRectTransform(), relativePosition);
+		UiVisibility.ApplyRelativePosition(GetRectTransform(), relativePosition);
 	}
 }

@@ -44,7 +44,7 @@ public static class NumberFormatter
 	public static long Sign(long value) { return value > 0L ? 1L : value < 0L ? -1L : 0L; }
 
 	// Bit flags
-	public static bool KIPPJFBHGDG(int value, int bit) { return (value & (1 << bit)) != 0; }
+	public static bool IsBitSet(int value, int bit) { return (value & (1 << bit)) != 0; }
 	public static int GENPPMNBAHO(int value, int bit, bool state) { return state ? value | (1 << bit) : value & ~(1 << bit); }
 
 	// Integer square root (floor), no floating point

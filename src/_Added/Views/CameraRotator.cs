@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Turns its transform around an axis while enabled; DOLBECAAHMO puts it back as it started
+// Turns its transform around an axis while enabled; ResetRotation puts it back as it started
 public class CameraRotator : MonoBehaviour
 {
 	[SerializeField]
@@ -19,7 +19,7 @@ public class CameraRotator : MonoBehaviour
 		transform.Rotate(axis, speed * Time.deltaTime);
 	}
 
-	public void DOLBECAAHMO()
+	public void ResetRotation()
 	{
 		transform.localRotation = initialRotation;
 	}

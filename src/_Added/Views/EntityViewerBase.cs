@@ -24,7 +24,7 @@ public class EntityViewerBase : BotBehaviour
 	}
 
 	// What the cameras follow; null: the root
-	public Transform PHDGGFKPCON()
+	public Transform GetCameraTarget()
 	{
 		return cameraTarget;
 	}

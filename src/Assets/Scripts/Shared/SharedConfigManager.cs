@@ -151,7 +151,7 @@ public class SharedConfigManager : MonoBehaviour
 		if (!sharedConfigLoaded)
 		{
 			string text = (string)PlayerPrefsManager.GetInstance().BuildBaseUrl("SGCS", (string)null, false);
-			if (!StringUtil.IsNullOrEmpty(text) && JsonConfigSerializer.MFHIHOCBANN<SharedGameConfig>(text, ref sharedConfig, (JsonSerializerSettings)null))
+			if (!StringUtil.IsNullOrEmpty(text) && JsonConfigSerializer.TryDeserialize<SharedGameConfig>(text, ref sharedConfig, (JsonSerializerSettings)null))
 			{
 				if (sharedConfig.Version <= defaultSharedConfig.Config.Version)
 				{
