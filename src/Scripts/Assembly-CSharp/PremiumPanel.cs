@@ -35,12 +35,12 @@ public class PremiumPanel : PanelBase
 			return;
 		}
 		this.source = source;
-		this.titleLabel.SetKey(title, true, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, true, default(TextOptions));
 		displayAdButton = (displayAdButton && (AdsManager.GetInstance().IsRewardedVideoReady() || showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(TextOptions));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -67,12 +67,12 @@ public class PremiumPanel : PanelBase
 			return;
 		}
 		this.source = source;
-		this.titleLabel.SetKey(title, true, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, true, default(TextOptions));
 		displayAdButton = (displayAdButton && (flag || !showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, false, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(TextOptions));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -99,12 +99,12 @@ public class PremiumPanel : PanelBase
 			return;
 		}
 		this.source = source;
-		this.titleLabel.SetKey(title, true, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, true, default(TextOptions));
 		displayAdButton = (displayAdButton && (!flag && !showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENIINENMGNI);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(TextOptions));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -142,12 +142,12 @@ public class PremiumPanel : PanelBase
 			return;
 		}
 		this.source = source;
-		this.titleLabel.SetKey(title, false, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, false, default(TextOptions));
 		displayAdButton = (displayAdButton && !AdsManager.GetInstance().IsRewardedVideoReady() && !showWithoutAds);
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(TextOptions));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -186,12 +186,12 @@ public class PremiumPanel : PanelBase
 			return;
 		}
 		this.source = source;
-		this.titleLabel.SetKey(title, false, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, false, default(TextOptions));
 		displayAdButton = (displayAdButton && (AdsManager.GetInstance().IsRewardedVideoReady() || !showWithoutAds));
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(TextOptions));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}
@@ -299,12 +299,12 @@ public class PremiumPanel : PanelBase
 			return;
 		}
 		this.source = source;
-		this.titleLabel.SetKey(title, false, default(EOAEDBLCBNN));
+		this.titleLabel.SetKey(title, false, default(TextOptions));
 		displayAdButton = (displayAdButton && !flag2 && showWithoutAds == flag);
 		UiVisibility.SetVisible(this.adButtonContainer, displayAdButton, true, VisibilityMode.ENOKCMKLFIK);
 		if (displayAdButton)
 		{
-			this.adButtonLabel.SetKey(adButtonText, true, default(EOAEDBLCBNN));
+			this.adButtonLabel.SetKey(adButtonText, true, default(TextOptions));
 			this.onResult = onResult;
 			this.onAdCancelled = onAdCancelled;
 		}

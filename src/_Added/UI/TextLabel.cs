@@ -239,7 +239,7 @@ public class TextLabel : ActivatableBehaviour
 	}
 
 	// The options are the callers' default: the key is set as with SetKey
-	public void SetKey(string key, bool refresh, EOAEDBLCBNN options = default(EOAEDBLCBNN))
+	public void SetKey(string key, bool refresh, TextOptions options = default(TextOptions))
 	{
 		SetKey(key, refresh);
 	}

@@ -1,4 +1,4 @@
-public class FeatureConfigManager : FFKCGKFINIA
+public class FeatureConfigManager : FeatureSettingsStore
 {
 	public const string MultiplayerMatchesPrefix = "MMQMD";
 

@@ -1,4 +1,4 @@
 // The feature settings store (base of FeatureConfigManager), a ConfigStore.
-public class FFKCGKFINIA : ConfigStore
+public class FeatureSettingsStore : ConfigStore
 {
 }

@@ -1,4 +1,4 @@
 // Options passed with a text to TextLabel.SetKey (callers pass the default).
-public struct EOAEDBLCBNN
+public struct TextOptions
 {
 }
