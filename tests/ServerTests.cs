@@ -482,12 +482,14 @@ public class MultiplayerHubTests : ServerTest
 		OpenHub("Alice");
 		// a registered player's next launch, the training won: a moment after the start, the multiplayer lists refresh, the tournaments' too
 		WinTheBasicTraining();
+		int version = DialogScreen.Instance.GetLocalVersion();
 		PlayerLoop.Reset();
 		StartGame();
 		float start = Time.time;
 		Wait(() => Time.time > start + 4f);
 		Idle();
 		WaitDialog("EmailRequiredDisclaimer"); // no e-mail yet: the reminder
+		Assert.Equal(version + 1, DialogScreen.Instance.GetLocalVersion()); // in sync with the server: only the won training is pushed
 		Dialogs.Cancel();
 		Server.State.Tournaments.Add(Newtonsoft.Json.Linq.JObject.Parse("{ I: 6, N: 'Summer Cup', S: 1, R: true }"));
 		Click(ServiceLocator.Instance.Get<MainMenuScreen2>(), nameof(MainMenuScreen2.OnMultiplayerButtonClick)); // the home's, its disclaimers seen
