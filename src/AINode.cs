@@ -490,14 +490,14 @@ public class AINode : IDisposable, IAIReference {
 	public ColorPalette.Vector2I GetOutputPosition() {
 		UnityEngine.Vector2 size = CalculateNodeSize();
 		ColorPalette.Vector2I position = Position;
-		position = ColorPalette.Vector2I.Subtract(position, ColorPalette.Vector2I.Scale(NumberFormatter.RoundToInt(size.y / 2f), ColorPalette.Vector2I.up));
+		position = ColorPalette.Vector2I.Subtract(position, ColorPalette.Vector2I.Scale(SnapMath.RoundToInt(size.y / 2f), ColorPalette.Vector2I.up));
 		position = ColorPalette.Vector2I.Add(position, MathUtil.RoundToVector2I(SharedConfigManager.Instance.GameConfig.OutputPositionOffset));
 		return position;
 	}
 	public ColorPalette.Vector2I GetInputPosition() {
 		UnityEngine.Vector2 size = CalculateNodeSize();
 		ColorPalette.Vector2I position = Position;
-		position = ColorPalette.Vector2I.Add(position, ColorPalette.Vector2I.Scale(NumberFormatter.RoundToInt(size.y / 2f), ColorPalette.Vector2I.up));
+		position = ColorPalette.Vector2I.Add(position, ColorPalette.Vector2I.Scale(SnapMath.RoundToInt(size.y / 2f), ColorPalette.Vector2I.up));
 		position = ColorPalette.Vector2I.Add(position, MathUtil.RoundToVector2I(SharedConfigManager.Instance.GameConfig.InputPositionOffset));
 		return position;
 	}

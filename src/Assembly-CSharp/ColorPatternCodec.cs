@@ -9,7 +9,7 @@ public class ColorPatternCodec : AccessibilityService
 
     private static float SetChannelBit(float value, int bit, bool state)
     {
-        int a = NumberFormatter.RoundToInt(value * 255f);
+        int a = SnapMath.RoundToInt(value * 255f);
         a = NumberFormatter.GENPPMNBAHO(a, bit - 1, state);
         float b = a / 255f;
         return b;
@@ -17,19 +17,19 @@ public class ColorPatternCodec : AccessibilityService
 
     public static int ClassifyTileKindL(Color color, int bit)
     {
-        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.r * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(SnapMath.RoundToInt(color.r * 255f), bit - 1))
         {
             return 1;
         }
-        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.g * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(SnapMath.RoundToInt(color.g * 255f), bit - 1))
         {
             return 2;
         }
-        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.b * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(SnapMath.RoundToInt(color.b * 255f), bit - 1))
         {
             return 3;
         }
-        if (NumberFormatter.IsBitSet(NumberFormatter.RoundToInt(color.a * 255f), bit - 1))
+        if (NumberFormatter.IsBitSet(SnapMath.RoundToInt(color.a * 255f), bit - 1))
         {
             return 4;
         }

@@ -38,7 +38,6 @@ public static class NumberFormatter
 		return builder.ToString();
 	}
 
-	public static int RoundToInt(float value) { return (int)Math.Round(value); }
 	public static int CeilToInt(float value) { return (int)Math.Ceiling(value); }
 	public static long ToFixed(float value) { return (long)Math.Round(value); }
 	public static long Sign(long value) { return value > 0L ? 1L : value < 0L ? -1L : 0L; }

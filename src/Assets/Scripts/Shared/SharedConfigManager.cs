@@ -193,7 +193,7 @@ public class SharedConfigManager : MonoBehaviour
 
 	private int ComputeRewardPoints(int index, int rewardStart, int rewardInc)
 	{
-		return NumberFormatter.RoundToInt(GetRewardMultiplier() * (float)(rewardStart + (index - 1) * rewardInc));
+		return SnapMath.RoundToInt(GetRewardMultiplier() * (float)(rewardStart + (index - 1) * rewardInc));
 	}
 
 	public int GetSharedConfigVersion()
