@@ -135,7 +135,7 @@ public class AIFolderItem : BaseFolderItem<string, AiBehaviorTree>
 		for (int j = 0; j < list.Count; j++)
 		{
 			AiBehaviorTree copiedAi = list[j];
-			bool flag = true;
+			bool flag = false;
 			for (int k = 0; k < copiedAi.NodeList.Count; k++)
 			{
 				AINode node = copiedAi.NodeList[k];
@@ -147,7 +147,7 @@ public class AIFolderItem : BaseFolderItem<string, AiBehaviorTree>
 				if (dictionary.TryGetValue(node.ExtraId, out value))
 				{
 					node.ExtraId = value;
-					flag = false;
+					flag = true;
 				}
 			}
 			if (flag)

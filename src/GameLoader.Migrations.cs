@@ -80,15 +80,15 @@ public partial class GameLoader : MonoBehaviour
                 //Check for circumstantial campaign stats
                 if (stat.Name == "TotalMissionLaunchCount")
                 {
-                    nameMA5 = string.Format("TML_{0}_{1}", MatchController2.GameMode2.Campaign, stat.Name);
+                    nameMA5 = string.Format("{0}_{1}", MatchController2.GameMode2.Campaign, stat.Name);
                 }
                 else if (stat.Name == "TotalMissionVictoryCount")
                 {
-                    nameMA5 = string.Format("TMV_{0}_{1}", MatchController2.GameMode2.Campaign, stat.Name);
+                    nameMA5 = string.Format("{0}_{1}", MatchController2.GameMode2.Campaign, stat.Name);
                 }
                 else if (stat.Name == "TotalMissionDefeatCount")
                 {
-                    nameMA5 = string.Format("TMD_{0}_{1}", MatchController2.GameMode2.Campaign, stat.Name);
+                    nameMA5 = string.Format("{0}_{1}", MatchController2.GameMode2.Campaign, stat.Name);
                 }
 
                 if (!StringUtil.IsNullOrEmpty(nameMA5))
@@ -156,12 +156,12 @@ public partial class GameLoader : MonoBehaviour
                 { "DeviceResolution", "DR" },
                 { "DeviceOS", "DO" },
                 { "GameLaunchCount", "GL" },
-                { "MissionLaunchCount", "ML_" },//Don't use MLC (1st) to avoid overwriting our ML's (2nd) before renaming is done
-                { "MissionVictoryCount", "MV_" },
-                { "MissionDefeatCount", "MD_" },
                 { "_TotalMissionLaunchCount", "TML_" },
                 { "_TotalMissionVictoryCount", "TMV_" },
                 { "_TotalMissionDefeatCount", "TMD_" },
+                { "MissionLaunchCount", "ML_" },//Don't use MLC (1st) to avoid overwriting our ML's (2nd) before renaming is done
+                { "MissionVictoryCount", "MV_" },
+                { "MissionDefeatCount", "MD_" },
                 { "AlphaDisclaimerMessageWatchCount", "AD" },
                 { "DeployPhaseMessageWatchCount", "DPM" },
                 { "AsynchronousMultiplayerMessageWatchCount2", "AMM" },

@@ -38,7 +38,7 @@ public partial class GameLoader : MonoBehaviour {
                     "1.4.16M",
                     new object[]{Graphics.activeTier.ToString()}
                     );
-                    isLowEndDevice = DeviceReporter.FetchInstance().CountEmailLookups() < 0;
+                    isLowEndDevice = DeviceReporter.FetchInstance().CountEmailLookups() < 1;
                     if (isLowEndDevice) {
                         if (platform == (RuntimePlatform)85 || platform == (RuntimePlatform)6) {
                             int g = EnumConverter.ToInt<GraphicsTier>(Graphics.activeTier);

@@ -188,7 +188,7 @@ public partial class GameLoader : MonoBehaviour
 
             Debug.LogFormat("Multiplayer", Graphics.activeTier.ToString());
 
-            isLowEndDevice = DeviceReporter.Instance.CountEmailLookups() < 0;
+            isLowEndDevice = DeviceReporter.Instance.CountEmailLookups() < 1;
             if (isLowEndDevice)
             {
 

@@ -135,7 +135,7 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 
 	public virtual void OpenCampaignMissionUrl()
 	{
-		string url = GameServerController.Instance.GetWebUrl(string.Format("GladiabotsGame.PlayCampaignMission: matchMode={0} chapter={1} level={2}", UnityWebRequest.EscapeURL(base.GetEntry().Name)));
+		string url = GameServerController.Instance.GetWebUrl(string.Format("player?name={0}", UnityWebRequest.EscapeURL(base.GetEntry().Name)));
 		DialogSystem.GetInstance2().OpenUrl(url, null, true);
 	}
 
@@ -470,7 +470,7 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 
 	public virtual void OpenFormattedPage()
 	{
-		string url = GameServerController.GetInstance3().GetWebUrl(string.Format("{0}-{1}", UnityWebRequest.EscapeURL(base.GetEntry().Name)));
+		string url = GameServerController.GetInstance3().GetWebUrl(string.Format("player?name={0}", UnityWebRequest.EscapeURL(base.GetEntry().Name)));
 		DialogSystem.GetInstance2().OpenUrl(url, null, false);
 	}
 

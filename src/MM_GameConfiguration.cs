@@ -19,6 +19,8 @@ public class LocalizationKeyProvider : ReportingBase {
 
 	public const string TextMissionDefinitionKeyFormat = "TMD_{0}_{1}";
 
+	public const string TextMissionVariablePercentKeyFormat = "TMVP_{0}_{1}";
+
 	public const string ActionTextLabel = "ATL";
 
 	public const string DefeatPanelMessage = "DPM";
@@ -229,7 +231,7 @@ public class LocalizationKeyProvider : ReportingBase {
 	}
 
 	public string FormatMissionVariablePercent(MatchController2.GameMode2 controllerMode, Match.GameMode matchMode) {
-		return string.Format(MissionVariablePercentKeyFormat, EnumConverter.GetName<MatchController2.GameMode2>(controllerMode), EnumConverter.GetName<Match.GameMode>(matchMode));
+		return string.Format(TextMissionVariablePercentKeyFormat, EnumConverter.GetName<MatchController2.GameMode2>(controllerMode), EnumConverter.GetName<Match.GameMode>(matchMode));
 	}
 
 	public void ApplyStat() {

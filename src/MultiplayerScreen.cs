@@ -404,6 +404,7 @@ public class MultiplayerScreen : HeaderFooterScene
 			return;
 		}
 		base.RefreshScreen();
+		this.registerToTournamentButton.Hide();
 		this.ShowMatchList(this.matchType, this.matchMode, this.matchScope, true, false);
 		this.ShowMatchList(this.matchType, this.matchMode, this.matchScope, true, true);
 		this.ghostMatchesTab.SetVisible(this.matchType == MultiplayerMatch.MatchType.Ranked);
@@ -416,7 +417,6 @@ public class MultiplayerScreen : HeaderFooterScene
 		UiVisibility.SetVisible(this.tournamentsColumn, this.matchType == MultiplayerMatch.MatchType.Tournament, false, VisibilityMode.Default);
 		this.playButton.SetVisible(this.matchType != MultiplayerMatch.MatchType.Tournament);
 		this.tournamentButton.SetVisible(this.matchType == MultiplayerMatch.MatchType.Tournament);
-		this.registerToTournamentButton.Hide();
 		this.UpdatePlayButtonLabel();
 		UiVisibility.SetVisible(this.unrankedMatchesLockedTag, !FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.UnrankedMatches), false, VisibilityMode.Default);
 		UiVisibility.SetVisible(this.privateMatchesLockedTag, !FeatureUnlockManager.Instance.IsFeatureUnlocked(FeatureUnlockManager.FeatureId.PrivateMatches), false, VisibilityMode.Default);

@@ -14,7 +14,7 @@ public class SelectorTargetPanel : CategorizedList<TargetSelection.SelectorCateg
 	{
 		SharedConfigManager.GetInstance().GetGameConfigAlt().GetCategoriesFor(kinds, ref this.categories);
 		base.SetItems(this.categories, null, false);
-		for (int i = 1; i < this.ItemViews.Count; i++)
+		for (int i = 0; i < this.ItemViews.Count; i++)
 		{
 			CategorySelectorPanel panel = this.ItemViews[i] as CategorySelectorPanel;
 			TargetSelection.SelectorCategory category = this.categories[i];
@@ -83,7 +83,7 @@ public class SelectorTargetPanel : CategorizedList<TargetSelection.SelectorCateg
 	{
 		SharedConfigManager.GetSingleton().GetGameConfigAlt().GetCategoriesFor(kinds, ref this.categories);
 		base.SetItems(this.categories, null, true);
-		for (int i = 1; i < this.ItemViews.Count; i++)
+		for (int i = 0; i < this.ItemViews.Count; i++)
 		{
 			CategorySelectorPanel panel = this.ItemViews[i] as CategorySelectorPanel;
 			TargetSelection.SelectorCategory category = this.categories[i];
@@ -129,7 +129,7 @@ public class SelectorTargetPanel : CategorizedList<TargetSelection.SelectorCateg
 	{
 		SharedConfigManager.GetInstance().GetGameConfigAlt().GetCategoriesFor(kinds, ref this.categories);
 		base.SetItems(this.categories, null, false);
-		for (int i = 1; i < this.ItemViews.Count; i++)
+		for (int i = 0; i < this.ItemViews.Count; i++)
 		{
 			CategorySelectorPanel panel = this.ItemViews[i] as CategorySelectorPanel;
 			TargetSelection.SelectorCategory category = this.categories[i];

@@ -158,7 +158,7 @@ public struct TargetFilter : IComparable<TargetFilter>, IEquatable<TargetFilter>
 	public string DescribePattern()
 	{
 		string text = EnumConverter.Convert<TargetSelection.FilterKind>(FilterKind).ToString();
-		return ((LocalizationService)LanguageManager.Instance).Localize("dls", Inverted ? string.Format("Patt_{0}/Slot1_{1}/Slot2_{2}/Slot3_{3}/Slot4_{4}", text) : text, new string[0]);
+		return ((LocalizationService)LanguageManager.Instance).Localize("dls", Inverted ? text + "_Invert" : text, new string[0]);
 	}
 
 	public override string ToString()
@@ -200,7 +200,7 @@ public struct TargetFilter : IComparable<TargetFilter>, IEquatable<TargetFilter>
 	public string DescribeMarker()
 	{
 		string arg = EnumConverter.Convert<TargetSelection.FilterKind>(FilterKind).ToString();
-		return ((LocalizationService)LanguageManager.Instance).Localize("MD_{0}_{1}_#{2}", Inverted ? string.Format("Skipping {0} marker at {1}: {2} already at the symmetric position", arg) : arg, new string[1]);
+		return ((LocalizationService)LanguageManager.Instance).Localize("MD_{0}_{1}_#{2}", Inverted ? arg + "_Invert" : arg, new string[1]);
 	}
 
 	public bool Equals(TargetFilter other)

@@ -127,7 +127,7 @@ public class UrlBuilder : PlayerPrefsManager
 		string path = base.BuildDemoPath(key, shared);
 		if (DemoController.GetInstance().IsEnabled())
 		{
-			path = string.Format("Multiplayer", path);
+			path = string.Format("{0}_demo", path);
 		}
 		return path;
 	}
@@ -147,7 +147,7 @@ public class UrlBuilder : PlayerPrefsManager
 		string path = base.BuildDemoPath(key, shared);
 		if (DemoController.GetMenuInstance().IsEnabled())
 		{
-			path = string.Format("Account", path);
+			path = string.Format("{0}_demo", path);
 		}
 		return path;
 	}

@@ -34,8 +34,10 @@ public class BootSequenceTests : GameTest
 	{
 		using (GameServerStub server = StartServer())
 		{
+			PlayerPrefs.SetString("LocalizationKeyProvider", "[{ \"I\": 1, \"N\": \"/\", \"V\": \"3\" }]"); // an older save's sandbox count, moved by the migrations
 			GameLoader loader = BootScene.Create();
 			Assert.True(PlayerLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.RequestedScenes.Count > 0, 20000));
+			Assert.Equal(3, LocalizationKeyProvider.Instance.GetInt(LocalizationKeyProvider.Instance.FormatMissionVariablePercent(MatchController2.GameMode2.Sandbox, Match.GameMode.BattleRoyale_4Bots), -1));
 			Assert.True(loader.Get<UnityEngine.GameObject>("uiGO").activeSelf); // the loading display
 
 			Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.RequestedScenes[0]);

@@ -368,6 +368,8 @@ public class MultiplayerMatchTests : ServerTest
 		WaitDialog("LeaguePromotionNotification");
 		Dialogs.Confirm();
 		Assert.Equal(2, MatchResultReporter.Instance.GetDefaultLeague());
+		Assert.Contains("(+16)", Field<TextLabel>(Row(hub, id), "leftPlayerNameLabel").GetText()); // each player's rating change
+		Assert.Contains("(-16)", Field<TextLabel>(Row(hub, id), "rightPlayerNameLabel").GetText());
 
 		// an open unranked match is deleted from its row
 		Click(hub, nameof(MultiplayerScreen.OnUnrankedButtonClick));
@@ -507,6 +509,8 @@ public class MultiplayerHubTests : ServerTest
 		Click(tournaments.GetItemAt(1), "Click"); // the row's own button
 		Idle();
 		Assert.Equal("Summer Cup", hub.SelectedTournament.Name);
+		Click(hub, nameof(MultiplayerScreen.OnTournamentsButtonClick)); // the tournaments again: the list fresh, the picked one still offers its registration
+		Idle();
 		Click(hub, nameof(MultiplayerScreen.OnTournamentButtonClick));
 		Assert.EndsWith("tournament?tournamentID=6", Application.lastOpenedUrl);
 		Click(hub, nameof(MultiplayerScreen.OnRegisterToTournamentButtonClick));

@@ -363,7 +363,7 @@ public class GameServerState
 				{ "I", m.Id }, { "M", m.MissionId }, { "R", m.EngineVersion },
 				{ "P1", Name(m.Players[0]) }, { "P2", Name(m.Players[1]) },
 				{ "S", slot + 1 }, { "WW", m.Winner }, { "W", slot < 0 ? 0 : m.Reported[slot] },
-				{ "I1", m.Scores[0] }, { "I2", m.Scores[1] },
+				{ "I1", m.Scores[0] }, { "I2", m.Scores[1] }, { "D", m.RatingChange },
 				{ "C1", m.Teams[0] != null }, { "C2", m.Teams[1] != null },
 				{ "CT", m.Created }, { "ST", m.Started }
 			});

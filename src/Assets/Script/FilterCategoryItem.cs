@@ -251,7 +251,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
             }
         }
         TargetSelection.FilterCategoryConfig config = SharedConfigManager.GetInstance().GameConfig.GetFilterCategoryConfig(GetData());
-        if (!CollectionUtil.HasAny(config.Filters))
+        if (CollectionUtil.HasAny(config.Filters))
         {
             UpdateCombinationToggle(visible, false);
         }
@@ -306,7 +306,7 @@ public class CategoryFilterPanel2 : CategorizedItemView<TargetSelection.FilterCa
             }
         }
         TargetSelection.FilterCategoryConfig config = SharedConfigManager.Instance.GetGameConfig().GetFilterCategoryConfig(GetData());
-        if (!CollectionUtil.HasAny(config.Filters))
+        if (CollectionUtil.HasAny(config.Filters))
         {
             UpdateCombinationToggle(visible, true);
         }

@@ -38,7 +38,7 @@ public partial class GameLoader : MonoBehaviour
 			{
 					Graphics.activeTier
 			});
-		bool isLowEndDevice = DeviceReporter.GetInstance().CountEmailLookups() < 0;
+		bool isLowEndDevice = DeviceReporter.GetInstance().CountEmailLookups() < 1;
 		if (isLowEndDevice && (platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android))
 		{
 			int graphicQualityLevelIndex = (int)Graphics.activeTier;

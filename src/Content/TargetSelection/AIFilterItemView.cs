@@ -31,7 +31,7 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 
 	public override void BindItemWithRootConfig(TargetFilter item, int index)
 	{
-		updating = false;
+		updating = true;
 		base.BindItemWithPrimaryConfig(item, index);
 		label.SetEnumText(GetData().FilterKind, true);
 		FilterConfig filterConfig = SharedConfigManager.Instance.GameConfig.GetTargetFilterConfig(GetData().FilterKind);
@@ -171,7 +171,7 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 
 	public override void BindItemWithDefaultConfig(TargetFilter item, int index)
 	{
-		updating = false;
+		updating = true;
 		base.BindItemWithPrimaryConfig(item, index);
 		label.SetEnumText(GetData().FilterKind, false);
 		FilterConfig filterConfig = SharedConfigManager.GetSingleton().GetGameConfigAlt().GetTargetFilterConfig(GetData().FilterKind);
@@ -193,7 +193,7 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 		bool active = FeatureUnlockManager.Instance.IsFeatureOwnedByPlayer(filterConfig.LockFeature);
 		advancedToggle.SetInteractable(active);
 		invertToggle.SetInteractable(active);
-		updating = true;
+		updating = false;
 	}
 
 	public override void BindItemWithPrimaryConfig(TargetFilter item, int index)
@@ -287,7 +287,7 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 
 	public override void BindItemWithTertiaryConfig(TargetFilter item, int index)
 	{
-		updating = false;
+		updating = true;
 		base.BindItemWithPrimaryConfig(item, index);
 		label.SetEnumText(GetData().FilterKind, true);
 		FilterConfig filterConfig = SharedConfigManager.GetInstance().GetGameConfigAlt().GetTargetFilterConfig(GetData().FilterKind);
@@ -309,7 +309,7 @@ public class AIFilterItemView : ListItemBase<TargetFilter> {
 		bool active = FeatureUnlockManager.Instance.IsFeatureUnlocked(filterConfig.LockFeature);
 		advancedToggle.SetInteractable(active);
 		invertToggle.SetInteractable(active);
-		updating = true;
+		updating = false;
 	}
 
 	protected override void ResetToEnabledAltSave()

@@ -35,11 +35,11 @@ public abstract class PriceableItemView<T> : ItemViewBase<T>, IPointerEnterHandl
 		{
 			if (IsSelected)
 			{
-				ShowLockedState();
+				ShowHoverInfo();
 			}
 			else
 			{
-				ShowHoverInfo();
+				ShowLockedState();
 			}
 		}
 		else

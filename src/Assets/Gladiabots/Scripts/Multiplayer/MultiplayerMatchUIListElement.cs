@@ -146,6 +146,10 @@ public class MultiplayerMatchUIListElement : LeaderboardRowBase<MultiplayerMatch
             }
 
             string level = GetData().PlayerOneScore <= 0 ? "?" : GetData().PlayerOneScore.ToString();
+            if (GetData().Difficulty != 0)
+            {
+                level = string.Format("{0}{1}", level, NumberFormatter.GetAbsoluteEloChangeString(GetData().Difficulty));
+            }
             if(!StringUtil.IsStringNullOrEmpty(GetData().Team1Name))
             {
                 leftPlayerNameLabel.SetLocalizedKey("PlayerLabel_Left", true);
@@ -161,14 +165,13 @@ public class MultiplayerMatchUIListElement : LeaderboardRowBase<MultiplayerMatch
                 AccessibilityService.GetInstance().GetColorCategory(string.Format("Guild{0}", leftPlayerGuildID), ref leftPlayerNameLabelColor, true);
             leftPlayerNameLabel.SetColor(leftPlayerNameLabelColor, true);
 
-            if (GetData().Difficulty != 0)
-            {
-                level = string.Format("{0}{1}", level, NumberFormatter.GetAbsoluteEloChangeString(GetData().Difficulty));
-            }
-
             leftPlayerIcon.sprite = MatchResultReporter.Instance.GetPlayerIconSpriteOrDefault(GetData().Team1Icon);
 
             string rightPlayerLevel = GetData().PlayerTwoScore <= 0 ? "?" : GetData().PlayerTwoScore.ToString();
+            if (GetData().Difficulty != 0)
+            {
+                rightPlayerLevel = string.Format("{0}{1}", rightPlayerLevel, NumberFormatter.GetAbsoluteEloChangeString(-GetData().Difficulty));
+            }
 
             if(!StringUtil.IsStringNullOrEmpty(GetData().Team2Name))
             {
@@ -184,11 +187,6 @@ public class MultiplayerMatchUIListElement : LeaderboardRowBase<MultiplayerMatch
             if (rightPlayerGuildID > 0)
                 AccessibilityService.GetInstance().GetColorCategory(string.Format("Guild{0}", rightPlayerGuildID), ref rightPlayerNameLabelColor, true);
             rightPlayerNameLabel.SetColor(rightPlayerNameLabelColor, true);
-
-            if (GetData().Difficulty != 0)
-            {
-                rightPlayerLevel = string.Format("{0}{1}", rightPlayerLevel, NumberFormatter.GetAbsoluteEloChangeString(-GetData().Difficulty));
-            }
 
             rightPlayerIcon.sprite = MatchResultReporter.Instance.GetPlayerIconSpriteOrDefault(GetData().Team2Icon);
 
