@@ -195,7 +195,7 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 		}
 		colorSetter.SetCategory(category);
 
-		UiVisibility.SetVisible(playerIconRT, rankingVisible, false, VisibilityMode.Default);
+		UiVisibility.SetVisible(playerIconRT, !rankingVisible, false, VisibilityMode.Default);
 		if (!rankingVisible)
 		{
 			playerIcon.sprite = MatchResultReporter.Instance.GetPlayerIconSprite(base.GetEntry().Code);
@@ -355,7 +355,7 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 		}
 		colorSetter.SetCategory(category);
 
-		UiVisibility.SetVisible(playerIconRT, !rankingVisible, false, VisibilityMode.Default);
+		UiVisibility.SetVisible(playerIconRT, rankingVisible, false, VisibilityMode.Default);
 		if (rankingVisible)
 		{
 			playerIcon.sprite = MatchResultReporter.GetInstance().GetPlayerIconSprite(base.GetEntry().Code);
@@ -428,7 +428,7 @@ public class LeaderboardPlayerRow : LeaderboardRowBase<MatchResultReporter.Entry
 		}
 		colorSetter.SetCategory(category);
 
-		UiVisibility.SetVisible(playerIconRT, !rankingVisible, false, VisibilityMode.Collapse);
+		UiVisibility.SetVisible(playerIconRT, rankingVisible, false, VisibilityMode.Collapse);
 		if (rankingVisible)
 		{
 			playerIcon.sprite = MatchResultReporter.Instance.GetPlayerIconSprite(base.GetEntry().Code);
